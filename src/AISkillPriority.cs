@@ -1,0 +1,10 @@
+using Gameanalytics.Json;
+
+/// <summary>
+/// Values are implicit from 0; inserting a member shifts every later value.
+/// </summary>
+public enum AISkillPriority
+{
+    InfoByHp,
+    NormalAttackOnly,
+}

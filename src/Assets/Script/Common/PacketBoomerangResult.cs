@@ -1,0 +1,14 @@
+namespace Assets.Script.Common
+{
+    public enum PacketBoomerangResult
+    {
+        /// <summary>
+        /// NotEnd is 0, so a default result means no outcome yet.
+        /// </summary>
+        NotEnd = 0,
+        Success = 1,
+        ConnectionFail = 2,
+        NoResponse = 3,
+        Fail = 4,
+    };
+}

@@ -1,0 +1,13 @@
+namespace Assets.Script.Common
+{
+    public enum PvPLeagueWaitingType
+    {
+        /// <summary>
+        /// None is 0 and is the default.
+        /// </summary>
+        None,
+        Waiting,
+        Success,
+        Fail
+    }
+}

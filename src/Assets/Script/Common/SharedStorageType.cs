@@ -1,0 +1,12 @@
+namespace Assets.Script.Common
+{
+    /// <summary>
+    /// Byte-sized: PUT 0, POP 1.
+    /// </summary>
+    public enum SharedStorageType : byte
+    {
+        PUT,
+        POP
+
+    }
+}

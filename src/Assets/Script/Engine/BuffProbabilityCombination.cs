@@ -1,0 +1,14 @@
+namespace Assets.Script.Engine
+{
+	/// <summary>
+	/// Implicit values from 0; insert only at the end.
+	/// </summary>
+	public enum BuffProbabilityCombination
+	{
+		OnlySame,
+		Max,
+		Min,
+		Sum,
+		Avg,
+	}
+}

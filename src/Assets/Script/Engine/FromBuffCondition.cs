@@ -1,0 +1,10 @@
+namespace Assets.Script.Engine
+{
+	public enum FromBuffCondition
+	{
+		Start,
+		FirstHit,
+		EveryHit,
+	}
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Script.Logic.Exploration
+{
+    /// <summary>
+    /// Marker component with no behaviour.
+    /// </summary>
+    public class ExplorationCreaturePrefab : MonoBehaviour
+    {
+    }
+}

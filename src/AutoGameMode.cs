@@ -1,0 +1,12 @@
+using UnityEngine;
+using Gameanalytics.Json;
+
+/// <summary>
+/// None is 0, so default(AutoGameMode) means no auto play.
+/// </summary>
+public enum AutoGameMode
+{
+	None,
+	RepeatCurrentLevel,
+	ProcessNextLevel,
+}

@@ -1,0 +1,8 @@
+public enum CurrentType
+{
+	/// <summary>
+	/// Explicit values 0 and 1.
+	/// </summary>
+	ProofTowr	= 0,
+	HardStage	= 1,
+}

@@ -1,0 +1,10 @@
+public enum GetItemCause
+{
+    Dissassemble,
+    DissassemblePet,
+    Buy,
+    Reward,
+    UpgradeSuccess,
+    RuneUpgrade,
+    RuneChange,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Explicit values; High is 0 and is the default.
+/// </summary>
+public enum GraphicQualityOption
+{
+	High   = 0,
+	Middle = 1,
+	Low    = 2,
+}

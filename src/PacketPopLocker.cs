@@ -1,0 +1,7 @@
+/// <summary>
+/// Shared by every ClientNetwork built by the engine.
+/// </summary>
+public class PacketPopLocker
+{
+    public bool Locked;
+}

@@ -1,0 +1,10 @@
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Carries no data beyond the request key from the base class.
+    /// </summary>
+    public class AsyncBattleEndRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public PacketID ID { get { return PacketID.AsyncBattleEndRequest; } }
+    }
+}

@@ -1,0 +1,19 @@
+using ServerLibrary;
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Payload-free request for the extinction ticket state.
+    /// </summary>
+    public class ExtinctStageCheckRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public ExtinctStageCheckRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.ExtinctStageCheckRequest; }
+        }
+    }
+}

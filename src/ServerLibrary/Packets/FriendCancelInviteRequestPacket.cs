@@ -1,0 +1,22 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Withdraws a sent friend invite.
+    /// </summary>
+    internal class FriendCancelInviteRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public UserID InviteeUserID;
+
+        public FriendCancelInviteRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.FriendCancelInviteRequest; }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Asks to remove a friend.
+    /// </summary>
+    internal class FriendDeleteRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public UserID DeleteUserID;
+
+        public FriendDeleteRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.FriendDeleteRequest; }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Sends a friend invite to a user.
+    /// </summary>
+    internal class FriendInviteRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public UserID InviteUserID;
+
+        public FriendInviteRequestPacket()
+        {}
+
+        public PacketID ID
+        {
+            get { return PacketID.FriendInviteRequest; }
+        }
+    }
+}

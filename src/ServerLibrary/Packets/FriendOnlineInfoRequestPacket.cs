@@ -1,0 +1,20 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Payload-free request for the friend list.
+    /// </summary>
+    internal class FriendOnlineInfoRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public FriendOnlineInfoRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.FriendOnlineInfoRequest; }
+        }
+    }
+}

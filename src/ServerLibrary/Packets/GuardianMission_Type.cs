@@ -1,0 +1,11 @@
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Guardian mission kinds, implicitly numbered from zero.
+    /// </summary>
+    public enum GuardianMission_Type
+    {
+        Main,
+        Sub
+    }
+}

@@ -1,0 +1,12 @@
+namespace ServerLibrary.Packets
+{
+	/// <summary>
+	/// Guild-level score pairing rank score with buff zone task score.
+	/// </summary>
+	public struct GuildScore
+    {
+        public GuildID GuildID;
+        public long RankScore;
+        public long BuffZoneTaskScore;
+    }
+}

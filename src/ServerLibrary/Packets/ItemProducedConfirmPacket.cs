@@ -1,0 +1,45 @@
+using ServerLibrary.Packets;
+using ServerLibrary;
+using ServerLibraryCommon;
+using ServerLibrary.Data;
+using ServerLibrary.UserData;
+
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Reply to a production request, returning the consumed materials, the produced items and the
+  /// gold and gem balances.
+  /// </summary>
+  class ItemProducedConfirmPacket : IPacket, ISuccessCheckPacket {
+    public enum ResultType {
+      SUCCESS
+    }
+
+    public ResultType Result;
+    public ItemID[] ItemMaterialIDs;
+    public StackInventoryItem[] MaterialInfos;
+    public ItemID SeedItemID;
+    public InventoryItem[] InventoryItems;
+    public StackInventoryItem[] StackInventoryItems;
+    public Gold Gold;
+    public Gem Gem;
+
+
+    public PacketID ID {
+      get {
+        return PacketID.ItemProducedConfirm;
+      }
+    }
+
+    public bool IsSuccess {
+      get {
+        return this.Result == ResultType.SUCCESS;
+      }
+    }
+
+    public int MessageIndex {
+      get {
+        return (int)Result;
+      }
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using ServerLibrary.Packets;
+using ServerLibrary;
+using ServerLibraryCommon;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Claims an item of ItemType from the mail numbered MailNO.
+    /// </summary>
+    public class ItemSelectedRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public long MailNO;
+        public ItemType ItemType;
+
+        public PacketID ID
+        {
+            get { return PacketID.ItemSelectedRequest; }
+        }
+    }
+}

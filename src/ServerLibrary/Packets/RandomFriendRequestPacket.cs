@@ -1,0 +1,20 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Payload-free request for friend suggestions.
+    /// </summary>
+    internal class RandomFriendRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public RandomFriendRequestPacket()
+        {}
+
+        public PacketID ID
+        {
+            get { return PacketID.RandomFriendRequest; }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Accepts the friend request from AcceptUserID.
+    /// </summary>
+    internal class RequestFriendAcceptRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public UserID AcceptUserID;
+
+        public RequestFriendAcceptRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.RequestFriendAcceptRequest; }
+        }
+    }
+}

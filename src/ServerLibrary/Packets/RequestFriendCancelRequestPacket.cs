@@ -1,0 +1,22 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Declines the friend request from CancelUserID.
+    /// </summary>
+    internal class RequestFriendCancelRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public UserID CancelUserID;
+
+        public RequestFriendCancelRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.RequestFriendCancelRequest; }
+        }
+    }
+}

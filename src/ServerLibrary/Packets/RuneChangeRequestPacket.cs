@@ -1,0 +1,18 @@
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibraryCommon;
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Swaps the rune StackItemTableID for TargetStackItemTableID.
+  /// </summary>
+  class RuneChangeRequestPacket : AbstractRequestPacket, IPacket {
+    public StackItemTableID StackItemTableID;
+    public StackItemTableID TargetStackItemTableID;
+
+    public PacketID ID {
+      get {
+        return PacketID.RuneChangeRequest;
+      }
+    }
+  }
+}

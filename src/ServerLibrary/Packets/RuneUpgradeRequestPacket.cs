@@ -1,0 +1,20 @@
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibraryCommon;
+
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Upgrades a rune using the material runes, ProductCount times.
+  /// </summary>
+  class RuneUpgradeRequestPacket : AbstractRequestPacket, IPacket {
+    public StackItemTableID StackItemTableID;
+    public StackItemTableID[] MaterialStackItemTableIDs;
+    public int ProductCount;
+
+    public PacketID ID {
+      get {
+        return PacketID.RuneUpgradeRequest;
+      }
+    }
+  }
+}

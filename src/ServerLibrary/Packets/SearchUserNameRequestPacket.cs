@@ -1,0 +1,22 @@
+using ServerLibrary;
+
+using P31RestNetworkLib;
+
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Looks up a user by exact name text.
+    /// </summary>
+    internal class SearchUserNameRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public string Name;
+
+        public SearchUserNameRequestPacket()
+        { }
+
+        public PacketID ID
+        {
+            get { return PacketID.SearchUserNameRequest; }
+        }
+    }
+}

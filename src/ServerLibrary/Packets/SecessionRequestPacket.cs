@@ -1,0 +1,17 @@
+namespace ServerLibrary.Packets
+{
+    /// <summary>
+    /// Withdrawal request with no fields.
+    /// </summary>
+    public class SecessionRequestPacket : AbstractRequestPacket, IPacket
+    {
+        public SecessionRequestPacket()
+        {
+        }
+
+        public PacketID ID
+        {
+            get { return PacketID.SecessionRequest; }
+        }
+    }
+}

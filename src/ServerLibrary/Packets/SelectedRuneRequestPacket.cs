@@ -1,0 +1,18 @@
+using ServerLibrary.Packets;
+using ServerLibrary;
+using ServerLibraryCommon;
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Claims the rune at the byte Position of the mail numbered MailNO.
+  /// </summary>
+  class SelectedRuneRequestPacket : AbstractRequestPacket, IPacket {
+    public long MailNO;
+    public byte Position;
+
+    public PacketID ID {
+      get {
+        return PacketID.SelectedRuneRequest;
+      }
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibraryCommon;
+
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Places stack item StackItemTableID into socket AppendPos, a byte index, of ItemID.
+  /// </summary>
+  class SocketItemAppendRequestPacket : AbstractRequestPacket, IPacket {
+    public ItemID ItemID;
+    public byte AppendPos;
+    public StackItemTableID StackItemTableID;
+
+    public PacketID ID {
+      get {
+        return PacketID.SocketItemAppendRequest;
+      }
+    }
+  }
+}

@@ -1,0 +1,18 @@
+using ServerLibrary.Packets;
+using ServerLibrary;
+using ServerLibraryCommon;
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Socket positions to empty, one byte each.
+  /// </summary>
+  class SocketItemRemoveRequestPacket : AbstractRequestPacket, IPacket {
+    public ItemID ItemID;
+    public byte[] RemovePoss;
+
+    public PacketID ID {
+      get {
+        return PacketID.SocketItemRemoveRequest;
+      }
+    }
+  }
+}

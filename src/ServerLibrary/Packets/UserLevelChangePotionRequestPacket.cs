@@ -1,0 +1,17 @@
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibraryCommon;
+namespace ServerLibrary.Packets {
+  /// <summary>
+  /// Uses the level-change potion identified by its table ID.
+  /// </summary>
+  class UserLevelChangePotionRequestPacket : AbstractRequestPacket, IPacket {
+    public StackItemTableID StackItemTableID;
+
+    public PacketID ID {
+      get {
+        return PacketID.UserLevelChangePotionRequest;
+      }
+    }
+  }
+}

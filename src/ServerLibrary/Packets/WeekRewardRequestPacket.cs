@@ -1,0 +1,32 @@
+using Assets.Script.Engine.Network;
+using Assets.Script.Engine;
+using UnityEngine;
+
+namespace ServerLibrary.Packets
+{
+    public class WeekRewardRequestPacket : AbstractRequestPacket, IPacket
+    {
+        #region IPacket member
+        public PacketID ID
+        {
+            get { return PacketID.WeekRewardRequest; }
+        }
+        #endregion
+
+        /// <summary>
+        /// The parameterless constructor below is also needed for deserialization.
+        /// </summary>
+        public WeekRewardRequestPacket(RankType rankType)
+        {
+            this.RankType = rankType;
+        }
+
+        public WeekRewardRequestPacket()
+        {
+        }
+        /// <summary>
+        /// Which ranking the weekly reward is requested for.
+        /// </summary>
+        public RankType RankType;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+    /// <summary>
+    /// Declared at global scope and byte-sized.
+    /// </summary>
+    public enum ShopType : byte
+    {
+        Normal,
+        BlackMarket,
+        Guild
+    }

@@ -1,0 +1,17 @@
+using Assets.Script;
+using Assets.Script.BattleLogicScript.AttackScriptHelper;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using Assets.Script.GuiSystem_New;
+using ServerLibrary.Packets;
+using UnityEngine;
+
+/// <summary>
+/// The interaction kinds passed back by CombatHUDInteractionController after its delay.
+/// </summary>
+public enum SkillButtonInteractionType
+{
+	Press,
+	Release,
+	DoubleClick
+}

@@ -1,0 +1,11 @@
+namespace com.adjust.sdk
+{
+	/// <summary>
+	/// Adjust SDK environment: sandbox or production.
+	/// </summary>
+	public enum AdjustEnvironment
+	{
+		Sandbox,
+		Production
+	}
+}
