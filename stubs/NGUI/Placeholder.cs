@@ -1,0 +1,1 @@
+// Stands in for the NGUI toolkit: see README.

@@ -1,0 +1,1 @@
+// Stands in for third-party SDKs (one folder each): see README.

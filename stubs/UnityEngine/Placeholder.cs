@@ -1,0 +1,2 @@
+// Stands in for the Unity engine (UnityEngine assembly): see README.
+namespace UnityEngine { }
