@@ -1,1 +1,0 @@
-// Stands in for the NGUI toolkit: see README.

@@ -1,0 +1,10 @@
+// Stands in for NGUI's UIRect: the common base of widgets and panels, holding an alpha.
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+    public abstract float alpha { get; set; }
+
+    public Transform cachedTransform { get { return transform; } }
+    public GameObject cachedGameObject { get { return gameObject; } }
+}

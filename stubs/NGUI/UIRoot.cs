@@ -1,0 +1,13 @@
+// Stands in for NGUI's UIRoot: the top of the UI, holding the virtual screen size.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+    public int manualWidth = 1280;
+    public int manualHeight = 720;
+
+    /// <summary>
+    /// The UI keeps its manual height whatever the screen.
+    /// </summary>
+    public int activeHeight { get { return manualHeight; } }
+}

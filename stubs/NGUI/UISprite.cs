@@ -1,0 +1,26 @@
+// Stands in for NGUI's UISprite: a widget naming a sprite of an atlas.
+using UnityEngine;
+
+public class UISprite : UIBasicSprite
+{
+    [SerializeField] UIAtlas mAtlas;
+    [SerializeField] string mSpriteName;
+
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set { mAtlas = value; }
+    }
+
+    public string spriteName
+    {
+        get { return mSpriteName; }
+        set { mSpriteName = value; }
+    }
+
+    public override Texture mainTexture
+    {
+        get { return mAtlas != null && mAtlas.spriteMaterial != null ? mAtlas.spriteMaterial.mainTexture : null; }
+        set { }
+    }
+}
