@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.WaitForEndOfFrame.
+namespace UnityEngine
+{
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+}

@@ -1,2 +1,0 @@
-// Stands in for the Unity engine (UnityEngine assembly): see README.
-namespace UnityEngine { }
