@@ -27,11 +27,11 @@ public class EventDelegate
             get
             {
                 if (obj == null) return null;
-                if (string.IsNullOrEmpty(field)) return obj;
+                if (string.IsNullOrEmpty(this.field)) return obj;
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                FieldInfo fi = obj.GetType().GetField(field, flags);
+                FieldInfo fi = obj.GetType().GetField(this.field, flags);
                 if (fi != null) return fi.GetValue(obj);
-                PropertyInfo pi = obj.GetType().GetProperty(field, flags);
+                PropertyInfo pi = obj.GetType().GetProperty(this.field, flags);
                 return pi != null ? pi.GetValue(obj, null) : null;
             }
         }
