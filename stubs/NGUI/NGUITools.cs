@@ -82,13 +82,18 @@ public static class NGUITools
 
     public static T FindInParents<T>(GameObject go) where T : Component
     {
+        return go != null ? go.GetComponentInParent<T>() : null;
+    }
+
+    /// <summary>
+    /// The object's own component of type T, or null. Unlike GetComponent, it never fills in a component
+    /// on a placeholder object, so a search finds only what is there.
+    /// </summary>
+    internal static T Existing<T>(GameObject go) where T : Component
+    {
         if (go == null) return null;
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            T comp = t.GetComponent<T>();
-            if (comp != null) return comp;
-        }
-        return null;
+        T[] comps = go.GetComponents<T>();
+        return comps.Length > 0 ? comps[0] : null;
     }
 
     public static T FindInParents<T>(Transform trans) where T : Component
@@ -130,7 +135,7 @@ public static class NGUITools
     public static int AdjustDepth(GameObject go, int adjustment)
     {
         if (go == null) return 0;
-        UIPanel panel = go.GetComponent<UIPanel>();
+        UIPanel panel = Existing<UIPanel>(go);
         if (panel != null)
         {
             foreach (UIPanel p in go.GetComponentsInChildren<UIPanel>(true)) p.depth = p.depth + adjustment;
@@ -148,8 +153,8 @@ public static class NGUITools
     public static void UpdateWidgetCollider(GameObject go)
     {
         if (go == null) return;
-        BoxCollider box = go.GetComponent<BoxCollider>();
-        UIWidget w = go.GetComponent<UIWidget>();
+        BoxCollider box = Existing<BoxCollider>(go);
+        UIWidget w = Existing<UIWidget>(go);
         if (box == null || w == null) return;
         Vector3[] c = w.localCorners;
         box.center = (c[0] + c[2]) * 0.5f;

@@ -12,12 +12,12 @@ public class TweenColor : UITweener
     {
         get
         {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
+            if (mWidget == null) mWidget = NGUITools.Existing<UIWidget>(gameObject);
             return mWidget != null ? mWidget.color : Color.white;
         }
         set
         {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
+            if (mWidget == null) mWidget = NGUITools.Existing<UIWidget>(gameObject);
             if (mWidget != null) mWidget.color = value;
         }
     }

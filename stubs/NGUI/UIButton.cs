@@ -22,7 +22,7 @@ public class UIButton : UIButtonColor
         {
             if (mNormalSprite == null)
             {
-                UISprite sprite = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+                UISprite sprite = tweenTarget != null ? NGUITools.Existing<UISprite>(tweenTarget) : null;
                 if (sprite != null) mNormalSprite = sprite.spriteName;
             }
             return mNormalSprite;
@@ -30,7 +30,7 @@ public class UIButton : UIButtonColor
         set
         {
             mNormalSprite = value;
-            UISprite sprite = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+            UISprite sprite = tweenTarget != null ? NGUITools.Existing<UISprite>(tweenTarget) : null;
             if (sprite != null && isEnabled) sprite.spriteName = value;
         }
     }
@@ -39,7 +39,7 @@ public class UIButton : UIButtonColor
     {
         string normal = normalSprite;
         base.UpdateColor(shouldBeEnabled);
-        UISprite sprite = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+        UISprite sprite = tweenTarget != null ? NGUITools.Existing<UISprite>(tweenTarget) : null;
         if (sprite == null) return;
         if (!shouldBeEnabled && !string.IsNullOrEmpty(disabledSprite)) sprite.spriteName = disabledSprite;
         else if (shouldBeEnabled && normal != null) sprite.spriteName = normal;

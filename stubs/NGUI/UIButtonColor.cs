@@ -41,7 +41,7 @@ public class UIButtonColor : MonoBehaviour
 
     protected UIWidget targetWidget
     {
-        get { return tweenTarget != null ? tweenTarget.GetComponent<UIWidget>() : null; }
+        get { return tweenTarget != null ? NGUITools.Existing<UIWidget>(tweenTarget) : null; }
     }
 
     protected void Init()
@@ -60,13 +60,13 @@ public class UIButtonColor : MonoBehaviour
         get
         {
             if (!enabled) return false;
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Existing<Collider>(gameObject);
             return col == null || col.enabled;
         }
         set
         {
             if (isEnabled == value) return;
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Existing<Collider>(gameObject);
             if (col != null) col.enabled = value;
             else enabled = value;
             UpdateColor(value);

@@ -23,4 +23,15 @@ public class UISprite : UIBasicSprite
         get { return mAtlas != null && mAtlas.spriteMaterial != null ? mAtlas.spriteMaterial.mainTexture : null; }
         set { }
     }
+
+    /// <summary>
+    /// Takes the size of the sprite in its atlas, when the atlas has it.
+    /// </summary>
+    public override void MakePixelPerfect()
+    {
+        UISpriteData sprite = mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+        if (sprite == null) return;
+        width = sprite.width;
+        height = sprite.height;
+    }
 }

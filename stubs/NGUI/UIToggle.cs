@@ -34,7 +34,7 @@ public class UIToggle : MonoBehaviour
     {
         get
         {
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Existing<Collider>(gameObject);
             return col == null || col.enabled;
         }
     }
