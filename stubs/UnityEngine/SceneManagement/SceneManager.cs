@@ -81,6 +81,8 @@ namespace UnityEngine.SceneManagement
             return new Scene(0);
         }
 
+        internal static int GetBuildIndex(string name) { return IndexOf(name); }
+
         static int IndexOf(string name)
         {
             int index = s_builds.FindIndex(b => b.Key == name || name.EndsWith("/" + b.Key) || name == b.Key + ".unity");
