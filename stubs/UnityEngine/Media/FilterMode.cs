@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: UnityEngine.FilterMode.
+namespace UnityEngine
+{
+    public enum FilterMode { Point, Bilinear, Trilinear }
+}

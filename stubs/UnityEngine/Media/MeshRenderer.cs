@@ -1,0 +1,7 @@
+// Stands in for the Unity engine: UnityEngine.MeshRenderer (nothing is drawn).
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}

@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: UnityEngine.Rendering.DefaultReflectionMode.
+namespace UnityEngine.Rendering
+{
+    public enum DefaultReflectionMode { Skybox, Custom }
+}
