@@ -101,9 +101,12 @@ public static class NGUITools
         return trans != null ? FindInParents<T>(trans.gameObject) : null;
     }
 
+    /// <summary>
+    /// Every component of type T on an active object.
+    /// </summary>
     public static T[] FindActive<T>() where T : Component
     {
-        return Object.FindObjectsOfType(typeof(T)) as T[];
+        return Object.FindObjectsOfType<T>();
     }
 
     /// <summary>

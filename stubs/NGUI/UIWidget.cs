@@ -37,6 +37,24 @@ public class UIWidget : UIRect
         set { mColor.a = value; }
     }
 
+    /// <summary>
+    /// The alpha as seen: the widget's times that of every panel above it.
+    /// </summary>
+    public float finalAlpha
+    {
+        get
+        {
+            float a = mColor.a;
+            foreach (UIPanel p in GetComponentsInParent<UIPanel>(true)) a *= p.alpha;
+            return a;
+        }
+    }
+
+    /// <summary>
+    /// On screen: enabled, on an active object, and not fully transparent.
+    /// </summary>
+    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
+
     public Pivot pivot
     {
         get { return mPivot; }
