@@ -80,15 +80,6 @@ public class EventDelegate
 
     public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
-    public bool isEnabled
-    {
-        get
-        {
-            if (mCallback != null) return true;
-            return mTarget != null && mTarget.enabled;
-        }
-    }
-
     void Set(Callback call)
     {
         Clear();
@@ -176,11 +167,6 @@ public class EventDelegate
         return name != null ? name.GetHashCode() : 0;
     }
 
-    public override string ToString()
-    {
-        return (target != null ? target.GetType().Name : "null") + "/" + methodName;
-    }
-
     /// <summary>
     /// Runs each delegate of the list in order; one-shot delegates are removed after running.
     /// A delegate may change the list while it runs.
@@ -223,13 +209,6 @@ public class EventDelegate
         return del;
     }
 
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -266,11 +245,5 @@ public class EventDelegate
             }
         }
         return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return false;
-        return list.Remove(ev);
     }
 }

@@ -7,8 +7,6 @@ public class UIButton : UIButtonColor
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string hoverSprite;
-    public string pressedSprite;
     public string disabledSprite;
 
     [SerializeField] string mNormalSprite;

@@ -7,7 +7,6 @@ public class UIProgressBar : MonoBehaviour
     public static UIProgressBar current;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public int numberOfSteps = 0;
 
     [SerializeField] protected UIWidget mFG;
     [SerializeField] protected UIWidget mBG;
@@ -19,29 +18,18 @@ public class UIProgressBar : MonoBehaviour
         set { mFG = value; }
     }
 
-    public UIWidget backgroundWidget
-    {
-        get { return mBG; }
-        set { mBG = value; }
-    }
-
     /// <summary>
-    /// Clamped to 0..1 and, with steps, snapped to the nearest step.
+    /// Clamped to 0..1; a change runs onChange with UIProgressBar.current set.
     /// </summary>
     public float value
     {
-        get
-        {
-            if (numberOfSteps > 1) return Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
-            return mValue;
-        }
+        get { return mValue; }
         set
         {
             float val = Mathf.Clamp01(value);
             if (mValue == val) return;
-            float before = this.value;
             mValue = val;
-            if (before != this.value && current == null)
+            if (current == null)
             {
                 current = this;
                 try

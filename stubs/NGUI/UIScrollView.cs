@@ -16,8 +16,6 @@ public class UIScrollView : MonoBehaviour
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
     public UIProgressBar horizontalScrollBar;
     public UIProgressBar verticalScrollBar;
-    public OnDragNotification onDragStarted;
-    public OnDragNotification onDragFinished;
     public OnDragNotification onStoppedMoving;
 
     UIPanel mPanel;
@@ -49,14 +47,6 @@ public class UIScrollView : MonoBehaviour
         UIPanel p = panel;
         if (p != null) p.clipOffset = p.clipOffset - new Vector2(relative.x, relative.y);
         UpdateScrollbars();
-    }
-
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        Transform parent = transform.parent;
-        Vector3 a = parent != null ? parent.InverseTransformPoint(absolute) : absolute;
-        Vector3 b = parent != null ? parent.InverseTransformPoint(Vector3.zero) : Vector3.zero;
-        MoveRelative(a - b);
     }
 
     /// <summary>
@@ -116,15 +106,13 @@ public class UIScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// The host's drag: moves the content, keeps it within bounds, then sends the drag and stop notifications.
+    /// The host's drag: moves the content, keeps it within bounds, then sends onStoppedMoving.
     /// </summary>
     public void Drag(Vector2 delta)
     {
         if (!enabled) return;
-        if (onDragStarted != null) onDragStarted();
         MoveRelative(new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f));
         RestrictWithinBounds(true);
-        if (onDragFinished != null) onDragFinished();
         if (onStoppedMoving != null) onStoppedMoving();
     }
 

@@ -18,12 +18,6 @@ public class UISprite : UIBasicSprite
         set { mSpriteName = value; }
     }
 
-    public override Texture mainTexture
-    {
-        get { return mAtlas != null && mAtlas.spriteMaterial != null ? mAtlas.spriteMaterial.mainTexture : null; }
-        set { }
-    }
-
     /// <summary>
     /// Takes the size of the sprite in its atlas, when the atlas has it.
     /// </summary>

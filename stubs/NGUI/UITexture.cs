@@ -4,18 +4,11 @@ using UnityEngine;
 public class UITexture : UIBasicSprite
 {
     [SerializeField] Texture mTexture;
-    [SerializeField] Material mMat;
 
-    public override Texture mainTexture
+    public Texture mainTexture
     {
-        get { return mTexture != null ? mTexture : (mMat != null ? mMat.mainTexture : null); }
+        get { return mTexture; }
         set { mTexture = value; }
-    }
-
-    public Material material
-    {
-        get { return mMat; }
-        set { mMat = value; }
     }
 
     public override void MakePixelPerfect()

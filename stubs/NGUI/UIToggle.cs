@@ -39,13 +39,6 @@ public class UIToggle : MonoBehaviour
         }
     }
 
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle toggle in list)
-            if (toggle != null && toggle.group == group && toggle.mIsActive) return toggle;
-        return null;
-    }
-
     void OnEnable()
     {
         if (!list.Contains(this)) list.Add(this);

@@ -56,12 +56,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     protected virtual void Start()
     {
         Update();
@@ -178,13 +172,6 @@ public abstract class UITweener : MonoBehaviour
         if (!forward) mAmountPerDelta = -mAmountPerDelta;
         enabled = true;
         Update();
-    }
-
-    public void Toggle()
-    {
-        if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-        else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        enabled = true;
     }
 
     /// <summary>

@@ -81,10 +81,6 @@ public class UIWidget : UIRect
         set { mDepth = value; }
     }
 
-    public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-
-    public virtual Texture mainTexture { get { return null; } set { } }
-
     /// <summary>
     /// Bottom-left, top-left, top-right, bottom-right in the widget's own space.
     /// </summary>
@@ -118,6 +114,4 @@ public class UIWidget : UIRect
     }
 
     public virtual void MakePixelPerfect() { }
-
-    public virtual void MarkAsChanged() { }
 }
