@@ -9,7 +9,6 @@ public class UITable : MonoBehaviour
     public int columns = 0;
     public Vector2 padding = Vector2.zero;
     public bool hideInactive = true;
-    public bool sorting = false;
     public OnReposition onReposition;
 
     /// <summary>
@@ -28,7 +27,6 @@ public class UITable : MonoBehaviour
             Transform t = transform.GetChild(i);
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
         }
-        if (sorting) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         return list;
     }
 
