@@ -1,0 +1,12 @@
+// Stands in for the Unity engine: UnityEngine.NavMeshHit, what a nav mesh query found.
+namespace UnityEngine
+{
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public int mask { get; set; }
+        public bool hit { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: UnityEngine.LightShadows.
+namespace UnityEngine
+{
+    public enum LightShadows { None, Hard, Soft }
+}

@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: UnityEngine.QueryTriggerInteraction.
+namespace UnityEngine
+{
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+}
