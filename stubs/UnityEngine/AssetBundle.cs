@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) { return LoadFromFileAsync(path); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(LoadFromMemory(binary)); }
 
         TextAsset FindText(string assetName)
         {
@@ -71,8 +70,6 @@ namespace UnityEngine
                 assets.Add(LoadAsset(name, typeof(TextAsset)));
             return assets.ToArray();
         }
-
-        public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest(LoadAllAssets()); }
 
         public void Unload(bool unloadAllLoadedObjects)
         {

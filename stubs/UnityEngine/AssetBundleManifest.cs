@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
-        public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
 
         // The hash of a bundle follows its size and write time, so a changed file reads as a new version.
         public Hash128 GetAssetBundleHash(string assetBundleName)

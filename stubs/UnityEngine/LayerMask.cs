@@ -28,8 +28,6 @@ namespace UnityEngine
             return System.Array.IndexOf(s_names, layerName);
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -33,7 +33,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_transform; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
         public SceneManagement.Scene scene { get { return new SceneManagement.Scene(m_scene); } }
         public bool activeSelf { get { return m_activeSelf; } }
@@ -58,12 +57,6 @@ namespace UnityEngine
                 return;
             m_activeSelf = value;
             Engine.Sync(this);
-        }
-
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform t in m_transform.SelfAndDescendants())
-                t.m_gameObject.SetActive(state);
         }
 
         internal void Attach(Component c)
@@ -214,12 +207,6 @@ namespace UnityEngine
                         received |= Messages.Send(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                t.m_gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }

@@ -30,12 +30,8 @@ namespace UnityEngine.SceneManagement
         static int s_active;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static int ActiveHandle { get { return s_active; } }
-        public static int sceneCount { get { return s_loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_builds.Count; } }
 
         internal static void Register(string name, Action build)
         {
@@ -60,18 +56,6 @@ namespace UnityEngine.SceneManagement
         internal static bool IsLoaded(int handle) { return handle == DontDestroyHandle || s_loaded.Exists(x => x.m_handle == handle); }
 
         public static Scene GetActiveScene() { return new Scene(s_active); }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!s_loaded.Exists(x => x.m_handle == scene.handle))
-                return false;
-            Scene old = GetActiveScene();
-            s_active = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index) { return new Scene(s_loaded[index].m_handle); }
 
         public static Scene GetSceneByName(string name)
         {
@@ -119,23 +103,10 @@ namespace UnityEngine.SceneManagement
         public static bool UnloadScene(int sceneBuildIndex) { return Unload(Find(sceneBuildIndex)); }
         public static bool UnloadScene(Scene scene) { return Unload(scene); }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return Done(Unload(GetSceneByName(sceneName))); }
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return Done(Unload(Find(sceneBuildIndex))); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Done(Unload(scene)); }
-
         static Scene Find(int buildIndex)
         {
             Loaded l = s_loaded.Find(x => x.m_buildIndex == buildIndex);
             return new Scene(l == null ? 0 : l.m_handle);
-        }
-
-        static AsyncOperation Done(bool ok)
-        {
-            if (!ok)
-                return null;
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         static bool Unload(Scene scene)
@@ -148,7 +119,6 @@ namespace UnityEngine.SceneManagement
             s_loaded.Remove(l);
             if (s_active == l.m_handle)
                 s_active = s_loaded.Count > 0 ? s_loaded[0].m_handle : 0;
-            sceneUnloaded?.Invoke(scene);
             return true;
         }
 
@@ -188,8 +158,6 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject root in scene.GetRootGameObjects())
                 Engine.Sync(root);
             sceneLoaded?.Invoke(scene, mode);
-            if (s_active == l.m_handle)
-                activeSceneChanged?.Invoke(new Scene(previous), scene);
         }
 
         // Called once a frame: completes the loads asked for.
