@@ -54,7 +54,7 @@ namespace UnityEngine
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
                     if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
                         continue;
@@ -66,7 +66,7 @@ namespace UnityEngine
                         f.SetValue(c, Child(c.gameObject, f.Name));
                     else if (ft == typeof(Transform))
                         f.SetValue(c, Child(c.gameObject, f.Name).transform);
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface)
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface && !ft.IsInstanceOfType(c))
                         f.SetValue(c, AddFilled(Child(c.gameObject, f.Name), ft, depth + 1));
                     else if (ft == typeof(TextAsset))
                         f.SetValue(c, Assets.TextFile(f.Name) ?? Assets.TextFile(f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name) ?? new TextAsset(""));
