@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: UnityEngine.FontStyle.
+namespace UnityEngine
+{
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+}

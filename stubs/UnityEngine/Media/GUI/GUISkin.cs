@@ -1,0 +1,11 @@
+// Stands in for the Unity engine: UnityEngine.GUISkin, the styles of the immediate-mode GUI (nothing is drawn).
+namespace UnityEngine
+{
+    public class GUISkin : Object
+    {
+        public GUIStyle label { get; set; } = new GUIStyle { name = "label", wordWrap = true };
+        public GUIStyle button { get; set; } = new GUIStyle { name = "button", alignment = TextAnchor.MiddleCenter };
+        public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
+        public GUIStyle box { get; set; } = new GUIStyle { name = "box", alignment = TextAnchor.UpperCenter };
+    }
+}

@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: UnityEngine.FullScreenMovieControlMode.
+namespace UnityEngine
+{
+    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+}
