@@ -32,6 +32,9 @@ namespace UnityEngine
         static Component AddFilled(GameObject go, Type type, int depth)
         {
             Component c;
+            bool asset = go.m_isAsset && !Engine.CreatingAssets;
+            if (asset)
+                Engine.BeginAssets();
             Engine.BeginDefer();
             try
             {
@@ -42,6 +45,8 @@ namespace UnityEngine
             finally
             {
                 Engine.EndDefer();
+                if (asset)
+                    Engine.EndAssets();
             }
             if (!go.m_isAsset)
                 Engine.Sync(go);
