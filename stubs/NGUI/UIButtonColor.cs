@@ -24,20 +24,6 @@ public class UIButtonColor : MonoBehaviour
         }
     }
 
-    public Color defaultColor
-    {
-        get
-        {
-            Init();
-            return mDefaultColor;
-        }
-        set
-        {
-            Init();
-            mDefaultColor = value;
-        }
-    }
-
     protected UIWidget targetWidget
     {
         get { return tweenTarget != null ? NGUITools.Existing<UIWidget>(tweenTarget) : null; }

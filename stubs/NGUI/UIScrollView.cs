@@ -19,6 +19,7 @@ public class UIScrollView : MonoBehaviour
     public OnDragNotification onStoppedMoving;
 
     UIPanel mPanel;
+    bool mIgnoreCallbacks = false;
 
     public UIPanel panel
     {
@@ -27,6 +28,23 @@ public class UIScrollView : MonoBehaviour
             if (mPanel == null) mPanel = GetComponent<UIPanel>();
             return mPanel;
         }
+    }
+
+    void Start()
+    {
+        if (horizontalScrollBar != null) EventDelegate.Add(horizontalScrollBar.onChange, OnScrollBar);
+        if (verticalScrollBar != null) EventDelegate.Add(verticalScrollBar.onChange, OnScrollBar);
+    }
+
+    /// <summary>
+    /// A bar moved by someone else than the scroll view moves the view to match.
+    /// </summary>
+    void OnScrollBar()
+    {
+        if (mIgnoreCallbacks) return;
+        float x = horizontalScrollBar != null ? horizontalScrollBar.value : 0f;
+        float y = verticalScrollBar != null ? verticalScrollBar.value : 0f;
+        SetDragAmount(x, y, false);
     }
 
     /// <summary>
@@ -125,10 +143,12 @@ public class UIScrollView : MonoBehaviour
         if (p == null) return;
         Bounds b = bounds;
         Vector4 clip = p.finalClipRegion;
+        mIgnoreCallbacks = true;
         if (horizontalScrollBar != null)
             UpdateScrollbar(horizontalScrollBar, b.min.x, b.max.x, clip.x - clip.z * 0.5f, clip.x + clip.z * 0.5f, false);
         if (verticalScrollBar != null)
             UpdateScrollbar(verticalScrollBar, b.min.y, b.max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f, true);
+        mIgnoreCallbacks = false;
     }
 
     static void UpdateScrollbar(UIProgressBar bar, float contentMin, float contentMax, float viewMin, float viewMax, bool inverted)
