@@ -1,7 +1,9 @@
 // Stands in for NGUI's EventDelegate: a callback or a MonoBehaviour method called by name, with its parameters.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 [Serializable]
@@ -118,7 +120,8 @@ public class EventDelegate
     }
 
     /// <summary>
-    /// Calls the callback, or the named method with the parameters' values. False when there is nothing to call.
+    /// Calls the callback, or the named method with the parameters' values (a method returning IEnumerator runs
+    /// as a coroutine of the target). False when there is nothing to call.
     /// </summary>
     public bool Execute()
     {
@@ -139,11 +142,12 @@ public class EventDelegate
         for (int i = 0; i < ps.Length; ++i) args[i] = ps[i].value;
         try
         {
-            mi.Invoke(mTarget, args);
+            IEnumerator routine = mi.Invoke(mTarget, args) as IEnumerator;
+            if (routine != null) mTarget.StartCoroutine(routine);
         }
-        catch (TargetInvocationException e)
+        catch (TargetInvocationException e) when (e.InnerException != null)
         {
-            throw e.InnerException ?? e;
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
         return true;
     }
