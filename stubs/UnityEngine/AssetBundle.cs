@@ -45,7 +45,7 @@ namespace UnityEngine
         {
             if (m_unloaded)
                 return null;
-            if (type == typeof(AssetBundleManifest))
+            if (type == typeof(AssetBundleManifest) || name == "AssetBundleManifest")
                 return new AssetBundleManifest(m_path) { name = "AssetBundleManifest" };
             return Assets.Load(name, type, FindText);
         }

@@ -82,11 +82,26 @@ namespace UnityEngine
             return null;
         }
 
+        // The kind of asset a name like "ui/icon.png" stands for, when the caller asks for any Object.
+        static Type FromExtension(string name)
+        {
+            switch (Path.GetExtension(name).ToLowerInvariant())
+            {
+                case ".prefab": return typeof(GameObject);
+                case ".png": case ".jpg": case ".tga": case ".psd": return typeof(Texture2D);
+                case ".mat": return typeof(Material);
+                case ".wav": case ".ogg": case ".mp3": return typeof(AudioClip);
+                case ".controller": return typeof(RuntimeAnimatorController);
+                case ".anim": return typeof(AnimationClip);
+                default: return typeof(Object);
+            }
+        }
+
         // What the engine would load for that name: a registered asset, a text file, else a blank placeholder.
         internal static Object Load(string name, Type type, Func<string, TextAsset> findText)
         {
-            if (type == null)
-                type = typeof(Object);
+            if (type == null || type == typeof(Object))
+                type = FromExtension(name);
             Object found = As(Registered(name), type);
             if (found != null)
                 return found;
@@ -103,6 +118,10 @@ namespace UnityEngine
                 blank = Placeholders.Prefab(Leaf(StripExtension(name)), type);
             else if (type == typeof(TextAsset))
                 blank = new TextAsset(Leaf(StripExtension(name)), new byte[0]);
+            else if (type.IsAssignableFrom(typeof(Texture2D)))
+                blank = new Texture2D(2, 2) { name = Leaf(StripExtension(name)) };
+            else if (type == typeof(Material))
+                blank = new Material((Shader)null) { name = Leaf(StripExtension(name)) };
             else if (!type.IsAbstract)
             {
                 try
