@@ -70,9 +70,12 @@ namespace UnityEngine.SceneManagement
         static int IndexOf(string name)
         {
             int index = s_builds.FindIndex(b => b.Key == name || name.EndsWith("/" + b.Key) || name == b.Key + ".unity");
-            if (index < 0)
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-            return index;
+            if (index >= 0 || string.IsNullOrEmpty(name))
+                return index;
+            // A scene the host has not written loads empty, as missing art loads blank.
+            Debug.LogWarning("Scene '" + name + "' has no builder in the host; it loads empty.");
+            Register(name, () => { });
+            return s_builds.Count - 1;
         }
 
         public static void LoadScene(string sceneName) { LoadScene(IndexOf(sceneName), LoadSceneMode.Single); }
