@@ -1,4 +1,3 @@
-using Gameanalytics.Json;
 
 /// <summary>
 /// Values are implicit from 0; inserting a member shifts every later value.

@@ -1,6 +1,4 @@
-using B83.Win32;
 
-using ServerLibrary.Packets.AuthenticationMessage;
 
 using System;
 using System.Collections;

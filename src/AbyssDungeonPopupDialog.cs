@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIDefine;
 using ServerLibrary.Packets;
 
 /// <summary>

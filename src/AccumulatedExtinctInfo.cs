@@ -1,4 +1,3 @@
-using ClientDataLibrary;
 using ServerLibrary.Packets;
 
 /// <summary>

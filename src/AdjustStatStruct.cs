@@ -1,5 +1,4 @@
 using Assets.Script.Engine;
-using ServerLibrary.DataBase.Calulator;
 
 /// <summary>
 /// Flat stat values alongside percent modifiers for damage, critical and speed.

@@ -1,8 +1,5 @@
-using Assets.Script.Camera.Cinematic;
 using Assets.Script.Engine;
-using Assets.Script.Messaging;
 using ServerLibrary.Packets;
-using SetLibrary;
 using System;
 using UnityEngine;
 

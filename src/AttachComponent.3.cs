@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using Facebook;
-using Facebook.MiniJSON;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Player;
-using ServerLibrary.Enum;
-using AssetUtility;
 using Assets.Script.Engine;
 
 /*

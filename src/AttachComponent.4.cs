@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using EventHandler = KnightagePacket.EventHandler;
 
-using Assets.Script.AnimationEvents;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
-using Table;
 using Assets.Script;
 using UnityEngine;
 
@@ -15,9 +13,6 @@ using Time = UnityEngine.Time;
 using Vector3 = UnityEngine.Vector3;
 using Quaternion = UnityEngine.Quaternion;
 using Color = UnityEngine.Color;
-using UI;
-using P31RestKit;
-using Wizard;
 
 public partial class AttachComponent : MonoBehaviour
 {

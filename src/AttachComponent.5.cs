@@ -1,12 +1,8 @@
 using UnityEngine;
-using ServerLibrary.LobbyLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
-using ServerLibrary.Packets.PkcProtocol;
 using System;
-using ServerLibrary.Packets.CheckWar;
 using Assets.Script.Engine;
-using NewsLibrary.Packets;
 
 public partial class AttachComponent : MonoBehaviour
 {

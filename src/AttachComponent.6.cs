@@ -1,9 +1,3 @@
-using Assets.Script.Common.BundleLoader.DialogLoader;
-using Assets.Script.Common.DialogManager;
-using Assets.Script.Common.DialogManager.DialogMessage;
-using Assets.Script.Common.Localization;
-using Assets.Script.Common.LocalTable;
-using Teldetec.Framework.Stage;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,27 +1,13 @@
 using System;
-using Assets.Scripts.Info;
 using ServerLibrary.Packets;
-using Assets.Scripts.Instance;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script;
-using Assets.Map;
-using Assets.Scripts.Settings;
 using Assets.Script.Common;
 using System.Collections;
-using Assets.Content.Data.NotifyMessages;
-using Radical;
-using Radical.Episode;
-using LastSalvationServer_ClassLibrary.LastSalvationCommon;
 using SampleClassLibrary;
-using JetBrains.Annotations;
-using Assets.Scripts.Instance.Data;
-using Assets.Scripts.Contents.Radical.RadicalParsers;
 using ServerLibrary;
-using Assets.Scripts.Rewards;
-using Assets.Script.Datas;
-using Assets.Scripts.Radical;
 
 public partial class AttachComponent : MonoBehaviour
 {

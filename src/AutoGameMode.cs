@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gameanalytics.Json;
 
 /// <summary>
 /// None is 0, so default(AutoGameMode) means no auto play.

@@ -1,5 +1,3 @@
-using ClientCommon;
-using Ready.Client.Table;
 using UnityEngine;
 
 /// <summary>

@@ -3,14 +3,8 @@ using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Common;
-using Assets.Script.Common.Chunks.Item;
-using Assets.Script.Interface;
 using Assets.Script.Engine.AI;
 using Assets.Script.Engine.Effect;
-using Assets.Script.Common.Chunks.Effect;
-using Assets.Script.Common.Chunks.Chat;
-using Assets.Script.Common.Maths;
-using Assets.Script.Common.Stunt;
 
 public class CameraCutSceneEventReceiver : AbstractTriggerEventReceiver
 {

@@ -1,8 +1,3 @@
-using ClassLibrary;
-using ClassLibraryForClient;
-using GameDataHandler;
-using P31.API;
-using RudeGoblinGroup.Compression;
 using SampleClassLibrary;
 using ServerLibrary;
 using ServerLibrary.Packets;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script.Common;
-using Assets.Script.Interface;
-using Assets.Script.Common.Chunks.Chat;
 
 
 public class ChangeLightEventReceiver : AbstractTriggerEventReceiver

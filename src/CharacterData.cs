@@ -1,4 +1,3 @@
-using Assets.Script.Skill;
 using ServerLibrary.Packets;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using Assets.Script.Common;
-using Assets.Script.Network.UI;
-using Assets.Script.UILogic;
-using Assets.Script.UILogic.Data.MessageData;
 using UnityEngine;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;

@@ -2,7 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using Assets.Script.Common.Table;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using Assets.Script.Logic.Exploration;

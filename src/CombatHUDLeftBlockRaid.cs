@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Script.GameActions.TextMessages.Skills;
 
 /// <summary>
 /// Party bars for raids. Every bar starts hidden and is shown once data arrives for its slot.

@@ -7,7 +7,6 @@ using Assets.Script.Logic.Exploration;
 
 using UnityEngine;
 
-using Assets.Script.CombatLog;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Script.Character;
 using Assets.Script.Engine;
 using Assets.Script.Logic.Exploration;
-using NGUI.Galvitia;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ClientCommon;
-using Ready.Client.Table;
 
 public class CommonBuyButton : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Script.Interface;
 using Assets.Script.Engine;
 
 public class CooltimeResetEventReceiver : AbstractTriggerEventReceiver {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Engine.CreatureStateData;
 using Assets.Script.Engine.Effect;
 using ServerLibrary.Packets;
 using UnityEngine;

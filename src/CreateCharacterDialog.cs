@@ -1,7 +1,6 @@
 using System;
 
 using Assets.Script.Engine;
-using ServerLibrary.Packets.AuthenticationMessage;
 
 public class CreateCharacterDialog : DialogComponent
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
-using Assets.Script.Common.Chunks.Item;
 using Assets.Script.Common;
 using ServerLibrary.Packets;
-using Assets.Script.Interface;
 
 public class CreateMyStuntmanEventReceiver : AbstractTriggerEventReceiver
 {

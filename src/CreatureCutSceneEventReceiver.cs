@@ -3,8 +3,6 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script.Common;
-using Assets.Script.Interface;
-using Assets.Script.Common.Chunks.Chat;
 
 public class CreatureCutSceneEventReceiver : AbstractTriggerEventReceiver
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZNet.Data;
 using Assets.Script.Engine;
 
 public static class CreatureTypeHelper

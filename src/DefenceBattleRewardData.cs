@@ -1,5 +1,4 @@
 using ServerLibrary.Packets;
-using P31.Rest;
 
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using Patch;
-using ClientCommon;
 
 using ButtonType = EnumDefinition.MainButton;
 

@@ -4,7 +4,6 @@ using ServerLibrary.Packets;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TowerOfSaviors.Util;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,8 @@
-using P31RestKit;
 
 using UnityEngine;
 using System.Collections.Generic;
 
 using Assets.Script.Engine;
-using Assets.Script.Engine.UI;
 using ServerLibrary.Packets;
 
 /// <summary>

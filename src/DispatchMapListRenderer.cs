@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Engine;
-using Assets.Script.Packets;
 
 using ServerLibrary.Packets;
 

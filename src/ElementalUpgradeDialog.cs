@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
-using ServerLibrary.EventServer;
-using ServerLibrary.GameServer;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Elemental;
 using UnityEngine;

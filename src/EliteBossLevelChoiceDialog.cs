@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Assets.Script.Packets;
 
 using ServerLibrary.Packets;
 using Assets.Script.Engine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Logic.UserInfo;
-using Assets.Scripts.EtcSystems;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Assets.Script.Engine.Option;
 using UnityEngine;
 using EnumDefinition;
 using System;
-using Ready.Client.Table;
 
 public class EquipedItemDisplayer : MonoBehaviour
 {

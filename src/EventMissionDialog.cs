@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ServerLibrary.Packets;
-using ServerNetworkService;
 
 /// <summary>
 /// Event mission screen: lists Jermi_Event missions sorted by state, and shows Jermi_Event_Total

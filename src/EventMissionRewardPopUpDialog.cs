@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ServerLibrary.Packets;
-using ServerNetworkService;
 
 /// <summary>
 /// Read-only popup listing every cumulative reward passed in by the event mission dialog.

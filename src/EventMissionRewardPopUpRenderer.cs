@@ -1,6 +1,5 @@
 using UnityEngine;
 using ServerLibrary.Packets;
-using ServerNetworkService;
 
 /// <summary>
 /// One row of the reward popup: mission name, reward grade, amount and icon.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boomlagoon.JSON;
 
 /// <summary>
 /// The close callback receives true when "don't show today" applies, false otherwise.

@@ -1,4 +1,3 @@
-using Resource;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System.Collections.Generic;

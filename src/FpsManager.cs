@@ -1,4 +1,3 @@
-using Assets.Script.Combat.UI;
 using Assets.Script.Engine;
 
 using UnityEngine;

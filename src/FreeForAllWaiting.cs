@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Script;
 using System.Collections;
-using ServerLibrary.StatusInfo;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System;

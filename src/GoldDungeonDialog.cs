@@ -1,4 +1,3 @@
-using ClientCommon;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;

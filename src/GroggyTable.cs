@@ -1,4 +1,3 @@
-using ServerLibrary.Ugc;
 
 /// <summary>
 /// Stun chance per creature type, indexed as in the column comment. Skill or normal attack and down

@@ -1,10 +1,8 @@
 using System.Collections;
 using Assets.Script;
 using Assets.Script.Engine;
-using Assets.Script.Network;
 using ServerLibrary.Packets.Guild;
 using UnityEngine;
-using Assets.Script.Engine.Interfaces;
 
 /// <summary>
 /// Guild hall HUD: top goods bar, mail, chat and cafe buttons, NPC dialog shortcuts, and the

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using Assets.Script.Engine;
-using ClientServer;
 using Message;
-using Packets;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;

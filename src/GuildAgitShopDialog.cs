@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.UI;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServerLibrary.UnitInformation;
 using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using Assets.Script.Engine;

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using Assets.Script.Common.NcEffectAction;
 using Assets.Script;
 using Assets.Script.Engine;
-using Assets.Script.Action.ActionScenes.CommonScene;
 using ServerLibrary.Packets.Guild;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using ServerClientCommon;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using System;

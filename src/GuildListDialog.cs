@@ -1,4 +1,3 @@
-using Assets.Script.Localizing;
 using Assets.Script.Engine;
 using UnityEngine;
 using System;

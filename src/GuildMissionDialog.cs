@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Assets.Script.Domain;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Account;
 using ServerLibrary.Packets.Guild;
 
 /// <summary>

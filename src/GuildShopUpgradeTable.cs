@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using ServerCommon;
 
 /// <summary>
 /// Static lookup of guild shop upgrade steps loaded from CSV, keyed by GuildShopStep.

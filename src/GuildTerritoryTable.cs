@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using ServerCommon;
 using ServerLibrary.Packets;
 
 public class GuildTerritoryInfo

@@ -6,7 +6,6 @@ using UnityEngine;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.GuildBattle;
-using P31RestKit;
 using Assets.Script;
 using Assets.Script.Engine;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Territory;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
 using ServerLibrary.Packets.GuildWarfare;

@@ -1,6 +1,4 @@
 using Assets.Script.Engine;
-using DataTable;
-using Shared;
 using System;
 using System.Collections;
 using System.Collections.Generic;

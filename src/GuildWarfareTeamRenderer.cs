@@ -1,7 +1,6 @@
 using UnityEngine;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets;
-using ServerLibrary.GameResource;
 
 /// <summary>
 /// Team panel for guild warfare, reused for the entrance animation and for the result screen.

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 using Assets.Script;
-using Assets.Script.Analytics;
 using Assets.Script.Engine;
-using Assets.Script.Engine.IAP;
 
 using ServerLibrary.Packets;
 

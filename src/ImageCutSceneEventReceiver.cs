@@ -1,4 +1,3 @@
-using Gaia;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

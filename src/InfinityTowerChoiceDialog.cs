@@ -1,7 +1,6 @@
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
-using ClientCommon;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

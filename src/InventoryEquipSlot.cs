@@ -2,11 +2,8 @@ using System;
 using System.Linq;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
-using CustomServerData;
 using Assets.Script.Engine;
 using ServerLibrary;
-using Stat_DamageTable;
-using GameMessages;
 
 public class InventoryEquipSlot : UnityEngine.MonoBehaviour
 {

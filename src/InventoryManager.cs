@@ -8,10 +8,8 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using System.Linq;
 using System.Collections;
-using Assets.Script.Unity;
 using Assets.Script;
 using Object = System.Object;
-using Assets.Script.Engine.Handler.Model;
 
 /// <summary>
 /// Client-side inventory state: bag items, pets (kept in a separate list), stack items, equipped

@@ -4,7 +4,6 @@ using ServerLibrary.Packets;
 using System;
 using UnityEngine;
 
-using Assets.Script.Table;
 using Assets.Script.Engine;
 
 public class InventoryRenderer : MonoBehaviour

@@ -1,5 +1,4 @@
 using System;
-using I2.Loc;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using UnityEngine;

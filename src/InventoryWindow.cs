@@ -1,4 +1,3 @@
-using P31RestKit;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UiGuardianMissionDefines;
 
 /// <summary>
 /// Result popup listing several received items, or the rewards of a completed guardian mission.

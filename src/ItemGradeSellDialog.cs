@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Script;
 using Assets.Script.Engine;
-using Assets.Script.Game;
-using Assets.Script.Game.Base;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Script;
 using Assets.Script.Engine;
-using ServerLibrary.Packets.Costume;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.IO;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
-using Assets.Script.Extension;
 
 public static class ItemPoolTable
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Util;
 using ServerLibrary.Packets;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Util;
 
 /// <summary>
 /// Shows the kingdom stone guide title and the same warning text used by the create dialog.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Util;
 
 /// <summary>
 /// Confirms a change to the stone given in SetData.

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Util;
 
 /// <summary>
 /// List entry for one kingdom stone showing icon, name, level and a lock by player level.

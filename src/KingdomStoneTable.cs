@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.Script.Engine.Option;
 using ServerLibrary;
-using ServerLibrary.Constants;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using ServerLibrary.Packets;
-using Cmn;
 using Assets.Script.Engine;
 using System;
-using Assets.Script.Engine.Procedure;
 using Assets.Script.Service;
 
 /// <summary>

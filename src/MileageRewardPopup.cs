@@ -1,6 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.UI;
 using UnityEngine;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Linq;
 using Assets.Script;
 using Assets.Script.Engine;
 using Assets.Script.SocialPlatform;
-using Assets.Script.VoiceChatSystem;
-using ServerLibrary.Enumeration;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.InfinityTower;
 using ServerLibrary.Packets.KingdomStone;

@@ -1,5 +1,4 @@
 using Assets.Script.Engine;
-using Assets.Script.UI;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using System;

@@ -1,5 +1,4 @@
 using Assets.Script.Common;
-using FSA;
 using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;

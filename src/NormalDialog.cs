@@ -1,4 +1,3 @@
-using Assets.Script.Common.Sound;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using System;

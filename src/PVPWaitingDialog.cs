@@ -1,7 +1,4 @@
 using System;
-using Assets.Script.Common.DataTable;
-using Assets.Script.Common.DataTable.Common;
-using Assets.Script.Common.Sound;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using ServerLibrary;

@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon;
 using System;
 using ServerLibrary.Packets;
 using C = ServerLibrary.Packets.Client;

@@ -1,5 +1,4 @@
 using System;
-using ClientLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.SharedStorage;
 using UnityEngine;

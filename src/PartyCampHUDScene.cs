@@ -3,13 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Assets.Script;
 using Assets.Script.Engine;
-using Shared;
 using ServerLibrary;
-using ServerLibrary.Helper;
 using ServerLibrary.Packets;
-using LauncherLibrary;
-using ClientCommon;
-using Assets.Script.Engine.RequestActions;
 /// <summary>
 /// HUD for the party camp: builds the top goods bar, chat channels and dungeon buttons, and keeps
 /// the mail badge in step with the mailbox count.

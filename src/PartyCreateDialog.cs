@@ -1,6 +1,4 @@
 using Assets.Script.Common;
-using Assets.Script.Common.DataTable;
-using Assets.Script.Common.DataTable.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Common.ExtendedScripts;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;

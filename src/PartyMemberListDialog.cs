@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.ExtendedScripts;
 
 using ServerLibrary.Packets;
 using Assets.Script.Engine;

@@ -1,11 +1,8 @@
-using Common.ExtendedScripts;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using UnityEngine;
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibrary.Concept;
-using ServerLibrary.Packets.Party;
 
 public class PartyMenuBarDialog : DialogComponent
 {

@@ -1,4 +1,3 @@
-using Common.ExtendedScripts;
 using UnityEngine;
 
 using ServerLibrary.Packets;

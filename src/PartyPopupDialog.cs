@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using Assets.Script.Engine;
-using ServerLibrary.Packets.Party;
 using System.Collections;
 
 public class PartyPopupDialog : DialogComponent

@@ -4,7 +4,6 @@ using Assets.Script.Engine;
 
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Concept;
 
 /// <summary>
 /// NGUI needs the collider for clicks to reach the row.

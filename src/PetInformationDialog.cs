@@ -1,11 +1,7 @@
 using System;
-using Assets.Script.Cache;
 using Assets.Script.Engine;
-using P31RestKit;
-using ServerLibrary.Obsolete;
 using ServerLibrary.Packets;
 using UnityEngine;
-using Assets.Script.Cache.Stream;
 
 public class PetInformationDialog : DialogComponent
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Assets.Script.Engine;
-using Assets.Script.Engine.Api;
 using Assets.Script.Engine.Pet;
 
-using DataCenter;
-using ServerLibrary.Component;
 using ServerLibrary.Packets;
 
 public class PetInventoryDialog : DialogComponent

@@ -1,6 +1,5 @@
 using System;
 using Assets.Script.Engine;
-using ServerLibrary.Emums;
 using UnityEngine;
 
 public class ProofTowerCharacterInfo : MonoBehaviour {

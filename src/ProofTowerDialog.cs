@@ -5,7 +5,6 @@ using System.Text;
 
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
-using Assets.Script.UI;
 
 public class ProofTowerDialog : DialogComponent
 {

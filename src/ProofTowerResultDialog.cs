@@ -1,14 +1,9 @@
 using System;
-using Assets.Script.Engine.Config;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.UnitView;
-using Assets.Script.Protocol;
-using P31RestKit;
 using ServerLibrary.Packets;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Script.Engine;
-using Assets.Script.UIControl.Data;
 
 /// <summary>
 /// Result screen for one tower floor. SetData must run before any button is used, because the

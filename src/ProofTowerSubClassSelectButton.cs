@@ -1,8 +1,5 @@
 using System;
-using Assets.Script.Engine.Config;
 using Assets.Script.Engine.Option;
-using Assets.Script.Protocol;
-using P31RestKit;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,11 +1,8 @@
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.UnitView;
-using Assets.Script.Protocol;
 using System;
 using System.Text;
 using UnityEngine;
 using Assets.Script.Engine;
-using Assets.Script.UIControl.Data;
 
 /// <summary>
 /// Picks a support class for the main character and shows the buff the pair gives. The choice

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Assets.Script.Account;
-using Assets.Script.Contents;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
-using ClientDataAPI;
 using System;
 
 /// <summary>

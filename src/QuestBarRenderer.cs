@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientDataAPI;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using System;

@@ -1,11 +1,9 @@
-using P31RestKit;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Message = ServerLibrary.Packets.Message;
-using Assets.Script.Engine.MissionRewardChecker;
 using Assets.Script.Engine;
 
 /// <summary>

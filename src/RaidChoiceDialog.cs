@@ -1,8 +1,5 @@
 using System;
-using Assets.Script.Engine.Config;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.UnitView;
-using Assets.Script.UIControl.Data;
 using ServerLibrary.Packets;
 using UnityEngine;
 

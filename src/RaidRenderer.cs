@@ -1,5 +1,4 @@
 using System;
-using Assets.Script.Engine.Config;
 using UnityEngine;
 using ServerLibrary.Packets;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using UnityEngine;
-using Assets.Script.Engine.Tables;
 
 /// <summary>
 /// Result screen for a raid: one renderer per participant, plus a loot animation for each

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Assets.ClientCode.Engine.Engine.Codes.Define;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;

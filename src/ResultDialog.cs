@@ -1,8 +1,4 @@
-using EasyMotion2D;
-using Engine;
-using P31RestKit;
 using ServerLibrary.Packets;
-using ServerLibrary.UniversalItem;
 using System;
 using System.Collections;
 using System.Collections.Generic;

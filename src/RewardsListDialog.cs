@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Assets.Script.Common;
-using Assets.Script.Common.Collection;
-using Assets.Script.Table;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using Assets.Script.Engine.Tables;
 using ServerLibrary.Packets;
 using UnityEngine;
 

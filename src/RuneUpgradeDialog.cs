@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.StackItem;
 using ServerLibrary.Packets;
 
 public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker

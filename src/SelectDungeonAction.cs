@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
-using ServerClientCommon;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.InfinityTower;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 using ServerLibrary.Packets;
 using System;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 using Assets.Script.Engine.Option;
 using UnityEngine;
 

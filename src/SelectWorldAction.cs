@@ -1,6 +1,5 @@
 using System;
 using Assets.Script.Engine;
-using ServerClientCommon;
 using ServerLibrary.Packets;
 using UnityEngine;
 

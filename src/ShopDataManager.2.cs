@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
 using ServerLibrary.Packets;
-using ServerLibrary.Utilities;
 
 using Assets.Script.Service;
-using Assets.Script.Network;
 using Assets.Script.Engine;
-using com.talrotia.util;
 
 /// <summary>
 /// Catalogue row for one shop product, shared by the normal, guild, black-market and guild-base

@@ -1,11 +1,9 @@
 using Assets.Script.Engine;
-using P31UI;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// Store screen for the normal, guild and black-market sections. Each section gets its own title,

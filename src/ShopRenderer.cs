@@ -1,13 +1,7 @@
 using System;
 
-using P31RestKit;
-using SBSocialUILib;
-using ServerLibraryShare;
 using ServerLibrary.Packets;
-using Assets.Script.ValueType;
 using Assets.Script.Engine;
-using Assets.Script.Engine.UI;
-using Assets.Script.Engine.Manager;
 using System.Text;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using ServerLibrary.DataBase.Calulator;
 using Assets.Script.Engine;
 
 public struct ShowDamageAndCritical

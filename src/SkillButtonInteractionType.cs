@@ -2,7 +2,6 @@ using Assets.Script;
 using Assets.Script.BattleLogicScript.AttackScriptHelper;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.GuiSystem_New;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Script.Common.Formula;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
-using UI;
 
 /// <summary>
 /// Shows the mastery slots and effects of one skill tab and keeps the player's unsaved picks in

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UI;
-using Assets.Script.Common.Formula;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 

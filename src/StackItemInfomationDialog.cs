@@ -1,8 +1,5 @@
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
-using Assets.Script.Table;
-using Table;
-using UI;
 using UnityEngine;
 
 public class StackItemInfomationDialog : DialogComponent

@@ -1,5 +1,4 @@
 using Assets.Script.Common;
-using Assets.Scripts.EtcSystems;
 using UnityEngine;
 
 public class StageDisplayComponent : MonoBehaviour

@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Battle;
 using Assets.Script.Common;
-using Assets.Script.Common.Pool;
 using Assets.Script.Common.DecalMesh;
 using Assets.Script.Engine;
 

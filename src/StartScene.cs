@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Script;
 using Assets.Script.Engine;
-using LauncherLibrary;
 
 public class StartScene : MonoBehaviour
 {

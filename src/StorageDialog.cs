@@ -1,8 +1,4 @@
 using Assets.Script.Engine;
-using Assets.Script.UI;
-using Assets.Script.UI.Common;
-using EngineUtility;
-using MessageTable;
 using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Assets.Script.Engine;
 using System;
 using UnityEngine;
 using ServerLibrary.Packets;
-using ServerLibrary.Utility;
 
 public class StorageItemMoveDialog : DialogComponent
 {

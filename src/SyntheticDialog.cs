@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Events;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;

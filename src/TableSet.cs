@@ -3,12 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Xml.Serialization;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Battle;
-using Assets.Script.Engine.Item;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.Player;
-using Assets.Script.Engine.Quest;
-using Assets.Script.Engine.Skill;
 using ServerLibrary.Packets;
 
 /// <summary>

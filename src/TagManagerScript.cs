@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Script;
 using Assets.Script.Engine;
-using Assets.Script.Network;
-using Assets.Script.Sound;
-using Assets.Script.UI;
 
 
 using ServerLibrary.Packets;

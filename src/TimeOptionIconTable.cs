@@ -3,8 +3,6 @@ using System.Text;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
-using Assets.Script.Engine.Skill;
-using Assets.Script.Engine.Spell;
 
 
 public static class TimeOptionIconTable

@@ -1,8 +1,6 @@
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
-using Assets.Script.Worker;
 using Assets.Script.Engine.Option;
-using Server.Core;
 using UnityEngine;
 
 /// <summary>

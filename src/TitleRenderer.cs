@@ -2,8 +2,6 @@ using System;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
-using Server.Core;
-using Assets.Script.Worker;
 
 /// <summary>
 /// 명예의 전당 타이틀의 각각의 정보 ( 타이틀,시작보상,완료보상,장착 )

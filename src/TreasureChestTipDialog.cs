@@ -2,11 +2,8 @@ using UnityEngine;
 using System;
 using ServerLibrary.Packets;
 using ServerLibrary;
-using Assets.Script.Rpc;
 using Assets.Script;
 using Assets.Script.Engine;
-using Assets.Script.Common.Resource;
-using BLL.Domain.Entities;
 
 /// <summary>
 /// 遠呛敬香 瑾笳. 馨炯 饭歲貉檜 CreateShopDialog(shopDialog 颯瘍殮棧) 睡攪 氈戲釭

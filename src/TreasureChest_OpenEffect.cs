@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Assets.Script.Common.Resource;
 using ServerLibrary.Packets;
 
 public class TreasureChest_OpenEffect : MonoBehaviour

@@ -1,6 +1,5 @@
 using System;
 using Assets.Script.Engine;
-using BLL.Domain.Entities;
 using ServerLibrary;
 using UnityEngine;
 

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Assets.Script.Actor;
-using Assets.Script.Actor.Object;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.Utility;
-using ClientDataTable;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Assets.Script;
 using Assets.Script.Engine;
-using BLL.Domain.Entities;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

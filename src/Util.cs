@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 
 using Assets.Script;
-using Assets.Script.DungeonTable;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Effect;
 using Assets.Script.Engine.Option;

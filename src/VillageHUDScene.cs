@@ -5,33 +5,15 @@ using System;
 using System.IO;
 
 
-using Assets.Script.MessageBox;
-using Assets.Script.UI;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Common;
 using Assets.Script.Service;
 using Assets.Script;
 
-using ServerLibrary.Utilities;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Shop;
-using ServerLibrary.Packets.Raid;
-using ServerLibrary.Packets.EliteRaid;
-using ServerLibrary.Packets.Auth;
-using ServerLibrary.Packets.Trade;
-using ServerLibrary.Packets.Post;
-using ServerLibrary.Packets.Battle;
 using ServerLibrary.Packets.Level;
 using ServerLibrary.Packets.Guild;
-using ServerLibrary.Packets.Mission;
-using ServerLibrary.Packets.Dispatch;
-using ServerLibrary.Packets.FreeForAll;
-using ServerLibrary.Packets.Package;
-using ServerLibrary.Packets.SharedObject;
 using ServerLibrary.Packets.InfinityTower;
-using ServerLibrary.Packets.Inventory;
-using ServerLibrary.Packets.Chat;
 /// <summary>
 /// 마을에서 돌아다니는 용자.
 /// 이 캐릭터를 조작하며 다른 정보를 UI로 보여준다.

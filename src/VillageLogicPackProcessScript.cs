@@ -1,16 +1,9 @@
 using System;
 
-using Assets.Script.Combat.UI;
-using Assets.Script.Combat.UI.Option;
 using Assets.Script.Common;
-using Assets.Script.Common.GameUtility;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Dungeon;
-using Assets.Script.NetworkForm.PacketSending;
-using Assets.Script.NetworkForm.PacketSending.Village;
 
 using ServerLibrary;
-using ServerLibrary.Define;
 using ServerLibrary.Packets;
 
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using ServerLibrary.Packets;
-using PathologicalGames;
-using TransformExtension;
 using UnityEngine;
 using Assets.Script.Engine;
 

@@ -1,10 +1,7 @@
 using System;
-using Assets.Script.Creature;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Effect;
-using Assets.Script.SkillEffect;
 using ServerLibrary.Packets;
-using ServerLibrary.Skill;
 using UnityEngine;
 using CreatureScript = Assets.Script.Engine.CreatureScript;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Ui.Module;
 using ServerLibrary.Packets;
-using ServerLibrary.Ugc;
 using UnityEngine;
 
 namespace CreatureStates

@@ -2,7 +2,6 @@ using System;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
-using ServerLibrary.Ugc;
 using UnityEngine;
 
 namespace CreatureStates

@@ -1,6 +1,4 @@
 using Assets.Script.Engine;
-using Assets.Script.Engine.Guide;
-using ServerLibrary.PlayerInfo;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,10 +1,7 @@
 using System;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Guide;
-using ServerLibrary.PlayerInfo;
 using ServerLibrary.Packets;
-using ServerLibrary.PlayerInfo.Stat;
 using UnityEngine;
 
 namespace CreatureStates

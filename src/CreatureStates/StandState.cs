@@ -1,6 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Option;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using System;

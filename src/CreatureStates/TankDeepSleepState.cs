@@ -1,9 +1,6 @@
 using System;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Option;
-using EnumNameDefine;
-using ServerLibrary.Collections;
 using ServerLibrary.Packets;
 using UnityEngine;
 using StatType = ServerLibrary.Stat.StatType;

@@ -1,5 +1,4 @@
 using Assets.Script.Engine;
-using ClientCommon;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using System.Collections;

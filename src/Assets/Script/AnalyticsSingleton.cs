@@ -12,13 +12,11 @@ using System.Runtime.InteropServices;
 
 using Facebook.Unity;
 using System.Linq;
-using Assets.Script.Animation;
 using Assets.Script.SocialPlatform;
 using com.adjust.sdk;
 
 using GooglePlayGames.BasicApi;
 
-using Assets.Script.UI;
 
 namespace Assets.Script
 {

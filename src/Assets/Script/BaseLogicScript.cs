@@ -4,10 +4,7 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Skill;
-using ServerLibrary.Packets.MessagePack;
 using Packets = ServerLibrary.Packets;
-using PacketBoomerang;
 using System.Collections;
 using System.Collections.Generic;
 

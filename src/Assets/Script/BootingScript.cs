@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 
 using Assets.Script.Engine;
 using Assets.Script.Service;
-using Assets.Script.Service.Query;
 using ServerLibrary.Packets;
 
 

@@ -1,7 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Script.Stage;
-using P31RestKit;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;

@@ -6,10 +6,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using Assets.Script.Logic;
-using Assets.Script.GameLogic;
 using ServerLibrary.Packets;
-using Engine;
-using ServerLibrary.Library;
 
 namespace Assets.Script
 {

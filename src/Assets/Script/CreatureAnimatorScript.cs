@@ -3,20 +3,12 @@ using UnityEngine;
 using SampleClassLibrary;
 using Assets.Script;
 using Assets.Script.Common;
-using Assets.Script.Local;
 using Assets.Script.Engine;
-using Assets.Script.Online.P31;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.LAN.Packets;
-using ServerLibrary.Packets.GWT2;
-using ServerLibrary.Packets.Other;
-using ServerLibrary.User;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common.DecalMesh;
 using Random = UnityEngine.Random;
-using Assets.Script.Engine.TrainingStateMachine;
-using Assets.Script.Online;
 
 namespace Assets.Script
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
-using Core;
 
 namespace Assets.Script
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using Assets.Script.Engine.EngineComponents;
 
 namespace Assets.Script
 {

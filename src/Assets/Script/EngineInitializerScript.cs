@@ -1,5 +1,4 @@
 using System.Collections;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Script.Foundation.Util.Server;
 using ServerLibrary.Packets;
 
 namespace Assets.Script

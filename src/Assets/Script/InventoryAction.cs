@@ -2,7 +2,6 @@ using System.Linq;
 using Assets.Script.Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.StaticTable;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Assets.Script.Engine;
-using Assets.Script.SkillAction;
 using UnityEngine;
 
 namespace Assets.Script

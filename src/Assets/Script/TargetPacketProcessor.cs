@@ -1,8 +1,6 @@
 using System;
 
-using Assets.Script.GameData;
 using Assets.Script.Engine;
-using Assets.Script.Network;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;

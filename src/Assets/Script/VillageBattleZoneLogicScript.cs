@@ -1,25 +1,10 @@
-using Assets.GameData.Define;
 using Assets.Script;
-using Assets.Script.Combat;
-using Assets.Script.Combat.UI;
-using Assets.Script.Combat.UI.LobbyUi;
-using Assets.Script.Combat.UI.Option;
-using Assets.Script.Combat.UI.StateIndicator;
 using Assets.Script.Common;
-using Assets.Script.Common.EvolutionMaterials;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Dungeon;
-using Assets.Script.Sound;
-using Assets.Script.Util.GameUtility;
 
 using ServerLibrary;
-using ServerLibrary.Define;
 using ServerLibrary.Packets;
-using ServerLibrary.Structs;
-using Assets.Script.Combat.UI.Battle;
-using Assets.Script.Util;
 using Assets.Script.Engine.Effect;
-using Assets.Script.BackEnd;
 
 using UnityEngine;
 

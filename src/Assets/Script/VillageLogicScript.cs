@@ -1,9 +1,7 @@
 namespace Assets.Script
 {
      using Assets.Script.Engine;
-     using Assets.Script.Engine.Event;
      using Assets.Script.Engine.Option;
-     using Assets.Script.Engine.Schedule;
      using ServerLibrary;
      using ServerLibrary.Packets;
      using System;

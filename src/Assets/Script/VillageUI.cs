@@ -2,8 +2,6 @@ using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System.Collections.Generic;
-using ServerLibrary.Packets.JSON;
-using Assets.Script.Engine.WindowScripts;
 using System.Collections;
 
 namespace Assets.Script

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ServerLibrary.Packets;
-using ServerLibrary.Log;
 
 using Assets.Script.Engine;
 

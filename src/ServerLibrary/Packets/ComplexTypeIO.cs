@@ -1,4 +1,3 @@
-using Assets.Script.Engine.Network;
 using System;
 using System.Text;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using ZNet.Common;
-using ZSerializer;
 
 namespace ServerLibrary.Packets
 {

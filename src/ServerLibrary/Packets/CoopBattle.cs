@@ -1,7 +1,5 @@
 using System;
 
-using ZNet.Common;
-using ZSerializer;
 
 namespace ServerLibrary.Packets
 {

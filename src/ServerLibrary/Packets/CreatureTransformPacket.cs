@@ -1,7 +1,6 @@
 using System;
 using System.Reflection.Emit;
 
-using ZNet.Common;
 
 namespace ServerLibrary.Packets
 {

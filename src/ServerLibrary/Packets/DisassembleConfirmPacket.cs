@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServerLibrary.Domain;
 using ServerLibrary.Packets;
 
 namespace ServerLibrary.Packets

@@ -1,6 +1,5 @@
 using ServerLibrary;
 
-using P31RestNetworkLib;
 
 namespace ServerLibrary.Packets
 {

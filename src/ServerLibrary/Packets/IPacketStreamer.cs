@@ -1,4 +1,3 @@
-using Assets.Script.Serialization;
 
 namespace ServerLibrary.Packets
 {

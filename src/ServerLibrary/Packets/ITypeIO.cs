@@ -1,5 +1,4 @@
 using System;
-using Assets.Script.Serialization;
 
 namespace ServerLibrary.Packets
 {

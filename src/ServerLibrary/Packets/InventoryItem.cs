@@ -1,4 +1,3 @@
-using Assets.Script.Engine.ItemOption;
 using Assets.Script.Engine.Option;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Sends the items chosen as compose material; the array may hold any number of IDs, duplicates

@@ -1,6 +1,5 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibraryCommon;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Reply to an item level-up attempt, carrying the new level, remaining materials, gold and trade

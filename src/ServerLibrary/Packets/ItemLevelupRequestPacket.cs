@@ -1,6 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
 
 namespace ServerLibrary.Packets {
   /// <summary>

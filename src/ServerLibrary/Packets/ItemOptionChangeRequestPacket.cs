@@ -1,7 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
-using ServerLibrary.Data;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Requests an option reroll on ItemID, paid with StackItemTableID or with gems when UseGem is

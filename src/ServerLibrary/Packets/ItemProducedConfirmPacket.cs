@@ -1,8 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
-using ServerLibrary.Data;
-using ServerLibrary.UserData;
 
 namespace ServerLibrary.Packets {
   /// <summary>

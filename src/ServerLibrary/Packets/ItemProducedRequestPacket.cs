@@ -1,8 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
-using ServerLibrary.Attribute;
-using ServerLibrary.Data;
 
 namespace ServerLibrary.Packets {
   /// <summary>

@@ -1,6 +1,5 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibraryCommon;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Reply to an upgrade, returning the leftover materials, the gold, the new experience and the

@@ -1,7 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
-using ServerLibrary.Data;
 
 namespace ServerLibrary.Packets
 {

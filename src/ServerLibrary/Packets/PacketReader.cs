@@ -1,6 +1,4 @@
 using System;
-using Assets.Script.Engine.Skill;
-using Assets.Script.AlarmMessage;
 using Assets.Script;
 namespace ServerLibrary.Packets {
 	internal static partial class PacketReader {

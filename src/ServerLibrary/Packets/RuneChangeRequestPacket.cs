@@ -1,6 +1,5 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibraryCommon;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Swaps the rune StackItemTableID for TargetStackItemTableID.

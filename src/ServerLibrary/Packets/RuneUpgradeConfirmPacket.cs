@@ -1,8 +1,6 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibraryCommon;
 
-using ServerLibrary.Data;
 
 namespace ServerLibrary.Packets
 {

@@ -1,4 +1,3 @@
-using ServerLibrary.Packets.DataTable;
 
 namespace ServerLibrary.Packets
 {

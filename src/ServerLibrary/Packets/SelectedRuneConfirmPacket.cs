@@ -1,6 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Reply to claiming a rune from mail, returning the updated stack.

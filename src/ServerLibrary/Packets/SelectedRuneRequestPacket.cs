@@ -1,6 +1,5 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Claims the rune at the byte Position of the mail numbered MailNO.

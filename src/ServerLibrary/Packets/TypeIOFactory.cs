@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Script.Engine.Network;
 using UnityEngine;
 
 namespace ServerLibrary.Packets

@@ -1,7 +1,5 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibraryCommon;
-using ServerLibrary.UserData;
 
 namespace ServerLibrary.Packets
 {

@@ -1,5 +1,4 @@
 using System;
-using Assets.Script.Engine.Network;
 using Assets.Script.Engine;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Script.Engine.Network;
 
 namespace ServerLibrary.Packets
 {

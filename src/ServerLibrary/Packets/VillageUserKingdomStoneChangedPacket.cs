@@ -1,4 +1,3 @@
-using Assets.Script.Engine.Network;
 using ServerLibrary.Packets.KingdomStone;
 
 namespace ServerLibrary.Packets

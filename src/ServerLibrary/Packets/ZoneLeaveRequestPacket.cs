@@ -1,5 +1,4 @@
 using ServerLibrary;
-using P31RestNetworkLib;
 
 namespace ServerLibrary.Packets
 {

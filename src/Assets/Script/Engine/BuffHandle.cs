@@ -1,6 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Engine.Option;
-using MaterialUtil;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Assets.Script.CreatureShaderUtil;
-using Assets.Script.Repository;
-using Assets.Script.EventListener;
 
 namespace Assets.Script.Engine
 {

@@ -1,10 +1,8 @@
-using Assets.UI.Scripts.Engine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ServerLibrary.Packets;
-using I2.Loc;
 
 namespace Assets.Script.Engine
 {

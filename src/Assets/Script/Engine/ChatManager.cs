@@ -1,10 +1,7 @@
 namespace Assets.Script.Engine
 {
-    using Assets.Scripts.Rest;
-    using SDBDefine;
     using ServerLibrary;
     using ServerLibrary.Packets;
-    using ServerLibrary.Packets.Transportable;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

@@ -1,5 +1,3 @@
-using Assets.Script.HUD.Combat;
-using ServerLibrary.Log;
 using UnityEngine;
 
 namespace Assets.Script.Engine

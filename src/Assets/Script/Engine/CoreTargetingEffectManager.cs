@@ -1,6 +1,5 @@
 using ServerLibrary.Packets;
 using Assets.Script.Engine.Effect;
-using ServerLibrary.Services;
 
 namespace Assets.Script.Engine
 {

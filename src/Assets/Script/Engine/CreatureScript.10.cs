@@ -1,21 +1,10 @@
 using Assets.Script.Common;
 using Assets.Script.Engine.Effect;
-using Assets.Script.Engine.BuffHelper;
-using Assets.Script.Engine.Equipment;
-using Assets.Script.GUI.DelayLoad;
-using ExitGames.Client.Photon;
-using Scene.Common;
-using Scene.Equipment;
-using Scene.Option;
-using Scene.Pet;
 using Scene.Skill;
 using Scene.Skill.Event;
 using System;
-using Assets.Scripts.Common.Util;
 using Assets.Script.Engine.WeaponTrail;
-using Assets.Scripts.Engine;
 using Collider = Scene.Skill.Event.Collider;
-using Assets.EffectEditor.Script.Engine;
 using Action = Scene.Skill.Event.Action;
 #region SUBCOMBAT
 
@@ -24,10 +13,6 @@ using SubCombatParam = Assets.Script.Engine.SubCombat.SubCombatParam;
 
 #endregion
 
-using P31RestKit.Network;
-using Assets.Script.Engine.GoalDecision;
-using Assets.TowerManager.Module.UI.Radar;
-using DemiLib;
 using UnityEngine;
 namespace Assets.Script.Engine
 {

@@ -4,16 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Script.Common;
-using Assets.Script.Engine.Group;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
-using ServerLibrary.Combat;
-using Canopy;
-using Gameplay.TrackedValueManagement;
-using Assets.Script.ApplicationLife;
-using Assets.Script.UI;
-using Assets.Script.UI.Common;
 
 namespace Assets.Script.Engine {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget {

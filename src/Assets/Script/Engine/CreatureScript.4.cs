@@ -3,12 +3,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 using Assets.Script.Engine.AI;
-using Assets.Script.Engine.AI.Option;
-using Assets.Script.Engine.Mask;
 using Assets.Script.Engine.Option;
 using Assets.Script.Logic;
-using P31RestKit;
-using PathologicalGames;
 
 namespace Assets.Script.Engine
 {

@@ -5,11 +5,9 @@ using System.Linq;
 using UnityEngine;
 using Assets.Script.Common;
 using ServerLibrary.Packets;
-using Assets.Script.GameContents;
 using Assets.Script.Engine.AI;
 using Assets.Script.Engine.Option;
 using Assets.Script.Engine.WeaponTrail;
-using Assets.Script.Common.Game.Battle;
 using System.Threading;
 using Assets.Script.Logic;
 

@@ -1,36 +1,18 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Script.Common.Binary;
-using Assets.Script.Engine.Aura;
-using Assets.Script.Engine.Controller;
 using Assets.Script.Engine.Effect;
-using Assets.Script.Engine.HUD;
 using Assets.Script.Engine.WeaponTrail;
-using Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
 
 using Assets.Script.Engine.AI;
-using Assets.Script.Engine.ComposeSkill;
 using Assets.Script.Engine.Option.OptionBuff;
-using Assets.Script.Engine.State;
 using System;
 using System.Collections;
 using Assets.Script.Common;
-using Assets.Script.Common.Default;
-using Assets.Script.Common.Default.VirtualDice;
-using Assets.Script.Engine.BlueSky_Creatures;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.Option.DynamicOption;
-using ServerLibrary.Packets.Notice;
-using ServerLibrary.Packets.ModelEquipItem;
-using ServerLibrary.Packets.Navigation;
 using ServerLibrary.Packets.Guild;
-using ServerLibrary.Packets.HelperAi;
-using ServerLibrary.Packets.LoginCharacter;
-using ServerLibrary.Packets.SurvivalRaid;
-using ServerLibrary.Packets.Team;
 using System.Xml.Linq;
 
 using Component = Assets.Script.Common.Component;

@@ -1,19 +1,11 @@
 using Assets.Script.Common;
 using Assets.Script.Engine.AI;
-using Assets.Script.Engine.Damage;
 using Assets.Script.Engine.Effect;
-using Assets.Script.Engine.Helper;
-using Assets.Script.Engine.State;
-using Assets.Script.Engine.State.ActionDescriptor;
-using Assets.Script.Engine.UI;
-using ServerLibrary.Data.CSV;
 using ServerLibrary.Packets;
-using Project.ServerLibrary.Packets;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Tenmove.Runtime;
 using UnityEngine;
 
 namespace Assets.Script.Engine

@@ -7,7 +7,6 @@ using Assets.Script.Engine.WeaponTrail;
 
 using SampleClassLibrary;
 using ServerLibrary.Packets;
-using Assets.Script.Engine.KnockdownUIProgress;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common;
 

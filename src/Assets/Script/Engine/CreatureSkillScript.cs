@@ -1,4 +1,3 @@
-using Scene.Common;
 using Scene.Skill;
 using System;
 using UnityEngine;

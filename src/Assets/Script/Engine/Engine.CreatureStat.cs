@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Common;
-using ServerLibrary.Common;
 using ServerLibrary.Packets;
 
 namespace Assets.Script.Engine

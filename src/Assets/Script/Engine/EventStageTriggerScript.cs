@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Script.Share.Data;
 
 namespace Assets.Script.Engine
 {

@@ -1,4 +1,3 @@
-using Assets.Script.GameObject;
 
 namespace Assets.Script.Engine
 {

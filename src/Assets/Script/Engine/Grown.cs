@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Assets.OverflowSoundEngine.Common;
 using Assets.Script.Cripto;
 using Assets.Script.Engine.Option;
-using Assets.Script.GUI;
-using Assets.Script.GUI.Popup;
-using Assets.Script.GUI.TitleScene.Main;
 using ServerLibrary.Packets;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Script.GameObject;
 using UnityEngine;
 
 namespace Assets.Script.Engine

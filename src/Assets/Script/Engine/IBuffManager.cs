@@ -1,10 +1,7 @@
 using UnityEngine;
 
-using Param.Engine;
-using Param.Engine.Character_Table;
 
 using Assets.Script.Common;
-using ServerLibrary.Action;
 
 namespace Assets.Script.Engine
 {

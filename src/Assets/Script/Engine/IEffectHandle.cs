@@ -1,4 +1,3 @@
-using Assets.Script.Table;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Param.Engine.Character_Table;
 using ServerLibrary;
 
 namespace Assets.Script.Engine

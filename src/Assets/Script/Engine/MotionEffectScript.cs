@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Assets.Script.Common;
-using Assets.Script.Engine.Debugs;
 using Assets.Script.Engine.Effect;
 
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Script.Engine.Option;
-using ServerLibrary.DataBase.Calulator;
 using ServerLibrary.Packets;
 using UnityEngine;
 

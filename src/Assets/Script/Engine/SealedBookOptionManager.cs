@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine.Option;
-using ServerLibrary.DataBase.Calulator;
 using ServerLibrary.Packets;
 using UnityEngine;
 using ServerLibrary;

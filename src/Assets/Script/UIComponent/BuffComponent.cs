@@ -1,5 +1,4 @@
 using System;
-using Assets.Script.LocalDataCoder;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.GameDatas.Scripts.Share;
 
 namespace ServerLibrary.Packets.Guild
 {

@@ -1,4 +1,3 @@
-using BattleArrange;
 using System;
 
 namespace ServerLibrary.Packets.InfinityTower

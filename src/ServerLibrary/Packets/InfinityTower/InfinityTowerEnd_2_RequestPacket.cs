@@ -1,4 +1,3 @@
-using BattleArrange;
 
 namespace ServerLibrary.Packets.InfinityTower
 {

@@ -1,6 +1,5 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibraryCommon;
 
 namespace ServerLibrary.Packets.InfinityTower
 {

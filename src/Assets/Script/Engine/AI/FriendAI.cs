@@ -1,6 +1,5 @@
 using System;
 using Assets.Script.Common;
-using P31RestKit;
 using UnityEngine;
 
 namespace Assets.Script.Engine.AI

@@ -1,5 +1,4 @@
 using Assets.Script.Common;
-using P31RestKit;
 using UnityEngine;
 
 namespace Assets.Script.Engine.AI

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Script.Common;
-using P31RestKit;
 
 namespace Assets.Script.Engine.AI
 {

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Common;
-using Assets.Script.Continent;
-using Assets.Script.Continent.DataTable;
 using Assets.Script.Engine.Effect;
 using UnityEngine;
 using ServerLibrary.Packets;
-using Assets.Script.Share.GameTable;
-using BaseData;
-using Assets.Script.Share.AddtionalStat;
 
 
 namespace Assets.Script.Engine.Deals

@@ -1,7 +1,4 @@
 using Assets.Script.Common;
-using Assets.Script.Continent.DataTable;
-using Assets.Script.Share.GameTable;
-using Assets.Script.Share.AddtionalStat;
 using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;

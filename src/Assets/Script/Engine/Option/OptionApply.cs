@@ -1,4 +1,3 @@
-using Assets.Script.Engine.Packet;
 
 namespace Assets.Script.Engine.Option
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Script.Engine.Effect;
-using Assets.Script.Engine.Packet;
 using UnityEngine;
 
 namespace Assets.Script.Engine.Option

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameContents;
 using UnityEngine;
 
 namespace Assets.Script.Engine.Option

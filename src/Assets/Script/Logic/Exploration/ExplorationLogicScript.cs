@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using Assets.Tool;
 using ServerLibrary.Packets;
 using UnityEngine;
 

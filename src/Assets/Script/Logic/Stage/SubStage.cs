@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
-using Assets.Script.Engine.LogicWrapper;
 
 namespace Assets.Script.Logic.Stage
 {

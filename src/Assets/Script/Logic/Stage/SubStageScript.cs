@@ -5,7 +5,6 @@ using Assets.Script.Engine;
 using Debug = UnityEngine.Debug;
 using ServerLibrary.Packets;
 using Object = UnityEngine.Object;
-using ServerLibrary.Pascal;
 using CreatureInfo = ServerLibrary.Packets.CreatureInfo;
 
 namespace Assets.Script.Logic.Stage
