@@ -1,1 +1,0 @@
-// Stands in for third-party SDKs (one folder each): see README.
