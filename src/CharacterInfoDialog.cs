@@ -5,7 +5,6 @@ using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 using System.Collections.Generic;
 
