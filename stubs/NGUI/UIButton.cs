@@ -7,8 +7,6 @@ public class UIButton : UIButtonColor
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string hoverSprite;
-    public string pressedSprite;
     public string disabledSprite;
 
     [SerializeField] string mNormalSprite;
@@ -22,7 +20,7 @@ public class UIButton : UIButtonColor
         {
             if (mNormalSprite == null)
             {
-                UISprite sprite = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+                UISprite sprite = tweenTarget != null ? NGUITools.Existing<UISprite>(tweenTarget) : null;
                 if (sprite != null) mNormalSprite = sprite.spriteName;
             }
             return mNormalSprite;
@@ -30,7 +28,7 @@ public class UIButton : UIButtonColor
         set
         {
             mNormalSprite = value;
-            UISprite sprite = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+            UISprite sprite = tweenTarget != null ? NGUITools.Existing<UISprite>(tweenTarget) : null;
             if (sprite != null && isEnabled) sprite.spriteName = value;
         }
     }
@@ -39,7 +37,7 @@ public class UIButton : UIButtonColor
     {
         string normal = normalSprite;
         base.UpdateColor(shouldBeEnabled);
-        UISprite sprite = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+        UISprite sprite = tweenTarget != null ? NGUITools.Existing<UISprite>(tweenTarget) : null;
         if (sprite == null) return;
         if (!shouldBeEnabled && !string.IsNullOrEmpty(disabledSprite)) sprite.spriteName = disabledSprite;
         else if (shouldBeEnabled && normal != null) sprite.spriteName = normal;

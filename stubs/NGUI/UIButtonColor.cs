@@ -6,7 +6,6 @@ public class UIButtonColor : MonoBehaviour
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
 
     [SerializeField] GameObject mTweenTarget;
     protected Color mDefaultColor;
@@ -41,7 +40,7 @@ public class UIButtonColor : MonoBehaviour
 
     protected UIWidget targetWidget
     {
-        get { return tweenTarget != null ? tweenTarget.GetComponent<UIWidget>() : null; }
+        get { return tweenTarget != null ? NGUITools.Existing<UIWidget>(tweenTarget) : null; }
     }
 
     protected void Init()
@@ -60,13 +59,13 @@ public class UIButtonColor : MonoBehaviour
         get
         {
             if (!enabled) return false;
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Existing<Collider>(gameObject);
             return col == null || col.enabled;
         }
         set
         {
             if (isEnabled == value) return;
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Existing<Collider>(gameObject);
             if (col != null) col.enabled = value;
             else enabled = value;
             UpdateColor(value);

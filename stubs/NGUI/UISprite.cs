@@ -18,9 +18,14 @@ public class UISprite : UIBasicSprite
         set { mSpriteName = value; }
     }
 
-    public override Texture mainTexture
+    /// <summary>
+    /// Takes the size of the sprite in its atlas, when the atlas has it.
+    /// </summary>
+    public override void MakePixelPerfect()
     {
-        get { return mAtlas != null && mAtlas.spriteMaterial != null ? mAtlas.spriteMaterial.mainTexture : null; }
-        set { }
+        UISpriteData sprite = mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+        if (sprite == null) return;
+        width = sprite.width;
+        height = sprite.height;
     }
 }

@@ -34,16 +34,9 @@ public class UIToggle : MonoBehaviour
     {
         get
         {
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Existing<Collider>(gameObject);
             return col == null || col.enabled;
         }
-    }
-
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle toggle in list)
-            if (toggle != null && toggle.group == group && toggle.mIsActive) return toggle;
-        return null;
     }
 
     void OnEnable()
