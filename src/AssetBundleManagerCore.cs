@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using P31;
+using ResourceProcessScript;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using ResourceProcessScript;
 
 /// <summary>
 /// Shared contract for the asset bundle manager cores.
