@@ -14,25 +14,25 @@ public static class AssetBundleManager
         Full,
     }
 
-    static IAssetBundleManagerCore s_core = null;
+    static IAssetBundleManagerCore m_core = null;
 
     public static IAssetBundleManagerCore Core
     {
         get
         {
             // A core whose GameObject was destroyed compares equal to null.
-            var component = s_core as UnityEngine.Object;
-            if (s_core != null && (object)component != null && component == null)
+            var component = m_core as UnityEngine.Object;
+            if (m_core != null && (object)component != null && component == null)
             {
-                s_core = null;
+                m_core = null;
             }
-            return s_core;
+            return m_core;
         }
     }
 
     public static void SetCore(IAssetBundleManagerCore core)
     {
-        s_core = core;
+        m_core = core;
     }
 
     #region load

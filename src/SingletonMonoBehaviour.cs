@@ -8,26 +8,26 @@ using UnityEngine;
 /// </summary>
 public class SingletonMonoBehaviour<T> : MonoBehaviour, Assets.Script.Engine.ISingletonMonoBehaviour where T : SingletonMonoBehaviour<T>
 {
-    static T s_instance = null;
+    static T m_instance = null;
 
     public static T Instance
     {
         get
         {
-            if (s_instance == null)
+            if (m_instance == null)
             {
-                s_instance = FindObjectOfType<T>();
-                if (s_instance == null)
+                m_instance = FindObjectOfType<T>();
+                if (m_instance == null)
                 {
-                    // Awake of the new component sets s_instance.
+                    // Awake of the new component sets m_instance.
                     var go = new GameObject(typeof(T).Name, typeof(T));
-                    if (s_instance == null)
+                    if (m_instance == null)
                     {
-                        s_instance = go.GetComponent<T>();
+                        m_instance = go.GetComponent<T>();
                     }
                 }
             }
-            return s_instance;
+            return m_instance;
         }
     }
 
@@ -36,27 +36,27 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour, Assets.Script.Engine.ISi
     /// </summary>
     public static T DoesInstanceExist()
     {
-        if (s_instance == null)
+        if (m_instance == null)
         {
-            s_instance = FindObjectOfType<T>();
+            m_instance = FindObjectOfType<T>();
         }
-        return s_instance;
+        return m_instance;
     }
 
     public bool isSingletonObject
     {
-        get { return s_instance != null && s_instance == this; }
+        get { return m_instance != null && m_instance == this; }
     }
 
     bool m_awakeSingletonDone = false;
 
     protected virtual void Awake()
     {
-        if (s_instance == null)
+        if (m_instance == null)
         {
-            s_instance = this as T;
+            m_instance = this as T;
         }
-        else if (s_instance != this)
+        else if (m_instance != this)
         {
             Debug.LogWarningFormat("{0} already exists. the copy on {1} is removed.", typeof(T).Name, name);
             Destroy(this);
@@ -86,9 +86,9 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour, Assets.Script.Engine.ISi
 
     protected virtual void OnDestroy()
     {
-        if (s_instance == this)
+        if (m_instance == this)
         {
-            s_instance = null;
+            m_instance = null;
         }
     }
 }

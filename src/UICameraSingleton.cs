@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UICameraSingleton : MonoBehaviour
 {
-    static UICameraSingleton s_instance = null;
+    static UICameraSingleton m_instance = null;
 
     Camera m_camera;
 
@@ -14,11 +14,11 @@ public class UICameraSingleton : MonoBehaviour
     {
         get
         {
-            if (s_instance == null)
+            if (m_instance == null)
             {
                 return null;
             }
-            return s_instance.m_camera;
+            return m_instance.m_camera;
         }
     }
 
@@ -29,14 +29,14 @@ public class UICameraSingleton : MonoBehaviour
 
     void OnEnable()
     {
-        s_instance = this;
+        m_instance = this;
     }
 
     void OnDestroy()
     {
-        if (s_instance == this)
+        if (m_instance == this)
         {
-            s_instance = null;
+            m_instance = null;
         }
     }
 }
