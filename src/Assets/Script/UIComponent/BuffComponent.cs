@@ -1,7 +1,5 @@
 using System;
-using Assets.Script.LocalDataCoder;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Script.UIComponent
 {
