@@ -654,23 +654,4 @@ public partial class AttachComponent : MonoBehaviour
 			m_loadingWaitingDialog.fadeOutEffect(3f);
 		}
 	}
-
-	/// <summary>
-	/// Data for one step of a narrative chain; onEnd is handed to the dialog along with the chain's
-	/// continue callback.
-	/// </summary>
-	public class NarrativeContents
-	{
-		public string narratorImgUrl;
-		public string npcName;
-		public string narrativeStr;
-		public bool skipButtonEnabled;
-		public bool interfaceHide;
-		/// <summary>
-		/// Passed straight to the dialog; how its timing is used is decided there.
-		/// </summary>
-		public float lifeTime;
-		public float buttonActiveTime;
-		public Action onEnd;
-	}
 }

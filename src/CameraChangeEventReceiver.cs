@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 public class CameraChangeEventReceiver : AbstractTriggerEventReceiver
 {

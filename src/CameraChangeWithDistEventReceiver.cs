@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Blends the follow camera between two snapshots by the activator's position across a box collider

@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 using ServerLibrary.Packets;
-using static ServerLibrary.Packets.Guild;
+using ServerLibrary.Packets.Guild;
 
 /// <summary>
 /// Panel pairing two guild slots with the player's and enemy guild; slot 1 is the left/blue side,

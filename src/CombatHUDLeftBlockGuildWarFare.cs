@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 using ServerLibrary.Packets;
-using static ServerLibrary.Packets.Guild;
+using ServerLibrary.Packets.Guild;
 
 /// <summary>
 /// Gate and tank health bars per guild, stored by colour slot (red, blue) rather than by my side or

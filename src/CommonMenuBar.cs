@@ -7,6 +7,7 @@ using Assets.Script.SocialPlatform;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using UnityEngine;
+using PlatformID = ServerLibrary.Packets.PlatformID;
 
 /// <summary>
 /// Slide-out menu bar shown in town. Toggling the grip slides the button grid in or out. Build it

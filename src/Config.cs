@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using Assets.Script.Engine;
-using UDW;
+using static UDW;
 using UnityEngine;
 
 /// <summary>

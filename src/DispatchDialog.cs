@@ -1,4 +1,4 @@
-using Assets.Script.Engine.Engine;
+using Engine = Assets.Script.Engine.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using System;

@@ -1,4 +1,3 @@
-using Assets.Script.Engine.Engine;
 using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Free-for-all buff pickup; shows a hint effect, becomes collectable after m_delay seconds, then

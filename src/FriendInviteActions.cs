@@ -1,4 +1,5 @@
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 using System;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 using System.Collections;
 using ServerLibrary.Packets;
 using Assets.Script;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 using Assets.Script;
 
 /// <summary>

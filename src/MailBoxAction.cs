@@ -1,6 +1,7 @@
 using System;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using Assets.Script;
 
 public class MailBoxAction : IContentsLogic

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using ServerLibrary.Packets;
-using Assets.Script.Engine.DialogTable;
 
 /// <summary>
 /// One row of the mailbox list; shows a single mail's reward and expiry countdown, and hands the
@@ -155,7 +154,7 @@ public class MailBoxListRenderer : MonoBehaviour {
         // empty title rather than a partial one.
         switch (data.RecieveType) {
             case RecieveType.Purchase:
-                var mailTitleInfo = Assets.Script.Engine.DialogTable.DialogTable.Get(3017);
+                var mailTitleInfo = Assets.Script.Engine.DialogTable.Get(3017);
                 if (mailTitleInfo == null || string.IsNullOrEmpty(mailTitleInfo.Desc)) {
                     return string.Empty;
                 }

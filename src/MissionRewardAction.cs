@@ -5,6 +5,7 @@ using Assets.Script;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using UnityEngine;
 
 /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Dialog for evolving the pet passed to SetData by consuming one material pet picked from a

@@ -8,6 +8,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using Assets.Script.UIControl.Data;
 
 /// <summary>

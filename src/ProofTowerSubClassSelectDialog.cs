@@ -5,6 +5,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using Assets.Script.UIControl.Data;
 
 /// <summary>

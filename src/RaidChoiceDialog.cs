@@ -5,6 +5,7 @@ using Assets.Script.Engine.UnitView;
 using Assets.Script.UIControl.Data;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Lists the co-op raids. Entry uses a co-op ticket when one is left; otherwise it costs gems after

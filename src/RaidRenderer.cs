@@ -1,6 +1,7 @@
 using System;
 using Assets.Script.Engine.Config;
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 
 /// <summary>

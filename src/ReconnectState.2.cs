@@ -3,6 +3,7 @@ using System.Collections;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using Assets.Script;
+using Assets.Script.Common;
 
 internal class WaitAndRestartGameState : IReconnectState
 {

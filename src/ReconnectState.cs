@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Assets.ClientCode.Engine.Engine.Codes.Define;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 using ServerLibrary.Packets;
 using UnityEngine;
 

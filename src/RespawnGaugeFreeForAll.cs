@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Revive prompt for free-for-all: shows the gem balance and revive cost, counts down in unscaled

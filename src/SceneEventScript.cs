@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using Assets;
 
 public class SceneEventScript : MonoBehaviour

@@ -10,6 +10,8 @@ using ServerLibrary.Utilities;
 using Assets.Script.Service;
 using Assets.Script.Network;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
 using com.talrotia.util;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using ServerLibrary.Packets;
 using System.IO;
 using System.Collections.Generic;
+using Assets.Script.Common;
 
 /// <summary>
 /// ShopData Manager

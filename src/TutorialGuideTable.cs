@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System;
 using ServerLibrary.Packets;
-using CSVData = SampleClassLibrary.CSVData;
 
 /// <summary>
 /// One row of the guide table. Several rows that share a GuideID form one index's ordered queue of
@@ -274,7 +273,7 @@ public class TutorialGuideTable
 	/// </summary>
 	public static void Load(Stream stream)
 	{
-		CSVData data = SampleClassLibrary.CSVLoader.Load(stream, ',');
+		CSVData data = CSVLoader.Load(stream, ',');
 		int index = -1;
         Queue<TutorialGuideInfo> queue = new Queue<TutorialGuideInfo>();
         for (int i = 0; i < data.RowCount; ++i)

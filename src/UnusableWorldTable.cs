@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CSVData = SampleClassLibrary.CSVData;
 
 public class UnusableWorldTable
 {
@@ -14,7 +13,7 @@ public class UnusableWorldTable
 
 	public static void Load(System.IO.Stream stream)
 	{
-		CSVData data = SampleClassLibrary.CSVLoader.Load(stream, ',');
+		CSVData data = CSVLoader.Load(stream, ',');
 		m_elements.Clear();
 		for (int i = 0; i < data.RowCount; ++i)
 		{

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-using HelpType = UpdateGuideTable.TUTORIAL_TYPE;
-using SubHelpType = UpdateGuideTable.TUTORIAL_SUB_TYPE;
+using TUTORIAL_TYPE = HelpType;
+using TUTORIAL_SUB_TYPE = Assets.Script.Common.SubHelpType;
 
 public partial class UpdateGuideTable
 {
@@ -29,7 +29,7 @@ public partial class UpdateGuideTable
         public string Desc;
         public string TabName;
         public HelpType helpType;
-        public SubHelpType subHelpType;
+        public TUTORIAL_SUB_TYPE subHelpType;
     }
 
     static Dictionary<string, Data> m_dicInfos = new Dictionary<string, Data>();
@@ -54,11 +54,11 @@ public partial class UpdateGuideTable
     /// </summary>
     public static void Load(System.IO.Stream stream)
     {
-        SampleClassLibrary.CSVData data = SampleClassLibrary.CSVLoader.Load(stream, ',');
+        CSVData data = CSVLoader.Load(stream, ',');
 
         for (int i = 0; i < data.RowCount; ++i)
         {
-            SampleClassLibrary.CSVRow row = data.GetRow(i);
+            CSVRow row = data.GetRow(i);
             string use_type = row.GetString(_UseType);
             string txtkey = row.GetString(_Name);            
             CalumnType type = row.GetEnum<CalumnType>(_Type);

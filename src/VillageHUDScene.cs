@@ -22,7 +22,6 @@ using ServerLibrary.Packets.Auth;
 using ServerLibrary.Packets.Trade;
 using ServerLibrary.Packets.Post;
 using ServerLibrary.Packets.Battle;
-using ServerLibrary.Packets.Level;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.Mission;
 using ServerLibrary.Packets.Dispatch;

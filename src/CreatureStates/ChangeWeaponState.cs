@@ -10,11 +10,11 @@ namespace CreatureStates
     /// </summary>
     public class ChangeWeaponState : ICreatureState
     {
-        private readonly ICreatureScript m_creature;
+        private readonly CreatureScript m_creature;
         private readonly bool m_grab;
         private bool m_finished;
 
-        public ChangeWeaponState(ICreatureScript creature, bool grab)
+        public ChangeWeaponState(CreatureScript creature, bool grab)
         {
             m_creature = creature;
             m_grab = grab;

@@ -12,7 +12,7 @@ namespace CreatureStates
     {
         #region Constructor
 
-        public FlyingDefeatState(ICreatureScript creature, float rotationY, float flyingTimeRate, float flyingHeight, bool isSmash, bool isLongRange)
+        public FlyingDefeatState(CreatureScript creature, float rotationY, float flyingTimeRate, float flyingHeight, bool isSmash, bool isLongRange)
         {
             m_creature = creature;
             m_rotationY = rotationY;
@@ -221,7 +221,7 @@ namespace CreatureStates
 
         #region Variables
 
-        private readonly ICreatureScript m_creature; // 크리쳐 스크립트
+        private readonly CreatureScript m_creature; // 크리쳐 스크립트
         private readonly float m_rotationY; // Y 축 회전
 
         private float m_flyingTimeRate; // 날아가는 시간

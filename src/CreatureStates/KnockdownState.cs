@@ -1,6 +1,6 @@
 using System;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Option.OptionBuff;
+using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 

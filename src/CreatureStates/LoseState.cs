@@ -1,5 +1,6 @@
 using System;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 namespace CreatureStates
 {

@@ -1,4 +1,5 @@
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using Assets.Script.Engine.Guide;
 using ServerLibrary.PlayerInfo;
 using ServerLibrary.Packets;

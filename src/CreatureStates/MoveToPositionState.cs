@@ -1,6 +1,7 @@
 using System;
 using Assets.Script.Common;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 using Assets.Script.Engine.Guide;
 using ServerLibrary.PlayerInfo;
 using ServerLibrary.Packets;

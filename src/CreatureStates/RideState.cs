@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 namespace CreatureStates
 {

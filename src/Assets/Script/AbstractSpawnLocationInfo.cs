@@ -1,15 +1,4 @@
 namespace Assets.Script {
-	public enum LocationIndexType {
-		Sequence,
-		Random,
-		SequenceRange,
-		RandomRange,
-		PlayerPosition,
-		PlayerPosition_SequenceRange,
-		PlayerPosition_RandomRange,
-		PlayerPosition_SequenceRandomRange,
-	};
-
 	public abstract class AbstractSpawnLocationInfo {
 		public int Count;
 		public LocationIndexType LocationIndexType;

@@ -599,7 +599,7 @@ namespace Assets.Script
                     {
                         Engine.Engine.Instance.UIContainer.CreateBlessNotice(   false
                                                                                 , UIStringDatas.GetStringData(   UIStringDatas.StringData.RankingBlessActiveBuffNotice )
-                                                                                , null);
+                                                                                , (System.Action)null);
                     }
 					else if (eventType == Packets.ServerEventType.Notify)
 					{

@@ -13,7 +13,7 @@ using UnityEngine;
 
 using Assets.Script.Engine.AI;
 using Assets.Script.Engine.ComposeSkill;
-using Assets.Script.Engine.Option.OptionBuff;
+using static Assets.Script.Engine.Option.OptionBuff;
 using Assets.Script.Engine.State;
 using System;
 using System.Collections;

@@ -140,17 +140,6 @@ namespace Assets.Script.Engine
             get { return m_levelTableID; }
         }
 
-        private partial class CreatureHider
-        {
-
-            private CreatureHide m_hideState;
-            private CreatureHidePriority m_curPriority;
-
-            private readonly CreatureScript m_creature;
-            private readonly Renderer[] m_bodyRenderers;
-
-        }
-
         public Vector3 SaddlePosition
         {
             get

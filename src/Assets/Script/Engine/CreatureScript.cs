@@ -624,37 +624,6 @@ namespace Assets.Script.Engine
 
         private CreatureHider m_creatureHider;
 
-        /// <summary>
-        /// Backed by a counting locker, so each Lock needs a matching Unlock before the state
-        /// clears.
-        /// </summary>
-        public void LockNoSkillInvincible(bool isLock)
-        {
-            if (isLock)
-            {
-                m_noSkillInvincibleLockor.Lock();
-            }
-            else
-            {
-                m_noSkillInvincibleLockor.Unlock();
-            }
-        }
-
-        /// <summary>
-        /// Same pairing rule as above: every Lock(true) needs one Lock(false).
-        /// </summary>
-        public void LockImmortal(bool isLock)
-        {
-            if (isLock)
-            {
-                m_immortalLockor.Lock();
-            }
-            else
-            {
-                m_immortalLockor.Unlock();
-            }
-        }
-
         private bool m_invincible;
         /// <summary>
         /// True while the manual flag is set, a timed invincible lock is active, or any absolute

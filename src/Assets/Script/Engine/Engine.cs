@@ -2,7 +2,6 @@ namespace Assets.Script.Engine
 {
 using Assets.Script.Common;
 using Assets.Script.Engine.BloodDecal;
-using Assets.Script.Engine.CameraScript;
 using Assets.Script.Engine.Creature;
 using Assets.Script.Engine.Function;
 using Assets.Script.Engine.Network;
