@@ -30,4 +30,24 @@ public enum EquipIndex : sbyte
     /// Sits above COUNT, so it is never a valid array index.
     /// </summary>
     None                    = 20,
+    // Other names callers use for the slots above.
+    Hat                     = Helmet,
+    Cape                    = Cloak,
+    HeirCloak               = Cloak,
+    CostumeWeapon           = LookCostumeWeapon,
+    CostumeWeapon2          = TeamWeapon,
+    CostumeArmor            = LookCostumeArmor,
+    CostumeArmor2           = TeamCostume,
+    CostumeUnderwear        = LookCostumeUnderwear,
+    Friend                  = Pet,
+    Costume                 = StatCostumeWeapon,
+    Emblem                  = StatCostumeWeapon,
+    COSTUME_EQUIP_HEAD      = StatCostumeWeapon,
+    COSTUME_MAX             = Pet,
+    MaxValue                = COUNT,
+    __MAX                   = COUNT,
+    INVALID                 = None,
+    ChangeRecipeUI          = 21,
+    TeamPet                 = 22,
+    CostumeUnderwear2       = TeamPet,
 }

@@ -15,4 +15,12 @@ public enum ForgeMenuDialogType
 	RuneCompose,
 	PetUpgrade,
 	PetEvolution,
+	SealStoneUpgrade,
+	SealStoneChange,
+	// Other names callers use for the types above.
+	ItemUpgrade = Upgrade,
+	ItemPetUpgrade = PetUpgrade,
+	RuneUpgradeConvert = RuneUpgrade,
+	RuneComposition = RuneCompose,
+	Reset = ExistingOptionChange,
 }

@@ -1,6 +1,6 @@
 /// <summary>
-/// Each value is an explicit key into the formula data. Keys are contiguous from 0 to 127, so a new
-/// key takes the next number after 127.
+/// Each value is an explicit key into the formula data. Keys are contiguous from 0 to 135, so a new
+/// key takes the next number after 135.
 /// </summary>
 public enum FormulaDataTitle
 {
@@ -155,4 +155,16 @@ public enum FormulaDataTitle
 	/// Sentinel set to int.MaxValue so it can never collide with a real key.
 	/// </summary>
 	None = int.MaxValue,
+	Group_Skill_Init_Gold = Skill_Group_Init_Gold,
+	All_Skill_Init_Gold = Skill_All_Init_Gold,
+	Mastery_Expansion_B = Mastery_Btype_Expansion_Using_Gem,
+	Mastery_Expansion_C = Mastery_Ctype_Expansion_Using_Gem,
+	PVPLeagueConsecutiveWinLvl0 = 128,
+	PVPLeagueConsecutiveWinLvl1 = 129,
+	PVPLeagueConsecutiveWinLvl2 = 130,
+	PVPLeagueConsecutiveWinLvl3 = 131,
+	PVPLeagueConsecutiveLoseLvl0 = 132,
+	PVPLeagueConsecutiveLoseLvl1 = 133,
+	PVPLeagueConsecutiveLoseLvl2 = 134,
+	PVPLeagueConsecutiveLoseLvl3 = 135,
 }

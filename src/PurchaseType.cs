@@ -14,5 +14,12 @@ public enum PurchaseType : byte
     Akkad,
     GuildGold,
 
-	None 
+	None, 
+	Mail,
+	GemStone,
+	Meister,
+	GEM = Gem,
+	GemUse = Gem,
+	PurchaseCash = Cash,
+	Invalid = None,
 }

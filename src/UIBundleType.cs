@@ -137,4 +137,7 @@ public enum UIBundleType
     MissionDialogs_QuestMapDialog,
     MissionDialogs_QuestMapDialog2,
     MissionDialogs_RoyalRankSkillSelectDialog,
+    PartyEntraceNoticeDialog,
+    PartyEntraceNoticeMiniDialog,
+    MissionDialogs_QuestMapDialog_1,
 }

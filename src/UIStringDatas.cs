@@ -2953,11 +2953,28 @@ public static class UIStringDatas
 		Temporary_Buffer_18 = 2919,
 		Temporary_Buffer_19 = 2920,
 		/// <summary>
-		/// MakeUIStringDataID returns this marker for any name it does not know. It is the highest
-		/// value, so a caller can treat it as "no entry" instead of as a real text. EOF is still a
+		/// MakeUIStringDataID returns this marker for any name it does not know. It is above every key
+		/// before it, so a caller can treat it as "no entry" instead of as a real text. EOF is still a
 		/// defined name, so passing the string "EOF" also returns it.
 		/// </summary>
 		EOF = 2921,
+		// Keys added after EOF; the table finds their texts by name.
+		FirstGuardianReward = 2922,
+		OpenDungeon = 2923,
+		ItemLevelUpFailMaterialOnly = 2924,
+		ItemLevelUpFailMaterialPrevent = 2925,
+		DayTypeEveryDay = 2926,
+		DayType = 2927,
+		CostumeToggle = 2928,
+		EquipToggle = 2929,
+		EliteNormalName = 2930,
+		NormalName = 2931,
+		GoldDungeonName = 2932,
+		MythDungeonName = 2933,
+		Complete_1 = 2934,
+		Complete_2 = 2935,
+		MyTeam = 2936,
+		EnemyTeam = 2937,
 	}
 
 	/// <summary>

@@ -22,5 +22,18 @@ namespace Assets.Script.Engine
 		GoldenToad           = 3000, //	Caution! Do not reset their value
 		CrashObject          = 4000, //	Caution! Do not reset their value
 		Tank                 = 5000, //	Caution! Do not reset their value
+		// Other names callers use for the player type.
+		MyPlayer             = Player,
+		User                 = Player,
+		USER                 = Player,
+		My                   = Player,
+		Character            = Player,
+		PlayerCharacter      = Player,
+		Leader               = Player,
+		Creature             = Player,
+		EchoClone            = 6000,
+		TaskZone             = 7000,
+		Invalid              = -1,
+		Null                 = Invalid,
 	}
 }
