@@ -7,4 +7,5 @@ public enum AISkillPriority
 {
     InfoByHp,
     NormalAttackOnly,
+    SettingValue,
 }

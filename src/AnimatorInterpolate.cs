@@ -6,4 +6,6 @@ public enum AnimatorInterpolate
 	Constant = 0,
 	Linear = 1,
 	Curve = 2,
+	Discrete = Constant,
+	Instant = Constant,
 }

@@ -9,4 +9,5 @@ public enum CameraTracingType
 	MyTeam       = 3,
 	All          = 4,
 	StageTrigger = 5,
+	LookAheadToBattlePosition = 6,
 }

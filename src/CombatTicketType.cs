@@ -6,4 +6,7 @@ public enum CombatTicketType
 	None,
 	Gem,
 	NormalTicket,
+	Normal = NormalTicket,
+	CheckUserTicket = NormalTicket,
+	NotEnoughTicket = Gem,
 }

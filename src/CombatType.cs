@@ -17,4 +17,5 @@ public enum CombatType
 	GuildBattle		= 12,
 	ProofTower		= 13,
 	GuildWarFare	= 14,
+	ChallengeMine = 15,
 }

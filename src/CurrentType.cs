@@ -5,4 +5,6 @@ public enum CurrentType
 	/// </summary>
 	ProofTowr	= 0,
 	HardStage	= 1,
+	Hero = ProofTowr,
+	Challenge = HardStage,
 }

@@ -9,5 +9,7 @@ public enum DownloadErrorType
     FileSizeMismatch,
     NoResponse,
     Timeout,
-    Unhandled
+    Unhandled,
+    BrokenCrc_DynamicDownload,
+    Other_DynamicDownload,
 }

@@ -7,4 +7,7 @@ public enum EquipmentSlotGroup : sbyte
 	EQUIPMENT_SLOT_A					= 0,
 	EQUIPMENT_SLOT_B					= 1,
 	EQUIPMENT_SLOT_ALL					= 2,
+	None = INVALID_EQUIPMENT_SLOT_GROUP,
+	Empty = INVALID_EQUIPMENT_SLOT_GROUP,
+	Etc = EQUIPMENT_SLOT_ALL,
 }

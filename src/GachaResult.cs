@@ -10,6 +10,8 @@ public enum GachaType : byte
     HonorPoint,
     Stone,
     Icon,
+    Item_Group,
+    Stack_Guaranteed_Item,
 }
 
 public struct GachaResult

@@ -26,6 +26,7 @@ public enum ItemGrade {
 	
 	/// <remarks/>
 	SSS,
+	Epic,
 }
 
 /// <summary>

@@ -7,4 +7,6 @@ public enum GetItemCause
     UpgradeSuccess,
     RuneUpgrade,
     RuneChange,
+    DISASSEMBLE = Dissassemble,
+    PET_EVOLUTION = DissassemblePet,
 }

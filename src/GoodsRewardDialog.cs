@@ -27,7 +27,8 @@ public class GoodsRewardDialog : DialogComponent
     {
         TYPE_TREASURECHEST,
         TYPE_COSTUME,
-        TYPE_GUILDRANKINGPOINT
+        TYPE_GUILDRANKINGPOINT,
+        TYPE_BOXREWARD = TYPE_TREASURECHEST,
     }
 
     public GoodsRewardDialog()

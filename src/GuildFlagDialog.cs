@@ -11,7 +11,8 @@ public class GuildFlagDialog : DialogComponent
 		FLAG				= 0,
 		MAIN_MARK			= 1,
 		SUB_MARK			= 2,
-		COUNT
+		COUNT,
+		MARK = MAIN_MARK,
 	}
 
 	public enum GUILD_FLAG_COLOR_TYPE

@@ -27,4 +27,6 @@ public enum HelpType
     Help_GuildAgit,
     Help_RewardEvent,
     Help_Elemental,
+    Exp_Booster,
+    Pecial_Loot_Info,
 }

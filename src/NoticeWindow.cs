@@ -89,6 +89,8 @@ public class NoticeWindow : MonoBehaviour
         Timer = 0,
         Button = 1,
         none = 2,
+        BOTH = 3,
+        OK = Button,
     }
     #endregion
 

@@ -7,5 +7,8 @@ using UnityEngine;
     {
         Normal,
         BlackMarket,
-        Guild
+        Guild,
+        Cash,
+        Enchant,
+        Shop = Normal,
     }

@@ -1,7 +1,12 @@
 public enum WeaponBoneType
 {
     /// <summary>
-    /// Only two attachment bones exist; their values are 0 and 1 by position.
+    /// The two attachment bones are 0 and 1 by position; the other kinds follow them.
     /// </summary>
-    WeaponBone1, WeaponBone2
+    WeaponBone1, WeaponBone2,
+    None,
+    Main,
+    Back,
+    Weapon1Trail,
+    Weapon1 = WeaponBone1,
 }

@@ -17,4 +17,6 @@ public enum WorldMapDisplayType
     /// 아무것도 없는 경우
     /// </summary>
     None,
+    Map,
+    NormalStage = NormalStage1,
 }

@@ -71,7 +71,8 @@ namespace Assets.Script
         ProgressState m_state = ProgressState.Started;
         protected enum ProgressState
         {
-            Waiting, Started, Finished, Completed
+            Waiting, Started, Finished, Completed,
+            None = Waiting,
         }
 
         ExitScene m_reservedExitScene = ExitScene.Village;

@@ -23,5 +23,12 @@ namespace Assets.Script.Common
 		/// All equals Equip, so a mask test against All covers only the five single-bit categories.
 		/// </summary>
 		All = Equip,
+		// Other names callers use for the categories above.
+		Weapon = WeaponGear,
+		DefenceItem = DefenceGear,
+		Protection = DefenceGear,
+		Accessorys = Accessory,
+		ACCESSORY = Accessory,
+		ETC = Accessory,
 	}
 }

@@ -13,5 +13,6 @@ namespace Assets.Script.Common
         ice = 2,
         poision = 3,
         lightining = 4,
+        Invalid = -1,
     }
 }

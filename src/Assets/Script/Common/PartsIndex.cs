@@ -22,5 +22,7 @@ namespace Assets.Script.Common
         /// None is 7, outside the slot range 0 to 5.
         /// </summary>
         None,
+        Advance,
+        MaxValue = COUNT,
     }
 }

@@ -23,6 +23,9 @@ namespace Assets.Script.Common
         /// <summary>
         /// 리서치 결과 수령을 완료했다면 "2", "3", "4" 단계로 보여줘야 함.
         /// </summary>
-        Done
+        Done,
+        None,
+        Win = ShowAndWin,
+        Lose = LoseAndDontShow,
     }
 }

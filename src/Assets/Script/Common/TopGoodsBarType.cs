@@ -8,6 +8,16 @@ namespace Assets.Script.Common
         NormalType,
         GuildType,
         AkkadType,
-        GuildAgitType
+        GuildAgitType,
+        // Other names callers use: the bar without a guild, the guild bar, the guild agit bar.
+        Normal = NormalType,
+        Less = NormalType,
+        Type3 = NormalType,
+        All = NormalType,
+        Guild = GuildType,
+        AddRaid = GuildType,
+        Base = GuildType,
+        Type1 = GuildType,
+        Current = GuildAgitType,
     }
 }

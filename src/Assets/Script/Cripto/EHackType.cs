@@ -14,5 +14,6 @@ namespace Assets.Script.Cripto
         SPEED_FAST   = 16,
         DATA         = 32,
         MASK_ANY     = 255,
+        HACK_NO_HACKING = NONE,
     }
 }

@@ -8,5 +8,6 @@ namespace Assets.Script.Engine
 		Win,
 		Fail,
 		Dead,
+		Lose = Fail,
 	}
 }

@@ -28,5 +28,6 @@ namespace Assets.Script.Engine
         AllPlayers,
         MyselfAndBoss,
         ExceptMySelf,
+        Default = All,
     }
 }

@@ -23,5 +23,6 @@ namespace Assets.Script.Engine
 		/// All six bits: 0x3F = 63.
 		/// </summary>
 		All        = Body | Shadow | Effect | EternalEffect | UI | Pet,
+		EffectAll = Effect | EternalEffect,
 	}
 }

@@ -14,5 +14,6 @@ namespace Assets.Script.Engine
 		GuardDefeat  = 6,
 		DefeatOverridable = 7,
 		None         = 100,
+		KnockBackLight = 8,
 	}
 }

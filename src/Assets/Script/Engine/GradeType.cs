@@ -19,5 +19,8 @@ namespace Assets.Script.Engine
 		SSS_3=9,
 		X=10,
 		HE=11,
+		Grade_Top=12,
+		XX=13,
+		Mythology=14,
 	}
 }

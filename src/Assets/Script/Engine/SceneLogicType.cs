@@ -11,6 +11,8 @@ namespace Assets.Script.Engine
         Camp,
         Credit,
         PartyCamp,
-        GuildAgit
+        GuildAgit,
+        None,
+        Field,
     }
 }

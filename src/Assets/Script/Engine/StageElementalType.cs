@@ -10,6 +10,9 @@ namespace Assets.Script.Engine
         Elemental_WOOD = 2,
         Elemental_FIRE_WATER = 3,
         Elemental_FIRE_WOOD = 4,
-        Elemental_WATER_WOOD = 5
+        Elemental_WATER_WOOD = 5,
+        Elemental_BLAZE_RIOT = Elemental_FIRE_WATER,
+        Elemental_EXPLOSIVE_DESTRUCTION = Elemental_FIRE_WOOD,
+        Elemental_CIRCULATION_STORAGE = Elemental_WATER_WOOD,
     }
 }
