@@ -42,6 +42,7 @@ public class RewardDescTable
 	{
 		Ranking = 0,
 		RankingGrade,
+		RankingNumber = Ranking,
 	};
 
 	public static List<RewardDesc> m_leagueRankingRewardsList = new List<RewardDesc>();

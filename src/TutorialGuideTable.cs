@@ -131,6 +131,7 @@ public class TutorialGuideInfo
 		Center = 0,
 		Top = 1,
 		Bottom = 2,
+		Middle = Center,
 	}
     
 

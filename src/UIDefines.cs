@@ -393,6 +393,7 @@ public class UIDefines
 		Reward = 0,
 		Buy,
 		Making,
+		Receive = Reward,
 	}
 
 	public static string GetReciveTypeTitleString(ItemRecieveType recieveType, GradeType itemGrade)

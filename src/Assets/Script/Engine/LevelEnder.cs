@@ -13,7 +13,8 @@ namespace Assets.Script.Engine
         {
             Processing = 0,
             Success,
-            Fail
+            Fail,
+            None = Processing,
         }
 
         public LevelEnder()

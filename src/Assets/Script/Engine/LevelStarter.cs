@@ -578,6 +578,7 @@ namespace Assets.Script.Engine
             Processing,
             Success,
             Fail,
+            None = Processing,
         }
     }
 }

@@ -8,6 +8,7 @@ namespace Assets.Script.Engine
         AdjustLevelTable,
         Value,
         CompareToPlayer,
-        CompareToParent
+        CompareToParent,
+        UseLevelTable = AdjustLevelTable,
     }
 }

@@ -11,7 +11,8 @@ namespace Assets.Script.Engine.Option
         Avoid,
         Guard,
         Counter,
-        Etc
+        Etc,
+        Active,
     }
 
     public static class OptionTypeHelper

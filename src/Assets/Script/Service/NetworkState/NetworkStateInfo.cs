@@ -10,6 +10,7 @@ namespace Assets.Script.Service.NetworkState {
             Mobile = 0,
             Wifi = 1,
             Unknown = 99,
+            Cellular = Mobile,
         };
 
         public const int MAX_NETWORK_STRENGTH = 100;
