@@ -83,66 +83,13 @@ public class EliteStageRoomDialog : CreateRoomDialog
             {
                 List<GachaData> rewardData = new List<GachaData>();   //값 넣음
                 // Reward slots whose gachaType is None are skipped, so the list stays packed in
-                // table order from 0 to 14.
-                if (data.Reward0.gachaType != GachaType.None)
+                // table order.
+                foreach (GachaData reward in data.RewardDatas)
                 {
-                    rewardData.Add(data.Reward0);
-                }
-                if (data.Reward1.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward1);
-                }
-                if (data.Reward2.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward2);
-                }
-                if (data.Reward3.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward3);
-                }
-                if (data.Reward4.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward4);
-                }
-                if (data.Reward5.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward5);
-                }
-                if (data.Reward6.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward6);
-                }
-                if (data.Reward7.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward7);
-                }
-                if (data.Reward8.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward8);
-                }
-                if (data.Reward9.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward9);
-                }
-                if (data.Reward10.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward10);
-                }
-                if (data.Reward11.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward11);
-                }
-                if (data.Reward12.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward12);
-                }
-                if (data.Reward13.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward13);
-                }
-                if (data.Reward14.gachaType != GachaType.None)
-                {
-                    rewardData.Add(data.Reward14);
+                    if (reward.gachaType != GachaType.None)
+                    {
+                        rewardData.Add(reward);
+                    }
                 }
                 
                 setInventoryData(rewardData.ToArray());

@@ -614,7 +614,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			}
 			else if (0 < num)
 			{
-				itemLevelupMaterialRenderer.SetOveray((0 < num) ? LevelupRendererOverlayType.WorkingIng : LevelupRendererOverlayType.None, string.Empty);
+				itemLevelupMaterialRenderer.SetOveray((0 < num) ? LevelupRendererOverlayType.Select : LevelupRendererOverlayType.None, string.Empty);
 				itemLevelupMaterialRenderer.SetBottomLabel("x" + stackInventoryItem.Count);
 			}
 			else if (stackInventoryItem.Info.StackItemType == StackItemType.TranscendenceStone && (int)itemInfo.Grade <= 5)

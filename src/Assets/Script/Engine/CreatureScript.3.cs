@@ -980,10 +980,10 @@ namespace Assets.Script.Engine {
                 AttackTable.SupportSkillNarrative narrative = narratives[i];
                 DialogTable.DialogInfo dialogInfo = DialogTable.Get(narrative.m_dialogTableID);
 
-                narrativeContents[i] = new AttachComponent.NarrativeContents(narrative.m_npcURL, dialogInfo.NPCName, dialogInfo.Desc, false, false, narrative.m_lifeTime, 0f);
+                narrativeContents[i] = new AttachComponent.NarrativeContents(narrative.m_npcURL, dialogInfo.NPCName, dialogInfo.Desc, false, false, narrative.m_lifeTime, 0f, null);
             }
 
-            Engine.Instance.UIContainer.createNarrativeDialog(narrativeContents, false);
+            Engine.Instance.UIContainer.createNarrativeDialog(narrativeContents, false, null, null);
         }
 
         /// <summary>
