@@ -424,7 +424,7 @@ public class CampFireHUDScene : HUDScene
 
     void showInventoryDialog()
     {
-        Assets.Script.Engine.Engine.Instance.UIContainer.CreateInventoryDialog(OnShowOtherWindow);
+        Assets.Script.Engine.Engine.Instance.UIContainer.CreateInventoryDialog(OnShowOtherWindow, null);
         // The badge is hidden when the dialog opens, but the per-frame Update turns it back on
         // while new-arrival items remain.
         m_inventoryNewBadge.SetActive(false);

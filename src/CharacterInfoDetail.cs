@@ -454,7 +454,7 @@ public class CharacterInfoDetail : MonoBehaviour
 
             // The tooltip is created at an offset from the label, then re-parented to the label
             // with a zero local position, so it ends up anchored on the label itself.
-            m_tooltip = container.CreateTooltipRenderer(descText, (int)target.transform.position.x + 10, (int)target.transform.position.y + 80);
+            m_tooltip = container.CreateTooltipRenderer(descText, (int)target.transform.position.x + 10, (int)target.transform.position.y + 80, true);
             m_tooltip.transform.parent = target.transform;
             m_tooltip.transform.localPosition = Vector3.zero;
         }
@@ -478,7 +478,7 @@ public class CharacterInfoDetail : MonoBehaviour
                 descText = royalInfo.Rank > 1 ? optionInfo.GetDescAppendValue(false) : UIStringDatas.GetStringData(UIStringDatas.StringData.CharacterDetailRoyalRankTootip);                
             }
 
-            m_tooltip = container.CreateTooltipRenderer(descText, (int)target.transform.position.x + 10, (int)target.transform.position.y + 80);
+            m_tooltip = container.CreateTooltipRenderer(descText, (int)target.transform.position.x + 10, (int)target.transform.position.y + 80, true);
             m_tooltip.transform.parent = target.transform;
             m_tooltip.transform.localPosition = Vector3.zero;
         }

@@ -1589,7 +1589,7 @@ public class CreateRoomDialog : DialogComponent
         int posX = (int)(manualWidth * cameraScaleX);
         int posY = (int)(manualWidth * cameraScaleY) + 50;
 
-        m_toolTip = Engine.Instance.UIContainer.CreateTooltipRenderer(toolTipData, posX, posY);
+        m_toolTip = Engine.Instance.UIContainer.CreateTooltipRenderer(toolTipData, posX, posY, true);
         m_toolTip.SetPanelDepth(_ScrollViewPanel.depth + 1);
     }
 

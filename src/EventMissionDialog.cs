@@ -91,7 +91,7 @@ public class EventMissionDialog : DialogComponent
 
 	public void OnRewardInfoButton()
 	{
-		Assets.Script.Engine.Engine.Instance.UIContainer.CreateEventMissionRewardPopUpDialog(m_rewardData);
+		Assets.Script.Engine.Engine.Instance.UIContainer.CreateEventMissionRewardPopUpDialog(m_rewardData, false);
 	}
 
 	/// <summary>

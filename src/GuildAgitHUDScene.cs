@@ -154,7 +154,7 @@ public class GuildAgitHUDScene : HUDScene
 
 	private void InitInventory()
 	{
-		Engine.Instance.UIContainer.CreateInventoryDialog(SetVisibleUI);
+		Engine.Instance.UIContainer.CreateInventoryDialog(SetVisibleUI, null);
 	}
 
 	private void InitChat()

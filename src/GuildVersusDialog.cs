@@ -823,7 +823,7 @@ public class GuildVersusDialog : DialogComponent
 			// hiding, 0.8 seconds later.
 			IgnoreESCEvent = true;
 			m_ticketType = CombatTicketType.None;
-			Engine.Instance.UIContainer.BlockScreen(false, hiddenWaitTime: 0.8f, onHideStarted: StartVersusStage);
+			Engine.Instance.UIContainer.BlockScreen(false, durationSec: 1.6f, onDimmed: StartVersusStage);
 			return;
 		}
 		// 보유중이 아닌 경우 티켓 부족 알림을 띄운다.

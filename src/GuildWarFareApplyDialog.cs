@@ -534,7 +534,7 @@ public class GuildWarFareApplyDialog : DialogComponent
         string toolTipString = renderIndex > -1 ? m_itemInfo[renderIndex].Desc : string.Empty;
 
         // Tooltip 출력.
-        m_toolTipRenderer = Engine.Instance.UIContainer.CreateTooltipRenderer(toolTipString, (int)m_toolTipPosition.transform.localPosition.x, (int)m_toolTipPosition.transform.localPosition.y, useDelay: false, autoDestroy: false);
+        m_toolTipRenderer = Engine.Instance.UIContainer.CreateTooltipRenderer(toolTipString, (int)m_toolTipPosition.transform.localPosition.x, (int)m_toolTipPosition.transform.localPosition.y, true);
     }
 
     /// <summary>

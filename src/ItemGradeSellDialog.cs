@@ -305,7 +305,7 @@ public class ItemGradeSellDialog : DialogComponent
 
     private void CheckImortalGradeItemSellHistory()
     {
-        Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.ImortalPartsNotice));
+        Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.ImortalPartsNotice));
 
         LocalDataContainer.HeirEquipItemSellRecoardRecoardState = HasSellRecoard.Yes;
         LocalDataContainer.SaveData();

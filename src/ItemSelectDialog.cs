@@ -266,7 +266,7 @@ public class ItemSelectDialog : DialogComponent
         // The detail dialog opens 50 depth above the grid's parent panel, or at 0 when there is no
         // grid.
         var current              = m_UiGrid != null ? m_UiGrid.transform.parent.GetComponent<UIPanel>().depth + 50 : 0;
-        Engine.Instance.UIContainer.CreateStorageStackItemMoveDialog(info, current);
+        Engine.Instance.UIContainer.CreateStorageStackItemMoveDialog(info, current, false, StorageItemMoveDialog.E_ALIGN.Center, 0, 0);
     }
 
     public void onItemDetailInfo(GameObject obj)

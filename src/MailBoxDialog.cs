@@ -310,7 +310,7 @@ public class MailBoxDialog : DialogComponent
                 }
                 else
                 {
-                    uiContainer.CreateItemMultiBuyResultDialog(packet.InventoryItem, null, PurchaseType.Mail, 0);
+                    uiContainer.CreateItemMultiBuyResultDialog(packet.InventoryItem, null, PurchaseType.Mail, 0, 0);
                 }
             }
 
@@ -335,7 +335,7 @@ public class MailBoxDialog : DialogComponent
                 }
                 else
                 {
-                    uiContainer.CreateItemMultiBuyResultDialog(ResultstackItems.ToArray(), null, PurchaseType.Mail, 0);
+                    uiContainer.CreateItemMultiBuyResultDialog(ResultstackItems.ToArray(), null, PurchaseType.Mail, 0, 0);
                 }
 
             }

@@ -854,7 +854,7 @@ public class PVPResultScene : MonoBehaviour
             case AutoMoveType.ToChallenge_Raid:
             case AutoMoveType.ToChallenge_PVP:
                 {
-                    Engine.Instance.UIContainer.CreateGameModeDialog();
+                    Engine.Instance.UIContainer.CreateGameModeDialog(null);
                 }
                 break;
             case AutoMoveType.ToMap:

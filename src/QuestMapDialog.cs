@@ -139,7 +139,7 @@ public class QuestMapDialog : DialogComponent
 
     public void OnRendererButtonClick(int index)
     {
-        Engine.Instance.UIContainer.CreateQuestDialog(index);
+        Engine.Instance.UIContainer.CreateQuestDialog(index, null);
         fadeOutEffect();
     }
 

@@ -978,7 +978,7 @@ public class ResultDialog : MonoBehaviour
                 case AutoMoveType.ToChallenge_WeekDungeon:
                 case AutoMoveType.ToChallenge_Raid:
                 case AutoMoveType.ToChallenge_PVP:
-                    Engine.Instance.UIContainer.CreateGameModeDialog();
+                    Engine.Instance.UIContainer.CreateGameModeDialog(null);
                     break;
                 case AutoMoveType.ToMap:
                     GoWorldMap();

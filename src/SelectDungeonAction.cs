@@ -134,7 +134,7 @@ public class SelectDungeonAction : IContentsLogic
         m_mono.StartCoroutine(packet.Go(m_mono, ack =>
         {
             SaveFreeForAllInfoPacket(ack);
-            Engine.Instance.UIContainer.CreateFreeForAllDialog(LoadFreeForAllDungon, OnOpenShop);
+            Engine.Instance.UIContainer.CreateFreeForAllDialog(LoadFreeForAllDungon, OnOpenShop, null);
             IsAgainResult = true;
         }));
     }
@@ -162,7 +162,7 @@ public class SelectDungeonAction : IContentsLogic
             // The league info must be stored first, because the dialog is given AsyncPVPLeagueInfo
             // from the same manager.
             Engine.Instance.ChallengeModeDataManager.SetRankingLeagueInfo(packet.RankingLeagueInfo);
-            Engine.Instance.UIContainer.CreatePVPDialog(Engine.Instance.ChallengeModeDataManager.AsyncPVPLeagueInfo, LoadRankingLeagueLevel);
+            Engine.Instance.UIContainer.CreatePVPDialog(Engine.Instance.ChallengeModeDataManager.AsyncPVPLeagueInfo, LoadRankingLeagueLevel, null);
             IsAgainResult = true;
         }
         else

@@ -1056,7 +1056,7 @@ public class SkillDialog : DialogComponent {
         m_uiContainer.CreateNoticeDialog(0,
              UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
              UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
-             UIStringDatas.GetStringData(UIStringDatas.StringData.LearnThisSkill), learnSkill, soundEffectName: soundEffectName);
+             UIStringDatas.GetStringData(UIStringDatas.StringData.LearnThisSkill), learnSkill, confirmButtonSound: soundEffectName);
     }
 
     public void LearnMastery(int tabIndex, Action onCancel = null) {

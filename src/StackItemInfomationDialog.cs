@@ -290,7 +290,7 @@ public class StackItemInfomationDialog : DialogComponent
         LocalDataContainer.StorageMoveState = true;
         LocalDataContainer.SaveData();
 
-        Engine.Instance.UIContainer.CreatePassTicketNoticeDialog();
+        Engine.Instance.UIContainer.CreatePassTicketNoticeDialog(null, false, true);
         return true;
     }
 

@@ -336,7 +336,7 @@ public class StorageDialog : DialogComponent
 			StackInventoryItem stackInventoryItem = m_inventoryManager.GetStackInventoryItem(m_inventorySelectedStackItemID);
 			// Stack items first ask for a count. The request is sent from the count dialog's
 			// callback, not from here.
-			Engine.Instance.UIContainer.CreateCountEventDialog(isItemDispose: false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToStorage), InventoryToStorageStackItem);
+			Engine.Instance.UIContainer.CreateCountEventDialog(false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToStorage), InventoryToStorageStackItem);
 		}
 	}
 
@@ -367,7 +367,7 @@ public class StorageDialog : DialogComponent
 		if (m_storageSelectedStackItemID != StackItemTableID.Invalid)
 		{
 			StackInventoryItem stackInventoryItem = m_storageManager.GetStackInventoryItem(m_storageSelectedStackItemID);
-			Engine.Instance.UIContainer.CreateCountEventDialog(isItemDispose: false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToInventory), StorageToInventoryStackItem);
+			Engine.Instance.UIContainer.CreateCountEventDialog(false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToInventory), StorageToInventoryStackItem);
 		}
 	}
 

@@ -161,7 +161,7 @@ public class TreasureChestDialog : DialogComponent
 	
 	private void ShowQusetion()
 	{
-		Engine.Instance.UIContainer.CreateHelpDialog(HelpType.Help_TreasureBox);
+		Engine.Instance.UIContainer.CreateHelpDialog(HelpType.Help_TreasureBox, Assets.Script.Common.SubHelpType.None);
 	}
 	
     public void ShowRewardInfo( int tableID = 0 )

@@ -1404,7 +1404,7 @@ public static class Util
                 break;
 
             case NoticeDialogType.Type3:
-                Engine.Instance.UIContainer.CreateStorytellingDialog(msg, time);
+                Engine.Instance.UIContainer.CreateStorytellingDialog(msg, time, 0f);
                 break;
 
             case NoticeDialogType.Type4:

@@ -1553,12 +1553,12 @@ public class VillageHUDScene : HUDScene
 
         if (target == m_attendButton.gameObject)
         {
-            Engine.Instance.UIContainer.CreateAttenDialog();
+            Engine.Instance.UIContainer.CreateAttenDialog(false);
         }
 
         if (target == m_eventMissionButton.gameObject)
         {
-            Engine.Instance.UIContainer.CreateEventMissionDialog();
+            Engine.Instance.UIContainer.CreateEventMissionDialog(false);
         }
 
         if (target == m_eventButton.gameObject)
@@ -1623,7 +1623,7 @@ public class VillageHUDScene : HUDScene
         }
         if (target == m_blackMarketButton.gameObject)
         {
-            Engine.Instance.UIContainer.CreateShopDialog(ShopType.Cash, 0);
+            Engine.Instance.UIContainer.CreateShopDialog(ShopType.Cash, 0, null);
         }
 
         // 환생 

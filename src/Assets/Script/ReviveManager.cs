@@ -76,8 +76,8 @@ namespace Assets.Script
 
             // The notice closes itself after 10 seconds and has no OK button text.
             Engine.Engine.Instance.UIContainer
-                .CreateNotice(bSimple: true, noticeContent: UIStringDatas.GetStringData(UIStringDatas.StringData.ShowPartyMemberSide)
-                , okButtonString: string.Empty, closeType: NoticeWindow.CloseType.Timer, closeTimer: 10f, type: -1);
+                .CreateNotice(true, UIStringDatas.GetStringData(UIStringDatas.StringData.ShowPartyMemberSide)
+                , closeType: NoticeWindow.CloseType.Timer, time: 10f);
         }
 
         private void OnReviveYes()
