@@ -44,7 +44,7 @@ public class ContextMenuAction : IContentsLogic
         int blockArguments = GetBlockArguments(creatureInfo);
         if (bIsModal)
         {
-            SelectionDialog targetDialog = uiContainer.CreateSelectionDialog(SelectionDialog.Channel.NonBlocks, creatureInfo.CreatureName, contexts, blockArguments, (int buttonIndex) =>
+            SelectionDialog targetDialog = uiContainer.CreateSelectionDialog(0, creatureInfo.CreatureName, contexts, blockArguments, (int buttonIndex) =>
             {
                 ProcessMenu(creatureInfo, new ClassID(creatureInfo.ClassID), userID, buttonIndex);
             });

@@ -53,7 +53,7 @@ public class FriendInviteActions : IContentsLogic
         string strAcceptLabel = UIStringDatas.GetStringData(UIStringDatas.StringData.Request);
         string strCancelLabel = UIStringDatas.GetStringData(UIStringDatas.StringData.FriendListAdd, m_UserName);
 
-        NormalDialog dialog = Engine.Engine.Instance.UIContainer.CreateDialog(DialogButtonType.OKCancel,
+        NormalDialog dialog = Engine.Engine.Instance.UIContainer.CreateDialog(0,
             strMessage,
             strAcceptLabel,
             strCancelLabel,

@@ -63,7 +63,7 @@ public class GuildListDialog : DialogComponent
     {
         if (Engine.Instance.GuildManager.HasJoinedGuild())
         {
-            Engine.Instance.UIContainer.CreateDialog(Dialog.DialogType.NoticeType
+            Engine.Instance.UIContainer.CreateDialog(0
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.GuildDialogTitle)
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm)
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.GuildHasJoinedAlert)
@@ -75,7 +75,7 @@ public class GuildListDialog : DialogComponent
                                                     {
                                                         fadeOutEffect();
                                                     }
-                                                    , Dialog.InputType.None);
+                                                    );
 
             return true;
         }
@@ -276,17 +276,17 @@ public class GuildListDialog : DialogComponent
         // request was submitted and leaves this screen open.
         if (received.GuildProveMethod == 0)
         {
-            Engine.Instance.UIContainer.CreateDialog(Dialog.DialogType.NoticeType, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildListDialogTitle)
+            Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildListDialogTitle)
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm)
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.GuildSucceededJoiningGuildAlert, received.GuildInfo.GuildName)
-                                                    , OnCloseJoinedGuildAlert, OnCloseJoinedGuildAlert, Dialog.InputType.None);
+                                                    , OnCloseJoinedGuildAlert, OnCloseJoinedGuildAlert);
         }
         else if (received.GuildProveMethod == ServerLibrary.Packets.Guild.GuildProveMethod.Manual)
         {
-            Engine.Instance.UIContainer.CreateDialog(Dialog.DialogType.NoticeType, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildListDialogTitle)
+            Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildListDialogTitle)
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm)
                                                     , UIStringDatas.GetStringData(UIStringDatas.StringData.GuildSubmittedJoiningGuildAlert)
-                                                    , null, null, Dialog.InputType.None);
+                                                    , null, null);
         }
     }
 
@@ -347,7 +347,7 @@ public class GuildListDialog : DialogComponent
             }
         }
 
-        Engine.Instance.UIContainer.CreateNoticeDialog(Dialog.DialogType.NoticeType, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildListDialogTitle)
+        Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildListDialogTitle)
                                                       , UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm)
                                                       , UIStringDatas.GetStringData(UIStringDatas.StringData.GuildAskCancelJoiningGuildAlert, guildName)
                                                       , () =>

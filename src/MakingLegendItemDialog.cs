@@ -718,7 +718,7 @@ public class MakingLegendItemDialog : MonoBehaviour
 			return true;
 		}
 
-		Engine.Instance.UIContainer.CreateNotEnoughGoodsDialog( UIDefines.GoodsType.Free, m_selectedItemProducedInfo.NeedType, m_selectedItemProducedInfo.NeedCount, null, null );
+		Engine.Instance.UIContainer.CreateNotEnoughGoodsDialog( 0, m_selectedItemProducedInfo.NeedType, m_selectedItemProducedInfo.NeedCount, null, null );
 		return false;
 	}
 

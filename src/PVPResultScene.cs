@@ -292,7 +292,7 @@ public class PVPResultScene : MonoBehaviour
             if (Engine.Instance.AutoGameMode != AutoGameMode.None)
             {
                 Engine.Instance.UIContainer.CreateNoticeDialog(
-                    NoticeWindow.Type.OkButtonOnly,
+                    0,
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.LinkAutoPlayFailed),
@@ -329,7 +329,7 @@ public class PVPResultScene : MonoBehaviour
         if (mapInfo == null || mapInfo.SpendTicket > Engine.Instance.TicketManager.GetUserTicketCount(ticketType))
         {
             Engine.Instance.UIContainer.CreateNoticeDialog(
-                    NoticeWindow.Type.OkButtonOnly,
+                    0,
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.ContinuousBattleFinished, LocalDataContainer.BattleCount),
@@ -352,7 +352,7 @@ public class PVPResultScene : MonoBehaviour
             if (restInventorySpace < requireInventoryCount)
             {
                 Engine.Instance.UIContainer.CreateNoticeDialog(
-                    NoticeWindow.Type.OkButtonOnly,
+                    0,
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.ContinuousBattleFinished, LocalDataContainer.BattleCount),
@@ -368,7 +368,7 @@ public class PVPResultScene : MonoBehaviour
         Assets.Script.Engine.Engine.Instance.InventoryManager.IsExistExpiredSealedBookSocket())
         {
             Engine.Instance.UIContainer.CreateNoticeDialog(
-                    NoticeWindow.Type.OkButtonOnly,
+                    0,
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.ContinuousBattleFinished, LocalDataContainer.BattleCount),
@@ -651,7 +651,7 @@ public class PVPResultScene : MonoBehaviour
         UIContainer container = Engine.Instance.UIContainer;
 
         container.CreateNoticeDialog(
-                NoticeWindow.Type.OkButtonOnly,
+                0,
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.SendFriendRequestInResultScene),

@@ -85,7 +85,7 @@ public class RebornConfirmDialog : DialogComponent
     private void OnExitButton()
     {
         // 종료 안내창 표시 
-        Engine.Instance.UIContainer.CreateDialog(DialogParentType.Normal,
+        Engine.Instance.UIContainer.CreateDialog(0,
                                     UIStringDatas.GetStringData(UIStringDatas.StringData.Notice),
                                     UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                                     UIStringDatas.GetStringData(UIStringDatas.StringData.RebornEndCondition),

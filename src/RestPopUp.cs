@@ -215,11 +215,11 @@ public class RestPopUp : DialogComponent
 			if (m_isMaxLevel)
 			{
 				int value = FormulaTable.Get(FormulaDataTitle.RestRewardGoldForMaxLevel).Value;
-				Engine.Instance.UIContainer.CreateDialog(UIContainer.DialogInfo.DialogType.Type_None, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Receive), UIStringDatas.GetStringData(UIStringDatas.StringData.RestExpMaxLevelRewardGold, value.ToString("##,##0")), SendPacketForMaxLevel);
+				Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Receive), UIStringDatas.GetStringData(UIStringDatas.StringData.RestExpMaxLevelRewardGold, value.ToString("##,##0")), SendPacketForMaxLevel);
 			}
 			else
 			{
-				Engine.Instance.UIContainer.CreateDialog(UIContainer.DialogInfo.DialogType.Type_None, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Receive), UIStringDatas.GetStringData(UIStringDatas.StringData.RestRewardReceive), SendPacket);
+				Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Receive), UIStringDatas.GetStringData(UIStringDatas.StringData.RestRewardReceive), SendPacket);
 			}
 		}
 		else if (m_recieveType == RestRewardType.REST_REWARD_TYPE_GOLD)

@@ -111,7 +111,7 @@ public class SealedBookRenderer : MonoBehaviour
             string desc = UIStringDatas.GetStringData(UIStringDatas.StringData.SealedBookLockNotice, m_tableInfo.Mission_Desc) +
                 "\n" + UIStringDatas.GetStringData(UIStringDatas.StringData.SealedBookMissionCount, currentCunt, m_tableInfo.Repeat_Count);
 
-            Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(UIDefines.DialogType.Ok, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), desc);
+            Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), desc);
             return;
         }
 

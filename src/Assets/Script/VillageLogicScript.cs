@@ -167,7 +167,7 @@ namespace Assets.Script
                     string num;
                     num = UIStringDatas.GetStringData(UIStringDatas.StringData.MoveCampFire, new object[0]);
                     this.m_campFireDialog = true;
-                    NormalDialog dialog = Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(NormalDialog.Type.OK_CANCEL, UIStringDatas.GetStringData(UIStringDatas.StringData.CampFire, new object[0]), UIStringDatas.GetStringData(UIStringDatas.StringData.Move, new object[0]), num, new Action(this.LoadCampFireScene), null, 0);
+                    NormalDialog dialog = Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.CampFire, new object[0]), UIStringDatas.GetStringData(UIStringDatas.StringData.Move, new object[0]), num, new Action(this.LoadCampFireScene), null, 0);
                     dialog.OnDispose += new Action(this.CancelCampFireScene);
                }
           }
