@@ -562,7 +562,7 @@ public partial class AttachComponent : MonoBehaviour
             }
             // For the guild list tab only the tab content is refreshed; other tabs reset the
             // target guild and tab.
-            if (initTabIndex == (int)GuildInfoDialog.TabEnum.GUILD_LIST)   // tabDialog 만 refresh해준다. 
+            if (initTabIndex == (int)GuildInfoDialog.GUILD_TAB_TYPE.GUILD_LIST)   // tabDialog 만 refresh해준다. 
             {
                 dialog.RefreshTabDialog(guildId, initTabIndex);
             }

@@ -20,6 +20,8 @@ using System.Text;
 
 public static class CSVLoader
 {
+	public const char Comma = ',';
+
 	/// <summary>
 	/// 读取CSV文件后返回CSVData。默认utf-8编码
 	/// </summary>

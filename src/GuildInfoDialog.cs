@@ -21,7 +21,8 @@ public class GuildInfoDialog : DialogComponent
 		MISSION,
 		RANKING,
 		BATTLE,
-		MAX
+		MAX,
+		GUILD_LIST,
 	}
 	#endregion
 

@@ -114,6 +114,33 @@ public static class UIButtonIdentifierManager
         m_hideIdentifiers = null;
     }
 
+    /// <summary>
+    /// World position of the first registered button of the first gated identifier, in the order
+    /// SetActivate was given; false when gating is off or none of those buttons is registered.
+    /// </summary>
+    public static bool TryGetFirstButtonPos(out Vector2 position)
+    {
+        position = Vector2.zero;
+        if (m_activateIdentifiersArray == null)
+        {
+            return false;
+        }
+
+        foreach (int identifier in m_activateIdentifiersArray)
+        {
+            List<UIButtonIdentifier> buttons;
+            if (!m_buttons.TryGetValue(identifier, out buttons) || buttons.Count == 0)
+            {
+                continue;
+            }
+
+            position = buttons[0].transform.position;
+            return true;
+        }
+
+        return false;
+    }
+
     public static void SetActivate(int[] activateIdentifiersArray, HashSet<int> activateIdentifiers, bool activateButtonOnly)
     {
         m_activateIdentifiersArray = activateIdentifiersArray;

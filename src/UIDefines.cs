@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Script.Common;
 
 public class UIDefines
 {
@@ -547,7 +548,7 @@ public class UIDefines
                     // Gear types are spaced 100 apart starting at Weapon, so entry 1 is Weapon and
                     // entry 3 is Weapon + 200. This relies on the ItemType values keeping that
                     // spacing and on the menu order in GetDropDownMenuString case 1.
-                    iItemtype = ItemTable.ItemGearType.Weapon + 100 * (itemTypeIndex - 1);
+                    iItemtype = (int)ItemType.Weapon + 100 * (itemTypeIndex - 1);
                     return (ItemType)iItemtype;
                 }
             case 2:
@@ -558,7 +559,7 @@ public class UIDefines
                     if (itemTypeIndex == 1)
                         return ItemType.Cloak;
 
-                    iItemtype = ItemTable.ItemGearType.Ring + 100 * (itemTypeIndex - 2);
+                    iItemtype = (int)ItemType.Ring + 100 * (itemTypeIndex - 2);
                     return (ItemType)iItemtype;
                 }
             case 3:
@@ -569,7 +570,7 @@ public class UIDefines
                 {
                     // Costume types follow the same 100-step spacing from CostumeWeapon, so entry
                     // 3 gives CostumeWeapon + 200, matching the costume menu order.
-                    iItemtype = ItemTable.ItemCostumeType.CostumeWeapon + 100 * (itemTypeIndex - 1);
+                    iItemtype = (int)ItemType.CostumeWeapon + 100 * (itemTypeIndex - 1);
 
                     return (ItemType)iItemtype;
                 }

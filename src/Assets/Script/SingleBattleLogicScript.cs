@@ -160,7 +160,7 @@ namespace Assets.Script
 
                 // When time runs out, the stage is a win only if the timer's
                 // GameResultWhenTimeOver says Win. Otherwise the battle finishes as not cleared.
-                if (m_combatTimer.GameResultWhenTimeOver == CombatTimer.GameResultType.Win)
+                if (m_combatTimer.GameResultWhenTimeOver == CombatTimer.GameResult.Victory)
                 {
                     Engine.Engine.Instance.StageClearScript.ForceStageClear(true);
                 }

@@ -25,7 +25,7 @@ namespace Assets.Script.Engine.Deals
             WeaponBoneInfo weaponBoneInfo;
 
             // Left uses the first weapon bone info; any other setting uses the second.
-            if (m_script.m_weaponBoneType == DealDefineScript.WeaponBoneType.Left)
+            if (m_script.m_weaponBoneType == WeaponBoneType.WeaponBone1)
                 weaponBoneInfo = m_script.Attacker.m_weaponBoneInfo1;
             else
                 weaponBoneInfo = m_script.Attacker.m_weaponBoneInfo2;

@@ -28,7 +28,7 @@ namespace Assets.Script.Engine.Deals
 
             WeaponBoneInfo weaponBoneInfo;
 
-            if (m_script.m_weaponBoneType == DealDefineScript.WeaponBoneType.Left)
+            if (m_script.m_weaponBoneType == WeaponBoneType.WeaponBone1)
                 weaponBoneInfo = m_script.Attacker.m_weaponBoneInfo1;
             else
                 weaponBoneInfo = m_script.Attacker.m_weaponBoneInfo2;
