@@ -360,7 +360,7 @@ namespace Assets.Script.Engine {
             return false;
         }
 
-        public void Acting(string animationName, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0, bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
+        public void Acting(string animationName, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0, bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
         {
 			// Wraps a single animation name into an array; all other arguments pass through
 			// unchanged.
@@ -372,7 +372,7 @@ namespace Assets.Script.Engine {
         }
         
 		public void Acting(string[] animationNames, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0,
-		                     bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+		                     bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
 		                     bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, 
 		                     bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, 
 		                     bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
@@ -389,7 +389,7 @@ namespace Assets.Script.Engine {
         }
 
         public void ReserveActing(string[] animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f,
-                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
                                         bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
         {
             MoveRequested = false;
@@ -397,7 +397,7 @@ namespace Assets.Script.Engine {
         }
 
         public void ReserveActing(string animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f, 
-                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
                                         bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
         {
             ReserveActing(new string[] { animationName }, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
