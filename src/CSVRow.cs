@@ -156,6 +156,15 @@ public class CSVRow
 		return result;
 	}
 
+	/// <summary>
+	/// True when the column exists and this row has a non-blank value in it.
+	/// </summary>
+	public bool Exist (string columnName)
+	{
+		string value;
+		return TryGet (columnName, out value);
+	}
+
 	private bool TryGet (string columnName, out string value)
 	{
 		value = null;

@@ -146,7 +146,7 @@ public class CreatureStateManager
         m_defaultState.SetRotationY(rotationY);
         // For the controlled creature, the stand state is told whether the character was running
         // before. A weapon change counts as running.
-        if (m_creature.CreatureType == CreatureScript.CREATURE_TYPE.MY_CREATURE)
+        if (m_creature.IsUnderMyControl)
         {
             bool wasRun = false;
             if (CurrentStateType == CreatureStateType.MoveDirection)
@@ -520,7 +520,7 @@ public class CreatureStateManager
         var nextState = new CreatureStates.DefeatState(m_creature, rotationY, isLongRange, overridable);
         // For the controlled creature, a second defeat while already defeated is dropped unless it
         // is overridable. An overridable defeat may replace it at equal priority.
-        if (m_creature.CreatureType == CreatureScript.CREATURE_TYPE.MY_CREATURE && m_state.Type == CreatureStateType.Defeat)
+        if (m_creature.IsUnderMyControl && m_state.Type == CreatureStateType.Defeat)
         {
             if (overridable)
             {

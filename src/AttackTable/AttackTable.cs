@@ -219,6 +219,7 @@ namespace AttackTable
             Start,                                  // StartBuff
             FirstHit,                                // OnFirstHitBuff
             EveryHit,                                  // OnEveryHitBuff
+            None = Start,
         }
 
         public int m_buffProbabilityPerTT;

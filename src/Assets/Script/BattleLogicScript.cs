@@ -73,6 +73,7 @@ namespace Assets.Script
         {
             Waiting, Started, Finished, Completed,
             None = Waiting,
+            NotMade = Waiting,
         }
 
         ExitScene m_reservedExitScene = ExitScene.Village;

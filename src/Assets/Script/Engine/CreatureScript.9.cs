@@ -435,7 +435,7 @@ namespace Assets.Script.Engine
             {
                 // Counts as another player only when it is a player-type creature that is not this
                 // client's own.
-                if (this.CreatureType != ObjectType.PLAYER)
+                if (this.CreatureType != CreatureType.Player)
                     return false;
                 return !IsMySelf;
             }

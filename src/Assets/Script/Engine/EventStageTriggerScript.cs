@@ -36,7 +36,7 @@ namespace Assets.Script.Engine
 			{
 				return;
 			}
-			if (creature.CreatureType != Object.ObjectType.Player)
+			if (creature.CreatureType != CreatureType.Player)
 			{
 				return;
 			}
