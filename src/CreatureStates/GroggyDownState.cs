@@ -105,8 +105,8 @@ namespace CreatureStates
             // Must be matched by the decrement in End.
             Engine.Instance.CombatRecorder.GroggyCreatureCount++;
 
-            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.Defenseless, m_attacker);
-            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.GroggyDownDefeat, m_attacker);
+            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.Defenseless, m_attacker, 0);
+            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.GroggyDownDefeat, m_attacker, 0);
 
             SendPacket();
             CreateEffect();

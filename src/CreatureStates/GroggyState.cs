@@ -92,8 +92,8 @@ namespace CreatureStates
 
             Engine.Instance.CombatRecorder.GroggyCreatureCount++;
 
-            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.Defenseless, m_attacker);
-            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.GroggyDefeat, m_attacker);
+            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.Defenseless, m_attacker, 0);
+            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.GroggyDefeat, m_attacker, 0);
 
             CreateEffect();
             SendPacket();

@@ -73,7 +73,7 @@ namespace CreatureStates
 
             // Applied before SendPacket, so the buff is already active on the frame the knockdown
             // is reported.
-            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.Defenseless, m_attacker);
+            m_creature.OptionBuffContainer.Apply(OptionBuff.ApplyCondition.Defenseless, m_attacker, 0);
 
             // The packet carries the rolled ground time and stand-up flag, so it must be sent
             // after the rolls above.

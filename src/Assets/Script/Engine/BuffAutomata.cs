@@ -126,7 +126,7 @@ namespace Assets.Script.Engine
 			// further.
 			if (prevAllSkillCharge == false && curAllSkillCharge == true)
 			{
-				m_creature.OptionBuffContainer.ApplyFrom(Option.OptionBuff.ApplyCondition.AllSkillCharge);
+				m_creature.OptionBuffContainer.ApplyFrom(Option.OptionBuff.ApplyCondition.AllSkillCharge, 0);
 			}
 
 			if (prevAllSkillCharge == true && curAllSkillCharge == false)
@@ -151,7 +151,7 @@ namespace Assets.Script.Engine
 
 			if (prevAllSkillCooling == false && curAllSkillCooling == true)
 			{
-				m_creature.OptionBuffContainer.ApplyFrom(Option.OptionBuff.ApplyCondition.AllSkillCooling);
+				m_creature.OptionBuffContainer.ApplyFrom(Option.OptionBuff.ApplyCondition.AllSkillCooling, 0);
 			}
 
 			if (prevAllSkillCooling == true && curAllSkillCooling == false)
@@ -183,12 +183,12 @@ namespace Assets.Script.Engine
 			// other.
 			if (ThresholdCoolTimeFull(prevCoolTimeIsFull, curTimeFull))
 			{
-				m_creature.OptionBuffContainer.ApplyFrom(fullapplyCondition);
+				m_creature.OptionBuffContainer.ApplyFrom(fullapplyCondition, 0);
 				m_creature.OptionBuffContainer.StealBuffFrom(notFullapplyCondition);
 			}
 			else if (ThresholdCoolTimeNotFull(prevCoolTimeIsFull, curTimeFull))
 			{
-				m_creature.OptionBuffContainer.ApplyFrom(notFullapplyCondition);
+				m_creature.OptionBuffContainer.ApplyFrom(notFullapplyCondition, 0);
 				m_creature.OptionBuffContainer.StealBuffFrom(fullapplyCondition);
 			}
 

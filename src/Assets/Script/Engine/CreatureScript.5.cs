@@ -83,14 +83,14 @@ namespace Assets.Script.Engine
             }
 
             // 디피트 될때.
-            OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.Defeat);
+            OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.Defeat, 0);
 
             if (attacker != null)
             {
                 if (attacker.CreatureType == CreatureType.BossMonster)
-                    OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.DefeatFromBoss);
+                    OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.DefeatFromBoss, 0);
                 else if (attacker.CreatureType == CreatureType.RaidBossMonster)
-                    OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.DefeatFromRaidBoss);
+                    OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.DefeatFromRaidBoss, 0);
             }
 
 
@@ -254,7 +254,7 @@ namespace Assets.Script.Engine
             if (m_giveBirthScript != null)
                 m_giveBirthScript.OnDead();
 
-            OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.Die);
+            OptionBuffContainer.ApplyFrom(OptionBuff.ApplyCondition.Die, 0);
 
             // RespawnCount drops once per death, with no lower bound here.
             --RespawnCount;
