@@ -63,7 +63,7 @@ public class CreatureStateEventRecieverScript : AbstractTriggerEventReceiver {
 				break;
 			
 			case 5:
-				m_creature.Dismiss();
+				m_creature.Dismiss(0f);
 				break;
 			
 			case 6:

@@ -424,7 +424,7 @@ public class CreatureStateProgramScript : AbstractTriggerEventReceiver, IEventRe
 			case ProgramableState.GuardCounterAttack:
 			{
 				float rotY = GetRotationY(curElement);
-				m_creature.GuardCounter(rotY);
+				m_creature.GuardCounter(rotY, null);
 				curElement.m_time = float.MaxValue;
 
 			}

@@ -110,7 +110,7 @@ public class GuildAgitChannelDialog : DialogComponent
         // The guild manager stores the 1-based channel number, while the connector takes the
         // 0-based index.
         Engine.Instance.GuildManager.SetGuildAgitChannel(m_selectChannlIndex + 1);
-        Engine.Instance.GuildAgitServerConnector.Connect(m_selectChannlIndex, OnGuildAgitConnectSuccess);
+        Engine.Instance.GuildAgitServerConnector.Connect(m_selectChannlIndex, OnGuildAgitConnectSuccess, null);
     }
 
     public void OnChannelButton2()
@@ -119,7 +119,7 @@ public class GuildAgitChannelDialog : DialogComponent
         m_selectChannlIndex = 1;
 
         Engine.Instance.GuildManager.SetGuildAgitChannel(m_selectChannlIndex + 1);
-        Engine.Instance.GuildAgitServerConnector.Connect(m_selectChannlIndex, OnGuildAgitConnectSuccess);
+        Engine.Instance.GuildAgitServerConnector.Connect(m_selectChannlIndex, OnGuildAgitConnectSuccess, null);
     }
 
     private void OnGuildAgitConnectSuccess(AuthorizeVillageConfirmPacket confirm)

@@ -69,7 +69,7 @@ public class TagManagerScript
         CreateTagCreature(creatureInfo);
 
         m_tagCamera = new TagCameraTarget(Engine.Instance.Player);
-        Engine.Instance.Camera.SetTarget(m_tagCamera);
+        Engine.Instance.Camera.SetTarget(m_tagCamera, false);
 
         for (int i = 0; i < m_creatures.Count; ++i)
         {

@@ -382,7 +382,7 @@ namespace CreatureStates {
 
 			//카메라 타겟
 			if (m_pinCameraTarget)
-				m_creature.SetCameraTargetBone("__BOTTOM__", m_creature.StandCameraHeight);
+				m_creature.SetCameraTargetBone("__BOTTOM__", m_creature.StandCameraHeight, 0.2f);
 		}
 
 		/// <summary>
@@ -483,7 +483,7 @@ namespace CreatureStates {
 
 			//카메라 타겟
 			if (m_pinCameraTarget)
-				m_creature.SetCameraTargetBone("__ROOT__", 0.0f);
+				m_creature.SetCameraTargetBone("__ROOT__", 0.0f, 0.2f);
 		}
 
 		public void Abort()

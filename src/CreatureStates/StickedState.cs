@@ -140,7 +140,7 @@ namespace CreatureStates
             // The creature is placed 80% along the weapon's direction. For a bone length of 2,
             // that is 1.6 units out.
             Vector3 position = weaponBoneInfo.m_direction.normalized * weaponBoneInfo.m_length * 0.8f;
-            m_creature.AttachToTransform(weaponBoneInfo.m_bone, position);
+            m_creature.AttachToTransform(weaponBoneInfo.m_bone, position, false);
             m_attacker.IsAttachSticked = true;
 
             if (Engine.Instance.IsBattleTagType)

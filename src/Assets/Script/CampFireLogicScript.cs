@@ -143,7 +143,7 @@ namespace Assets.Script
 				UIDataCacheForSceneChange.CampFireCreatureInfos = null;
 				// The visiting camera follows a fixed scene target because no player creature is
 				// selected in someone else's camp.
-				Engine.Engine.Instance.Camera.SetTarget(new CameraTarget(m_otherCampCameraTarget));
+				Engine.Engine.Instance.Camera.SetTarget(new CameraTarget(m_otherCampCameraTarget), false);
 			}
 
 			// Own camp uses the village HUD; a visited camp switches to the campfire HUD and wires
@@ -811,7 +811,7 @@ namespace Assets.Script
 				creature.IsMySelf = bPlayer;
 			}
 			var player = Engine.Engine.Instance.Player;
-			Engine.Engine.Instance.Camera.SetTarget(new CameraTarget(player));
+			Engine.Engine.Instance.Camera.SetTarget(new CameraTarget(player), false);
 			// A fresh move controller is created for the newly selected player.
 			Engine.Engine.Instance.MoveController = new MoveController();
 			m_timeOptionManagerWrap.ApplyAll(player);

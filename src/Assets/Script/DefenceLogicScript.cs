@@ -472,7 +472,7 @@ namespace Assets.Script
             if (isProtectModeFailed)
             {
                 FinishState(true);
-                Engine.Instance.Camera.SetTarget(new CameraTarget(Engine.Instance.Core));
+                Engine.Instance.Camera.SetTarget(new CameraTarget(Engine.Instance.Core), false);
 
             }
             else if (StageCleared)

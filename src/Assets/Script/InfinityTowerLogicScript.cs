@@ -208,7 +208,7 @@ namespace Assets.Script
             if (waveIndex == m_startGroupIndex)
             {
                 DisplayWave(waveIndex);
-                m_monsterSpawnManagerScript.Begin(waveIndex);
+                m_monsterSpawnManagerScript.Begin(waveIndex, false);
                 m_lockMonsterSpawnManager = false;
             }
             else
@@ -266,7 +266,7 @@ namespace Assets.Script
             }
 
             DisplayWave(waveIndex);
-            m_monsterSpawnManagerScript.Begin(waveIndex);
+            m_monsterSpawnManagerScript.Begin(waveIndex, false);
             // The spawn lock is released in the same frame that Begin is called, so the new group
             // is not judged all dead before it spawns.
             m_lockMonsterSpawnManager = false;

@@ -99,7 +99,7 @@ namespace Assets.Script
             // manager tick is guarded.
             if (Engine.Engine.Instance != null)
             {
-                Engine.Engine.Instance.AssetManager.Update();
+                Engine.Engine.Instance.AssetManager.Update(false);
             }
 
             // The old state's End always runs before the new state's Start, so a state's cleanup

@@ -303,7 +303,7 @@ namespace Assets.Script.Engine {
                 return;
             }
 
-            m_stateManager.Stand();
+            m_stateManager.Stand(null);
         }
 
         public void Stand(float rotationY, bool checkShouldTurn = true) {

@@ -826,7 +826,7 @@ namespace Assets.Script.Logic.Exploration
                 switch (brt)
                 {
                     case BattleResultType.Win:
-                        member.Victory(true);
+                        member.Victory(true, 2);
                         member.ForceNextState(false);
                         break;
                     case BattleResultType.Dead:
