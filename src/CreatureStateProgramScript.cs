@@ -413,7 +413,7 @@ public class CreatureStateProgramScript : AbstractTriggerEventReceiver, IEventRe
 				}
 				else
 				{
-					curElement.DidIt = m_creature.Skill(curElement.m_skillIndex);
+					curElement.DidIt = m_creature.Skill(curElement.m_skillIndex, CombatButtonType.None);
 				}
 
 				// Disables the time limit; completion is driven by the state check in Update.

@@ -34,7 +34,7 @@ public class NoticeShopBuyProcess
 
     void CashBuyProcess()
     {
-        CashBuyer.Instance.CashBuyProcess(m_shopTableID);
+        CashBuyer.Instance.CashBuyProcess(m_shopTableID, null);
         // The completion handler replaces any earlier one on the shared CashBuyer.
         CashBuyer.Instance.OnAllRewardProcessComplete = RequestMissionUpdate;
     }

@@ -821,7 +821,7 @@ namespace Assets.Script.Engine
                 m_creatureHider = new CreatureHider(this);
 
             if (!IsMockup)
-                AlwaysAnimation();
+                AlwaysAnimation(true);
 
             useGUILayout = false;
 

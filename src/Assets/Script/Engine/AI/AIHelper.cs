@@ -414,7 +414,7 @@ namespace Assets.Script.Engine.AI
             }
             else
             {
-                result = m_creature.Skill(NextAttackIndex.Value, target: target);
+                result = m_creature.Skill(NextAttackIndex.Value, CombatButtonType.None, target: target);
                 // Raid bosses announce a successful skill that nullifies invincibility unless the
                 // table disables the warning.
                 if (m_creature.CreatureType == CreatureType.RaidBossMonster)
