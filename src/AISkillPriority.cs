@@ -6,4 +6,5 @@ public enum AISkillPriority
 {
     InfoByHp,
     NormalAttackOnly,
+    SettingValue,
 }

@@ -20,7 +20,8 @@ public class GuildInfoDialog : DialogComponent
 		MISSION,
 		RANKING,
 		BATTLE,
-		MAX
+		MAX,
+		GUILD_LIST,
 	}
 	#endregion
 

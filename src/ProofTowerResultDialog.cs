@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Result screen for one tower floor. SetData must run before any button is used, because the

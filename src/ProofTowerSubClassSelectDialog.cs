@@ -3,6 +3,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Picks a support class for the main character and shows the buff the pair gives. The choice

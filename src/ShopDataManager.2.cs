@@ -8,6 +8,8 @@ using ServerLibrary.Packets;
 
 using Assets.Script.Service;
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Catalogue row for one shop product, shared by the normal, guild, black-market and guild-base

@@ -71,7 +71,9 @@ namespace Assets.Script
         ProgressState m_state = ProgressState.Started;
         protected enum ProgressState
         {
-            Waiting, Started, Finished, Completed
+            Waiting, Started, Finished, Completed,
+            None = Waiting,
+            NotMade = Waiting,
         }
 
         ExitScene m_reservedExitScene = ExitScene.Village;

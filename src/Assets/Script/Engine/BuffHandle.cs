@@ -27,5 +27,6 @@ namespace Assets.Script.Engine
         AllPlayers,
         MyselfAndBoss,
         ExceptMySelf,
+        Default = All,
     }
 }

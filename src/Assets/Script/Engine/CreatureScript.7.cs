@@ -7,6 +7,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 
 using Assets.Script.Engine.AI;
+using static Assets.Script.Engine.Option.OptionBuff;
 using Assets.Script.Engine.Option.OptionBuff;
 using System;
 using System.Collections;

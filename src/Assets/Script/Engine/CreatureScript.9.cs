@@ -139,17 +139,6 @@ namespace Assets.Script.Engine
             get { return m_levelTableID; }
         }
 
-        private partial class CreatureHider
-        {
-
-            private CreatureHide m_hideState;
-            private CreatureHidePriority m_curPriority;
-
-            private readonly CreatureScript m_creature;
-            private readonly Renderer[] m_bodyRenderers;
-
-        }
-
         public Vector3 SaddlePosition
         {
             get
@@ -445,7 +434,7 @@ namespace Assets.Script.Engine
             {
                 // Counts as another player only when it is a player-type creature that is not this
                 // client's own.
-                if (this.CreatureType != ObjectType.PLAYER)
+                if (this.CreatureType != CreatureType.Player)
                     return false;
                 return !IsMySelf;
             }
