@@ -3,6 +3,8 @@ using ServerLibrary.Packets;
 
 using UnityEngine;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 	/// <summary>

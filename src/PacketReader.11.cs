@@ -5,6 +5,8 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.LoginServer;
 using ServerLibrary.Packets.SharedStorage;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 #region select creature confirm

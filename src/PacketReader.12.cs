@@ -1,5 +1,7 @@
 using ServerLibrary.Packets;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 	/// <summary>

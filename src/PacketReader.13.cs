@@ -12,6 +12,8 @@ using ServerLibrary.Packets.SharedStorage;
 using ServerLibrary.Packets.LoginServer;
 using ServerLibrary.Packets.Elemental;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
     /// <summary>

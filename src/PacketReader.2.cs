@@ -1,3 +1,5 @@
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader   
 {
 	/// <summary>

@@ -9,6 +9,8 @@ using ServerLibrary.Packets.LoginServer;
 using ServerLibrary.Packets.Guild;
 
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 

@@ -5,6 +5,8 @@ using ServerLibrary.Packets.SharedStorage;
 using UnityEngine;
 
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 	/// <summary>

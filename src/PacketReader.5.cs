@@ -1,5 +1,7 @@
 #pragma warning disable 219
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 	/// <summary>

@@ -1,6 +1,8 @@
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 	/// <summary>

@@ -3,6 +3,8 @@ using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.GuildBattle;
 using ServerLibrary.Packets.GuildWarfare;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
     /// <summary>

@@ -1,3 +1,5 @@
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader {
 	/// <summary>
 	/// Every ReadStream overload follows one pattern. It first assigns a fresh instance to the out

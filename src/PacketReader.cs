@@ -3,6 +3,8 @@ using System.Linq;
 using Packets = ServerLibrary.Packets;
 
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader
 {
 	/// <summary>

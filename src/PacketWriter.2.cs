@@ -3,6 +3,8 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using System;
 
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketWriter
 {
     /// <summary>

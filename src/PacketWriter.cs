@@ -1,6 +1,8 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketWriter {
     /// <summary>
     /// Serializes one packet as header, type number, then fields. The field order here is the wire

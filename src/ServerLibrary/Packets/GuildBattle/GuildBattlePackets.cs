@@ -21,7 +21,7 @@ namespace ServerLibrary.Packets.GuildBattle
 		/// Fully qualified PacketID because this type sits in a child namespace of
 		/// ServerLibrary.Packets.
 		/// </summary>
-		public ServerLibrary.Packets.PacketID ID
+		public ServerLibrary.PacketID ID
 		{
 			get
 			{
@@ -43,7 +43,7 @@ namespace ServerLibrary.Packets.GuildBattle
 			NetID = netID;
 		}
 
-		public ServerLibrary.Packets.PacketID ID
+		public ServerLibrary.PacketID ID
 		{
 			get
 			{
