@@ -7,6 +7,8 @@ namespace ServerLibrary.Packets;
 /// </summary>
 internal static partial class PacketWriter {
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.MultiGuildWarfareEndPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.Score);
         WriteStream(writer, val.Ranking);
@@ -16,42 +18,64 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.TotalGuildPoint);
         WriteStream(writer, val.UseTicket);
         WriteStream(writer, val.TicketCount);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.TerritoryRewardRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.TerritoryRewardConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.TerritoryID);
         WriteStream(writer, val.MailBoxInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.WarfareSkillDonationRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val._WarfareSkillType);
         WriteStream(writer, val._NeedPossessionType);
         WriteStream(writer, val._DonationCount);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.WarfareSkillDonationConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
         WriteStream(writer, val._WarfareSkillInfos);
         WriteStream(writer, val._TotalGem);
         WriteStream(writer, val._TotalGold);
         WriteStream(writer, val._TotalDonationGem);
         WriteStream(writer, val._TotalDonationGold);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.WarfareSkillInfoNotifyPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val._WarfareSkillInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.WarfareWeeklyRewardRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.TerritoryID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.GuildWarfare.WarfareWeeklyRewardConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.Gem);
         WriteStream(writer, val.Gold);
         WriteStream(writer, val.HonorPoint);
         WriteStream(writer, val.MailBoxInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.HalidomAskActivateConfirmPacket val) {
         writer.ReserveHeaderSpace();
@@ -205,6 +229,8 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerEndConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.Ranking);
         WriteStream(writer, val.RankerInfos);
@@ -218,15 +244,21 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.PotionStackItem);
         WriteStream(writer, val.PotionStackItem2);
         WriteStream(writer, val.InfinityTowerAdvancedStartAvailableInfo);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerEndRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Stage);
         WriteStream(writer, val.PlayTimeMillisecond);
         WriteStream(writer, val.BattleResult);
         WriteStream(writer, val.Canceled);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerEnd_2_ConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.Ranking);
         WriteStream(writer, val.RankerInfos);
@@ -241,22 +273,34 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.PotionStackItem2);
         WriteStream(writer, val.InfinityTowerAdvancedStartAvailableInfo);
         WriteStream(writer, val.PlayMiliSecond);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerEnd_2_RequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Stage);
         WriteStream(writer, val.PlayTimeMillisecond);
         WriteStream(writer, val.BattleResult);
         WriteStream(writer, val.Canceled);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerFriendScoreConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Success);
         WriteStream(writer, val.FriendRankerInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerFriendScoreRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerInfoConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Success);
         WriteStream(writer, val.RankScore);
         WriteStream(writer, val.Ranking);
@@ -267,32 +311,48 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.RankerInfos);
         WriteStream(writer, val.TotalUserCount);
         WriteStream(writer, val.TicketCount);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerInfoRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerStartConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.TicketCount);
         WriteStream(writer, val.LatWeekRankerInfos);
         WriteStream(writer, val.Gold);
         WriteStream(writer, val.Gem);
         WriteStream(writer, val.TimeOptionInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.InfinityTowerStartRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.InfinityTowerLevel);
         WriteStream(writer, val.UsingBless);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.TopRankerCreatureInfoConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Success);
         WriteStream(writer, val.CreatureInfo);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.TopRankerCreatureInfoRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RankType);
         WriteStream(writer, val.UserID);
         WriteStream(writer, val.ClassID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InventoryExpansionRequestPacket val) {
         writer.ReserveHeaderSpace();
@@ -359,8 +419,11 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.Item.EquipmentSlotGroupChangeRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.TargetGroup);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.ItemComposeRequestPacket val) {
         writer.ReserveHeaderSpace();

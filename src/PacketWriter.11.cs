@@ -150,31 +150,49 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.KingdomStoneConversionConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.ItemLevel);
         WriteStream(writer, val.ItemExp);
         WriteStream(writer, val.ItemIDs);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.KingdomStone.KingdomStoneConversionRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.KingdomStoneID);
         WriteStream(writer, val.ItemIDs);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.KingdomStoneInfoConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.KingdomStoneInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.KingdomStone.KingdomStoneInfoRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.KingdomStoneLevelupConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.ItemLevel);
         WriteStream(writer, val.ItemExp);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.KingdomStone.KingdomStoneLevelupRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.KingdomStoneID);
         WriteStream(writer, val.Materials);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.LoadingCompleteRequestPacket val) {
         writer.ReserveHeaderSpace();
@@ -204,16 +222,25 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.LoginServer.LoginRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Name);
         WriteStream(writer, val.AccessToken);
         WriteStream(writer, val.AccountInfo);
         WriteStream(writer, val.Version);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.LoginServer.NewUserNameCheckConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.LoginServer.NewUserNameCheckRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Name);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.LogoutPacket val) {
         writer.ReserveHeaderSpace();
@@ -622,11 +649,17 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.RankingLeagueFriendScoreConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Success);
         WriteStream(writer, val.FriendRankerInfos);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.InfinityTower.RankingLeagueFriendScoreRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ServerLibrary.Packets.RankingLeagueInfoConfirmPacket val) {
         writer.ReserveHeaderSpace();

@@ -56,36 +56,54 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SharedStorageInfoConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Success);
         WriteStream(writer, val.InventoryItems);
         WriteStream(writer, val.StackInventoryItems);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SharedStorageInfoRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SharedStorageItemConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.SharedStorageType);
         WriteStream(writer, val.ItemID);
         WriteStream(writer, val.InventoryItem);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SharedStorageItemRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.SharedStorageType);
         WriteStream(writer, val.ItemID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SharedStorageStackItemConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.SharedStorageType);
         WriteStream(writer, val.StackItemTableID);
         WriteStream(writer, val.StackCount);
         WriteStream(writer, val.StorageStackCount);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SharedStorageStackItemRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.SharedStorageType);
         WriteStream(writer, val.StackItemTableID);
         WriteStream(writer, val.StackCount);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ShieldBrokenPacket val) {
         writer.ReserveHeaderSpace();
@@ -127,9 +145,12 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ShopPurchaseRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.ShopTableID);
         WriteStream(writer, val.IsEventGoods);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, ShopProductOpenNotifyPacket val) {
         writer.ReserveHeaderSpace();

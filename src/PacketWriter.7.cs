@@ -608,26 +608,38 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.Elemental.ElementalChangeRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.ClassID);
         WriteStream(writer, val.ElementalType);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.Elemental.ElementalChangeConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
         WriteStream(writer, val.ElementalType);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.Elemental.ElementalLevelupRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.ElementalType);
         WriteStream(writer, val.Position);
         WriteStream(writer, val.StackInventoryItems);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.Elemental.ElementalLevelupConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
         WriteStream(writer, val.ElementalInfos);
         WriteStream(writer, val.Position);
         WriteStream(writer, val.StackInventoryItems);
         WriteStream(writer, val.Gold);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.EventNotifyPacket val) {
         writer.ReserveHeaderSpace();

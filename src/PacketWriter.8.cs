@@ -639,30 +639,48 @@ internal static partial class PacketWriter {
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, AgitShopActiveRquestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.ShopTableID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, AgitShopActiveConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.GuildGold);
         WriteStream(writer, val.TotalGem);
         WriteStream(writer, val.RemainSec);
         WriteStream(writer, val.ShopTableID);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, GuildAcceptCancelRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.UserID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, GuildAcceptCancelConfirmPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, GuildAcceptNotifyPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.GuildName);
         WriteStream(writer, val.GuildID);
         WriteStream(writer, val.GuildEmblemMiniInfo);
+        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, GuildAcceptRequestPacket val) {
+        writer.ReserveHeaderSpace();
+        writer.Write((short)val.ID);
         WriteStream(writer, val.UserID);
         WriteStream(writer, val.RequestKey);
+        writer.WriteHeader();
     }
 }

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using ServerLibrary.Packets.Guild;
+
+namespace ServerLibrary.Packets.GuildBattle
+{
+    /// <summary>
+    /// A team stopped taking a buff zone.
+    /// </summary>
+    public class GuildBattleBuffZoneCancelPacket : IPacket
+    {
+        public TeamType TeamType;
+
+        #region IPacket member
+
+        public PacketID ID
+        {
+            get { return PacketID.GuildBattleBuffZoneCancel; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using ServerLibrary.Packets.Guild;
+
+namespace ServerLibrary.Packets.GuildWarfare
+{
+    public class TerritoryRewardRequestPacket : AbstractRequestPacket, IPacket
+    {
+        #region IPacket member
+
+        public PacketID ID
+        {
+            get { return PacketID.TerritoryRewardRequest; }
+        }
+
+        #endregion
+    }
+}
