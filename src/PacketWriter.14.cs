@@ -418,15 +418,6 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.y);
         WriteStream(writer, val.z);
     }
-    private static void WriteStream(Writer writer, UnityEngine.Vector3[] val) {
-        writer.WriteArraySize(val);
-        if (val == null) {
-            return;
-        }
-        for (int i = 0; i < val.Length; i++) {
-            WriteStream(writer, val[i]);
-        }
-    }
     private static void WriteStream(Writer writer, Assets.Script.Engine.AggroData val) {
         WriteStream(writer, val.NetID);
         WriteStream(writer, val.AggroValue);

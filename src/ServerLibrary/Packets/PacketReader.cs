@@ -464,13 +464,6 @@ namespace ServerLibrary.Packets {
 			ReadStream(reader, out result.y);
 			ReadStream(reader, out result.z);
 		}
-		static private void ReadStream(Reader reader, out UnityEngine.Vector3[] result) {
-			ushort _size = reader.ReadArraySize();
-			result = (new UnityEngine.Vector3[_size]);
-			for (int i = 0;(i < _size);i++) {
-				ReadStream(reader, out result[i]);
-			}
-		}
 		/// <summary>
 		/// The fully qualified name is used because AggroData lives in Assets.Script.Engine, which
 		/// is not among the imported namespaces.
