@@ -3,6 +3,7 @@ using ClientLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.SharedStorage;
 using UnityEngine;
+using Assets.Script.Common;
 
 
 namespace ServerLibrary.Packets;

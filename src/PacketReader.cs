@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 using Packets = ServerLibrary.Packets;
 
 

@@ -1,7 +1,6 @@
 using System;
-using Assets.Script.Engine.Skill;
-using Assets.Script.AlarmMessage;
 using Assets.Script;
+using Assets.Script.Engine;
 
 namespace ServerLibrary.Packets;
 

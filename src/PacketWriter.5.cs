@@ -1,12 +1,9 @@
-using ExitGames.Client.Photon;
 using System;
 using ServerLibrary.Packets;
-using C = ServerLibrary.Packets.Client;
 using ServerLibrary.Packets.InfinityTower;
-using D = ServerLibrary.Packets.Database;
-using S = ServerLibrary.Packets.Server;
 using ServerLibrary.Packets.LoginServer;
 using ServerLibrary.Packets.Guild;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets;
 

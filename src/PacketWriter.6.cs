@@ -1,8 +1,8 @@
 using System;
-using ClientLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.SharedStorage;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets;
 

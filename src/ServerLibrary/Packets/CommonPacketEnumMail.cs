@@ -1,4 +1,5 @@
 using ServerLibrary;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

@@ -1,6 +1,7 @@
 using ServerLibrary.Packets;
 using ServerLibrary;
 using ServerLibraryCommon;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

@@ -1,3 +1,5 @@
+using Assets.Script.Common;
+
 namespace ServerLibrary.Packets
 {
     /// <summary>

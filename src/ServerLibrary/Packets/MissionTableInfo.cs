@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Network;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

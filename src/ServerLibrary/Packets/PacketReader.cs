@@ -2,6 +2,7 @@ using System;
 using Assets.Script.Engine.Skill;
 using Assets.Script.AlarmMessage;
 using Assets.Script;
+using Assets.Script.Engine;
 namespace ServerLibrary.Packets {
 	internal static partial class PacketReader {
 		/// <summary>

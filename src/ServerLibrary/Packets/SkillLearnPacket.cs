@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

@@ -1,6 +1,7 @@
 using Assets.Script.Engine.Network;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

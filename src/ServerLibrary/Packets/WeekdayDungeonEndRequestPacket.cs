@@ -1,3 +1,5 @@
+using Assets.Script.Engine;
+
 namespace ServerLibrary.Packets
 {
     /// <summary>

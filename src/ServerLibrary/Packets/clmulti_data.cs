@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

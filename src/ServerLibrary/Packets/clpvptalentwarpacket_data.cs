@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using Assets.Script.Engine;
 
 
 namespace ServerLibrary.Packets
