@@ -1,7 +1,7 @@
+using Assets.Script.Common;
 using ServerLibrary.Packets;
 using ServerLibrary;
 using ServerLibraryCommon;
-using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

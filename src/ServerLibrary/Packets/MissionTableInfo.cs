@@ -1,7 +1,7 @@
+using Assets.Script.Common;
 using System;
 using System.Collections.Generic;
 using Network;
-using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

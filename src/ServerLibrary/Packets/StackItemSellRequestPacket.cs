@@ -1,7 +1,7 @@
+using Assets.Script.Common;
 using ServerLibrary.Packets;
 using ServerLibrary;
 using ServerLibraryCommon;
-using Assets.Script.Common;
 namespace ServerLibrary.Packets {
   /// <summary>
   /// Sells StackCount units from the listed stacks; StackItemSellType selects the sell mode.

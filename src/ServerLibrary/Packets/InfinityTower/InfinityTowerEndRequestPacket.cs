@@ -1,4 +1,5 @@
 using BattleArrange;
+
 using Assets.Script.Engine;
 
 namespace ServerLibrary.Packets.InfinityTower
