@@ -5,7 +5,7 @@ namespace ServerLibrary.Packets
     /// <summary>
     /// One piece of a payload split across several packets sharing the same DivideID.
     /// </summary>
-    class DividedPacket : IPacket
+    public class DividedPacket : IPacket
     {
         public int DivideID;
 
