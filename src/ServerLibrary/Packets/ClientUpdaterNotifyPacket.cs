@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
