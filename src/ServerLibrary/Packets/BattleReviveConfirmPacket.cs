@@ -10,6 +10,22 @@ namespace ServerLibrary.Packets
             Success = 0
         }
 
+        /// <summary>
+        /// The name ResultCode for the ResultType values that some callers use.
+        /// </summary>
+        public static class ResultCode
+        {
+            public const ResultType OK = ResultType.Success;
+        }
+
+        /// <summary>
+        /// The name ResultKind for the ResultType values that some callers use.
+        /// </summary>
+        public static class ResultKind
+        {
+            public const ResultType Success = ResultType.Success;
+        }
+
         public ResultType Result;
 
         public Gem RemainGem;

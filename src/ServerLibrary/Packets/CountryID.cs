@@ -13,5 +13,6 @@ namespace ServerLibrary.Packets
         USA = 2,
         CHINA = 3,
         JAPAN = 4,
+        Kor = KOREA,
     }
 }

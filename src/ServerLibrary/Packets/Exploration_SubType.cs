@@ -16,5 +16,7 @@ namespace ServerLibrary.Packets
 		Weekly_Thu = 6, // 목
 		Weekly_Fri = 7, // 금
 		Weekly_Sat = 8, // 토
+		Weekly = Explore_Weekly,
+		NONE = -1,
 	}
 }

@@ -6,6 +6,8 @@ namespace ServerLibrary.Packets
     public enum GuardianMission_Type
     {
         Main,
-        Sub
+        Sub,
+        Normal,
+        Path,
     }
 }

@@ -12,6 +12,13 @@ namespace ServerLibrary.Packets {
     }
 
     /// <summary>
+    /// The name ErrorCode for the ResultType values that some callers use.
+    /// </summary>
+    public static class ErrorCode {
+      public const ResultType SUCCESS = ResultType.SUCCESS;
+    }
+
+    /// <summary>
     /// Byte-sized outcome of the roll itself, separate from Result, which reports whether the
     /// request was processed.
     /// </summary>

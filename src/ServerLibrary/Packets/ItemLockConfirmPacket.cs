@@ -11,6 +11,13 @@ namespace ServerLibrary.Packets {
       SUCCESS
     }
 
+    /// <summary>
+    /// The name LockResult for the ResultType values that some callers use.
+    /// </summary>
+    public static class LockResult {
+      public const ResultType Success = ResultType.SUCCESS;
+    }
+
     public ResultType Result;
 
     public PacketID ID {

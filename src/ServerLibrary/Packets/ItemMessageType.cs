@@ -9,6 +9,7 @@ namespace ServerLibrary.Packets
         Reward,
         Coop,
         Shop,
-        Produced
+        Produced,
+        ItemGetLevelUp = Levelup,
     }
 }

@@ -17,6 +17,14 @@ namespace ServerLibrary.Packets
     }
 
     /// <summary>
+    /// The name ErrorCode for the ResultType values that some callers use.
+    /// </summary>
+    public static class ErrorCode
+    {
+      public const ResultType Success = ResultType.SUCCESS;
+    }
+
+    /// <summary>
     /// The only value is SUCCESS, so MessageIndex is always zero for a received result.
     /// </summary>
     public ResultType Result;

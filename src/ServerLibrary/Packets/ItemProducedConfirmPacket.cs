@@ -11,7 +11,8 @@ namespace ServerLibrary.Packets {
   /// </summary>
   class ItemProducedConfirmPacket : IPacket, ISuccessCheckPacket {
     public enum ResultType {
-      SUCCESS
+      SUCCESS,
+      Success = SUCCESS,
     }
 
     public ResultType Result;

@@ -10,5 +10,6 @@ namespace ServerLibrary.Packets
         KOREAN = 1,
         ENGLISH = 2,
         CHINESE = 3,
+        Kor = KOREAN,
     }
 }

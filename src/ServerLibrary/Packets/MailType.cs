@@ -23,7 +23,9 @@ namespace ServerLibrary.Packets
 		SelectedRune,
 		Exp,
 		SkillPoint,
-		RoyalRankExp
+		RoyalRankExp,
+		PackageItemTable,
+		Normal = ItemPackage,
 		
     }
 }

@@ -33,5 +33,13 @@ namespace ServerLibrary.Packets
         {
             get { return PacketID.MultiBattleFreeForAllEnd; }
         }
+
+        /// <summary>
+        /// The name ResultCode for the MultiBattleResult values that some callers use.
+        /// </summary>
+        public static class ResultCode
+        {
+            public const MultiBattleResult OK = MultiBattleResult.Win;
+        }
     }
 }

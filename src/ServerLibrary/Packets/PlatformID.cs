@@ -16,5 +16,7 @@ namespace ServerLibrary.Packets
         GOOGLE = 7,
         ETC_PLATFORM_ID = 99,
         PC = 100,
+        LOST_ID,
+        INVALID = INVALID_PLATFORM_ID,
     }
 }

@@ -24,5 +24,13 @@ namespace ServerLibrary.Packets
         {
             SUCCESS,
         }
+
+        /// <summary>
+        /// The name eResultCode for the ResultType values that some callers use.
+        /// </summary>
+        public static class eResultCode
+        {
+            public const ResultType ResultCode_Success = ResultType.SUCCESS;
+        }
     }
 }

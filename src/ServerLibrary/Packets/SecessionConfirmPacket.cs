@@ -40,5 +40,13 @@ namespace ServerLibrary.Packets
         {
             SUCCESS,
         }
+
+        /// <summary>
+        /// The name RESULT for the ResultType values that some callers use.
+        /// </summary>
+        public static class RESULT
+        {
+            public const ResultType SUCCESS = ResultType.SUCCESS;
+        }
     }
 }

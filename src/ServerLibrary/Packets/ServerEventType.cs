@@ -47,7 +47,8 @@ namespace ServerLibrary.Packets
 		/// </summary>
 		Elemental_Fire_Levelup,
 		Elemental_Water_Levelup,
-		Elemental_Wood_Levelup
+		Elemental_Wood_Levelup,
+		TimeOption = Time_Option,
 	}
 
 }

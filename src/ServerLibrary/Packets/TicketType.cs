@@ -10,6 +10,8 @@ namespace ServerLibrary.Packets
         DEFENCE,
         PVP,
         FREE_FOR_ALL,       
-        GUILD_BATTLE
+        GUILD_BATTLE,
+        Multi,
+        PvE = PVE,
     }
 }

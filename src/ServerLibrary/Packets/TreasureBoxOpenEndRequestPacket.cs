@@ -20,7 +20,8 @@ namespace ServerLibrary.Packets
         {
 	        REMOVE = 0,
 	        COMPLETE,
-	        USEGEM
+	        USEGEM,
+	        ADVERTISEMENT,
         }
 
         /// <summary>

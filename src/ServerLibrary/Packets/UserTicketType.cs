@@ -7,6 +7,8 @@ namespace ServerLibrary.Packets
     {
         PVE,
         GUILD_WARFARE,
-        MAX
+        MAX,
+        Coop,
+        GUILD_WARFARE_TICKET = GUILD_WARFARE,
     }
 }

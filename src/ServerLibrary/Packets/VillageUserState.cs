@@ -11,6 +11,9 @@ namespace ServerLibrary.Packets
         BATTLE,
         CAMP,
         AUCTION,
-        AGIT
+        AGIT,
+        FARMVISIT,
+        OUTSIDE,
+        CempFire = CAMP,
     }
 }

@@ -9,6 +9,7 @@ namespace ServerLibrary.Packets.Guild
         Part_Master,
         Member,
         Associate_Member,
-        Count
+        Count,
+        Leader = Master,
     }
 }

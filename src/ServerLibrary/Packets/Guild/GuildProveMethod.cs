@@ -7,6 +7,7 @@ namespace ServerLibrary.Packets.Guild
     {
         Auto = 0,
         Manual,
-        Count
+        Count,
+        Free = Auto,
     }
 }

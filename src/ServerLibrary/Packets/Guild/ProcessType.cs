@@ -10,6 +10,7 @@ namespace ServerLibrary.Packets.Guild
 		REGIST_COMPLETE = 2,
 		ENTER_IMPOSSIBLE = 3,
 		ENTER_POSSIBLE = 4,
-		NONE=5
+		NONE=5,
+		TIME_OVER,
 	}
 }

@@ -15,6 +15,8 @@ namespace ServerLibrary.Packets.Guild
         GateHP,
         GateDefense,
 
-        Count
+        Count,
+        TankDefence = TankDefense,
+        GateDefence = GateDefense,
     }
 }
