@@ -43,7 +43,7 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.Result);
         WriteStream(writer, val.StrategyPoint);
         WriteStream(writer, val.StrategyRewardStep);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, StrategyRewardRequestPacket val) {
@@ -362,7 +362,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, PingPacket val) {
@@ -610,7 +610,7 @@ internal static partial class PacketWriter {
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.ResultSocketType);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SealedBookSocketChangeRequestPacket val) {
@@ -625,7 +625,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SealedBookStoneAppendRequestPacket val) {
@@ -641,7 +641,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SealedBookStoneRemoveRequestPacket val) {

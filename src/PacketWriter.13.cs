@@ -211,7 +211,7 @@ internal static partial class PacketWriter {
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.SkillMasteryInfos);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SkillMasteryOpenRequestPacket val) {
@@ -226,7 +226,7 @@ internal static partial class PacketWriter {
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
         WriteStream(writer, val.SkillMasteryType);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, SkillMasteryRegistRequestPacket val) {
@@ -397,7 +397,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, TreasureBoxOpenSlotExpansionRequestPacket val) {
@@ -411,7 +411,7 @@ internal static partial class PacketWriter {
         writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
         WriteStream(writer, val._OpenSlotMaxCount);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, TreasureBoxOpenStartRequestPacket val) {
@@ -425,14 +425,14 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, TreasureBoxRewardNotifyPacket val) {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, TriggerInvoketPacket val) {

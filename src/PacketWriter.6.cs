@@ -336,6 +336,13 @@ internal static partial class PacketWriter {
     private static void WriteStream(Writer writer, ClientUpdaterNotifyPacket val) {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
+        WriteStreamFields(writer, val);
+        writer.WriteHeader();
+    }
+    /// <summary>
+    /// The fields alone, for a ClientUpdaterNotifyPacket that travels inside another packet.
+    /// </summary>
+    private static void WriteStreamFields(Writer writer, ClientUpdaterNotifyPacket val) {
         WriteStream(writer, val._Golds);
         WriteStream(writer, val._Gems);
         WriteStream(writer, val._Items);
@@ -350,7 +357,6 @@ internal static partial class PacketWriter {
         WriteStream(writer, val.SkillPoints);
         WriteStream(writer, val._KingdomStoneInfos);
         WriteStream(writer, val._DispatchMapInfos);
-        writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, AccrueRewardReceiveConfirmPacket val) {
         writer.ReserveHeaderSpace();
@@ -358,7 +364,7 @@ internal static partial class PacketWriter {
         WriteStream(writer, val._Result);
         WriteStream(writer, val._AccrueSec);
         WriteStream(writer, val._MaxReceivedReward);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, AccrueRewardReceiveRequestPacket val) {

@@ -560,7 +560,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.DispatchEndRequestPacket val) {
@@ -575,7 +575,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val._Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, global::ServerLibrary.Packets.RequestElectricShockPacket val) {

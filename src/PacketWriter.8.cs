@@ -635,7 +635,7 @@ internal static partial class PacketWriter {
         writer.ReserveHeaderSpace();
         writer.Write((short)val.ID);
         WriteStream(writer, val.Result);
-        WriteStream(writer, val._ClientUpdater);
+        WriteStreamFields(writer, val._ClientUpdater);
         writer.WriteHeader();
     }
     private static void WriteStream(Writer writer, AgitShopActiveRquestPacket val) {

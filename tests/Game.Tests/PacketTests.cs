@@ -187,6 +187,30 @@ public class PacketTests
 	}
 
 	[Fact]
+	public void PacketInsideAConfirmGoesWithoutItsOwnHeader()
+	{
+		StackItemSellConfirmPacket confirm = new StackItemSellConfirmPacket();
+		confirm.Result = StackItemSellConfirmPacket.ResultType.SUCCESS;
+		confirm.StackCount = 4;
+		confirm._ClientUpdater = new ClientUpdaterNotifyPacket();
+		ClientUpdaterGold gold = new ClientUpdaterGold();
+		gold._UpdateGold = new Gold(-300);
+		gold._TotalGold = new Gold(1200);
+		confirm._ClientUpdater._Golds = new[] { gold };
+
+		List<IPacket> received = SendAndReceive(confirm, new ClientUpdaterNotifyPacket());
+
+		Assert.Equal(2, received.Count);
+		StackItemSellConfirmPacket back = Assert.IsType<StackItemSellConfirmPacket>(received[0]);
+		Assert.Equal(4, back.StackCount);
+		Assert.Single(back._ClientUpdater._Golds);
+		Assert.Equal(-300, back._ClientUpdater._Golds[0]._UpdateGold.RawValue);
+		Assert.Equal(1200, back._ClientUpdater._Golds[0]._TotalGold.RawValue);
+		Assert.Empty(back._ClientUpdater._Gems); // null arrays go as empty ones
+		Assert.IsType<ClientUpdaterNotifyPacket>(received[1]);
+	}
+
+	[Fact]
 	public void DividedPacketsAreJoinedIntoTheWholePacket()
 	{
 		AgitMoveConfirmPacket confirm = MakeAgitMoveConfirm(100);
