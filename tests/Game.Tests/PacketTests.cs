@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
-using System.Text;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.LoginServer;
@@ -231,6 +233,76 @@ public class PacketTests
 
 		Assert.Single(received);
 		AssertSameAgitMoveConfirm(confirm, received[0]);
+	}
+
+	/// <summary>
+	/// A value for every public field, arrays of two, nested values filled in turn; each number
+	/// differs from the last, so a field read into the wrong place shows.
+	/// </summary>
+	static object Fill(Type type, int depth, ref int counter)
+	{
+		counter++;
+		if (type == typeof(string)) return "s" + counter;
+		if (type == typeof(bool)) return true;
+		if (type == typeof(byte)) return (byte)(counter % 200 + 1);
+		if (type == typeof(sbyte)) return (sbyte)(counter % 100 + 1);
+		if (type == typeof(short)) return (short)counter;
+		if (type == typeof(ushort)) return (ushort)counter;
+		if (type == typeof(int)) return counter;
+		if (type == typeof(long)) return counter * 100000L;
+		if (type == typeof(float)) return counter + 0.5f;
+		if (type.IsEnum)
+		{
+			Array values = Enum.GetValues(type);
+			return values.Length > 1 ? values.GetValue(1) : Activator.CreateInstance(type);
+		}
+		if (type.IsArray)
+		{
+			Array array = Array.CreateInstance(type.GetElementType(), depth > 4 ? 0 : 2);
+			for (int i = 0; i < array.Length; i++)
+				array.SetValue(Fill(type.GetElementType(), depth + 1, ref counter), i);
+			return array;
+		}
+		object value = RuntimeHelpers.GetUninitializedObject(type);
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (!field.IsInitOnly && depth < 6)
+				field.SetValue(value, Fill(field.FieldType, depth + 1, ref counter));
+		return value;
+	}
+
+	[Fact]
+	public void EveryPacketIsWrittenAsItIsRead()
+	{
+		int checkedCount = 0;
+		int counter = 0;
+		foreach (Type type in typeof(IPacket).Assembly.GetTypes().Where(t => typeof(IPacket).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface))
+		{
+			// These two are taken by the receiver itself and never handed on.
+			if (type == typeof(CipherPacket) || type == typeof(DividedPacket))
+				continue;
+
+			IPacket packet = (IPacket)Fill(type, 0, ref counter);
+			byte[] written;
+			try
+			{
+				written = PacketBytes(packet);
+			}
+			catch (NotImplementedException)
+			{
+				continue; // a packet class that no PacketID case writes
+			}
+
+			MemorySocket socket = new MemorySocket();
+			socket.Feed(written);
+			new PacketReceiver(socket).Start();
+
+			IPacket read = Assert.Single(socket.Received);
+			Assert.IsType(type, read);
+			Assert.True(written.SequenceEqual(PacketBytes(read)), type.Name + " is not written back as it was read");
+			checkedCount++;
+		}
+
+		Assert.True(checkedCount > 600, checkedCount + " packets checked");
 	}
 
 	/// <summary>
