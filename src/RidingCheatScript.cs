@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 using UnityEngine;
 
 /// <summary>
