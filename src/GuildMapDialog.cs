@@ -252,7 +252,7 @@ public class GuildMapDialog : DialogComponent
 				bool active = Engine.Instance.GuildManager.myGuildAcceptInfos.Count > 0;
 				this.m_guildInfoNewBadge.gameObject.SetActive(active);
 				bool active2 = Engine.Instance.GuildManager.IsGuildMissionClear();
-				GuildFormulaInfo guildFormulaInfo = GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UseGuildMissionWeeklyTab);
+				GuildFormulaTable.GuildFormulaInfo guildFormulaInfo = GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UseGuildMissionWeeklyTab);
 				// A formula value of 0 turns off the weekly mission tab, so the badge uses the
 				// non-weekly clear check instead.
 				if (guildFormulaInfo.Value == 0L)

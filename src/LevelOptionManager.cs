@@ -29,7 +29,7 @@ public class LevelOptionManager
 	/// </summary>
 	public void AddOption(OptionValue valueOption)
 	{
-        if (valueOption.Type == OptionValueType.None)
+        if (valueOption.Type == OptionType.None)
         {
             return;
         }

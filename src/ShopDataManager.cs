@@ -685,7 +685,7 @@ public class ShopDataManager
         SetMileagePoint(mileagePoint);
         SetMileageStep(mileageRewardStep);
 
-        FormulaInfo formula = FormulaTable.Get(FormulaDataTitle.Max_Mileage_RewardStep);
+        FormulaData formula = FormulaTable.Get(FormulaDataTitle.Max_Mileage_RewardStep);
         int availableRewardCount = formula.Value;
         int removeValue = MileageTable.Get(availableRewardCount).m_mileagePoint;
 

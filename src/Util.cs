@@ -1663,7 +1663,7 @@ public static class Util
 
     private static string GetHallOfFameIconURL(OptionValue optionValue)
     {
-        if (optionValue.Type == OptionValueType.None)
+        if (optionValue.Type == OptionType.None)
         {
             return null;
         }
