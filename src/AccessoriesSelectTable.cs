@@ -19,6 +19,7 @@ public static class AccessoriesSelectTable
     private const string _Belt = "Belt";
 
     private static readonly Dictionary<int, AccessoriesSelectInfo> m_elements = new Dictionary<int, AccessoriesSelectInfo>();
+    private static readonly List<int> m_checkAccessories = new List<int>();
 
     public static string[] ColumnNames
     {
@@ -46,40 +47,39 @@ public static class AccessoriesSelectTable
 
     /// <summary>
     /// The kind flags of one box in picker order (necklace, ring, bracelet, belt); null for an
-    /// unknown id.
+    /// unknown id. The kinds flagged are kept for GetCheckAccessoriesList.
     /// </summary>
     public static List<int> GetAccessoriesItemList(int id)
     {
+        m_checkAccessories.Clear();
         AccessoriesSelectInfo info = Get(id);
         if (info == null)
         {
             return null;
         }
-        return new List<int> { info.Necklace, info.Ring, info.Bracelet, info.Belt };
+        var flags = new List<int> { info.Necklace, info.Ring, info.Bracelet, info.Belt };
+        for (int i = 0; i < flags.Count; i++)
+        {
+            if (flags[i] == 1)
+            {
+                m_checkAccessories.Add(i);
+            }
+        }
+        return flags;
     }
 
     /// <summary>
-    /// The kinds (picker indices) that any box of the table lets the player choose.
+    /// The kinds (picker indices) the box last asked for by GetAccessoriesItemList lets the player
+    /// choose; more than one means the kind is chosen first.
     /// </summary>
     public static List<int> GetCheckAccessoriesList()
     {
-        var kinds = new List<int>();
-        foreach (var info in m_elements.Values)
-        {
-            var flags = new[] { info.Necklace, info.Ring, info.Bracelet, info.Belt };
-            for (int i = 0; i < flags.Length; i++)
-            {
-                if (flags[i] == 1 && !kinds.Contains(i))
-                {
-                    kinds.Add(i);
-                }
-            }
-        }
-        return kinds;
+        return new List<int>(m_checkAccessories);
     }
 
     public static void Clear()
     {
         m_elements.Clear();
+        m_checkAccessories.Clear();
     }
 }

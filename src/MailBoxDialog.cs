@@ -423,8 +423,8 @@ public class MailBoxDialog : DialogComponent
 
         List<int> apperList = AccessoriesSelectTable.GetAccessoriesItemList(mailId);
 
-        // The table-wide accessories list having more than one entry decides between the full
-        // jewelry picker and a single-grade item picker.
+        // The kinds this box allows (kept by the GetAccessoriesItemList call above) decide between
+        // the full jewelry picker, for more than one, and a single-grade item picker.
         if(AccessoriesSelectTable.GetCheckAccessoriesList().Count > 1)
         {
             Engine.Instance.UIContainer.CreateJewarlySelectDialog((int)m_receiveMailBoxIndex, RemoveRenderer, mailId);
