@@ -19,19 +19,7 @@ namespace UnityEngine
             }
         }
 
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in m_states)
-                    if (s.IsPlaying(wrapMode)) return true;
-                return false;
-            }
-        }
 
         public AnimationState this[string name]
         {
@@ -42,8 +30,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public int GetClipCount() { return m_states.Count; }
 
         public AnimationClip GetClip(string name)
         {
@@ -58,32 +44,24 @@ namespace UnityEngine
         }
 
         public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
-        public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
 
-        public bool Play() { return Play(PlayMode.StopSameLayer); }
-
-        public bool Play(PlayMode mode)
+        public bool Play()
         {
             if (m_clip == null) return false;
-            return Play(m_clip.name, mode);
+            return Play(m_clip.name);
         }
 
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-        public bool Play(string animation, PlayMode mode)
+        // Playing a clip stops the others.
+        public bool Play(string animation)
         {
             AnimationState state = this[animation];
             if (state == null) return false;
             foreach (AnimationState s in m_states)
-                if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) Stop(s);
+                if (s != state) Stop(s);
             state.enabled = true;
             state.time = 0f;
             return true;
         }
-
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
         public bool IsPlaying(string name)
         {
@@ -96,12 +74,6 @@ namespace UnityEngine
             foreach (AnimationState s in m_states) Stop(s);
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) Stop(s);
-        }
-
         static void Stop(AnimationState s)
         {
             s.enabled = false;
@@ -112,14 +84,6 @@ namespace UnityEngine
         {
             foreach (AnimationState s in m_states) s.time = 0f;
         }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) s.time = 0f;
-        }
-
-        public void Sample() { }
 
         public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states).GetEnumerator(); }
     }

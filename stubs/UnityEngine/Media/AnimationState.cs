@@ -17,8 +17,6 @@ namespace UnityEngine
         public AnimationClip clip { get; private set; }
         public string name { get; set; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
-        public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -31,12 +29,6 @@ namespace UnityEngine
                 m_time = value;
                 m_startedAt = Time.time;
             }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 1f; }
-            set { time = value * length; }
         }
 
         public bool enabled

@@ -1,6 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.Animator, keeping its state, parameters and play time (nothing is animated).
-using System.Collections.Generic;
-
+// Stands in for the Unity engine: UnityEngine.Animator, keeping its state and play time (nothing is animated).
 namespace UnityEngine
 {
     public class Animator : Behaviour
@@ -8,10 +6,6 @@ namespace UnityEngine
         // Length given to a state whose clip is not known: the engine's length of a state with no motion.
         const float EmptyStateLength = 1f;
 
-        Dictionary<int, float> m_floats = new Dictionary<int, float>();
-        Dictionary<int, int> m_ints = new Dictionary<int, int>();
-        Dictionary<int, bool> m_bools = new Dictionary<int, bool>();
-        HashSet<int> m_triggers = new HashSet<int>();
         string m_stateName = "";
         int m_stateHash;
         float m_stateTime;
@@ -44,10 +38,6 @@ namespace UnityEngine
 
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public bool isInitialized { get { return m_controller != null; } }
-        public int layerCount { get { return 1; } }
-        public bool hasBoundPlayables { get { return m_controller != null; } }
 
         public static int StringToHash(string name)
         {
@@ -60,7 +50,7 @@ namespace UnityEngine
             return (int)(crc ^ 0xFFFFFFFF);
         }
 
-        float Now() { return updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time; }
+        float Now() { return Time.time; }
 
         float StateTime() { return m_stateTime + ((Now() - m_stateSince) + m_advanced) * m_speed; }
 
@@ -73,7 +63,6 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -84,21 +73,8 @@ namespace UnityEngine
                 SetStateTime(float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
         }
 
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            bool same = stateNameHash == m_stateHash;
-            if (!same) m_stateName = "";
-            m_stateHash = stateNameHash;
-            if (!same || !float.IsNegativeInfinity(normalizedTime))
-                SetStateTime(float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
-        }
-
         // The fade is not blended: the new state starts at once.
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(stateNameHash, layer, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime); }
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
 
         void SetStateTime(float normalizedTime)
         {
@@ -143,25 +119,6 @@ namespace UnityEngine
         }
 
         public void StopPlayback() { }
-        public void StartPlayback() { }
         public void Stop() { m_speed = 0f; }
-
-        public void SetFloat(string name, float value) { m_floats[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { m_floats[id] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { float v; return m_floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetInteger(string name, int value) { m_ints[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { m_ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return m_ints.TryGetValue(id, out v) ? v : 0; }
-        public void SetBool(string name, bool value) { m_bools[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { m_bools[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { bool v; return m_bools.TryGetValue(id, out v) && v; }
-        public void SetTrigger(string name) { m_triggers.Add(StringToHash(name)); }
-        public void SetTrigger(int id) { m_triggers.Add(id); }
-        public void ResetTrigger(string name) { m_triggers.Remove(StringToHash(name)); }
-        public void ResetTrigger(int id) { m_triggers.Remove(id); }
     }
 }

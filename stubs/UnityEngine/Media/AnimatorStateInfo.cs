@@ -20,15 +20,10 @@ namespace UnityEngine
             m_loop = loop;
         }
 
-        public int fullPathHash { get { return m_fullPathHash; } }
-        public int shortNameHash { get { return m_shortNameHash; } }
-        public int nameHash { get { return m_fullPathHash; } }
         public float normalizedTime { get { return m_normalizedTime; } }
         public float length { get { return m_length; } }
         public float speed { get { return m_speed; } }
-        public float speedMultiplier { get { return 1f; } }
         public bool loop { get { return m_loop; } }
-        public int tagHash { get { return 0; } }
 
         // A name matches the state's own name or its path ("Layer.State").
         public bool IsName(string name)
@@ -36,7 +31,5 @@ namespace UnityEngine
             int hash = Animator.StringToHash(name);
             return hash == m_fullPathHash || hash == m_shortNameHash;
         }
-
-        public bool IsTag(string tag) { return false; }
     }
 }

@@ -14,14 +14,10 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
 
         public Rect pixelRect
         {
@@ -54,8 +50,6 @@ namespace UnityEngine
             set { m_aspect = value; }
         }
 
-        public void ResetAspect() { m_aspect = -1f; }
-
         // The enabled cameras of the active scene objects, by depth.
         public static Camera[] allCameras
         {
@@ -81,8 +75,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public static Camera current { get { return null; } }
 
         public Matrix4x4 projectionMatrix
         {
@@ -148,8 +140,6 @@ namespace UnityEngine
             return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
         public Ray ViewportPointToRay(Vector3 position)
@@ -158,7 +148,5 @@ namespace UnityEngine
             Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));
             return new Ray(near, far - near);
         }
-
-        public void Render() { }
     }
 }

@@ -6,10 +6,6 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
         public Vector3 center { get; set; }
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
-        public float skinWidth { get; set; } = 0.08f;
-        public bool detectCollisions { get; set; } = true;
         public Vector3 velocity { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
 
@@ -30,13 +26,6 @@ namespace UnityEngine
             isGrounded = motion.y <= 0f;
             collisionFlags = CollisionFlags.None;
             return collisionFlags;
-        }
-
-        // Moves at speed for this frame; gravity is left out since there is no ground to land on.
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
-            return isGrounded;
         }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         int m_renderQueue = -1;
 
         static readonly int MainTex = Shader.PropertyToID("_MainTex");
-        static readonly int MainColor = Shader.PropertyToID("_Color");
 
         public Material(Shader shader) { this.shader = shader; }
 
@@ -28,9 +27,7 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public int renderQueue { get { return m_renderQueue >= 0 || shader == null ? m_renderQueue : shader.renderQueue; } set { m_renderQueue = value; } }
-        public string[] shaderKeywords { get { return new List<string>(m_keywords).ToArray(); } set { m_keywords = new HashSet<string>(value ?? new string[0]); } }
 
-        public Color color { get { return GetColor(MainColor); } set { SetColor(MainColor, value); } }
         public Texture mainTexture { get { return GetTexture(MainTex); } set { SetTexture(MainTex, value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset(MainTex); } set { SetTextureOffset(MainTex, value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale(MainTex); } set { SetTextureScale(MainTex, value); } }
@@ -41,44 +38,26 @@ namespace UnityEngine
             return m_floats.ContainsKey(nameID) || m_colors.ContainsKey(nameID) || m_vectors.ContainsKey(nameID) || m_textures.ContainsKey(nameID);
         }
 
-        public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
-
         public void SetFloat(int nameID, float value) { m_floats[nameID] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-        public float GetFloat(int nameID) { float v; return m_floats.TryGetValue(nameID, out v) ? v : 0f; }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public void SetInt(int nameID, int value) { SetFloat(nameID, value); }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(int nameID) { return (int)GetFloat(nameID); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
 
         public void SetColor(int nameID, Color value) { m_colors[nameID] = value; }
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
-        public Color GetColor(int nameID) { Color v; return m_colors.TryGetValue(nameID, out v) ? v : new Color(1f, 1f, 1f, 1f); }
-        public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
 
         public void SetVector(int nameID, Vector4 value) { m_vectors[nameID] = value; }
         public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
-        public Vector4 GetVector(int nameID) { Vector4 v; return m_vectors.TryGetValue(nameID, out v) ? v : Vector4.zero; }
-        public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
 
         public void SetTexture(int nameID, Texture value) { m_textures[nameID] = value; }
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public Texture GetTexture(int nameID) { Texture v; return m_textures.TryGetValue(nameID, out v) ? v : null; }
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
 
         public void SetTextureOffset(int nameID, Vector2 value) { m_offsets[nameID] = value; }
         public void SetTextureOffset(string name, Vector2 value) { SetTextureOffset(Shader.PropertyToID(name), value); }
         public Vector2 GetTextureOffset(int nameID) { Vector2 v; return m_offsets.TryGetValue(nameID, out v) ? v : Vector2.zero; }
-        public Vector2 GetTextureOffset(string name) { return GetTextureOffset(Shader.PropertyToID(name)); }
         public void SetTextureScale(int nameID, Vector2 value) { m_scales[nameID] = value; }
-        public void SetTextureScale(string name, Vector2 value) { SetTextureScale(Shader.PropertyToID(name), value); }
         public Vector2 GetTextureScale(int nameID) { Vector2 v; return m_scales.TryGetValue(nameID, out v) ? v : Vector2.one; }
-        public Vector2 GetTextureScale(string name) { return GetTextureScale(Shader.PropertyToID(name)); }
 
         public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_keywords.Contains(keyword); }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {

@@ -23,14 +23,6 @@ namespace UnityEngine
         public Color[] colors { get; set; }
         public Color32[] colors32 { get; set; }
         public Bounds bounds { get; set; }
-        public int subMeshCount { get { return m_indices.Count; } }
-        public bool isReadable { get { return true; } }
-
-        public int[] triangles
-        {
-            get { return m_indices.Count > 0 ? (int[])m_indices[0].Clone() : new int[0]; }
-            set { SetIndices(value, MeshTopology.Triangles, 0); }
-        }
 
         public void MarkDynamic() { }
 
@@ -61,21 +53,6 @@ namespace UnityEngine
         }
 
         public int[] GetIndices(int submesh) { return submesh < m_indices.Count ? (int[])m_indices[submesh].Clone() : new int[0]; }
-        public MeshTopology GetTopology(int submesh) { return submesh < m_topologies.Count ? m_topologies[submesh] : MeshTopology.Triangles; }
-
-        public void RecalculateBounds()
-        {
-            if (m_vertices.Length == 0)
-            {
-                bounds = new Bounds();
-                return;
-            }
-            Bounds b = new Bounds(m_vertices[0], Vector3.zero);
-            foreach (Vector3 v in m_vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-
-        public void RecalculateNormals() { }
 
         internal Mesh Copy()
         {

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static readonly List<RenderTexture> s_pool = new List<RenderTexture>();
 
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             m_width = width;
@@ -19,11 +17,6 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public bool IsCreated() { return true; }
-        public bool Create() { return true; }
-        public void Release() { }
-
-        public static RenderTexture active { get; set; }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
         {

@@ -7,30 +7,9 @@ namespace UnityEngine
         bool[] m_instanced = new bool[0];
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public int lightmapIndex { get; set; } = -1;
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public bool useLightProbes { get; set; } = true;
-
-        public virtual Bounds bounds
-        {
-            get
-            {
-                Transform t = transform;
-                return t != null ? new Bounds(t.position, t.lossyScale) : new Bounds();
-            }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_sharedMaterials.Length > 0 ? m_sharedMaterials[0] : null; }
-            set { sharedMaterials = new Material[] { value }; }
-        }
 
         public Material[] sharedMaterials
         {

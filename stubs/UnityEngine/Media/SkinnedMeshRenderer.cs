@@ -7,17 +7,6 @@ namespace UnityEngine
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public Bounds localBounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-        public bool updateWhenOffscreen { get; set; }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Transform t = rootBone != null ? rootBone : transform;
-                if (t == null) return localBounds;
-                return new Bounds(t.TransformPoint(localBounds.center), Vector3.Scale(localBounds.size, t.lossyScale));
-            }
-        }
 
         // No skinning: the baked mesh is the rest pose.
         public void BakeMesh(Mesh mesh)

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.Texture, an image's size and sampling settings (nothing is drawn).
+// Stands in for the Unity engine: UnityEngine.Texture, an image's size and sampling (nothing is drawn).
 namespace UnityEngine
 {
     public class Texture : Object
@@ -6,10 +6,8 @@ namespace UnityEngine
         protected int m_width;
         protected int m_height;
 
-        public virtual int width { get { return m_width; } set { m_width = value; } }
-        public virtual int height { get { return m_height; } set { m_height = value; } }
+        public int width { get { return m_width; } }
+        public int height { get { return m_height; } }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 }

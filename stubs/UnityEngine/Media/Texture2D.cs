@@ -21,29 +21,10 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_pixels.Length == 0) return new Color(0f, 0f, 0f, 0f);
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < m_width && y < m_height) m_pixels[y * m_width + x] = color;
         }
-
-        public Color32[] GetPixels32() { return (Color32[])m_pixels.Clone(); }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
-        }
-
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         // There is no rendered screen: the read area comes out black.
         public void ReadPixels(Rect source, int destX, int destY)
@@ -51,14 +32,6 @@ namespace UnityEngine
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++)
                     SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 1f));
-        }
-
-        public bool Resize(int width, int height)
-        {
-            m_width = width;
-            m_height = height;
-            m_pixels = new Color32[Math.Max(0, width * height)];
-            return true;
         }
 
         // PNG of the pixels: 8-bit RGBA, rows stored top first (Unity's rows start at the bottom).

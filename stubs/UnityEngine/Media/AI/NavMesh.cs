@@ -38,15 +38,5 @@ namespace UnityEngine
             path.status = NavMeshPathStatus.PathComplete;
             return true;
         }
-
-        public static int GetAreaFromName(string areaName) { return areaName == "Walkable" ? 0 : areaName == "Not Walkable" ? 1 : areaName == "Jump" ? 2 : -1; }
-
-        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
-        {
-            hit = new NavMeshHit();
-            hit.position = targetPosition;
-            hit.mask = WalkableMask;
-            return false;
-        }
     }
 }

@@ -1,12 +1,7 @@
-// Stands in for the Unity engine: UnityEngine.NavMeshObstacle, keeping its shape (nothing is carved).
+// Stands in for the Unity engine: UnityEngine.NavMeshObstacle (nothing is carved out of the nav mesh stand-in).
 namespace UnityEngine
 {
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 1f;
     }
 }

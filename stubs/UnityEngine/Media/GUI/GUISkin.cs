@@ -5,7 +5,5 @@ namespace UnityEngine
     {
         public GUIStyle label { get; set; } = new GUIStyle { name = "label", wordWrap = true };
         public GUIStyle button { get; set; } = new GUIStyle { name = "button", alignment = TextAnchor.MiddleCenter };
-        public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
-        public GUIStyle box { get; set; } = new GUIStyle { name = "box", alignment = TextAnchor.UpperCenter };
     }
 }

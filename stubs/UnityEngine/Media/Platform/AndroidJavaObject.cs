@@ -25,17 +25,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void CallStatic(string methodName, params object[] args) { Log("static call", methodName); }
-
         public T CallStatic<T>(string methodName, params object[] args)
         {
             Log("static call", methodName);
-            return default(T);
-        }
-
-        public T Get<T>(string fieldName)
-        {
-            Log("read of", fieldName);
             return default(T);
         }
 
@@ -44,9 +36,6 @@ namespace UnityEngine
             Log("static read of", fieldName);
             return default(T);
         }
-
-        public void Set<T>(string fieldName, T val) { Log("write of", fieldName); }
-        public void SetStatic<T>(string fieldName, T val) { Log("static write of", fieldName); }
 
         public void Dispose() { }
     }

@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public static class Profiler
     {
-        public static bool enabled { get; set; }
-
         public static uint GetTotalAllocatedMemory() { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); }
-        public static uint GetTotalReservedMemory() { return (uint)Math.Min(GC.GetGCMemoryInfo().HeapSizeBytes, uint.MaxValue); }
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
     }
 }

@@ -1,15 +1,7 @@
-// Stands in for the Unity engine: UnityEngine.SocialPlatforms.IAchievement.
-using System;
-
+// Stands in for the Unity engine: UnityEngine.SocialPlatforms.IAchievement (no social platform is signed in, so none is ever loaded).
 namespace UnityEngine.SocialPlatforms
 {
     public interface IAchievement
     {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
-        void ReportProgress(Action<bool> callback);
     }
 }

@@ -1,5 +1,0 @@
-// Stands in for the Unity engine: UnityEngine.AnimatorUpdateMode.
-namespace UnityEngine
-{
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-}

@@ -1,5 +1,0 @@
-// Stands in for the Unity engine: UnityEngine.LightShadows.
-namespace UnityEngine
-{
-    public enum LightShadows { None, Hard, Soft }
-}
