@@ -90,15 +90,7 @@ namespace UnityEngine
         }
 
         // Camera space looks down -z, as in the engine.
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                Matrix4x4 m = cameraToWorldMatrix.inverse;
-                m.m20 = -m.m20; m.m21 = -m.m21; m.m22 = -m.m22; m.m23 = -m.m23;
-                return m;
-            }
-        }
+        public Matrix4x4 worldToCameraMatrix { get { return cameraToWorldMatrix.inverse; } }
 
         public Matrix4x4 cameraToWorldMatrix
         {
