@@ -1,35 +1,33 @@
 // Stands in for the Unity engine: UnityEngine.NavMesh (UnityEngine namespace, as the code names it). No nav mesh is baked:
-// the whole world counts as one flat walkable area, area 0 ("Walkable", mask 1).
+// the whole world counts as one flat nav mesh whose every point lies in any area the caller asks for.
 namespace UnityEngine
 {
     public static class NavMesh
     {
         public const int AllAreas = -1;
-        internal const int WalkableMask = 1;
 
-        // The point itself is on the walkable area, if the mask lets that area in.
+        // The area a point reports for a query: the lowest one the mask lets in (area 0, "Walkable", for AllAreas).
+        static int AreaOf(int areaMask) { return areaMask & -areaMask; }
+
+        // The point itself is on the nav mesh.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit();
-            if ((areaMask & WalkableMask) == 0)
+            if (areaMask == 0)
             {
                 hit.position = new Vector3(Mathf.Infinity, Mathf.Infinity, Mathf.Infinity);
-                hit.distance = Mathf.Infinity;
                 return false;
             }
             hit.position = sourcePosition;
-            hit.normal = Vector3.up;
-            hit.distance = 0f;
-            hit.mask = WalkableMask;
-            hit.hit = true;
+            hit.mask = AreaOf(areaMask);
             return true;
         }
 
-        // On the flat walkable area the path is the straight line.
+        // On the flat nav mesh the path is the straight line.
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.ClearCorners();
-            if ((areaMask & WalkableMask) == 0)
+            if (areaMask == 0)
             {
                 path.status = NavMeshPathStatus.PathInvalid;
                 return false;

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: UnityEngine.NavMeshAgent. It keeps its settings and does not steer;
-// Move and Warp place its transform, on the flat walkable area of the NavMesh stand-in.
+// Move and Warp place its transform on the flat nav mesh of the NavMesh stand-in.
 namespace UnityEngine
 {
     public class NavMeshAgent : Behaviour
@@ -12,7 +12,8 @@ namespace UnityEngine
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public bool autoRepath { get; set; } = true;
 
-        public bool isOnNavMesh { get { return isActiveAndEnabled && (areaMask & NavMesh.WalkableMask) != 0; } }
+        // An enabled agent stands on the flat nav mesh of the NavMesh stand-in.
+        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
