@@ -9,6 +9,14 @@ namespace UnityEngine
         readonly List<AnimationState> m_states = new List<AnimationState>();
         AnimationClip m_clip;
 
+        // A copy made by Instantiate starts with the original's states in its list: it takes copies of its own.
+        List<AnimationState> States()
+        {
+            for (int i = 0; i < m_states.Count; i++)
+                if (!ReferenceEquals(m_states[i].m_owner, this)) m_states[i] = m_states[i].CopyFor(this);
+            return m_states;
+        }
+
         public AnimationClip clip
         {
             get { return m_clip; }
@@ -25,7 +33,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (AnimationState s in m_states)
+                foreach (AnimationState s in States())
                     if (s.name == name) return s;
                 return null;
             }
@@ -40,14 +48,16 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName)
         {
             RemoveClip(newName);
-            m_states.Add(new AnimationState(clip, newName));
+            m_states.Add(new AnimationState(this, clip, newName));
         }
 
-        public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
+        public void RemoveClip(string clipName) { States().RemoveAll(s => s.name == clipName); }
 
+        // Plays the default clip, which is also one of the animation's states.
         public bool Play()
         {
             if (m_clip == null) return false;
+            if (this[m_clip.name] == null) AddClip(m_clip, m_clip.name);
             return Play(m_clip.name);
         }
 
@@ -56,7 +66,7 @@ namespace UnityEngine
         {
             AnimationState state = this[animation];
             if (state == null) return false;
-            foreach (AnimationState s in m_states)
+            foreach (AnimationState s in States())
                 if (s != state) Stop(s);
             state.enabled = true;
             state.time = 0f;
@@ -71,7 +81,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            foreach (AnimationState s in m_states) Stop(s);
+            foreach (AnimationState s in States()) Stop(s);
         }
 
         static void Stop(AnimationState s)
@@ -82,9 +92,9 @@ namespace UnityEngine
 
         public void Rewind()
         {
-            foreach (AnimationState s in m_states) s.time = 0f;
+            foreach (AnimationState s in States()) s.time = 0f;
         }
 
-        public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states).GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return new List<AnimationState>(States()).GetEnumerator(); }
     }
 }

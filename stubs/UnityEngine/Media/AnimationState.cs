@@ -7,8 +7,11 @@ namespace UnityEngine
         float m_startedAt;
         bool m_running;
 
-        internal AnimationState(AnimationClip clip, string name)
+        internal readonly Animation m_owner;
+
+        internal AnimationState(Animation owner, AnimationClip clip, string name)
         {
+            m_owner = owner;
             this.clip = clip;
             this.name = name;
             wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
@@ -19,6 +22,17 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
+
+        internal AnimationState CopyFor(Animation owner)
+        {
+            AnimationState copy = new AnimationState(owner, clip, name);
+            copy.speed = speed;
+            copy.wrapMode = wrapMode;
+            copy.m_time = m_time;
+            copy.m_startedAt = m_startedAt;
+            copy.m_running = m_running;
+            return copy;
+        }
 
         // Time runs from when the state was played, at its speed.
         public float time

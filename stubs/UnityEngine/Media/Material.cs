@@ -13,16 +13,27 @@ namespace UnityEngine
         Dictionary<int, Vector2> m_scales = new Dictionary<int, Vector2>();
         HashSet<string> m_keywords = new HashSet<string>();
         int m_renderQueue = -1;
+        Material m_valuesOwner;
 
         static readonly int MainTex = Shader.PropertyToID("_MainTex");
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            m_valuesOwner = this;
+        }
 
         public Material(Material source)
         {
             shader = source.shader;
             name = source.name;
             CopyPropertiesFromMaterial(source);
+        }
+
+        // A copy made by Instantiate starts sharing the original's values: its first change takes copies of its own.
+        void Own()
+        {
+            if (!ReferenceEquals(m_valuesOwner, this)) CopyPropertiesFromMaterial(this);
         }
 
         public Shader shader { get; set; }
@@ -38,26 +49,26 @@ namespace UnityEngine
             return m_floats.ContainsKey(nameID) || m_colors.ContainsKey(nameID) || m_vectors.ContainsKey(nameID) || m_textures.ContainsKey(nameID);
         }
 
-        public void SetFloat(int nameID, float value) { m_floats[nameID] = value; }
+        public void SetFloat(int nameID, float value) { Own(); m_floats[nameID] = value; }
 
-        public void SetColor(int nameID, Color value) { m_colors[nameID] = value; }
+        public void SetColor(int nameID, Color value) { Own(); m_colors[nameID] = value; }
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
 
-        public void SetVector(int nameID, Vector4 value) { m_vectors[nameID] = value; }
+        public void SetVector(int nameID, Vector4 value) { Own(); m_vectors[nameID] = value; }
         public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
 
-        public void SetTexture(int nameID, Texture value) { m_textures[nameID] = value; }
+        public void SetTexture(int nameID, Texture value) { Own(); m_textures[nameID] = value; }
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public Texture GetTexture(int nameID) { Texture v; return m_textures.TryGetValue(nameID, out v) ? v : null; }
 
-        public void SetTextureOffset(int nameID, Vector2 value) { m_offsets[nameID] = value; }
+        public void SetTextureOffset(int nameID, Vector2 value) { Own(); m_offsets[nameID] = value; }
         public void SetTextureOffset(string name, Vector2 value) { SetTextureOffset(Shader.PropertyToID(name), value); }
         public Vector2 GetTextureOffset(int nameID) { Vector2 v; return m_offsets.TryGetValue(nameID, out v) ? v : Vector2.zero; }
-        public void SetTextureScale(int nameID, Vector2 value) { m_scales[nameID] = value; }
+        public void SetTextureScale(int nameID, Vector2 value) { Own(); m_scales[nameID] = value; }
         public Vector2 GetTextureScale(int nameID) { Vector2 v; return m_scales.TryGetValue(nameID, out v) ? v : Vector2.one; }
 
-        public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
+        public void EnableKeyword(string keyword) { Own(); m_keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) { Own(); m_keywords.Remove(keyword); }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
@@ -69,6 +80,7 @@ namespace UnityEngine
             m_scales = new Dictionary<int, Vector2>(mat.m_scales);
             m_keywords = new HashSet<string>(mat.m_keywords);
             m_renderQueue = mat.m_renderQueue;
+            m_valuesOwner = this;
         }
     }
 }

@@ -6,8 +6,9 @@ namespace UnityEngine
     public class Mesh : Object
     {
         Vector3[] m_vertices = new Vector3[0];
-        readonly List<int[]> m_indices = new List<int[]>();
-        readonly List<MeshTopology> m_topologies = new List<MeshTopology>();
+        // Replaced, not written into, so a copy made by Instantiate keeps its own.
+        List<int[]> m_indices = new List<int[]>();
+        List<MeshTopology> m_topologies = new List<MeshTopology>();
 
         public Vector3[] vertices
         {
@@ -37,12 +38,14 @@ namespace UnityEngine
             uv2 = null;
             colors = null;
             colors32 = null;
-            m_indices.Clear();
-            m_topologies.Clear();
+            m_indices = new List<int[]>();
+            m_topologies = new List<MeshTopology>();
         }
 
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
         {
+            m_indices = new List<int[]>(m_indices);
+            m_topologies = new List<MeshTopology>(m_topologies);
             while (m_indices.Count <= submesh)
             {
                 m_indices.Add(new int[0]);
@@ -81,9 +84,8 @@ namespace UnityEngine
             mesh.colors = copy.colors;
             mesh.colors32 = copy.colors32;
             mesh.bounds = copy.bounds;
-            mesh.m_indices.Clear();
-            mesh.m_topologies.Clear();
-            for (int i = 0; i < m_indices.Count; i++) mesh.SetIndices(m_indices[i], m_topologies[i], i);
+            mesh.m_indices = copy.m_indices;
+            mesh.m_topologies = copy.m_topologies;
         }
     }
 }
