@@ -1,4 +1,5 @@
 using ServerLibrary;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {
@@ -31,6 +32,14 @@ namespace ServerLibrary.Packets
         public PacketID ID
         {
             get { return PacketID.MultiBattleFreeForAllEnd; }
+        }
+
+        /// <summary>
+        /// The name ResultCode for the MultiBattleResult values that some callers use.
+        /// </summary>
+        public static class ResultCode
+        {
+            public const MultiBattleResult OK = MultiBattleResult.Win;
         }
     }
 }

@@ -1,5 +1,6 @@
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace ServerLibrary.Packets
 {

@@ -9,6 +9,14 @@ namespace UnityEngine
         readonly List<AnimationState> m_states = new List<AnimationState>();
         AnimationClip m_clip;
 
+        // A copy made by Instantiate starts with the original's states in its list: it takes copies of its own.
+        List<AnimationState> States()
+        {
+            for (int i = 0; i < m_states.Count; i++)
+                if (!ReferenceEquals(m_states[i].m_owner, this)) m_states[i] = m_states[i].CopyFor(this);
+            return m_states;
+        }
+
         public AnimationClip clip
         {
             get { return m_clip; }
@@ -19,31 +27,17 @@ namespace UnityEngine
             }
         }
 
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in m_states)
-                    if (s.IsPlaying(wrapMode)) return true;
-                return false;
-            }
-        }
 
         public AnimationState this[string name]
         {
             get
             {
-                foreach (AnimationState s in m_states)
+                foreach (AnimationState s in States())
                     if (s.name == name) return s;
                 return null;
             }
         }
-
-        public int GetClipCount() { return m_states.Count; }
 
         public AnimationClip GetClip(string name)
         {
@@ -54,36 +48,30 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName)
         {
             RemoveClip(newName);
-            m_states.Add(new AnimationState(clip, newName));
+            m_states.Add(new AnimationState(this, clip, newName));
         }
 
-        public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
-        public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
+        public void RemoveClip(string clipName) { States().RemoveAll(s => s.name == clipName); }
 
-        public bool Play() { return Play(PlayMode.StopSameLayer); }
-
-        public bool Play(PlayMode mode)
+        // Plays the default clip, which is also one of the animation's states.
+        public bool Play()
         {
             if (m_clip == null) return false;
-            return Play(m_clip.name, mode);
+            if (this[m_clip.name] == null) AddClip(m_clip, m_clip.name);
+            return Play(m_clip.name);
         }
 
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-        public bool Play(string animation, PlayMode mode)
+        // Playing a clip stops the others.
+        public bool Play(string animation)
         {
             AnimationState state = this[animation];
             if (state == null) return false;
-            foreach (AnimationState s in m_states)
-                if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) Stop(s);
+            foreach (AnimationState s in States())
+                if (s != state) Stop(s);
             state.enabled = true;
             state.time = 0f;
             return true;
         }
-
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
         public bool IsPlaying(string name)
         {
@@ -93,13 +81,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            foreach (AnimationState s in m_states) Stop(s);
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) Stop(s);
+            foreach (AnimationState s in States()) Stop(s);
         }
 
         static void Stop(AnimationState s)
@@ -110,17 +92,9 @@ namespace UnityEngine
 
         public void Rewind()
         {
-            foreach (AnimationState s in m_states) s.time = 0f;
+            foreach (AnimationState s in States()) s.time = 0f;
         }
 
-        public void Rewind(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) s.time = 0f;
-        }
-
-        public void Sample() { }
-
-        public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states).GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return new List<AnimationState>(States()).GetEnumerator(); }
     }
 }
