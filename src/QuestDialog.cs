@@ -3,7 +3,6 @@ using ServerLibrary.Packets;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Message = ServerLibrary.Packets.Message;
 using Assets.Script.Engine;
 
 /// <summary>

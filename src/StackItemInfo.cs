@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 using Assets.Script.Engine.Option;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 using Assets.Script.Engine.Option;
 
 /// <summary>

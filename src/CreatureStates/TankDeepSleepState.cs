@@ -3,7 +3,6 @@ using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
-using StatType = ServerLibrary.Stat.StatType;
 
 namespace CreatureStates
 {

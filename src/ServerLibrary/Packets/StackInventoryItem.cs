@@ -3,13 +3,17 @@ namespace ServerLibrary.Packets
 	/// <summary>
 	/// A stack of one stackable item kind in the inventory. The fields are in wire order.
 	/// </summary>
-	public struct StackInventoryItem
+	public class StackInventoryItem
 	{
 		public StackItemTableID StackItemTableID;
 		public int Count;
 		public int RemainSec;
 		public byte LimitType;
 		public long DeleteTime;
+
+		public StackInventoryItem()
+		{
+		}
 
 		public StackInventoryItem( StackItemTableID stackItemTableID, int count, int remainSec )
 		{

@@ -12,7 +12,6 @@ using Assets.Script.Engine.Option;
 using Assets.Script.Engine.WeaponTrail;
 using ServerLibrary.Packets.Guild;
 
-using EquipmentSlot = ServerLibrary.Packets.EquipmentSlot;
 using CreatureInfo = ServerLibrary.Packets.CreatureInfo;
 using Random = UnityEngine.Random;
 
