@@ -33,7 +33,7 @@ namespace UnityEngine
             if (s_quitRequested)
                 return;
             s_quitRequested = true;
-            Engine.CallAll("OnApplicationQuit", null, false);
+            EngineLoop.CallAll("OnApplicationQuit", null, false);
         }
     }
 }

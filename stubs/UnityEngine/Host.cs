@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
-            Engine.Step(deltaTime);
+            EngineLoop.Step(deltaTime);
             Input.EndFrame();
         }
 
@@ -77,14 +77,14 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            Engine.CallAll("OnApplicationPause", paused, false);
-            Engine.CallAll("OnApplicationFocus", !paused, false);
+            EngineLoop.CallAll("OnApplicationPause", paused, false);
+            EngineLoop.CallAll("OnApplicationFocus", !paused, false);
         }
 
         public static void Quit() { Application.Quit(); }
 
         // Live scene objects, in creation order; roots are those without a parent (each scene and DontDestroyOnLoad).
-        public static List<GameObject> AllObjects() { return Engine.LiveGameObjects(); }
-        public static List<GameObject> Roots() { return Engine.LiveGameObjects().FindAll(g => g.transform.parent == null); }
+        public static List<GameObject> AllObjects() { return EngineLoop.LiveGameObjects(); }
+        public static List<GameObject> Roots() { return EngineLoop.LiveGameObjects().FindAll(g => g.transform.parent == null); }
     }
 }

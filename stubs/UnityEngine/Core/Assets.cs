@@ -59,14 +59,14 @@ namespace UnityEngine
                 return null;
             if (!s_made.TryGetValue(key, out Object made) || !Object.IsAlive(made))
             {
-                Engine.BeginAssets();
+                EngineLoop.BeginAssets();
                 try
                 {
                     made = s_makers[key]();
                 }
                 finally
                 {
-                    Engine.EndAssets();
+                    EngineLoop.EndAssets();
                 }
                 s_made[key] = made;
             }
@@ -142,7 +142,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> LiveAndAssets()
         {
-            foreach (GameObject go in Engine.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
             {
                 yield return go;
                 foreach (Component c in go.m_components.ToArray())

@@ -13,7 +13,7 @@ namespace UnityEngine
                 if (m_enabled == value)
                     return;
                 m_enabled = value;
-                Engine.EnabledChanged(this);
+                EngineLoop.EnabledChanged(this);
             }
         }
 

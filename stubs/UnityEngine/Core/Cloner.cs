@@ -24,7 +24,7 @@ namespace UnityEngine
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root;
-            Engine.BeginDefer();
+            EngineLoop.BeginDefer();
             try
             {
                 root = Copy(source, map);
@@ -42,9 +42,9 @@ namespace UnityEngine
             }
             finally
             {
-                Engine.EndDefer();
+                EngineLoop.EndDefer();
             }
-            Engine.Sync(root);
+            EngineLoop.Sync(root);
             return original is GameObject ? root : map[original];
         }
 

@@ -20,12 +20,12 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            m_isAsset = Engine.CreatingAssets;
+            m_isAsset = EngineLoop.CreatingAssets;
             m_scene = SceneManagement.SceneManager.ActiveHandle;
             m_transform = new Transform();
             Attach(m_transform);
             if (!m_isAsset)
-                Engine.Register(this);
+                EngineLoop.Register(this);
             foreach (Type type in components)
                 AddComponent(type);
         }
@@ -56,7 +56,7 @@ namespace UnityEngine
             if (m_activeSelf == value)
                 return;
             m_activeSelf = value;
-            Engine.Sync(this);
+            EngineLoop.Sync(this);
         }
 
         internal void Attach(Component c)
@@ -78,7 +78,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (!m_isAsset)
-                Engine.Sync(this, c);
+                EngineLoop.Sync(this, c);
             return c;
         }
 
@@ -221,7 +221,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
             {
                 if (!go.activeInHierarchy)
                     continue;
@@ -244,7 +244,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
                 if (go.m_tag == tag && go.activeInHierarchy)
                     return go;
             return null;
@@ -253,7 +253,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
                 if (go.m_tag == tag && go.activeInHierarchy)
                     list.Add(go);
             return list.ToArray();

@@ -12,7 +12,7 @@ namespace UnityEngine
 
         internal static GameObject Prefab(string name, Type type)
         {
-            Engine.BeginAssets();
+            EngineLoop.BeginAssets();
             try
             {
                 GameObject go = new GameObject(name);
@@ -23,7 +23,7 @@ namespace UnityEngine
             }
             finally
             {
-                Engine.EndAssets();
+                EngineLoop.EndAssets();
             }
         }
 
@@ -32,10 +32,10 @@ namespace UnityEngine
         static Component AddFilled(GameObject go, Type type, int depth)
         {
             Component c;
-            bool asset = go.m_isAsset && !Engine.CreatingAssets;
+            bool asset = go.m_isAsset && !EngineLoop.CreatingAssets;
             if (asset)
-                Engine.BeginAssets();
-            Engine.BeginDefer();
+                EngineLoop.BeginAssets();
+            EngineLoop.BeginDefer();
             try
             {
                 c = go.AddComponent(type);
@@ -44,12 +44,12 @@ namespace UnityEngine
             }
             finally
             {
-                Engine.EndDefer();
+                EngineLoop.EndDefer();
                 if (asset)
-                    Engine.EndAssets();
+                    EngineLoop.EndAssets();
             }
             if (!go.m_isAsset)
-                Engine.Sync(go);
+                EngineLoop.Sync(go);
             return c;
         }
 

@@ -75,7 +75,7 @@ namespace UnityEngine
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             if (wasActive != m_gameObject.activeInHierarchy)
-                Engine.Sync(m_gameObject);
+                EngineLoop.Sync(m_gameObject);
         }
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }

@@ -21,7 +21,7 @@ namespace UnityEngine.SceneManagement
         public GameObject[] GetRootGameObjects()
         {
             List<GameObject> roots = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveGameObjects())
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
                 if (go.m_scene == m_Handle && go.transform.parent == null)
                     roots.Add(go);
             return roots.ToArray();

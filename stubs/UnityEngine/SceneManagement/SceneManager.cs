@@ -118,7 +118,7 @@ namespace UnityEngine.SceneManagement
             if (l == null)
                 return false;
             foreach (GameObject root in scene.GetRootGameObjects())
-                Engine.DestroyNow(root);
+                EngineLoop.DestroyNow(root);
             s_loaded.Remove(l);
             if (s_active == l.m_handle)
                 s_active = s_loaded.Count > 0 ? s_loaded[0].m_handle : 0;
@@ -130,9 +130,9 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
             {
-                foreach (GameObject go in Engine.LiveGameObjects())
+                foreach (GameObject go in EngineLoop.LiveGameObjects())
                     if (go.transform.parent == null && go.m_scene != DontDestroyHandle)
-                        Engine.DestroyNow(go);
+                        EngineLoop.DestroyNow(go);
                 foreach (Loaded old in s_loaded.ToArray())
                     Unload(new Scene(old.m_handle));
             }
@@ -140,7 +140,7 @@ namespace UnityEngine.SceneManagement
             s_loaded.Add(l);
             int previous = s_active;
             s_active = l.m_handle;
-            Engine.BeginDefer();
+            EngineLoop.BeginDefer();
             try
             {
                 s_builds[buildIndex].Value();
@@ -151,7 +151,7 @@ namespace UnityEngine.SceneManagement
             }
             finally
             {
-                Engine.EndDefer();
+                EngineLoop.EndDefer();
             }
             if (mode == LoadSceneMode.Additive && previous != 0)
                 s_active = previous;
@@ -159,7 +159,7 @@ namespace UnityEngine.SceneManagement
                 Time.LevelLoaded();
             Scene scene = new Scene(l.m_handle);
             foreach (GameObject root in scene.GetRootGameObjects())
-                Engine.Sync(root);
+                EngineLoop.Sync(root);
             sceneLoaded?.Invoke(scene, mode);
         }
 

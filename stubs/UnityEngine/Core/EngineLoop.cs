@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    internal static class Engine
+    internal static class EngineLoop
     {
         enum Phase { Fixed, Normal, EndOfFrame }
 
