@@ -1,3 +1,7 @@
+using Assets.Script.Common;
+
+namespace ServerLibrary.Packets;
+
 internal static partial class PacketReader   
 {
 	/// <summary>
