@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 using Packets = ServerLibrary.Packets;
 
+
+namespace ServerLibrary.Packets;
 
 internal static partial class PacketReader
 {

@@ -1,5 +1,7 @@
 using BattleArrange;
 
+using Assets.Script.Engine;
+
 namespace ServerLibrary.Packets.InfinityTower
 {
     /// <summary>
