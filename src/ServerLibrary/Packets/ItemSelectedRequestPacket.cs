@@ -1,7 +1,6 @@
 using Assets.Script.Common;
 using ServerLibrary.Packets;
 using ServerLibrary;
-using ServerLibraryCommon;
 
 namespace ServerLibrary.Packets
 {

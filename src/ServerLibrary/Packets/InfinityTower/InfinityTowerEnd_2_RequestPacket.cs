@@ -1,4 +1,3 @@
-using BattleArrange;
 
 using Assets.Script.Engine;
 
