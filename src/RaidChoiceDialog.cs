@@ -2,6 +2,7 @@ using System;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Lists the co-op raids. Entry uses a co-op ticket when one is left; otherwise it costs gems after

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 
 /// <summary>

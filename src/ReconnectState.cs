@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 using ServerLibrary.Packets;
 using UnityEngine;
 

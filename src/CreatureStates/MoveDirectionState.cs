@@ -1,4 +1,7 @@
 using Assets.Script.Engine;
+using Engine = Assets.Script.Engine;
+using Assets.Script.Engine.Guide;
+using ServerLibrary.PlayerInfo;
 using ServerLibrary.Packets;
 using UnityEngine;
 
