@@ -228,7 +228,7 @@ namespace Assets.Script.Engine
                 // the cooldown manager.
                 if (m_isUnderMyControl)
                 {
-                    CreatureStates.ICreatureState lastState = null;
+                    global::CreatureStates.ICreatureState lastState = null;
                     if (m_stateManager != null)
                     {
                         lastState = m_stateManager.CurrentState;//정보를 넘길수잇게 해준다.

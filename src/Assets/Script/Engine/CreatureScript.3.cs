@@ -378,12 +378,12 @@ namespace Assets.Script.Engine {
 
             m_stateManager.Acting(animationNames, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle,
                 restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, haltUserControl, haltBattle, noDamage, stopQuake,
-                characterMarkEnable, characterSpeechBubbleEnable, enableAvodiance, animationCrossFade, hideEternalEffect, onEnd, pinCameraTarget, isActingAnimationLoop, CreatureStates.StatePriority.Extra);
+                characterMarkEnable, characterSpeechBubbleEnable, enableAvodiance, animationCrossFade, hideEternalEffect, onEnd, pinCameraTarget, isActingAnimationLoop, global::CreatureStates.StatePriority.Extra);
         }
 
         public void ReserveActing(string[] animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f,
                                         bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
-                                        bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
+                                        bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
         {
             MoveRequested = false;
             m_stateManager.ReserveActing(animationName, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
@@ -391,7 +391,7 @@ namespace Assets.Script.Engine {
 
         public void ReserveActing(string animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f, 
                                         bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
-                                        bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
+                                        bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
         {
             ReserveActing(new string[] { animationName }, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
         }
