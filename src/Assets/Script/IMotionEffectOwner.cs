@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 using Assets.Script.Engine.Effect;
 using UnityEngine;
 
