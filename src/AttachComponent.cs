@@ -1,27 +1,13 @@
 using System;
-using Assets.Scripts.Info;
 using ServerLibrary.Packets;
-using Assets.Scripts.Instance;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script;
-using Assets.Map;
-using Assets.Scripts.Settings;
 using Assets.Script.Common;
 using System.Collections;
-using Assets.Content.Data.NotifyMessages;
-using Radical;
-using Radical.Episode;
-using LastSalvationServer_ClassLibrary.LastSalvationCommon;
 using SampleClassLibrary;
-using JetBrains.Annotations;
-using Assets.Scripts.Instance.Data;
-using Assets.Scripts.Contents.Radical.RadicalParsers;
 using ServerLibrary;
-using Assets.Scripts.Rewards;
-using Assets.Script.Datas;
-using Assets.Scripts.Radical;
 
 public partial class AttachComponent : MonoBehaviour
 {
@@ -653,24 +639,5 @@ public partial class AttachComponent : MonoBehaviour
 		{
 			m_loadingWaitingDialog.fadeOutEffect(3f);
 		}
-	}
-
-	/// <summary>
-	/// Data for one step of a narrative chain; onEnd is handed to the dialog along with the chain's
-	/// continue callback.
-	/// </summary>
-	public class NarrativeContents
-	{
-		public string narratorImgUrl;
-		public string npcName;
-		public string narrativeStr;
-		public bool skipButtonEnabled;
-		public bool interfaceHide;
-		/// <summary>
-		/// Passed straight to the dialog; how its timing is used is decided there.
-		/// </summary>
-		public float lifeTime;
-		public float buttonActiveTime;
-		public Action onEnd;
 	}
 }

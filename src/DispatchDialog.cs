@@ -1,10 +1,9 @@
-using Assets.Script.Engine.Engine;
+using Engine = Assets.Script.Engine.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TowerOfSaviors.Util;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServerLibrary.UnitInformation;
 using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using Assets.Script.Engine;
@@ -11,7 +10,8 @@ public class GuildFlagDialog : DialogComponent
 		FLAG				= 0,
 		MAIN_MARK			= 1,
 		SUB_MARK			= 2,
-		COUNT
+		COUNT,
+		MARK = MAIN_MARK,
 	}
 
 	public enum GUILD_FLAG_COLOR_TYPE

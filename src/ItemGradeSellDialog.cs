@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Script;
 using Assets.Script.Engine;
-using Assets.Script.Game;
-using Assets.Script.Game.Base;
 using ServerLibrary.Packets;
 using UnityEngine;
 
@@ -305,7 +303,7 @@ public class ItemGradeSellDialog : DialogComponent
 
     private void CheckImortalGradeItemSellHistory()
     {
-        Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.ImortalPartsNotice));
+        Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.ImortalPartsNotice));
 
         LocalDataContainer.HeirEquipItemSellRecoardRecoardState = HasSellRecoard.Yes;
         LocalDataContainer.SaveData();

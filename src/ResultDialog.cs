@@ -1,8 +1,4 @@
-using EasyMotion2D;
-using Engine;
-using P31RestKit;
 using ServerLibrary.Packets;
-using ServerLibrary.UniversalItem;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -978,7 +974,7 @@ public class ResultDialog : MonoBehaviour
                 case AutoMoveType.ToChallenge_WeekDungeon:
                 case AutoMoveType.ToChallenge_Raid:
                 case AutoMoveType.ToChallenge_PVP:
-                    Engine.Instance.UIContainer.CreateGameModeDialog();
+                    Engine.Instance.UIContainer.CreateGameModeDialog(null);
                     break;
                 case AutoMoveType.ToMap:
                     GoWorldMap();

@@ -1,8 +1,4 @@
 using Assets.Script.Engine;
-using Assets.Script.UI;
-using Assets.Script.UI.Common;
-using EngineUtility;
-using MessageTable;
 using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;
@@ -336,7 +332,7 @@ public class StorageDialog : DialogComponent
 			StackInventoryItem stackInventoryItem = m_inventoryManager.GetStackInventoryItem(m_inventorySelectedStackItemID);
 			// Stack items first ask for a count. The request is sent from the count dialog's
 			// callback, not from here.
-			Engine.Instance.UIContainer.CreateCountEventDialog(isItemDispose: false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToStorage), InventoryToStorageStackItem);
+			Engine.Instance.UIContainer.CreateCountEventDialog(false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToStorage), InventoryToStorageStackItem);
 		}
 	}
 
@@ -367,7 +363,7 @@ public class StorageDialog : DialogComponent
 		if (m_storageSelectedStackItemID != StackItemTableID.Invalid)
 		{
 			StackInventoryItem stackInventoryItem = m_storageManager.GetStackInventoryItem(m_storageSelectedStackItemID);
-			Engine.Instance.UIContainer.CreateCountEventDialog(isItemDispose: false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToInventory), StorageToInventoryStackItem);
+			Engine.Instance.UIContainer.CreateCountEventDialog(false, stackInventoryItem, UIStringDatas.GetStringData(UIStringDatas.StringData.MoveToInventory), StorageToInventoryStackItem);
 		}
 	}
 

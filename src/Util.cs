@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 
 using Assets.Script;
-using Assets.Script.DungeonTable;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Effect;
 using Assets.Script.Engine.Option;
@@ -1404,7 +1403,7 @@ public static class Util
                 break;
 
             case NoticeDialogType.Type3:
-                Engine.Instance.UIContainer.CreateStorytellingDialog(msg, time);
+                Engine.Instance.UIContainer.CreateStorytellingDialog(msg, time, 0f);
                 break;
 
             case NoticeDialogType.Type4:

@@ -22,7 +22,6 @@ using ServerLibrary.Packets.Auth;
 using ServerLibrary.Packets.Trade;
 using ServerLibrary.Packets.Post;
 using ServerLibrary.Packets.Battle;
-using ServerLibrary.Packets.Level;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.Mission;
 using ServerLibrary.Packets.Dispatch;
@@ -1554,12 +1553,12 @@ public class VillageHUDScene : HUDScene
 
         if (target == m_attendButton.gameObject)
         {
-            Engine.Instance.UIContainer.CreateAttenDialog();
+            Engine.Instance.UIContainer.CreateAttenDialog(false);
         }
 
         if (target == m_eventMissionButton.gameObject)
         {
-            Engine.Instance.UIContainer.CreateEventMissionDialog();
+            Engine.Instance.UIContainer.CreateEventMissionDialog(false);
         }
 
         if (target == m_eventButton.gameObject)
@@ -1624,7 +1623,7 @@ public class VillageHUDScene : HUDScene
         }
         if (target == m_blackMarketButton.gameObject)
         {
-            Engine.Instance.UIContainer.CreateShopDialog(ShopType.Cash, 0);
+            Engine.Instance.UIContainer.CreateShopDialog(ShopType.Cash, 0, null);
         }
 
         // 환생 

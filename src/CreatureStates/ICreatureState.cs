@@ -3,25 +3,21 @@ using Assets.Script.Engine;
 namespace CreatureStates
 {
     /// <summary>
-    /// A state a creature is in (standing, attacking, knocked down, ...), run by its state manager:
-    /// Start when entered, Update each frame until Finished, End when left. A state of higher
-    /// Priority may replace the current one; CanWarp tells whether the creature may be moved to
-    /// another place while in it.
+    /// One state of a creature, run by CreatureStateManager: Start when it takes over, Update each
+    /// frame, End when it is left. A state of equal or higher Priority replaces the current one,
+    /// as does any state once the current one is Finished.
     /// </summary>
     public interface ICreatureState
     {
         CreatureStateType Type { get; }
-
         int Priority { get; }
-
         bool Finished { get; }
-
+        /// <summary>
+        /// Whether the creature may be warped (set to a new position) while in this state.
+        /// </summary>
         bool CanWarp { get; }
-
         void Start();
-
         void Update();
-
         void End();
     }
 }

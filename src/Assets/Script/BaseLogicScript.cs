@@ -4,10 +4,7 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
-using Assets.Script.Engine.Skill;
-using ServerLibrary.Packets.MessagePack;
 using Packets = ServerLibrary.Packets;
-using PacketBoomerang;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -599,7 +596,7 @@ namespace Assets.Script
                     {
                         Engine.Engine.Instance.UIContainer.CreateBlessNotice(   false
                                                                                 , UIStringDatas.GetStringData(   UIStringDatas.StringData.RankingBlessActiveBuffNotice )
-                                                                                , null);
+                                                                                , (System.Action)null);
                     }
 					else if (eventType == Packets.ServerEventType.Notify)
 					{

@@ -1,7 +1,6 @@
 using Assets.Script.Common;
 using System;
 using System.Collections.Generic;
-using Network;
 
 namespace ServerLibrary.Packets
 {

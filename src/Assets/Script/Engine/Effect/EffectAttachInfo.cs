@@ -3,104 +3,98 @@ using UnityEngine;
 namespace Assets.Script.Engine.Effect
 {
 	/// <summary>
-	/// What to attach as an effect and how: the effect itself (a prefab, an effect table id, or the
-	/// asset path of a prefab loaded later), where it goes (an offset from the owner, or a place in
-	/// the world), the bone it follows, whether it is left behind (Dettach) or must be shown even
-	/// when effects are thinned out (Important), and the other transform a linking effect reaches
-	/// to.
+	/// What to attach and how: the effect prefab (or the table id or asset path it is found by),
+	/// where it sits (local to the bone/parent, or in world space), whether it stays linked to the
+	/// owner (Dettach leaves it in the world where it was placed), whether it may be dropped when
+	/// too many effects play (Important), and the other transform its link scripts follow.
 	/// </summary>
 	public class EffectAttachInfo
 	{
-		public EffectAttachInfo(GameObject prefab)
-		{
-			Prefab = prefab;
-			TableID = EffectTableID.Invalid;
-			Rotation = Quaternion.identity;
-			WorldRot = Quaternion.identity;
-		}
-
-		public EffectAttachInfo(EffectTableID tableID)
-		{
-			TableID = tableID;
-			Rotation = Quaternion.identity;
-			WorldRot = Quaternion.identity;
-		}
-
-		/// <summary>
-		/// From a prefab set in the data, or failing that the asset path of one; null when neither
-		/// is given.
-		/// </summary>
-		public static EffectAttachInfo Create(GameObject prefab, string prefabAssetPath)
-		{
-			if (prefab != null)
-			{
-				return new EffectAttachInfo(prefab);
-			}
-			if (!string.IsNullOrEmpty(prefabAssetPath))
-			{
-				var info = new EffectAttachInfo(EffectTableID.Invalid);
-				info.EffectPrefabAssetPath = prefabAssetPath;
-				return info;
-			}
-			return null;
-		}
-
-		public GameObject Prefab { get; private set; }
-		public EffectTableID TableID { get; private set; }
-		public string EffectPrefabAssetPath { get; private set; }
-
-		/// <summary>
-		/// True when the effect is placed by an offset from its owner (SetLocalCoordTransform),
-		/// false when placed in the world (SetWorldCoordTransform).
-		/// </summary>
-		public bool IsLocalCoord { get; private set; }
-		public Vector3 Position { get; private set; }
-		public Quaternion Rotation { get; private set; }
-		public bool IgnoreScale { get; private set; }
-
-		/// <summary>
-		/// Where the effect stands in the world; kept up to date by the handle until its prefab has
-		/// loaded.
-		/// </summary>
-		public Vector3 WorldPos;
-		public Quaternion WorldRot;
-
-		public string AttachBoneName;
 		public bool Dettach;
 		public bool Important;
 		public Transform OtherTransform;
 		public Transform ParentTransform;
+		public string AttachBoneName;
 
-		public void SetLocalCoordTransform(Vector3 position)
+		private readonly GameObject m_effectPrefab;
+		private readonly EffectTableID m_effectID = EffectTableID.Invalid;
+		private readonly string m_effectPrefabAssetPath;
+
+		public EffectAttachInfo(GameObject effectPrefab)
 		{
-			SetLocalCoordTransform(position, Quaternion.identity, false);
+			m_effectPrefab = effectPrefab;
+			SetLocalCoordTransform(Vector3.zero);
 		}
 
-		public void SetLocalCoordTransform(Vector3 position, bool ignoreScale)
+		public EffectAttachInfo(EffectTableID effectID)
 		{
-			SetLocalCoordTransform(position, Quaternion.identity, ignoreScale);
+			m_effectID = effectID;
+			SetLocalCoordTransform(Vector3.zero);
 		}
 
-		public void SetLocalCoordTransform(Vector3 position, Quaternion rotation, bool ignoreScale)
+		private EffectAttachInfo(string effectPrefabAssetPath)
 		{
-			IsLocalCoord = true;
-			Position = position;
-			Rotation = rotation;
+			m_effectPrefabAssetPath = effectPrefabAssetPath;
+			SetLocalCoordTransform(Vector3.zero);
+		}
+
+		/// <summary>
+		/// From a table's effect prefab, or else its asset path (loaded when attached); null when
+		/// the table names neither.
+		/// </summary>
+		public static EffectAttachInfo Create(GameObject effectPrefab, string effectPrefabAssetPath)
+		{
+			if (effectPrefab != null)
+				return new EffectAttachInfo(effectPrefab);
+			if (!string.IsNullOrEmpty(effectPrefabAssetPath))
+				return new EffectAttachInfo(effectPrefabAssetPath);
+			return null;
+		}
+
+		public GameObject EffectPrefab { get { return m_effectPrefab; } }
+
+		public EffectTableID EffectID { get { return m_effectID; } }
+
+		public string EffectPrefabAssetPath { get { return m_effectPrefabAssetPath; } }
+
+		public bool IsWorldCoord { get; private set; }
+		public Vector3 LocalPos { get; private set; }
+		public Quaternion LocalRot { get; private set; }
+		/// <summary>
+		/// A local effect keeps its own scale instead of taking the parent's.
+		/// </summary>
+		public bool IgnoreScale { get; private set; }
+		public Vector3 WorldPos { get; set; }
+		public Quaternion WorldRot { get; set; }
+
+		public void SetLocalCoordTransform(Vector3 localPos)
+		{
+			SetLocalCoordTransform(localPos, Quaternion.identity, false);
+		}
+
+		public void SetLocalCoordTransform(Vector3 localPos, bool ignoreScale)
+		{
+			SetLocalCoordTransform(localPos, Quaternion.identity, ignoreScale);
+		}
+
+		public void SetLocalCoordTransform(Vector3 localPos, Quaternion localRot, bool ignoreScale)
+		{
+			IsWorldCoord = false;
+			LocalPos = localPos;
+			LocalRot = localRot;
 			IgnoreScale = ignoreScale;
 		}
 
-		public void SetWorldCoordTransform(Vector3 position)
+		public void SetWorldCoordTransform(Vector3 worldPos)
 		{
-			SetWorldCoordTransform(position, Quaternion.identity);
+			SetWorldCoordTransform(worldPos, Quaternion.identity);
 		}
 
-		public void SetWorldCoordTransform(Vector3 position, Quaternion rotation)
+		public void SetWorldCoordTransform(Vector3 worldPos, Quaternion worldRot)
 		{
-			IsLocalCoord = false;
-			Position = position;
-			Rotation = rotation;
-			WorldPos = position;
-			WorldRot = rotation;
+			IsWorldCoord = true;
+			WorldPos = worldPos;
+			WorldRot = worldRot;
 		}
 	}
 }
