@@ -4,9 +4,16 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Script.Common;
+using Assets.Script.Engine.Group;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using ServerLibrary.Combat;
+using Canopy;
+using Gameplay.TrackedValueManagement;
+using Assets.Script.ApplicationLife;
+using Assets.Script.UI;
+using Assets.Script.UI.Common;
 
 namespace Assets.Script.Engine {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget {
@@ -353,7 +360,7 @@ namespace Assets.Script.Engine {
             return false;
         }
 
-        public void Acting(string animationName, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0, bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
+        public void Acting(string animationName, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0, bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
         {
 			// Wraps a single animation name into an array; all other arguments pass through
 			// unchanged.
@@ -365,7 +372,7 @@ namespace Assets.Script.Engine {
         }
         
 		public void Acting(string[] animationNames, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0,
-		                     bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+		                     bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
 		                     bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, 
 		                     bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, 
 		                     bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
@@ -378,20 +385,20 @@ namespace Assets.Script.Engine {
 
             m_stateManager.Acting(animationNames, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle,
                 restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, haltUserControl, haltBattle, noDamage, stopQuake,
-                characterMarkEnable, characterSpeechBubbleEnable, enableAvodiance, animationCrossFade, hideEternalEffect, onEnd, pinCameraTarget, isActingAnimationLoop, global::CreatureStates.StatePriority.Extra);
+                characterMarkEnable, characterSpeechBubbleEnable, enableAvodiance, animationCrossFade, hideEternalEffect, onEnd, pinCameraTarget, isActingAnimationLoop, CreatureStates.StatePriority.Extra);
         }
 
         public void ReserveActing(string[] animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f,
-                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
-                                        bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
+                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
+                                        bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
         {
             MoveRequested = false;
             m_stateManager.ReserveActing(animationName, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
         }
 
         public void ReserveActing(string animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f, 
-                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
-                                        bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
+                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
+                                        bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
         {
             ReserveActing(new string[] { animationName }, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
         }
