@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using EventHandler = KnightagePacket.EventHandler;
 
-using Assets.Script.AnimationEvents;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
-using Table;
 using Assets.Script;
 using UnityEngine;
 
@@ -15,9 +13,6 @@ using Time = UnityEngine.Time;
 using Vector3 = UnityEngine.Vector3;
 using Quaternion = UnityEngine.Quaternion;
 using Color = UnityEngine.Color;
-using UI;
-using P31RestKit;
-using Wizard;
 
 public partial class AttachComponent : MonoBehaviour
 {
@@ -562,7 +557,7 @@ public partial class AttachComponent : MonoBehaviour
             }
             // For the guild list tab only the tab content is refreshed; other tabs reset the
             // target guild and tab.
-            if (initTabIndex == (int)GuildInfoDialog.TabEnum.GUILD_LIST)   // tabDialog 만 refresh해준다. 
+            if (initTabIndex == (int)GuildInfoDialog.GUILD_TAB_TYPE.GUILD_LIST)   // tabDialog 만 refresh해준다. 
             {
                 dialog.RefreshTabDialog(guildId, initTabIndex);
             }

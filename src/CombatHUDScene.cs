@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 
 using Assets.Script;
-using Assets.Script.BattleLogicScript;
+using static Assets.Script.BattleLogicScript;
 using Assets.Script.Logic.Exploration;
 
 using UnityEngine;
 
-using Assets.Script.CombatLog;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 

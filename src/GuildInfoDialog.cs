@@ -1,4 +1,3 @@
-using ServerClientCommon;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using System;
@@ -21,7 +20,8 @@ public class GuildInfoDialog : DialogComponent
 		MISSION,
 		RANKING,
 		BATTLE,
-		MAX
+		MAX,
+		GUILD_LIST,
 	}
 	#endregion
 

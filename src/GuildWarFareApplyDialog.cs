@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Territory;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
 using ServerLibrary.Packets.GuildWarfare;
@@ -534,7 +533,7 @@ public class GuildWarFareApplyDialog : DialogComponent
         string toolTipString = renderIndex > -1 ? m_itemInfo[renderIndex].Desc : string.Empty;
 
         // Tooltip 출력.
-        m_toolTipRenderer = Engine.Instance.UIContainer.CreateTooltipRenderer(toolTipString, (int)m_toolTipPosition.transform.localPosition.x, (int)m_toolTipPosition.transform.localPosition.y, useDelay: false, autoDestroy: false);
+        m_toolTipRenderer = Engine.Instance.UIContainer.CreateTooltipRenderer(toolTipString, (int)m_toolTipPosition.transform.localPosition.x, (int)m_toolTipPosition.transform.localPosition.y, true);
     }
 
     /// <summary>

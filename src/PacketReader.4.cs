@@ -1,9 +1,11 @@
 using System;
-using ClientLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.SharedStorage;
 using UnityEngine;
+using Assets.Script.Common;
 
+
+namespace ServerLibrary.Packets;
 
 internal static partial class PacketReader
 {

@@ -1,10 +1,8 @@
 using System;
-using Assets.Script.Engine.Config;
 using Assets.Script.Engine.Option;
-using Assets.Script.Engine.UnitView;
-using Assets.Script.UIControl.Data;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Engine = Assets.Script.Engine;
 
 /// <summary>
 /// Lists the co-op raids. Entry uses a co-op ticket when one is left; otherwise it costs gems after

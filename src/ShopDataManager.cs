@@ -2,6 +2,7 @@ using System;
 using ServerLibrary.Packets;
 using System.IO;
 using System.Collections.Generic;
+using Assets.Script.Common;
 
 /// <summary>
 /// ShopData Manager
@@ -685,7 +686,7 @@ public class ShopDataManager
         SetMileagePoint(mileagePoint);
         SetMileageStep(mileageRewardStep);
 
-        FormulaInfo formula = FormulaTable.Get(FormulaDataTitle.Max_Mileage_RewardStep);
+        FormulaData formula = FormulaTable.Get(FormulaDataTitle.Max_Mileage_RewardStep);
         int availableRewardCount = formula.Value;
         int removeValue = MileageTable.Get(availableRewardCount).m_mileagePoint;
 

@@ -1,8 +1,5 @@
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
-using Assets.Script.Table;
-using Table;
-using UI;
 using UnityEngine;
 
 public class StackItemInfomationDialog : DialogComponent
@@ -290,7 +287,7 @@ public class StackItemInfomationDialog : DialogComponent
         LocalDataContainer.StorageMoveState = true;
         LocalDataContainer.SaveData();
 
-        Engine.Instance.UIContainer.CreatePassTicketNoticeDialog();
+        Engine.Instance.UIContainer.CreatePassTicketNoticeDialog(null, false, true);
         return true;
     }
 

@@ -1,6 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Engine.Option;
-using MaterialUtil;
 using ServerLibrary.Packets;
 using UnityEngine;
 
@@ -28,5 +27,6 @@ namespace Assets.Script.Engine
         AllPlayers,
         MyselfAndBoss,
         ExceptMySelf,
+        Default = All,
     }
 }

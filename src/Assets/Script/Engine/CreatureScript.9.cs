@@ -7,7 +7,6 @@ using Assets.Script.Engine.WeaponTrail;
 
 using SampleClassLibrary;
 using ServerLibrary.Packets;
-using Assets.Script.Engine.KnockdownUIProgress;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common;
 
@@ -138,17 +137,6 @@ namespace Assets.Script.Engine
         public int LevelTableID
         {
             get { return m_levelTableID; }
-        }
-
-        private partial class CreatureHider
-        {
-
-            private CreatureHide m_hideState;
-            private CreatureHidePriority m_curPriority;
-
-            private readonly CreatureScript m_creature;
-            private readonly Renderer[] m_bodyRenderers;
-
         }
 
         public Vector3 SaddlePosition

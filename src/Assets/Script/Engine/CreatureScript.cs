@@ -3,22 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Common;
 using Assets.Script.Engine.AI;
-using Assets.Script.Engine.Compass;
 using Assets.Script.Logic;
 using Assets.Script.Engine.Effect;
 using SampleClassLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Info;
-using ServerLibrary.Packets.Party;
 using SafeString = System.String;
-using Assets.Script.Engine.EffectHandle;
-using Assets.Script.Scene;
-using Assets.Script.Common.SimpleCollection;
-using Assets.Script.Engine.SoundAmbient;
 using Assets.Script.Engine.Option;
 using Assets.Script.Engine.WeaponTrail;
-using Assets.Script.Scene.Validator;
-using Assets.Script.Engine.Core;
 using ServerLibrary.Packets.Guild;
 
 using EquipmentSlot = ServerLibrary.Packets.EquipmentSlot;
@@ -623,37 +614,6 @@ namespace Assets.Script.Engine
         public TurnAnimatorManager.TurnAnimatorByHp[] m_turnAnimatorByHp;
 
         private CreatureHider m_creatureHider;
-
-        /// <summary>
-        /// Backed by a counting locker, so each Lock needs a matching Unlock before the state
-        /// clears.
-        /// </summary>
-        public void LockNoSkillInvincible(bool isLock)
-        {
-            if (isLock)
-            {
-                m_noSkillInvincibleLockor.Lock();
-            }
-            else
-            {
-                m_noSkillInvincibleLockor.Unlock();
-            }
-        }
-
-        /// <summary>
-        /// Same pairing rule as above: every Lock(true) needs one Lock(false).
-        /// </summary>
-        public void LockImmortal(bool isLock)
-        {
-            if (isLock)
-            {
-                m_immortalLockor.Lock();
-            }
-            else
-            {
-                m_immortalLockor.Unlock();
-            }
-        }
 
         private bool m_invincible;
         /// <summary>
