@@ -19,6 +19,8 @@ namespace UnityEngine
         public static bool isConsolePlatform { get { return false; } }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        // Kept only: the host's frame loop sets its own pace.
+        public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 
         internal static bool s_quitRequested;

@@ -18,18 +18,30 @@ namespace UnityEngine
             m_self = Path.GetFileName(bundlePath);
         }
 
+        // The bundles beside the manifest, as "folder/name.ab": a folder with an extension or a file is a bundle,
+        // a folder without one a path segment; the manifest itself and the server's lists (.manifest, .dat, .hash) are not.
         public string[] GetAllAssetBundles()
         {
             List<string> names = new List<string>();
             if (m_dir != null && Directory.Exists(m_dir))
-                foreach (string entry in Directory.GetFileSystemEntries(m_dir))
-                {
-                    string name = Path.GetFileName(entry);
-                    if (name != m_self && !name.EndsWith(".manifest"))
-                        names.Add(name.ToLowerInvariant());
-                }
+                Collect(m_dir, "", names);
             names.Sort(StringComparer.Ordinal);
             return names.ToArray();
+        }
+
+        void Collect(string dir, string prefix, List<string> names)
+        {
+            foreach (string entry in Directory.GetFileSystemEntries(dir))
+            {
+                string name = Path.GetFileName(entry);
+                string ext = Path.GetExtension(name).ToLowerInvariant();
+                if (prefix.Length == 0 && name == m_self)
+                    continue;
+                if (Directory.Exists(entry) && ext.Length == 0)
+                    Collect(entry, prefix + name + "/", names);
+                else if (ext != ".manifest" && ext != ".dat" && ext != ".hash")
+                    names.Add((prefix + name).ToLowerInvariant());
+            }
         }
 
         public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
