@@ -77,36 +77,62 @@ namespace UnityEngine
             return go;
         }
 
-        // Points the copy's references into the copied hierarchy; arrays and lists get their own copies.
+        // Points the copy's references into the copied hierarchy; arrays and lists get their own copies, and
+        // serializable plain objects (an NGUI EventDelegate and its parameters) are copied by value, as the engine does.
         static void Remap(Component c, Dictionary<Object, Object> map)
         {
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            RemapFields(c, c.GetType(), map, 0);
+        }
+
+        static void RemapFields(object target, Type type, Dictionary<Object, Object> map, int depth)
+        {
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
                     if (f.IsInitOnly || f.IsLiteral)
                         continue;
-                    object value = f.GetValue(c);
-                    if (value is Object o)
-                    {
-                        if (map.TryGetValue(o, out Object mapped))
-                            f.SetValue(c, mapped);
-                    }
-                    else if (value is Array array)
-                    {
-                        Array copy = (Array)array.Clone();
-                        for (int i = 0; i < copy.Length; i++)
-                            if (copy.GetValue(i) is Object e && map.TryGetValue(e, out Object me))
-                                copy.SetValue(me, i);
-                        f.SetValue(c, copy);
-                    }
-                    else if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
-                    {
-                        IList copy = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (object e in list)
-                            copy.Add(e is Object eo && map.TryGetValue(eo, out Object me) ? me : e);
-                        f.SetValue(c, copy);
-                    }
+                    object value = f.GetValue(target);
+                    object mapped = RemapValue(value, map, depth);
+                    if (!ReferenceEquals(mapped, value))
+                        f.SetValue(target, mapped);
                 }
         }
+
+        static object RemapValue(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value is Object o)
+                return map.TryGetValue(o, out Object mapped) ? mapped : value;
+            if (value is Array array)
+            {
+                Array copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++)
+                    copy.SetValue(RemapValue(copy.GetValue(i), map, depth), i);
+                return copy;
+            }
+            if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object e in list)
+                    copy.Add(RemapValue(e, map, depth));
+                return copy;
+            }
+            if (value != null && depth < 4 && IsSerializedByValue(value.GetType()))
+            {
+                object copy = MemberwiseCopy(value);
+                RemapFields(copy, copy.GetType(), map, depth + 1);
+                return copy;
+            }
+            return value;
+        }
+
+        static bool IsSerializedByValue(Type type)
+        {
+            return type.IsClass && !typeof(Delegate).IsAssignableFrom(type) && type.IsSerializable
+                && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly;
+        }
+
+        static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        static object MemberwiseCopy(object value) { return s_memberwiseClone.Invoke(value, null); }
     }
 }
