@@ -1,0 +1,115 @@
+// The typed commands that stand for looking at the screen and touching it.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace GameHost
+{
+    public static class Commands
+    {
+        /// <summary>
+        /// Runs one command line; returns the seconds to let pass before the next one (wait), else 0.
+        /// </summary>
+        public static float Run(string line)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+                return 0f;
+            switch (parts[0])
+            {
+                case "look":
+                    Console.Write(Look());
+                    return 0f;
+                case "tap":
+                    if (parts.Length < 2 || !Tap(line.Trim().Substring(4).Trim()))
+                        Console.WriteLine("No such button on the screen.");
+                    return 0f;
+                case "type":
+                    if (parts.Length < 2 || !Type(parts[1], parts.Length > 2 ? parts[2] : ""))
+                        Console.WriteLine("No such input on the screen.");
+                    return 0f;
+                case "wait":
+                    float seconds;
+                    return parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float,
+                        System.Globalization.CultureInfo.InvariantCulture, out seconds) ? seconds : 1f;
+                case "quit":
+                    UnityEngine.Host.Quit();
+                    return 0f;
+                default:
+                    Console.WriteLine("Commands: look | tap <button> | type <input> <text> | wait <seconds> | quit");
+                    return 0f;
+            }
+        }
+
+        /// <summary>
+        /// What the screen shows: the text of each active label, each active input ([name: value]) and button
+        /// (<name> and its label), in the order the objects were made.
+        /// </summary>
+        public static string Look()
+        {
+            var text = new StringBuilder();
+            var shown = new HashSet<UILabel>();
+            foreach (GameObject go in UnityEngine.Host.AllObjects())
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                var button = go.GetComponent<UIButton>();
+                if (button != null && button.enabled)
+                {
+                    text.Append("<").Append(go.name).Append(">");
+                    foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+                    {
+                        shown.Add(label);
+                        if (label.enabled && label.text.Length > 0)
+                            text.Append(" ").Append(label.text);
+                    }
+                    text.Append(button.isEnabled ? "" : " (disabled)").AppendLine();
+                    continue;
+                }
+                var input = go.GetComponent<UIInput>();
+                if (input != null && input.enabled)
+                {
+                    foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+                        shown.Add(label);
+                    text.Append("[").Append(go.name).Append(": ").Append(input.value).AppendLine("]");
+                    continue;
+                }
+                var own = go.GetComponent<UILabel>();
+                if (own != null && own.enabled && !shown.Contains(own) && own.text.Length > 0)
+                    text.AppendLine(own.text);
+            }
+            return text.ToString();
+        }
+
+        /// <summary>
+        /// A touch on the active button of that name (any active object of that name when no button has it).
+        /// </summary>
+        public static bool Tap(string name)
+        {
+            GameObject target = null;
+            foreach (GameObject go in UnityEngine.Host.AllObjects())
+                if (go.name == name && go.activeInHierarchy && (target == null || go.GetComponent<UIButton>() != null))
+                    target = go;
+            return target != null && UICamera.Tap(target);
+        }
+
+        /// <summary>
+        /// Typed text in the active input of that name.
+        /// </summary>
+        public static bool Type(string name, string value)
+        {
+            foreach (GameObject go in UnityEngine.Host.AllObjects())
+            {
+                var input = go.GetComponent<UIInput>();
+                if (go.name == name && go.activeInHierarchy && input != null)
+                {
+                    UICamera.selectedObject = go;
+                    input.value = value;
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}

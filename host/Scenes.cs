@@ -1,0 +1,209 @@
+// The scenes of the game, which are not in the repository: for each scene name the code loads, the root objects
+// with the project's scripts and the fields the scene would have wired. No game logic here.
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+namespace GameHost
+{
+    public static class Scenes
+    {
+        // The asset path the table set prefab is saved under, in the table bundle.
+        public const string TableSetPath = "Assets/Resources/Tables/TableSet.prefab|asset/table.ab";
+
+        // The levels and the logic script each has; the stage scenes come from the map table.
+        static readonly Dictionary<string, string> s_levels = new Dictionary<string, string>
+        {
+            { "Campfire_Map_R", "CampFireLogicScript" },
+            { "SceneVillage_R", "VillageLogicScript" },
+            { "SceneVillage_training_ground_R", "VillageBattleZoneLogicScript" },
+            { "T03_GuildAgit_001", "GuildAgitLogicScript" },
+            { "Party_Camp", "PartyCampLogicScript" },
+            { "Credit_Stage", null },
+        };
+
+        public static void Register(string dataPath)
+        {
+            UnityEngine.Host.RegisterScene("SceneBooting", () => BuildBooting(dataPath));
+            UnityEngine.Host.RegisterScene("SceneStart", BuildStart);
+            UnityEngine.Host.RegisterScene("SceneLoading", BuildLoading);
+            UnityEngine.Host.RegisterScene("SceneDataManager", BuildDataManager);
+            UnityEngine.Host.RegisterScene("Character_Select_Stage", BuildSelectPC);
+            foreach (KeyValuePair<string, string> level in s_levels)
+                UnityEngine.Host.RegisterScene(level.Key, () => BuildLevel(level.Value));
+            foreach (string stage in StageScenes(dataPath))
+                UnityEngine.Host.RegisterScene(stage, () => BuildLevel(null));
+
+            UnityEngine.Host.RegisterAsset("TableSet", () => MakeTableSet(dataPath));
+        }
+
+        /// <summary>
+        /// The logo, the patch check and the login: BootingScript with its UI and the system message table.
+        /// </summary>
+        static void BuildBooting(string dataPath)
+        {
+            var root = SceneKit.UIRoot("UI Root_Booting");
+            var ui = SceneKit.Place(root, "BootingSceneUI", "BootingSceneUI");
+            foreach (string button in new[] { "m_facebookLoginButton", "m_googleLoginButton", "m_gamecenterLoginButton",
+                "m_guestLoginButton", "m_agreementButton", "m_touchScreenButton", "m_pcVersionLoginButton" })
+                SceneKit.OnClick(SceneKit.Get<UIButton>(ui, button), ui, "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(ui, "m_pcVersionLoginButton"), SceneKit.Get<UILabel>(ui, "m_pcAccauntButtonLabel"));
+            SceneKit.OnChange(SceneKit.Get<UIInput>(ui, "m_pcVersionLoginID"), ui, "OnInputChange");
+            foreach (string toggle in new[] { "m_agreeToggle0", "m_agreeToggle1", "m_agreeToggle2", "m_agreeToggle3",
+                "m_agreeToggle4", "m_agreeToggle5" })
+                SceneKit.OnChange(SceneKit.Get<UIToggle>(ui, toggle), ui, "OnToggleStateChange");
+            SceneKit.OnChange(SceneKit.Get<UIToggle>(ui, "m_allAgreeToggle"), ui, "AllAgreeButtonClick");
+
+            var booting = SceneKit.Root("BootingScript", "Assets.Script.BootingScript");
+            SceneKit.Set(booting, "m_uiRoot", root);
+            SceneKit.Set(booting, "m_systemMessageTable", new TextAsset(File.ReadAllText(Path.Combine(dataPath, "SystemMessage.csv"))));
+        }
+
+        /// <summary>
+        /// The start screen: StartSceneScript, the engine initializer with its prefabs, and "UI Root_Start".
+        /// </summary>
+        static void BuildStart()
+        {
+            var root = SceneKit.UIRoot("UI Root_Start");
+            var container = SceneKit.Child(root, "UIContainer", "UIContainerStartScene");
+            SceneKit.Set(container, "_LogoScene", SceneKit.PrefabObject("LogoScene", "LogoScene"));
+            SceneKit.Set(container, "_ResourceLoadingScene", SceneKit.PrefabObject("LoadingScene", "ResourceLoadingScene"));
+            var start = SceneKit.Prefab("StartScene", "StartScene");
+            SceneKit.OnClick(SceneKit.Get<UIButton>(start, "m_touchScreen"), start, "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(start, "m_touchScreen"), SceneKit.Get<UILabel>(start, "m_touchScreenLabel"));
+            SceneKit.Set(container, "_StartScene", start == null ? null : start.gameObject);
+            SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+
+            var initializer = EngineInitializer();
+            var script = SceneKit.Root("StartSceneScript", "Assets.Script.StartSceneScript");
+            SceneKit.Set(script, "m_engineInitializer", initializer == null ? null : initializer.gameObject);
+            SceneKit.Set(script, "m_dataVersion", SceneKit.Get<GameObject>(initializer, "m_dataVersion"));
+            SceneKit.Set(script, "m_audioControllerPrefab", SceneKit.Prefab("AudioController", "AudioController"));
+        }
+
+        /// <summary>
+        /// The engine initializer as the start scene and each level have it: the table set path and its prefabs.
+        /// </summary>
+        static Component EngineInitializer()
+        {
+            var initializer = SceneKit.Root("EngineInitializerScript", "Assets.Script.EngineInitializerScript");
+            SceneKit.Set(initializer, "m_tableSetPrefab", TableSetPath);
+            SceneKit.Set(initializer, "m_serverConnector", SceneKit.PrefabObject("ServerConnectorScript", "ServerConnector"));
+            SceneKit.Set(initializer, "m_dataVersion", SceneKit.PrefabObject("DataVersion", "DataVersion"));
+            var dummyStartInfo = SceneKit.Script("Assets.Script.DummyStartInfo");
+            if (dummyStartInfo != null)
+                SceneKit.Set(initializer, "m_dummyStartInfo", System.Activator.CreateInstance(dummyStartInfo));
+            return initializer;
+        }
+
+        /// <summary>
+        /// The loading screen between levels.
+        /// </summary>
+        static void BuildLoading()
+        {
+            var root = SceneKit.UIRoot("UI Root_Loading");
+            var container = SceneKit.Child(root, "UIContainer", "UIContainerLoadingScene");
+            var loading = container == null ? null : SceneKit.Place(container.gameObject, "LoadingScene", "LoadingScene");
+            SceneKit.Set(container, "_LoadingScene", loading == null ? null : loading.gameObject);
+            SceneKit.Root("LoadingSceneScript", "Assets.Script.LoadingSceneScript");
+        }
+
+        /// <summary>
+        /// Loaded beside the start scene for its DataManager (prefabs and the engine's own tables).
+        /// </summary>
+        static void BuildDataManager()
+        {
+            var dataManager = SceneKit.Place(null, "DataManager", "DataManager");
+            SceneKit.Set(dataManager, "m_uiRoot", SceneKit.PrefabObject("UIContainerGameScene", "UI Root"));
+        }
+
+        /// <summary>
+        /// Character select: its script, the main camera and the start UI root it finds by name.
+        /// </summary>
+        static void BuildSelectPC()
+        {
+            var root = SceneKit.UIRoot("UI Root_Start");
+            var container = SceneKit.Child(root, "UIContainer", "UIContainerStartScene");
+            SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            var camera = MainCamera();
+            var script = SceneKit.Root("NewSelectPCSceneScript", "Assets.Script.NewSelectPCSceneScript");
+            SceneKit.Set(script, "m_mainCamera", camera);
+        }
+
+        /// <summary>
+        /// A level: the scene entry (engine initializer), the main camera with its CameraScript, the respawn point and
+        /// the level's logic script.
+        /// </summary>
+        static void BuildLevel(string logicScript)
+        {
+            var entry = SceneKit.Root("SceneEntryScript", "Assets.Script.Engine.SceneEntryScript");
+            SceneKit.Set(entry, "m_engineInitializer", EngineInitializer());
+            SceneKit.Add(MainCamera().gameObject, "CameraScript");
+            new GameObject("Respawn").tag = "Respawn";
+            if (logicScript != null)
+                SceneKit.Root(logicScript, logicScript);
+        }
+
+        static Camera MainCamera()
+        {
+            var camera = SceneKit.Root<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            return camera;
+        }
+
+        /// <summary>
+        /// The stage scenes the map table names (column SceneName).
+        /// </summary>
+        static IEnumerable<string> StageScenes(string dataPath)
+        {
+            string file = Path.Combine(TableBundle(dataPath), "MapTable.csv");
+            var names = new HashSet<string>();
+            if (!File.Exists(file))
+                return names;
+            string[] lines = File.ReadAllLines(file);
+            int column = System.Array.IndexOf(lines[0].Split(','), "SceneName");
+            for (int i = 1; i < lines.Length && column >= 0; i++)
+            {
+                string[] cells = lines[i].Split(',');
+                if (!lines[i].StartsWith("``") && cells.Length > column && cells[column].Length > 0)
+                    names.Add(cells[column]);
+            }
+            names.ExceptWith(s_levels.Keys);
+            return names;
+        }
+
+        static string TableBundle(string dataPath)
+        {
+            return Path.Combine(dataPath, "AssetBundles", "asset", "table.ab");
+        }
+
+        /// <summary>
+        /// The table set prefab: each of its text fields holds the table file of the same name in the table bundle
+        /// (m_levelTableFile is LevelTable.csv).
+        /// </summary>
+        static Object MakeTableSet(string dataPath)
+        {
+            var go = new GameObject("TableSet");
+            var tableSet = SceneKit.Add(go, "TableSet");
+            if (tableSet == null)
+                return go;
+            foreach (FieldInfo field in tableSet.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                string file = Path.Combine(TableBundle(dataPath), TableFileName(field.Name) + ".csv");
+                if (field.FieldType == typeof(TextAsset) && File.Exists(file))
+                    field.SetValue(tableSet, new TextAsset(File.ReadAllText(file)) { name = TableFileName(field.Name) });
+            }
+            return go;
+        }
+
+        public static string TableFileName(string field)
+        {
+            string name = field.StartsWith("m_") ? field.Substring(2) : field;
+            foreach (string end in new[] { "File", "Fale" })
+                if (name.EndsWith(end))
+                    name = name.Substring(0, name.Length - end.Length);
+            return char.ToUpperInvariant(name[0]) + name.Substring(1);
+        }
+    }
+}
