@@ -48,6 +48,14 @@ public static class SystemMessage
         BootingProgress_PatchExtract,
         BootingProgress_PatchDone,
         BootingProgress_PatchNoResponse,
+        BootingProgress_PatchError,
+
+        BootingDialog_DownloadQuery_RetryForCrc,
+        BootingDialog_DownloadQuery_RetryForFileSizeMismatch,
+        BootingDialog_DownloadQuery_RetryForNoResponse,
+        BootingDialog_DownloadQuery_RetryForTimeOut,
+        BootingDialog_DownloadQuery_ReRetryForUnhandled,
+        BootingDialog_DownloadQuery_AllowCarrierData,
 
         UDWConnect_None,
         AllowSmsPush,
