@@ -51,7 +51,7 @@ namespace Assets.Script.Service {
                     }
 
                     m_result = result;
-                    Engine.WebEvent.Url = m_result.Notice2;
+                    WebEvent.Url = m_result.Notice2;
 
                     break;
                 }
