@@ -1,14 +1,13 @@
 using System;
 using UnityEngine;
 using Assets.Script.Common;
-using Assets.Script.Engine;
 
 /// <summary>
 /// Math shared by combat, movement and effects.
 /// Angles are yaw in degrees on the ground plane (x, z): 0 looks along +z, 90 along +x, as
 /// Transform.eulerAngles.y does. Percents are out of 100, "man" percents out of 10000.
 /// </summary>
-public static class CommonMath
+public static partial class CommonMath
 {
 	public const int PERCENT_DIVIDER_MAN = 10000;
 	// 10000 of 10000 is the whole value.
@@ -164,19 +163,6 @@ public static class CommonMath
 	public static float GetSqrtMagnitude(ITransform a, ITransform b)
 	{
 		return GetSqrtMagnitude(a.Position, b.Position);
-	}
-
-	/// <summary>
-	/// Ground distance from the creature to the nearest point of the target's collider, so that a
-	/// large target is reached at its surface. Without a collider it is the plain distance.
-	/// </summary>
-	public static float GetDistanceWithCollider(CreatureScript creature, CreatureScript target)
-	{
-		Collider collider = target.Collider;
-		if (collider == null)
-			return GetDistance(creature, target);
-		Vector3 closest = collider.bounds.ClosestPoint(creature.Position);
-		return GetDistance(creature.Position, closest);
 	}
 
 	#endregion
