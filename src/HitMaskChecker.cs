@@ -5,7 +5,7 @@ using Assets.Script.Engine;
 /// </summary>
 public static class HitMaskChecker
 {
-	public static bool UnMaskedHit(IMaskCondition maskCondition, AttackTable.Hit hit)
+	private static bool UnMaskedHit(IMaskCondition maskCondition, AttackTable.Hit hit)
 	{
 		if (hit == null)
 			return false;
