@@ -172,6 +172,56 @@ namespace GameHost
         }
 
         /// <summary>
+        /// Gives each empty prefab field of the owner (a component or GameObject, public or [SerializeField]) the
+        /// prefab of the field's name, as a scene holding a dialog container has them all set.
+        /// </summary>
+        public static void Prefabs(Component owner)
+        {
+            if (owner == null)
+                return;
+            for (Type t = owner.GetType(); t != null && t.Assembly == owner.GetType().Assembly; t = t.BaseType)
+                foreach (FieldInfo info in t.GetFields(FieldFlags | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = info.IsPublic || info.IsDefined(typeof(SerializeField), false);
+                    bool prefab = info.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(info.FieldType)
+                        && !info.FieldType.IsAbstract && !typeof(Transform).IsAssignableFrom(info.FieldType));
+                    if (serialized && prefab && info.GetValue(owner) as Object == null)
+                        info.SetValue(owner, Resources.Load(info.Name, info.FieldType == typeof(GameObject) ? typeof(GameObject) : info.FieldType));
+                }
+        }
+
+        /// <summary>
+        /// Puts the objects of the owner's fields parts under the object of its field group.
+        /// </summary>
+        public static void Group(Component owner, string group, params string[] parts)
+        {
+            var parent = FieldObject(owner, group);
+            if (parent == null)
+                return;
+            foreach (string part in parts)
+            {
+                var child = FieldObject(owner, part);
+                if (child != null)
+                    child.transform.SetParent(parent.transform, false);
+            }
+        }
+
+        public static void Hide(Component owner, string field)
+        {
+            var go = FieldObject(owner, field);
+            if (go != null)
+                go.SetActive(false);
+        }
+
+        // The object a field holds: a GameObject, or the one a component sits on.
+        static GameObject FieldObject(Component owner, string field)
+        {
+            FieldInfo info = Field(owner, field);
+            object value = info == null ? null : info.GetValue(owner);
+            return value as GameObject ?? (value as Component)?.gameObject;
+        }
+
+        /// <summary>
         /// The label shown on a button: moved under it, so the screen lists them together.
         /// </summary>
         public static void Label(UIButton button, UILabel label)

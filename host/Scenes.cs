@@ -49,6 +49,15 @@ namespace GameHost
                 "m_guestLoginButton", "m_agreementButton", "m_touchScreenButton", "m_pcVersionLoginButton" })
                 SceneKit.OnClick(SceneKit.Get<UIButton>(ui, button), ui, "OnButtonClick");
             SceneKit.Label(SceneKit.Get<UIButton>(ui, "m_pcVersionLoginButton"), SceneKit.Get<UILabel>(ui, "m_pcAccauntButtonLabel"));
+            // The groups ChangeState shows and hides hold their parts, as in the scene.
+            SceneKit.Group(ui, "m_agreementGameObject", "m_agreeToggle0", "m_agreeToggle1", "m_agreeToggle2", "m_agreeToggle3",
+                "m_agreeToggle4", "m_agreeToggle5", "m_allAgreeToggle", "m_agreementButton", "m_agreementModalGameObject");
+            SceneKit.Group(ui, "m_BackgroundGameObject", "m_titleSprite");
+            SceneKit.Group(ui, "m_progress", "m_progressLight");
+            SceneKit.Group(ui, "m_resourceLodinGameObject", "m_pcAccauntLabel");
+            // Saved hidden: the modal opens on the agreement button; no booting state shows the touch button.
+            SceneKit.Hide(ui, "m_agreementModalGameObject");
+            SceneKit.Hide(ui, "m_touchScreenButton");
             SceneKit.OnChange(SceneKit.Get<UIInput>(ui, "m_pcVersionLoginID"), ui, "OnInputChange");
             foreach (string toggle in new[] { "m_agreeToggle0", "m_agreeToggle1", "m_agreeToggle2", "m_agreeToggle3",
                 "m_agreeToggle4", "m_agreeToggle5" })
@@ -74,6 +83,7 @@ namespace GameHost
             SceneKit.Label(SceneKit.Get<UIButton>(start, "m_touchScreen"), SceneKit.Get<UILabel>(start, "m_touchScreenLabel"));
             SceneKit.Set(container, "_StartScene", start == null ? null : start.gameObject);
             SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            SceneKit.Prefabs(container);
 
             var initializer = EngineInitializer();
             var script = SceneKit.Root("StartSceneScript", "Assets.Script.StartSceneScript");
@@ -89,8 +99,11 @@ namespace GameHost
         {
             var initializer = SceneKit.Root("EngineInitializerScript", "Assets.Script.EngineInitializerScript");
             SceneKit.Set(initializer, "m_tableSetPrefab", TableSetPath);
-            SceneKit.Set(initializer, "m_serverConnector", SceneKit.PrefabObject("ServerConnectorScript", "ServerConnector"));
-            SceneKit.Set(initializer, "m_dataVersion", SceneKit.PrefabObject("DataVersion", "DataVersion"));
+            var dataVersion = SceneKit.PrefabObject("DataVersion", "DataVersion");
+            var serverConnector = SceneKit.Prefab("ServerConnectorScript", "ServerConnector");
+            SceneKit.Set(serverConnector, "m_dataVersionObject", dataVersion);
+            SceneKit.Set(initializer, "m_serverConnector", serverConnector == null ? null : serverConnector.gameObject);
+            SceneKit.Set(initializer, "m_dataVersion", dataVersion);
             var dummyStartInfo = SceneKit.Script("Assets.Script.DummyStartInfo");
             if (dummyStartInfo != null)
                 SceneKit.Set(initializer, "m_dummyStartInfo", System.Activator.CreateInstance(dummyStartInfo));
@@ -106,6 +119,7 @@ namespace GameHost
             var container = SceneKit.Child(root, "UIContainer", "UIContainerLoadingScene");
             var loading = container == null ? null : SceneKit.Place(container.gameObject, "LoadingScene", "LoadingScene");
             SceneKit.Set(container, "_LoadingScene", loading == null ? null : loading.gameObject);
+            SceneKit.Prefabs(container);
             SceneKit.Root("LoadingSceneScript", "Assets.Script.LoadingSceneScript");
         }
 
@@ -126,6 +140,7 @@ namespace GameHost
             var root = SceneKit.UIRoot("UI Root_Start");
             var container = SceneKit.Child(root, "UIContainer", "UIContainerStartScene");
             SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            SceneKit.Prefabs(container);
             var camera = MainCamera();
             var script = SceneKit.Root("NewSelectPCSceneScript", "Assets.Script.NewSelectPCSceneScript");
             SceneKit.Set(script, "m_mainCamera", camera);

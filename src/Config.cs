@@ -48,7 +48,7 @@ public static class Config
     public static string PatchServerURL { get { return m_patchServerUrl; } }
 
     public static Result.UdwData UdwData { get { return m_udwData; } }
-    private static Result.UdwData m_udwData = null;
+    private static Result.UdwData m_udwData;
 
     //빌드 환경에 대한 상수
     public static int LoginState { get { return m_loginState; } }
