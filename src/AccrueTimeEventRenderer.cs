@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// 시간 누적 이벤트 리스트 렌더러

@@ -1,4 +1,5 @@
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Records an accumulated purchase count, together with its product type and value.

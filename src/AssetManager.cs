@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Script.Engine;
+using ResourceProcessScript;
 using Engine = Assets.Script.Engine.Engine;
 using Object = UnityEngine.Object;
 

@@ -3,6 +3,7 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using System;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public partial class AttachComponent : MonoBehaviour
 {

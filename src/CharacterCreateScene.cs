@@ -8,6 +8,7 @@ using Assets.Script.Engine;
 using System.Xml.Serialization;
 using SampleClassLibrary;
 using Assets.Script;
+using Assets.Script.Common;
 
 /// <summary>
 /// Character select screen: shows one hero slot's class, skills and level, then starts the game for

@@ -2,6 +2,7 @@ using Assets.Script.Common;
 using UnityEngine;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Overhead marker for one character: name, title, guild emblem, HP and shield bars, elemental

@@ -11,6 +11,7 @@ using Assets.Script.Common;
 using Assets.Script.Engine;
 
 using ServerLibrary.Packets;
+using Assets.Script.UIComponent;
 
 public class CombatHUDScene : HUDScene
 {

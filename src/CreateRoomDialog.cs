@@ -6,6 +6,7 @@ using System.Text;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using UnityEngine;
+using Assets.Script.Common;
 using Object = UnityEngine.Object;
 
 // ReSharper disable once CheckNamespace

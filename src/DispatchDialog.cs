@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for picking a dispatch map and up to three heroes, then starting, cancelling, finishing

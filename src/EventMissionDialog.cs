@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Event mission screen: lists Jermi_Event missions sorted by state, and shows Jermi_Event_Total

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// One row of the reward popup: mission name, reward grade, amount and icon.

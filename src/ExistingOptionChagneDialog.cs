@@ -2,6 +2,7 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class ExistingOptionChagneDialog : DialogComponent, ForgeLinker
 {

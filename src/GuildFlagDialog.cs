@@ -2,6 +2,7 @@ using UnityEngine;
 using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class GuildFlagDialog : DialogComponent
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 using System.Collections;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using Assets.Script.Common;
 
 /// <summary>
 /// Guild mission dialog with tabs for personal, cooperation and optional weekly missions; each list

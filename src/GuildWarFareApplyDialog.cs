@@ -6,6 +6,7 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
 using ServerLibrary.Packets.GuildWarfare;
+using Assets.Script.Common;
 
 public class GuildWarFareApplyDialog : DialogComponent
 {

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class GuildWarFareDialog : DialogComponent
 {

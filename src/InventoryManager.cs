@@ -9,6 +9,7 @@ using Assets.Script.Engine.Option;
 using System.Linq;
 using System.Collections;
 using Assets.Script;
+using Assets.Script.Common;
 using Object = System.Object;
 
 /// <summary>

@@ -5,6 +5,7 @@ using System;
 using UnityEngine;
 
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class InventoryRenderer : MonoBehaviour
 {

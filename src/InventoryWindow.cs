@@ -8,6 +8,7 @@ using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 public class InventoryWindow : InventoryScrollView
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Key for the enhancement table. Equality and hashing use only RegionID and ItemLevel, so two rows

@@ -1,4 +1,5 @@
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 public static class ItemMaxLevelHelper
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Engine;
 
 public class ItemUpgradeDialog : MaterialScrollView, ForgeLinker
 {

@@ -8,6 +8,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Static lookup of every map row loaded from the CSV, keyed by MapID and grouped by category key.

@@ -8,6 +8,7 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.InfinityTower;
 using ServerLibrary.Packets.KingdomStone;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog with four tabs in a fixed order: 0 diary achievements, 1 titles, 2 royal rank, 3 kingdom

@@ -3,6 +3,7 @@ using ServerLibrary.Packets;
 using System;
 using UnityEngine;
 using ServerLibrary;
+using Assets.Script.Common;
 
 /// <summary>
 /// Generic confirm/cancel prompt; an optional countdown confirms it automatically and an optional

@@ -3,6 +3,7 @@ using UnityEngine;
 
 using Assets.Script.Engine;
 using System.Collections;
+using ServerLibrary.Packets;
 
 public class PartyPopupDialog : DialogComponent
 {

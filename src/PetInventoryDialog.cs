@@ -6,6 +6,7 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Pet;
 
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public class PetInventoryDialog : DialogComponent
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker
 {

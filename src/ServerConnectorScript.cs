@@ -7,6 +7,7 @@ using ServerLibrary.Packets.LoginServer;
 using System;
 using System.Collections;
 using UnityEngine;
+using Assets.Script.Common;
 using PlatformID = ServerLibrary.Packets.PlatformID;
 using Version = ServerLibrary.Packets.Version;
 

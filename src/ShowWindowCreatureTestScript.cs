@@ -5,6 +5,7 @@ using System.Linq;
 using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
 
 /// <summary>

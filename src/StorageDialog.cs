@@ -3,6 +3,7 @@ using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class StorageDialog : DialogComponent
 {

@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Assets.Script.Common;
 
 public class UpdateGuideDialog : DialogComponent
 {

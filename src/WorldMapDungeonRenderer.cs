@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 [Serializable]
 public class MapRendererDisplayData{

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

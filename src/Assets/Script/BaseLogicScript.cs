@@ -7,6 +7,7 @@ using Assets.Script.Engine;
 using Packets = ServerLibrary.Packets;
 using System.Collections;
 using System.Collections.Generic;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using ServerLibrary;
 
 namespace Assets.Script
 {

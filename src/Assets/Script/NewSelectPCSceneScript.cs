@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {
