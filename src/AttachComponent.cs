@@ -6,7 +6,6 @@ using Assets.Script.Engine;
 using Assets.Script;
 using Assets.Script.Common;
 using System.Collections;
-using SampleClassLibrary;
 using ServerLibrary;
 
 public partial class AttachComponent : MonoBehaviour

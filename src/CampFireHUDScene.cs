@@ -1,4 +1,3 @@
-using SampleClassLibrary;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using System;

@@ -6,7 +6,6 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System.Xml.Serialization;
-using SampleClassLibrary;
 using Assets.Script;
 using Assets.Script.Common;
 

@@ -1,4 +1,3 @@
-using SampleClassLibrary;
 using System;
 using System.IO;
 using UnityEngine;

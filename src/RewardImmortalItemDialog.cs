@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
-using ContentsLogic;
 using ServerLibrary.Packets;
 using UnityEngine;
 using System;

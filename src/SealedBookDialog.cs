@@ -235,7 +235,7 @@ public class SealedBookDialog : DialogComponent
         // callback.
         if (tableInfo.State == ServerLibrary.Packets.MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE)
         {
-            ContentsLogic.MissionRewardAction action = Assets.Script.Engine.Engine.Instance.ContentsLogicManager.Get<ContentsLogic.MissionRewardAction>();
+            MissionRewardAction action = Assets.Script.Engine.Engine.Instance.ContentsLogicManager.Get<MissionRewardAction>();
 
             action.OnRequestToServer(ServerLibrary.Packets.MissionType.MISSION_TYPE_SEALEDBOOK, tableID, () => CreateSealedBookScoketDialog(tableID));
         }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SampleClassLibrary;
 using Assets.Script;
 using Assets.Script.Common;
 using Assets.Script.Engine;

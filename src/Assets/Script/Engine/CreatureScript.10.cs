@@ -1,7 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Engine.Effect;
-using Scene.Skill;
-using Scene.Skill.Event;
 using System;
 using Assets.Script.Engine.WeaponTrail;
 using Collider = Scene.Skill.Event.Collider;

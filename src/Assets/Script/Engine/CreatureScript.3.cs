@@ -9,8 +9,6 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Combat;
-using Canopy;
-using Gameplay.TrackedValueManagement;
 using Assets.Script.ApplicationLife;
 using Assets.Script.UI;
 using Assets.Script.UI.Common;

@@ -5,7 +5,6 @@ using UnityEngine;
 
 using Assets.Script.Engine.WeaponTrail;
 
-using SampleClassLibrary;
 using ServerLibrary.Packets;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common;

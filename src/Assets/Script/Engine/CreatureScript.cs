@@ -5,7 +5,6 @@ using Assets.Script.Common;
 using Assets.Script.Engine.AI;
 using Assets.Script.Logic;
 using Assets.Script.Engine.Effect;
-using SampleClassLibrary;
 using ServerLibrary.Packets;
 using SafeString = System.String;
 using Assets.Script.Engine.Option;

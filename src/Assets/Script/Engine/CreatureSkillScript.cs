@@ -1,4 +1,3 @@
-using Scene.Skill;
 using System;
 using UnityEngine;
 
