@@ -6,8 +6,9 @@ namespace UnityEngine
     public class Mesh : Object
     {
         Vector3[] m_vertices = new Vector3[0];
-        readonly List<int[]> m_indices = new List<int[]>();
-        readonly List<MeshTopology> m_topologies = new List<MeshTopology>();
+        // Replaced, not written into, so a copy made by Instantiate keeps its own.
+        List<int[]> m_indices = new List<int[]>();
+        List<MeshTopology> m_topologies = new List<MeshTopology>();
 
         public Vector3[] vertices
         {
@@ -23,14 +24,6 @@ namespace UnityEngine
         public Color[] colors { get; set; }
         public Color32[] colors32 { get; set; }
         public Bounds bounds { get; set; }
-        public int subMeshCount { get { return m_indices.Count; } }
-        public bool isReadable { get { return true; } }
-
-        public int[] triangles
-        {
-            get { return m_indices.Count > 0 ? (int[])m_indices[0].Clone() : new int[0]; }
-            set { SetIndices(value, MeshTopology.Triangles, 0); }
-        }
 
         public void MarkDynamic() { }
 
@@ -45,12 +38,14 @@ namespace UnityEngine
             uv2 = null;
             colors = null;
             colors32 = null;
-            m_indices.Clear();
-            m_topologies.Clear();
+            m_indices = new List<int[]>();
+            m_topologies = new List<MeshTopology>();
         }
 
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
         {
+            m_indices = new List<int[]>(m_indices);
+            m_topologies = new List<MeshTopology>(m_topologies);
             while (m_indices.Count <= submesh)
             {
                 m_indices.Add(new int[0]);
@@ -61,21 +56,6 @@ namespace UnityEngine
         }
 
         public int[] GetIndices(int submesh) { return submesh < m_indices.Count ? (int[])m_indices[submesh].Clone() : new int[0]; }
-        public MeshTopology GetTopology(int submesh) { return submesh < m_topologies.Count ? m_topologies[submesh] : MeshTopology.Triangles; }
-
-        public void RecalculateBounds()
-        {
-            if (m_vertices.Length == 0)
-            {
-                bounds = new Bounds();
-                return;
-            }
-            Bounds b = new Bounds(m_vertices[0], Vector3.zero);
-            foreach (Vector3 v in m_vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-
-        public void RecalculateNormals() { }
 
         internal Mesh Copy()
         {
@@ -104,9 +84,8 @@ namespace UnityEngine
             mesh.colors = copy.colors;
             mesh.colors32 = copy.colors32;
             mesh.bounds = copy.bounds;
-            mesh.m_indices.Clear();
-            mesh.m_topologies.Clear();
-            for (int i = 0; i < m_indices.Count; i++) mesh.SetIndices(m_indices[i], m_topologies[i], i);
+            mesh.m_indices = copy.m_indices;
+            mesh.m_topologies = copy.m_topologies;
         }
     }
 }
