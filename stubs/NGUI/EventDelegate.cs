@@ -1,7 +1,9 @@
 // Stands in for NGUI's EventDelegate: a callback or a MonoBehaviour method called by name, with its parameters.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 [Serializable]
@@ -80,15 +82,6 @@ public class EventDelegate
 
     public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
-    public bool isEnabled
-    {
-        get
-        {
-            if (mCallback != null) return true;
-            return mTarget != null && mTarget.enabled;
-        }
-    }
-
     void Set(Callback call)
     {
         Clear();
@@ -127,7 +120,8 @@ public class EventDelegate
     }
 
     /// <summary>
-    /// Calls the callback, or the named method with the parameters' values. False when there is nothing to call.
+    /// Calls the callback, or the named method with the parameters' values (a method returning IEnumerator runs
+    /// as a coroutine of the target). False when there is nothing to call.
     /// </summary>
     public bool Execute()
     {
@@ -148,11 +142,12 @@ public class EventDelegate
         for (int i = 0; i < ps.Length; ++i) args[i] = ps[i].value;
         try
         {
-            mi.Invoke(mTarget, args);
+            IEnumerator routine = mi.Invoke(mTarget, args) as IEnumerator;
+            if (routine != null) mTarget.StartCoroutine(routine);
         }
-        catch (TargetInvocationException e)
+        catch (TargetInvocationException e) when (e.InnerException != null)
         {
-            throw e.InnerException ?? e;
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
         return true;
     }
@@ -174,11 +169,6 @@ public class EventDelegate
     {
         string name = methodName;
         return name != null ? name.GetHashCode() : 0;
-    }
-
-    public override string ToString()
-    {
-        return (target != null ? target.GetType().Name : "null") + "/" + methodName;
     }
 
     /// <summary>
@@ -223,13 +213,6 @@ public class EventDelegate
         return del;
     }
 
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -266,11 +249,5 @@ public class EventDelegate
             }
         }
         return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return false;
-        return list.Remove(ev);
     }
 }

@@ -16,11 +16,10 @@ public class UIScrollView : MonoBehaviour
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
     public UIProgressBar horizontalScrollBar;
     public UIProgressBar verticalScrollBar;
-    public OnDragNotification onDragStarted;
-    public OnDragNotification onDragFinished;
     public OnDragNotification onStoppedMoving;
 
     UIPanel mPanel;
+    bool mIgnoreCallbacks = false;
 
     public UIPanel panel
     {
@@ -29,6 +28,23 @@ public class UIScrollView : MonoBehaviour
             if (mPanel == null) mPanel = GetComponent<UIPanel>();
             return mPanel;
         }
+    }
+
+    void Start()
+    {
+        if (horizontalScrollBar != null) EventDelegate.Add(horizontalScrollBar.onChange, OnScrollBar);
+        if (verticalScrollBar != null) EventDelegate.Add(verticalScrollBar.onChange, OnScrollBar);
+    }
+
+    /// <summary>
+    /// A bar moved by someone else than the scroll view moves the view to match.
+    /// </summary>
+    void OnScrollBar()
+    {
+        if (mIgnoreCallbacks) return;
+        float x = horizontalScrollBar != null ? horizontalScrollBar.value : 0f;
+        float y = verticalScrollBar != null ? verticalScrollBar.value : 0f;
+        SetDragAmount(x, y, false);
     }
 
     /// <summary>
@@ -49,14 +65,6 @@ public class UIScrollView : MonoBehaviour
         UIPanel p = panel;
         if (p != null) p.clipOffset = p.clipOffset - new Vector2(relative.x, relative.y);
         UpdateScrollbars();
-    }
-
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        Transform parent = transform.parent;
-        Vector3 a = parent != null ? parent.InverseTransformPoint(absolute) : absolute;
-        Vector3 b = parent != null ? parent.InverseTransformPoint(Vector3.zero) : Vector3.zero;
-        MoveRelative(a - b);
     }
 
     /// <summary>
@@ -116,15 +124,13 @@ public class UIScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// The host's drag: moves the content, keeps it within bounds, then sends the drag and stop notifications.
+    /// The host's drag: moves the content, keeps it within bounds, then sends onStoppedMoving.
     /// </summary>
     public void Drag(Vector2 delta)
     {
         if (!enabled) return;
-        if (onDragStarted != null) onDragStarted();
         MoveRelative(new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f));
         RestrictWithinBounds(true);
-        if (onDragFinished != null) onDragFinished();
         if (onStoppedMoving != null) onStoppedMoving();
     }
 
@@ -137,10 +143,12 @@ public class UIScrollView : MonoBehaviour
         if (p == null) return;
         Bounds b = bounds;
         Vector4 clip = p.finalClipRegion;
+        mIgnoreCallbacks = true;
         if (horizontalScrollBar != null)
             UpdateScrollbar(horizontalScrollBar, b.min.x, b.max.x, clip.x - clip.z * 0.5f, clip.x + clip.z * 0.5f, false);
         if (verticalScrollBar != null)
             UpdateScrollbar(verticalScrollBar, b.min.y, b.max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f, true);
+        mIgnoreCallbacks = false;
     }
 
     static void UpdateScrollbar(UIProgressBar bar, float contentMin, float contentMax, float viewMin, float viewMax, bool inverted)
