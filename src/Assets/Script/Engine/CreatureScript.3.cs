@@ -296,7 +296,7 @@ namespace Assets.Script.Engine {
                 return;
             }
 
-            m_stateManager.Stand();
+            m_stateManager.Stand(null);
         }
 
         public void Stand(float rotationY, bool checkShouldTurn = true) {
@@ -353,7 +353,7 @@ namespace Assets.Script.Engine {
             return false;
         }
 
-        public void Acting(string animationName, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0, bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
+        public void Acting(string animationName, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0, bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
         {
 			// Wraps a single animation name into an array; all other arguments pass through
 			// unchanged.
@@ -365,7 +365,7 @@ namespace Assets.Script.Engine {
         }
         
 		public void Acting(string[] animationNames, bool forceLifeTime = false, float lifeTime = 0, ITarget transformTarget = null, float moveSpeedPerSec = 0,
-		                     bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+		                     bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
 		                     bool ignoreOldActing = true, bool haltUserControl = false, bool haltBattle = false, bool noDamage = false, bool stopQuake = false, 
 		                     bool characterMarkEnable = true, bool characterSpeechBubbleEnable = true, bool enableAvodiance = true, bool animationCrossFade = true, 
 		                     bool hideEternalEffect = false, Action onEnd = null, bool pinCameraTarget = false, bool isActingAnimationLoop = false)
@@ -382,7 +382,7 @@ namespace Assets.Script.Engine {
         }
 
         public void ReserveActing(string[] animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f,
-                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
                                         bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
         {
             MoveRequested = false;
@@ -390,7 +390,7 @@ namespace Assets.Script.Engine {
         }
 
         public void ReserveActing(string animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f, 
-                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Turn.NotChange, Turn navAgentStateOnEnd = Turn.NotChange, 
+                                        bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
                                         bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
         {
             ReserveActing(new string[] { animationName }, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
