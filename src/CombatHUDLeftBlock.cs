@@ -1,5 +1,5 @@
 using Assets.Script;
-using Assets.Script.BattleLogicScript;
+using static Assets.Script.BattleLogicScript;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
