@@ -4,12 +4,8 @@ using Scene.Skill;
 using Scene.Skill.Event;
 using System;
 using Assets.Script.Engine.WeaponTrail;
-using Collider = Scene.Skill.Event.Collider;
-using Action = Scene.Skill.Event.Action;
 #region SUBCOMBAT
 
-using CreatureSubCombatResource = Assets.Script.Engine.SubCombat.CreatureSubCombatResource;
-using SubCombatParam = Assets.Script.Engine.SubCombat.SubCombatParam;
 
 #endregion
 

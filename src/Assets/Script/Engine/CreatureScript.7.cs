@@ -33,7 +33,6 @@ using ServerLibrary.Packets.SurvivalRaid;
 using ServerLibrary.Packets.Team;
 using System.Xml.Linq;
 
-using Component = Assets.Script.Common.Component;
 
 namespace Assets.Script.Engine
 {
