@@ -127,7 +127,7 @@ namespace Assets.Script {
 
                 // 갱신할 소비 아이템 리스트
                 foreach (StackInventoryItem item in packet.StackInventoryItems) {
-                    Not_MonoBehaviours.InventoryManager inventroyManager = Engine.Engine.Instance.InventoryManager;
+                    InventoryManager inventroyManager = Engine.Engine.Instance.InventoryManager;
                     inventroyManager.RefreshStackItem(item.StackItemTableID, item.Count, item.RemainSec, false);
                 }
 
