@@ -557,7 +557,7 @@ public class ServerConnectorScript : MonoBehaviour
             {
                 ForceDisconnectPacket forceDisconnectPacket = (ForceDisconnectPacket)o;
 
-                if (forceDisconnectPacket.DisconnectReason == ForceDisconnectReason.DuplicatedUserLogin)
+                if (forceDisconnectPacket.DisconnectReason == ForceDisconnectPacket.Reason.DuplicateConnection)
                 {
                     ForceDisconnectServerWithMessage(UIStringDatas.GetStringData(UIStringDatas.StringData.SameIDConnectedRestart), -1);
                 }
