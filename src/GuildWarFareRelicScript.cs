@@ -76,4 +76,12 @@ public class GuildWarFareRelicScript : MonoBehaviour
 		if (Creature != null)
 			Creature.IsMyTeam = isMyTeam;
 	}
+
+	/// <summary>
+	/// The tank has left the relic.
+	/// </summary>
+	public void OnDisableRelic()
+	{
+		m_enterTank = null;
+	}
 }
