@@ -696,7 +696,7 @@ public class ResultDialog : MonoBehaviour
     /// </summary>
     void MissionUpdate()
     {
-        P31Boomerang<MissionStatusUpdateRequestPacket, MissionStatusUpdateConfirmPacket> mission = new PacketBoomerangForGameServer<MissionStatusUpdateRequestPacket, MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket());
+        PacketBoomerangForGameServer<MissionStatusUpdateRequestPacket, MissionStatusUpdateConfirmPacket> mission = new PacketBoomerangForGameServer<MissionStatusUpdateRequestPacket, MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket());
 
         StartCoroutine(mission.Go(this, MissionUpdateRecieve, true, null, false));
     }
