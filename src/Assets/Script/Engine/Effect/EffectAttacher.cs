@@ -105,7 +105,8 @@ namespace Assets.Script.Engine.Effect
 		}
 
 		/// <summary>
-		/// Places the effects whose asset finished loading and forgets the ones that are gone.
+		/// Places the effects whose asset finished loading and forgets the ones that are gone, so that
+		/// Dispose never takes back an object the pool has lent again.
 		/// </summary>
 		public void Update()
 		{
@@ -115,7 +116,19 @@ namespace Assets.Script.Engine.Effect
 					m_loadingHandles.RemoveAt(i);
 			}
 
-			m_attachedHandles.RemoveAll(handle => handle.EffectInstance == null && !m_loadingHandles.Contains(handle as AsyncEffectHandle));
+			m_attachedHandles.RemoveAll(IsGone);
+		}
+
+		/// <summary>
+		/// An effect is gone once its object has been given back to the pool (taken off the owner
+		/// and turned off) or destroyed; a loading one is not gone yet.
+		/// </summary>
+		private bool IsGone(IEffectHandle handle)
+		{
+			GameObject instance = handle.EffectInstance;
+			if (instance == null)
+				return !m_loadingHandles.Contains(handle as AsyncEffectHandle);
+			return !instance.activeSelf || instance.transform.parent == null;
 		}
 
 		/// <summary>
