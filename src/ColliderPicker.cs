@@ -54,10 +54,22 @@ public class ColliderPicker : IColliderPicker
 			return null;
 
 		int layerMask = (maskLayers == null || maskLayers.Length == 0) ? Physics.DefaultRaycastLayers : LayerMask.GetMask(maskLayers);
-		RaycastHit hit;
-		if (Physics.Raycast(GetRay(), out hit, Mathf.Infinity, layerMask))
-			return hit.collider;
-		return null;
+		// The nearest collider the ray goes through.
+		Ray ray = GetRay();
+		Collider nearest = null;
+		float nearestSqrDistance = float.MaxValue;
+		foreach (RaycastHit hit in Physics.RaycastAll(ray, Mathf.Infinity, layerMask))
+		{
+			if (hit.collider == null)
+				continue;
+			float sqrDistance = (hit.collider.ClosestPointOnBounds(ray.origin) - ray.origin).sqrMagnitude;
+			if (sqrDistance < nearestSqrDistance)
+			{
+				nearest = hit.collider;
+				nearestSqrDistance = sqrDistance;
+			}
+		}
+		return nearest;
 	}
 
 	public Collider GetDownTouchCollider(params string[] maskLayers)
