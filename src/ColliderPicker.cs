@@ -62,7 +62,7 @@ public class ColliderPicker : IColliderPicker
 		{
 			if (hit.collider == null)
 				continue;
-			float sqrDistance = (hit.collider.ClosestPointOnBounds(ray.origin) - ray.origin).sqrMagnitude;
+			float sqrDistance = (hit.collider.bounds.ClosestPoint(ray.origin) - ray.origin).sqrMagnitude;
 			if (sqrDistance < nearestSqrDistance)
 			{
 				nearest = hit.collider;
