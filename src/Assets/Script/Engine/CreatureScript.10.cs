@@ -2,12 +2,8 @@ using Assets.Script.Common;
 using Assets.Script.Engine.Effect;
 using System;
 using Assets.Script.Engine.WeaponTrail;
-using Collider = Scene.Skill.Event.Collider;
-using Action = Scene.Skill.Event.Action;
 #region SUBCOMBAT
 
-using CreatureSubCombatResource = Assets.Script.Engine.SubCombat.CreatureSubCombatResource;
-using SubCombatParam = Assets.Script.Engine.SubCombat.SubCombatParam;
 
 #endregion
 

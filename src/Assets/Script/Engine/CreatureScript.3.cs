@@ -4,14 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Script.Common;
-using Assets.Script.Engine.Group;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
-using ServerLibrary.Combat;
-using Assets.Script.ApplicationLife;
-using Assets.Script.UI;
-using Assets.Script.UI.Common;
 
 namespace Assets.Script.Engine {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget {
@@ -383,12 +378,12 @@ namespace Assets.Script.Engine {
 
             m_stateManager.Acting(animationNames, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle,
                 restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, haltUserControl, haltBattle, noDamage, stopQuake,
-                characterMarkEnable, characterSpeechBubbleEnable, enableAvodiance, animationCrossFade, hideEternalEffect, onEnd, pinCameraTarget, isActingAnimationLoop, CreatureStates.StatePriority.Extra);
+                characterMarkEnable, characterSpeechBubbleEnable, enableAvodiance, animationCrossFade, hideEternalEffect, onEnd, pinCameraTarget, isActingAnimationLoop, global::CreatureStates.StatePriority.Extra);
         }
 
         public void ReserveActing(string[] animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f,
                                         bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
-                                        bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
+                                        bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
         {
             MoveRequested = false;
             m_stateManager.ReserveActing(animationName, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
@@ -396,7 +391,7 @@ namespace Assets.Script.Engine {
 
         public void ReserveActing(string animationName, bool forceLifeTime = false, float lifeTime = 0f, ITarget transformTarget = null, float moveSpeedPerSec = 0f, 
                                         bool pinRotation = false, float pinRotationAngle = 0f, bool restoreTransform = false, Turn navAgentStateOnActing = Assets.Script.Common.Turn.NotChange, Turn navAgentStateOnEnd = Assets.Script.Common.Turn.NotChange, 
-                                        bool ignoreOldActing = true, bool pinCameraTarget = false, CreatureStates.StatePriority statePriority = CreatureStates.StatePriority.Extra)
+                                        bool ignoreOldActing = true, bool pinCameraTarget = false, global::CreatureStates.StatePriority statePriority = global::CreatureStates.StatePriority.Extra)
         {
             ReserveActing(new string[] { animationName }, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
         }
