@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 
@@ -17,7 +18,7 @@ public class PopupStoreState : InnerState
 
     private void OpenNextPopupStore()
     {
-        Engine engine = Engine.Instance;
+        IEngine engine = Engine.Instance;
 
         ShopProductStateInfo info;
         if (engine.ShopDataManager.GetSomeCRMPopupInfo(out info))

@@ -19,7 +19,7 @@ namespace Assets.Script
             {
                 return;
             }
-            m_background.sharedMaterial = material;
+            m_background.material = material;
         }
     }
 }
