@@ -36,6 +36,9 @@ public class UIAnimationEventTrigger : MonoBehaviour
 
     private IEnumerator PlayEvents()
     {
+        // 애니메이션은 켜진 다음 프레임부터 돈다; 그 사이에 개체를 켠 쪽이 콜백을 단다.
+        yield return null;
+
         float length = 0f;
         Animation anim = GetComponent<Animation>();
         if (anim != null && anim.clip != null)
