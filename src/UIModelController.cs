@@ -40,7 +40,12 @@ public class UIModelController : MonoBehaviour
             return;
         }
 
-        Container.localRotation = Quaternion.identity;
+        // 새 모델은 돌리지 않은 방향으로 보인다.
+        if (m_container != null)
+        {
+            m_container.localRotation = Quaternion.identity;
+        }
+
         model.transform.parent = Container;
         model.transform.localPosition = Vector3.zero;
     }
