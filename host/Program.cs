@@ -26,7 +26,7 @@ namespace GameHost
             UnityEngine.Debug.Sink = (type, text) =>
             {
                 log.WriteLine(type + ": " + text);
-                if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception)
+                if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception || text.StartsWith("[host]"))
                     Console.Error.WriteLine(type + ": " + FirstLine(text));
             };
             Console.WriteLine("The game's log: " + logPath);
