@@ -32,8 +32,8 @@ namespace GameHost
             UnityEngine.Host.RegisterScene("Character_Select_Stage", BuildSelectPC);
             foreach (KeyValuePair<string, string> level in s_levels)
                 UnityEngine.Host.RegisterScene(level.Key, () => BuildLevel(level.Value));
-            foreach (string stage in StageScenes(dataPath))
-                UnityEngine.Host.RegisterScene(stage, () => BuildLevel(null));
+            foreach (KeyValuePair<string, string> stage in StageScenes(dataPath))
+                UnityEngine.Host.RegisterScene(stage.Key, () => BuildLevel(stage.Value));
 
             UnityEngine.Host.RegisterAsset("TableSet", () => MakeTableSet(dataPath));
         }
@@ -168,24 +168,26 @@ namespace GameHost
         }
 
         /// <summary>
-        /// The stage scenes the map table names (column SceneName).
+        /// The stage scenes the map table names (column SceneName), each with the logic script of its combat type
+        /// (column CombatType: Coop has CoopLogicScript); a type with no such script gets none.
         /// </summary>
-        static IEnumerable<string> StageScenes(string dataPath)
+        static Dictionary<string, string> StageScenes(string dataPath)
         {
             string file = Path.Combine(TableBundle(dataPath), "MapTable.csv");
-            var names = new HashSet<string>();
+            var stages = new Dictionary<string, string>();
             if (!File.Exists(file))
-                return names;
-            string[] lines = File.ReadAllLines(file);
-            int column = System.Array.IndexOf(lines[0].Split(','), "SceneName");
-            for (int i = 1; i < lines.Length && column >= 0; i++)
+                return stages;
+            CSVData table;
+            using (var stream = File.OpenRead(file))
+                table = CSVLoader.Load(stream, ',');
+            foreach (CSVRow row in table)
             {
-                string[] cells = lines[i].Split(',');
-                if (!lines[i].StartsWith("``") && cells.Length > column && cells[column].Length > 0)
-                    names.Add(cells[column]);
+                string scene = row.SafeGetString("SceneName", string.Empty);
+                string logic = row.SafeGetString("CombatType", string.Empty) + "LogicScript";
+                if (scene.Length > 0 && !s_levels.ContainsKey(scene) && !stages.ContainsKey(scene))
+                    stages.Add(scene, SceneKit.Script(logic) == null ? null : logic);
             }
-            names.ExceptWith(s_levels.Keys);
-            return names;
+            return stages;
         }
 
         static string TableBundle(string dataPath)
