@@ -37,7 +37,7 @@ public class ChatDialog : DialogComponent
 
 	private bool m_bWindowActivate;
 	
-	private DialogComponent.Handle m_chatLockHandle;
+	private Handle m_chatLockHandle;
 	private string m_lastWhisperName;
 
 	public bool WindowActivate { get { return m_bWindowActivate; } }

@@ -1,4 +1,3 @@
-using Assets.Script.BattleLogicScript.AttackScriptHelper;
 using UnityEngine;
 using System;
 

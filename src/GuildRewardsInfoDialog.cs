@@ -1,4 +1,4 @@
-using System.Collections;using System.Collections.Generic;using UnityEngine;using ServerLibrary.Unit;
+using System.Collections;using System.Collections.Generic;using UnityEngine;
 using System;
 using Assets.Script;
 using ServerLibrary.Packets.Guild;

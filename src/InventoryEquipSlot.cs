@@ -264,7 +264,7 @@ public class InventoryEquipSlot : UnityEngine.MonoBehaviour
         SetTimeLimit();
     }
 
-    public void SetData(ServerLibrary.Packets.GachaData data, UIStringDatas.StringData stringtype = UIStringDatas.StringData.EOF, System.Action<ServerLibrary.Packets.GachaData, UnityEngine.Transform> returnAction = null)
+    public void SetData(GachaData data, UIStringDatas.StringData stringtype = UIStringDatas.StringData.EOF, System.Action<GachaData, UnityEngine.Transform> returnAction = null)
     {
         EmptyData();
         SetSocket(0);

@@ -1,5 +1,4 @@
 using Assets.Script;
-using Assets.Script.BattleLogicScript.AttackScriptHelper;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;

@@ -706,7 +706,7 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 	}
 
 	private void RunBoomerang<TSend, TReceive>(TSend send)
-		where TSend : Packets.AbstractRequestPacket, IPacket
+		where TSend : AbstractRequestPacket, IPacket
 			where TReceive : ISuccessCheckPacket
 	{
 		// A request already in flight blocks a second one, so a double tap or a confirm dialog
@@ -729,7 +729,7 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 	}
 
 	private IEnumerator Go<TSend, TReceive>(TSend send)
-		where TSend : Packets.AbstractRequestPacket, IPacket
+		where TSend : AbstractRequestPacket, IPacket
 			where TReceive : ISuccessCheckPacket
 	{
 		PacketBoomerangForGameServer<TSend, TReceive> boo = new PacketBoomerangForGameServer<TSend, TReceive>(send, "ConnectionFail", "NoResponse", "Fail");

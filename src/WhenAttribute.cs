@@ -93,6 +93,19 @@ public class WhenAttribute : PropertyAttribute
         }
     }
 
+    /// <summary>
+    /// An enum value given as it is, as the fields' attributes write it.
+    /// </summary>
+    public WhenAttribute(string variableName, object expected)
+        : this(variableName, Convert.ToInt32(expected))
+    {
+    }
+
+    public WhenAttribute(string variableName, Type enumType, object expected, bool exclusive = false)
+        : this(variableName, enumType, Convert.ToInt32(expected), exclusive)
+    {
+    }
+
     public WhenAttribute(string variableName, bool expected)
     {
         m_type = WhenType.BoolType;

@@ -45,7 +45,7 @@ namespace AttackTable
 		[When("UseCameraAttach", true)]
 		public CameraAttachCondition CameraAttachCondition;	//	카메라 붙이기 시작하는 조건
 		[When("UseCameraAttach", true)]
-		public CreatureStates.CameraAttachmentForAttack.AttachmentInfo CameraAttachInfo;	//	카메라 붙이기 정보 세부
+		public Assets.Script.Engine.CreatureStates.CameraAttachmentForAttack.AttachmentInfo CameraAttachInfo;	//	카메라 붙이기 정보 세부
 
 		public bool					UseCameraAnimation;		// 애니메이션을 사용할것인지 여부
 		[When("UseCameraAnimation", true)]

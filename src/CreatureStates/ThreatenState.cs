@@ -1,6 +1,5 @@
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Stat;
 using System;
 using Assets.Script.Engine;
 

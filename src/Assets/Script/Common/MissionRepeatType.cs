@@ -7,6 +7,7 @@ namespace Assets.Script.Common
     {
         Diary,
         Title,
+        MISSION_DIARY_TYPE_NONE,
     }
 
     public enum MissionStoryModeCategory

@@ -6,7 +6,8 @@ namespace Assets.Script.Common
     public enum SharedStorageType : byte
     {
         PUT,
-        POP
+        POP,
+        PLAYER_BAG
 
     }
 }

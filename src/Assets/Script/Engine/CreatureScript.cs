@@ -718,7 +718,7 @@ namespace Assets.Script.Engine
         private bool m_isDead;
         private List<CreatureScript> m_followingEnemy = new List<CreatureScript>();
 
-        private LinkedList<CreatureStates.StandAloneDealProcessor> m_standAlondDealProcessors = new LinkedList<CreatureStates.StandAloneDealProcessor>();
+        private LinkedList<global::CreatureStates.StandAloneDealProcessor> m_standAlondDealProcessors = new LinkedList<global::CreatureStates.StandAloneDealProcessor>();
         private List<ITarget> m_hitIgnoreTargets = new List<ITarget>();
 
         private Handle m_postponeAlwaysAnimationHandle;

@@ -12,12 +12,12 @@ namespace Assets.Script.Engine
         public DefeatType DefeatType;
         public GroggyType GroggyType;
         public int AdditionalGroggyPercent;
-        public Assets.Script.Common.AttackTable.BuffInfo BuffInfo;
+        public AttackTable.BuffInfo BuffInfo;
 
         /// <summary>
         /// DistanceLessThan is not set here and keeps 0 unless assigned.
         /// </summary>
-        public DealResultOnHitWithDistance(DefeatType defeatType, GroggyType groggyType, Assets.Script.Common.AttackTable.BuffInfo buffInfo, int additionalGroggyPercent)
+        public DealResultOnHitWithDistance(DefeatType defeatType, GroggyType groggyType, AttackTable.BuffInfo buffInfo, int additionalGroggyPercent)
         {
             DefeatType = defeatType;
             GroggyType = groggyType;
