@@ -11,6 +11,7 @@ using ServerLibrary.Packets.InfinityTower;
 using Assets.Script;
 using Assets.Script.Engine;
 using ServerLibrary;
+using Assets.Script.Common;
 using ElementalType = ServerLibrary.Packets.ElementalType;
 
 public class AsyncPVPDialog : DialogComponent

@@ -8,6 +8,7 @@ using ServerLibrary.Packets.Guild;
 using Assets.Script;
 using UnityEngine;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 
 using Time = UnityEngine.Time;
 using Vector3 = UnityEngine.Vector3;

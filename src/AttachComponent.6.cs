@@ -1,5 +1,6 @@
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public partial class AttachComponent : MonoBehaviour
 {

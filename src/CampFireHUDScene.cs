@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class CampFireHUDScene : HUDScene
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Applies what a ClientUpdater packet reports to the client's own records: gold, gems and other

@@ -5,6 +5,7 @@ using Assets.Script.Engine;
 using Assets.Script.Logic.Exploration;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class CombatHUDTopBlock : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using Assets.Script.SocialPlatform;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using UnityEngine;
+using Assets.Script.Common;
 using PlatformID = ServerLibrary.Packets.PlatformID;
 
 /// <summary>

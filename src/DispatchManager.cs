@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
 using ServerLibrary;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Tracks characters sent on dispatch maps, keyed by map, and sends the dispatch requests one at a

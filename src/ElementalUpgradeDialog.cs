@@ -4,6 +4,7 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Elemental;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class ElementalUpgradeDialog : DialogComponent
 {

@@ -3,6 +3,7 @@ using Assets.Script.Engine.Option;
 using UnityEngine;
 using EnumDefinition;
 using System;
+using Assets.Script.Common;
 
 public class EquipedItemDisplayer : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Lists one exploration entry per map category and asks the server for the damage score and daily

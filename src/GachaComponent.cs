@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// One face-down card in the prize-pick dialog; it reports its own slot index back through the

@@ -4,6 +4,7 @@ using Assets.Script.Engine.Option;
 using System;
 using System.Linq;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class GoldDungeonDialog : DialogComponent 
 {

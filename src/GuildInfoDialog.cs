@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Assets.Script;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class GuildInfoDialog : DialogComponent
 {

@@ -1,6 +1,7 @@
 using Assets.Script.Engine;
 using UnityEngine;
 using System;
+using Assets.Script.Common;
 
 public class GuildListDialog : DialogComponent
 {

@@ -8,6 +8,7 @@ using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.GuildBattle;
 using Assets.Script;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class GuildVersusDialog : DialogComponent
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
+using ResourceProcessScript;
 
 /// <summary>
 /// Plays a prefab cutscene over the UI, fades game audio out while it runs and back in after, and

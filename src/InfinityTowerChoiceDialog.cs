@@ -4,6 +4,7 @@ using Assets.Script.Engine.Option;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using Assets.Script.Common;
 
 public class InfinityTowerChoiceDialog : DialogComponent
 {

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Collections;
 using Assets.Script;
 using Assets.Script.Common;
+using ResourceProcessScript;
 using Object = System.Object;
 
 /// <summary>

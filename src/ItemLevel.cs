@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Key for the enhancement table. Equality and hashing use only RegionID and ItemLevel, so two rows

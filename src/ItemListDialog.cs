@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Script;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Lists reward items on a grid, each with a colour-coded grade label; the grid is cleared and

@@ -1,5 +1,6 @@
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public static class ItemMaxLevelHelper
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class ItemUpgradeDialog : MaterialScrollView, ForgeLinker
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 /// <summary>
 /// 보석상자 타입 선택 다이얼로그
 /// </summary>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Rerolls an item's magic option set with a chosen material, sends the request to the game server

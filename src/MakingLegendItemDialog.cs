@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class MakingLegendItemDialog : MonoBehaviour 
 {

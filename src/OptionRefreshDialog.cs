@@ -2,6 +2,7 @@ using System;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 using Random = UnityEngine.Random;
 
 /// <summary>

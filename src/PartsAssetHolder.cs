@@ -1,4 +1,5 @@
 using UnityEngine;
+using ResourceProcessScript;
 
 using PartsUtil = EquipmentScript.PartsUtil;
 

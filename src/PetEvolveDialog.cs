@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
 
 /// <summary>

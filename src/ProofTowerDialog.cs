@@ -5,6 +5,7 @@ using System.Text;
 
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 public class ProofTowerDialog : DialogComponent
 {

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
 
 /// <summary>

@@ -3,6 +3,8 @@ using System;
 using System.Text;
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
+using ServerLibrary.Packets;
 using Engine = Assets.Script.Engine;
 
 /// <summary>

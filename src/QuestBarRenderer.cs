@@ -2,6 +2,7 @@ using UnityEngine;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using System;
+using Assets.Script.Common;
 
 public class QuestBarRenderer : MonoBehaviour 
 {

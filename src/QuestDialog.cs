@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Chapter dialog of the quest book. The chapter id is kept in infoID and is rebuilt in full

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 using Engine = Assets.Script.Engine.Engine;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Reward tile whose tint and label depend on the item grade.

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 using Option = Assets.Script.Engine.Option;
 
 /// <summary>

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Store screen for the normal, guild and black-market sections. Each section gets its own title,

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System.Text;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Renders one shop entry and rebuilds its badge, limit text and button every frame, because

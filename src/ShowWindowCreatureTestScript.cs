@@ -6,6 +6,7 @@ using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Engine;
 using Assets.Script.Common;
+using ResourceProcessScript;
 using Engine = Assets.Script.Engine;
 
 /// <summary>

@@ -6,6 +6,7 @@ using Assets.Script.Engine;
 
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class TagManagerScript
 {

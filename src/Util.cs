@@ -14,6 +14,7 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 
 using UnityEngine;
+using Assets.Script.Common;
 
 using SysMath = System.Math;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class WorldMapDialog : DialogComponent
 {

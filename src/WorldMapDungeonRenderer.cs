@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 
 [Serializable]
 public class MapRendererDisplayData{

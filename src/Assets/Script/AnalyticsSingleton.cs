@@ -16,6 +16,7 @@ using Assets.Script.SocialPlatform;
 using com.adjust.sdk;
 
 using GooglePlayGames.BasicApi;
+using Assets.Script.Common;
 
 
 namespace Assets.Script

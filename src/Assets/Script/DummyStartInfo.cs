@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 namespace Assets.Script
 {

@@ -4,6 +4,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 using Hp = ServerLibrary.Packets.Hp;
 
 namespace Assets.Script

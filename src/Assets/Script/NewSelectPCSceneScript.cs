@@ -4,6 +4,7 @@ using UnityEngine;
 
 using ServerLibrary.Packets;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 
 namespace Assets.Script
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using ServerLibrary;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 using Object = UnityEngine.Object;
 
 namespace Assets.Script

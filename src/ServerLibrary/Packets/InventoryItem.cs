@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 namespace ServerLibrary.Packets
 {

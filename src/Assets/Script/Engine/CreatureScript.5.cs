@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

@@ -10,6 +10,7 @@ using Assets.Script.Engine.Option;
 using Assets.Script.Engine.WeaponTrail;
 using System.Threading;
 using Assets.Script.Logic;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

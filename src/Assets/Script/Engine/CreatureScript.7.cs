@@ -14,6 +14,7 @@ using Assets.Script.Common;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets.Guild;
 using System.Xml.Linq;
+using ResourceProcessScript;
 
 
 namespace Assets.Script.Engine

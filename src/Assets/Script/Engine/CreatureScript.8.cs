@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

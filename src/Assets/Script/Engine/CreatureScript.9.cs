@@ -8,6 +8,7 @@ using Assets.Script.Engine.WeaponTrail;
 using ServerLibrary.Packets;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

@@ -5,6 +5,7 @@ using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using ServerLibrary;
 
 namespace Assets.Script.Logic.Exploration
 {
