@@ -132,7 +132,7 @@ public class CreatureStateManager
 
     public void ClimbingSpawn(Vector3 position, float rotationY, AttackTable.Deal[] deals, Action onSpawnEnd)
     {
-        var nextState = new CreatureStates.ClimbingSpawnState(m_creature, position, rotationY, deals, onSpawnEnd);
+        var nextState = new Assets.Script.Engine.CreatureStates.ClimbingSpawnState(m_creature, position, rotationY, deals, onSpawnEnd);
         SetNextState(nextState);
         Update();
     }
