@@ -282,10 +282,10 @@ public partial class AttachComponent : MonoBehaviour {
       ShopOpenRequestPacket request = new ShopOpenRequestPacket();
       PacketBoomerangForGameServer<ShopOpenRequestPacket, ShopOpenConfirmPacket> packetBoomerang
         = new PacketBoomerangForGameServer<ShopOpenRequestPacket, ShopOpenConfirmPacket>(request);
-      // isBlock is true, so the request blocks other input while it is in flight.
+      // isDisplayModal is true, so the request blocks other input while it is in flight.
       StartCoroutine(packetBoomerang.Go(this, (packet) => {
         RecieveShopOpenPacket(packet, shopType, index, onCloseEvent);
-      }, isBlock: true));
+      }, isDisplayModal: true));
     }
   }
 

@@ -468,11 +468,11 @@ public class CommonMenuBar : MonoBehaviour
 				SocialPlatform.Instance.LogOut(PlatformID.GAMECENTER_IOS);
 				Engine.LoginedAccount = confirm.PlatformTypeList;
 			}
-		}, showPopup: false, delegate
+		}, true, delegate
 		{
 			SocialPlatform.Instance.LogOut(platformId);
 			Engine.AccessToken = prevAccessToken;
-		}, showWaitingCircle: true));
+		}, false));
 	}
 
 	private void CloseWebView()

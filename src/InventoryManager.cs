@@ -2779,7 +2779,7 @@ public class InventoryManager
         boomerang = new PacketBoomerangForGameServer<MissionStatusUpdateRequestPacket, MissionStatusUpdateConfirmPacket>(packet);
         MonoBehaviour mono = StaticMonoBehaviour.Instance;
         //결과 처리가 끝난시점까지 기다림
-        yield return mono.StartCoroutine(boomerang.Go(mono, OnMissionStatusUpdateConfirmPacket, displayMode: true));
+        yield return mono.StartCoroutine(boomerang.Go(mono, OnMissionStatusUpdateConfirmPacket, isDisplayModal: true));
 
         if (boomerang.Result != PacketBoomerangResult.Success)
         {

@@ -265,8 +265,8 @@ public class NameChangeDialog : DialogComponent
         StartCoroutine(nameChangeUploader.Go(
             this,
             OnRecieveNameChangeConfirmPacket,
-            isConfirmable: true,
-            onConFail: null));
+            errorMessageShowDialog: true,
+            onFail: null));
     }
     /// <summary>
     /// 닉네임 변경 성공/실패 해줬을 경우

@@ -44,7 +44,7 @@ public class RespawnGauge : MonoBehaviour
 			case RespawnType.Raid:
 			case RespawnType.AbyssDungeon:
 				m_respawnContainers.gameObject.SetActive(true);
-				m_respawnContainers.SetData(_graphTitleStr, _time, possibleRevivalInt, OnConfirmEvent, OnCancelEvent);
+				m_respawnContainers.SetData(Engine.Instance.CombatType, OnConfirmEvent, OnCancelEvent);
 				break;
 			case RespawnType.InfinityTower:
 				Util.DevLog("마족의 탑은 이쪽으로 들어올 일이 없다.");
@@ -55,7 +55,7 @@ public class RespawnGauge : MonoBehaviour
 				break;
 			case RespawnType.EliteRaid:
 				m_respawnGaugeEliteRaid.gameObject.SetActive(true);
-				m_respawnGaugeEliteRaid.SetData(_graphTitleStr, _time, possibleRevivalInt, OnConfirmEvent, OnCancelEvent);
+				m_respawnGaugeEliteRaid.SetData(CombatType.EliteRaid, OnConfirmEvent, OnCancelEvent);
 				break;
 		}
 	}

@@ -1009,7 +1009,7 @@ public class StackItemChangeDialog : MaterialScrollView, ForgeLinker
 		PacketBoomerangForGameServer<RuneChangeRequestPacket, RuneChangeConfirmPacket> boomerang =
 			new PacketBoomerangForGameServer<RuneChangeRequestPacket, RuneChangeConfirmPacket>(data);
 
-		StartCoroutine(boomerang.Go(this, OnChangeConfirm, checkSendingLock: true, isUpdateUserInfoOnSucceeded:false));
+		StartCoroutine(boomerang.Go(this, OnChangeConfirm, isDisplayModal: true));
 	}
 
 	private void OnChangeConfirm(RuneChangeConfirmPacket packet)

@@ -261,7 +261,7 @@ namespace CreatureStates {
 				if (animationEnd && m_creature.IsLoopAnimation == false)
 				{
 					if (false == PlayCursorAnimation())
-						m_creature.PlayAnimation(AniDefine.stand, true, restartSameClipPlaying: true);
+						m_creature.PlayAnimation(AniDefine.stand, true, forceUpdateAnimator: true);
 				}
 
 				if (m_remainLifeTime > 0)
@@ -330,7 +330,7 @@ namespace CreatureStates {
 				SendActiviconPacket();
 				m_creature.PlayAnimation(m_activiconState.ToString(),
 										m_animationCrossFade,
-										restartSameClipPlaying: true);
+										forceUpdateAnimator: true);
 			}
 			else
 			{
@@ -397,7 +397,7 @@ namespace CreatureStates {
 				return false;
 			m_creature.PlayAnimation(m_animationNames[m_animationCursor++],
 									m_animationCrossFade,
-									restartSameClipPlaying: true);
+									forceUpdateAnimator: true);
 			m_isAnimationOver = false;
 			return true;
 		}

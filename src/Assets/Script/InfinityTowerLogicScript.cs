@@ -305,7 +305,7 @@ namespace Assets.Script
                 };
 
             PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket> prefrigerator = new PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket>(packet);
-            StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isPackLock: true, onFail: OnBattleEndFail));
+            StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isDisplayModal: true, onFail: OnBattleEndFail));
         }
 
         protected override bool ProcessPacketInherit(ServerLibrary.IPacket packet)
@@ -368,7 +368,7 @@ namespace Assets.Script
                 
                 PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket> prefrigerator = new PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket>(SendPacket);
 
-                StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isPackLock: true, onFail: OnBattleEndFail));
+                StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isDisplayModal: true, onFail: OnBattleEndFail));
             }
         }
 
