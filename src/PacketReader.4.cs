@@ -2,7 +2,10 @@ using System;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.SharedStorage;
 using UnityEngine;
+using Assets.Script.Common;
 
+
+namespace ServerLibrary.Packets;
 
 internal static partial class PacketReader
 {

@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 using ServerLibrary.Packets;
 using ServerLibrary;
 namespace ServerLibrary.Packets {

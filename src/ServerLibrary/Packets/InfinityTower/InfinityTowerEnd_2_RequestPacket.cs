@@ -1,4 +1,6 @@
 
+using Assets.Script.Engine;
+
 namespace ServerLibrary.Packets.InfinityTower
 {
     /// <summary>
