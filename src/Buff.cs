@@ -311,16 +311,16 @@ public class Buff
                 return;
             }
 
-            // matchPercent 10000 is passed as the full match, and showEffect is off so a spread
-            // produces no second start visual.
+            // probabilityPerTT 10000 is passed as a sure application, and a spread is not launched on
+            // each client, so a target held by another client is asked of the server.
             targetCreature.BuffManager.ApplyBuff(
-                buffType: m_buffTypeID,
-                buffLevel: m_buffLevel,
-                matchPercent: 10000,
-                generation: m_buffGeneration + 1,
-                buffOrigin: m_buffOwner,
+                typeID: m_buffTypeID,
+                level: m_buffLevel,
+                probabilityPerTT: 10000,
+                currentGeneration: m_buffGeneration + 1,
+                origin: m_buffOwner,
                 seedDamage: m_seedDamage,
-                showEffect: false);
+                isLaunched_ForEachClient: false);
 
             m_buffSpreadCount++;
         }

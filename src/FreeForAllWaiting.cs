@@ -280,7 +280,7 @@ public class FreeForAllWaiting : MonoBehaviour {
         // Viewport point (0.5, 0.13) at depth 17: centred horizontally, near the bottom of the
         // view.
         var creaturePos = curCam.ViewportToWorldPoint(new Vector3(0.5f,0.13f,17));
-        m_character = Engine.CreateShowWindowCreature(info, creaturePos, Quaternion.Euler(0, 176.38f, 0));
+        m_character = Engine.CreateShowWindowCreature(info, creaturePos, Quaternion.Euler(0, 176.38f, 0), true);
         curCam.fieldOfView = 50;
         // Camera placed inside the offset region around (2000, 2000, 2000).
         curCam.transform.position = new Vector3(2117.76f, 2007.43f, 1999.4f);

@@ -2249,7 +2249,7 @@ public class InventoryManager
                 {
                     Engine.Instance.Player.Stat.Init(Engine.Instance.Player, ack.Level, ack.Exp);
                 }
-                Engine.Instance.Player.ApplyItemsAllTogether();
+                Engine.Instance.Player.ApplyItemsAllTogether(LoadPolicy.AsyncAsset);
             }
             Engine.Instance.InventoryManager.CurrentSP = ack.SkillPoint;
             UserTicketInfo info = new UserTicketInfo();

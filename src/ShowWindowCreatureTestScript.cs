@@ -160,7 +160,7 @@ public class ShowWindowCreatureTestScript : MonoBehaviour {
         info.ClassID = m_playerClassID;
         // A fixed NetID of 1 is used since only one preview creature exists at a time.
         info.NetID = new NetID(1);
-        m_creature = Engine.Engine.CreateShowWindowCreature(info, pos, Quaternion.identity);
+        m_creature = Engine.Engine.CreateShowWindowCreature(info, pos, Quaternion.identity, false);
 		m_creature.ForceNextState (true);
 		m_creature.RotationY = 180;
 

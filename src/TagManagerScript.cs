@@ -135,7 +135,7 @@ public class TagManagerScript
                 continue;
             }
 
-            m_creatures[i].BuffManager.ApplyBuff(buffData.TypeID, 1, 10000);
+            m_creatures[i].BuffManager.ApplyBuff(buffData.TypeID, 1, 10000, 0, null, 0, false);
             m_creatures[i].FillHpToMax();
         }
     }

@@ -1994,7 +1994,7 @@ public static class Util
 
         var player = Engine.Instance.InstantiateCreature(playerInfo.ClassID, Engine.Instance.Player.Position, Engine.Instance.Player.RotationY);
         player.HasNameMark = true;
-        player.InitCreature(playerInfo, true, false);
+        player.InitCreature(playerInfo, true, false, true);
 
         foreach (var trailDrawer in player.TrailDrawers.Values)
         {
@@ -2008,7 +2008,7 @@ public static class Util
 
         if (equipItems != null)
         {
-            player.EquipItems(DummyItem.GetParts(equipItems));
+            player.EquipItems(DummyItem.GetParts(equipItems, StackItemTableID.Invalid), LoadPolicy.Block);
         }
 
         player.Spawn(player.Position, player.RotationY, null);

@@ -130,7 +130,7 @@ namespace Assets.Script
                 return;
             }
 
-            m_monsterSpawnManagerScript.CurrentMonsterGroup.SpawnCreature(m_monsterSpawnManagerScript.SpawnPositions, packet.SpawnLocation, packet.SpawnIndex, packet.NetID);
+            m_monsterSpawnManagerScript.CurrentMonsterGroup.SpawnCreature(m_monsterSpawnManagerScript.SpawnPositions, packet.SpawnLocation, packet.SpawnIndex, packet.NetID, false);
         }
 
         protected override bool ProcessPacketInherit(IPacket packet)

@@ -106,7 +106,7 @@ namespace Assets.Script
             CreatureScript player = Engine.Instance.Player;
             player.Spawn(player.Position, player.RotationY, player.DealsWhenSpawn, OnSpawnEnd, false, false);
 
-            m_combatUI.CombatHUDScene.InitializeMapmissions(m_killInfoDisplay, m_combatTimer);
+            m_combatUI.CombatHUDScene.InitializeMapmissions(m_killInfoDisplay, m_combatTimer, null, null);
             m_combatUI.CombatHUDScene.InitializeCombatChat();
 
             StartWave(m_startGroupIndex);

@@ -71,7 +71,7 @@ namespace Assets.Script
 
             // 캐릭터 A위치에 플레이어캐릭터 생성
             Engine.Engine.Instance.CreateMyPlayer(m_respawns[0].transform.position,
-                 m_respawns[0].transform.rotation.eulerAngles.y);
+                 m_respawns[0].transform.rotation.eulerAngles.y, 0, GetCharacterLightPrefab(), gameObject.GetComponent<CreatureEventScript>(), m_timeOptionManagerWrap);
             m_creatures[0] = Engine.Engine.Instance.Player;
             // Registers this scene so inventory changes can reach OnMemberItemChanged.
             Engine.Engine.Instance.InventoryManager.SetLogicScript(this);
@@ -158,7 +158,7 @@ namespace Assets.Script
             creature.HasHpBar = false;
             creature.HasNameMark = true;
 
-            creature.InitCreature(playerInfo);
+            creature.InitCreature(playerInfo, false, false, true);
             // The weapon is not held in hand, since there is no fighting in the camp.
             creature.GrabWeapon(false);
             return creature;
@@ -177,7 +177,7 @@ namespace Assets.Script
                 {
                     // Everything is unequipped first so the new set fully replaces the old one.
                     m_creatures[i].UnEquipAllItems();
-                    m_creatures[i].EquipItems(equipItems);
+                    m_creatures[i].EquipItems(equipItems, LoadPolicy.AsyncAsset);
                     AssetBundleUtil.FlushAssetsHeap();
                     break;
                 }

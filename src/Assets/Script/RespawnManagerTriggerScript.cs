@@ -34,7 +34,7 @@ namespace Assets.Script
             if ( null != other as CharacterController )
                 return;
 
-            CreatureScript pc = Util.GetPcFromCollider(other);
+            CreatureScript pc = Util.GetPcFromCollider(other, false);
             if (pc == null)
             {
                 return;
@@ -54,7 +54,7 @@ namespace Assets.Script
             if (null != other as CharacterController)
                 return;
 
-            CreatureScript pc = Util.GetPcFromCollider(other);
+            CreatureScript pc = Util.GetPcFromCollider(other, false);
             if (pc == null)
             {
                 return;

@@ -314,7 +314,7 @@ namespace Assets.Script
 			// The attacker may be missing; InTheAir is still called so the target is lifted either
 			// way.
 			CreatureScript attacker = GetTarget(packet.AttackerNetID);
-			target.InTheAir(packet.LifeTime, attacker, packet.HeightOffset);
+			target.InTheAir(packet.LifeTime, attacker, packet.HeightOffset, DefeatType.Defeat, GroggyType.None);
 		}
 		#endregion
 

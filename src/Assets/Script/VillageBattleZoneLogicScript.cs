@@ -64,20 +64,20 @@ namespace Assets.Script
                                                    eachCreature.ClassID,
                                                    eachCreature.NetID,
                                                    eachCreature.Stat.m_maxHp,
-                                                   Level: eachCreature.Stat.Level,
-                                                   currentExp: Exp.Zero,
-                                                   items: null,
-                                                   skillInfo: new SkillGrownID[0],
-                                                   elementalInfo: new ElementalInfo[0],
+                                                   level: eachCreature.Stat.Level,
+                                                   exp: Exp.Zero,
+                                                   equipItems: null,
+                                                   masteredSkillGrownIDs: new SkillGrownID[0],
+                                                   elementalType: ElementalType.None, elementalInfos: new ElementalInfo[0],
                                                    timeOptionInfos: new TimeOptionInfo[0]);
 
                     eachCreature.InitCreature(newData,
-                                              hasMyCollider: true,
-                                              hasOthersCollider: false,
-                                              isMyteam: false,
-                                              hasMyEnvManager: true,
-                                              lightQuality: CreatureShaderUtil.LightQuality.OnePixelLight,
-                                              callByVillage: true);
+                                              isUnderMyControl: true,
+                                              isMySelf: false,
+                                              isMyTeam: false,
+                                              addToRepository: true,
+                                              higherLightQuality: CreatureShaderUtil.LightQuality.OnePixelLight,
+                                              hasToShowDisappearEffect: true);
 
                     eachCreature.InitAI();
                     // Keeps these monsters on the stats defined in mob.txt; sending the packet

@@ -200,7 +200,7 @@ public class BuffStatueScript : MonoBehaviour, IEventReceiverContainer
 							BuffTarget.To,
 							BuffTargetMask.Player | BuffTargetMask.Monster | BuffTargetMask.SemiBossMonster | BuffTargetMask.BossMonster |
 							BuffTargetMask.RaidBossMonster | BuffTargetMask.ChapterBossMonster | BuffTargetMask.Tank,
-							m_owner, target);
+							m_owner, target, 0, false);
 		BuffApplyer.CombinateEnd();
 	}
 

@@ -9,7 +9,7 @@ namespace Assets.Script.Engine.AI
 	public class MonsterAI5 : MonsterAI
 	{
 		public MonsterAI5(CreatureScript creature, IAIManager aiManager, AIMasterScript master)
-			: base(creature, aiManager, master) { }
+			: base(creature, aiManager, master, 20f, false) { }
 
 		protected override void UpdateInheritMonster(float elapsedTime)
 		{

@@ -9,7 +9,7 @@ namespace Assets.Script.Engine.AI
 	public class MonsterAI6 : MonsterAI
 	{
 		public MonsterAI6(CreatureScript creature, IAIManager aiManager, AIMasterScript master)
-			: base(creature, aiManager, master) { }
+			: base(creature, aiManager, master, null, false) { }
 
 		protected override void UpdateInheritMonster(float elapsedTime)
 		{

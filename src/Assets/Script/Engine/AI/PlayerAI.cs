@@ -48,7 +48,7 @@ namespace Assets.Script.Engine.AI
 		private float m_elpasedAttackMoreTime;
 
 		public PlayerAI(CreatureScript creature, IAIManager aiManager)
-			: base(creature, aiManager)
+			: base(creature, aiManager, null, false, null, true)
 		{
 			m_playerDestinationDriver = new PlayerDestinationDriver(creature);
 		}

@@ -52,7 +52,7 @@ namespace Assets.Script.Engine.AI
 		private readonly Vector3? m_mapCenter;
 
 		public PvpPlayerAI(CreatureScript creature, IAIManager aiManager, AIMasterScript master, Vector3? mapCenter, int aiSettingIndex)
-			: base(creature, aiManager, master) 
+			: base(creature, aiManager, master, false, null, true) 
 		{
 			m_mapCenter = mapCenter;
 			m_keepDistanceManager = new KeepDistanceManager(m_creature, mapCenter);

@@ -301,7 +301,7 @@ namespace Assets.Script.Engine.Deals
             // The damage interval is at least 0.1 seconds.
             m_dealInterval = System.Math.Max(0.1f, dealInterval);
 
-            m_maintainTimeManager = new MaintainTimeManager(maintainTime, m_script.Attacker.AnimationID);
+            m_maintainTimeManager = new MaintainTimeManager(maintainTime, m_script.Attacker.AnimationID, false);
 
             // Only the controlling client picks targets and sends shocks; other clients only deal
             // the interval damage.

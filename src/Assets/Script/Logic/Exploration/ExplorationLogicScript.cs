@@ -833,7 +833,7 @@ namespace Assets.Script.Logic.Exploration
                         {
                             member.Lose();
                             member.ForceNextState(false);
-                            member.Hide();
+                            member.Hide(CreatureHide.All, CreatureHidePriority.Neutral);
                         }
                         break;
                     default:
@@ -986,7 +986,7 @@ namespace Assets.Script.Logic.Exploration
         {
             var member = Engine.Engine.Instance.InstantiateCreature(memberInfo.ClassID, position, rotationY);
             member.HasNameMark = true;
-            member.InitCreature(memberInfo, false);
+            member.InitCreature(memberInfo, false, false, true);
             member.ExcludeToBeTarget = true;
             member.SpawnIndex = spawnIndex;
             // lookYou is set only for a mid-battle spawn.

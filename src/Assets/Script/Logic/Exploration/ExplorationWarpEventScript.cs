@@ -15,7 +15,7 @@ namespace Assets.Script.Logic.Exploration
                 return;
             }
 
-            Assets.Script.Engine.Engine.Instance.Player.Spawn(m_respawnManager.WarpTargets[Assets.Script.Engine.Engine.Instance.Player.SpawnIndex].position);
+            Assets.Script.Engine.Engine.Instance.Player.Spawn(m_respawnManager.WarpTargets[Assets.Script.Engine.Engine.Instance.Player.SpawnIndex].position, Assets.Script.Engine.Engine.Instance.Player.RotationY);
         }
     }
 }
