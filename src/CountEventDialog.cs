@@ -119,7 +119,7 @@ public class CountEventDialog : DialogComponent
         m_itemRenderer.transform.parent = m_rendererPos.transform;
         m_itemRenderer.transform.localPosition = Vector3.zero;
         m_itemRenderer.transform.localScale = Vector3.one;
-        m_itemRenderer.setData(m_selectedItem, isSelectable:false);
+        m_itemRenderer.setData(m_selectedItem, clickEvent: null);
     }
 
     public void OnClickEvent(GameObject target)
@@ -194,7 +194,7 @@ public class CountEventDialog : DialogComponent
         }
         // Renderer shows the remainder, e.g. stack 10 with 3 selected shows 7.
         m_selectedItem.Count = m_totalCount - m_currentSelectedCount;
-        m_itemRenderer.setData(m_selectedItem, isSelectable: false);
+        m_itemRenderer.setData(m_selectedItem, clickEvent: null);
 
         if (m_isOnInven)
         {

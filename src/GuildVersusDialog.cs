@@ -585,8 +585,8 @@ public class GuildVersusDialog : DialogComponent
 		// synced mission is found.
 		InitClearRewardInfo();
 		MissionStoryModeInfo missionData = MissionTable.GetSyncedMissionStoryMode(
-			guideQuest: "Stage_Join_History",
-			condition: MissionStoryModeInfo.MissionStoryModeConditionSpecial.GuildBattle);
+			conditionType: "Stage_Join_History",
+			conditionSpecial: MissionStoryModeInfo.MissionStoryModeConditionSpecial.GuildBattle);
 		if (missionData != null)
 		{
 			m_clearRewardMissionInfoKey = missionData.GenerateMissionInfoKey();

@@ -107,14 +107,14 @@ public class HpPotionUpgradeDialog : DialogComponent
         var producedInfo = ItemProducedTable.GetByProduceID(m_selectedItem.Info.ProducedId);
         var stackInfo = StackItemTable.GetInfo(new StackItemTableID(producedInfo.RewardID));
 
-        m_resultItem = new StackInventoryItem(stackInfo.ID, 1);
+        m_resultItem = new StackInventoryItem(stackInfo.ID, 1, 0);
         m_newItemRenderer.setData(m_resultItem);
     }
 
     private void SetEquipItemRenderer()
     {
         DestroyEquipRenderer();
-        StackInventoryItem equipItem = new StackInventoryItem(m_selectedItem.StackItemTableID, 1);
+        StackInventoryItem equipItem = new StackInventoryItem(m_selectedItem.StackItemTableID, 1, m_selectedItem.RemainSec);
         m_materialCount = 0;
 
         // At most five material slots are created, whatever the stack size.
@@ -308,7 +308,7 @@ public class HpPotionUpgradeDialog : DialogComponent
             }
 
             // The result dialog shows the server-returned item id with the requested count.
-            m_resultItem = new StackInventoryItem(packet.StackInventoryItems[0].StackItemTableID, m_expectedNewItem);
+            m_resultItem = new StackInventoryItem(packet.StackInventoryItems[0].StackItemTableID, m_expectedNewItem, packet.StackInventoryItems[0].RemainSec);
 
             m_successEffect.gameObject.SetActive(true);
 

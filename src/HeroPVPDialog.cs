@@ -278,7 +278,7 @@ public class HeroPVPDialog : DialogComponent
 
             // The display line reads like "Lv. 12 Name". The rank score is passed both as text and
             // as a number.
-            CharacterData oneCharater = new CharacterData(d.UserID, job, d.ClassID, 0, 0, "Lv. " + d.Level.RawValue + " " + d.Name, d.RankScore.ToString(), String.Empty, -1, d.Ranking, d.RankScore, isFriend);
+            CharacterData oneCharater = new CharacterData(d.UserID, job, d.ClassID, 0, 0, d.Level, d.Name, d.RankScore.ToString(), String.Empty, -1, d.Ranking, d.RankScore, isFriend);
             ans.Add(oneCharater);
         }
 

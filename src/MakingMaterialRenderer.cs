@@ -19,7 +19,7 @@ public class MakingMaterialRenderer : MonoBehaviour
 	/// <summary>
 	/// 클릭시 호출할 함수
 	/// </summary>
-	private Action<ServerLibrary.Packets.StackItemTableID, int> m_onClickRenderer;
+	private Action<StackItemTableID, int> m_onClickRenderer;
 
 	/// <summary>
 	/// 표시할 제작 재료
@@ -41,7 +41,7 @@ public class MakingMaterialRenderer : MonoBehaviour
 	/// </summary>
 	/// <param name="materialData">표시할 제작 재료</param>
 	/// <param name="onClickRenderer">클릭시 호출할 함수</param>
-	public void SetData(ProduceMaterialData materialData, Action<ServerLibrary.Packets.StackItemTableID, int> onClickRenderer)
+	public void SetData(ProduceMaterialData materialData, Action<StackItemTableID, int> onClickRenderer)
 	{
 		m_materialData = materialData;
 		m_onClickRenderer = onClickRenderer;

@@ -411,7 +411,7 @@ public class MakingStackItemDialog : MonoBehaviour
 				var stackItemID = new StackItemTableID(m_stackItemRendererList[m_selectedProducedID].ItemProducedInfo.RewardID);
 				// The stack reward is built from the local count, which must be read before
 				// RefreshMakingItemDatas resets it to 1.
-				_tmpStackInventoryItem = new StackInventoryItem(stackItemID, m_expectedResultCount * m_oneCellCount);
+				_tmpStackInventoryItem = new StackInventoryItem(stackItemID, m_expectedResultCount * m_oneCellCount, 0);
 			}
 			else
 			{

@@ -193,7 +193,7 @@ public class MaterialItemRenderer : InventoryRenderer
                                 
                 if (info.UniqueOption != null)
                 {
-                    desc = Util.TrimAll(info.UniqueOption.GetDescAppendValue(isForSocket: true));
+                    desc = Util.TrimAll(info.UniqueOption.GetDescAppendValue(true));
                 }
 
                 m_runeDescLabel.text = desc;

@@ -214,7 +214,7 @@ public class SealedBookDialog : DialogComponent
         for (int i = 0; i < sealedBookInfo.SealedBookSocketCount; i++)
         {
             // Only slots below SealedBookSocketCount are counted.
-            if (sealedBookInfo.SealedBookStones[i] != ServerLibrary.Packets.StackItemTableID.Invalid)
+            if (sealedBookInfo.SealedBookStones[i] != StackItemTableID.Invalid)
                 totalCount++;
         }
 

@@ -254,7 +254,7 @@ public class ShopDialog : ShopBaseDialog
            GuildInfo myGuildInfo =   Engine.Instance.GuildManager.myGuildInfo;
            // Guild data is re-requested on every switch to the guild section. This line assumes
            // myGuildInfo is not null.
-           Engine.Instance.GuildManager.SendGuildInfoRequestPacket(myGuildInfo.GuildID);
+           Engine.Instance.GuildManager.SendGuildInfoRequestPacket(myGuildInfo.GuildID, false);
         }
 
         this.SetTopGoodsBar();

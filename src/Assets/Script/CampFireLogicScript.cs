@@ -273,7 +273,7 @@ namespace Assets.Script
 				CreatureSelected();
 				if (Engine.Engine.Instance.GuildManager.HasJoinedGuild())
 				{
-					Engine.Engine.Instance.GuildManager.SendGuildInfoRequestPacket(Engine.Engine.Instance.GuildManager.myGuildInfo.GuildID);
+					Engine.Engine.Instance.GuildManager.SendGuildInfoRequestPacket(Engine.Engine.Instance.GuildManager.myGuildInfo.GuildID, false);
 				}
                 // Records that the player is now at camp, which OnVisitCampExit later reads to
                 // pick the scene to return to.
@@ -655,7 +655,7 @@ namespace Assets.Script
             {
                 if (m_villageUI != null)
                 {
-                    m_villageUI.OnClickUseBuffEvent(packet.Rank, true);
+                    m_villageUI.OnClickUseBuffEvent(packet.Rank, true, null);
                 }
             }
         }

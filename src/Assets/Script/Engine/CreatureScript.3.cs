@@ -834,7 +834,7 @@ namespace Assets.Script.Engine {
                                                                     support.AirSupportCameraClip,
                                                                     -1f,
                                                                     support.AirSupportCameraFadeInTime,
-                                                                    support.AirSupportCameraFadeOutTime);
+                                                                    support.AirSupportCameraFadeOutTime, CameraAnimationPriority.Skill);
                 }
                 
                 bool registeResult = RegisterStandAloneDeals(support.AirSupportDeals, rotationY);
@@ -860,7 +860,7 @@ namespace Assets.Script.Engine {
                                                                     support.SoldierSupportCameraClip,
                                                                     -1f,
                                                                     support.SoldierSupportCameraFadeInTime,
-                                                                    support.SoldierSupportCameraFadeOutTime);
+                                                                    support.SoldierSupportCameraFadeOutTime, CameraAnimationPriority.Skill);
                 }
 
                 bool registeResult = RegisterStandAloneDeals(support.SoldierSupportDeals, rotationY);

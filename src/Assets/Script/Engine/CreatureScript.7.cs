@@ -51,7 +51,7 @@ namespace Assets.Script.Engine
                 switch(Engine.Instance.CombatType) {
                     case CombatType.GuildWarFare:
                         //팀닉 이펙트 보여주기 요청으로인해 self 나 네트워크에서도 팀원 의상 보여 줌
-                        DummyItem[] dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID);
+                        DummyItem[] dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID).ToArray();
                         foreach(DummyItem costumeItem in dummyItems) {
                             if(costumeItem == null) {
                                 continue;
@@ -68,7 +68,7 @@ namespace Assets.Script.Engine
                         // Outside guild warfare, team costumes are only added on low graphic
                         // quality.
                         if(Options.GraphicQuality == GraphicQualityOption.Low) {
-                            dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID);
+                            dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID).ToArray();
                             foreach(DummyItem costumeItem in dummyItems) {
                                 if(costumeItem == null) {
                                     continue;

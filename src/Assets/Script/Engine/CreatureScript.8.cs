@@ -752,7 +752,7 @@ namespace Assets.Script.Engine
                 return;
             }
 
-            m_giveBirthScript.GiveBirth(childNetID, childIndex);
+            m_giveBirthScript.GiveBirth(childNetID, childIndex, false);
         }
 
         public void AutoGoTo(NetID netID, Vector3 position, bool showIndicator = true)

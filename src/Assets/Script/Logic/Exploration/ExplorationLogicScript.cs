@@ -572,7 +572,7 @@ namespace Assets.Script.Logic.Exploration
                 }
                 else
                 {
-                    Engine.Engine.Instance.UIContainer.CreateNoticeDialog(UIStringDatas.StringData.Notice, UIStringDatas.StringData.Confirm, UIStringDatas.StringData.PartyConditionFailed, () => { Engine.Engine.Instance.LoadPeaceLevel("Party_Camp"); });
+                    Engine.Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.PartyConditionFailed), () => { Engine.Engine.Instance.LoadPeaceLevel("Party_Camp"); });
                 }
             }));
         }
@@ -774,7 +774,7 @@ namespace Assets.Script.Logic.Exploration
             }
             else if (result == MultiBattleResult.Cancel)
             {
-                m_attachComponent.CreateNoticeDialog(UIStringDatas.StringData.Notice, UIStringDatas.StringData.Confirm, UIStringDatas.StringData.MatchCancel, OnExit);
+                m_attachComponent.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.MatchCancel), OnExit);
                 brt = BattleResultType.Fail;
             }
 
