@@ -6,6 +6,7 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Challenge stage list that builds one renderer per Defence-type map and shows the player's

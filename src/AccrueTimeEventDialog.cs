@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// 시간 누적 이벤트 팝업

@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// 시간 누적 이벤트 리스트 렌더러

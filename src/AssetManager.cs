@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using Engine = Assets.Script.Engine.Engine;
 using Object = UnityEngine.Object;
+using ResourceProcessScript;
 
 /// <summary>
 /// Reference-counts loaded assets by bundle and path; when the count reaches zero the asset is

@@ -1,6 +1,7 @@
 using System;
 using Assets.Script.Engine.Effect;
 using UnityEngine;
+using ResourceProcessScript;
 
 public class AsyncEffectHandle : EffectHandle
 {

@@ -12,6 +12,7 @@ using Assets.Script;
 using Assets.Script.Engine;
 using ServerLibrary;
 using ElementalType = ServerLibrary.Packets.ElementalType;
+using Assets.Script.Common;
 
 public class AsyncPVPDialog : DialogComponent
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public class AttendEventDialog : DialogComponent
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public class AttendNewUserEventDialog : DialogComponent
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Assets.Script.Common;
 
 /// <summary>
 /// 구매 출석 UI.

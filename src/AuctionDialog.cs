@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Assets.Script.Common;
 
 public class AuctionDialog : DialogComponent
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class BattleResultArea : MonoBehaviour
 {

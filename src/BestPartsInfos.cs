@@ -1,5 +1,7 @@
 using System;
 using Assets.Script.Engine;
+using Assets.Script.Common;
+using ResourceProcessScript;
 
 /// <summary>
 /// 全身パーツの実供養示差情報

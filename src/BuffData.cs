@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Table definition of one buff kind. The level entries run from level 1 upward.

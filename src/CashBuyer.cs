@@ -6,6 +6,7 @@ using Assets.Script;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Singleton that runs a store purchase through the game server. It sends a start packet, calls the

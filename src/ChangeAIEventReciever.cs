@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class ChangeAIEventReciever : AbstractTriggerEventReceiver {
 	public int m_aiTableID;

@@ -5,6 +5,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class ClientNetwork : INetwork, ISocketController
 {

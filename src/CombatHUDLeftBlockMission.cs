@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 using Assets.Script;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Left HUD block that lists the stage's mission goals, one row per mission, and ticks each row

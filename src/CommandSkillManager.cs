@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Keeps the command skill button open for a limited time unless an always-usable mode keeps it on.

@@ -8,6 +8,7 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using UnityEngine;
 using PlatformID = ServerLibrary.Packets.PlatformID;
+using Assets.Script.Common;
 
 /// <summary>
 /// Slide-out menu bar shown in town. Toggling the grip slides the button grid in or out. Build it

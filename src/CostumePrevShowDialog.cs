@@ -5,6 +5,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using ResourceProcessScript;
 
 /// <summary>
 /// Shop dialog that dresses a copy of the player's character in one costume package at a time;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class CreateCharacterRenderer : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Assets.Script.Common;
 
 // ReSharper disable once CheckNamespace
 public class CreateRoomDialog : DialogComponent

@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 public static class CreatureStateTypeHelper
 {
 	/// <summary>

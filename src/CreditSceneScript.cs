@@ -1,6 +1,7 @@
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Credits scene. It registers as the village-server observer in camp state and ignores enter

@@ -11,6 +11,7 @@ using UnityEngine;
 
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public class CustomerInquiryDialog : DialogComponent
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog listing the difficulty levels of one day dungeon; SetData must run before any level

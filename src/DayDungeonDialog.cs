@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Detail dialog for one weekday dungeon level: tabs per weekday, recommended stats, bless buffs

@@ -4,6 +4,7 @@ using ServerLibrary;
 using System.Collections.Generic;
 using System;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Entry screen for the daily gold dungeon (WeekdayType.Everyday) and the current weekday dungeon;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
+using ServerLibrary;
 
 /// <summary>
 /// Tracks characters sent on dispatch maps, keyed by map, and sends the dispatch requests one at a

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Rewards for one map, with one reward list per creature count. Finish gems are appended in row

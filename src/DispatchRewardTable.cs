@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Rows that share a Map_ID merge into one DispatchRewardInfo, one row per creature count.

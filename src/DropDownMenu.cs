@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using EnumDefinition;
+using Assets.Script.Common;
 
 public class DropDownMenu : MonoBehaviour
 {

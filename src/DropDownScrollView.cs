@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using EnumDefinition;
+using Assets.Script.Common;
 
 public class DropDownScrollView : MonoBehaviour
 {

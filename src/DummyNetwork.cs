@@ -5,6 +5,7 @@ using ServerLibrary.Packets.GuildBattle;
 using ServerLibrary.Packets.GuildWarfare;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Offline INetwork. Send queues canned replies for the client to pull later through

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ServerLibrary;
+using Assets.Script.Common;
 
 /// <summary>
 /// Fills one reward row from gacha data, a reward type with an amount, or a product id with a

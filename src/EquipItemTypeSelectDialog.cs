@@ -1,6 +1,7 @@
 using UnityEngine;
 using ServerLibrary;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Lets the player pick one of five equipment slots for a mileage reward and reports the choice

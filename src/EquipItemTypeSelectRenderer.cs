@@ -1,5 +1,7 @@
 using UnityEngine;
 using ServerLibrary;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// One selectable equipment slot; its icon name is prefix + grade text + m_number.

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ResourceProcessScript;
 
 /// <summary>
 /// プレイヤー装備モデル

@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 /// <summary>
 /// Immutable reward entry: product type, amount, and display text.
 /// </summary>

@@ -1,6 +1,8 @@
 using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows or hides m_eventBadge depending on whether any listed server event is active, and fills

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Fires its sockets once every named event has arrived at least once, in any order.

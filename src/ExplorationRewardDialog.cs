@@ -1,6 +1,7 @@
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog listing the reward for a total or a fast exploration, with one reward item per SetData

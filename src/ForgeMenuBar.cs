@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Tab bar of the forge dialog. It shows only the actions that suit the chosen item, greys out the

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script;
 
 /// <summary>
 /// Lists friends for co-op play and reports the start button through OnStart.

@@ -5,6 +5,7 @@ using System;
 using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 
 /// <summary>

@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// One face-down card in the prize-pick dialog; it reports its own slot index back through the

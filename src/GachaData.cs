@@ -1,5 +1,6 @@
 using Assets.Script;
 using UnityEngine;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Plain holder for one gacha result item.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Treasure box that opens once when the local player walks into it, and while closed pulls nearby

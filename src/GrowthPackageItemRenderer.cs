@@ -1,6 +1,7 @@
 using ServerLibrary.Packets;
 using System;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Renders one growth-package level row; SetData must run before a click so the stored index

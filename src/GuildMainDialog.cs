@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Base for the guild screen; it stays hidden until both the guild info and the war base info

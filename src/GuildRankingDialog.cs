@@ -7,6 +7,7 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog that ranks the player's guild members by total or weekly contribution, shows the player's

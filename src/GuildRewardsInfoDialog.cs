@@ -2,6 +2,7 @@ using System.Collections;using System.Collections.Generic;using UnityEngine;usin
 using System;
 using Assets.Script;
 using ServerLibrary.Packets.Guild;
+using Assets.Script.Common;
 
 
 public class GuildRewardsInfoDialog : DialogComponent

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Assets.Script;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class GuildTerritoryTaxRenderer : MonoBehaviour 
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Popup where a guild member spends gold or gems on one guild warfare skill; the cost labels

@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 /// <summary>
 /// Shows a short timed notice about an active hall of fame blessing buff, once per
 /// IsShowHalidomInfo flag.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Help screen with a topic menu on the left and the selected topic's text on the right.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// One help menu button; a main button owns its sub-menu buttons, which are instances of the same

@@ -1,6 +1,7 @@
 using System;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows the result of changing one item: a total value change (type 0), a single option change

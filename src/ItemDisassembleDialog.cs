@@ -2,6 +2,7 @@ using System;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Asks the player to break down or sell one item and lists the materials a breakdown would give.

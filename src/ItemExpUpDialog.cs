@@ -3,6 +3,7 @@ using System.Collections;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows how much experience an item or pet gained and animates the bar from the old to the new

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Breaks down many items of one tab at once, chosen by grade toggles and a level limit from the

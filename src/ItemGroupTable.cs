@@ -2,6 +2,7 @@ using System.IO;
 using System.Collections.Generic;
 
 using Assets.Script;
+using Assets.Script.Common;
 
 /// <summary>
 /// Static table from item group ID to one int per class, loaded from CSV and shared process-wide.

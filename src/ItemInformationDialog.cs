@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine.Option;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class ItemInformationDialog : DialogComponent
 {

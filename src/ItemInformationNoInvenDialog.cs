@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Item 설명 Dialog -> 인벤 상황이 아닐때

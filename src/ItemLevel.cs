@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Key for the enhancement table. Equality and hashing use only RegionID and ItemLevel, so two rows

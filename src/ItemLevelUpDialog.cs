@@ -5,6 +5,7 @@ using Assets.Script;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 {

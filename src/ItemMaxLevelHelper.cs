@@ -1,4 +1,6 @@
 using ServerLibrary.Packets;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public static class ItemMaxLevelHelper
 {

@@ -4,6 +4,7 @@ using Assets.Script;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows up to m_targetContainer.Length bought items, one per container, with grade effects once

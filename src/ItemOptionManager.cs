@@ -4,6 +4,7 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 
 using System;
+using Assets.Script.Common;
 
 /// <summary>
 /// Tracks the stat handles each equipped slot adds to the creature so they can be undone per slot.

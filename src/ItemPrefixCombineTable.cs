@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Key made of the prefix index and the number of items in the set.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public struct ProduceMaterialData
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows a received reward (draw result, package item or currency) and runs the stored callbacks

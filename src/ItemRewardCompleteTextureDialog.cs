@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Same flow as ItemRewardCompleteDialog, but package items use their plain name, the purchase

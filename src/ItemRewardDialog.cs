@@ -1,6 +1,7 @@
 using Assets.Script;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows a guild territory's tax rewards and claims them from the server.

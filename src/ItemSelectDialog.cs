@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Lets the player pick one accessory or rune from a mailed selection ticket and sends that choice

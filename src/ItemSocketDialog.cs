@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// 소켓 이벤트 알림창.

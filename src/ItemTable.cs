@@ -5,6 +5,7 @@ using Assets.Script.Common;
 using Assets.Script.Engine.Effect;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Static lookup of item rows keyed by ItemTableID, filled by Load and emptied by Clear; the string

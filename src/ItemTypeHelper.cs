@@ -1,5 +1,6 @@
 using System;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public static class ItemTypeHelper
 {

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class ItemUpgradeDialog : MaterialScrollView, ForgeLinker
 {

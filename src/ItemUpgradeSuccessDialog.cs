@@ -4,6 +4,8 @@ using System.Collections;
 using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Upgrade result dialog: shows the old value with its change, any added sockets and options, and

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using Assets.Script.Engine;
 
 public class JumpStartTriggerScript : MonoBehaviour {
     public Transform m_destination;

@@ -7,6 +7,7 @@ using ServerLibrary.Packets.KingdomStone;
 using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for one kingdom stone with two modes picked in SetData. Create mode fills five gear slots

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Ten optional level/package pairs per row.

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Queued loot notices. Each entry shows for m_displayTime seconds of unscaled time, items before

@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Rerolls an item's magic option set with a chosen material, sends the request to the game server

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// 우편함 오픈시 해당 카테고리 하나를 자동으로 클릭하고 넘어간다. 

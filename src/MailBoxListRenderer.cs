@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// One row of the mailbox list; shows a single mail's reward and expiry countdown, and hands the

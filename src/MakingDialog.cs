@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Assets.Script.Common;
 
 /// <summary>
 /// Crafting window whose tabs each show a legend, heaven or stack-item crafting panel, with a goods

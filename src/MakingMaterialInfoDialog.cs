@@ -3,6 +3,7 @@ using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// 제작 재료 설정 화면

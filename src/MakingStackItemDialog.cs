@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Crafting dialog for stackable-material recipes of one ProducedType: lists recipes, shows

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// One recipe row in the crafting list: shows the reward slot, title, owned count and a makeable

@@ -1,5 +1,6 @@
 using Assets.Script.Engine;
 using UnityEngine;
+using ResourceProcessScript;
 
 public class ManualEffectHandle
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Text;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Board dialog for one event: a single position counter drives the highlighted square, the number

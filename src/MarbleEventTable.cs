@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Static per-board tables loaded from CSV, keyed by the BoardID column; every row adds to its

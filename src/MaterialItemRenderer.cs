@@ -2,6 +2,7 @@ using System;
 using ServerLibrary.Packets;
 using System.Linq;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// 재료 템 을 표시하는 클래스 입니다.

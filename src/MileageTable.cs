@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Assets.Script.Common;
 
 /// <summary>
 /// 마일리지 테이블 파서

@@ -1,6 +1,7 @@
 using System;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class MissionListRenderer : MonoBehaviour
 {

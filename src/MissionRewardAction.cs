@@ -7,6 +7,7 @@ using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
 using Engine = Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Claims a mission reward and applies the new totals. It then shows one notice per non-zero reward

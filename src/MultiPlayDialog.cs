@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Lobby dialog for group battles. Slot 0 of m_renderers is always the local player and slots 1..

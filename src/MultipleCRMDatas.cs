@@ -1,4 +1,5 @@
 using UnityEngine;
+using ServerLibrary.Packets;
 
 /// <summary>
 /// Binds shop items to buy buttons, stack labels and preview buttons by the same index.

@@ -1,5 +1,6 @@
 using Assets.Script.Common;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Shows shop promotion dialogs one after another, skipping those already shown this session or

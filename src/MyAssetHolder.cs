@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Script;
 using Assets.Script.Engine;
 using UnityEngine;
+using ResourceProcessScript;
 
 /// <summary>
 /// Keeps the local player's class-default assets (animator, motion effect, motion sound, camera

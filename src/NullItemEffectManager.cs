@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Do-nothing implementation of IItemEffectManager, for callers that need one but should show no

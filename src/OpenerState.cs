@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 /// <summary>
 /// Opens the dialogs queued in villageDialogOpener, then ends the chain.
 /// </summary>

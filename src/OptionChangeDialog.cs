@@ -5,6 +5,7 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for re-rolling one option of an item: the player picks a material and one open option

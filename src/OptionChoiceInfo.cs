@@ -1,3 +1,5 @@
+using Assets.Script.Common;
+using Assets.Script.Engine;
 /// <summary>
 /// Allowed option prefix types for one item type, grade and region combination.
 /// </summary>

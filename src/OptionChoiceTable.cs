@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Option choice rows. Members are static and Load is called directly; no component instance is

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class OptionDescriptionTable
 {

@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using Assets.Script.Common;
 
 /// <summary>
 /// Confirmation dialog for refreshing all options. It shows the gem cost and cycles preview names

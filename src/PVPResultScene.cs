@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class PVPResultScene : MonoBehaviour
 {

@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 /// <summary>
 /// One reward in a package: a product type and an amount.
 /// </summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Assets.Script.Common;
 
 /// <summary>
 /// Package reward rows. Each row has Count pairs of Product_Type_N and Value_N columns, with N

@@ -1,4 +1,5 @@
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Package item row. The display strings are stored as indexes into the shared arrays on

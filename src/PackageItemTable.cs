@@ -1,5 +1,6 @@
 using System.IO;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Package item rows keyed by Id. The four display text columns are kept in shared arrays that

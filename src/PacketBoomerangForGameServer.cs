@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using Message;
 using ServerLibrary;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Sends one request to the game server and waits for its reply, stepping through states that

@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using Message;
 using ServerLibrary;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Request and reply on a given socket with no reconnect: a dead socket or a silent server ends the

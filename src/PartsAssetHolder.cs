@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using PartsUtil = EquipmentScript.PartsUtil;
+using ResourceProcessScript;
 
 /// <summary>
 /// Holds cloned or freshly requested handles for six equipment slots, one Parts per slot.

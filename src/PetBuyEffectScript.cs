@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Plays the buy animation and calls back after the current state's length.

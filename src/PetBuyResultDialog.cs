@@ -1,6 +1,7 @@
 using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows a bought pet after the buy effect ends and can offer a repeat purchase through the retry

@@ -4,6 +4,7 @@ using Assets.Script;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for evolving the pet passed to SetData by consuming one material pet picked from a
@@ -245,7 +246,7 @@ public class PetEvolveDialog : DialogComponent, ForgeLinker
         }
         else if (m_shopButton.gameObject == button)
         {
-            Engine.Engine.Instance.UIContainer.CreateShopDialog(ShopType.Enchant);
+            Engine.Engine.Instance.UIContainer.CreateShopDialog(ShopType.Enchant, 0, null);
         }
         else if (m_upgradeStepButton.gameObject == button)
         {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine.Pet;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows the evolved pet after a result effect: grade before and after, model, socket count and

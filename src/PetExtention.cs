@@ -1,4 +1,5 @@
 using System;
+using Assets.Script.Common;
 
 /// <summary>
 /// Pet data: type, gacha table id and in-game model name. It is set only through the constructor.

@@ -2,6 +2,7 @@ using ServerLibrary.Packets;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Pet grade table: the upgrade exp each grade needs.

@@ -1,5 +1,7 @@
 using UnityEngine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class PetInfoWnd : MonoBehaviour
 {

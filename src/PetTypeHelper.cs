@@ -1,4 +1,5 @@
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public static class PetTypeHelper
 {

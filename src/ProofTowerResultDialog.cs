@@ -5,6 +5,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Script.Engine;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Result screen for one tower floor. SetData must run before any button is used, because the

@@ -4,6 +4,8 @@ using System.Text;
 using UnityEngine;
 using Assets.Script.Engine;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
+using ServerLibrary.Packets;
 
 /// <summary>
 /// Picks a support class for the main character and shows the buff the pair gives. The choice

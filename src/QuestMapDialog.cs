@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Engine = Assets.Script.Engine.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Chapter map of the current display type and level. There is one button per chapter, placed at

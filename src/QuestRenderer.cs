@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Engine = Assets.Script.Engine.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// One quest row in the chapter dialog. questID and questState keep the data last drawn, so the

@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 /// <summary>
 /// One help question row: text, help type, sub type and text type.
 /// </summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Assets.Script.Common;
 
 /// <summary>
 /// Static table of help and FAQ rows grouped by HelpType, in file order; every lookup but

@@ -1,6 +1,7 @@
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 public class RaidRewardRenderer : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using System;
 using Assets.Script;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class RankingListDialog : DialogComponent
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 /// <summary>
 /// Fills one ranking row from a CharacterData and routes its two buttons: the visit button to the

@@ -2,6 +2,7 @@ using System;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Popup for claiming rest experience for free, or multiplied by gold (x2) or gems (x4); at max

@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class RewardItemRenderer : MonoBehaviour
 {

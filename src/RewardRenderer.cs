@@ -1,4 +1,6 @@
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Reward tile whose tint and label depend on the item grade.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Option = Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for placing seal stones into a sealed book's sockets; it works in an editable mode for

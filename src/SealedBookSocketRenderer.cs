@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// One socket slot of the book: it shows the socket type icon, the equipped stone and its option,

@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 /// <summary>
 /// Requests the sequential shop popups from the owner, staying active until the owner calls back.
 /// </summary>

@@ -9,6 +9,7 @@ using System.Collections;
 using UnityEngine;
 using PlatformID = ServerLibrary.Packets.PlatformID;
 using Version = ServerLibrary.Packets.Version;
+using Assets.Script.Common;
 
 /// <summary>
 /// 게임의 서버 모듈.

@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 using System.Linq;
+using Assets.Script.Common;
 
 /// <summary>
 /// Base for shop dialogs: one purchase at a time through a locked shop id, inventory space checks,

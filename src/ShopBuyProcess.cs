@@ -5,6 +5,7 @@ using ServerLibrary.Packets.LoginServer;
 using Assets.Script;
 using Assets.Script.Engine;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Runs one purchase at a time. m_selectedShopTableID holds the item in progress, and -1 means no

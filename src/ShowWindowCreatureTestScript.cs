@@ -6,6 +6,8 @@ using ServerLibrary.Packets;
 using Assets.Script;
 using Assets.Script.Engine;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
+using ResourceProcessScript;
 
 /// <summary>
 /// 쇼윈도우에 표시될 캐릭터를 테스트하기 위한 테스트 스크립트.

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 #region SKILL
 public class SkillDialog : DialogComponent {

@@ -3,6 +3,7 @@ using ServerLibrary.Packets;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// One skill tree cell. It holds the ordered grown IDs for the slot's ranks, and m_nextCursor

@@ -8,6 +8,7 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 
 using UnityEngine;
+using Assets.Script.Common;
 
 public class StackItemChangeDialog : MaterialScrollView, ForgeLinker
 {

@@ -1,4 +1,6 @@
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Immutable row of the stack item table. The option and limit objects are resolved when it is

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Static lookup for stackable items keyed by StackItemTableID; ids must be unique across the file.

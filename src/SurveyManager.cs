@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 /// <summary>
 /// Holds the one pending survey and sends its answers. At most one survey is offered per day of the
 /// year.

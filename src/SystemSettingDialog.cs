@@ -4,6 +4,7 @@ using Assets.Script.Engine;
 using Assets.Script;
 using Assets.Script.SocialPlatform;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 public class SystemSettingDialog : DialogComponent
 {
     [SerializeField]

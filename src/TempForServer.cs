@@ -1,6 +1,7 @@
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 #region TestData
 public class TestData

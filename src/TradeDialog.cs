@@ -4,6 +4,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Lists the trade offers of the first open trade event, one row per offer, plus the coin balance

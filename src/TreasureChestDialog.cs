@@ -5,6 +5,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Treasure chest screen: up to 5 chests in the inventory and 3 opening slots. Server requests go

@@ -6,6 +6,7 @@ using System.Linq;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Tracks the player's position in the guide table: the current guide index plus the queue of its

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 
 public class UIDefines
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Script.Engine;
+using Assets.Script;
 
 
 public class UIEventReceiver : AbstractTriggerEventReceiver

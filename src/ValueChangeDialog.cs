@@ -4,6 +4,7 @@ using UnityEngine;
 
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog that re-rolls one equipment item's value, paid for with either one material stack item or

@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 public class VillageServerConnectorScript : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using Assets.Script;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.UIComponent;
 
 /// <summary>
 /// Lobby and guild-hall top bar: character icon, level, experience gauge, element sprite and a row

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows the world map "new" badge when a mode is unlocked but its badge has not been marked.

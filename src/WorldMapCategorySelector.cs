@@ -4,6 +4,7 @@ using UnityEngine;
 
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 public class WorldMapCategorySelector
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using Assets.Script.Common;
 /// <summary>
 /// Dialog listing the three world map categories for the level picked in the level toggle.
 /// </summary>

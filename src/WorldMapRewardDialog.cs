@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Shows the three star rewards for worldMapCategory and the clear conditions per map type.

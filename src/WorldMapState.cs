@@ -1,4 +1,5 @@
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 /// <summary>
 /// Opens a stage that was reserved for the village arrival, then passes straight to the quest

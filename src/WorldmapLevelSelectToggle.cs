@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Assets.Script.Common;
 
 public class WorldmapLevelSelectToggle : MonoBehaviour {
 	[SerializeField]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using ServerLibrary.Packets;
+using Assets.Script.Engine;
 
 
 public class SkillMasteryAbilityInfo

@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Engine.Option;
 
 namespace CreatureStates
 {

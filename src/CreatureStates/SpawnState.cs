@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using Engine = Assets.Script.Engine;
 using System;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 namespace CreatureStates
 {

@@ -2,6 +2,7 @@ using System.Linq;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Engine;
 
 namespace Assets.Script
 {

@@ -5,6 +5,7 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Hp = ServerLibrary.Packets.Hp;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

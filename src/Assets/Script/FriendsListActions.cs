@@ -556,7 +556,7 @@ namespace Assets.Script
         /// </summary>
         private void DisableDimmer()
         {
-            UISprite dimmer = Engine.Engine.Instance.UIContainer.GetDimmer;
+            Dimmer dimmer = Engine.Engine.Instance.UIContainer.GetDimmer;
             if (dimmer != null)
             {
                 dimmer.gameObject.SetActive(false);

@@ -7,6 +7,8 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.GuildBattle;
 using UnityEngine;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 
 namespace Assets.Script

@@ -2,6 +2,7 @@ using System.Collections;
 using Assets.Script.Engine;
 using ServerLibrary.Packets.InfinityTower;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

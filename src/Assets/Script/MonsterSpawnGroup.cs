@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

@@ -3,6 +3,8 @@ using System;
 using UnityEngine;
 
 using ServerLibrary.Packets;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 
 namespace Assets.Script
 {

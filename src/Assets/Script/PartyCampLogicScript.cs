@@ -2,6 +2,8 @@ using UnityEngine;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using ServerLibrary;
+using Assets.Script.Common;
+using ResourceProcessScript;
 
 namespace Assets.Script
 {

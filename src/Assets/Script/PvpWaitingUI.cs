@@ -5,6 +5,7 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
+using Assets.Script.Common;
 
 namespace Assets.Script 
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 
 using Assets.Script.Engine;
 using Assets.Script.Logic.EventReceiver;
+using Assets.Script.Common;
 
 
 namespace Assets.Script

@@ -1,3 +1,4 @@
+using Assets.Script.Common;
 namespace Assets.Script
 {
     using System.Collections;

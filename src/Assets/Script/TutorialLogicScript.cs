@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using System.Collections.Generic;
 using UnityEngine;
+using ResourceProcessScript;
 
 namespace Assets.Script
 {

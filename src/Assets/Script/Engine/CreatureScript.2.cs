@@ -4,6 +4,7 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using System;
 using UnityEngine;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

@@ -17,6 +17,7 @@ using ServerLibrary.Packets.Guild;
 using System.Xml.Linq;
 
 using Component = Assets.Script.Common.Component;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 namespace Assets.Script.Engine
 {

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using Assets.Script.Common;
 
 namespace Assets.Script.Engine
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script.Engine
 {

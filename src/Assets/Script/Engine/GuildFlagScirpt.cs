@@ -1,6 +1,7 @@
 using UnityEngine;
 using ServerLibrary.Packets.Guild;
 using System;
+using ResourceProcessScript;
 
 namespace Assets.Script.Engine
 {

@@ -1,3 +1,4 @@
+using Assets.Script.UIComponent;
 namespace Assets.Script.Engine {
   /// <summary>
   /// Server reporting plus HUD icons; icon calls affect only the local player's creature.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ServerLibrary.Packets;
+using Assets.Script.Common;
 
 namespace Assets.Script.SocialPlatform
 {

@@ -1,4 +1,5 @@
 using System;
+using Assets.Script.Common;
 
 namespace Assets.Script.Engine.AI
 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script.Engine.AI
 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CreatureStates;
 
 
 namespace Assets.Script.Engine.CreatureStates {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine.Effect;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script.Engine.Deals
 {

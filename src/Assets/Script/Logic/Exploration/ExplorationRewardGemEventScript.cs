@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script.Logic.Exploration
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Engine;
 
 namespace Assets.Script.Logic.Exploration
 {

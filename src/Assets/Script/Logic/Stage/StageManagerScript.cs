@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 namespace Assets.Script.Logic.Stage
 {
