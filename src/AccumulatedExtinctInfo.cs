@@ -1,5 +1,7 @@
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Records an accumulated purchase count, together with its product type and value.
 /// </summary>

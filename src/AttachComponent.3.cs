@@ -4,6 +4,8 @@ using Facebook;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 /*
 이클래스는 항상 붙어 있는 Component 이므로 UIRoot 에 위치하며 공통으로 사용하는 리소스를 보유하고 동적 생성을 담당합니다. 
 */

@@ -14,6 +14,9 @@ using Vector3 = UnityEngine.Vector3;
 using Quaternion = UnityEngine.Quaternion;
 using Color = UnityEngine.Color;
 
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 public partial class AttachComponent : MonoBehaviour
 {
     #region ItemChangeResultDialog

@@ -4,6 +4,8 @@ using ServerLibrary.Packets.Guild;
 using System;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public partial class AttachComponent : MonoBehaviour
 {
 

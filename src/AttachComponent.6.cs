@@ -1,6 +1,8 @@
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public partial class AttachComponent : MonoBehaviour
 {
     /// <summary>

@@ -5,6 +5,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 public class CampFireHUDScene : HUDScene
 {
     public VillageTypeTopGoodsBar m_topgoodsBarPrefab;

@@ -9,6 +9,8 @@ using System.Xml.Serialization;
 using SampleClassLibrary;
 using Assets.Script;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Character select screen: shows one hero slot's class, skills and level, then starts the game for
 /// an existing hero or opens the create dialog for an empty slot. The per-class tables built in

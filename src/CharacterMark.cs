@@ -3,6 +3,8 @@ using UnityEngine;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 
+using Assets.Script.Engine;
+
 /// <summary>
 /// Overhead marker for one character: name, title, guild emblem, HP and shield bars, elemental
 /// icon, and a separately owned off-screen direction indicator.

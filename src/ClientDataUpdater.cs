@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Applies what a ClientUpdater packet reports to the client's own records: gold, gems and other
 /// money, items and stacks in the bag, map clears, treasure boxes, mail, the player's exp and

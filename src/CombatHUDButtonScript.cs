@@ -7,6 +7,7 @@ using Assets.Script.Engine.Option;
 using Assets.Script.Logic.Exploration;
 using ServerLibrary.Packets;
 using UnityEngine;
+using Assets.Script.Common;
 
 #endregion
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Assets.Script;
+using Assets.Script.UIComponent;
 using static Assets.Script.BattleLogicScript;
 using Assets.Script.Logic.Exploration;
 

@@ -6,6 +6,8 @@ using Assets.Script.Logic.Exploration;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class CombatHUDTopBlock : MonoBehaviour
 {
     [Header("Tag Info")]

@@ -6,6 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Dialog for picking a dispatch map and up to three heroes, then starting, cancelling, finishing
 /// early with gems, or collecting the result. UI state is rebuilt from DispatchManager through

@@ -5,6 +5,8 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Elemental;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class ElementalUpgradeDialog : DialogComponent
 {
 	/// <summary>

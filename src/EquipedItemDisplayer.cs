@@ -4,6 +4,8 @@ using UnityEngine;
 using EnumDefinition;
 using System;
 
+using Assets.Script.Common;
+
 public class EquipedItemDisplayer : MonoBehaviour
 {
     [SerializeField] ObjectInstantiator[] _equipedSlotInstantiators;

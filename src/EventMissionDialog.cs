@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Event mission screen: lists Jermi_Event missions sorted by state, and shows Jermi_Event_Total
 /// entries as cumulative clear-count rewards on a gauge. Data comes from MissionTable after a

@@ -1,6 +1,9 @@
 using UnityEngine;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 /// <summary>
 /// One row of the reward popup: mission name, reward grade, amount and icon.
 /// </summary>

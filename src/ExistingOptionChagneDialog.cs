@@ -3,6 +3,8 @@ using Assets.Script.Engine;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class ExistingOptionChagneDialog : DialogComponent, ForgeLinker
 {
     public UILabel m_titleLabel;

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Lists one exploration entry per map category and asks the server for the damage score and daily
 /// tickets shown in the detail dialog.

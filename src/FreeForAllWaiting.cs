@@ -5,6 +5,8 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using System;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Matchmaking waiting screen that shows the player's character through its own show-window camera
 /// and runs the start countdown.

@@ -5,6 +5,8 @@ using System;
 using System.Linq;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class GoldDungeonDialog : DialogComponent 
 {
     public TopGoodsBar topGoodsBarPrefab;

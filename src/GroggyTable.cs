@@ -1,3 +1,4 @@
+using Assets.Script.Engine;
 
 /// <summary>
 /// Stun chance per creature type, indexed as in the column comment. Skill or normal attack and down

@@ -3,6 +3,8 @@ using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public class GuildFlagDialog : DialogComponent
 {
 	public enum GUILD_FLAG_CHANGE_TYPE

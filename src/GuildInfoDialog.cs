@@ -7,6 +7,8 @@ using UnityEngine;
 using Assets.Script;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public class GuildInfoDialog : DialogComponent
 {
 	#region Enums

@@ -2,6 +2,8 @@ using Assets.Script.Engine;
 using UnityEngine;
 using System;
 
+using Assets.Script.Common;
+
 public class GuildListDialog : DialogComponent
 {
     public TopGoodsBar m_topGoodsBarPrefab;

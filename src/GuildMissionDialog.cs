@@ -5,6 +5,8 @@ using System.Collections;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Guild mission dialog with tabs for personal, cooperation and optional weekly missions; each list
 /// is sorted and rewards show tooltips.

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 public class GuildTerritoryInfo
 {
     public int m_id;

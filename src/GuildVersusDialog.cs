@@ -9,6 +9,8 @@ using ServerLibrary.Packets.GuildBattle;
 using Assets.Script;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public class GuildVersusDialog : DialogComponent
 {
 	[Header("-길드대전")]

@@ -7,6 +7,8 @@ using ServerLibrary.Packets.Guild;
 using Assets.Script.Engine;
 using ServerLibrary.Packets.GuildWarfare;
 
+using Assets.Script.Common;
+
 public class GuildWarFareApplyDialog : DialogComponent
 {
     #region Serialize

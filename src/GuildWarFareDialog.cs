@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class GuildWarFareDialog : DialogComponent
 {
 	[Header("[Top Goood Bar]")]

@@ -316,8 +316,8 @@ public class HpPotionUpgradeDialog : DialogComponent
 
             InventoryManager inventoryManager = Engine.Instance.InventoryManager;
             // The inventory and gold take the totals sent by the server.
-            inventoryManager.RefreshStackItem(packet.MaterialInfos[0].StackItemTableID, packet.MaterialInfos[0].Count);
-            inventoryManager.RefreshStackItem(packet.StackInventoryItems[0].StackItemTableID, packet.StackInventoryItems[0].Count);
+            inventoryManager.RefreshStackItem(packet.MaterialInfos[0].StackItemTableID, packet.MaterialInfos[0].Count, packet.MaterialInfos[0].RemainSec);
+            inventoryManager.RefreshStackItem(packet.StackInventoryItems[0].StackItemTableID, packet.StackInventoryItems[0].Count, packet.StackInventoryItems[0].RemainSec);
             inventoryManager.CurrentGold = packet.Gold;
         }
     }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Engine;
 
+using ResourceProcessScript;
+
 /// <summary>
 /// Plays a prefab cutscene over the UI, fades game audio out while it runs and back in after, and
 /// fires end or break sockets when it finishes.

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 
+using Assets.Script.Common;
+
 public class InfinityTowerChoiceDialog : DialogComponent
 {
     public TopGoodsBar m_topGoodsBarPrefeb;  // TopGoodsBar 프리펩

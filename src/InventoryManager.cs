@@ -11,6 +11,9 @@ using System.Collections;
 using Assets.Script;
 using Object = System.Object;
 
+using Assets.Script.Common;
+using ResourceProcessScript;
+
 /// <summary>
 /// Client-side inventory state: bag items, pets (kept in a separate list), stack items, equipped
 /// gear by EquipIndex, potions and currencies. Mutations set m_dirtyFlag, and UpdateFlag turns that

@@ -6,6 +6,8 @@ using UnityEngine;
 
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public class InventoryRenderer : MonoBehaviour
 {
     [HeaderAttribute("봉인석진화 제작하는데 필요한 최소 갯수")]

@@ -3,6 +3,8 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// 인벤토리 스크롤뷰 탭버튼 처리
 /// </summary>

@@ -9,6 +9,8 @@ using Assets.Script;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 
+using Assets.Script.Common;
+
 public class InventoryWindow : InventoryScrollView
 {
     public GameObject m_showWindowCameraPrefab;

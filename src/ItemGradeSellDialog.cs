@@ -4,6 +4,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class ItemGradeSellDialog : DialogComponent
 {
     #region Member...

@@ -3,6 +3,8 @@ using Assets.Script;
 using Assets.Script.Engine;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Lists reward items on a grid, each with a colour-coded grade label; the grid is cleared and
 /// refilled on every SetData call.

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public class MakingLegendItemDialog : MonoBehaviour 
 {
 	// ============================ ENUMS             ============================

@@ -9,6 +9,8 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Static lookup of every map row loaded from the CSV, keyed by MapID and grouped by category key.
 /// Load must run before any lookup; Clear empties it all.

@@ -9,6 +9,8 @@ using ServerLibrary.Packets.InfinityTower;
 using ServerLibrary.Packets.KingdomStone;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Dialog with four tabs in a fixed order: 0 diary achievements, 1 titles, 2 royal rank, 3 kingdom
 /// stones. OnChangeTab, OnButtonClick and the m_newIconSprites indices all rely on this order, so

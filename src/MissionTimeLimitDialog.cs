@@ -6,6 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class MissionTimeLimitDialog : DialogComponent
 {
     public MissionListRenderer MissionListRenderer;   //퀘스트 랜더러

@@ -4,6 +4,8 @@ using System;
 using UnityEngine;
 using ServerLibrary;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Generic confirm/cancel prompt; an optional countdown confirms it automatically and an optional
 /// item reopens its level-up dialog on close.

@@ -4,6 +4,8 @@ using UnityEngine;
 using Assets.Script.Engine;
 using System.Collections;
 
+using ServerLibrary.Packets;
+
 public class PartyPopupDialog : DialogComponent
 {
     #region Field

@@ -3,6 +3,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class PetInformationDialog : DialogComponent
 {
     [System.Serializable]

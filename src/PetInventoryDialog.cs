@@ -7,6 +7,8 @@ using Assets.Script.Engine.Pet;
 
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 public class PetInventoryDialog : DialogComponent
 {
     public enum ECategory

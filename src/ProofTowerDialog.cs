@@ -6,6 +6,8 @@ using System.Text;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 
+using Assets.Script.Common;
+
 public class ProofTowerDialog : DialogComponent
 {
 	private const float MAX_COUNTDOWN_TIME = 5.0f;

@@ -3,6 +3,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using System;
 
+using Assets.Script.Common;
+
 public class QuestBarRenderer : MonoBehaviour 
 {
     public UILabel titleLabel;

@@ -6,6 +6,8 @@ using UnityEngine;
 using Message = ServerLibrary.Packets.Message;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Chapter dialog of the quest book. The chapter id is kept in infoID and is rebuilt in full
 /// whenever missions change while the dialog is enabled.

@@ -4,6 +4,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Engine = Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Lists the co-op raids. Entry uses a co-op ticket when one is left; otherwise it costs gems after
 /// a purchase prompt.

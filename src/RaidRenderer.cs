@@ -3,6 +3,8 @@ using UnityEngine;
 using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// One map entry in a list. A click reports the index given to SetData, not the map ID.
 /// </summary>

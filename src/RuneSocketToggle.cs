@@ -2,6 +2,8 @@ using System;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class RuneSocketToggle : MonoBehaviour
 {
 	public UITextureLoaderFromAssetBundle m_runeIcon;

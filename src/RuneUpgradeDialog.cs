@@ -5,6 +5,8 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker
 {
     public UILabel m_titleLabel;

@@ -5,6 +5,8 @@ using ServerLibrary.Packets.Guild;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Store screen for the normal, guild and black-market sections. Each section gets its own title,
 /// top bar style, banner set and tab group, and the spending gauge appears only on one tab of the

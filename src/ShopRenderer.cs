@@ -5,6 +5,8 @@ using Assets.Script.Engine;
 using System.Text;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Renders one shop entry and rebuilds its badge, limit text and button every frame, because
 /// purchase state and countdowns change while the dialog stays open.

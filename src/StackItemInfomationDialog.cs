@@ -2,6 +2,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class StackItemInfomationDialog : DialogComponent
 {
     public UILabel m_titleLabel;

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class StorageDialog : DialogComponent
 {
 	public TopGoodsBar m_topGoodsBarPrefeb;

@@ -7,6 +7,8 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class SyntheticDialog : DialogComponent, ForgeLinker
 {
 	public ForgeMenuBar m_forgeMenubarPrefab;

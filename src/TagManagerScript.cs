@@ -7,6 +7,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class TagManagerScript
 {
     public bool IsPlayerAllDie

@@ -3,6 +3,8 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine.Option;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// 명예의 전당 타이틀의 정보,달성,장착등을 제어하고 연출을 관리한다. [통합처리]
 /// </summary>

@@ -5,6 +5,8 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 public class UIUnitConverter
 {
 	public class PackageItemDisplayData

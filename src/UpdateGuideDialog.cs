@@ -4,6 +4,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
+using Assets.Script.Common;
+
 public class UpdateGuideDialog : DialogComponent
 {
     #region Editor

@@ -17,6 +17,9 @@ using UnityEngine;
 
 using SysMath = System.Math;
 
+using Assets.Script.Common;
+using ResourceProcessScript;
+
 public static class Util
 {
     public const string CASH_CURRENCY_MARK = "\\";

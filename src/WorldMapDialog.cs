@@ -3,6 +3,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 public class WorldMapDialog : DialogComponent
 {
     public WorldMapDisplayType WorldMapCategoryType{get;set;}

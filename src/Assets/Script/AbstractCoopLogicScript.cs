@@ -5,6 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+using Assets.Script.Common;
+
 namespace Assets.Script
 {
     /// <summary>

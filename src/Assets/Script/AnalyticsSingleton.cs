@@ -18,6 +18,8 @@ using com.adjust.sdk;
 using GooglePlayGames.BasicApi;
 
 
+using Assets.Script.Common;
+
 namespace Assets.Script
 {
     public class AnalyticsSingleton : SingletonMonoBehaviour<AnalyticsSingleton>

@@ -8,6 +8,8 @@ using Packets = ServerLibrary.Packets;
 using System.Collections;
 using System.Collections.Generic;
 
+using Assets.Script.Common;
+
 namespace Assets.Script
 {
     /// <summary>

@@ -6,6 +6,9 @@ using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+using ServerLibrary;
+
 namespace Assets.Script
 {
     /// <summary>

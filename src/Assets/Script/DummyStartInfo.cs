@@ -4,6 +4,9 @@ using UnityEngine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 namespace Assets.Script
 {
     [Serializable] public class DummyItem {

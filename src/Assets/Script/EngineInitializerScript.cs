@@ -2,6 +2,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+using ResourceProcessScript;
+
 namespace Assets.Script
 {
     public class EngineInitializerScript : MonoBehaviour

@@ -91,7 +91,7 @@ namespace Assets.Script
             BuffApplyer.CombinateStart();
             foreach (var info in m_buffs)
             {
-                BuffApplyer.ApplyFrom(new BuffTypeID(info.m_buffTypeID), info.m_buffLevelPerTT, info.m_buffProbabilityPerTT, info.m_buffTarget, info.m_buffTargetMask, info.m_buffRange, creature);
+                BuffApplyer.ApplyFrom(new BuffTypeID(info.m_buffTypeID), info.m_buffLevelPerTT, info.m_buffProbabilityPerTT, info.m_buffTarget, info.m_buffTargetMask, info.m_buffRange, creature, 0, false);
             }
             BuffApplyer.CombinateEnd();
         }

@@ -358,14 +358,7 @@ namespace Assets.Script
                                                    Turn.NotChange,
                                                    true,
                                                    false,
-                                                   canCancel: false,
-                                                   dirAnimation: false,
-                                                   rightHand: false,
-                                                   isLoop: true,
-                                                   noExit: true,
-                                                   noMove: true,
-                                                   noSlide: true,
-                                                   noRotationSync: false);
+                                                   isActingAnimationLoop: true);
             // All view offsets reset per class, so a new class starts unrotated and fully zoomed
             // out.
             m_rotateOffset = 0f;

@@ -1,3 +1,5 @@
+using Assets.Script.Common;
+using ResourceProcessScript;
 namespace Assets.Script
 {
      using Assets.Script.Engine;

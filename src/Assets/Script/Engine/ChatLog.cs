@@ -4,6 +4,8 @@ using System.Linq;
 using UnityEngine;
 using ServerLibrary.Packets;
 
+using Assets.Script.Common;
+
 namespace Assets.Script.Engine
 {
     /// <summary>

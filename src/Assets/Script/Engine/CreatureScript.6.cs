@@ -11,6 +11,8 @@ using Assets.Script.Engine.WeaponTrail;
 using System.Threading;
 using Assets.Script.Logic;
 
+using ResourceProcessScript;
+
 namespace Assets.Script.Engine
 {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget

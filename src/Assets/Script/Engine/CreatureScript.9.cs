@@ -10,6 +10,8 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common;
 
+using ResourceProcessScript;
+
 namespace Assets.Script.Engine
 {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget

@@ -949,7 +949,7 @@ namespace Assets.Script.Engine
 			{
 				AttackTable.BuffInfo buffInfo = m_dealResultOnHit.BuffInfo;
 				BuffApplyer.ApplyTo(new BuffTypeID(buffInfo.m_buffTypeID), buffInfo.m_buffLevelPerTT, buffInfo.m_buffProbabilityPerTT
-					, buffInfo.m_buffTarget, buffInfo.m_buffTargetMask, Attacker, target, targetDamaged);
+					, buffInfo.m_buffTarget, buffInfo.m_buffTargetMask, Attacker, target, targetDamaged, false);
 
 				ApplyBuffToWithSeal(attackerBuffAttribute, target, targetDamaged);
 				Attacker.OptionBuffContainer.ApplyTo(OptionBuff.ApplyCondition.Attack, target, targetDamaged);
@@ -1038,7 +1038,7 @@ namespace Assets.Script.Engine
 		private void ApplyDealBuffFrom(AttackTable.BuffInfo buffInfo, int damage)
 		{
 			BuffApplyer.ApplyFrom(new BuffTypeID(buffInfo.m_buffTypeID), buffInfo.m_buffLevelPerTT, buffInfo.m_buffProbabilityPerTT
-								 , buffInfo.m_buffTarget, buffInfo.m_buffTargetMask, buffInfo.m_buffRange, Attacker, damage);
+								 , buffInfo.m_buffTarget, buffInfo.m_buffTargetMask, buffInfo.m_buffRange, Attacker, damage, false);
 		}
 
 		private bool CheckDealFromBuffOnHit( AttackTable.BuffInfo buffInfo )

@@ -6,6 +6,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using UnityEngine;
 
+using ServerLibrary;
+
 namespace Assets.Script.Logic.Exploration
 {
     /// <summary>
