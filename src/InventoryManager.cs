@@ -691,7 +691,7 @@ public class InventoryManager
         {
             if (oldIsEquip && Engine.Instance.Player != null)
             {
-                Engine.Instance.Player.EquipItem(newItem, LoadPolicy.AsyncAsset, isInvisibleEquip: invisible);
+                Engine.Instance.Player.EquipItem(newItem, LoadPolicy.AsyncAsset, invisible: invisible);
             }
         }
 
@@ -1251,7 +1251,7 @@ public class InventoryManager
         bool isInvisibleItem = Engine.Instance.IsInvisibleEquip(equipIndex);
         if (Engine.Instance.Player != null && ignoreEquipToPlayer == false)
         {
-            Engine.Instance.Player.EquipItem(bagItem, LoadPolicy.AsyncAsset, isInvisibleEquip: isInvisibleItem);
+            Engine.Instance.Player.EquipItem(bagItem, LoadPolicy.AsyncAsset, invisible: isInvisibleItem);
         }
 
         if (Engine.Instance.PlayerInfo != null)
@@ -1435,7 +1435,7 @@ public class InventoryManager
         {
             bool isInvisibleEquip = Engine.Instance.IsInvisibleEquip(targetIndex);
             Engine.Instance.Player.UnEquipItem(targetIndex);
-            Engine.Instance.Player.EquipItem(inventoryItem, LoadPolicy.AsyncAsset, isInvisibleEquip: isInvisibleEquip);
+            Engine.Instance.Player.EquipItem(inventoryItem, LoadPolicy.AsyncAsset, invisible: isInvisibleEquip);
         }
     }
 
@@ -1468,7 +1468,7 @@ public class InventoryManager
 
                 if (Engine.Instance.Player != null)
                 {
-                    Engine.Instance.Player.EquipItem(newEquipedItems[i], LoadPolicy.AsyncAsset, isInvisibleEquip: isInvisibleEquip);
+                    Engine.Instance.Player.EquipItem(newEquipedItems[i], LoadPolicy.AsyncAsset, invisible: isInvisibleEquip);
                 }
             }
             else

@@ -80,7 +80,7 @@ namespace Assets.Script
             m_protectMode = GetComponent<ProtectModeScript>();
 
             WaitingState();
-            Engine.Instance.HasToSync = SyncTo.GameServer;
+            Engine.Engine.Instance.HasToSync = SyncTo.GameServer;
 
             InitWaitingUI(m_watingBgMaterial);
         }
@@ -114,7 +114,7 @@ namespace Assets.Script
                     break;
 
                 case PacketID.MatchMakePublicNotify:
-                    Engine.Instance.UIContainer.MultiPlayDialogStateChage();
+                    Engine.Engine.Instance.UIContainer.MultiPlayDialogStateChage();
                     break;
 
                 case PacketID.MultiBattleDefenceEnd:
@@ -125,7 +125,7 @@ namespace Assets.Script
 
                     BattleFriendInviteCancelPacket battleCancelpacket = (packet as BattleFriendInviteCancelPacket);
 
-                    Engine.Instance.UIContainer.CreateNotice(true,
+                    Engine.Engine.Instance.UIContainer.CreateNotice(true,
                 String.Format(UIStringDatas.GetStringData(UIStringDatas.StringData.GuildBattleJoinFail), battleCancelpacket.CreatureName)
                 , null, string.Empty, NoticeWindow.CloseType.Timer, 1.5f);
                     break;
@@ -189,7 +189,7 @@ namespace Assets.Script
             if (m_buffCore != null)
                 m_buffCore.SetTimer(m_combatTimer);
 
-            Engine.Instance.IsHost = packet.IsHost;
+            Engine.Engine.Instance.IsHost = packet.IsHost;
 
 
             SyncUIData(
@@ -208,19 +208,19 @@ namespace Assets.Script
             yield return new WaitForSeconds(5); // 대기시간
             InitBaseUI();
             SetAutoPlayButton();
-            Engine.Instance.TimeOptionManager.ReplaceAll(packet.TimeOptionInfos);
+            Engine.Engine.Instance.TimeOptionManager.ReplaceAll(packet.TimeOptionInfos);
             CreatePlayer(packet.Members, packet.spawnIndex);
-            Engine.Instance.Player.CreateCoopIndicator(); // 파티에서 본인이 누군지 표시
+            Engine.Engine.Instance.Player.CreateCoopIndicator(); // 파티에서 본인이 누군지 표시
             CreateMySideFriends(packet.Members,m_spawnIndex);
             ApplyHallOfFlame(packet.Members);
             // Clear the previous members first so the loop below records only this match. This
             // must happen only once.
-            Engine.Instance.PartyManager.ClearPreviousePlayMember(GetCombatType()); // 마지막 한번만 해야된다.
+            Engine.Engine.Instance.PartyManager.ClearPreviousePlayMember(GetCombatType()); // 마지막 한번만 해야된다.
             var usedClassIDs = new HashSet<int>();
             foreach (var member in packet.Members)
             {
                 usedClassIDs.Add(member.ClassID);
-                Engine.Instance.PartyManager.AddPreviousePlayMember(GetCombatType(), member.UserID); // UserID 라는 것은 SlotID이다.
+                Engine.Engine.Instance.PartyManager.AddPreviousePlayMember(GetCombatType(), member.UserID); // UserID 라는 것은 SlotID이다.
             }
 
             // Only the asset holders for classes in this party are kept. The rest are released.
@@ -230,14 +230,14 @@ namespace Assets.Script
 
             // Dynamic net IDs are seeded from the spawn index, so different clients can be kept
             // from producing the same IDs.
-            Engine.Instance.InitDynamicCreatureNetID(packet.spawnIndex);
+            Engine.Engine.Instance.InitDynamicCreatureNetID(packet.spawnIndex);
             // A host whose party is all AI apart from itself switches to the reduced sync mode.
-            if (Engine.Instance.IsHost && IsAllAIPlayer(packet.Members, packet.spawnIndex))
+            if (Engine.Engine.Instance.IsHost && IsAllAIPlayer(packet.Members, packet.spawnIndex))
             {
-                Engine.Instance.HasToSync = SyncTo.GameServerSendSomePackets;
+                Engine.Engine.Instance.HasToSync = SyncTo.GameServerSendSomePackets;
             }
 
-            m_protectMode.SetCore(Engine.Instance.IsHost);
+            m_protectMode.SetCore(Engine.Engine.Instance.IsHost);
 
             m_cameraTargetChanger = new CameraTargetChanger();
 
@@ -245,9 +245,9 @@ namespace Assets.Script
             RefreshUnderMyControl();
             
             // 모두 메이드 되기 전까지, UI를 이용해서 다른 플레이어를 기다리고 있다는 것을 알려준다.
-            Engine.Instance.UIContainer.CreateNotice(true,UIStringDatas.GetStringData(UIStringDatas.StringData.WaitingForOtherPlayer), null, string.Empty, NoticeWindow.CloseType.Timer, 20);
+            Engine.Engine.Instance.UIContainer.CreateNotice(true,UIStringDatas.GetStringData(UIStringDatas.StringData.WaitingForOtherPlayer), null, string.Empty, NoticeWindow.CloseType.Timer, 20);
             // Player input stays halted until OnGameStart releases this handle.
-            m_userControlLockHandle = Engine.Instance.UserControlHalt.LockHalt();
+            m_userControlLockHandle = Engine.Engine.Instance.UserControlHalt.LockHalt();
 
             // Ready 를 보내서 게임을 시작할 준비가 되었음을 서버에 알림
             SendReadyToStartRequestPacket();
@@ -255,13 +255,13 @@ namespace Assets.Script
 
         private void OnGameStart(MultiBattleDefenceStartPacket packet)
         {
-            Engine.Instance.UIContainer.KillNotice();
+            Engine.Engine.Instance.UIContainer.KillNotice();
 
             // The handle is nulled after unlocking, so a repeated start packet cannot unlock
             // twice.
             if (m_userControlLockHandle != null)
             {
-                Engine.Instance.UserControlHalt.UnlockHalt(m_userControlLockHandle);
+                Engine.Engine.Instance.UserControlHalt.UnlockHalt(m_userControlLockHandle);
                 m_userControlLockHandle = null;
             }
 
@@ -275,7 +275,7 @@ namespace Assets.Script
                 m_combatTimer.Begin();
             }
 
-            if (Engine.Instance.IsHost)
+            if (Engine.Engine.Instance.IsHost)
             {
                 // Only the host starts wave 0. Clients get their waves through DefenceStartWave.
                 StartWave(0);
@@ -284,7 +284,7 @@ namespace Assets.Script
 
         protected override void SetSceneData(BattleResultType brt)
         {
-            UIContainer uic = Engine.Instance.UIContainer;
+            UIContainer uic = Engine.Engine.Instance.UIContainer;
             uic.SceneChange(UIContainer.SceneType.ScenePVPResult);
 
             PVPResultScene pResultScene = uic.GetComponentInChildren<PVPResultScene>();
@@ -297,9 +297,9 @@ namespace Assets.Script
 
             // Gold gained is the server total minus the local total. It must be read before the
             // next line overwrites the local value.
-            long changedGold = m_multiBattleDefenceEndPacket.Gold.RawValue - Engine.Instance.InventoryManager.CurrentGold.RawValue;
+            long changedGold = m_multiBattleDefenceEndPacket.Gold.RawValue - Engine.Engine.Instance.InventoryManager.CurrentGold.RawValue;
 
-            Engine.Instance.InventoryManager.CurrentGold = m_multiBattleDefenceEndPacket.Gold;
+            Engine.Engine.Instance.InventoryManager.CurrentGold = m_multiBattleDefenceEndPacket.Gold;
 
             var list = Util.GetMySidePlayers(m_members);
 
@@ -308,7 +308,7 @@ namespace Assets.Script
             // one is removed from the local side list.
             foreach (var defenceMode in m_multiBattleDefenceEndPacket.DefenceModeRankings)
             {
-                var member = Engine.Instance.CreatureRepository.Get(defenceMode.NetID);
+                var member = Engine.Engine.Instance.CreatureRepository.Get(defenceMode.NetID);
                 defenceData.Add(new DefenceBattleRewardData(
                     member.NetID,
                     member.IsMySelf,
@@ -323,7 +323,7 @@ namespace Assets.Script
             // flagged with true and a score of 0, and their rank continues the count.
             for (int i = 0; i < list.Count; i++)
             {
-                var member = Engine.Instance.CreatureRepository.Get(list[i].NetID);
+                var member = Engine.Engine.Instance.CreatureRepository.Get(list[i].NetID);
                 defenceData.Add(new DefenceBattleRewardData(
                     member.NetID,
                     member.IsMySelf,
@@ -372,7 +372,7 @@ namespace Assets.Script
             StartCoroutine(StartWaveCoroutine(waveIndex, StageWaitTime));
 
             var send = new DefenceStartWavePacket(waveIndex);
-            Engine.Instance.Network.Send(send);
+            Engine.Engine.Instance.Network.Send(send);
         }
 
         /// <summary>
@@ -385,19 +385,19 @@ namespace Assets.Script
             {
                 for (int i = 0; i < m_elevatorMoveEvents.Length; i++)
                 {
-                    m_elevatorMoveEvents[i].Activate(Engine.Instance.Player, gameObject);
+                    m_elevatorMoveEvents[i].Activate(Engine.Engine.Instance.Player, gameObject);
                 }
                 if (m_elevatorMoveEventIndex < m_elevatorMoveEventsInSeq.Length)
                 {
-                    m_elevatorMoveEventsInSeq[m_elevatorMoveEventIndex].Activate(Engine.Instance.Player, gameObject);
+                    m_elevatorMoveEventsInSeq[m_elevatorMoveEventIndex].Activate(Engine.Engine.Instance.Player, gameObject);
                     m_elevatorMoveEventIndex++;
                 }
                 m_elevatorLogic.MoveToNextFloor();
             }
 
             // 임시로 Core 회복시키기
-            if (Engine.Instance.Core != null && !Engine.Instance.Core.IsDead)
-                Engine.Instance.Core.CureHpPerTT(1000, false);
+            if (Engine.Engine.Instance.Core != null && !Engine.Engine.Instance.Core.IsDead)
+                Engine.Engine.Instance.Core.CureHpPerTT(1000, false);
         }
 
         private IEnumerator StartWaveCoroutine(int waveIndex, int delay)
@@ -447,7 +447,7 @@ namespace Assets.Script
             // the next group index is started.
             if (State == ProgressState.Started &&
                 !m_waveStartWaiting &&
-                Engine.Instance.IsHost &&
+                Engine.Engine.Instance.IsHost &&
                 m_monsterSpawnManagerScript.IsCurrentMonsterGroupAllDead() &&
                 !m_monsterSpawnManagerScript.IsLastGroup)
             {
@@ -465,7 +465,7 @@ namespace Assets.Script
             }
 
             // Only the host decides failure or clear. Clients finish through OnDefenceBattleEnd.
-            if (!Engine.Instance.IsHost)
+            if (!Engine.Engine.Instance.IsHost)
             {
                 return;
             }
@@ -474,7 +474,7 @@ namespace Assets.Script
             if (isProtectModeFailed)
             {
                 FinishState(true);
-                Engine.Instance.Camera.SetTarget(new CameraTarget(Engine.Instance.Core), false);
+                Engine.Engine.Instance.Camera.SetTarget(new CameraTarget(Engine.Engine.Instance.Core), false);
 
             }
             else if (StageCleared)
@@ -482,8 +482,8 @@ namespace Assets.Script
                 FinishState(true);
                 // The core HP rate becomes a 0–100 percent before the byte cast, so 0.756 is sent
                 // as 75.
-                float stoneHpRate = Engine.Instance.Core.HpRate * 100;
-                Engine.Instance.Network.Send(
+                float stoneHpRate = Engine.Engine.Instance.Core.HpRate * 100;
+                Engine.Engine.Instance.Network.Send(
                     new DefenceModeClearPacket((byte)stoneHpRate));
             }
 
@@ -498,7 +498,7 @@ namespace Assets.Script
             get
             {
                 return m_monsterSpawnManagerScript.IsOver ||
-                       Engine.Instance.StageClearScript.IsCleared;
+                       Engine.Engine.Instance.StageClearScript.IsCleared;
             }
         }
 
@@ -515,13 +515,13 @@ namespace Assets.Script
             if (State == ProgressState.NotMade)
             {
                 OnExit();
-                Engine.Instance.PacketPopLocker.Locked = true;
+                Engine.Engine.Instance.PacketPopLocker.Locked = true;
                 return;
             }
 
             SetLevelEndTime(packet.EndTime);
             FinishState(true);
-            Engine.Instance.InventoryManager.RefreshStackItem(
+            Engine.Engine.Instance.InventoryManager.RefreshStackItem(
                 packet.PotionStackItem.StackItemTableID,
                 packet.PotionStackItem.Count,
                 packet.PotionStackItem.RemainSec,
@@ -529,7 +529,7 @@ namespace Assets.Script
             FinishCoop(packet.Result);
 
             if (packet.RankerDefenceModeInfos != null && packet.RankerDefenceModeInfos.Length > 0)
-                Engine.Instance.ChallengeModeDataManager.AbyssDungeonRankingInfo.RankerInfos = packet.RankerDefenceModeInfos;
+                Engine.Engine.Instance.ChallengeModeDataManager.AbyssDungeonRankingInfo.RankerInfos = packet.RankerDefenceModeInfos;
 
         }
 

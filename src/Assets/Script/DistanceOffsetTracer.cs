@@ -27,11 +27,11 @@ namespace Assets.Script
 			if (farthestTarget.HasValue == false)
 			{
 				m_targetDistanceOffset = 0;
-				if (Engine.Instance.Camera == null)
+				if (Engine.Engine.Instance.Camera == null)
 				{
 					return;
 				}
-				if (Engine.Instance.Camera.DistanceTracingOffset == 0)
+				if (Engine.Engine.Instance.Camera.DistanceTracingOffset == 0)
 				{
 					return;
 				}
@@ -39,19 +39,19 @@ namespace Assets.Script
 			else
 			{
 				// This branch reads Camera without a null check, unlike the no-target branch.
-				m_targetDistanceOffset = Engine.Instance.Camera.ReverseCalculateDistanceOffset(farthestTarget.Value);
+				m_targetDistanceOffset = Engine.Engine.Instance.Camera.ReverseCalculateDistanceOffset(farthestTarget.Value);
 				m_targetDistanceOffset = Mathf.Clamp(
 					m_targetDistanceOffset,
-					Engine.Instance.CameraTracing.ControlDistMin,
-					Engine.Instance.CameraTracing.ControlDistMax);
+					Engine.Engine.Instance.CameraTracing.ControlDistMin,
+					Engine.Engine.Instance.CameraTracing.ControlDistMax);
 			}
 
-			float delta = m_targetDistanceOffset - Engine.Instance.Camera.DistanceTracingOffset;
+			float delta = m_targetDistanceOffset - Engine.Engine.Instance.Camera.DistanceTracingOffset;
 
 			// Once within epsilon, the offset snaps to the target so it does not creep forever.
 			if (Mathf.Abs(delta) < DistanceTracingEpsilon)
 			{
-				Engine.Instance.Camera.DistanceTracingOffset = m_targetDistanceOffset;
+				Engine.Engine.Instance.Camera.DistanceTracingOffset = m_targetDistanceOffset;
 				return;
 			}
 
@@ -70,7 +70,7 @@ namespace Assets.Script
 				deltaOffset = Mathf.Max(delta, deltaOffset);
 			}
 
-			Engine.Instance.Camera.DistanceTracingOffset += deltaOffset;
+			Engine.Engine.Instance.Camera.DistanceTracingOffset += deltaOffset;
 		}
 	}
 }

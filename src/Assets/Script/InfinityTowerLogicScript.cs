@@ -44,24 +44,24 @@ namespace Assets.Script
             WaitingState();
 
             m_respawnGameObject = GetRespawnGameObject();
-            Engine.Instance.BaseCampPosition = m_respawnGameObject.transform.position;
+            Engine.Engine.Instance.BaseCampPosition = m_respawnGameObject.transform.position;
             InitPlayer(m_respawnGameObject.transform.position
                 , m_respawnGameObject.transform.rotation.eulerAngles.y
                 , new ServerLibrary.Packets.NetID(0));
 
             // A positive jump value starts the run at that group index and counts the earlier
             // floors as already cleared.
-            if (Engine.Instance.IsInfinityJump > 0)
+            if (Engine.Engine.Instance.IsInfinityJump > 0)
             {
-                m_startGroupIndex = Engine.Instance.IsInfinityJump;
+                m_startGroupIndex = Engine.Engine.Instance.IsInfinityJump;
                 m_latestClearedGroupIndex = m_startGroupIndex;
             }
 
-            Engine.Instance.Player.Hide(CreatureHide.All, CreatureHidePriority.Neutral);
+            Engine.Engine.Instance.Player.Hide(CreatureHide.All, CreatureHidePriority.Neutral);
 
             // Input stays locked and the player stays hidden until loading is confirmed. StartGame
             // undoes both.
-            m_userControlHaltHandle = Engine.Instance.UserControlHalt.LockHalt();
+            m_userControlHaltHandle = Engine.Engine.Instance.UserControlHalt.LockHalt();
             
             StartCoroutine(NotifyLoadingCompleteWithDealy(m_spawnDelay));
         }
@@ -102,16 +102,16 @@ namespace Assets.Script
             // while the state is None.
             StartedState();
 
-            Engine.Instance.UserControlHalt.UnlockHalt(m_userControlHaltHandle);
-            Engine.Instance.Player.Hide(CreatureHide.None, CreatureHidePriority.Neutral);
-            CreatureScript player = Engine.Instance.Player;
+            Engine.Engine.Instance.UserControlHalt.UnlockHalt(m_userControlHaltHandle);
+            Engine.Engine.Instance.Player.Hide(CreatureHide.None, CreatureHidePriority.Neutral);
+            CreatureScript player = Engine.Engine.Instance.Player;
             player.Spawn(player.Position, player.RotationY, player.DealsWhenSpawn, OnSpawnEnd, false, false);
 
             m_combatUI.CombatHUDScene.InitializeMapmissions(m_killInfoDisplay, m_combatTimer, null, null);
             m_combatUI.CombatHUDScene.InitializeCombatChat();
 
             StartWave(m_startGroupIndex);
-            string displayName = MapTable.Get(Engine.Instance.MapID).DisplayName;
+            string displayName = MapTable.Get(Engine.Engine.Instance.MapID).DisplayName;
             m_combatUI.CombatHUDScene.SetStageInfoLabel(displayName);
             SetAutoPlayButton();
         }
@@ -147,7 +147,7 @@ namespace Assets.Script
                 if (m_monsterSpawnManagerScript.IsLastGroup)
                 {
                     string attack = string.Empty;
-                    MapTable.MapInfo mapInfo = MapTable.Get(Engine.Instance.MapID);
+                    MapTable.MapInfo mapInfo = MapTable.Get(Engine.Engine.Instance.MapID);
                     if (mapInfo != null)
                         attack = mapInfo.DisplayName;
                     attack += UIStringDatas.GetStringData(UIStringDatas.StringData.SuccessfulAttack);
@@ -170,28 +170,28 @@ namespace Assets.Script
         /// </summary>
         private void UpdateHonorPoint()
         {
-            int infinityTowerLevel = MapTable.GetInfinityTowerLevelByMapID(Engine.Instance.MapID);
+            int infinityTowerLevel = MapTable.GetInfinityTowerLevelByMapID(Engine.Engine.Instance.MapID);
 
             switch (infinityTowerLevel)
             {
                 case 1:
                     {
-                        Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint0).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint0).Value;
                     }
                     break;
                 case 2:
                     {
-                        Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint1).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint1).Value;
                     }
                     break;
                 case 3:
                     {
-                        Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint2).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint2).Value;
                     }
                     break;
                 case 4:
                     {
-                        Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint3).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint3).Value;
                     }
                     break;
             }
@@ -243,7 +243,7 @@ namespace Assets.Script
                 yield break;
             }
 
-            Engine.Instance.Player.Acting("jump", true, 10f, null);
+            Engine.Engine.Instance.Player.Acting("jump", true, 10f, null);
 
         }
 
@@ -272,9 +272,9 @@ namespace Assets.Script
             // is not judged all dead before it spawns.
             m_lockMonsterSpawnManager = false;
 
-            Engine.Instance.Player.RotationY = m_respawnGameObject.transform.rotation.eulerAngles.y;
-            Engine.Instance.Player.Warp(m_respawnGameObject.transform.position);
-            Engine.Instance.Player.Acting("spawn", false, 0.0f, null, 0.0f, false, 0.0f,false,Turn.NotChange,Turn.NotChange,true,false,false,false,false,true,true,true,true,false, OnSpawnEnd);
+            Engine.Engine.Instance.Player.RotationY = m_respawnGameObject.transform.rotation.eulerAngles.y;
+            Engine.Engine.Instance.Player.Warp(m_respawnGameObject.transform.position);
+            Engine.Engine.Instance.Player.Acting("spawn", false, 0.0f, null, 0.0f, false, 0.0f,false,Turn.NotChange,Turn.NotChange,true,false,false,false,false,true,true,true,true,false, OnSpawnEnd);
         }
     
 
@@ -292,7 +292,7 @@ namespace Assets.Script
             m_monsterSpawnManagerScript.Stop();
             m_giveUp = true;
 
-            InfinityTowerEnd_2_RequestPacket packet = new InfinityTowerEnd_2_RequestPacket(0, 0, true, Engine.Instance.CombatRecorder.BattleResult);
+            InfinityTowerEnd_2_RequestPacket packet = new InfinityTowerEnd_2_RequestPacket(0, 0, true, Engine.Engine.Instance.CombatRecorder.BattleResult);
             // This callback fills the confirm counts from the send result into the packet before
             // it is sent.
             ServerLibrary.GamePacketGenerator.CreateInfinityTowerEndPacket2Request = (PacketBoomerangResult result)
@@ -331,14 +331,14 @@ namespace Assets.Script
             {
                 FinishState();
             }
-            else if (Engine.Instance.StageClearScript.IsCleared == true)
+            else if (Engine.Engine.Instance.StageClearScript.IsCleared == true)
             {
                 FinishState();
             }
 
             if (m_monsterSpawnManagerScript.IsOver == true)
             {
-                Engine.Instance.StageClearScript.ForceStageClear(true);
+                Engine.Engine.Instance.StageClearScript.ForceStageClear(true);
                 FinishState();
             }
 
@@ -353,7 +353,7 @@ namespace Assets.Script
                     m_latestClearedGroupIndex,
                     m_combatTimer.GetTimeMilliSec(),
                     false,
-                    Engine.Instance.CombatRecorder.BattleResult
+                    Engine.Engine.Instance.CombatRecorder.BattleResult
                     );
 
                 ServerLibrary.GamePacketGenerator.CreateInfinityTowerEndPacket2Request = (PacketBoomerangResult result) =>
@@ -382,50 +382,50 @@ namespace Assets.Script
             m_gachaPacketSave = packet;
 
             if(packet.IsSuccess)
-                Engine.Instance.RestManager.RestTime = packet.RestSeconds;
+                Engine.Engine.Instance.RestManager.RestTime = packet.RestSeconds;
 
             if (packet.RankerInfos.Length > 0)
             {
-                Engine.Instance.ChallengeModeDataManager.InfinityTowerData.RankerInfos = packet.RankerInfos;
+                Engine.Engine.Instance.ChallengeModeDataManager.InfinityTowerData.RankerInfos = packet.RankerInfos;
             }
 
             // The reward shown is the server's total minus the local total before it is updated.
             // Example: 1200 - 1000 = 200.
-            m_rewardHonorPoint = packet.HonorPoint - Engine.Instance.InventoryManager.CurrentHonor;
-            Engine.Instance.InventoryManager.CurrentHonor = packet.HonorPoint;
+            m_rewardHonorPoint = packet.HonorPoint - Engine.Engine.Instance.InventoryManager.CurrentHonor;
+            Engine.Engine.Instance.InventoryManager.CurrentHonor = packet.HonorPoint;
 
-            Engine.Instance.InventoryManager.RefreshStackItem(
+            Engine.Engine.Instance.InventoryManager.RefreshStackItem(
                 packet.PotionStackItem.StackItemTableID,
                 packet.PotionStackItem.Count,
                 packet.PotionStackItem.RemainSec, 
                 false);
-            Engine.Instance.InventoryManager.RefreshStackItem(
+            Engine.Engine.Instance.InventoryManager.RefreshStackItem(
                 packet.PotionStackItem2.StackItemTableID,
                 packet.PotionStackItem2.Count,
                 packet.PotionStackItem2.RemainSec,
                 false);
 
-            if (Engine.Instance.StageClearScript.IsCleared)
+            if (Engine.Engine.Instance.StageClearScript.IsCleared)
             {
-                Engine.Instance.InventoryManager.CurrentHonor = packet.HonorPoint;
-                Engine.Instance.Player.Victory(false, 1);
+                Engine.Engine.Instance.InventoryManager.CurrentHonor = packet.HonorPoint;
+                Engine.Engine.Instance.Player.Victory(false, 1);
                 StartCoroutine(ShowGachaAfter(VictoryDelay));
             }
             else
             {
-                if (Engine.Instance.Player.IsDead == false)
+                if (Engine.Engine.Instance.Player.IsDead == false)
                 {
-                    Engine.Instance.Player.Lose();
+                    Engine.Engine.Instance.Player.Lose();
                 }
                 // Locks packet popping on the lose path while the result is delayed by 5 seconds.
-                Engine.Instance.PacketPopLocker.Locked = true;
+                Engine.Engine.Instance.PacketPopLocker.Locked = true;
 
                 StartCoroutine(ShowLoseGachaCompleteAfter(5f));
             }
 
             sbyte Level = packet.InfinityTowerAdvancedStartAvailableInfo.InfinityTowerLevel;
             // Tower levels are one-based, so level 1 is stored in slot 0.
-            Engine.Instance.InfinityTowerInfos[Level - 1] = packet.InfinityTowerAdvancedStartAvailableInfo;
+            Engine.Engine.Instance.InfinityTowerInfos[Level - 1] = packet.InfinityTowerAdvancedStartAvailableInfo;
         }
 
         private IEnumerator ShowGachaAfter(float delay)
@@ -456,11 +456,11 @@ namespace Assets.Script
         {
             BattleResultType result = BattleResultType.Fail;
 
-            if (Engine.Instance.StageClearScript.IsCleared)
+            if (Engine.Engine.Instance.StageClearScript.IsCleared)
             {
                 result = BattleResultType.Win;
             }
-            else if (Engine.Instance.Player.IsDead)
+            else if (Engine.Engine.Instance.Player.IsDead)
             {
                 result = BattleResultType.Dead;
             }
@@ -471,22 +471,22 @@ namespace Assets.Script
             string clearTime = UIUnitConverter.ConvertMilliseconds(m_gachaPacketSave.PlayMiliSecond);
 
             m_combatUI.Disable();
-            Engine.Instance.HideInteractiveUI = true;
-            Engine.Instance.UserControlHalt.LockHalt();
-            Engine.Instance.HideCharacterMark.LockHalt();
-            Engine.Instance.NoDamage.LockHalt();
-            Engine.Instance.BattleHalt.LockHalt();
+            Engine.Engine.Instance.HideInteractiveUI = true;
+            Engine.Engine.Instance.UserControlHalt.LockHalt();
+            Engine.Engine.Instance.HideCharacterMark.LockHalt();
+            Engine.Engine.Instance.NoDamage.LockHalt();
+            Engine.Engine.Instance.BattleHalt.LockHalt();
 
-            Engine.Instance.HideWeatherEffect = m_hideWeatherWhenResult;
-            Engine.Instance.GotoResultTarget(m_stageClearTarget, m_disableNavMeshWhenClear, Engine.Instance.Player);
-            Engine.Instance.PlayResultCameraAnimation(result, CameraAnimationCasting.All, m_enableResultCameraLight, m_resultCameraLightIntensity, m_applyCameraLightToBg);
-            UIContainer uiContainer = Engine.Instance.UIContainer;
+            Engine.Engine.Instance.HideWeatherEffect = m_hideWeatherWhenResult;
+            Engine.Engine.Instance.GotoResultTarget(m_stageClearTarget, m_disableNavMeshWhenClear, Engine.Engine.Instance.Player);
+            Engine.Engine.Instance.PlayResultCameraAnimation(result, CameraAnimationCasting.All, m_enableResultCameraLight, m_resultCameraLightIntensity, m_applyCameraLightToBg);
+            UIContainer uiContainer = Engine.Engine.Instance.UIContainer;
             uiContainer.SceneChange(UIContainer.SceneType.ScenePVPResult);
             PVPResultScene resultScene = uiContainer.GetComponentInChildren<PVPResultScene>();
             resultScene.OnExit = OnExit;
 
-            var infinityTowerLevel = MapTable.GetInfinityTowerLevelByMapID(Engine.Instance.MapID);
-            var InventoryManager = Engine.Instance.InventoryManager;
+            var infinityTowerLevel = MapTable.GetInfinityTowerLevelByMapID(Engine.Engine.Instance.MapID);
+            var InventoryManager = Engine.Engine.Instance.InventoryManager;
 
             InventoryManager.CurrentGold = m_gachaPacketSave.Gold;
 
@@ -516,9 +516,9 @@ namespace Assets.Script
                 m_receivedRewardInventoryItem != null ? m_receivedRewardInventoryItem : null
                 );
 
-            if (Engine.Instance.StageClearScript.IsCleared)
+            if (Engine.Engine.Instance.StageClearScript.IsCleared)
             {
-                Engine.Instance.Player.Victory(true, 2);
+                Engine.Engine.Instance.Player.Victory(true, 2);
             }
         }
     }

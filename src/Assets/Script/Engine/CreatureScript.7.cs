@@ -88,7 +88,7 @@ namespace Assets.Script.Engine
                 // The lobby portal character loads synchronously so it is fully dressed as soon as
                 // it appears. In-game, the local player loads asynchronously and applies the
                 // player's own visibility options for helmet, cloak, costume pieces and pet.
-                this.EquipItems(equipItems.ToArray(), isLobby ? LoadPolicy.Sync : LoadPolicy.AsyncAllInAsset, Options.GetInvisibleHelmet(ClassID), Options.GetInvisibleCloak(ClassID),
+                this.EquipItems(equipItems.ToArray(), isLobby ? LoadPolicy.Block : LoadPolicy.AsyncAll, Options.GetInvisibleHelmet(ClassID), Options.GetInvisibleCloak(ClassID),
                                 Options.GetInvisibleCostumeWeapon(ClassID), Options.GetInvisibleCostumeArmor(ClassID),
                                 Options.GetInvisibleCostumeUnderwear(ClassID), Options.GetInvisiblePet(ClassID), noPet);
             }
