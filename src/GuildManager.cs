@@ -1365,8 +1365,8 @@ public class GuildManager
 		SetGuildWarFareSkillInfos(received._WarfareSkillInfos);
 
 		UpdateMyGuildDonation(new Gem(received._TotalDonationGem), new Gold(received._TotalDonationGold));
-		Engine.Instance.InventoryManager.CurrentGem = new Gem(received._TotalGem);
-		Engine.Instance.InventoryManager.CurrentGold = new Gold(received._TotalGold);
+		Engine.Instance.InventoryManager.CurrentGem = received._TotalGem;
+		Engine.Instance.InventoryManager.CurrentGold = received._TotalGold;
 		Engine.Instance.UIContainer.RefreshGuildInfoDialog(this._myGuildInfo.GuildID, 1);
 	}
 

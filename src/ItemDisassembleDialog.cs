@@ -148,11 +148,11 @@ public class ItemDisassembleDialog : DialogComponent
 		// the dialog.
 		if (target == m_disassembleConfirmButton.gameObject)
 		{
-			inventoryManager.ReqDisassembleItems(m_itemID);
+			inventoryManager.ReqDisassembleItems(new ItemID[] { m_itemID });
 		}
 		if (target == m_sellConfirmButton.gameObject)
 		{
-			inventoryManager.ReqSellItems(m_itemID);
+			inventoryManager.ReqSellItems(new ItemID[] { m_itemID });
 		}
 		fadeOutEffect();
 	}

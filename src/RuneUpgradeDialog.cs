@@ -818,7 +818,7 @@ public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker
 
     private void OnFinishedEffect(GameObject obj)
     {
-        Assets.Script.Engine.Engine.Instance.UIContainer.CreateItemRewardCompleteDialog(GetItemCause.RuneUpgrade, m_upgradeGachaResult);
+        Assets.Script.Engine.Engine.Instance.UIContainer.CreateItemRewardCompleteDialog(GetItemCause.RuneUpgrade, m_upgradeGachaResult, null);
         FadeOutEffect();
     }
 

@@ -578,17 +578,17 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 		// X accessory. Any other grade and category skips the check.
 		if (m_selectedItem.Info.Grade == GradeType.X && m_selectedItem.Info.NativeCategory == ItemCategory.Gear)
 		{
-			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Cost).Value))
+			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Cost).Value, PurchaseType.Gold))
 				return;
 		}
 		else if (m_selectedItem.Info.Grade == GradeType.SS && m_selectedItem.Info.NativeCategory == ItemCategory.Accessory)
 		{
-			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost).Value))
+			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost).Value, PurchaseType.Gold))
 				return;
 		}
 		else if (m_selectedItem.Info.Grade == GradeType.X && m_selectedItem.Info.NativeCategory == ItemCategory.Accessory)
 		{
-			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost2).Value))
+			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost2).Value, PurchaseType.Gold))
 				return;
 		}
 

@@ -272,7 +272,7 @@ namespace Assets.Script
                 c.IsUnderMyControl = true;
                 if (c.CreatureType == CreatureType.Player)
                 {
-                    c.InitAI(SystemAIType.PvpPlayer);
+                    c.InitAI(SystemAIType.PvpPlayer, Vector3.zero);
                 }
                 else
                 {
@@ -334,7 +334,7 @@ namespace Assets.Script
                 if (Engine.Engine.Instance.IsHost)
                 {
                     member.IsUnderMyControl = true;
-                    member.InitAI(SystemAIType.PvpPlayer);
+                    member.InitAI(SystemAIType.PvpPlayer, Vector3.zero);
                 }
             }
         }
@@ -538,7 +538,7 @@ namespace Assets.Script
                 m_members[i] = creature;
                 if (isUnderMyControl)
                 {
-                    creature.InitAI(SystemAIType.PvpPlayer);
+                    creature.InitAI(SystemAIType.PvpPlayer, Vector3.zero);
                 }
 
                 Engine.Engine.Instance.ApplyStageBless(creature, info.UsingBless);
