@@ -846,7 +846,7 @@ public class CrashScript : AbstractTriggerEventReceiver, ITransform, ITarget, IE
             return;
         }
 
-        Assets.Script.Common.Util.AutoGoToPlayers(NetID, this.transform.position, true);
+        Util.AutoGoToPlayers(NetID, this.transform.position, true);
     }
 
     private void CallPlayerStopGoto()
@@ -866,7 +866,7 @@ public class CrashScript : AbstractTriggerEventReceiver, ITransform, ITarget, IE
             return;
         }
 
-        Assets.Script.Common.Util.StopGoToPlayers(NetID);
+        Util.StopGoToPlayers(NetID);
     }
 
     private void OnTriggerStay(Collider other)

@@ -308,7 +308,7 @@ public class EquipmentScript : MonoBehaviour
         if (partsInfo.NoParts) {
             if (partsInfo.m_id != -1) {
                 //-1ならNakedPartsなので何もしない。それ以外ならエラー
-                Assets.Script.Common.Util.HackAndSlashAssert(false, @"装備部品に無効なIDが指定されている : id=" + partsInfo.m_id);
+                Util.HackAndSlashAssert(false, @"装備部品に無効なIDが指定されている : id=" + partsInfo.m_id);
             }
             return Parts.Empty;
         }

@@ -17,7 +17,7 @@ public class GuildRewardsInfoDialog : DialogComponent
     {
         base.Start();
 
-		informationLabel.text = Assets.Script.UIStringDatas.GetStringData(UIStringDatas.StringData.GuildRewardInfoStr);
+		informationLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.GuildRewardInfoStr);
         Initialize();
     }
 
@@ -41,9 +41,9 @@ public class GuildRewardsInfoDialog : DialogComponent
 
 			item.SetText(0, GAAinfo.Name );
 
-			item.SetText(1, Assets.Script.UIStringDatas.GetStringData(UIStringDatas.StringData.GuildDialogAttendTitle) );
+			item.SetText(1, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildDialogAttendTitle) );
  
-			item.SetText(2, Assets.Script.UIStringDatas.GetStringData(UIStringDatas.StringData.CountPeopleValue, GAAinfo.Min, GAAinfo.Max) );
+			item.SetText(2, UIStringDatas.GetStringData(UIStringDatas.StringData.CountPeopleValue, GAAinfo.Min, GAAinfo.Max) );
 
 			// This turns on only the guild's tier button. The fill runs through OnToggleSelected,
 			// not here.
@@ -121,13 +121,13 @@ public class GuildRewardsInfoDialog : DialogComponent
 		switch(type)
 		{		
 		case GuildAttendRewardType.Ticket:
-			str= Assets.Script.UIStringDatas.GetStringData(Assets.Script.UIStringDatas.StringData.PlayTicketCountIndex, value).ToString();
+			str= UIStringDatas.GetStringData(UIStringDatas.StringData.PlayTicketCountIndex, value).ToString();
 			break;
 		case GuildAttendRewardType.Gold:
-			str= Assets.Script.UIStringDatas.GetStringData(Assets.Script.UIStringDatas.StringData.GoldCountIndex, value).ToString();
+			str= UIStringDatas.GetStringData(UIStringDatas.StringData.GoldCountIndex, value).ToString();
 			break;
 		case GuildAttendRewardType.Gem:
-			str= Assets.Script.UIStringDatas.GetStringData(Assets.Script.UIStringDatas.StringData.GemCountIndex, value).ToString();
+			str= UIStringDatas.GetStringData(UIStringDatas.StringData.GemCountIndex, value).ToString();
 			
 			break;
 		case GuildAttendRewardType.PackageItem:

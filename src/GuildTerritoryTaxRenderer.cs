@@ -19,7 +19,7 @@ public class GuildTerritoryTaxRenderer : MonoBehaviour
 	public void SetData( ProductType type, int value )
 	{
 		// The table is read for every type, but only the package item cases use info.
-		Assets.Script.PackageItemInfo info = Assets.Script.PackageItemTable.Get( value );
+		PackageItemInfo info = Assets.Script.PackageItemTable.Get( value );
 		m_itemGradeLabel.text = UIUnitConverter.GetPackageItemGradeName( type, value );
 
 		string valueStr = string.Empty;

@@ -264,7 +264,7 @@ public class InventoryEquipSlot : UnityEngine.MonoBehaviour
         SetTimeLimit();
     }
 
-    public void SetData(ServerLibrary.Packets.GachaData data, UIStringDatas.StringData stringtype = UIStringDatas.StringData.EOF, System.Action<ServerLibrary.Packets.GachaData, UnityEngine.Transform> returnAction = null)
+    public void SetData(GachaData data, UIStringDatas.StringData stringtype = UIStringDatas.StringData.EOF, System.Action<GachaData, UnityEngine.Transform> returnAction = null)
     {
         EmptyData();
         SetSocket(0);
@@ -282,7 +282,7 @@ public class InventoryEquipSlot : UnityEngine.MonoBehaviour
         switch (data.gachaType)
         {
             // 장비셀
-            case ServerLibrary.GachaType.Item:
+            case GachaType.Item:
                 m_itemInfo = data.itemInfo;
 
                 break;
@@ -310,26 +310,26 @@ public class InventoryEquipSlot : UnityEngine.MonoBehaviour
 
         // Currency rewards replace the icon set above with a fixed currency icon and show the
         // amount.
-        if (data.gachaType == ServerLibrary.GachaType.Gold)
+        if (data.gachaType == GachaType.Gold)
         {
             m_iconTexture.SetTextureName("GoldIcon");
             m_levelLabel.text = "x" + data.number;
         }
-        else if (data.gachaType == ServerLibrary.GachaType.Gem)
+        else if (data.gachaType == GachaType.Gem)
         {
             m_iconTexture.SetTextureName("shop_gem_1");
             m_levelLabel.text = "x" + data.number;
         }
-        else if (data.gachaType == ServerLibrary.GachaType.HonorPoint)
+        else if (data.gachaType == GachaType.HonorPoint)
         {
             m_iconTexture.SetTextureName("HonorIcon");
             m_levelLabel.text = "x" + data.number;
         }
-        else if (data.gachaType == ServerLibrary.GachaType.Item || data.gachaType == ServerLibrary.GachaType.Stack_Item)
+        else if (data.gachaType == GachaType.Item || data.gachaType == GachaType.Stack_Item)
         {
             m_iconTexture.SetTextureName(data.iconURL);
 
-            if (data.gachaType == ServerLibrary.GachaType.Stack_Item)
+            if (data.gachaType == GachaType.Stack_Item)
             {
                 m_levelLabel.text = "x" + data.number;
             }
@@ -399,7 +399,7 @@ public class InventoryEquipSlot : UnityEngine.MonoBehaviour
         m_iconTexture.SetTextureName(data.IconID);
         m_gradeLabel.text = data.Grade.ToString();
 
-        m_levelLabel.text = count + Assets.Script.Common.UIStringDatas.GetStringData(Assets.Script.Common.UIStringDatas.StringData.Count);
+        m_levelLabel.text = count + UIStringDatas.GetStringData(UIStringDatas.StringData.Count);
 
         DataRefresh(data.Grade, false, string.Empty, ItemCategory.Equip);
 

@@ -778,10 +778,10 @@ public class PetInventoryDialog : DialogComponent
         // Tab buttons are addressed by position, so this relies on InitializeTab having created
         // exactly three tabs in Pet, Material, Rune order.
         m_tabContainer.tabbuttons[0].newIconVisible = Assets.Script.Engine.Engine.Instance.InventoryManager.HasNewArrivalPet();
-        m_tabContainer.tabbuttons[1].newIconVisible = Assets.Script.Engine.Engine.Instance.InventoryManager.IsNewArrivalStackItem(ServerLibrary.Packets.StackItemType.PetUpgradeMaterial);
+        m_tabContainer.tabbuttons[1].newIconVisible = Assets.Script.Engine.Engine.Instance.InventoryManager.IsNewArrivalStackItem(Assets.Script.Common.StackItemType.PetUpgradeMaterial);
         // The rune tab's new-item icon is hidden whenever the third event badge is active, even
         // when new runes exist, so the two markers never show together.
         bool resetEventON = m_eventBadges[2].active;
-        m_tabContainer.tabbuttons[2].newIconVisible = ((resetEventON == false) && Assets.Script.Engine.Engine.Instance.InventoryManager.IsNewArrivalStackItem(ServerLibrary.Packets.StackItemType.Rune));
+        m_tabContainer.tabbuttons[2].newIconVisible = ((resetEventON == false) && Assets.Script.Engine.Engine.Instance.InventoryManager.IsNewArrivalStackItem(Assets.Script.Common.StackItemType.Rune));
     }
 };

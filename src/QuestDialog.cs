@@ -206,7 +206,7 @@ public class QuestDialog : DialogComponent
     {
         if(m_totalClearInfo.RewardType == RewardType.PackageItem)
         {
-            PackageItemInfo packageInfo = ServerLibrary.Packets.PackageItemTable.Get(reward.RewardValue);
+            PackageItemInfo packageInfo = PackageItemTable.Get(reward.RewardValue);
             if (packageInfo == null)
                 return 0;
 

@@ -162,8 +162,8 @@ public class QuestRenderer : MonoBehaviour
                 textureValue = "XpIcon";
                 break;
             case RewardType.PackageItem:
-                if (ServerLibrary.Packets.PackageItemTable.Get(value) != null)
-                    textureValue = ServerLibrary.Packets.PackageItemTable.Get(value).IconURL;
+                if (PackageItemTable.Get(value) != null)
+                    textureValue = PackageItemTable.Get(value).IconURL;
                 else
                     textureValue = string.Empty;
                 break;

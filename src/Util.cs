@@ -548,9 +548,9 @@ public static class Util
             return UIStringDatas.GetStringData(UIStringDatas.StringData.ReadableLevelInvalid);
         }
 
-        if (level > FormulaTable.Get(Assets.Script.FormulaDataTitle.Max_Class_Level).Value)
+        if (level > FormulaTable.Get(FormulaDataTitle.Max_Class_Level).Value)
         {
-            int grandeDelta = level - FormulaTable.Get(Assets.Script.FormulaDataTitle.Max_Class_Level).Value;
+            int grandeDelta = level - FormulaTable.Get(FormulaDataTitle.Max_Class_Level).Value;
             return string.Format(UIStringDatas.GetStringData(UIStringDatas.StringData.GuardianLevelText) + "{0}", grandeDelta);
         }
 

@@ -24,7 +24,7 @@ public class WorldmapLevelSelectToggle : MonoBehaviour {
 
 	public void SetData(int depth, int maxLevel, Action<int> callBack){
 		// A formula value of 0 hides both the grade toggle and its help button.
-		if(Assets.Script.LocalFormulaTable.Get(Assets.Script.LocalFormulaDataTitle.UIControl_Subjugation_GradeButton).Value == 0)
+		if(LocalFormulaTable.Get(Assets.Script.Common.LocalFormulaDataTitle.UIControl_Subjugation_GradeButton).Value == 0)
 		{
 			m_parentToggle.gameObject.SetActive(false);
 			m_helpButton.gameObject.SetActive(false);
@@ -142,7 +142,7 @@ public class WorldmapLevelSelectToggle : MonoBehaviour {
 	private bool CheckLastClearMapID()
 	{
 		var list = Assets.Script.Engine.Engine.Instance.MapClearInfos;
-		int limitMapID = Assets.Script.LocalFormulaTable.Get(Assets.Script.LocalFormulaDataTitle.HardStage_GradeBtn_OpenCondition).Value;
+		int limitMapID = LocalFormulaTable.Get(Assets.Script.Common.LocalFormulaDataTitle.HardStage_GradeBtn_OpenCondition).Value;
 
 		for(int i = 0; i < list.Length; ++i)
 		{

@@ -9,8 +9,6 @@ using Assets.Script.Engine.Option;
 using Assets.Script.Engine.WeaponTrail;
 using ServerLibrary.Packets;
 
-using Assets.Script.Engine.CreatureStates;
-
 namespace CreatureStates
 {
     /// <summary>

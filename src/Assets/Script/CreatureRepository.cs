@@ -90,7 +90,7 @@ namespace Assets.Script
 			List<CreatureScript> creatures = new List<CreatureScript>( m_creatures.Values );
 			foreach ( var item in creatures )
 			{
-				if ( false == Script.Util.IsNull( item ) )
+				if ( false == Util.IsNull( item ) )
 					item.DestroyNow( true );
 			}
 
@@ -118,7 +118,7 @@ namespace Assets.Script
 				// destroyed like any other.
 				if ( item.IsMySelf && item.CreatureType != CreatureType.Invalid )
 					m_creatures.Add( item.NetID, item );
-				else if ( false == Script.Util.IsNull( item ) )
+				else if ( false == Util.IsNull( item ) )
 					item.DestroyNow( true );
 			}
 		}
@@ -134,7 +134,7 @@ namespace Assets.Script
 				{
 					me = item;
 				}
-				else if ( false == Script.Util.IsNull( item ) )
+				else if ( false == Util.IsNull( item ) )
 				{
 					item.DestroyNow( true );
 				}
@@ -208,7 +208,7 @@ namespace Assets.Script
 			// Walks Engine.Instance.CreatureRepository, not necessarily this instance.
 			foreach ( var item in Engine.Engine.Instance.CreatureRepository.Targets )
 			{
-				if ( Script.Util.IsNull( item ) )
+				if ( Util.IsNull( item ) )
 					continue;
 
 				if ( CreatureTypeHelper.IsMonsterType( item.CreatureType ) )
@@ -227,7 +227,7 @@ namespace Assets.Script
 
 			foreach ( var target in Engine.Engine.Instance.CreatureRepository.Targets )
 			{
-				if ( Script.Util.IsNull( target ) )
+				if ( Util.IsNull( target ) )
 					continue;
 				if ( target.CreatureType == CreatureType.Statue )
 					continue;

@@ -7,7 +7,6 @@ using ServerLibrary.Packets;
 
 using Assets.Script.Engine;
 
-using Util = Assets.Script.Util;
 
 namespace Assets.Script {
     // 평일 던전 로직 스크립트

@@ -28,7 +28,7 @@ namespace Assets.Script.Service {
         private string m_error;
 
         public IEnumerator Connect(bool isLive) {
-            string url = string.Format("{0}?ssn={1}&market={2}&&zone={3}", LiveUrl, 48, Engine.Config.Market, 1);
+            string url = string.Format("{0}?ssn={1}&market={2}&&zone={3}", LiveUrl, 48, Config.Market, 1);
             for (int i = 0; i < 3; ++i) {
                 m_error = null;
                 yield return null;

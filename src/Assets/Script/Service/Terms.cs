@@ -25,7 +25,7 @@ namespace Assets.Script.Service {
         }
 
         public IEnumerator Connect(bool isLive) {
-            string reqUrl = string.Format("{0}?ssn={1}&market={2}&zone={3}", LiveUrl, 48, Engine.Config.Market, 1);
+            string reqUrl = string.Format("{0}?ssn={1}&market={2}&zone={3}", LiveUrl, 48, Config.Market, 1);
 
             for (int i = 0; i < 3; ++i) {
                 yield return null;

@@ -1,8 +1,9 @@
 using UnityEngine;
 using System;
+using Assets.Script.Engine;
 
 
-namespace Assets.Script.Engine.CreatureStates {
+namespace CreatureStates {
 /// <summary>
 /// Attaches the main camera to an owner bone during an attack. The saved parent, fog, handles and
 /// camera are static, so only one attachment can be active at once, and the lock checker decides

@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
-using CreatureStates;
+using Assets.Script.Engine;
 
 
-namespace Assets.Script.Engine.CreatureStates {
+namespace CreatureStates {
 class ClimbingSpawnState : SpawnState {
 	enum Phase {
 		Climbing,

@@ -62,7 +62,7 @@ namespace Assets.Script.Engine.Deals
         {
         }
 
-        public void OnHit(Common.CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
+        public void OnHit(CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
         {
             dealResultOnHit = null;
 
@@ -74,7 +74,7 @@ namespace Assets.Script.Engine.Deals
             }
         }
 
-        public void OnAvoid(Common.CreatureScript target)
+        public void OnAvoid(CreatureScript target)
         {
             // Avoids are recorded whatever the mode, but they only matter when m_meleeMultiHit is
             // set.
@@ -89,7 +89,7 @@ namespace Assets.Script.Engine.Deals
             }
         }
 
-        public bool CanHit(Common.CreatureScript target)
+        public bool CanHit(CreatureScript target)
         {
             if (m_meleeMultiHit)
             {
@@ -105,9 +105,9 @@ namespace Assets.Script.Engine.Deals
         {
             get
             {
-                if (m_script.m_rangeType == Common.RangeType.Long)
+                if (m_script.m_rangeType == RangeType.Long)
                     return true;
-                if (m_script.m_rangeType == Common.RangeType.Short)
+                if (m_script.m_rangeType == RangeType.Short)
                     return false;
 
                 // NOT SPECIFIED = LONG!

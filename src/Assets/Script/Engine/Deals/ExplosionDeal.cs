@@ -142,7 +142,7 @@ namespace Assets.Script.Engine.Deals
         {
         }
 
-        public void OnHit(Common.CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
+        public void OnHit(CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
         {
             dealResultOnHit = null;
             // Each target is hit at most once by this blast.
@@ -185,7 +185,7 @@ namespace Assets.Script.Engine.Deals
             }
         }
 
-        public bool CanHit(Common.CreatureScript target)
+        public bool CanHit(CreatureScript target)
         {
             if (!m_activated)
                 return false;

@@ -127,7 +127,7 @@ namespace Assets.Script.Engine.Deals
             ModifyDealSize();
         }
 
-        public void OnHit(Common.CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
+        public void OnHit(CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
         {
             dealResultOnHit = null;
 

@@ -111,7 +111,7 @@ namespace Assets.Script.Engine.Deals {
       if (m_hitEffect == null) {
         return;
       }
-      if (target.CurrentStateType == Assets.Script.Common.CreatureStateType.Freeze) {
+      if (target.CurrentStateType == Assets.Script.Engine.CreatureStateType.Freeze) {
         return;
       }
       EffectAttachInfo effectAttachInfo = new EffectAttachInfo(m_hitEffect);

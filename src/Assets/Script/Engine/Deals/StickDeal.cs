@@ -44,7 +44,7 @@ namespace Assets.Script.Engine.Deals {
       }
 
       // Statues are never grabbed.
-      if (m_target.CreatureType == Common.CreatureType.Statue) {
+      if (m_target.CreatureType == CreatureType.Statue) {
         return;
       }
 
