@@ -142,7 +142,7 @@ public class ExistingOptionChagneDialog : DialogComponent, ForgeLinker
         m_costData.text = UIUnitConverter.GetCostWithCheckEvent(ServerEventType.Select_Option_Change, m_oneCellPrice).ToString("##,###");
         m_itemRefreshCost.text = UIUnitConverter.GetCostWithCheckEvent(ServerEventType.Group_Option_Change, m_groupChangePrice).ToString("##,###");
 
-        m_targetItemRenderer.setData(item);
+        m_targetItemRenderer.setData(item, null);
 
 
         for (int i = 0; i < m_toggles.Count; i++)

@@ -108,7 +108,7 @@ public class HpPotionUpgradeDialog : DialogComponent
         var stackInfo = StackItemTable.GetInfo(new StackItemTableID(producedInfo.RewardID));
 
         m_resultItem = new StackInventoryItem(stackInfo.ID, 1, 0);
-        m_newItemRenderer.setData(m_resultItem);
+        m_newItemRenderer.setData(m_resultItem, null);
     }
 
     private void SetEquipItemRenderer()
@@ -135,7 +135,7 @@ public class HpPotionUpgradeDialog : DialogComponent
 
             equipItemSlot.EmptyData();
             m_equippedItems.Add(equipItemSlot);
-            equipItemSlot.SetData(equipItem);
+            equipItemSlot.SetData(equipItem, null);
             m_materialCount++;
         }
 
@@ -179,7 +179,7 @@ public class HpPotionUpgradeDialog : DialogComponent
         }
 
         m_resultItem.Count = m_expectedNewItem;
-        m_newItemRenderer.setData(m_resultItem);
+        m_newItemRenderer.setData(m_resultItem, null);
 
         m_newCountBottomLabel.text = m_expectedNewItem.ToString();      //예상수량
         // For example, 23 potions with 3 results leave 8. The value goes negative when the floor

@@ -116,7 +116,7 @@ public class ItemChangeResultDialog : DialogComponent
 			m_inventoryItem.transform.localScale = Vector3.one;
 			m_inventoryItem.transform.localPosition = m_inventoryItemPos.transform.localPosition;
 		}
-		m_inventoryItem.setData(item);
+		m_inventoryItem.setData(item, null);
 	}
 
 	/// <summary>

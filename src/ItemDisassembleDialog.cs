@@ -71,7 +71,7 @@ public class ItemDisassembleDialog : DialogComponent
 			m_ItemData.transform.localPosition = new Vector3(-155f, 15f, 0f);
 		}
 		m_itemID = item.ID;
-		m_ItemData.setData(item);
+		m_ItemData.setData(item, null);
 		// Sell price is the base price plus the level bonus; at 0 the icon and label keep their
 		// previous contents.
 		int num = item.Info.Price + ItemLevelTable.GetItemLevelInfo(item.GetLevelKey()).AddItemPrice;

@@ -93,7 +93,7 @@ public class ItemExpUpDialog : DialogComponent
 		float num3 = (float)newExp.RawValue / (float)num;
 		m_selectedItem = item;
 		m_progressLabel.text = (num3 * 100f).ToString("F") + "%";
-		m_itemSlot.setData(item);
+		m_itemSlot.setData(item, null);
 		m_upExpValueLabel.text = ((num3 - num2) * 100f).ToString("F") + "% " + UIStringDatas.GetStringData(UIStringDatas.StringData.IncreaseItemExp);
 		m_expProgressBar.value = (float)item.Exp / (float)num;
 		m_expProgressBar.PlayProgress(0.5f, num2, num3, "0% " + UIStringDatas.GetStringData(UIStringDatas.StringData.IncreaseItemExp));

@@ -534,7 +534,7 @@ public class ItemInformationDialog : DialogComponent
 
         m_selectedItem = item;
 
-        m_inventoryRenderer.setData(item);
+        m_inventoryRenderer.setData(item, null);
 
         // Equippable only at or above the required level, and when the class matches or the item's
         // class id is the shared value 10.

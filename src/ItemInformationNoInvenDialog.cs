@@ -76,7 +76,7 @@ public class ItemInformationNoInvenDialog : DialogComponent
 		}
 
 		m_selectedItem = item;
-		m_inventoryRenderer.setData(item);
+		m_inventoryRenderer.setData(item, null);
 
 		m_confirmButton.gameObject.SetActive(buttonEnabled);
 

@@ -53,7 +53,7 @@ public class ItemLevelUpSuccessDialog : DialogComponent
 		m_levelUpPossible = ItemMaxLevelHelper.GetMaxItemLevel( item.Info.Grade ) > item.Level;
 
 		m_targetItem = item;
-		m_itemSlot.setData( item );
+		m_itemSlot.setData( item, null );
 
 		m_oldLevelLabel.text				= prevLevel.ToString();
 		// The "+" prefix and "(Max)" suffix are literal text, so item level 5 at maximum reads

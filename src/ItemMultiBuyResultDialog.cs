@@ -100,7 +100,7 @@ public class ItemMultiBuyResultDialog : DialogComponent
             instance.transform.parent = m_targetContainer[i].transform;
             instance.transform.localScale = Vector3.one;
             instance.transform.localPosition = Vector3.zero;
-            instance.setData(data[i]);
+            instance.setData(data[i], null);
             m_renderers.Add(instance);
 
             // Runs once per shown item with the same arguments, so repeating it gives the same
@@ -128,7 +128,7 @@ public class ItemMultiBuyResultDialog : DialogComponent
             instance.transform.parent = m_targetContainer[i].transform;
             instance.transform.localScale = Vector3.one;
             instance.transform.localPosition = Vector3.zero;
-            instance.setData(itemData[i]);
+            instance.setData(itemData[i], null);
             m_renderers.Add(instance);
 
             SetButton(retryAction, type, price, shopID);

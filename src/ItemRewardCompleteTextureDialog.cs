@@ -72,7 +72,7 @@ public class ItemRewardCompleteTextureDialog : DialogComponent
 			data.StackItemTableID = new StackItemTableID( item.Value );
 			data.Count = item.StackCount;
 
-			m_inventoryRenderer.setData( data );
+			m_inventoryRenderer.setData( data, null );
 		}
 
 		// The name is always looked up in the stack item table by item.Value, whatever the draw

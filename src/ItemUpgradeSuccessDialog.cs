@@ -93,7 +93,7 @@ public class ItemUpgradeSuccessDialog : DialogComponent
         // A negative difference is shown with its own minus sign, because DifferentValueToString
         // adds "+" only above zero.
         int differentValue = newItem.GetValue() - oldItem.GetValue();
-        m_newItemSlot.setData(newItem);
+        m_newItemSlot.setData(newItem, null);
         m_oldlValueLabel.text = oldItem.ValueTypeString + " " + oldItem.GetValue() + DifferentValueToString(differentValue);
         m_newlValueLabel.text = "" + newItem.GetValue();
 

@@ -216,7 +216,7 @@ public class MagicChangeDialog : DialogComponent, ForgeLinker
             m_selectedItemRenderer.transform.localPosition = Vector3.zero;
         }
 
-        m_selectedItemRenderer.setData(m_selectedItem);
+        m_selectedItemRenderer.setData(m_selectedItem, null);
     }
 
     void SelectMaterialSlotClick()

@@ -122,7 +122,7 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
             m_selectedItemRenderer.transform.localScale = new Vector3(0.88f, 0.88f, 0);
             m_selectedItemRenderer.transform.localPosition = Vector3.zero;
 		}
-        m_selectedItemRenderer.setData(m_selectedItem);
+        m_selectedItemRenderer.setData(m_selectedItem, null);
     }
 
     private void SetOptionListState()

@@ -145,7 +145,7 @@ public class RewardImmortalItemDialog : DialogComponent
 
         CreateEffect(inventoryRendererPos, m_itemRenderer.gameObject, rendererEffect, Vector3.one);
 
-        m_itemRenderer.setData(m_targetItem);
+        m_itemRenderer.setData(m_targetItem, null);
         
         DynamicOption[] options = m_targetItem.DynamicOptions;
 

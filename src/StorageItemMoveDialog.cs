@@ -279,7 +279,7 @@ public class StorageItemMoveDialog : DialogComponent
             m_inventoryRenderer.transform.parent = m_uiPanel.transform;
             m_inventoryRenderer.transform.localPosition = new Vector3(-140f, 92f, 0f);
             m_inventoryRenderer.transform.localScale = Vector3.one;
-            m_inventoryRenderer.setData(m_selectedItem);
+            m_inventoryRenderer.setData(m_selectedItem, null);
         }
     }
 
@@ -346,7 +346,7 @@ public class StorageItemMoveDialog : DialogComponent
             m_inventoryRenderer.transform.parent = m_uiPanel.transform;
             m_inventoryRenderer.transform.localPosition = new Vector3(-140f, 92f, 0f);
             m_inventoryRenderer.transform.localScale = Vector3.one;
-            m_inventoryRenderer.setData(item);
+            m_inventoryRenderer.setData(item, null);
         }
         // A count of zero reveals no sockets, so those that RefreshSocket hid in Awake stay
         // hidden.
