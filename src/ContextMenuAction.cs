@@ -258,7 +258,7 @@ public class ContextMenuAction : IContentsLogic
         }
         else
         {
-            Assets.Script.Engine.Engine.Instance.UIContainer.CreateNoticeDialog(NoticeWindow.CloseType.OK,
+            Assets.Script.Engine.Engine.Instance.UIContainer.CreateNoticeDialog(0,
                 UIStringDatas.GetStringData(UIStringDatas.StringData.VisiteCampFailed),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
                     UIStringDatas.GetStringData(UIStringDatas.StringData.VisiteCampFailed));

@@ -55,10 +55,10 @@ public class DefeatCreaturesEventReceiver : AbstractTriggerEventReceiver
 
 	public DefeatCreaturesEventReceiver.TargetType m_target = DefeatCreaturesEventReceiver.TargetType.InCollider;
 
-	[WhenAttribute("m_target", typeof(DefeatCreaturesEventReceiver.TargetType), DefeatCreaturesEventReceiver.TargetType.List, false)]
+	[WhenAttribute("m_target", typeof(DefeatCreaturesEventReceiver.TargetType), (int)DefeatCreaturesEventReceiver.TargetType.List, false)]
 	public DefeatCreaturesEventReceiver.Creatures m_checkList = new DefeatCreaturesEventReceiver.Creatures();
 
-	[WhenAttribute("m_target", typeof(DefeatCreaturesEventReceiver.TargetType), DefeatCreaturesEventReceiver.TargetType.InCollider, false)]
+	[WhenAttribute("m_target", typeof(DefeatCreaturesEventReceiver.TargetType), (int)DefeatCreaturesEventReceiver.TargetType.InCollider, false)]
 	public Collider m_checkCollider;
 
 	protected override string[] GetEventNames()

@@ -108,11 +108,11 @@ public class EffectEmiter : MonoBehaviour
     public float m_randomScaleMin = 1.0f;
     public float m_randomScaleMax = 1.0f;
     public EmitVolumeType m_volumeType;
-    [When("m_volumeType", EmitVolumeType.Sphere)]
+    [When("m_volumeType", (int)EmitVolumeType.Sphere)]
     public EmitVolumeSphere m_volumeSphere;
-    [When("m_volumeType", EmitVolumeType.Box)]
+    [When("m_volumeType", (int)EmitVolumeType.Box)]
     public EmitVolumeBox m_volumeBox;
-    [When("m_volumeType", EmitVolumeType.Cylinder)]
+    [When("m_volumeType", (int)EmitVolumeType.Cylinder)]
     public EmitVolumeCylinder m_volumeCylinder;
 
     float m_elapsedEmitTime;

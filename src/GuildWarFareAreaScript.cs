@@ -12,7 +12,7 @@ public class GuildWarFareAreaScript : MonoBehaviour
 	[When(
 		"m_type",
 		typeof(GuildWarFareAreaScript.EType),
-		GuildWarFareAreaScript.EType.Relic)]
+		(int)GuildWarFareAreaScript.EType.Relic)]
 	public GuildWarFareRelicScript m_relic;
 
 	GuildWarFareLogicScript	m_logic;

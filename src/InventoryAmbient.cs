@@ -18,9 +18,9 @@ public class InventoryAmbient : MonoBehaviour
     /// <summary>
     /// Equator and ground colours only take effect in Trilight mode.
     /// </summary>
-    [When("m_ambientMode", typeof(AmbientMode), AmbientMode.Trilight, false)]
+    [When("m_ambientMode", typeof(AmbientMode), (int)AmbientMode.Trilight, false)]
     public Color m_ambientEquatorColor = Color.white;
-    [When("m_ambientMode", typeof(AmbientMode), AmbientMode.Trilight, false)]
+    [When("m_ambientMode", typeof(AmbientMode), (int)AmbientMode.Trilight, false)]
     public Color m_ambientGroundColor = Color.gray;
     public float m_ambientIntensity = 1f;
     

@@ -21,19 +21,19 @@ public class NoticeDialogEventReceiver : AbstractTriggerEventReceiver, IEventRec
 
     public NoticeDialogType m_noticeDialogType;
 
-    [When("m_noticeDialogType", NoticeDialogType.Type3)]
+    [When("m_noticeDialogType", (int)NoticeDialogType.Type3)]
     public float m_buttonActivateTime;
 
-    [When("m_noticeDialogType", NoticeDialogType.Type3)]
+    [When("m_noticeDialogType", (int)NoticeDialogType.Type3)]
     public EventReceiveSocket[] m_eventReceiveSockets = new EventReceiveSocket[0];
 
-    [When("m_noticeDialogType", NoticeDialogType.Type3)]
+    [When("m_noticeDialogType", (int)NoticeDialogType.Type3)]
     public int m_infoStrDialogTableID;
 
-    [When("m_noticeDialogType", NoticeDialogType.Type5)]
+    [When("m_noticeDialogType", (int)NoticeDialogType.Type5)]
     public float m_interpolationTime;
 
-    [When("m_noticeDialogType", NoticeDialogType.TeamType)]
+    [When("m_noticeDialogType", (int)NoticeDialogType.TeamType)]
     public bool m_isMyTeam;
 
     private int m_index;

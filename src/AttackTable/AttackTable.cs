@@ -266,11 +266,11 @@ namespace AttackTable
         public float Time;
         public float MaintainTime;
 
-        [When("m_defeat", DefeatType.FlyingDefeat)]
+        [When("m_defeat", (int)DefeatType.FlyingDefeat)]
         public float m_flyingTimeRate;
-        [When("m_defeat", DefeatType.FlyingDefeat)]
+        [When("m_defeat", (int)DefeatType.FlyingDefeat)]
         public float m_flyingMaxHeight;
-        [When("m_defeat", DefeatType.FlyingDefeat)]
+        [When("m_defeat", (int)DefeatType.FlyingDefeat)]
         public bool m_isFlyingSmash;
 
         [ExceptWhen("m_buffTypeID", -1)]

@@ -10,13 +10,13 @@ namespace Assets.Script.Engine
         public string               m_audioID;
         public DisappearType        m_disappearType;
         public float                m_disappearTime;
-        [When("m_disappearType", DisappearType.Down)]
+        [When("m_disappearType", (int)DisappearType.Down)]
         public float                m_disappearSpeed;
-        [When("m_disappearType", DisappearType.DisappearEffect)]
+        [When("m_disappearType", (int)DisappearType.DisappearEffect)]
         public GameObject           m_disappearEffect;
-        [When("m_disappearType", DisappearType.DisappearEffect)]
+        [When("m_disappearType", (int)DisappearType.DisappearEffect)]
         public Vector3              m_offset;
-        [When("m_disappearType", DisappearType.DisappearEffect)]
+        [When("m_disappearType", (int)DisappearType.DisappearEffect)]
         public string               m_dissapearAudioID;
        
         #endregion

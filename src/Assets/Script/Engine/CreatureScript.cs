@@ -64,7 +64,7 @@ namespace Assets.Script.Engine
 
         public GameObject m_shadowDecalPrefab;
         public bool m_noShadow = false;
-        [WhenAttribute("m_creatureType", typeof(CreatureType), CreatureType.Player)]
+        [WhenAttribute("m_creatureType", typeof(CreatureType), (int)CreatureType.Player)]
         public bool m_showPartyIcon = false;
 
         // ----------------------- AI -----------------------
@@ -249,14 +249,14 @@ namespace Assets.Script.Engine
         public WeaponBoneInfo m_weaponBoneInfo1;
         public WeaponBoneInfo m_weaponBoneInfo2;
 
-        [WhenAttribute("m_creatureType", CreatureType.Player)]
+        [WhenAttribute("m_creatureType", (int)CreatureType.Player)]
         public Transform m_neckTransform;
-        [WhenAttribute("m_creatureType", CreatureType.Player)]
+        [WhenAttribute("m_creatureType", (int)CreatureType.Player)]
         public Transform m_spineTransform;
 
-        [WhenAttribute("m_creatureType", CreatureType.Player)]
+        [WhenAttribute("m_creatureType", (int)CreatureType.Player)]
         public float m_baseNeckRotateY;
-        [WhenAttribute("m_creatureType", CreatureType.Player)]
+        [WhenAttribute("m_creatureType", (int)CreatureType.Player)]
         public float m_neckRotateYAngle;
         private float m_neckRotateY;
         private float m_neckInterpolateRotateY;
@@ -338,7 +338,7 @@ namespace Assets.Script.Engine
         public KillByCountType m_killByCountType;
         public int m_killByCount;
 
-        [WhenAttribute("m_creatureType", CreatureType.TaskZone)]
+        [WhenAttribute("m_creatureType", (int)CreatureType.TaskZone)]
         public Transform[] m_statuePositions;
 
         public AttackTable.SupportSkill[] m_supportSkills;

@@ -28,10 +28,10 @@ namespace Assets.Script.Logic.Exploration
 
         private int m_rewardGold = 0;
 
-        [When("m_rewardBoxType", RewardBoxType.Item)]
+        [When("m_rewardBoxType", (int)RewardBoxType.Item)]
         public ExplorationRewardItem m_rewardItem = null;
 
-        [When("m_rewardBoxType", RewardBoxType.Buff)]
+        [When("m_rewardBoxType", (int)RewardBoxType.Buff)]
         public ExplorationRewardBuff m_rewardBuff = null;
 
         private void Awake()
