@@ -422,7 +422,7 @@ public class BattleResultArea : MonoBehaviour
 
 		if (items.Info.Grade == GradeType.X)
 		{
-			Engine.Instance.UIContainer.CreateItemBuyResultDialog(items, UIDefines.ItemRecieveType.Reward);
+			Engine.Instance.UIContainer.CreateItemBuyResultDialog(items, UIDefines.ItemRecieveType.Reward, null);
 			return;
 		}
 	}
@@ -670,7 +670,7 @@ public class BattleResultArea : MonoBehaviour
 		{
 			if (items[i].Info.Grade == GradeType.X)
 			{
-				Engine.Instance.UIContainer.CreateItemBuyResultDialog(items[i], UIDefines.ItemRecieveType.Reward);
+				Engine.Instance.UIContainer.CreateItemBuyResultDialog(items[i], UIDefines.ItemRecieveType.Reward, null);
 				return;
 			}
 		}

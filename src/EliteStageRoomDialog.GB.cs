@@ -114,7 +114,7 @@ public class EliteStageRoomDialog : CreateRoomDialog
             // RendererInstantiate already adds the slot to listRenderers, and the next Add adds it
             // again, so every slot appears twice in the list.
             var renderer = RendererInstantiate(i);  // 인벤토리 슬릇 생성       
-            renderer.SetData(_arguments[i],CreateToolTip); //데이터 넣어줌
+            renderer.SetData(_arguments[i], returnAction: CreateToolTip); //데이터 넣어줌
             listRenderers.Add(renderer); //리스트에 넣어줌    
         }
         OnSortRenderer();

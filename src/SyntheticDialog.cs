@@ -702,7 +702,7 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 
 	private void CreateRewardItemDialog()
 	{
-		Engine.Instance.UIContainer.CreateItemBuyResultDialog(m_rewardInventoryItem, UIDefines.ItemRecieveType.Making);
+		Engine.Instance.UIContainer.CreateItemBuyResultDialog(m_rewardInventoryItem, UIDefines.ItemRecieveType.Making, null);
 		m_rewardInventoryItem = null;
 	}
 
