@@ -11,7 +11,7 @@ using Assets.Script.Service;
 using Assets.Script;
 
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.Level;
+using static ServerLibrary.Packets.Level;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.InfinityTower;
 /// <summary>

@@ -8,7 +8,6 @@ using UnityEngine;
 
 using Assets.Script.Engine.AI;
 using static Assets.Script.Engine.Option.OptionBuff;
-using Assets.Script.Engine.Option.OptionBuff;
 using System;
 using System.Collections;
 using Assets.Script.Common;

@@ -2,7 +2,7 @@ namespace Assets.Script.Engine
 {
 using Assets.Script.Common;
 using Assets.Script.Engine.BloodDecal;
-using Assets.Script.Engine.CameraScript;
+using static Assets.Script.Engine.CameraScript;
 using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
