@@ -1,6 +1,8 @@
 using ServerLibrary.Packets;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Records an accumulated purchase count, together with its product type and value.
 /// </summary>

@@ -3,6 +3,7 @@ using Assets.Script.Engine;
 using ResourceProcessScript;
 using Engine = Assets.Script.Engine.Engine;
 using Object = UnityEngine.Object;
+using ResourceProcessScript;
 
 /// <summary>
 /// Reference-counts loaded assets by bundle and path; when the count reaches zero the asset is

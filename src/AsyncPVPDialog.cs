@@ -13,6 +13,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using Assets.Script.Common;
 using ElementalType = ServerLibrary.Packets.ElementalType;
+using Assets.Script.Common;
 
 public class AsyncPVPDialog : DialogComponent
 {

@@ -5,6 +5,8 @@ using System;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public partial class AttachComponent : MonoBehaviour
 {
 

@@ -2,6 +2,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public partial class AttachComponent : MonoBehaviour
 {
     /// <summary>

@@ -7,6 +7,10 @@ using Assets.Script;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 
+using Assets.Script;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 public class CampFireHUDScene : HUDScene
 {
     public VillageTypeTopGoodsBar m_topgoodsBarPrefab;

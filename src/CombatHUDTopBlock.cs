@@ -7,6 +7,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class CombatHUDTopBlock : MonoBehaviour
 {
     [Header("Tag Info")]

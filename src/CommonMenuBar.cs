@@ -9,6 +9,7 @@ using ServerLibrary.Packets.Guild;
 using UnityEngine;
 using Assets.Script.Common;
 using PlatformID = ServerLibrary.Packets.PlatformID;
+using Assets.Script.Common;
 
 /// <summary>
 /// Slide-out menu bar shown in town. Toggling the grip slides the button grid in or out. Build it
@@ -469,11 +470,11 @@ public class CommonMenuBar : MonoBehaviour
 				SocialPlatform.Instance.LogOut(PlatformID.GAMECENTER_IOS);
 				Engine.LoginedAccount = confirm.PlatformTypeList;
 			}
-		}, showPopup: false, delegate
+		}, true, delegate
 		{
 			SocialPlatform.Instance.LogOut(platformId);
 			Engine.AccessToken = prevAccessToken;
-		}, showWaitingCircle: true));
+		}, false));
 	}
 
 	private void CloseWebView()

@@ -8,6 +8,7 @@ using Assets.Script.Engine.Option;
 using UnityEngine;
 using Assets.Script.Common;
 using Object = UnityEngine.Object;
+using Assets.Script.Common;
 
 // ReSharper disable once CheckNamespace
 public class CreateRoomDialog : DialogComponent

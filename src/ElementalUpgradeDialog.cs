@@ -6,6 +6,8 @@ using ServerLibrary.Packets.Elemental;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class ElementalUpgradeDialog : DialogComponent
 {
 	/// <summary>

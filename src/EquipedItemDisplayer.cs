@@ -5,6 +5,8 @@ using EnumDefinition;
 using System;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class EquipedItemDisplayer : MonoBehaviour
 {
     [SerializeField] ObjectInstantiator[] _equipedSlotInstantiators;

@@ -3,6 +3,9 @@ using ServerLibrary.Packets;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 /// <summary>
 /// One row of the reward popup: mission name, reward grade, amount and icon.
 /// </summary>

@@ -6,6 +6,8 @@ using System.Linq;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GoldDungeonDialog : DialogComponent 
 {
     public TopGoodsBar topGoodsBarPrefab;

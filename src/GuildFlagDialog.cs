@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildFlagDialog : DialogComponent
 {
 	public enum GUILD_FLAG_CHANGE_TYPE

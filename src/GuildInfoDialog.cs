@@ -8,6 +8,8 @@ using Assets.Script;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildInfoDialog : DialogComponent
 {
 	#region Enums

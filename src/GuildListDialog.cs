@@ -3,6 +3,8 @@ using UnityEngine;
 using System;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildListDialog : DialogComponent
 {
     public TopGoodsBar m_topGoodsBarPrefab;

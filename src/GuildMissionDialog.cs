@@ -6,6 +6,8 @@ using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Guild mission dialog with tabs for personal, cooperation and optional weekly missions; each list
 /// is sorted and rewards show tooltips.

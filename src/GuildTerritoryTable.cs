@@ -3,6 +3,8 @@ using System.IO;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildTerritoryInfo
 {
     public int m_id;

@@ -10,6 +10,8 @@ using Assets.Script;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildVersusDialog : DialogComponent
 {
 	[Header("-길드대전")]
@@ -586,8 +588,8 @@ public class GuildVersusDialog : DialogComponent
 		// synced mission is found.
 		InitClearRewardInfo();
 		MissionStoryModeInfo missionData = MissionTable.GetSyncedMissionStoryMode(
-			guideQuest: "Stage_Join_History",
-			condition: MissionStoryModeInfo.MissionStoryModeConditionSpecial.GuildBattle);
+			conditionType: "Stage_Join_History",
+			conditionSpecial: MissionStoryModeInfo.MissionStoryModeConditionSpecial.GuildBattle);
 		if (missionData != null)
 		{
 			m_clearRewardMissionInfoKey = missionData.GenerateMissionInfoKey();

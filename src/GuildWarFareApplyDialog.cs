@@ -8,6 +8,8 @@ using Assets.Script.Engine;
 using ServerLibrary.Packets.GuildWarfare;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildWarFareApplyDialog : DialogComponent
 {
     #region Serialize

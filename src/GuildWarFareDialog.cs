@@ -6,6 +6,8 @@ using System.Text;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class GuildWarFareDialog : DialogComponent
 {
 	[Header("[Top Goood Bar]")]

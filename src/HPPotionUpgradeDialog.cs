@@ -107,14 +107,14 @@ public class HpPotionUpgradeDialog : DialogComponent
         var producedInfo = ItemProducedTable.GetByProduceID(m_selectedItem.Info.ProducedId);
         var stackInfo = StackItemTable.GetInfo(new StackItemTableID(producedInfo.RewardID));
 
-        m_resultItem = new StackInventoryItem(stackInfo.ID, 1);
-        m_newItemRenderer.setData(m_resultItem);
+        m_resultItem = new StackInventoryItem(stackInfo.ID, 1, 0);
+        m_newItemRenderer.setData(m_resultItem, null);
     }
 
     private void SetEquipItemRenderer()
     {
         DestroyEquipRenderer();
-        StackInventoryItem equipItem = new StackInventoryItem(m_selectedItem.StackItemTableID, 1);
+        StackInventoryItem equipItem = new StackInventoryItem(m_selectedItem.StackItemTableID, 1, m_selectedItem.RemainSec);
         m_materialCount = 0;
 
         // At most five material slots are created, whatever the stack size.
@@ -135,7 +135,7 @@ public class HpPotionUpgradeDialog : DialogComponent
 
             equipItemSlot.EmptyData();
             m_equippedItems.Add(equipItemSlot);
-            equipItemSlot.SetData(equipItem);
+            equipItemSlot.SetData(equipItem, null);
             m_materialCount++;
         }
 
@@ -179,7 +179,7 @@ public class HpPotionUpgradeDialog : DialogComponent
         }
 
         m_resultItem.Count = m_expectedNewItem;
-        m_newItemRenderer.setData(m_resultItem);
+        m_newItemRenderer.setData(m_resultItem, null);
 
         m_newCountBottomLabel.text = m_expectedNewItem.ToString();      //예상수량
         // For example, 23 potions with 3 results leave 8. The value goes negative when the floor
@@ -308,7 +308,7 @@ public class HpPotionUpgradeDialog : DialogComponent
             }
 
             // The result dialog shows the server-returned item id with the requested count.
-            m_resultItem = new StackInventoryItem(packet.StackInventoryItems[0].StackItemTableID, m_expectedNewItem);
+            m_resultItem = new StackInventoryItem(packet.StackInventoryItems[0].StackItemTableID, m_expectedNewItem, packet.StackInventoryItems[0].RemainSec);
 
             m_successEffect.gameObject.SetActive(true);
 
@@ -316,8 +316,8 @@ public class HpPotionUpgradeDialog : DialogComponent
 
             InventoryManager inventoryManager = Engine.Instance.InventoryManager;
             // The inventory and gold take the totals sent by the server.
-            inventoryManager.RefreshStackItem(packet.MaterialInfos[0].StackItemTableID, packet.MaterialInfos[0].Count);
-            inventoryManager.RefreshStackItem(packet.StackInventoryItems[0].StackItemTableID, packet.StackInventoryItems[0].Count);
+            inventoryManager.RefreshStackItem(packet.MaterialInfos[0].StackItemTableID, packet.MaterialInfos[0].Count, packet.MaterialInfos[0].RemainSec);
+            inventoryManager.RefreshStackItem(packet.StackInventoryItems[0].StackItemTableID, packet.StackInventoryItems[0].Count, packet.StackInventoryItems[0].RemainSec);
             inventoryManager.CurrentGold = packet.Gold;
         }
     }

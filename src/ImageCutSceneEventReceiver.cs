@@ -4,6 +4,8 @@ using UnityEngine;
 using Assets.Script.Engine;
 using ResourceProcessScript;
 
+using ResourceProcessScript;
+
 /// <summary>
 /// Plays a prefab cutscene over the UI, fades game audio out while it runs and back in after, and
 /// fires end or break sockets when it finishes.

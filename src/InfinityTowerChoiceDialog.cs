@@ -6,6 +6,8 @@ using UnityEngine;
 using System;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class InfinityTowerChoiceDialog : DialogComponent
 {
     public TopGoodsBar m_topGoodsBarPrefeb;  // TopGoodsBar 프리펩

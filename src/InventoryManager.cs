@@ -13,6 +13,9 @@ using Assets.Script.Common;
 using ResourceProcessScript;
 using Object = System.Object;
 
+using Assets.Script.Common;
+using ResourceProcessScript;
+
 /// <summary>
 /// Client-side inventory state: bag items, pets (kept in a separate list), stack items, equipped
 /// gear by EquipIndex, potions and currencies. Mutations set m_dirtyFlag, and UpdateFlag turns that
@@ -690,7 +693,7 @@ public class InventoryManager
         {
             if (oldIsEquip && Engine.Instance.Player != null)
             {
-                Engine.Instance.Player.EquipItem(newItem, LoadPolicy.AsyncAsset, isInvisibleEquip: invisible);
+                Engine.Instance.Player.EquipItem(newItem, LoadPolicy.AsyncAsset, invisible: invisible);
             }
         }
 
@@ -1250,7 +1253,7 @@ public class InventoryManager
         bool isInvisibleItem = Engine.Instance.IsInvisibleEquip(equipIndex);
         if (Engine.Instance.Player != null && ignoreEquipToPlayer == false)
         {
-            Engine.Instance.Player.EquipItem(bagItem, LoadPolicy.AsyncAsset, isInvisibleEquip: isInvisibleItem);
+            Engine.Instance.Player.EquipItem(bagItem, LoadPolicy.AsyncAsset, invisible: isInvisibleItem);
         }
 
         if (Engine.Instance.PlayerInfo != null)
@@ -1434,7 +1437,7 @@ public class InventoryManager
         {
             bool isInvisibleEquip = Engine.Instance.IsInvisibleEquip(targetIndex);
             Engine.Instance.Player.UnEquipItem(targetIndex);
-            Engine.Instance.Player.EquipItem(inventoryItem, LoadPolicy.AsyncAsset, isInvisibleEquip: isInvisibleEquip);
+            Engine.Instance.Player.EquipItem(inventoryItem, LoadPolicy.AsyncAsset, invisible: isInvisibleEquip);
         }
     }
 
@@ -1467,7 +1470,7 @@ public class InventoryManager
 
                 if (Engine.Instance.Player != null)
                 {
-                    Engine.Instance.Player.EquipItem(newEquipedItems[i], LoadPolicy.AsyncAsset, isInvisibleEquip: isInvisibleEquip);
+                    Engine.Instance.Player.EquipItem(newEquipedItems[i], LoadPolicy.AsyncAsset, invisible: isInvisibleEquip);
                 }
             }
             else
@@ -2251,7 +2254,7 @@ public class InventoryManager
                 {
                     Engine.Instance.Player.Stat.Init(Engine.Instance.Player, ack.Level, ack.Exp);
                 }
-                Engine.Instance.Player.ApplyItemsAllTogether();
+                Engine.Instance.Player.ApplyItemsAllTogether(LoadPolicy.AsyncAsset);
             }
             Engine.Instance.InventoryManager.CurrentSP = ack.SkillPoint;
             UserTicketInfo info = new UserTicketInfo();
@@ -2781,7 +2784,7 @@ public class InventoryManager
         boomerang = new PacketBoomerangForGameServer<MissionStatusUpdateRequestPacket, MissionStatusUpdateConfirmPacket>(packet);
         MonoBehaviour mono = StaticMonoBehaviour.Instance;
         //결과 처리가 끝난시점까지 기다림
-        yield return mono.StartCoroutine(boomerang.Go(mono, OnMissionStatusUpdateConfirmPacket, displayMode: true));
+        yield return mono.StartCoroutine(boomerang.Go(mono, OnMissionStatusUpdateConfirmPacket, isDisplayModal: true));
 
         if (boomerang.Result != PacketBoomerangResult.Success)
         {

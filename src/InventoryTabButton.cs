@@ -4,6 +4,8 @@ using Assets.Script.Engine;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// 인벤토리 스크롤뷰 탭버튼 처리
 /// </summary>

@@ -10,6 +10,8 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class InventoryWindow : InventoryScrollView
 {
     public GameObject m_showWindowCameraPrefab;

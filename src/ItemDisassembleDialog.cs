@@ -71,7 +71,7 @@ public class ItemDisassembleDialog : DialogComponent
 			m_ItemData.transform.localPosition = new Vector3(-155f, 15f, 0f);
 		}
 		m_itemID = item.ID;
-		m_ItemData.setData(item);
+		m_ItemData.setData(item, null);
 		// Sell price is the base price plus the level bonus; at 0 the icon and label keep their
 		// previous contents.
 		int num = item.Info.Price + ItemLevelTable.GetItemLevelInfo(item.GetLevelKey()).AddItemPrice;
@@ -148,11 +148,11 @@ public class ItemDisassembleDialog : DialogComponent
 		// the dialog.
 		if (target == m_disassembleConfirmButton.gameObject)
 		{
-			inventoryManager.ReqDisassembleItems(m_itemID);
+			inventoryManager.ReqDisassembleItems(new ItemID[] { m_itemID });
 		}
 		if (target == m_sellConfirmButton.gameObject)
 		{
-			inventoryManager.ReqSellItems(m_itemID);
+			inventoryManager.ReqSellItems(new ItemID[] { m_itemID });
 		}
 		fadeOutEffect();
 	}

@@ -5,6 +5,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class ItemGradeSellDialog : DialogComponent
 {
     #region Member...

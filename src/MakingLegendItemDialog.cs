@@ -5,6 +5,8 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class MakingLegendItemDialog : MonoBehaviour 
 {
 	// ============================ ENUMS             ============================

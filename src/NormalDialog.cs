@@ -5,6 +5,8 @@ using UnityEngine;
 using ServerLibrary;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Generic confirm/cancel prompt; an optional countdown confirms it automatically and an optional
 /// item reopens its level-up dialog on close.

@@ -4,6 +4,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 using Random = UnityEngine.Random;
+using Assets.Script.Common;
 
 /// <summary>
 /// Confirmation dialog for refreshing all options. It shows the gem cost and cycles preview names

@@ -2,6 +2,7 @@ using UnityEngine;
 using ResourceProcessScript;
 
 using PartsUtil = EquipmentScript.PartsUtil;
+using ResourceProcessScript;
 
 /// <summary>
 /// Holds cloned or freshly requested handles for six equipment slots, one Parts per slot.

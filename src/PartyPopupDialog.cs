@@ -5,6 +5,8 @@ using Assets.Script.Engine;
 using System.Collections;
 using ServerLibrary.Packets;
 
+using ServerLibrary.Packets;
+
 public class PartyPopupDialog : DialogComponent
 {
     #region Field

@@ -5,6 +5,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for evolving the pet passed to SetData by consuming one material pet picked from a
@@ -246,7 +247,7 @@ public class PetEvolveDialog : DialogComponent, ForgeLinker
         }
         else if (m_shopButton.gameObject == button)
         {
-            Engine.Engine.Instance.UIContainer.CreateShopDialog(ShopType.Enchant);
+            Engine.Engine.Instance.UIContainer.CreateShopDialog(ShopType.Enchant, 0, null);
         }
         else if (m_upgradeStepButton.gameObject == button)
         {

@@ -4,6 +4,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class PetInformationDialog : DialogComponent
 {
     [System.Serializable]

@@ -8,6 +8,8 @@ using Assets.Script.Engine.Pet;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class PetInventoryDialog : DialogComponent
 {
     public enum ECategory

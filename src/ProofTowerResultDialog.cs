@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Result screen for one tower floor. SetData must run before any button is used, because the

@@ -6,6 +6,8 @@ using Assets.Script.Engine;
 using Assets.Script.Common;
 using ServerLibrary.Packets;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
+using ServerLibrary.Packets;
 
 /// <summary>
 /// Picks a support class for the main character and shows the buff the pair gives. The choice

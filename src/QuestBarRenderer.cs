@@ -4,6 +4,8 @@ using ServerLibrary.Packets;
 using System;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class QuestBarRenderer : MonoBehaviour 
 {
     public UILabel titleLabel;

@@ -3,6 +3,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 using Engine = Assets.Script.Engine.Engine;
+using Assets.Script.Common;
 
 /// <summary>
 /// Chapter map of the current display type and level. There is one button per chapter, placed at

@@ -5,6 +5,8 @@ using UnityEngine;
 using Assets.Script.Common;
 using Engine = Assets.Script.Engine;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Lists the co-op raids. Entry uses a co-op ticket when one is left; otherwise it costs gems after
 /// a purchase prompt.

@@ -4,6 +4,8 @@ using Engine = Assets.Script.Engine;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// One map entry in a list. A click reports the index given to SetData, not the map ID.
 /// </summary>

@@ -3,6 +3,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class RuneSocketToggle : MonoBehaviour
 {
 	public UITextureLoaderFromAssetBundle m_runeIcon;

@@ -6,6 +6,8 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker
 {
     public UILabel m_titleLabel;
@@ -817,7 +819,7 @@ public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker
 
     private void OnFinishedEffect(GameObject obj)
     {
-        Assets.Script.Engine.Engine.Instance.UIContainer.CreateItemRewardCompleteDialog(GetItemCause.RuneUpgrade, m_upgradeGachaResult);
+        Assets.Script.Engine.Engine.Instance.UIContainer.CreateItemRewardCompleteDialog(GetItemCause.RuneUpgrade, m_upgradeGachaResult, null);
         FadeOutEffect();
     }
 

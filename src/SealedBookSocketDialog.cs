@@ -5,6 +5,7 @@ using ServerLibrary.Packets;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 using Option = Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Dialog for placing seal stones into a sealed book's sockets; it works in an editable mode for

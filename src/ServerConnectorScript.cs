@@ -10,6 +10,7 @@ using UnityEngine;
 using Assets.Script.Common;
 using PlatformID = ServerLibrary.Packets.PlatformID;
 using Version = ServerLibrary.Packets.Version;
+using Assets.Script.Common;
 
 /// <summary>
 /// 게임의 서버 모듈.

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Store screen for the normal, guild and black-market sections. Each section gets its own title,
 /// top bar style, banner set and tab group, and the spending gauge appears only on one tab of the
@@ -255,7 +257,7 @@ public class ShopDialog : ShopBaseDialog
            GuildInfo myGuildInfo =   Engine.Instance.GuildManager.myGuildInfo;
            // Guild data is re-requested on every switch to the guild section. This line assumes
            // myGuildInfo is not null.
-           Engine.Instance.GuildManager.SendGuildInfoRequestPacket(myGuildInfo.GuildID);
+           Engine.Instance.GuildManager.SendGuildInfoRequestPacket(myGuildInfo.GuildID, false);
         }
 
         this.SetTopGoodsBar();

@@ -6,6 +6,8 @@ using System.Text;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 /// <summary>
 /// Renders one shop entry and rebuilds its badge, limit text and button every frame, because
 /// purchase state and countdowns change while the dialog stays open.

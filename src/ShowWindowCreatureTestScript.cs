@@ -8,6 +8,8 @@ using Assets.Script.Engine;
 using Assets.Script.Common;
 using ResourceProcessScript;
 using Engine = Assets.Script.Engine;
+using Assets.Script.Common;
+using ResourceProcessScript;
 
 /// <summary>
 /// 쇼윈도우에 표시될 캐릭터를 테스트하기 위한 테스트 스크립트.
@@ -162,7 +164,7 @@ public class ShowWindowCreatureTestScript : MonoBehaviour {
         info.ClassID = m_playerClassID;
         // A fixed NetID of 1 is used since only one preview creature exists at a time.
         info.NetID = new NetID(1);
-        m_creature = Engine.Engine.CreateShowWindowCreature(info, pos, Quaternion.identity);
+        m_creature = Engine.Engine.CreateShowWindowCreature(info, pos, Quaternion.identity, false);
 		m_creature.ForceNextState (true);
 		m_creature.RotationY = 180;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 using Assets.Script.Engine.Option;
+using Assets.Script.Common;
 
 /// <summary>
 /// Static lookup for stackable items keyed by StackItemTableID; ids must be unique across the file.

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class StorageDialog : DialogComponent
 {
 	public TopGoodsBar m_topGoodsBarPrefeb;

@@ -8,6 +8,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class SyntheticDialog : DialogComponent, ForgeLinker
 {
 	public ForgeMenuBar m_forgeMenubarPrefab;
@@ -577,17 +579,17 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 		// X accessory. Any other grade and category skips the check.
 		if (m_selectedItem.Info.Grade == GradeType.X && m_selectedItem.Info.NativeCategory == ItemCategory.Gear)
 		{
-			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Cost).Value))
+			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Cost).Value, PurchaseType.Gold))
 				return;
 		}
 		else if (m_selectedItem.Info.Grade == GradeType.SS && m_selectedItem.Info.NativeCategory == ItemCategory.Accessory)
 		{
-			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost).Value))
+			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost).Value, PurchaseType.Gold))
 				return;
 		}
 		else if (m_selectedItem.Info.Grade == GradeType.X && m_selectedItem.Info.NativeCategory == ItemCategory.Accessory)
 		{
-			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost2).Value))
+			if (!Engine.Instance.InventoryManager.CanBuy(FormulaTable.Get(FormulaDataTitle.ImmortalEquip_Synthetic_Accessory_Cost2).Value, PurchaseType.Gold))
 				return;
 		}
 
@@ -701,7 +703,7 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 
 	private void CreateRewardItemDialog()
 	{
-		Engine.Instance.UIContainer.CreateItemBuyResultDialog(m_rewardInventoryItem, UIDefines.ItemRecieveType.Making);
+		Engine.Instance.UIContainer.CreateItemBuyResultDialog(m_rewardInventoryItem, UIDefines.ItemRecieveType.Making, null);
 		m_rewardInventoryItem = null;
 	}
 

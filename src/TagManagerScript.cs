@@ -8,6 +8,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class TagManagerScript
 {
     public bool IsPlayerAllDie
@@ -136,7 +138,7 @@ public class TagManagerScript
                 continue;
             }
 
-            m_creatures[i].BuffManager.ApplyBuff(buffData.TypeID, 1, 10000);
+            m_creatures[i].BuffManager.ApplyBuff(buffData.TypeID, 1, 10000, 0, null, 0, false);
             m_creatures[i].FillHpToMax();
         }
     }

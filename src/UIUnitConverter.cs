@@ -6,6 +6,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class UIUnitConverter
 {
 	public class PackageItemDisplayData

@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class UpdateGuideDialog : DialogComponent
 {
     #region Editor

@@ -18,6 +18,9 @@ using Assets.Script.Common;
 
 using SysMath = System.Math;
 
+using Assets.Script.Common;
+using ResourceProcessScript;
+
 public static class Util
 {
     public const string CASH_CURRENCY_MARK = "\\";
@@ -1995,7 +1998,7 @@ public static class Util
 
         var player = Engine.Instance.InstantiateCreature(playerInfo.ClassID, Engine.Instance.Player.Position, Engine.Instance.Player.RotationY);
         player.HasNameMark = true;
-        player.InitCreature(playerInfo, true, false);
+        player.InitCreature(playerInfo, true, false, true);
 
         foreach (var trailDrawer in player.TrailDrawers.Values)
         {
@@ -2009,7 +2012,7 @@ public static class Util
 
         if (equipItems != null)
         {
-            player.EquipItems(DummyItem.GetParts(equipItems));
+            player.EquipItems(DummyItem.GetParts(equipItems, StackItemTableID.Invalid), LoadPolicy.Block);
         }
 
         player.Spawn(player.Position, player.RotationY, null);

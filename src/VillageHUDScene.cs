@@ -11,6 +11,7 @@ using Assets.Script.Service;
 using Assets.Script;
 
 using ServerLibrary.Packets;
+using static ServerLibrary.Packets.Level;
 using ServerLibrary.Packets.Guild;
 using ServerLibrary.Packets.InfinityTower;
 /// <summary>

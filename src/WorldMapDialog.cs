@@ -4,6 +4,8 @@ using UnityEngine;
 using Assets.Script.Engine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 public class WorldMapDialog : DialogComponent
 {
     public WorldMapDisplayType WorldMapCategoryType{get;set;}

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 namespace Assets.Script
 {
     /// <summary>
@@ -131,7 +133,7 @@ namespace Assets.Script
                 return;
             }
 
-            m_monsterSpawnManagerScript.CurrentMonsterGroup.SpawnCreature(m_monsterSpawnManagerScript.SpawnPositions, packet.SpawnLocation, packet.SpawnIndex, packet.NetID);
+            m_monsterSpawnManagerScript.CurrentMonsterGroup.SpawnCreature(m_monsterSpawnManagerScript.SpawnPositions, packet.SpawnLocation, packet.SpawnIndex, packet.NetID, false);
         }
 
         protected override bool ProcessPacketInherit(IPacket packet)
@@ -271,7 +273,7 @@ namespace Assets.Script
                 c.IsUnderMyControl = true;
                 if (c.CreatureType == CreatureType.Player)
                 {
-                    c.InitAI(SystemAIType.PvpPlayer);
+                    c.InitAI(SystemAIType.PvpPlayer, Vector3.zero);
                 }
                 else
                 {
@@ -333,7 +335,7 @@ namespace Assets.Script
                 if (Engine.Engine.Instance.IsHost)
                 {
                     member.IsUnderMyControl = true;
-                    member.InitAI(SystemAIType.PvpPlayer);
+                    member.InitAI(SystemAIType.PvpPlayer, Vector3.zero);
                 }
             }
         }
@@ -537,7 +539,7 @@ namespace Assets.Script
                 m_members[i] = creature;
                 if (isUnderMyControl)
                 {
-                    creature.InitAI(SystemAIType.PvpPlayer);
+                    creature.InitAI(SystemAIType.PvpPlayer, Vector3.zero);
                 }
 
                 Engine.Engine.Instance.ApplyStageBless(creature, info.UsingBless);

@@ -19,6 +19,8 @@ using GooglePlayGames.BasicApi;
 using Assets.Script.Common;
 
 
+using Assets.Script.Common;
+
 namespace Assets.Script
 {
     public class AnalyticsSingleton : SingletonMonoBehaviour<AnalyticsSingleton>

@@ -9,6 +9,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 namespace Assets.Script
 {
     /// <summary>

@@ -8,6 +8,9 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+using ServerLibrary;
+
 namespace Assets.Script
 {
     /// <summary>

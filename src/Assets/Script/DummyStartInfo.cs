@@ -6,6 +6,9 @@ using ServerLibrary.Packets;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 
+using Assets.Script.Common;
+using Assets.Script.Engine;
+
 namespace Assets.Script
 {
     [Serializable] public class DummyItem {

@@ -3,6 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using ResourceProcessScript;
 
+using ResourceProcessScript;
+
 namespace Assets.Script
 {
     public class EngineInitializerScript : MonoBehaviour

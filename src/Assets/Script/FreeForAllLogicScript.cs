@@ -6,6 +6,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 using Hp = ServerLibrary.Packets.Hp;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

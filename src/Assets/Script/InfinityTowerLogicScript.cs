@@ -107,7 +107,7 @@ namespace Assets.Script
             CreatureScript player = Engine.Engine.Instance.Player;
             player.Spawn(player.Position, player.RotationY, player.DealsWhenSpawn, OnSpawnEnd, false, false);
 
-            m_combatUI.CombatHUDScene.InitializeMapmissions(m_killInfoDisplay, m_combatTimer);
+            m_combatUI.CombatHUDScene.InitializeMapmissions(m_killInfoDisplay, m_combatTimer, null, null);
             m_combatUI.CombatHUDScene.InitializeCombatChat();
 
             StartWave(m_startGroupIndex);
@@ -306,7 +306,7 @@ namespace Assets.Script
                 };
 
             PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket> prefrigerator = new PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket>(packet);
-            StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isPackLock: true, onFail: OnBattleEndFail));
+            StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isDisplayModal: true, onFail: OnBattleEndFail));
         }
 
         protected override bool ProcessPacketInherit(ServerLibrary.IPacket packet)
@@ -369,7 +369,7 @@ namespace Assets.Script
                 
                 PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket> prefrigerator = new PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket>(SendPacket);
 
-                StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isPackLock: true, onFail: OnBattleEndFail));
+                StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isDisplayModal: true, onFail: OnBattleEndFail));
             }
         }
 

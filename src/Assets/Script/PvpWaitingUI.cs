@@ -6,6 +6,7 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using Assets.Script.Common;
 using Object = UnityEngine.Object;
+using Assets.Script.Common;
 
 namespace Assets.Script
 {

@@ -5,6 +5,8 @@ using UnityEngine;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
 
+using Assets.Script.Common;
+
 namespace Assets.Script.Engine
 {
     /// <summary>

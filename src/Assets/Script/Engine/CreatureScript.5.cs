@@ -12,6 +12,8 @@ using System.Linq;
 using UnityEngine;
 using ResourceProcessScript;
 
+using ResourceProcessScript;
+
 namespace Assets.Script.Engine
 {
     public sealed partial class CreatureScript : NetIDScript,

@@ -12,6 +12,8 @@ using System.Threading;
 using Assets.Script.Logic;
 using ResourceProcessScript;
 
+using ResourceProcessScript;
+
 namespace Assets.Script.Engine
 {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget

@@ -16,6 +16,7 @@ using ServerLibrary.Packets.Guild;
 using System.Xml.Linq;
 using ResourceProcessScript;
 
+using Component = Assets.Script.Common.Component;
 
 namespace Assets.Script.Engine
 {
@@ -50,7 +51,7 @@ namespace Assets.Script.Engine
                 switch(Engine.Instance.CombatType) {
                     case CombatType.GuildWarFare:
                         //팀닉 이펙트 보여주기 요청으로인해 self 나 네트워크에서도 팀원 의상 보여 줌
-                        DummyItem[] dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID);
+                        DummyItem[] dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID).ToArray();
                         foreach(DummyItem costumeItem in dummyItems) {
                             if(costumeItem == null) {
                                 continue;
@@ -67,7 +68,7 @@ namespace Assets.Script.Engine
                         // Outside guild warfare, team costumes are only added on low graphic
                         // quality.
                         if(Options.GraphicQuality == GraphicQualityOption.Low) {
-                            dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID);
+                            dummyItems = Engine.Instance.DataManager.GetTeamCostumeItems(Engine.Instance.CombatType, IsMyTeam, ClassID).ToArray();
                             foreach(DummyItem costumeItem in dummyItems) {
                                 if(costumeItem == null) {
                                     continue;
@@ -86,7 +87,7 @@ namespace Assets.Script.Engine
                 // The lobby portal character loads synchronously so it is fully dressed as soon as
                 // it appears. In-game, the local player loads asynchronously and applies the
                 // player's own visibility options for helmet, cloak, costume pieces and pet.
-                this.EquipItems(equipItems.ToArray(), isLobby ? LoadPolicy.Sync : LoadPolicy.AsyncAllInAsset, Options.GetInvisibleHelmet(ClassID), Options.GetInvisibleCloak(ClassID),
+                this.EquipItems(equipItems.ToArray(), isLobby ? LoadPolicy.Block : LoadPolicy.AsyncAll, Options.GetInvisibleHelmet(ClassID), Options.GetInvisibleCloak(ClassID),
                                 Options.GetInvisibleCostumeWeapon(ClassID), Options.GetInvisibleCostumeArmor(ClassID),
                                 Options.GetInvisibleCostumeUnderwear(ClassID), Options.GetInvisiblePet(ClassID), noPet);
             }

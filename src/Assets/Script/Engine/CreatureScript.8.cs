@@ -9,6 +9,8 @@ using System.Linq;
 using UnityEngine;
 using ResourceProcessScript;
 
+using ResourceProcessScript;
+
 namespace Assets.Script.Engine
 {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget
@@ -753,7 +755,7 @@ namespace Assets.Script.Engine
                 return;
             }
 
-            m_giveBirthScript.GiveBirth(childNetID, childIndex);
+            m_giveBirthScript.GiveBirth(childNetID, childIndex, false);
         }
 
         public void AutoGoTo(NetID netID, Vector3 position, bool showIndicator = true)

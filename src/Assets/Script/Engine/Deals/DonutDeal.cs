@@ -105,9 +105,9 @@ namespace Assets.Script.Engine.Deals
         {
             get
             {
-                if (m_script.m_rangeType == Common.RangeType.Long)
+                if (m_script.m_rangeType == RangeType.Long)
                     return true;
-                if (m_script.m_rangeType == Common.RangeType.Short)
+                if (m_script.m_rangeType == RangeType.Short)
                     return false;
 
                 // NOT SPECIFIED = LONG!

@@ -7,6 +7,8 @@ using ServerLibrary.Packets;
 using UnityEngine;
 using ServerLibrary;
 
+using ServerLibrary;
+
 namespace Assets.Script.Logic.Exploration
 {
     /// <summary>
@@ -573,7 +575,7 @@ namespace Assets.Script.Logic.Exploration
                 }
                 else
                 {
-                    Engine.Engine.Instance.UIContainer.CreateNoticeDialog(UIStringDatas.StringData.Notice, UIStringDatas.StringData.Confirm, UIStringDatas.StringData.PartyConditionFailed, () => { Engine.Engine.Instance.LoadPeaceLevel("Party_Camp"); });
+                    Engine.Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.PartyConditionFailed), () => { Engine.Engine.Instance.LoadPeaceLevel("Party_Camp"); });
                 }
             }));
         }
@@ -775,7 +777,7 @@ namespace Assets.Script.Logic.Exploration
             }
             else if (result == MultiBattleResult.Cancel)
             {
-                m_attachComponent.CreateNoticeDialog(UIStringDatas.StringData.Notice, UIStringDatas.StringData.Confirm, UIStringDatas.StringData.MatchCancel, OnExit);
+                m_attachComponent.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Notice), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.MatchCancel), OnExit);
                 brt = BattleResultType.Fail;
             }
 
@@ -834,7 +836,7 @@ namespace Assets.Script.Logic.Exploration
                         {
                             member.Lose();
                             member.ForceNextState(false);
-                            member.Hide();
+                            member.Hide(CreatureHide.All, CreatureHidePriority.Neutral);
                         }
                         break;
                     default:
@@ -987,7 +989,7 @@ namespace Assets.Script.Logic.Exploration
         {
             var member = Engine.Engine.Instance.InstantiateCreature(memberInfo.ClassID, position, rotationY);
             member.HasNameMark = true;
-            member.InitCreature(memberInfo, false);
+            member.InitCreature(memberInfo, false, false, true);
             member.ExcludeToBeTarget = true;
             member.SpawnIndex = spawnIndex;
             // lookYou is set only for a mid-battle spawn.
