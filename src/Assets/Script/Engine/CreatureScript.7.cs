@@ -15,7 +15,6 @@ using Assets.Script.Engine.Option;
 using ServerLibrary.Packets.Guild;
 using System.Xml.Linq;
 
-using Component = Assets.Script.Common.Component;
 
 namespace Assets.Script.Engine
 {
