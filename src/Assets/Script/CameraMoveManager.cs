@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Assets.Script.Engine;
+using ServerLibrary.Packets;
 
 namespace Assets.Script
 {
