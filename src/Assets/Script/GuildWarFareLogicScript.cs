@@ -1422,7 +1422,7 @@ namespace Assets.Script
         {
             FinishState(false);
 
-            if (packet.Result == VictoryType.Win)
+            if (packet.Result == MultiBattleResult.Win)
             {
                 Engine.Engine.Instance.Player.Victory(false, 1);
             }
@@ -1509,7 +1509,7 @@ namespace Assets.Script
                 m_resultCameraLightIntensity,
                 m_applyCameraLightToBg);
 
-            if (packet.Result == VictoryType.Win)
+            if (packet.Result == MultiBattleResult.Win)
             {
                 Engine.Engine.Instance.Player.Victory(true, 2);
             }
