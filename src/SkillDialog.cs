@@ -1179,7 +1179,7 @@ public class SkillDialog : DialogComponent {
 
     private void OnRecieveUnlockSkill(SkillLockRemoveConfirmPacket packet)
     {
-        if (packet.Result != ServerSkillResultError.Success)
+        if (packet.Result != SkillLockRemoveConfirmPacket.ResultType.SUCCESS)
         {
             m_uiContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Error),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
@@ -1215,7 +1215,7 @@ public class SkillDialog : DialogComponent {
 
     private void OnReceiveSkillGrownConfirmPacket(SkillGrownConfirmPacket packet)
     {
-        if (packet.Result != ServerSkillResultError.Success)
+        if (packet.Result != SkillGrownResult.Success)
         {
             m_uiContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Error),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
@@ -1369,7 +1369,7 @@ public class SkillDialog : DialogComponent {
 
     private void OnRecieveSkillInitPacket(SkillInitConfirmPacket packet)
     {
-        if (packet.Result != ServerSkillResultError.Success)
+        if (packet.Result != SkillInitConfirmPacket.ResultType.SUCCESS)
         {
             m_uiContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Error),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),
@@ -1418,7 +1418,7 @@ public class SkillDialog : DialogComponent {
 
     private void ReceiveSkillPointPurchaseConfirmPacket(SkillPointPurchaseConfirmPacket packet)
     {
-        if (packet.Result != ServerSkillResultError.Success)
+        if (packet.Result != SkillPointPurchaseConfirmPacket.ResultType.SUCCESS)
         {
             m_uiContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.Error),
                 UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm),

@@ -390,7 +390,7 @@ namespace Assets.Script
         {
             // Any result other than SUCCESS ends the game as a death; only on success is the
             // server's remaining gem count applied.
-            if (packet.Result != StoreGoldResult.SUCCESS)
+            if (packet.Result != BattleReviveConfirmPacket.ResultType.Success)
             {
                 m_gameOverCauseDeath = true;
             }

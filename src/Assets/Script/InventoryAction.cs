@@ -162,7 +162,7 @@ namespace Assets.Script
         void OnItemSellConfirmReceived(ItemSellConfirmPacket packet)
         {
             // On failure the items are kept. Only the lock is released.
-            if (packet.Result == ItemResultCode.SUCCESS)
+            if (packet.Result == ItemSellConfirmPacket.ResultType.Success)
             {
                 if (m_lockedItemIDs == null)
                 {
@@ -215,7 +215,7 @@ namespace Assets.Script
 
         void OnDisassembleConfirmReceived(DisassembleConfirmPacket packet)
         {
-            if (packet.Result == ItemResultCode.SUCCESS)
+            if (packet.Result == DisassembleConfirmPacket.ResultType.Success)
             {
                 if (m_lockedItemIDs == null)
                 {
@@ -298,7 +298,7 @@ namespace Assets.Script
 
         void OnStackItemSellConfirmReceived(StackItemSellConfirmPacket packet)
         {
-            if (packet.Result == StackItemResultCode.SUCCESS)
+            if (packet.Result == StackItemSellConfirmPacket.ResultType.SUCCESS)
             {
                 if( m_lockedStackItem != StackItemTableID.Invalid)
                 {
@@ -327,7 +327,7 @@ namespace Assets.Script
 
         void OnStackItemEquipConfirmReceived(StackItemEquipConfirmPacket packet)
         {
-            if (packet.Result == StackItemResultCode.SUCCESS)
+            if (packet.Result == StackItemEquipConfirmPacket.ResultType.SUCCESS)
             {
                 // Reads the locked id before UnlockInventory, which resets it to Invalid.
                 StackItemInfo info = StackItemTable.GetInfo(m_lockedStackItem);
@@ -364,7 +364,7 @@ namespace Assets.Script
 
         void OnStackItemUnEquipConfirmReceived(StackItemEquipConfirmPacket packet)
         {
-            if (packet.Result == StackItemResultCode.SUCCESS)
+            if (packet.Result == StackItemEquipConfirmPacket.ResultType.SUCCESS)
             {
                 // Reads the locked id before UnlockInventory, which resets it to Invalid.
                 StackItemInfo info = StackItemTable.GetInfo(m_lockedStackItem);
@@ -397,7 +397,7 @@ namespace Assets.Script
 
         void OnUseBuffItemConfirmReceived(UseBuffItemConfirmPacket packet)
         {
-            if (packet.Result == StackItemResultCode.SUCCESS)
+            if (packet.Result == UseBuffItemConfirmPacket.ResultType.SUCCESS)
             {
                 AudioController.Play("UI_HP_Potion_Button");
                 StackItemInfo info = StackItemTable.GetInfo(m_lockedStackItem);
