@@ -676,7 +676,7 @@ public class ItemUpgradeDialog : MaterialScrollView, ForgeLinker
         }
 
         var confirmPacket = boomerang.receivedPacket;
-        if (confirmPacket.Result == ItemUpgradeResultType.Success)
+        if (confirmPacket.Result == ItemUpgradeConfirmPacket.ResultType.SUCCESS)
         {
             var inventory = Assets.Script.Engine.Engine.Instance.InventoryManager;
             var uiContainer = Assets.Script.Engine.Engine.Instance.UIRoot.GetComponentInChildren<UIContainer>();

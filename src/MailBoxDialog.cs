@@ -239,7 +239,7 @@ public class MailBoxDialog : DialogComponent
         // driven by isNotStackItem passes -1 to ReceiveMail.
         m_receiveMailBoxIndex = -1;
 
-        if (packet.Result == AckResult.Success)
+        if (packet.Result == MailItemReceiveConfirmPacket.ResultType.SUCCESS)
         {
             MailBoxCategory mailBoxCategory = ((MailBoxCategory)tabContainer.selectedTabbuttonIndex);
 

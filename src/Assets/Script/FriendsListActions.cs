@@ -84,7 +84,7 @@ namespace Assets.Script
 
         private void OnFriendsDeleteConfirmReceived(FriendDeleteConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == FriendDeleteConfirmPacket.ResultType.SUCCESS)
             {
                 FriendInfo info = new FriendInfo();
                 info.UserID = m_lockedUserID.m_info.UserID;
@@ -129,7 +129,7 @@ namespace Assets.Script
         }
         private void OnFriendsInviteConfirmReceived(FriendInviteConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == FriendInviteConfirmPacket.ResultType.SUCCESS)
             {
                 FriendInfo info = packet.FriendInfo;
                 // A successful invite moves the user into the invited list, using the server's
@@ -173,7 +173,7 @@ namespace Assets.Script
         }
         private void OnRequestFriendCancelInviteReceived(FriendCancelInviteConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == FriendCancelInviteConfirmPacket.ResultType.SUCCESS)
             {
                 FriendInfo info = info = new FriendInfo();
                 info.UserID = m_lockedUserID.m_info.UserID;
@@ -202,7 +202,7 @@ namespace Assets.Script
         }
         private void OnRequestFriendAcceptConfirmReceived(RequestFriendAcceptConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == RequestFriendAcceptConfirmPacket.ResultType.SUCCESS)
             {
                 // Only UserID is set. The Remove calls below are handed this bare wrapper, not the
                 // listed entry.
@@ -241,7 +241,7 @@ namespace Assets.Script
         }
         private void OnRequestFriendCancelConfirmReceived(RequestFriendCancelConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == RequestFriendCancelConfirmPacket.ResultType.SUCCESS)
             {
                 FriendInfo info = info = new FriendInfo();
                 info.UserID = m_lockedUserID.m_info.UserID;
@@ -304,7 +304,7 @@ namespace Assets.Script
         }
         private void OnSendTicketConfirmReceived(FriendSendTicketConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == FriendSendTicketConfirmPacket.ResultType.SUCCESS)
             {
                 var warppedInfo = Engine.Engine.Instance.FriendsManager.IndexToFriendInfo(FriendListType.FriendList, m_lockedUserID.m_info.UserID);
                 // Starts the cooldown; IsSend keeps the ticket button disabled until
@@ -451,7 +451,7 @@ namespace Assets.Script
             RandomFriendRequestPacket sendPacket = new RandomFriendRequestPacket();
             Action<RandomFriendConfirmPacket> func = (RandomFriendConfirmPacket receivePacket) =>
             {
-                if (receivePacket.Result == RandomFriendResult.SUCCESS)
+                if (receivePacket.Result == RandomFriendConfirmPacket.ResultType.SUCCESS)
                 {
                     // Clear before AddList, so the suggested list is replaced rather than
                     // extended.

@@ -90,7 +90,7 @@ namespace Assets.Script
 
         private void OnBattleReviveConfirm(BattleReviveConfirmPacket packet)
         {
-            if (packet.Result == BattleReviveResult.Success)
+            if (packet.Result == BattleReviveConfirmPacket.ResultType.Success)
             {
                 Vector3 position;
                 float rotation;

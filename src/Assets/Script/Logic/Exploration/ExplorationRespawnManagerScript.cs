@@ -301,7 +301,7 @@ namespace Assets.Script.Logic.Exploration
 
         public void OnZoneEnterConfirm(ZoneEnterConfirmPacket packet)
         {
-            if (packet.Result != AckResult.Success)
+            if (packet.Result != ZoneEnterConfirmPacket.ResultType.SUCCESS)
             {
                 return;
             }
