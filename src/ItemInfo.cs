@@ -62,6 +62,15 @@ public class ItemInfo
 		LimitID = limitID;
 	}
 
+	/// <summary>
+	/// The effect the row names for a level section (0 to 3); slot 1 is its second effect (the
+	/// _1 columns). Invalid where the row names none.
+	/// </summary>
+	public EffectTableID GetLevelSectionEffectID(int section, int slot)
+	{
+		return m_levelSectionEffectIDs[slot * 4 + section];
+	}
+
 	#region Properties
 	public ItemTableID ID { get; private set; }
 	public PartsTableID PartsTableID { get; private set; }
