@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using ResourceProcessScript;
 
 namespace Assets.Script
 {
