@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ServerLibrary.Packets;
 using Assets.Script.Common;
-using InteractionState = QuestStates;
 
 /// <summary>
 /// Event mission screen: lists Jermi_Event missions sorted by state, and shows Jermi_Event_Total

@@ -400,7 +400,7 @@ namespace Assets.Script
         }
         private void OnSendAllTicketConfirmReceived(FriendSendTicketConfirmPacket packet)
         {
-            if (packet.Result == FriendsResult.SUCCESS)
+            if (packet.Result == FriendSendTicketConfirmPacket.ResultType.SUCCESS)
             {
                 var warppedInfo = Engine.Engine.Instance.FriendsManager.IndexToFriendInfo(FriendListType.FriendList, m_lockedUserID.m_info.UserID);
                 warppedInfo.m_info.RemainSec = GetRemainSecond();
