@@ -396,7 +396,7 @@ namespace Assets.Script.Engine {
             ReserveActing(new string[] { animationName }, forceLifeTime, lifeTime, transformTarget, moveSpeedPerSec, pinRotation, pinRotationAngle, restoreTransform, navAgentStateOnActing, navAgentStateOnEnd, ignoreOldActing, pinCameraTarget, statePriority);
         }
 
-        public void InTheAir(float lifeTime, CreatureScript attacker, float heightOffset, DefeatType defeatType, GroggyType groggyType)
+        public void InTheAir(float lifeTime, CreatureScript attacker, float heightOffset, DefeatType defeatType = DefeatType.None, GroggyType groggyType = GroggyType.None)
         {
             m_stateManager.InTheAir(lifeTime, attacker, heightOffset, defeatType, groggyType);
         }
