@@ -8,7 +8,7 @@ using UnityEngine;
 /// One row of a ranking list. A click reports the row's UserID to the callback given to setData.
 /// </summary>
 public class CharacterRankingRenderer : MonoBehaviour {
-	public UserID m_userID = null;
+	public UserID m_userID;
 	public UILabel m_rankingLabel;
 	public UILabel m_characterInfoLabel;
 	public UILabel m_stageLabel;

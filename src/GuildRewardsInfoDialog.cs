@@ -25,7 +25,7 @@ public class GuildRewardsInfoDialog : DialogComponent
     {
 		int selectedRewardsButtonIndex = 0;
 
-		GuildInfo guildInfo = null;
+		GuildInfo guildInfo;
 
 		if( Assets.Script.Engine.Engine.Instance.GuildManager.GetMyGuildInfo( out guildInfo ) == true )
 		{

@@ -70,7 +70,7 @@ public class GuildWarFareApplyDialog : DialogComponent
 
     private GuildTerritoryInfo m_territoryTableInfo = null;
 
-    public TerritoryOccupationGuildInfo m_occupationInfo = null;
+    public TerritoryOccupationGuildInfo m_occupationInfo;
     public WarFareApplicationGuildInfo[] m_applicationInfos = null;
 
     private bool m_isTimeCoroutine = false;

@@ -173,7 +173,7 @@ public class VillageTypeTopGoodsBar : TopGoodsBar
     {
         m_knightageName.text = Engine.Instance.PlayerInfo.UserName + " " + UIStringDatas.GetStringData(UIStringDatas.StringData.Knightage);
         // Divides by NextLevelExp; Update overwrites this value every frame anyway.
-        m_combatEXPGauge.value = (float)Engine.Instance.Player.Stat.Exp / (float)Engine.Instance.Player.Stat.NextLevelExp;
+        m_combatEXPGauge.value = Engine.Instance.Player.Stat.Exp / Engine.Instance.Player.Stat.NextLevelExp;
         m_creatureName.text = Engine.Instance.PlayerInfo.CreatureName;
     }
 
@@ -214,7 +214,7 @@ public class VillageTypeTopGoodsBar : TopGoodsBar
         {
             // Uses PlayerInfo.Exp here but Player.Stat.Exp in SetCharacterInfo; a NextLevelExp of
             // zero gives infinity or NaN.
-            float now_exp = (float)Engine.Instance.PlayerInfo.Exp / (float)Engine.Instance.Player.Stat.NextLevelExp;
+            float now_exp = Engine.Instance.PlayerInfo.Exp / Engine.Instance.Player.Stat.NextLevelExp;
             m_combatEXPGauge.value = now_exp;
             // Format "P" multiplies by 100, so 0.375 shows as 37.50 % (exact form depends on
             // culture).

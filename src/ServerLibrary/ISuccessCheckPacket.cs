@@ -1,10 +1,10 @@
 namespace ServerLibrary
 {
     /// <summary>
-    /// A confirm that tells whether its request succeeded; MessageIndex is the ErrorTable key shown
+    /// A confirm packet that tells whether its request succeeded; MessageIndex is the ErrorTable key shown
     /// when it did not.
     /// </summary>
-    public interface ISuccessCheckPacket
+    public interface ISuccessCheckPacket : IPacket
     {
         bool IsSuccess { get; }
         int MessageIndex { get; }

@@ -293,18 +293,6 @@ namespace Assets.Script
             m_giveUp = true;
 
             InfinityTowerEnd_2_RequestPacket packet = new InfinityTowerEnd_2_RequestPacket(0, 0, true, Engine.Engine.Instance.CombatRecorder.BattleResult);
-            // This callback fills the confirm counts from the send result into the packet before
-            // it is sent.
-            ServerLibrary.GamePacketGenerator.CreateInfinityTowerEndPacket2Request = (PacketBoomerangResult result)
-                =>
-                {
-                    packet.BattleResult.DoResiveConfiirmCount = result.ResponseCountData.DoResiveConfiirmCount;
-                    packet.BattleResult.DoSendConfiirmCount = result.ResponseCountData.DoSendConfiirmCount;
-
-                    packet.BattleResult.EndResiveConfiirmCount = result.ResponseCountData.EndResiveConfiirmCount;
-                    packet.BattleResult.EndSendConfiirmCount = result.ResponseCountData.EndSendConfiirmCount;
-                };
-
             PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket> prefrigerator = new PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket>(packet);
             StartCoroutine(prefrigerator.Go(this, OnBattleEnd, isDisplayModal: true, onFail: OnBattleEndFail));
         }
@@ -356,16 +344,6 @@ namespace Assets.Script
                     Engine.Engine.Instance.CombatRecorder.BattleResult
                     );
 
-                ServerLibrary.GamePacketGenerator.CreateInfinityTowerEndPacket2Request = (PacketBoomerangResult result) =>
-                {
-                    SendPacket.BattleResult.IsGiveUp = false;
-                    SendPacket.BattleResult.DoResiveConfiirmCount = result.ResponseCountData.DoResiveConfiirmCount;
-                    SendPacket.BattleResult.DoSendConfiirmCount = result.ResponseCountData.DoSendConfiirmCount;
-
-                    SendPacket.BattleResult.EndResiveConfiirmCount = result.ResponseCountData.EndResiveConfiirmCount;
-                    SendPacket.BattleResult.EndSendConfiirmCount = result.ResponseCountData.EndSendConfiirmCount;
-                
-                };
                 
                 PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket> prefrigerator = new PacketBoomerangForGameServer<InfinityTowerEnd_2_RequestPacket, InfinityTowerEnd_2_ConfirmPacket>(SendPacket);
 

@@ -7,21 +7,30 @@ namespace ServerLibrary.Packets
 	/// </summary>
 	public struct Hp
 	{
-		public long m_value;
+		public int m_value;
 
-		public Hp( long hp )
+		public Hp( int hp )
 		{
 			m_value = hp;
 		}
 
-		public long RawValue
+		public int RawValue
 		{
 			get { return m_value; }
 		}
 
-		public bool IsZero
+		public bool IsZero()
 		{
-			get { return m_value <= 0; }
+			return m_value <= 0;
+		}
+
+		/// <summary>
+		/// Clamps the value to the given max HP.
+		/// </summary>
+		public void Check( int maxHp )
+		{
+			if ( m_value > maxHp )
+				m_value = maxHp;
 		}
 
 		public override int GetHashCode()
@@ -50,6 +59,16 @@ namespace ServerLibrary.Packets
 		public static bool operator !=( Hp lhs, Hp rhs )
 		{
 			return lhs.m_value != rhs.m_value;
+		}
+
+		public static bool operator <( Hp lhs, Hp rhs )
+		{
+			return lhs.m_value < rhs.m_value;
+		}
+
+		public static bool operator >( Hp lhs, Hp rhs )
+		{
+			return lhs.m_value > rhs.m_value;
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace ServerLibrary.Packets
         }
 
         public ResultType Result;
-        public string Payload;
+        public long Payload;
 
         #region IPacket member
 

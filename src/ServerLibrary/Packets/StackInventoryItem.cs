@@ -31,5 +31,26 @@ namespace ServerLibrary.Packets
 		{
 			get { return StackItemTable.GetInfo( StackItemTableID ); }
 		}
+
+		/// <summary>
+		/// As InventoryItem.IsExpired: a limited stack ends RemainSec seconds after the server time,
+		/// a days-limited one at its FinishDay; LimitID -1 never expires.
+		/// </summary>
+		public bool IsExpired()
+		{
+			var info = Info;
+			if ( info == null || info.LimitID == -1 )
+				return false;
+
+			switch ( info.LimitInfo.Type )
+			{
+				case ELimitItemType.Limit:
+					return Util.GetGameTimeSince() > Util.GetServerTime().AddSeconds( RemainSec );
+
+				case ELimitItemType.LimitDays:
+					return Util.GetGameTimeSince() > info.LimitInfo.FinishDay;
+			}
+			return false;
+		}
 	}
 }

@@ -14,7 +14,7 @@ namespace ServerLibrary.Packets.GuildWarfare
         }
 
         public ResultType Result;
-        public GuildInfo GuildInfo;
+        public WarFareApplicationGuildInfo GuildInfo;
         public ProcessType WarfareProcessType;
         public bool IsWeekReward;
         public int TicketCount;
