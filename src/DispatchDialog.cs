@@ -120,9 +120,9 @@ public class DispatchDialog : DialogComponent
 
     private void RegistEventInfo()
     {
-        m_eventMapElements = Engine.Instance.EventInfoManager.GetElementByServerEventType(Packets.ServerEventType.Dispatch_Time);
-        m_eventRewardElements = Engine.Instance.EventInfoManager.GetElementByServerEventType(Packets.ServerEventType.Dispatch_RewardItem);
-        m_eventRewardPackageElements = Engine.Instance.EventInfoManager.GetElementByServerEventType(Packets.ServerEventType.Dispatch_RewardPackageItem);
+        m_eventMapElements = Engine.Instance.EventInfoManager.GetElementByServerEventType(ServerLibrary.Packets.ServerEventType.Dispatch_Time);
+        m_eventRewardElements = Engine.Instance.EventInfoManager.GetElementByServerEventType(ServerLibrary.Packets.ServerEventType.Dispatch_RewardItem);
+        m_eventRewardPackageElements = Engine.Instance.EventInfoManager.GetElementByServerEventType(ServerLibrary.Packets.ServerEventType.Dispatch_RewardPackageItem);
     }
 
     /// <summary>
@@ -923,6 +923,6 @@ public class DispatchDialog : DialogComponent
     {
         var updatedMission = packet.UpdatedMissions;
         
-        Packets.MissionTable.AppendOrRefreshSyncData(updatedMission);
+        ServerLibrary.Packets.MissionTable.AppendOrRefreshSyncData(updatedMission);
     }
 }

@@ -433,9 +433,9 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	public void OnElementalLevelup()
 	{
-		// Gold is compared as unsigned to match the raw gold value. When it is short, a purchase
+		// The cost is compared as long, the width of the raw gold value. When it is short, a purchase
 		// prompt opens instead of a request.
-		bool flag = (ulong)this.m_elementalUpgradeCost > Engine.Instance.InventoryManager.CurrentGold.RawValue;
+		bool flag = (long)this.m_elementalUpgradeCost > Engine.Instance.InventoryManager.CurrentGold.RawValue;
 		if (flag)
 		{
 			Engine.Instance.UIContainer.CreateNotEnoughGoodsDialog(0, PurchaseType.Gold, this.m_elementalUpgradeCost, null, null);

@@ -833,7 +833,7 @@ public class PVPResultScene : MonoBehaviour
                     var guildInfo = Engine.Instance.GuildManager.myGuildInfo;
                     // Players with a guild open their guild. Players without one get the guild
                     // list.
-                    if (guildInfo.GuildID.RawValue != Guild.Invalid)
+                    if (guildInfo.GuildID.RawValue != GuildID.Invalid.RawValue)
                     {
                         Engine.Instance.UIContainer.CreateGuildMainDialog();
                     }
