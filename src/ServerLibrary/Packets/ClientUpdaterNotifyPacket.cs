@@ -1,5 +1,7 @@
+using Assets.Script.Common;
 using System;
 using System.Collections.Generic;
+using Assets.Script.Engine;
 
 namespace ServerLibrary.Packets
 {

@@ -1,5 +1,6 @@
 using System;
 using Assets.Script;
+using Assets.Script.Engine;
 namespace ServerLibrary.Packets {
 	internal static partial class PacketReader {
 		/// <summary>
