@@ -200,11 +200,13 @@ public class ClientNetwork : INetwork, ISocketController
 
     public IReserveHandle SendAndReserveReceive<TReceive>(IPacket packet)
     {
+        // The reply is reserved before the request goes out, so a quick reply cannot reach the plain queue first.
+        ReserveHandle handle = new ReserveHandle(typeof(TReceive), OnAbortReserveHandle);
+        lock (m_lock)
+            m_reserveHandles.Add(handle);
+
         Send(packet);
         FlushSend();
-
-        ReserveHandle handle = new ReserveHandle(typeof(TReceive), OnAbortReserveHandle);
-        m_reserveHandles.Add(handle);
         return handle;
     }
 

@@ -28,11 +28,9 @@ public class GameServerTests
 
 	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
 	{
-		// ClientNetwork reserves the reply only after sending, so a quick reply can come
-		// through the plain queue instead.
 		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
 		IPacket reply = null;
-		WaitFor(() => (reply = handle.Packet ?? network.PopSinglePacket()) != null);
+		WaitFor(() => (reply = handle.Packet) != null);
 		return Assert.IsType<TConfirm>(reply);
 	}
 
