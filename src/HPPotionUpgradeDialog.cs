@@ -325,7 +325,7 @@ public class HpPotionUpgradeDialog : DialogComponent
     private void OnFinishedEffect(GameObject obj)
     {
         // Runs when the success animation ends, then closes this dialog.
-        Engine.Instance.UIContainer.CreateItemBuyResultDialog(m_resultItem, ResultType.upgrade);
+        Engine.Instance.UIContainer.CreateItemBuyResultDialog(m_resultItem, UIDefines.ItemRecieveType.Making);
         fadeOutEffect(0.0f);
     }
 

@@ -2209,7 +2209,7 @@ public class InventoryManager
         LockInventory(item);
         Send<UseBuffItemRequestPacket, UseBuffItemConfirmPacket>(packet, (ack) =>
         {
-            if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+            if (ack.IsSuccess)
             {
                 AudioController.Play("UI_HP_Potion_Button");
 
@@ -2299,7 +2299,7 @@ public class InventoryManager
 
         Send<StackItemEquipRequestPacket, StackItemEquipConfirmPacket>(packet, (ack) =>
         {
-            if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+            if (ack.IsSuccess)
             {
                 StackItemInfo stackItemInfo = StackItemTable.GetInfo(m_lockedStackItem);
                 if (stackItemInfo.StackItemType == StackItemType.Potion)
@@ -2334,7 +2334,7 @@ public class InventoryManager
 
         Send<StackItemEquipRequestPacket, StackItemEquipConfirmPacket>(packet, (ack) =>
         {
-            if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+            if (ack.IsSuccess)
             {
                 StackItemInfo stackItemInfo = StackItemTable.GetInfo(m_lockedStackItem);
                 if (stackItemInfo.StackItemType == StackItemType.Potion)
@@ -2371,7 +2371,7 @@ public class InventoryManager
         LockInventory(item);
         Send<StackItemSellRequestPacket, StackItemSellConfirmPacket>(packet, (ack) =>
         {
-            if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+            if (ack.IsSuccess)
             {
                 if (m_lockedStackItem != StackItemTableID.Invalid)
                 {
@@ -2476,7 +2476,7 @@ public class InventoryManager
 
             Send<DisassembleRequestPacket, DisassembleConfirmPacket>(packet, (ack) =>
             {
-                if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+                if (ack.IsSuccess)
                 {
                     if (m_lockedItemIDs == null)
                     {
@@ -2542,7 +2542,7 @@ public class InventoryManager
 
             Send<ItemSellRequestPacket, ItemSellConfirmPacket>(packet, (ack) =>
             {
-                if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+                if (ack.IsSuccess)
                 {
                     if (m_lockedItemIDs == null)
                     {
@@ -2619,7 +2619,7 @@ public class InventoryManager
 
         Send<ItemLockRequestPacket, ItemLockConfirmPacket>(req, (ack) =>
         {
-            if (ack.Result == E_PROCESS_RESULT.SUCCESS)
+            if (ack.IsSuccess)
             {
                 item.ItemLock = bLock;
                 if(OnUpdateLockState != null)

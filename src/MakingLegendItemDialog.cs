@@ -731,7 +731,7 @@ public class MakingLegendItemDialog : MonoBehaviour
 	/// </summary>
 	private void OnRecievedProducedPacket( ItemProducedConfirmPacket packet )
 	{
-		if( packet.Result == Result.SUCCESS )
+		if( packet.Result == ItemProducedConfirmPacket.ResultType.SUCCESS )
 		{
 			InventoryManager inven = Engine.Instance.InventoryManager;
 

@@ -317,7 +317,7 @@ namespace Assets.Script
 		/// </summary>
 		void OnConnectKeepRewardConfirmRecieved(ConnectKeepRewardConfirmPacket packet)
 		{
-			if(packet.Result == ServerResponse.OK)
+			if(packet.IsSuccess)
 			{
 				Engine.Engine.Instance.ConnectKeepManager.ConnectKeepKeepTime = 0;
 				Engine.Engine.Instance.InventoryManager.CurrentGem = packet.Gem;
@@ -388,7 +388,7 @@ namespace Assets.Script
 
 		void OnConfirmActiveBuff(HallOfFameActivateHalidomConfirmPacket packet)
 		{
-			if (packet.Result == ServerResponse.OK)
+			if (packet.IsSuccess)
 			{
 				// The server options replace all local ones before being applied to the player, so
 				// the active buffs match the reply.

@@ -712,6 +712,16 @@ namespace Assets.Script.Engine
             return true;
         }
 
+        /// <summary>
+        /// Edit-mode form of GetTargetPositionAndRotationY: no falling check and no interpolation,
+        /// since no frame time runs in the editor. With no target the origin stands for its position.
+        /// </summary>
+        private void GetTargetPositionAndRotationForEditMode(out Vector3 targetPosition, out float targetRotationY)
+        {
+            targetPosition = GetTargetPosition(m_target) + Vector3.up * CurrentHeightOffset + m_rightDir * CurrentRightShift;
+            targetRotationY = m_followTargetRotation ? GetTargetRotationY(m_target) : 0.0f;
+        }
+
         private void GetInterpolatedTargetPositionAndRotationY(out Vector3 position, out float rotationY)
         {
             // A follow time of exactly zero freezes the camera on the last stored position and

@@ -169,7 +169,7 @@ namespace Assets.Script.Logic.Exploration
         /// </summary>
         public void OnZoneEnterConfirm(ZoneEnterConfirmPacket packet)
         {
-            if (packet.Result != MessageType.Success)
+            if (packet.Result != ZoneEnterConfirmPacket.ResultType.SUCCESS)
             {
                 FileLogger.LogWarningFormat(FileLogger.LogType.ExplorationLog, "=1.ZoneEnterConfirmPacket:{0}-{1}", packet.ZoneID, packet.MessageIndex);
                 return;
