@@ -377,11 +377,11 @@ public class MissionDiaryDialog : DialogComponent
         Action<int> onClick = null;
         // Cleared means a reward is waiting, so a click claims it. Completed means the title is
         // owned, so a click toggles equipping. In any other state the click does nothing.
-        if (info.TitleState == (int)QuestState.QuestState_Cleared)
+        if (info.TitleState == (int)QuestStateType.QUEST_COMPLETE)
         {
             onClick = OnClickRequestTitleRewards;
         }
-        else if (info.TitleState == (int)QuestState.QuestState_Completed)
+        else if (info.TitleState == (int)QuestStateType.NOT_ACEEPTABLE)
         {
             onClick = OnClickTitleEquipToggle;
         }

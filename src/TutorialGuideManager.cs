@@ -423,7 +423,7 @@ public class TutorialGuideManager
 
     /// <summary>
     /// Returns the end-of-skip index, with a +100 offset when isRuning is true, or curIndex
-    /// unchanged. With no Accessory2 equipped the skip always applies. With one equipped, it
+    /// unchanged. With no necklace equipped the skip always applies. With one equipped, it
     /// applies at grade 6 or higher, or at the grade's max level below that. If the table value is
     /// 0, curIndex comes back unchanged.
     /// </summary>
@@ -434,7 +434,7 @@ public class TutorialGuideManager
         bool isEquipFourItem = false;
         for (int i = 0; i < Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems.Length; ++i)
         {
-            if ((sbyte)Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems[i].EquipIndex == (sbyte)ItemType.Accessory2)
+            if ((sbyte)Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems[i].EquipIndex == (sbyte)EquipIndex.Necklace)
             {
                 isEquipFourItem = true;
                 break;
@@ -445,7 +445,7 @@ public class TutorialGuideManager
         {
             for (int i = 0; i < Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems.Length; ++i)
             {
-                if ((sbyte)Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems[i].EquipIndex == (sbyte)ItemType.Accessory2)
+                if ((sbyte)Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems[i].EquipIndex == (sbyte)EquipIndex.Necklace)
                 {
                     if ((int)Assets.Script.Engine.Engine.Instance.PlayerInfo.EquipItems[i].Info.Grade >= 6)
                     {

@@ -41,6 +41,7 @@ namespace Assets.Script.Common
 		
         //전체
         All = 99999,
+        None = 0,
     }
 
     #endregion

@@ -8,6 +8,9 @@ namespace Assets.Script.Common
         Diary,
         Title,
         MISSION_DIARY_TYPE_NONE,
+        // Other names callers use for the diary category.
+        Normal = Diary,
+        MISSION_DIARY_TYPE_DAILY = Diary,
     }
 
     public enum MissionStoryModeCategory
@@ -29,5 +32,6 @@ namespace Assets.Script.Common
         GuildWeekly,
         Jermi_Event,
         Jermi_Event_Total,
+        None,
     }
 }

@@ -3,7 +3,7 @@ namespace Assets.Script.Common
     public enum RewardType
     {
         /// <summary>
-        /// Implicit values: None comes last, at 27, and default(RewardType) is Gold.
+        /// Implicit values: None is 27, Cash follows it at 28, and default(RewardType) is Gold.
         /// </summary>
         Gold,
         Gem,
@@ -35,6 +35,7 @@ namespace Assets.Script.Common
         GuildPoint,
         Akkad,
         SelectedItem,
-        None
+        None,
+        Cash,
     }
 }

@@ -10,8 +10,9 @@ namespace Assets.Script.Common
         Material,
         Elemental,
         /// <summary>
-        /// All is 7, the last member.
+        /// All is 7; Normal is the Rune category.
         /// </summary>
-        All
+        All,
+        Normal = Rune,
     }
 }

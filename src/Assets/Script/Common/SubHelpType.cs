@@ -3,7 +3,7 @@ namespace Assets.Script.Common
 	public enum SubHelpType
 	{
 		/// <summary>
-		/// Values are explicit and run from 1 to 79 without gaps; a new topic takes 80.
+		/// Values are explicit and run from 1 to 81 without gaps; a new topic takes 82.
 		/// </summary>
 		None = 0,
 		Help_stage_1 = 1, //주간 임무 town
@@ -100,8 +100,10 @@ namespace Assets.Script.Common
 		Help_RewardEvent_1=77,
 		Help_RewardEvent_2=78,
 		/// <summary>
-		/// Help_Elemental_1 is the highest value, 79.
+		/// Help_Elemental_1 is 79; Rune and SpecialRune follow it.
 		/// </summary>
 		Help_Elemental_1 = 79,//정령
+		Rune = 80,
+		SpecialRune = 81,
 	}
 }

@@ -3,10 +3,11 @@ namespace Assets.Script.Common
     public enum Turn
     {
         /// <summary>
-        /// NotChange is 0, so a default value changes nothing.
+        /// NotChange is 0, so a default value changes nothing. NotSet is NotChange.
         /// </summary>
         NotChange,
         TurnOn,
         TurnOff,
+        NotSet = NotChange,
     }
 }
