@@ -57,7 +57,7 @@ public static partial class CommonMath
 	/// <summary>
 	/// Yaw of a direction on the ground plane (x, y of the vector stand for x, z).
 	/// </summary>
-	public static float ToDegree(Vector2 direction)
+	public static float ToDegree(this Vector2 direction)
 	{
 		return NormalizeDegree(Mathf.Atan2(direction.x, direction.y) * Mathf.Rad2Deg);
 	}
@@ -65,7 +65,7 @@ public static partial class CommonMath
 	/// <summary>
 	/// Yaw of a direction; its y is ignored.
 	/// </summary>
-	public static float ToDegree(Vector3 direction)
+	public static float ToDegree(this Vector3 direction)
 	{
 		return NormalizeDegree(Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg);
 	}

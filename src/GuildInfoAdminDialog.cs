@@ -454,7 +454,7 @@ public class GuildInfoAdminDialog : MonoBehaviour
 	{
 		if (CheckIsMyGuild())
 		{
-			NormalInputDialog normalInputDialog = Assets.Script.Engine.Engine.Instance.UIContainer.CreateNormalInputDialog(UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogTitle), UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogMessage), UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogSubMessage), UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogInputDefaultText), 9, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogChangeButton), PurchaseType.Gem, GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UsingGuildNameChange).Value.GetCurrencyFormat());
+			NormalInputDialog normalInputDialog = Assets.Script.Engine.Engine.Instance.UIContainer.CreateNormalInputDialog(UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogTitle), UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogMessage), UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogSubMessage), UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogInputDefaultText), 9, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogChangeButton), PurchaseType.Gem, Util.GetCurrencyFormat(GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UsingGuildNameChange).Value));
 			normalInputDialog.OnSubmit = OnSubmitChangeGuildNameDialog;
 		}
 	}
@@ -474,7 +474,7 @@ public class GuildInfoAdminDialog : MonoBehaviour
 			Assets.Script.Engine.Engine.Instance.UIContainer.CreateNotEnoughGoodsDialog(0, PurchaseType.Gem, value);
 			return;
 		}
-		string stringData = UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameAlertMessage, GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UsingGuildNameChange).Value.GetCurrencyFormat(), inputTxt);
+		string stringData = UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameAlertMessage, Util.GetCurrencyFormat(GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UsingGuildNameChange).Value), inputTxt);
 		Assets.Script.Engine.Engine.Instance.UIContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.GuildChangeGuildNameDialogTitle), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), stringData, delegate
 		{
 			Assets.Script.Engine.Engine.Instance.GuildManager.SendGuildNameChangeRequestPacket(inputTxt, OnGuildNameChanged);

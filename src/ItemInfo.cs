@@ -144,6 +144,14 @@ public class ItemInfo
 	{
 		get { return UpgradeItemTableId != ItemTableID.Invalid; }
 	}
+
+	/// <summary>
+	/// Rune sockets the item's grade opens; pets count theirs apart.
+	/// </summary>
+	public int SocketCount
+	{
+		get { return Type == ItemType.Pet ? ItemMaxSocketHelper.GetMaxPetSocketCount(Grade) : ItemMaxSocketHelper.GetMaxSocketCount(Grade); }
+	}
 	#endregion
 
 	public ItemGradeKey GetGradeKey()

@@ -695,7 +695,7 @@ public class PVPResultScene : MonoBehaviour
         {
             if (chkMissionInfo[i].GuardianMissionType == GuardianMission_Type.Main)
             {
-                if (chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.Complete)
+                if (chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.QUEST_COMPLETE)
                 {
                     clearMissionInfo.Add(chkMissionInfo[i]);
                 }
@@ -705,8 +705,8 @@ public class PVPResultScene : MonoBehaviour
             // or first, are counted for the side counter.
             if (chkMissionInfo[i].GuardianMissionType == GuardianMission_Type.Sub)
             {
-                if (chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.Executable ||
-                    chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.First)
+                if (chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.IN_PROGRESS ||
+                    chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.CAN_ACCEPT)
                 {
                     m_subTotalCount += 1;
                 }
@@ -742,8 +742,8 @@ public class PVPResultScene : MonoBehaviour
                     // The follow-up mission is shown only while it is unfinished or still open. If
                     // none matches, the mission object keeps whatever active state it already had.
                     if (chkMissionInfo[i].Repeat_Count != chkMissionInfo[i].NowCount
-                        || chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.Executable
-                        || chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.First)
+                        || chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.IN_PROGRESS
+                        || chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.CAN_ACCEPT)
                     {
                         m_guardianMissionObject.gameObject.SetActive(true);
                         m_slectGuardianMissionInfo = chkMissionInfo[i];
@@ -833,7 +833,7 @@ public class PVPResultScene : MonoBehaviour
                     var guildInfo = Engine.Instance.GuildManager.myGuildInfo;
                     // Players with a guild open their guild. Players without one get the guild
                     // list.
-                    if (guildInfo.GuildID.RawValue != Guild.Invalid)
+                    if (guildInfo.GuildID.RawValue != GuildID.Invalid.RawValue)
                     {
                         Engine.Instance.UIContainer.CreateGuildMainDialog();
                     }

@@ -8,7 +8,7 @@ using Assets.Script.Common;
 
 using Assets.Script.Common;
 
-public class UIUnitConverter
+public static class UIUnitConverter
 {
 	public class PackageItemDisplayData
 	{
@@ -464,7 +464,7 @@ public class UIUnitConverter
 	/// Fills only the fields the product type uses. Missing package and level package ids give
 	/// empty texts; selected item, rune and accessory ids are read without a null check.
 	/// </summary>
-	public static PackageItemDisplayData ProductTypeToString(ProductType type, int value)
+	public static PackageItemDisplayData ProductTypeToString(this ProductType type, int value)
 	{
 		PackageItemDisplayData packageItemDisplayData = new PackageItemDisplayData();
 		switch (type)
@@ -533,7 +533,7 @@ public class UIUnitConverter
 		return packageItemDisplayData;
 	}
 
-	public static string ProductTypeToIcon(ProductType type, int value)
+	public static string ProductTypeToIcon(this ProductType type, int value)
 	{
 		switch (type)
 		{

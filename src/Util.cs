@@ -338,7 +338,7 @@ public static class Util
         return destination;
     }
 
-    public static Vector3 GetValidPosition(Vector3 destination, int areaMask)
+    public static Vector3 GetValidPosition(this Vector3 destination, int areaMask)
     {
         NavMeshHit hit;
         if (NavMesh.SamplePosition(destination, out hit, 20f, areaMask))
@@ -1790,6 +1790,15 @@ public static class Util
 
         if (IsEditor)
         { }
+    }
+
+    /// <summary>
+    /// Logs message as an error when condition does not hold; play goes on.
+    /// </summary>
+    public static void HackAndSlashAssert(bool condition, string message)
+    {
+        if (!condition)
+            Debug.LogError(message);
     }
 
     #endregion

@@ -366,12 +366,12 @@ public class WorldMapDialog : DialogComponent
         MissionQuestBookInfo[] questBookInfos = MissionTable.GetMissionQuestBookInfos(nowMapIndex);
         for (int i = 0; i < questBookInfos.Length; ++i)
         {
-            if (questBookInfos[i].QuestState == (int)PlayerQuestState.First)
+            if (questBookInfos[i].QuestState == (int)MissionState.MISSION_CLEAR)
             {
                 invalid = true;
             }
 
-            if (questBookInfos[i].QuestState != (int)PlayerQuestState.Clear)
+            if (questBookInfos[i].QuestState != (int)MissionState.MISSION_END)
             {
                 complete = false;
             }

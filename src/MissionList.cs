@@ -1,0 +1,7 @@
+/// <summary>
+/// Tabs of the mission diary dialog by position: Trial is the kingdom stone tab, the fourth.
+/// </summary>
+public enum MissionList
+{
+    Trial = 3,
+}
