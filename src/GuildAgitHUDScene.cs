@@ -309,7 +309,7 @@ public class GuildAgitHUDScene : HUDScene
 
 		if (target == m_cafeButton.gameObject && !Application.isEditor)
 		{
-			SingletonMonoBehaviour<AnalyticsSingleton>.Instance.ExecuteIxdaBexHome();
+			SingletonMonoBehaviour<AnalyticsSingleton>.Instance.ExecuteNcSdkHome();
 		}
 		else if (target == m_chatButton.gameObject)
 		{

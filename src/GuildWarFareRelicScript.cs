@@ -65,6 +65,18 @@ public class GuildWarFareRelicScript : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Places the relic for a team at the start of the stage: that team holds it and it is the
+	/// team the relic was placed for.
+	/// </summary>
+	public void Init(bool isMyTeam)
+	{
+		m_isOrgMyTeam = isMyTeam;
+		m_orgMyTeamRead = true;
+		if (Creature != null)
+			Creature.IsMyTeam = isMyTeam;
+	}
+
 	public void ChangeMyTeam(bool isMyTeam)
 	{
 		// The starting team is kept before it changes.

@@ -28,7 +28,7 @@ public class HalidomState : InnerState
         var eventInfo = Assets.Script.Engine.Engine.Instance.EventInfoManager.GetActivatedHallOfFameInfo();
         if (eventInfo != null)
         {
-            var blessNotice = Assets.Script.Engine.Engine.Instance.UIContainer.CreateBlessNotice(
+            Assets.Script.Engine.Engine.Instance.UIContainer.CreateBlessNotice(
                 false, 
                 UIStringDatas.GetStringData(UIStringDatas.StringData.RankingBlessActiveBuffNotice),
                 OnDestroy,

@@ -51,7 +51,7 @@ public class ImageCutsceneCaptionScript : MonoBehaviour
         int tableId = dialogTalbeIds[m_dialogCursor];
         ++m_dialogCursor;
 
-        DialogTable.Dialog info = DialogTable.Get(tableId);
+        DialogTable.DialogInfo info = DialogTable.Get(tableId);
         string message = info.Desc;
 
         Engine.Instance.UIContainer.CreateCaptionDialog(true, message);

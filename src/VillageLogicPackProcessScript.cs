@@ -30,16 +30,13 @@ public class VillageLogicPackProcessScript
         playerCreature.GrabWeapon(isGrabWeapon);
         playerCreature.HasHpBar = false;
         playerCreature.HasNameMark = true;
-        // Village users get no collider of their own and none against others, so they never block
-        // movement.
+        // Village users are other players: not under this client's control and not the player.
         playerCreature.InitCreature(
             playerInfo,
-            hasMyCollider: false, // false 인 이유는 ,, player 도 init 할 때 넣음.
-            hasOthersCollider: false, // 2014.01.07 현재 Others Layer 의 Collider 를 가진 캐릭터끼리는 충돌을 체크하지 않기로 하였음.
-            isMyteam: isMyteam,
-            hasMyEnvManager: true,
-            lightQuality: CreatureShaderUtil.LightQuality.OnePixelLight,
-            callByVillage: true);
+            isUnderMyControl: false,
+            isMySelf: false,
+            isMyTeam: isMyteam,
+            higherLightQuality: CreatureShaderUtil.LightQuality.OnePixelLight);
 
         playerCreature.SetUserID(playerInfo.UserID);
         playerCreature.SetUserName(playerInfo.UserName);

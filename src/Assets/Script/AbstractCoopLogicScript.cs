@@ -522,8 +522,7 @@ namespace Assets.Script
                 bool isUnderMyControl = IsUnderMyControlCreature(info.CreatureType, info.UserID);
 
                 creature.HasNameMark = true;
-                // buyDieEvent is passed by name. The other flags are positional, so argument order
-                // matters.
+                // The flags are positional, so argument order matters.
                 creature.InitCreature(members[i],
                     isUnderMyControl,
                     false,
@@ -532,8 +531,7 @@ namespace Assets.Script
                     CreatureShaderUtil.LightQuality.OnePixelLight,
                     true,
                     false,
-                    false,
-                    buyDieEvent: true);
+                    false);
 
                 creature.CreateCoopIndicator();
                 m_members[i] = creature;

@@ -297,7 +297,7 @@ namespace Assets.Script
                     }
 
                     Gem currentGem = Engine.Engine.Instance.InventoryManager.CurrentGem;
-                    FormulaTable.FormulaData data = FormulaTable.Get(FormulaDataTitle.Revive_Using_Gem);
+                    FormulaData data = FormulaTable.Get(FormulaDataTitle.Revive_Using_Gem);
                     // The offer is skipped when the player lacks the gem cost or has used up this
                     // combat type's revive count.
                     if (currentGem.RawValue < data.Value || Engine.Engine.Instance.Player.ReviveCount >= FormulaTable.GetReviveCount(Engine.Engine.Instance.CombatType))
