@@ -70,7 +70,7 @@ public class MyAssetHolder
         // ends at once.
         if (SystemInfo.systemMemorySize < 1300) return;   // 1024 == 1GB이지만 어디선가 데이터 누락이 일어나는지 항상 조금 적게 출력됨
 
-        Engine engine = Engine.Instance;
+        Engine engine = (Engine)Engine.Instance;
         
         int pcClassID = engine.PCClassID;
         CreatureContentsReplacement defaultReplacements = engine.DataManager.GetCreatureDefaultReplacements(pcClassID);

@@ -529,7 +529,7 @@ public class PVPResultScene : MonoBehaviour
         MissionSyncData[] missionUpdated = packet.UpdatedMissions;
         ServerLibrary.Packets.MissionTable.AppendOrRefreshSyncData(missionUpdated);
 
-        Assets.Script.Engine.Engine engine = Engine.Instance;
+        Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Engine.Instance;
 
         if (engine.CombatType == CombatType.Defence)
         {

@@ -183,9 +183,9 @@ public static class TargetFinder
 	/// <summary>
 	/// Enemies of the attacker that are in the electric shock state.
 	/// </summary>
-	public static List<ITarget> GetEnemiesInElectricShock(CreatureScript attacker)
+	public static List<CreatureScript> GetEnemiesInElectricShock(CreatureScript attacker)
 	{
-		var result = new List<ITarget>();
+		var result = new List<CreatureScript>();
 		foreach (CreatureScript enemy in Enemies(attacker))
 		{
 			if (enemy.CurrentStateType == CreatureStateType.ElectricShock)

@@ -237,7 +237,7 @@ public class TutorialGuideManager
         // unpaused and with no tutorial marked as shown.
         m_showingTutorial = false;
 
-        Assets.Script.Engine.Engine engine = Assets.Script.Engine.Engine.Instance;
+        Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
         engine.IsPaused = false;
 
         engine.SetStageBlessEnable(false, false, false, false, CombatType.Normal);

@@ -828,7 +828,7 @@ namespace Assets.Script
 
             public void Start(StartSceneScript owner)
             {
-                Engine.Engine engine = Engine.Engine.Instance;
+                Engine.Engine engine = (Engine.Engine)Engine.Engine.Instance;
 
                 // A guild that was just created, or a missing PlayerInfo, sends the player to
                 // character selection instead of the camp.

@@ -16,8 +16,6 @@ using ServerLibrary.Packets.Guild;
 using System.Xml.Linq;
 using ResourceProcessScript;
 
-using Component = Assets.Script.Common.Component;
-
 namespace Assets.Script.Engine
 {
     public sealed partial class CreatureScript : NetIDScript, IMotionEffectOwner, IMotionSoundOwner, ITransform, IPathAgent, ITarget
@@ -188,7 +186,7 @@ namespace Assets.Script.Engine
                 case CombatType.Exploration:
                     switch (CreatureType)
                     {
-                        case global::CreatureType.Player:
+                        case CreatureType.Player:
                             if (m_onlyExplorationBattleZoneWalkable) {
                                 if(IsMySelf) {
                                     // Only the local player is confined to the battle zone (mask
