@@ -279,10 +279,10 @@ public class AccrueTimeEventDialog : DialogComponent
         // The cap is the last tier's minutes in seconds. The table must not be empty and must hold
         // an entry whose id equals the count. With a 60-second minute, 125 s shows "2 min 5 s" and
         // 120 s uses the minutes-only string.
-        var maxTime = AccrueRewardTable.Get(AccrueRewardTable.GetTableCount()).m_time * Define.TIME_SECONDS_MINUTE;
+        var maxTime = AccrueRewardTable.Get(AccrueRewardTable.GetTableCount()).m_time * GlobalDefine.TIME_SECONDS_MINUTE;
         var currentTime = Math.Min(Util.GetAccrueTimeSecond(), maxTime);
-        var min = currentTime / Define.TIME_SECONDS_MINUTE;
-        var sec = currentTime % Define.TIME_SECONDS_MINUTE;
+        var min = currentTime / GlobalDefine.TIME_SECONDS_MINUTE;
+        var sec = currentTime % GlobalDefine.TIME_SECONDS_MINUTE;
 
         if (sec != 0)
         {

@@ -40,4 +40,6 @@ public static class GlobalDefine
     public const int Percent = 100;
 
     public const int LowMemoryThreshold = 1300;
+
+    public const int TIME_SECONDS_MINUTE = 60;
 }

@@ -219,7 +219,7 @@ public class ItemSocketDialog : MaterialScrollView, ForgeLinker
         m_emptyLabel.gameObject.SetActive(false);
         // At Epic grade and above the bar is pinned full with the max text, whatever the exp
         // value.
-        if (item.Info.Grade >= ItemGrade.Epic)
+        if ((int)item.Info.Grade >= (int)ItemGrade.Epic)
         {
             m_itemExProgressBar.value = 1;
             m_expPercentLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.MaxText);
@@ -238,7 +238,7 @@ public class ItemSocketDialog : MaterialScrollView, ForgeLinker
         if (isRefresh == false)
         {
             //에픽 무기
-            if (item.Info.Type == ItemType.Weapon && item.Info.Grade >= ItemGrade.Epic)
+            if (item.Info.Type == ItemType.Weapon && (int)item.Info.Grade >= (int)ItemGrade.Epic)
             {
                 m_tabContainer.SetTabbuttonText(new string[] { 
                     UIStringDatas.GetStringData(UIStringDatas.StringData.Rune)

@@ -271,7 +271,7 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
     private void CreateOptionValueInfoList()
     {
             DynamicOptionGroupElement dynamicOptionGroup = DynamicOptionGroupTable.GetElement(m_selectedItem.DynamicOptionGroupID);
-            DynamicOptionPrefixType prefixIndex = dynamicOptionGroup.PrefixIndex;
+            DynamicOptionPrefixType prefixIndex = (DynamicOptionPrefixType)dynamicOptionGroup.PrefixIndex;
 
             ItemType itemType = m_selectedItem.Info.Type;
             GradeType gradeType = m_selectedItem.Info.Grade;

@@ -426,7 +426,7 @@ public class TopGoodsBar : MonoBehaviour
         else if (target == m_mailButton.gameObject)
         {
             MailBoxAction mailAct = Engine.Instance.ContentsLogicManager.Get<MailBoxAction>();
-            mailAct.Show((int)MailBoxType.Normal, OnCloseMailBox);
+            mailAct.Show(0, OnCloseMailBox);
 		}
         else if (target == m_chatButton.gameObject)
         {

@@ -8,7 +8,6 @@ using Assets.Script.Engine;
 using Assets.Script.Engine.Option;
 using Assets.Script.Engine.WeaponTrail;
 using ServerLibrary.Packets;
-using Assets.Script.Engine.CreatureStates;
 
 namespace CreatureStates
 {
@@ -863,7 +862,7 @@ namespace CreatureStates
         {
             get
             {
-                if (Engine.Instance.HasToSync == NetState.None) return false;
+                if (Engine.Instance.HasToSync == SyncTo.None) return false;
                 if (m_creature.IsUnderMyControl == false) return false;
 
                 return true;

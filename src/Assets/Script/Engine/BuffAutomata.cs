@@ -229,7 +229,7 @@ namespace Assets.Script.Engine
 
 		private void ApplyHpThresholdBuff(HpThreshold hpThreshold, int damage)
 		{
-			if (Engine.Instance.SceneLogicType != ESceneLogicType.Game)
+			if (Engine.Instance.SceneLogicType != SceneLogicType.Combat)
 				return;
 
 			// Grants every level crossed between the previous and current level, e.g. a jump from

@@ -395,6 +395,25 @@ namespace Assets.Script.Engine
             return t.position;
         }
 
+        /// <summary>
+        /// In edit mode the camera follows the scene's spawn point, with the same height offset
+        /// and right shift as a game target; with no spawn point it looks at the origin.
+        /// </summary>
+        private void GetTargetPositionAndRotationForEditMode(out Vector3 position, out float rotationY)
+        {
+            position = Vector3.zero;
+            rotationY = 0.0f;
+
+            GameObject respawnTarget = GetRespawnTarget();
+            if (respawnTarget == null)
+            {
+                return;
+            }
+
+            position = GetRespawnTargetPosition(respawnTarget) + Vector3.up * CurrentHeightOffset + m_rightDir * CurrentRightShift;
+            rotationY = respawnTarget.transform.eulerAngles.y;
+        }
+
 
         private void LateUpdateForGame(float deltaTime, float unscaledDeltaTime)
         {

@@ -101,7 +101,7 @@ namespace Assets.Script.Engine
                 return;
             }
 
-            if (Engine.Instance.SceneLogicType == GameMode.LoadingLevel)
+            if (Engine.Instance.SceneLogicType == SceneLogicType.None)
             {
                 var str = UIStringDatas.GetStringData(UIStringDatas.StringData.ChatWhisperFailed);
                 Engine.Instance.ChatManager.AddSystemChat(str);
@@ -165,7 +165,7 @@ namespace Assets.Script.Engine
 
         public void CreateCommunityMenuByUserId(UserID uid, ClassID cid)
         {
-            if (Engine.Instance.SceneLogicType == GameMode.LoadingLevel)
+            if (Engine.Instance.SceneLogicType == SceneLogicType.None)
             {
                 Engine.Instance.UIContainer.CreateNotice(true,
                     UIStringDatas.GetStringData(UIStringDatas.StringData.ChatMenuFailed), null, string.Empty,

@@ -1025,14 +1025,14 @@ namespace Assets.Script.Engine
                 return BuffAttribute.None;
             }
 
-            // The seal is read from the weapon's Skin socket. A socket array too short to hold
+            // The seal is read from the weapon's seal socket. A socket array too short to hold
             // that index means no seal.
-            if (sealItem.SocketInfos.Length <= (int)SocketIndex.Skin)
+            if (sealItem.SocketInfos.Length <= InventoryManager.SEAL_SLOT_INDEX)
             {
                 return BuffAttribute.None;
             }
 
-            var stackItem = StackItemTable.GetInfo(sealItem.SocketInfos[(int)SocketIndex.Skin]);
+            var stackItem = StackItemTable.GetInfo(sealItem.SocketInfos[InventoryManager.SEAL_SLOT_INDEX]);
             if (stackItem == null)
             {
                 return BuffAttribute.None;

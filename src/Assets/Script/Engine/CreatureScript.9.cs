@@ -512,27 +512,21 @@ namespace Assets.Script.Engine
 
         public int GetEquippedWeaponEffectType()
         {
+            // Without an equipment script there is no weapon effect type: -1 is neither 0 nor 1.
             if (m_equipScript == null)
-                return (int)MotionEffectDefine.WeaponType.NULL;
+                return -1;
 
-            // Visible weapons are checked in priority order: sheath, then right hand, then left
-            // hand. A hidden slot is skipped even when an item is in it.
-            InventoryItem sheath = m_equipItems[(int)Parts.Sheath];
-            if (sheath != null && m_equipItemsInvisible[(int)Parts.Sheath] == false)
+            // Visible weapons are checked in the order they are drawn, the highest floor first:
+            // team weapon, look costume, stat costume, then the weapon itself. A hidden slot is
+            // skipped even when an item is in it.
+            EquipIndex[] weaponSlots = { EquipIndex.TeamWeapon, EquipIndex.LookCostumeWeapon, EquipIndex.StatCostumeWeapon, EquipIndex.Weapon };
+            foreach (EquipIndex slot in weaponSlots)
             {
-                return sheath.Info.EffectType;
-            }
-
-            InventoryItem rightHand = m_equipItems[(int)Parts.RightHand];
-            if (rightHand != null && m_equipItemsInvisible[(int)Parts.RightHand] == false)
-            {
-                return rightHand.Info.EffectType;
-            }
-
-            InventoryItem leftHand = m_equipItems[(int)Parts.LeftHand];
-            if (leftHand != null && m_equipItemsInvisible[(int)Parts.LeftHand] == false)
-            {
-                return leftHand.Info.EffectType;
+                InventoryItem weapon = m_equipItems[(int)slot];
+                if (weapon != null && m_equipItemsInvisible[(int)slot] == false)
+                {
+                    return weapon.Info.EffectType;
+                }
             }
 
             // With no visible weapon, the equip script's bare-handed effect type is used.
