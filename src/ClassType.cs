@@ -15,12 +15,23 @@ public enum ClassType
 	TAOIST = 5,
 	ClassMax = 6,
 
-	// Names the village challenge button picks its icon by; its icons are numbered ID + 1
-	// (ChallengeIcon, ChallengeIcon2 ... ChallengeIcon6), class 4 taking the default icon 5.
+	// Names the option effects pick their columns by: EffectID_Class0 to EffectID_Class5 in class ID
+	// order, which puts Archer at 2 as the local data file puts RANGER.
+	Soldier = 0,
+	Magician = 1,
+	Archer = 2,
+	Lancer = 3,
+	Players = 4,
+	Priest = 5,
+
+	// Names the friend list picks a job icon by; only the first three classes have one.
+	Knight = WARRIOR,
+	Wizard = MAGE,
+	Ninja = RANGER,
+
+	// Further names the village challenge button picks its icon by (with Archer and Priest above).
 	Guardian = 0,
-	Archer = 1,
 	Scion = 2,
-	Priest = 3,
 	Sage = 5,
 
 	// The second classes (3 to 5), which the character select slots frame as guardians.

@@ -237,7 +237,7 @@ namespace Assets.Script.Engine.Option
             // maps to a fixed column index from 0 to 5.
             if (equippedWeaponEffectType == 0)
             {
-                switch (m_creature.ClassID)
+                switch ((ClassType)m_creature.ClassID)
                 {
                     case ClassType.Soldier:
                         return m_info.EffectID_Class0;
@@ -256,7 +256,7 @@ namespace Assets.Script.Engine.Option
             }
             if (equippedWeaponEffectType == 1)
             {
-                switch (m_creature.ClassID)
+                switch ((ClassType)m_creature.ClassID)
                 {
                     case ClassType.Soldier:
                         return m_info.EffectID_Class0_1;
