@@ -1,6 +1,6 @@
 /// <summary>
-/// Each value is an explicit key into the formula data. Keys are contiguous from 0 to 135, so a new
-/// key takes the next number after 135.
+/// Each value is an explicit key into the formula data. Keys are contiguous from 0 to 138, so a new
+/// key takes the next number after 138.
 /// </summary>
 public enum FormulaDataTitle
 {
@@ -167,4 +167,10 @@ public enum FormulaDataTitle
 	PVPLeagueConsecutiveLoseLvl1 = 133,
 	PVPLeagueConsecutiveLoseLvl2 = 134,
 	PVPLeagueConsecutiveLoseLvl3 = 135,
+	/// <summary>
+	/// Attack speed change, in percent, of a weapon of each ItemAttackSpeed class.
+	/// </summary>
+	Item_AttackSpeed_Normal_Percent = 136,
+	Item_AttackSpeed_Fast_Percent = 137,
+	Item_AttackSpeed_Slow_Percent = 138,
 }

@@ -64,6 +64,11 @@ public class FormulaTable
         return m_elements[data];
     }
 
+    public static bool Contains(FormulaDataTitle data)
+    {
+        return m_elements.ContainsKey(data);
+    }
+
     public static int GetReviveUsingGem()
     {
         return m_elements[FormulaDataTitle.Revive_Using_Gem].Value;

@@ -15,8 +15,10 @@ public static class ItemGradeTable
     private const string _Need_SelectOptionChangeGem = "Need_SelectOptionChangeGem";
     private const string _Need_GroupOptionChangeGem = "Need_GroupOptionChangeGem";
     private const string _Need_ValueChangeGem = "Need_ValueChangeGem";
+    private const string _SocketCount = "SocketCount";
 
     private static readonly Dictionary<ItemGradeKey, ItemGradeInfo> m_elements = new Dictionary<ItemGradeKey, ItemGradeInfo>();
+    private static readonly Dictionary<GradeType, int> m_socketCounts = new Dictionary<GradeType, int>();
 
     public static string[] ColumnNames
     {
@@ -34,6 +36,8 @@ public static class ItemGradeTable
             int needUpgradeExp = row.GetInt(_NeedUpgradeExp);
             m_elements.Add(key, new ItemGradeInfo(needUpgradeExp, row.SafeGetInt(_W_NeedUpgradeExp, needUpgradeExp),
                 row.SafeGetInt(_Need_SelectOptionChangeGem), row.SafeGetInt(_Need_GroupOptionChangeGem), row.SafeGetInt(_Need_ValueChangeGem)));
+            // The socket count goes by grade whatever the region; a later row of the grade wins.
+            m_socketCounts[key.ItemGrade] = row.SafeGetInt(_SocketCount);
         }
     }
 
@@ -46,8 +50,18 @@ public static class ItemGradeTable
         return m_elements.TryGetValue(key, out info) ? info : null;
     }
 
+    /// <summary>
+    /// Most sockets an item of the grade has; 0 when no row gives the grade a SocketCount.
+    /// </summary>
+    public static int GetSocketCount(GradeType grade)
+    {
+        int count;
+        return m_socketCounts.TryGetValue(grade, out count) ? count : 0;
+    }
+
     public static void Clear()
     {
         m_elements.Clear();
+        m_socketCounts.Clear();
     }
 }

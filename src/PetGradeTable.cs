@@ -5,18 +5,21 @@ using UnityEngine;
 using Assets.Script.Engine;
 
 /// <summary>
-/// Pet grade table: the upgrade exp each grade needs.
+/// Pet grade table: the upgrade exp each grade needs and the sockets a pet of it has.
 /// </summary>
 public static class PetGradeTable
 {
     private const string _Grade = "Pet_Grade";
     private const string _NeedUpgradeExp = "Need_UpgradeExp";
+    private const string _SocketCount = "SocketCount";
 
     private static Dictionary<GradeType, int> m_dicInfos = new Dictionary<GradeType, int>();
+    private static Dictionary<GradeType, int> m_socketCounts = new Dictionary<GradeType, int>();
 
     public static void Clear()
     {
         m_dicInfos.Clear();
+        m_socketCounts.Clear();
     }
 
     public static void Load(Stream stream)
@@ -29,6 +32,7 @@ public static class PetGradeTable
             int exp = row.GetInt(_NeedUpgradeExp);
             // A repeated grade makes Add throw.
             m_dicInfos.Add(grade, exp);
+            m_socketCounts.Add(grade, row.SafeGetInt(_SocketCount));
         }
     }
 
@@ -38,6 +42,15 @@ public static class PetGradeTable
     public static int GetExp(GradeType type)
     {
         if (m_dicInfos.ContainsKey(type)) return m_dicInfos[type];
+        return 0;
+    }
+
+    /// <summary>
+    /// Most sockets a pet of the grade has; 0 for a grade with no row or no SocketCount.
+    /// </summary>
+    public static int GetSocketCount(GradeType type)
+    {
+        if (m_socketCounts.ContainsKey(type)) return m_socketCounts[type];
         return 0;
     }
 }
