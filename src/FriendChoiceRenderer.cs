@@ -32,11 +32,11 @@ public class FriendChoiceRenderer : MonoBehaviour
     {
         string spriteName = string.Empty;
         // Only Knight, Ninja and Wizard have icons; other classes get an empty sprite name.
-        if (data.m_info.ClassID.RawValue == (int)ClassIDEnum.Knight)
+        if (data.m_info.ClassID.RawValue == (int)ClassType.WARRIOR)
             spriteName = "jobImageKnight";
-        else if ( data.m_info.ClassID.RawValue == (int)ClassIDEnum.Ninja)
+        else if ( data.m_info.ClassID.RawValue == (int)ClassType.RANGER)
             spriteName = "jobImageNinja";
-        else if ( data.m_info.ClassID.RawValue == (int)ClassIDEnum.Wizard)
+        else if ( data.m_info.ClassID.RawValue == (int)ClassType.MAGE)
             spriteName = "jobImageWizard";
 
         m_iconSprite.spriteName = spriteName;
