@@ -10,5 +10,7 @@ using UnityEngine;
         Guild,
         Cash,
         Enchant,
+        AncientPiece,
+        Artifact,
         Shop = Normal,
     }

@@ -831,11 +831,11 @@ public class SyntheticDialog : DialogComponent, ForgeLinker
 	{
 		if (IsGear)
 		{
-			Engine.Instance.UIContainer.CreateShopDialog(UIDefines.ShopType.AncientPiece);
+			Engine.Instance.UIContainer.CreateShopDialog(ShopType.AncientPiece, 0, null);
 		}
 		else
 		{
-			Engine.Instance.UIContainer.CreateShopDialog(UIDefines.ShopType.Artifact);
+			Engine.Instance.UIContainer.CreateShopDialog(ShopType.Artifact, 0, null);
 		}
 	}
 }
