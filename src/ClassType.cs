@@ -24,11 +24,6 @@ public enum ClassType
 	Players = 4,
 	Priest = 5,
 
-	// Names the friend list picks a job icon by; only the first three classes have one.
-	Knight = WARRIOR,
-	Wizard = MAGE,
-	Ninja = RANGER,
-
 	// Further names the village challenge button picks its icon by (with Archer and Priest above).
 	Guardian = 0,
 	Scion = 2,
