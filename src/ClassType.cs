@@ -24,7 +24,9 @@ public enum ClassType
 	Players = 4,
 	Priest = 5,
 
-	// Further names the village challenge button picks its icon by (with Archer and Priest above).
+	// Further names the village challenge button picks its icon by, with Archer and Priest above.
+	// These IDs came from reading its icons as ID + 1, which Archer at 2 contradicts: Scion and
+	// Sage share Archer's and Priest's IDs until their own are known.
 	Guardian = 0,
 	Scion = 2,
 	Sage = 5,
