@@ -529,7 +529,7 @@ public class PVPResultScene : MonoBehaviour
         MissionSyncData[] missionUpdated = packet.UpdatedMissions;
         ServerLibrary.Packets.MissionTable.AppendOrRefreshSyncData(missionUpdated);
 
-        Assets.Script.Engine.Engine engine = Engine.Instance;
+        Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Engine.Instance;
 
         if (engine.CombatType == CombatType.Defence)
         {
@@ -695,7 +695,7 @@ public class PVPResultScene : MonoBehaviour
         {
             if (chkMissionInfo[i].GuardianMissionType == GuardianMission_Type.Main)
             {
-                if (chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.Complete)
+                if (chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.QUEST_COMPLETE)
                 {
                     clearMissionInfo.Add(chkMissionInfo[i]);
                 }
@@ -705,8 +705,8 @@ public class PVPResultScene : MonoBehaviour
             // or first, are counted for the side counter.
             if (chkMissionInfo[i].GuardianMissionType == GuardianMission_Type.Sub)
             {
-                if (chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.Executable ||
-                    chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.First)
+                if (chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.IN_PROGRESS ||
+                    chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.CAN_ACCEPT)
                 {
                     m_subTotalCount += 1;
                 }
@@ -742,8 +742,8 @@ public class PVPResultScene : MonoBehaviour
                     // The follow-up mission is shown only while it is unfinished or still open. If
                     // none matches, the mission object keeps whatever active state it already had.
                     if (chkMissionInfo[i].Repeat_Count != chkMissionInfo[i].NowCount
-                        || chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.Executable
-                        || chkMissionInfo[i].QuestState == (int)GuardianMission_QuestStateType.First)
+                        || chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.IN_PROGRESS
+                        || chkMissionInfo[i].QuestState == (int)GuardianMissionClearQuestStateType.CAN_ACCEPT)
                     {
                         m_guardianMissionObject.gameObject.SetActive(true);
                         m_slectGuardianMissionInfo = chkMissionInfo[i];
