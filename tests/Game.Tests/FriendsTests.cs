@@ -1,0 +1,83 @@
+using System;
+using Assets.Script;
+using ServerLibrary.Packets;
+using Xunit;
+using GameEngine = Assets.Script.Engine.Engine;
+
+[Collection("Engine")]
+public class FriendsTests
+{
+	public FriendsTests()
+	{
+		GameEngine.Instance = new GameEngine(null);
+	}
+
+	static FriendInfo Friend(long id, string name)
+	{
+		return new FriendInfo { UserID = new UserID(id), CreatureName = name };
+	}
+
+	[Fact]
+	public void AnInvitedRandomPlayerMovesToTheInvitedListAndAnAcceptedOneToTheFriendList()
+	{
+		FriendsListManager friends = GameEngine.Instance.FriendsManager;
+		// RandomFriendConfirm fills the suggested list; the invite confirm moves the player over.
+		friends.AddList(FriendListType.RandomList, new[] { new RandomFriendInfo { UserID = new UserID(5), UserName = "Ann" } });
+		friends.Remove(FriendListType.RandomList, new WarppedFriendInfo(Friend(5, "Ann")));
+		friends.Add(FriendListType.InvitedFriendList, new WarppedFriendInfo(Friend(5, "Ann")));
+
+		FriendListType type;
+		Assert.True(friends.FindListType(new UserID(5), out type));
+		Assert.Equal(FriendListType.InvitedFriendList, type);
+		Assert.Empty(friends.GetList(FriendListType.RandomList));
+
+		// Accepting a request: the entry looked up before the removals is the one filed as friend.
+		friends.Add(FriendListType.RequestFriendList, new WarppedFriendInfo(Friend(9, "Bo")));
+		WarppedFriendInfo request = friends.IndexToFriendInfo(FriendListType.RequestFriendList, new UserID(9));
+		friends.Remove(FriendListType.RequestFriendList, new WarppedFriendInfo(new FriendInfo { UserID = new UserID(9) }));
+		friends.Add(FriendListType.FriendList, request);
+		Assert.Equal("Bo", friends.IndexToFriendInfo(FriendListType.FriendList, new UserID(9)).m_info.CreatureName);
+		Assert.True(friends.IsMyFriend(new UserID(9)));
+	}
+
+	[Fact]
+	public void AddRefusesAKnownUserAndRemoveTakesOnlyTheFirstMatch()
+	{
+		FriendsListManager friends = new FriendsListManager();
+		friends.Add(FriendListType.FriendList, new WarppedFriendInfo(Friend(1, "A")));
+		friends.ClearDirty();
+		friends.Add(FriendListType.FriendList, new WarppedFriendInfo(Friend(1, "A again")));
+		Assert.False(friends.DirtyFlag());
+		Assert.Single(friends.GetList(FriendListType.FriendList));
+
+		// A batch is taken as it comes, duplicates and all; a remove takes one of them.
+		friends.AddList(FriendListType.FriendList, new[] { Friend(2, "B"), Friend(2, "B") });
+		friends.Remove(FriendListType.FriendList, new WarppedFriendInfo(Friend(2, "")));
+		Assert.Equal(2, friends.GetList(FriendListType.FriendList).Length);
+		Assert.True(friends.IsMyFriend(new UserID(2)));
+
+		// A user in no list is unknown, and a list never made cannot be read.
+		FriendListType type;
+		Assert.False(friends.FindListType(new UserID(3), out type));
+		Assert.False(friends.HasSameTypeList(FriendListType.RandomList));
+		Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => friends.GetList(FriendListType.RandomList));
+	}
+
+	[Fact]
+	public void AnOnlineInfoUpdatesTheListedFriendAndRestartsItsTicketBlock()
+	{
+		FriendsListManager friends = new FriendsListManager();
+		friends.Add(FriendListType.FriendList, new WarppedFriendInfo(Friend(4, "Old")));
+		Assert.Equal(DateTime.MinValue, friends.GetList(FriendListType.FriendList)[0].blockSendTicketUntil);
+
+		FriendInfo online = Friend(4, "New");
+		online.IsOnline = true;
+		online.RemainSec = 3600;
+		friends.FriendInfoDataChange(FriendListType.FriendList, new WarppedFriendInfo(online));
+
+		WarppedFriendInfo listed = friends.GetList(FriendListType.FriendList)[0];
+		Assert.Equal("New", listed.m_info.CreatureName);
+		Assert.True(listed.m_info.IsOnline);
+		Assert.True(listed.blockSendTicketUntil > DateTime.Now.AddMinutes(59));
+	}
+}
