@@ -1,0 +1,80 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Assets.Script.Engine;
+using Xunit;
+using Priority = AttackTable.AttackPriority;
+
+public class BattleTests
+{
+	[Fact]
+	public void AHitIsOffenceTimesTheAdjustPercentsAndBossesReactByTheirTables()
+	{
+		// An attack at 50% whose hit is 200% of a full deal: 100% of the offence.
+		float adjust = Judge.GetTotalDamageAdjustPercent(50f, 200f, 100f);
+		Assert.Equal(100f, adjust, 3);
+		bool isCritical;
+		Assert.Equal(240, Judge.GetDamage(240, adjust, null, null, false, Priority.Normal, false, out isCritical));
+		Assert.False(isCritical);
+
+		// A boss shrugs off a normal knockback but is stunned; a skill knocks it no further than a
+		// flinch; a special knocks it down.
+		Assert.Equal(DefeatType.None, Judge.GetDefeatResult(Priority.Normal, CreatureDefeatAction.Boss, DefeatType.Knockback));
+		Assert.Equal(DefeatType.Stun, Judge.GetDefeatResult(Priority.Normal, CreatureDefeatAction.Boss, DefeatType.Stun));
+		Assert.Equal(DefeatType.Defeat, Judge.GetDefeatResult(Priority.Skill, CreatureDefeatAction.Boss, DefeatType.Knockdown));
+		Assert.Equal(DefeatType.Knockdown, Judge.GetDefeatResult(Priority.Special, CreatureDefeatAction.Boss, DefeatType.Knockdown));
+	}
+
+	[Fact]
+	public void RaidBossesAndUnmovableCreaturesNeverReactAndOrdinaryOnesTakeTheHitAsItIs()
+	{
+		Assert.Equal(DefeatType.None, Judge.GetDefeatResult(Priority.Rare, CreatureDefeatAction.RaidBoss, DefeatType.Knockdown));
+		Assert.Equal(DefeatType.None, Judge.GetDefeatResult(Priority.Rare, CreatureDefeatAction.None, DefeatType.Knockdown));
+		Assert.Equal(DefeatType.FlyingDefeat, Judge.GetDefeatResult(Priority.Normal, CreatureDefeatAction.Original, DefeatType.FlyingDefeat));
+		// A semi-boss softens a normal knockdown to a knockback; a dodged hit gives no reaction.
+		Assert.Equal(DefeatType.Knockback, Judge.GetDefeatResult(Priority.Normal, CreatureDefeatAction.SemiBoss, DefeatType.Knockdown));
+		Assert.Equal(DefeatType.None, Judge.GetDefeatResult(Priority.Avoid, CreatureDefeatAction.SemiBoss, DefeatType.Knockdown));
+		// A reaction past the table's columns is no reaction, not a crash.
+		Assert.Equal(DefeatType.None, Judge.GetDefeatResult(Priority.Skill, CreatureDefeatAction.Boss, DefeatType.KnockBackLight));
+	}
+
+	[Fact]
+	public void ATinyHitStillDealsOne()
+	{
+		bool isCritical;
+		Assert.Equal(1, Judge.GetDamage(3, 10f, null, null, true, Priority.Skill, true, out isCritical));
+	}
+
+	// A buff of a three-level data at the given level, as the buff list holds it.
+	static Buff Held(BuffRenewType renew, int level)
+	{
+		BuffData data = new BuffData { Renew = renew, Levels = new BuffLevelData[3] };
+		Buff buff = (Buff)RuntimeHelpers.GetUninitializedObject(typeof(Buff));
+		typeof(Buff).GetField("m_data", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buff, data);
+		typeof(Buff).GetField("m_currentLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buff, level);
+		return buff;
+	}
+
+	[Fact]
+	public void ARenewedBuffTakesTheLevelItsRenewRuleGives()
+	{
+		int level = 2;
+		Assert.True(Held(BuffRenewType.Add, 2).CanRenewal(ref level));
+		Assert.Equal(3, level);
+
+		level = 1;
+		Assert.False(Held(BuffRenewType.GreaterEqual, 2).CanRenewal(ref level));
+		level = 9;
+		Assert.True(Held(BuffRenewType.GreaterEqual, 2).CanRenewal(ref level));
+		Assert.Equal(3, level);
+
+		level = 0;
+		Assert.True(Held(BuffRenewType.PlusOne, 3).CanRenewal(ref level));
+		Assert.Equal(3, level);
+		Assert.True(Held(BuffRenewType.MinusOne, 3).CanRenewal(ref level));
+		Assert.Equal(2, level);
+		Assert.False(Held(BuffRenewType.MinusOne, 1).CanRenewal(ref level));
+		Assert.True(Held(BuffRenewType.Half, 3).CanRenewal(ref level));
+		Assert.Equal(1, level);
+		Assert.False(Held(BuffRenewType.Half, 1).CanRenewal(ref level));
+	}
+}

@@ -1,0 +1,65 @@
+using System.IO;
+using System.Reflection;
+using System.Text;
+using Assets.Script;
+using Assets.Script.Common;
+using Xunit;
+using GameEngine = Assets.Script.Engine.Engine;
+
+[Collection("Engine")]
+public class EventTests
+{
+	static MemoryStream Csv(string text)
+	{
+		return new MemoryStream(Encoding.UTF8.GetBytes(text));
+	}
+
+	[Fact]
+	public void TheAttendDialogsFindEachDaysRewardOfTheirTable()
+	{
+		AttendTable.Clear();
+		AttendTable.Load(Csv("AttendRewardID,Day,RewardType,Count\n1,1,Gold,100\n1,2,Gem,5\n2,1,Gem,50\n"));
+		AttendTable.EventAttendLoad(Csv("TableID,Day,ProductType,RewardValue,Desc,Title,SubTitle,BackGroundURL\n" +
+			"7,1,PackageItem,300,first,Spring,Come back,bg\n7,2,Gold,400,second,,,\n"));
+
+		// AttendDialog asks for the day of the player's reward id; another id's days are apart.
+		Assert.Equal(ProductType.Gem, AttendTable.GetInfo(1, 2).m_rewardType);
+		Assert.Equal(50, AttendTable.GetInfo(2, 1).m_count);
+		Assert.Null(AttendTable.GetInfo(2, 2));
+
+		// AttendEventDialog shows the days in file order under the title of the first row.
+		EventAttendInfo[] days = AttendTable.GetEventInfos(7);
+		Assert.Equal(new[] { 300, 400 }, new[] { days[0].RewardValue, days[1].RewardValue });
+		Assert.Equal("Spring", AttendTable.GetEventInfoTitle(7).m_title);
+		Assert.Empty(AttendTable.GetEventInfos(8));
+		AttendTable.Clear();
+	}
+
+	[Fact]
+	public void TheConnectKeepRewardCountsWholeSecondsFromTheServersValueToHalfAnHour()
+	{
+		GameEngine engine = new GameEngine(null);
+		GameEngine.Instance = engine;
+		FieldInfo delta = typeof(GameEngine).GetField("m_unscaledDeltaTime", BindingFlags.Instance | BindingFlags.NonPublic);
+		ConnectKeepManager keep = new ConnectKeepManager();
+
+		delta.SetValue(engine, 5f);
+		keep.Update();
+		Assert.Equal(0, keep.ConnectKeepKeepTime);
+
+		keep.ConnectKeepKeepTime = 1790;
+		delta.SetValue(engine, 0.6f);
+		keep.Update();
+		Assert.Equal(1790, keep.ConnectKeepKeepTime);
+		keep.Update();
+		Assert.Equal(1791, keep.ConnectKeepKeepTime);
+		Assert.False(keep.RewardPossible);
+
+		delta.SetValue(engine, 9.5f);
+		keep.Update();
+		Assert.True(keep.RewardPossible);
+		Assert.Equal(1f, keep.GetConnectTimePercent, 3);
+		keep.Update();
+		Assert.Equal(1800, keep.ConnectKeepKeepTime);
+	}
+}
