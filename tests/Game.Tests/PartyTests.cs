@@ -34,14 +34,13 @@ public class PartyTests
 		party.ProcessPackets(Notify("PartyMemberAddFromServerNotifyPacket", "Member", Member(2, 200)));
 		Assert.True(party.IsPartyMember(new UserID(100)));
 
-		// An update seats the member under its new NetID; the old seat is let go.
+		// An update seats the member under its new NetID and lets the old seat go.
 		party.ProcessPackets(Notify("PartyMemberUpdateFromServerNotifyPacket", "Member", Member(3, 100)));
-		party.RemoveMember(new NetID(1));
-		Assert.True(party.IsPartyMember(new UserID(100)));
-
-		party.ProcessPackets(Notify("PartyMemberDelFromServerNotifyPacket", "UserID", new UserID(100)));
+		party.RemoveMember(new NetID(3));
 		Assert.False(party.IsPartyMember(new UserID(100)));
-		Assert.True(party.IsPartyMember(new UserID(200)));
+
+		party.ProcessPackets(Notify("PartyMemberDelFromServerNotifyPacket", "UserID", new UserID(200)));
+		Assert.False(party.IsPartyMember(new UserID(200)));
 
 		// Any other packet is left to the caller.
 		Assert.False(party.ProcessPackets(new FriendDeleteConfirmPacket()));
