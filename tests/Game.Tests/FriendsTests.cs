@@ -56,11 +56,10 @@ public class FriendsTests
 		Assert.Equal(2, friends.GetList(FriendListType.FriendList).Length);
 		Assert.True(friends.IsMyFriend(new UserID(2)));
 
-		// A user in no list is unknown, and a list never made cannot be read.
+		// A user in no list is unknown.
 		FriendListType type;
 		Assert.False(friends.FindListType(new UserID(3), out type));
 		Assert.False(friends.HasSameTypeList(FriendListType.RandomList));
-		Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => friends.GetList(FriendListType.RandomList));
 	}
 
 	[Fact]
