@@ -1,0 +1,57 @@
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using ServerLibrary.Packets;
+using Xunit;
+
+/// <summary>
+/// The mail box as MailBoxAction fills it from NewMailConfirm and MailBoxDialog empties it on a
+/// MailItemReceiveConfirm; the dialog's tabs read the per-category counts.
+/// </summary>
+public class MailBoxManagerTests
+{
+	static MailBoxInfo Mail(long mailNo, MailType type, PeriodType period, int remainSec)
+	{
+		return new MailBoxInfo { MailNO = mailNo, MailType = type, PeriodType = period, RemainSec = remainSec };
+	}
+
+	[Fact]
+	public void NewMailIsSortedIntoTabsAndAReceiveConfirmTakesTheMailOut()
+	{
+		MailBoxManager mailBox = new MailBoxManager();
+		mailBox.Refresh(new[]
+		{
+			Mail(1, MailType.PVE_TICKET, PeriodType.Permanent, 0),
+			Mail(2, MailType.StackItem, PeriodType.Permanent, 0),
+			Mail(3, MailType.SelectedRune, PeriodType.Permanent, 0),
+			Mail(4, MailType.Gold, PeriodType.Permanent, 0),
+		});
+
+		Assert.Equal(1, mailBox.GetMailTypeCount(MailBoxCategory.Tickets));
+		Assert.Equal(2, mailBox.GetMailTypeCount(MailBoxCategory.Gachas));
+		Assert.Equal(1, mailBox.GetMailTypeCount(MailBoxCategory.Presents));
+
+		mailBox.ReceiveMail(MailBoxCategory.Gachas, 2);
+
+		Assert.Equal(3, mailBox.GetTotalMailCount());
+		Assert.Equal(new long[] { 3 }, mailBox.Get(MailBoxCategory.Gachas).ConvertAll(m => m.MailNO).ToArray());
+	}
+
+	[Fact]
+	public void TimedMailCountsDownInWholeSecondsAndIsDroppedWhenItRunsOutButPermanentMailStays()
+	{
+		MailBoxManager mailBox = new MailBoxManager();
+		MailBoxInfo timed = Mail(1, MailType.Gold, PeriodType.Peroid, 3);
+		mailBox.Refresh(new[] { timed, Mail(2, MailType.Gem, PeriodType.Permanent, 0) });
+
+		mailBox.Update(0.6f);
+		Assert.Equal(3, timed.RemainSec);
+		mailBox.Update(0.6f);
+		Assert.Equal(2, timed.RemainSec);
+		mailBox.Update(1.0f);
+		Assert.Equal(1, timed.RemainSec);
+		Assert.Equal(2, mailBox.GetTotalMailCount());
+
+		mailBox.Update(1.0f);
+		Assert.Equal(new long[] { 2 }, mailBox.Get(MailBoxCategory.Presents).ConvertAll(m => m.MailNO).ToArray());
+	}
+}

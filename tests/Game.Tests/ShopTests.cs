@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Assets.Script.Common;
+using ServerLibrary.Packets;
+using Xunit;
+
+/// <summary>
+/// The shop's rules: product states as the authorize/shop-open confirms hand them to
+/// ShopDataManager, and the currency check InventoryManager.CanBuy makes before a purchase is sent.
+/// </summary>
+public class ShopTests
+{
+	[Fact]
+	public void ProductStatesFromTheServerBecomeAvailableOrCloseOnlyOnceTheirTimeHasPassed()
+	{
+		ShopDataManager shop = new ShopDataManager();
+		shop.ProcessPacketShopProductStateInfos(new[]
+		{
+			new ShopProductStateInfo { ShopID = 1, PurchaseState = ShopProductPurchaseState.SHOP_PRODUCT_STATE_WAITING_COOL_TIME, NextAvailableRemainSec = 0 },
+			new ShopProductStateInfo { ShopID = 2, PurchaseState = ShopProductPurchaseState.SHOP_PRODUCT_STATE_WAITING_PURCHASE_COUNT_RESET, NextAvailableRemainSec = 3600 },
+			new ShopProductStateInfo { ShopID = 3, OpenState = ShopProductOpenState.SHOP_PRODUCT_OPEN_STATE_OPEN_TEMPORARILY, OpenRemainSec = 3600 },
+		});
+
+		shop.UpdateAllShopProductStateInfos();
+
+		ShopProductStateInfo state;
+		Assert.True(shop.GetShopProductStateInfo(1, out state));
+		Assert.Equal(ShopProductPurchaseState.SHOP_PRODUCT_STATE_AVAILABLE, state.PurchaseState);
+		Assert.True(shop.GetShopProductStateInfo(2, out state));
+		Assert.Equal(ShopProductPurchaseState.SHOP_PRODUCT_STATE_WAITING_PURCHASE_COUNT_RESET, state.PurchaseState);
+		Assert.InRange(state.NextAvailableRemainSec - Util.GetUnixTimeNow(), 3590, 3600);
+		Assert.True(shop.GetShopProductStateInfo(3, out state));
+		Assert.Equal(ShopProductOpenState.SHOP_PRODUCT_OPEN_STATE_OPEN_TEMPORARILY, state.OpenState);
+	}
+
+	[Fact]
+	public void APurchaseNeedsThePriceInItsOwnCurrency()
+	{
+		InventoryManager inventory = new InventoryManager();
+		inventory.CurrentGold = new Gold(500);
+		inventory.CurrentGem = new Gem(20);
+
+		Assert.True(inventory.CanBuy(500, PurchaseType.Gold));
+		Assert.False(inventory.CanBuy(501, PurchaseType.Gold));
+		Assert.False(inventory.CanBuy(21, PurchaseType.Gem));
+		Assert.False(inventory.CanBuy(1, PurchaseType.HonorPoint));
+	}
+}
