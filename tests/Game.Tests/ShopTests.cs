@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 using ServerLibrary.Packets;
 using Xunit;
 
@@ -7,8 +8,34 @@ using Xunit;
 /// The shop's rules: product states as the authorize/shop-open confirms hand them to
 /// ShopDataManager, and the currency check InventoryManager.CanBuy makes before a purchase is sent.
 /// </summary>
+[Collection("Statics")]
 public class ShopTests
 {
+	[Fact]
+	public void APurchaseConfirmSetsTheWalletPutsMailedGoodsInTheMailBoxAndKeepsOnlyARealMileage()
+	{
+		Engine engine = new Engine(null);
+		Engine.Instance = engine;
+		ShopPurchaseConfirmPacket confirm = new ShopPurchaseConfirmPacket();
+		confirm.ResultProduct = new ShopResultProduct
+		{
+			Gold = new Gold(1200), Gem = new Gem(30), HonorPoint = 7, Akkad = 2, TicketCount = -1, MileagePoint = 450,
+			InventoryItems = new InventoryItem[0],
+			MailBoxInfos = new[] { new MailBoxInfo { MailNO = 9, MailType = MailType.ItemPackage, PeriodType = PeriodType.Permanent } },
+		};
+
+		ShopDataManager.ProcessShopResultProduct(confirm.ResultProduct, ShopType.Normal);
+		confirm.ResultProduct.MileagePoint = 0;
+		confirm.ResultProduct.MailBoxInfos = new MailBoxInfo[0];
+		ShopDataManager.ProcessShopResultProduct(confirm.ResultProduct, ShopType.Normal);
+
+		Assert.True(engine.InventoryManager.CanBuy(1200, PurchaseType.Gold));
+		Assert.False(engine.InventoryManager.CanBuy(31, PurchaseType.Gem));
+		Assert.Equal(7, engine.InventoryManager.CurrentHonor);
+		Assert.Equal(1, engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Gachas));
+		Assert.Equal(450, ShopDataManager.GetMileagePoint());
+	}
+
 	[Fact]
 	public void ProductStatesFromTheServerBecomeAvailableOrCloseOnlyOnceTheirTimeHasPassed()
 	{
