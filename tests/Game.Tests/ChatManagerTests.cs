@@ -46,6 +46,18 @@ public class ChatManagerTests
 	}
 
 	[Fact]
+	public void AVillageLineSentWithNoVillageConnectionIsToldInSystemChatInstead()
+	{
+		Engine engine = new Engine(null);
+		Engine.Instance = engine;
+
+		new ChatAction().OnVillageSendChat("hello");
+
+		Assert.True(engine.ChatManager.HasNewChat(ChatType.System));
+		Assert.Single(engine.ChatManager.GetMultipleTypesChats(new[] { ChatType.All }, 10, false, false));
+	}
+
+	[Fact]
 	public void ChannelsMergeNewestFirstAndAChannelKeepsOnlyItsLastHundredLines()
 	{
 		ChatManager chat = new ChatManager();

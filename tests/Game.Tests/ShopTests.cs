@@ -6,7 +6,8 @@ using Xunit;
 
 /// <summary>
 /// The shop's rules: product states as the authorize/shop-open confirms hand them to
-/// ShopDataManager, and the currency check InventoryManager.CanBuy makes before a purchase is sent.
+/// ShopDataManager, the purchase confirm's result product, and the currency check InventoryManager.CanBuy
+/// makes before a purchase is sent.
 /// </summary>
 [Collection("Statics")]
 public class ShopTests
@@ -30,14 +31,15 @@ public class ShopTests
 		ShopDataManager.ProcessShopResultProduct(confirm.ResultProduct, ShopType.Normal);
 
 		Assert.True(engine.InventoryManager.CanBuy(1200, PurchaseType.Gold));
+		Assert.False(engine.InventoryManager.CanBuy(1201, PurchaseType.Gold));
 		Assert.False(engine.InventoryManager.CanBuy(31, PurchaseType.Gem));
-		Assert.Equal(7, engine.InventoryManager.CurrentHonor);
+		Assert.False(engine.InventoryManager.CanBuy(8, PurchaseType.HonorPoint));
 		Assert.Equal(1, engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Gachas));
 		Assert.Equal(450, ShopDataManager.GetMileagePoint());
 	}
 
 	[Fact]
-	public void ProductStatesFromTheServerBecomeAvailableOrCloseOnlyOnceTheirTimeHasPassed()
+	public void ProductStatesFromTheServerTurnAvailableOnlyOnceTheirWaitHasPassed()
 	{
 		ShopDataManager shop = new ShopDataManager();
 		shop.ProcessPacketShopProductStateInfos(new[]
@@ -57,18 +59,5 @@ public class ShopTests
 		Assert.InRange(state.NextAvailableRemainSec - Util.GetUnixTimeNow(), 3590, 3600);
 		Assert.True(shop.GetShopProductStateInfo(3, out state));
 		Assert.Equal(ShopProductOpenState.SHOP_PRODUCT_OPEN_STATE_OPEN_TEMPORARILY, state.OpenState);
-	}
-
-	[Fact]
-	public void APurchaseNeedsThePriceInItsOwnCurrency()
-	{
-		InventoryManager inventory = new InventoryManager();
-		inventory.CurrentGold = new Gold(500);
-		inventory.CurrentGem = new Gem(20);
-
-		Assert.True(inventory.CanBuy(500, PurchaseType.Gold));
-		Assert.False(inventory.CanBuy(501, PurchaseType.Gold));
-		Assert.False(inventory.CanBuy(21, PurchaseType.Gem));
-		Assert.False(inventory.CanBuy(1, PurchaseType.HonorPoint));
 	}
 }
