@@ -73,6 +73,25 @@ public class ChatManagerTests
 	}
 
 	[Fact]
+	public void TheBlockListRefusesAnEmptyNameARepeatAndAnyoneBeyondFifty()
+	{
+		try
+		{
+			Assert.False(BlockUsers.Set(1000, string.Empty));
+			for (int i = 0; i < BlockUsers.BLOCKED_USER_MAX_COUNT; i++)
+				Assert.True(BlockUsers.Set(1000 + i, "user" + i));
+			Assert.False(BlockUsers.Set(1000, "again"));
+			Assert.False(BlockUsers.Set(2000, "one too many"));
+			Assert.False(BlockUsers.IsBlockUser(2000));
+		}
+		finally
+		{
+			for (int i = 0; i <= BlockUsers.BLOCKED_USER_MAX_COUNT; i++)
+				BlockUsers.Remove(1000 + i);
+		}
+	}
+
+	[Fact]
 	public void BannedWordsAreMatchedWithoutCaseLongestFirstAndEveryTime()
 	{
 		LoadBannedWords("bad", "badword");
