@@ -27,7 +27,7 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void TheCreateDialogOffersTheKnightageNameCutToEightLettersWithTheClassNumberAndConfirmsIt()
+	public void TheCreateDialogOffersTheKnightageNameCutToEightLettersWithTheClassNumberAndTakesOnlyTwoLettersOrMore()
 	{
 		Engine engine = new Engine(null);
 		Engine.Instance = engine;
@@ -50,6 +50,13 @@ public class CharacterTests
 		dialog.SetData(1, onCreate);
 		Assert.Equal("Knightso2", dialog.m_inputLabel.value);
 
+		UnityEngine.Host.Step(0.1f);
+		Assert.True(dialog.m_confirmButton.isEnabled);
+		dialog.m_inputLabel.value = "K";
+		UnityEngine.Host.Step(0.1f);
+		Assert.False(dialog.m_confirmButton.isEnabled);
+
+		dialog.m_inputLabel.value = "Knightso2";
 		dialog.OnButtonClick(dialog.m_confirmButton.gameObject);
 		Assert.Equal(1, createdClass);
 		Assert.Equal("Knightso2", createdName);
