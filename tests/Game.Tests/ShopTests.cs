@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
