@@ -8,7 +8,7 @@ using Xunit;
 /// The character list as the engine keeps it (ServerConnectorScript hands it the authorize
 /// confirm's creatures, CharacterCreateScene the created one) and the name the create dialog offers.
 /// </summary>
-[Collection("Statics")]
+[Collection("Engine")]
 public class CharacterTests
 {
 	[Fact]

@@ -12,7 +12,7 @@ using Xunit;
 /// dialog reads the lines back with GetMultipleTypesChats. Its logs, the banned-word table and the
 /// block list are static, so these tests run one at a time.
 /// </summary>
-[Collection("Statics")]
+[Collection("Engine")]
 public class ChatManagerTests
 {
 	static void LoadBannedWords(params string[] words)

@@ -13,7 +13,7 @@ using Xunit;
 /// mail receive, shop, sell) then change it. The tables are loaded once with a few rows of their
 /// real columns.
 /// </summary>
-[Collection("Statics")]
+[Collection("Engine")]
 public class InventoryManagerTests
 {
 	static readonly StackItemTableID HpPotion = new StackItemTableID(101);

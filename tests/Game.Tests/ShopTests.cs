@@ -8,7 +8,7 @@ using Xunit;
 /// ShopDataManager, the purchase confirm's result product, and the currency check InventoryManager.CanBuy
 /// makes before a purchase is sent.
 /// </summary>
-[Collection("Statics")]
+[Collection("Engine")]
 public class ShopTests
 {
 	[Fact]
