@@ -43,8 +43,10 @@ namespace GameHost
         }
 
         /// <summary>
-        /// What the screen shows: the text of each active label, each active input ([name: value]) and button
-        /// (<name> and its label), in the order the objects were made.
+        /// What the screen shows: each active button (<name> and the text of its labels, "(disabled)" when it cannot be
+        /// pressed), each active input ([name: value]) and the text of each other active label that has any, in the order
+        /// the objects were made. Components are looked up without GetComponent, which fills a blank prefab's object
+        /// with whatever is asked for.
         /// </summary>
         public static string Look()
         {
@@ -54,32 +56,43 @@ namespace GameHost
             {
                 if (!go.activeInHierarchy)
                     continue;
-                var button = go.GetComponent<UIButton>();
-                if (button != null && button.enabled)
+                var button = Own<UIButton>(go);
+                if (button != null)
                 {
                     text.Append("<").Append(go.name).Append(">");
                     foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
-                    {
-                        shown.Add(label);
-                        if (label.enabled && label.text.Length > 0)
-                            text.Append(" ").Append(label.text);
-                    }
-                    text.Append(button.isEnabled ? "" : " (disabled)").AppendLine();
+                        if (shown.Add(label) && label.enabled && label.text.Length > 0)
+                            text.Append(" ").Append(OneLine(label.text));
+                    text.AppendLine(button.isEnabled ? "" : " (disabled)");
                     continue;
                 }
-                var input = go.GetComponent<UIInput>();
-                if (input != null && input.enabled)
+                var input = Own<UIInput>(go);
+                if (input != null)
                 {
                     foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
                         shown.Add(label);
                     text.Append("[").Append(go.name).Append(": ").Append(input.value).AppendLine("]");
                     continue;
                 }
-                var own = go.GetComponent<UILabel>();
-                if (own != null && own.enabled && !shown.Contains(own) && own.text.Length > 0)
-                    text.AppendLine(own.text);
+                var own = Own<UILabel>(go);
+                if (own != null && !shown.Contains(own) && own.text.Length > 0)
+                    text.AppendLine(OneLine(own.text));
             }
             return text.ToString();
+        }
+
+        // The object's own enabled component of that type, if it has one.
+        static T Own<T>(GameObject go) where T : Behaviour
+        {
+            foreach (T component in go.GetComponents<T>())
+                if (component.enabled)
+                    return component;
+            return null;
+        }
+
+        static string OneLine(string text)
+        {
+            return text.Replace("\r", "").Replace("\n", " / ");
         }
 
         /// <summary>
@@ -89,23 +102,24 @@ namespace GameHost
         {
             GameObject target = null;
             foreach (GameObject go in UnityEngine.Host.AllObjects())
-                if (go.name == name && go.activeInHierarchy && (target == null || go.GetComponent<UIButton>() != null))
+                if (go.name == name && go.activeInHierarchy && (target == null || Own<UIButton>(go) != null))
                     target = go;
             return target != null && UICamera.Tap(target);
         }
 
         /// <summary>
-        /// Typed text in the active input of that name.
+        /// Typed text in the active input of that name, then Enter (the keyboard closes and submits it).
         /// </summary>
         public static bool Type(string name, string value)
         {
             foreach (GameObject go in UnityEngine.Host.AllObjects())
             {
-                var input = go.GetComponent<UIInput>();
+                var input = Own<UIInput>(go);
                 if (go.name == name && go.activeInHierarchy && input != null)
                 {
                     UICamera.selectedObject = go;
                     input.value = value;
+                    input.Submit();
                     return true;
                 }
             }

@@ -14,20 +14,25 @@ namespace GameHost
         const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         static readonly Dictionary<string, Type> s_scripts = new Dictionary<string, Type>();
-        static Assembly s_game;
+        static Type[] s_types;
 
         /// <summary>
-        /// The project's class of that name (full name or last part), null when it is not in the build.
+        /// The class of that name (full name or last part) in the project or in the SDK stand-ins it uses (the audio
+        /// toolkit's AudioController), null when it is not in the build.
         /// </summary>
         public static Type Script(string name)
         {
             Type type;
             if (s_scripts.TryGetValue(name, out type))
                 return type;
-            if (s_game == null)
-                s_game = Assembly.Load("Game");
-            Type[] types = s_game.GetTypes();
-            type = Array.Find(types, t => t.FullName == name) ?? Array.Find(types, t => t.Name == name && !t.IsNested);
+            if (s_types == null)
+            {
+                var types = new List<Type>(Assembly.Load("Game").GetTypes());
+                types.AddRange(Assembly.Load("Plugins").GetTypes());
+                s_types = types.ToArray();
+            }
+            Type[] all = s_types;
+            type = Array.Find(all, t => t.FullName == name) ?? Array.Find(all, t => t.Name == name && !t.IsNested);
             if (type == null)
                 Debug.LogWarning("[host] " + name + " is not in the build (LeftOut.props says why); the scene goes on without it.");
             s_scripts[name] = type;

@@ -81,6 +81,7 @@ namespace GameHost
             var start = SceneKit.Prefab("StartScene", "StartScene");
             SceneKit.OnClick(SceneKit.Get<UIButton>(start, "m_touchScreen"), start, "OnButtonClick");
             SceneKit.Label(SceneKit.Get<UIButton>(start, "m_touchScreen"), SceneKit.Get<UILabel>(start, "m_touchScreenLabel"));
+            KnightageDialog(start);
             SceneKit.Set(container, "_StartScene", start == null ? null : start.gameObject);
             SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
             SceneKit.Prefabs(container);
@@ -90,6 +91,26 @@ namespace GameHost
             SceneKit.Set(script, "m_engineInitializer", initializer == null ? null : initializer.gameObject);
             SceneKit.Set(script, "m_dataVersion", SceneKit.Get<GameObject>(initializer, "m_dataVersion"));
             SceneKit.Set(script, "m_audioControllerPrefab", SceneKit.Prefab("AudioController", "AudioController"));
+        }
+
+        /// <summary>
+        /// The knightage (account name) dialog the start screen opens for a new account: a prefab of its own, not part of
+        /// the start screen; its input checks the name when submitted, its button confirms it.
+        /// </summary>
+        static void KnightageDialog(Component start)
+        {
+            var blank = SceneKit.Get<Component>(start, "m_knightageCreateDialogPrefab");
+            if (blank != null)
+                Object.DestroyImmediate(blank.gameObject);
+            var dialog = SceneKit.Prefab("KnightageCreateDialog", "KnightageCreateDialog");
+            SceneKit.Set(start, "m_knightageCreateDialogPrefab", dialog);
+            var input = SceneKit.Get<UIInput>(dialog, "m_inputLabel");
+            if (input != null && dialog is MonoBehaviour)
+                EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "UIInputSummit"));
+            SceneKit.OnChange(input, dialog, "UIInputChange");
+            SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), dialog, "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
+            SceneKit.Hide(dialog, "m_confirmObject");
         }
 
         /// <summary>
