@@ -23,10 +23,13 @@ namespace GameHost
             Console.WriteLine("Data: " + dataPath);
             string logPath = Path.Combine(dataPath, "host.log");
             var log = new StreamWriter(logPath, false) { AutoFlush = true };
+            // An error repeated each frame is printed the first time only; the log has them all.
+            var printed = new System.Collections.Generic.HashSet<string>();
             UnityEngine.Debug.Sink = (type, text) =>
             {
                 log.WriteLine(type + ": " + text);
-                if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception || text.StartsWith("[host]"))
+                if ((type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception || text.StartsWith("[host]"))
+                    && printed.Add(type + ": " + FirstLine(text)))
                     Console.Error.WriteLine(type + ": " + FirstLine(text));
             };
             Console.WriteLine("The game's log: " + logPath);

@@ -103,6 +103,32 @@ namespace GameHost
         }
 
         /// <summary>
+        /// A part of the owner prefab that the code lists (a slot of a row): a blank prefab of its own named name, put
+        /// under the owner so that a copy of the owner copies it.
+        /// </summary>
+        public static Component Part(Component owner, string script, string name)
+        {
+            Component part = Prefab(script, name);
+            if (part != null && owner != null)
+                part.transform.SetParent(owner.transform, false);
+            return part;
+        }
+
+        /// <summary>
+        /// The owner's field holds a prefab the code copies (a dialog it opens): the blank object filled in as part of
+        /// the owner is dropped and the field gets a prefab of its own, so the owner's copy does not show it.
+        /// </summary>
+        public static Component OwnPrefab(Component owner, string field, string script)
+        {
+            var blank = Get<Component>(owner, field);
+            if (blank != null && blank.transform.parent != null)
+                Object.DestroyImmediate(blank.gameObject);
+            Component prefab = Prefab(script, script);
+            Set(owner, field, prefab);
+            return prefab;
+        }
+
+        /// <summary>
         /// A scene object made from such a prefab, under parent (a root when null).
         /// </summary>
         public static Component Place(GameObject parent, string script, string name)

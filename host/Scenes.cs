@@ -83,7 +83,7 @@ namespace GameHost
             SceneKit.Label(SceneKit.Get<UIButton>(start, "m_touchScreen"), SceneKit.Get<UILabel>(start, "m_touchScreenLabel"));
             KnightageDialog(start);
             SceneKit.Set(container, "_StartScene", start == null ? null : start.gameObject);
-            SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            SceneKit.Set(container, "_CreateCharacterScene", CharacterCreate());
             SceneKit.Prefabs(container);
 
             var initializer = EngineInitializer();
@@ -99,11 +99,7 @@ namespace GameHost
         /// </summary>
         static void KnightageDialog(Component start)
         {
-            var blank = SceneKit.Get<Component>(start, "m_knightageCreateDialogPrefab");
-            if (blank != null)
-                Object.DestroyImmediate(blank.gameObject);
-            var dialog = SceneKit.Prefab("KnightageCreateDialog", "KnightageCreateDialog");
-            SceneKit.Set(start, "m_knightageCreateDialogPrefab", dialog);
+            var dialog = SceneKit.OwnPrefab(start, "m_knightageCreateDialogPrefab", "KnightageCreateDialog");
             var input = SceneKit.Get<UIInput>(dialog, "m_inputLabel");
             if (input != null && dialog is MonoBehaviour)
                 EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "UIInputSummit"));
@@ -160,11 +156,56 @@ namespace GameHost
         {
             var root = SceneKit.UIRoot("UI Root_Start");
             var container = SceneKit.Child(root, "UIContainer", "UIContainerStartScene");
-            SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            SceneKit.Set(container, "_CreateCharacterScene", CharacterCreate());
             SceneKit.Prefabs(container);
             var camera = MainCamera();
-            var script = SceneKit.Root("NewSelectPCSceneScript", "Assets.Script.NewSelectPCSceneScript");
+            // Its stage (animator, the dummies the characters stand on) as blank objects of the scene.
+            var script = SceneKit.Place(null, "Assets.Script.NewSelectPCSceneScript", "NewSelectPCSceneScript");
             SceneKit.Set(script, "m_mainCamera", camera);
+        }
+
+        /// <summary>
+        /// The character select screen: a slot (toggle and button) for each of the five classes, the start button, and
+        /// the name dialog it opens for an empty slot.
+        /// </summary>
+        static GameObject CharacterCreate()
+        {
+            var screen = SceneKit.Prefab("CharacterCreateScene", "CharacterCreateScene");
+            if (screen == null)
+                return null;
+            var made = SceneKit.Get<System.Array>(screen, "CharacterSlots");
+            if (made != null && made.Length > 0)
+                return screen.gameObject;
+            var slots = System.Array.CreateInstance(SceneKit.Script("CreateCharacterRenderer"), 5);
+            for (int i = 0; i < slots.Length; i++)
+            {
+                var slot = SceneKit.Part(screen, "CreateCharacterRenderer", "CharacterSlot" + i);
+                var toggle = slot.gameObject.AddComponent<UIToggle>();
+                SceneKit.Set(slot, "_Toggle", toggle);
+                SceneKit.OnChange(toggle, screen, "ToggleValueChange");
+                var button = slot.gameObject.AddComponent<UIButton>();
+                SceneKit.OnClick(button, screen, "OnButtonClick");
+                slots.SetValue(slot, i);
+            }
+            SceneKit.Set(screen, "CharacterSlots", slots);
+            var particles = new GameObject[slots.Length];
+            for (int i = 0; i < particles.Length; i++)
+            {
+                particles[i] = Resources.Load<GameObject>("SelectParticle" + i);
+                particles[i].transform.SetParent(screen.transform, false);
+                particles[i].SetActive(false);
+            }
+            SceneKit.Set(screen, "m_SelectParticle", particles);
+            var start = SceneKit.Get<UIButton>(screen, "_startButton");
+            SceneKit.OnClick(start, screen, "OnStartButtonClick");
+            SceneKit.Label(start, SceneKit.Get<UILabel>(screen, "m_startButtonLabel"));
+
+            var dialog = SceneKit.OwnPrefab(screen, "m_createCharacterDialog", "CreateCharacterDialog");
+            foreach (string button in new[] { "m_confirmButton", "m_cancelButton" })
+                SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, button), dialog, "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
+            SceneKit.OwnPrefab(screen, "m_helpDialog", "HelpDialog");
+            return screen.gameObject;
         }
 
         /// <summary>
