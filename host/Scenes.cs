@@ -147,6 +147,14 @@ namespace GameHost
         {
             var dataManager = SceneKit.Place(null, "DataManager", "DataManager");
             SceneKit.Set(dataManager, "m_uiRoot", SceneKit.PrefabObject("UIContainerGameScene", "UI Root"));
+            // A creature prefab for each class, in class ID order (ClassType.ClassMax of them).
+            foreach (string field in new[] { "m_creatures", "m_mockupCreatures" })
+            {
+                var creatures = new GameObject[(int)ClassType.ClassMax];
+                for (int i = 0; i < creatures.Length; i++)
+                    creatures[i] = Resources.Load<GameObject>(field.Substring(2) + i);
+                SceneKit.Set(dataManager, field, creatures);
+            }
         }
 
         /// <summary>
