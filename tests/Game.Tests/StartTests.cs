@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Assets.Script.Common;
+using GameHost;
+using GameServerStandIn;
+using Xunit;
+
+/// <summary>
+/// The start as the host plays it, on a copy of data/ pointed at the game-server stand-in on free
+/// ports: the logo and patch check, the PC login, the start screen with the engine, the tables and
+/// the server connector; a touch logs in and the new account is asked for its knightage name.
+/// </summary>
+public class StartTests
+{
+	static void RunUntil(Func<bool> done, string what)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (done() == false)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 20000, what + " within 20 s; the screen shows:\n" + Commands.Look());
+			UnityEngine.Host.Step(1f / 30f);
+			Thread.Sleep(2);
+		}
+	}
+
+	static string CopyData(int loginPort)
+	{
+		string from = StartUp.FindData();
+		string to = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string config = Path.Combine(to, "Config.dat");
+		File.WriteAllText(config, File.ReadAllText(config).Replace("LoginServerPort=10000", "LoginServerPort=" + loginPort));
+		return to;
+	}
+
+	[Fact]
+	public void StartReachesTheStartScreenAndLogsInToTheKnightageDialog()
+	{
+		List<string> log = new List<string>();
+		GameServer server = new GameServer(0);
+		server.OnLog += line => { lock (log) log.Add(line); };
+		server.Start();
+		string data = CopyData(server.LoginPort);
+		try
+		{
+			StartUp.Begin(data, data);
+			// The logo plays for a while, then the patch check finds nothing and the login asks for a name.
+			UnityEngine.Host.RunFrames(90);
+			RunUntil(() => Commands.Look().Contains("[m_pcVersionLoginID: ]"), "the PC login");
+			Assert.True(Commands.Type("m_pcVersionLoginID", "tester"));
+			Assert.True(Commands.Tap("m_pcVersionLoginButton"));
+			RunUntil(() => Commands.Look().Contains("<m_touchScreen>"), "the start screen");
+
+			Assert.NotNull(Assets.Script.Engine.Engine.Instance);
+			Assert.Equal(1, LocalFormulaTable.Get(LocalFormulaDataTitle.UIControl_CharacterSelect_Button).Value);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ServerConnectorScript>());
+
+			Assert.True(Commands.Tap("m_touchScreen"));
+			RunUntil(() => Commands.Look().Contains("[m_inputLabel: ]"), "the knightage dialog");
+			lock (log)
+			{
+				Assert.Contains("[login] LoginRequest -> LoginConfirm", log);
+			}
+		}
+		finally
+		{
+			server.Stop();
+			UnityEngine.Host.Quit();
+			Directory.Delete(data, true);
+		}
+	}
+}
