@@ -85,6 +85,7 @@ namespace GameHost
             SceneKit.Set(container, "_StartScene", start == null ? null : start.gameObject);
             SceneKit.Set(container, "_CreateCharacterScene", CharacterCreate());
             SceneKit.Prefabs(container);
+            Dialogs(container);
 
             var initializer = EngineInitializer();
             var script = SceneKit.Root("StartSceneScript", "Assets.Script.StartSceneScript");
@@ -107,6 +108,18 @@ namespace GameHost
             SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), dialog, "OnButtonClick");
             SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
             SceneKit.Hide(dialog, "m_confirmObject");
+        }
+
+        /// <summary>
+        /// The dialogs a UI container opens, with their buttons wired as the prefabs have them: the plain notice with
+        /// its confirm and cancel buttons.
+        /// </summary>
+        static void Dialogs(Component container)
+        {
+            var normal = SceneKit.Get<Component>(container, "_NormalDialog");
+            foreach (string button in new[] { "ConfirmButton", "CancelButton" })
+                SceneKit.OnClick(SceneKit.Get<UIButton>(normal, button), normal, "onButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(normal, "ConfirmButton"), SceneKit.Get<UILabel>(normal, "ConfirmLabel"));
         }
 
         /// <summary>
@@ -137,6 +150,7 @@ namespace GameHost
             var loading = container == null ? null : SceneKit.Place(container.gameObject, "LoadingScene", "LoadingScene");
             SceneKit.Set(container, "_LoadingScene", loading == null ? null : loading.gameObject);
             SceneKit.Prefabs(container);
+            Dialogs(container);
             SceneKit.Root("LoadingSceneScript", "Assets.Script.LoadingSceneScript");
         }
 
@@ -166,6 +180,7 @@ namespace GameHost
             var container = SceneKit.Child(root, "UIContainer", "UIContainerStartScene");
             SceneKit.Set(container, "_CreateCharacterScene", CharacterCreate());
             SceneKit.Prefabs(container);
+            Dialogs(container);
             var camera = MainCamera();
             // Its stage (animator, the dummies the characters stand on) as blank objects of the scene.
             var script = SceneKit.Place(null, "Assets.Script.NewSelectPCSceneScript", "NewSelectPCSceneScript");
