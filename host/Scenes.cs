@@ -160,7 +160,7 @@ namespace GameHost
         static void BuildDataManager()
         {
             var dataManager = SceneKit.Place(null, "DataManager", "DataManager");
-            SceneKit.Set(dataManager, "m_uiRoot", SceneKit.PrefabObject("UIContainerGameScene", "UI Root"));
+            SceneKit.Set(dataManager, "m_uiRoot", GameUIRoot());
             // A creature prefab for each class, in class ID order (ClassType.ClassMax of them).
             foreach (string field in new[] { "m_creatures", "m_mockupCreatures" })
             {
@@ -169,6 +169,29 @@ namespace GameHost
                     creatures[i] = Resources.Load<GameObject>(field.Substring(2) + i);
                 SceneKit.Set(dataManager, field, creatures);
             }
+        }
+
+        /// <summary>
+        /// The game's UI root prefab, which DataManager copies into each level: its container holds the dialogs and
+        /// screens it opens as prefabs of their own, not as parts shown at once.
+        /// </summary>
+        static GameObject GameUIRoot()
+        {
+            UnityEngine.Host.RegisterAsset("UI Root", () =>
+            {
+                var root = new GameObject("UI Root");
+                root.AddComponent<UIRoot>();
+                root.layer = LayerMask.NameToLayer("UILayer");
+                var container = SceneKit.Add(root, "UIContainerGameScene");
+                // Each screen it shows (_VillageHUDScene, ...) is a prefab with the script of its name.
+                foreach (string screen in new[] { "_VillageHUDScene", "_CampFireHUDScene", "_CombatHUDScene", "_PVPResultScene",
+                    "_PartyCampHUDScene", "_GuildAgitScene" })
+                    SceneKit.Set(container, screen, SceneKit.PrefabObject(screen.Substring(1), screen));
+                SceneKit.Prefabs(container);
+                Dialogs(container);
+                return root;
+            });
+            return Resources.Load<GameObject>("UI Root");
         }
 
         /// <summary>

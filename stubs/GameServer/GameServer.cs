@@ -245,6 +245,15 @@ namespace GameServerStandIn
 					return new AccrueRewardUpdateConfirmPacket { _AccrueSec = account.SecondsConnected };
 				case PacketID.CoopEliteBattleMapIDRequest:
 					return new CoopEliteBattleMapIDConfirmPacket { Result = CoopEliteBattleMapIDConfirmPacket.ResultType.SUCCESS };
+				case PacketID.TreasureBoxInfoRequest:
+					// The account has no treasure boxes and no slot opened for one.
+					return new TreasureBoxInfoConfirmPacket
+					{
+						_TreasureBoxInfos = new TreasureBoxInfos { _OpenSlotMaxCount = 0, _TreasureBoxItems = new TreasureBoxItem[0] },
+					};
+				case PacketID.ExplorationInfoRequest:
+					// No exploration played yet: no damage score, currency or day tickets.
+					return new ExplorationInfoConfirmPacket { Success = true };
 				case PacketID.SequentialShopProductPopupRequest:
 					return new SequentialShopProductPopupConfirmPacket();
 				case PacketID.MissionStatusUpdateRequest:
