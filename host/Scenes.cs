@@ -81,15 +81,45 @@ namespace GameHost
             var start = SceneKit.Prefab("StartScene", "StartScene");
             SceneKit.OnClick(SceneKit.Get<UIButton>(start, "m_touchScreen"), start, "OnButtonClick");
             SceneKit.Label(SceneKit.Get<UIButton>(start, "m_touchScreen"), SceneKit.Get<UILabel>(start, "m_touchScreenLabel"));
+            KnightageDialog(start);
             SceneKit.Set(container, "_StartScene", start == null ? null : start.gameObject);
-            SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            SceneKit.Set(container, "_CreateCharacterScene", CharacterCreate());
             SceneKit.Prefabs(container);
+            Dialogs(container);
 
             var initializer = EngineInitializer();
             var script = SceneKit.Root("StartSceneScript", "Assets.Script.StartSceneScript");
             SceneKit.Set(script, "m_engineInitializer", initializer == null ? null : initializer.gameObject);
             SceneKit.Set(script, "m_dataVersion", SceneKit.Get<GameObject>(initializer, "m_dataVersion"));
             SceneKit.Set(script, "m_audioControllerPrefab", SceneKit.Prefab("AudioController", "AudioController"));
+        }
+
+        /// <summary>
+        /// The knightage (account name) dialog the start screen opens for a new account: a prefab of its own, not part of
+        /// the start screen; its input checks the name when submitted, its button confirms it.
+        /// </summary>
+        static void KnightageDialog(Component start)
+        {
+            var dialog = SceneKit.OwnPrefab(start, "m_knightageCreateDialogPrefab", "KnightageCreateDialog");
+            var input = SceneKit.Get<UIInput>(dialog, "m_inputLabel");
+            if (input != null && dialog is MonoBehaviour)
+                EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "UIInputSummit"));
+            SceneKit.OnChange(input, dialog, "UIInputChange");
+            SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), dialog, "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
+            SceneKit.Hide(dialog, "m_confirmObject");
+        }
+
+        /// <summary>
+        /// The dialogs a UI container opens, with their buttons wired as the prefabs have them: the plain notice with
+        /// its confirm and cancel buttons.
+        /// </summary>
+        static void Dialogs(Component container)
+        {
+            var normal = SceneKit.Get<Component>(container, "_NormalDialog");
+            foreach (string button in new[] { "ConfirmButton", "CancelButton" })
+                SceneKit.OnClick(SceneKit.Get<UIButton>(normal, button), normal, "onButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(normal, "ConfirmButton"), SceneKit.Get<UILabel>(normal, "ConfirmLabel"));
         }
 
         /// <summary>
@@ -120,6 +150,7 @@ namespace GameHost
             var loading = container == null ? null : SceneKit.Place(container.gameObject, "LoadingScene", "LoadingScene");
             SceneKit.Set(container, "_LoadingScene", loading == null ? null : loading.gameObject);
             SceneKit.Prefabs(container);
+            Dialogs(container);
             SceneKit.Root("LoadingSceneScript", "Assets.Script.LoadingSceneScript");
         }
 
@@ -129,7 +160,38 @@ namespace GameHost
         static void BuildDataManager()
         {
             var dataManager = SceneKit.Place(null, "DataManager", "DataManager");
-            SceneKit.Set(dataManager, "m_uiRoot", SceneKit.PrefabObject("UIContainerGameScene", "UI Root"));
+            SceneKit.Set(dataManager, "m_uiRoot", GameUIRoot());
+            // A creature prefab for each class, in class ID order (ClassType.ClassMax of them).
+            foreach (string field in new[] { "m_creatures", "m_mockupCreatures" })
+            {
+                var creatures = new GameObject[(int)ClassType.ClassMax];
+                for (int i = 0; i < creatures.Length; i++)
+                    creatures[i] = Resources.Load<GameObject>(field.Substring(2) + i);
+                SceneKit.Set(dataManager, field, creatures);
+            }
+        }
+
+        /// <summary>
+        /// The game's UI root prefab, which DataManager copies into each level: its container holds the dialogs and
+        /// screens it opens as prefabs of their own, not as parts shown at once.
+        /// </summary>
+        static GameObject GameUIRoot()
+        {
+            UnityEngine.Host.RegisterAsset("UI Root", () =>
+            {
+                var root = new GameObject("UI Root");
+                root.AddComponent<UIRoot>();
+                root.layer = LayerMask.NameToLayer("UILayer");
+                var container = SceneKit.Add(root, "UIContainerGameScene");
+                // Each screen it shows (_VillageHUDScene, ...) is a prefab with the script of its name.
+                foreach (string screen in new[] { "_VillageHUDScene", "_CampFireHUDScene", "_CombatHUDScene", "_PVPResultScene",
+                    "_PartyCampHUDScene", "_GuildAgitScene" })
+                    SceneKit.Set(container, screen, SceneKit.PrefabObject(screen.Substring(1), screen));
+                SceneKit.Prefabs(container);
+                Dialogs(container);
+                return root;
+            });
+            return Resources.Load<GameObject>("UI Root");
         }
 
         /// <summary>
@@ -139,11 +201,57 @@ namespace GameHost
         {
             var root = SceneKit.UIRoot("UI Root_Start");
             var container = SceneKit.Child(root, "UIContainer", "UIContainerStartScene");
-            SceneKit.Set(container, "_CreateCharacterScene", SceneKit.PrefabObject("CharacterCreateScene", "CharacterCreateScene"));
+            SceneKit.Set(container, "_CreateCharacterScene", CharacterCreate());
             SceneKit.Prefabs(container);
+            Dialogs(container);
             var camera = MainCamera();
-            var script = SceneKit.Root("NewSelectPCSceneScript", "Assets.Script.NewSelectPCSceneScript");
+            // Its stage (animator, the dummies the characters stand on) as blank objects of the scene.
+            var script = SceneKit.Place(null, "Assets.Script.NewSelectPCSceneScript", "NewSelectPCSceneScript");
             SceneKit.Set(script, "m_mainCamera", camera);
+        }
+
+        /// <summary>
+        /// The character select screen: a slot (toggle and button) for each of the five classes, the start button, and
+        /// the name dialog it opens for an empty slot.
+        /// </summary>
+        static GameObject CharacterCreate()
+        {
+            var screen = SceneKit.Prefab("CharacterCreateScene", "CharacterCreateScene");
+            if (screen == null)
+                return null;
+            var made = SceneKit.Get<System.Array>(screen, "CharacterSlots");
+            if (made != null && made.Length > 0)
+                return screen.gameObject;
+            var slots = System.Array.CreateInstance(SceneKit.Script("CreateCharacterRenderer"), 5);
+            for (int i = 0; i < slots.Length; i++)
+            {
+                var slot = SceneKit.Part(screen, "CreateCharacterRenderer", "CharacterSlot" + i);
+                var toggle = slot.gameObject.AddComponent<UIToggle>();
+                SceneKit.Set(slot, "_Toggle", toggle);
+                SceneKit.OnChange(toggle, screen, "ToggleValueChange");
+                var button = slot.gameObject.AddComponent<UIButton>();
+                SceneKit.OnClick(button, screen, "OnButtonClick");
+                slots.SetValue(slot, i);
+            }
+            SceneKit.Set(screen, "CharacterSlots", slots);
+            var particles = new GameObject[slots.Length];
+            for (int i = 0; i < particles.Length; i++)
+            {
+                particles[i] = Resources.Load<GameObject>("SelectParticle" + i);
+                particles[i].transform.SetParent(screen.transform, false);
+                particles[i].SetActive(false);
+            }
+            SceneKit.Set(screen, "m_SelectParticle", particles);
+            var start = SceneKit.Get<UIButton>(screen, "_startButton");
+            SceneKit.OnClick(start, screen, "OnStartButtonClick");
+            SceneKit.Label(start, SceneKit.Get<UILabel>(screen, "m_startButtonLabel"));
+
+            var dialog = SceneKit.OwnPrefab(screen, "m_createCharacterDialog", "CreateCharacterDialog");
+            foreach (string button in new[] { "m_confirmButton", "m_cancelButton" })
+                SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, button), dialog, "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
+            SceneKit.OwnPrefab(screen, "m_helpDialog", "HelpDialog");
+            return screen.gameObject;
         }
 
         /// <summary>
