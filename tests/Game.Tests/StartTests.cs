@@ -51,6 +51,8 @@ public class StartTests
 		string data = CopyData(server.LoginPort);
 		try
 		{
+			// Other tests leave an engine of their own behind; the start creates its engine only when none exists.
+			Assets.Script.Engine.Engine.Instance = null;
 			StartUp.Begin(data, data);
 			// The logo plays for a while, then the patch check finds nothing and the login asks for a name.
 			UnityEngine.Host.RunFrames(90);
