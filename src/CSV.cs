@@ -153,6 +153,11 @@ public class CSVColumnNameIndexer
 		}
 		return m_columnDic [columnName];
 	}
+
+	internal bool TryGetColumnIndex (string columnName, out int index)
+	{
+		return m_columnDic.TryGetValue (columnName, out index);
+	}
 	
 	/// <summary>
 	/// 列数を取得

@@ -52,12 +52,6 @@ public class CSVRow
 		}
 	}
 
-	public int ColumnCount {
-		get {
-			return m_cells.Count;
-		}
-	}
-
 	public string GetString (string columnName)
 	{
 		return this [columnName].Trim ();
@@ -147,13 +141,9 @@ public class CSVRow
 	public T SafeGetEnum<T> (string columnName, T defaultValue, out bool isExist) where T : struct
 	{
 		string value;
-		T result;
+		T result = defaultValue;
 		isExist = TryGet (columnName, out value) && Enum.TryParse (value, true, out result);
-		if (!isExist) {
-			return defaultValue;
-		}
-		Enum.TryParse (value, true, out result);
-		return result;
+		return isExist ? result : defaultValue;
 	}
 
 	/// <summary>
@@ -169,9 +159,7 @@ public class CSVRow
 	{
 		value = null;
 		int index;
-		try {
-			index = m_columnNameIndexer.GetColumnIndex (columnName);
-		} catch (Exception) {
+		if (!m_columnNameIndexer.TryGetColumnIndex (columnName, out index)) {
 			return false;
 		}
 		value = this [index].Trim ();
