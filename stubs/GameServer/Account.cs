@@ -12,7 +12,7 @@ namespace GameServerStandIn
 	/// name, the characters it created, the one it selected, and the keys handed out to enter the
 	/// game and village servers.
 	/// </summary>
-	public class Account
+	public partial class Account
 	{
 		public UserID UserID;
 		public string AccessToken;
