@@ -99,7 +99,8 @@ public class UIBundleComponent : MonoBehaviour
         }
 
         GameObject go = null;
-        T prefab = handle.GetAsset<T>();
+        GameObject prefabObject = handle.GetAsset<GameObject>();
+        T prefab = prefabObject == null ? null : prefabObject.GetComponent<T>();
         if (prefab != null)
         {
             T dialog = Instantiate(prefab);
