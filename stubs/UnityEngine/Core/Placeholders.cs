@@ -8,7 +8,6 @@ namespace UnityEngine
     internal static class Placeholders
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        const int MaxDepth = 2;
 
         internal static GameObject Prefab(string name, Type type)
         {
@@ -18,7 +17,7 @@ namespace UnityEngine
                 GameObject go = new GameObject(name);
                 go.m_placeholder = true;
                 if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type))
-                    AddFilled(go, type, 0);
+                    AddFilled(go, type);
                 return go;
             }
             finally
@@ -27,9 +26,11 @@ namespace UnityEngine
             }
         }
 
-        internal static Component AddFilled(GameObject go, Type type) { return AddFilled(go, type, 0); }
+        internal static Component AddFilled(GameObject go, Type type) { return AddFilled(go, type, new List<object>()); }
 
-        static Component AddFilled(GameObject go, Type type, int depth)
+        // path: the objects being filled above this one; a field whose type is one of theirs refers back to it (a
+        // component) or stays empty (a plain class), so a cycle of types ends.
+        static Component AddFilled(GameObject go, Type type, List<object> path)
         {
             Component c;
             bool asset = go.m_isAsset && !EngineLoop.CreatingAssets;
@@ -39,8 +40,9 @@ namespace UnityEngine
             try
             {
                 c = go.AddComponent(type);
-                if (depth < MaxDepth)
-                    Fill(c, depth);
+                path.Add(c);
+                Fill(c, c.GetType(), c.gameObject, path);
+                path.RemoveAt(path.Count - 1);
             }
             finally
             {
@@ -53,35 +55,71 @@ namespace UnityEngine
             return c;
         }
 
-        // Gives each serialized field left empty a blank object: a child GameObject, its Transform or a component on it, text, empty arrays and lists.
-        static void Fill(Component c, int depth)
+        // Gives each serialized field left empty what the engine's serializer gives it, as deep as the fields go: a
+        // child GameObject, its Transform or a filled component on it, text, an instance of a [Serializable] class,
+        // empty arrays and lists.
+        static void Fill(object target, Type type, GameObject owner, List<object> path)
         {
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
                     if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
                     if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
                         continue;
-                    object value = f.GetValue(c);
-                    if (value != null && !(value is Object o && !Object.IsAlive(o)))
-                        continue;
+                    object value = f.GetValue(target);
                     Type ft = f.FieldType;
+                    if (value != null && !(value is Object o && !Object.IsAlive(o)))
+                    {
+                        if (IsPlain(ft) && !path.Contains(value))
+                        {
+                            FillPlain(value, owner, path);
+                            if (ft.IsValueType)
+                                f.SetValue(target, value);
+                        }
+                        continue;
+                    }
                     if (ft == typeof(GameObject))
-                        f.SetValue(c, Child(c.gameObject, f.Name));
+                        f.SetValue(target, Child(owner, f.Name));
                     else if (ft == typeof(Transform))
-                        f.SetValue(c, Child(c.gameObject, f.Name).transform);
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface && !ft.IsInstanceOfType(c))
-                        f.SetValue(c, AddFilled(Child(c.gameObject, f.Name), ft, depth + 1));
+                        f.SetValue(target, Child(owner, f.Name).transform);
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.IsInterface && !ft.IsInstanceOfType(target))
+                    {
+                        object above = path.Find(p => p.GetType() == ft);
+                        f.SetValue(target, above ?? AddFilled(Child(owner, f.Name), ft, path));
+                    }
                     else if (ft == typeof(TextAsset))
-                        f.SetValue(c, Assets.TextFile(f.Name) ?? Assets.TextFile(f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name) ?? new TextAsset(""));
+                        f.SetValue(target, Assets.TextFile(f.Name) ?? Assets.TextFile(f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name) ?? new TextAsset(""));
                     else if (ft == typeof(string))
-                        f.SetValue(c, "");
+                        f.SetValue(target, "");
                     else if (ft.IsArray)
-                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                        f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (IsPlain(ft) && !path.Exists(p => p.GetType() == ft))
+                    {
+                        object plain = Activator.CreateInstance(ft, true);
+                        FillPlain(plain, owner, path);
+                        f.SetValue(target, plain);
+                    }
                 }
+        }
+
+        static void FillPlain(object plain, GameObject owner, List<object> path)
+        {
+            path.Add(plain);
+            Fill(plain, plain.GetType(), owner, path);
+            path.RemoveAt(path.Count - 1);
+        }
+
+        // A [Serializable] class or struct of the project's own that the serializer makes and fills (not a generic one,
+        // not an engine object, a delegate or a primitive).
+        static bool IsPlain(Type type)
+        {
+            return type.IsDefined(typeof(SerializableAttribute), false) && !type.IsPrimitive && !type.IsEnum && !type.IsAbstract
+                && !type.IsGenericType && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly
+                && (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
         }
 
         static GameObject Child(GameObject parent, string name)
