@@ -96,15 +96,44 @@ namespace GameHost
         }
 
         /// <summary>
-        /// A touch on the active button of that name (any active object of that name when no button has it).
+        /// A touch on the active button of that name (any active object of that name when no button has it). Of several:
+        /// "parent/name" takes the one under a parent of that name (more levels: "a/b/name"), "name@text" the one whose
+        /// labels show that text.
         /// </summary>
         public static bool Tap(string name)
         {
+            string text = null;
+            int at = name.IndexOf('@');
+            if (at >= 0)
+            {
+                text = name.Substring(at + 1).Trim();
+                name = name.Substring(0, at).Trim();
+            }
+            string[] path = name.Split('/');
             GameObject target = null;
             foreach (GameObject go in UnityEngine.Host.AllObjects())
-                if (go.name == name && go.activeInHierarchy && (target == null || Own<UIButton>(go) != null))
+                if (Matches(go, path) && go.activeInHierarchy && (target == null || Own<UIButton>(go) != null)
+                    && (text == null || Shows(go, text)))
                     target = go;
             return target != null && UICamera.Tap(target);
+        }
+
+        // The object's name is the path's last part, and its parents' names the parts before it.
+        static bool Matches(GameObject go, string[] path)
+        {
+            Transform t = go.transform;
+            for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != path[i])
+                    return false;
+            return true;
+        }
+
+        static bool Shows(GameObject go, string text)
+        {
+            foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+                if (label.enabled && OneLine(label.text).Contains(text))
+                    return true;
+            return false;
         }
 
         /// <summary>

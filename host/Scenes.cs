@@ -171,6 +171,14 @@ namespace GameHost
             }
         }
 
+        // The game UI container's screen fields and the script each screen's prefab holds.
+        static readonly Dictionary<string, string> s_screens = new Dictionary<string, string>
+        {
+            { "_VillageHUDScene", "VillageHUDScene" }, { "_CampFireHUDScene", "CampFireHUDScene" },
+            { "_CombatHUDScene", "CombatHUDScene" }, { "_PVPResultScene", "PVPResultScene" },
+            { "_PartyCampHUDScene", "PartyCampHUDScene" }, { "_GuildAgitScene", "GuildAgitHUDScene" },
+        };
+
         /// <summary>
         /// The game's UI root prefab, which DataManager copies into each level: its container holds the dialogs and
         /// screens it opens as prefabs of their own, not as parts shown at once.
@@ -179,14 +187,12 @@ namespace GameHost
         {
             UnityEngine.Host.RegisterAsset("UI Root", () =>
             {
-                var root = new GameObject("UI Root");
-                root.AddComponent<UIRoot>();
-                root.layer = LayerMask.NameToLayer("UILayer");
-                var container = SceneKit.Add(root, "UIContainerGameScene");
-                // Each screen it shows (_VillageHUDScene, ...) is a prefab with the script of its name.
-                foreach (string screen in new[] { "_VillageHUDScene", "_CampFireHUDScene", "_CombatHUDScene", "_PVPResultScene",
-                    "_PartyCampHUDScene", "_GuildAgitScene" })
-                    SceneKit.Set(container, screen, SceneKit.PrefabObject(screen.Substring(1), screen));
+                // Its camera (Engine.UIHeight reads it) and the container on a child (a dimmer goes beside it).
+                var root = SceneKit.UIRoot("UI Root");
+                var container = SceneKit.Child(root, "UIContainer", "UIContainerGameScene");
+                // Each screen it shows is a prefab with its HUD script (_VillageHUDScene has VillageHUDScene).
+                foreach (KeyValuePair<string, string> screen in s_screens)
+                    SceneKit.Set(container, screen.Key, SceneKit.PrefabObject(screen.Value, screen.Key));
                 SceneKit.Prefabs(container);
                 Dialogs(container);
                 return root;
@@ -264,6 +270,10 @@ namespace GameHost
             SceneKit.Set(entry, "m_engineInitializer", EngineInitializer());
             SceneKit.Add(MainCamera().gameObject, "CameraScript");
             new GameObject("Respawn").tag = "Respawn";
+            // The camp places each class's character at its own point.
+            if (logicScript == "CampFireLogicScript")
+                foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
+                    new GameObject(tag).tag = tag;
             if (logicScript != null)
                 SceneKit.Root(logicScript, logicScript);
         }
@@ -272,6 +282,7 @@ namespace GameHost
         {
             var camera = SceneKit.Root<Camera>("Main Camera");
             camera.tag = "MainCamera";
+            camera.gameObject.AddComponent<AudioListener>();
             return camera;
         }
 

@@ -38,6 +38,7 @@ namespace GameHost
             UnityEngine.Host.PersistentDataPath = persistentPath;
             for (int i = 0; i < s_layers.Length; i++)
                 UnityEngine.Host.NameLayer(8 + i, s_layers[i]);
+            Wiring.Register();
             Scenes.Register(dataPath);
             UnityEngine.Host.LoadScene("SceneBooting");
         }

@@ -45,6 +45,13 @@ namespace UnityEngine
         // An asset that Resources.Load / AssetBundle.LoadAsset return under that name (path or last part of it), made once on first load.
         public static void RegisterAsset(string name, Func<Object> make) { Assets.Register(name, make); }
 
+        // Called with each component of a blank prefab once its fields are filled, as the prefab's saved settings
+        // would have it (the host wires its buttons' On Click there).
+        public static Action<Component> PlaceholderMade { get { return Placeholders.Made; } set { Placeholders.Made = value; } }
+
+        // Gives a blank object the component with its fields filled as a blank prefab's are.
+        public static Component AddFilled(GameObject go, Type type) { return Placeholders.AddFilled(go, type); }
+
         public static void LoadScene(string name)
         {
             int index = SceneManager.GetBuildIndex(name);

@@ -26,6 +26,9 @@ namespace UnityEngine
             }
         }
 
+        // Called with each component a blank prefab is given, once its fields are filled (the host wires its buttons).
+        internal static Action<Component> Made;
+
         internal static Component AddFilled(GameObject go, Type type) { return AddFilled(go, type, new List<object>()); }
 
         // path: the objects being filled above this one; a field whose type is one of theirs refers back to it (a
@@ -43,6 +46,7 @@ namespace UnityEngine
                 path.Add(c);
                 Fill(c, c.GetType(), c.gameObject, path);
                 path.RemoveAt(path.Count - 1);
+                Made?.Invoke(c);
             }
             finally
             {
