@@ -75,7 +75,18 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (value != null && !(value is Object o && !Object.IsAlive(o)))
                     {
-                        if (IsPlain(ft) && !path.Contains(value))
+                        if (value is Array array && IsPlain(ft.GetElementType()) && !ft.GetElementType().IsValueType)
+                        {
+                            // The serializer never leaves an element of a [Serializable] class empty.
+                            for (int i = 0; i < array.Length; i++)
+                                if (array.GetValue(i) == null && !path.Exists(p => p.GetType() == ft.GetElementType()))
+                                {
+                                    object element = Activator.CreateInstance(ft.GetElementType(), true);
+                                    FillPlain(element, owner, path);
+                                    array.SetValue(element, i);
+                                }
+                        }
+                        else if (IsPlain(ft) && !path.Contains(value))
                         {
                             FillPlain(value, owner, path);
                             if (ft.IsValueType)
