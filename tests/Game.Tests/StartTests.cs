@@ -26,6 +26,16 @@ public class StartTests
 		}
 	}
 
+	// Frames in real time, while the stand-in answers.
+	static void Wait(float seconds)
+	{
+		for (int i = 0; i < seconds * 30; i++)
+		{
+			UnityEngine.Host.Step(1f / 30f);
+			Thread.Sleep(33);
+		}
+	}
+
 	static string CopyData(int loginPort)
 	{
 		string from = StartUp.FindData();
@@ -41,14 +51,24 @@ public class StartTests
 		return to;
 	}
 
-	[Fact]
-	public void StartReachesTheStartScreenAndLogsInToTheKnightageDialog()
+	/// <summary>
+	/// The README's start to the camp: login, knightage name, a character made and selected, the tutorial skipped; then
+	/// inCamp runs in the camp with the game's errors and exceptions logged so far and the stand-in's log.
+	/// </summary>
+	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
+		List<string> errors = new List<string>();
 		GameServer server = new GameServer(0);
 		server.OnLog += line => { lock (log) log.Add(line); };
 		server.Start();
 		string data = CopyData(server.LoginPort);
+		var sink = UnityEngine.Debug.Sink;
+		UnityEngine.Debug.Sink = (type, text) =>
+		{
+			if (type == UnityEngine.LogType.Exception || type == UnityEngine.LogType.Error)
+				lock (errors) errors.Add(text);
+		};
 		try
 		{
 			// Other tests leave an engine of their own behind; the start creates its engine only when none exists.
@@ -71,12 +91,49 @@ public class StartTests
 			{
 				Assert.Contains("[login] LoginRequest -> LoginConfirm", log);
 			}
+
+			Assert.True(Commands.Type("m_inputLabel", "Knights"));
+			// The stand-in checks the name.
+			Wait(2);
+			Assert.True(Commands.Tap("m_confirmButton"));
+			RunUntil(() => Commands.Look().Contains("<_startButton>"), "character select");
+			Assert.True(Commands.Tap("_startButton"));
+			RunUntil(() => Commands.Look().Contains("<m_confirmButton>"), "the name dialog");
+			Assert.True(Commands.Tap("m_confirmButton"));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<CreateCharacterDialog>() == null, "the character made");
+			Wait(1);
+			Assert.True(Commands.Tap("_startButton"));
+			RunUntil(() => Commands.Look().Contains("<CancelButton>"), "the tutorial question");
+			Assert.True(Commands.Tap("CancelButton"));
+			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
+			// The HUD fades its menu in before its buttons take touches.
+			UnityEngine.Host.RunFrames(60);
+			inCamp(errors, log);
 		}
 		finally
 		{
+			UnityEngine.Debug.Sink = sink;
 			server.Stop();
 			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
 		}
+	}
+
+	/// <summary>
+	/// The README's start into the camp leaves no error in the game's log, and a HUD button opens its dialog from its UI
+	/// bundle through the UI container.
+	/// </summary>
+	[Fact]
+	public void StartReachesTheCampWhereAHudButtonOpensItsBundleDialog()
+	{
+		ToTheCamp((errors, log) =>
+		{
+			Assert.True(Commands.Tap("m_attendButton"));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<AttendDialog>() != null, "the attendance dialog");
+			Assert.True(Assets.Script.Engine.Engine.Instance.UIContainer.GetComponentInChildren<UIBundleComponent>()
+				.GetCashedDialog(UIBundleType.AttendDialog, out AttendDialog dialog));
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }
