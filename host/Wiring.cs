@@ -197,6 +197,27 @@ namespace GameHost
         }
 
         /// <summary>
+        /// An array field whose parts have scripts of their own (derived from its element type): one part each.
+        /// </summary>
+        public static void Parts(Component owner, string field, params string[] scripts)
+        {
+            FieldInfo info = null;
+            for (Type t = owner.GetType(); t != null && info == null; t = t.BaseType)
+                info = t.GetField(field, FieldFlags);
+            if (info == null || !info.FieldType.IsArray)
+                return;
+            Array parts = Array.CreateInstance(info.FieldType.GetElementType(), scripts.Length);
+            for (int i = 0; i < scripts.Length; i++)
+            {
+                var go = new GameObject(field + i);
+                go.layer = owner.gameObject.layer;
+                go.transform.SetParent(owner.transform, false);
+                parts.SetValue(UnityEngine.Host.AddFilled(go, SceneKit.Script(scripts[i])), i);
+            }
+            info.SetValue(owner, parts);
+        }
+
+        /// <summary>
         /// The button of the owner's field calls the owner's method (no argument, or the button's object).
         /// </summary>
         public static void Click(Component owner, string button, string method)

@@ -48,5 +48,24 @@ namespace GameHost
             if (input != null)
                 EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "OnSubmitChatInput"));
         });
+
+        // Arrays the code indexes with a fixed count: the prefab has that many parts.
+        static readonly bool s_chests = For("TreasureChestDialog", dialog =>
+        {
+            Elements(dialog, "m_ChestInvenSlots", 5);
+            Elements(dialog, "m_ReleaseSlots", 3);
+        });
+
+        // One renderer for each of its ten mode titles (m_modeTitle).
+        static readonly bool s_challenge = For("ChallengeDialog", dialog => Elements(dialog, "m_challengeModeRenderers", 10));
+
+        static readonly bool s_inventory = For("InventoryWindow", window => Elements(window, "m_equipmentSlotGroup", 2));
+
+        static readonly bool s_petInventory = For("PetInventoryDialog", dialog => Elements(dialog, "m_eventBadges", 3));
+
+        // A block for each LeftBlockType but None, in its order (a guess: the multi-battle block for the versus modes).
+        static readonly bool s_combatHud = For("CombatHUDScene", hud => Parts(hud, "_CombatHudLeftBlocks", "CombatHUDLeftBlockMission",
+            "CombatHUDLeftBlockRaid", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockExploration",
+            "CombatHUDLeftBlockMultiBattle"));
     }
 }

@@ -113,6 +113,10 @@ public class StartTests
 		finally
 		{
 			UnityEngine.Debug.Sink = sink;
+			// The scene's scripts leave the static events they joined (the HUD's mission listeners) as a scene change does.
+			foreach (UnityEngine.GameObject go in UnityEngine.Host.AllObjects().ToArray())
+				UnityEngine.Object.Destroy(go);
+			UnityEngine.Host.Step(1f / 30f);
 			server.Stop();
 			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
