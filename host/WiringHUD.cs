@@ -49,6 +49,10 @@ namespace GameHost
                 EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "OnSubmitChatInput"));
         });
 
+        // The menu bar's entry: its name under its button, so `look` and `tap m_button@name` see it.
+        static readonly bool s_menuEntry = For("VillageMenuRenderer", entry =>
+            SceneKit.Label(SceneKit.Get<UIButton>(entry, "m_button"), SceneKit.Get<UILabel>(entry, "m_nameLabel")));
+
         // Arrays the code indexes with a fixed count: the prefab has that many parts.
         static readonly bool s_chests = For("TreasureChestDialog", dialog =>
         {
