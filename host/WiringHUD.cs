@@ -49,6 +49,29 @@ namespace GameHost
                 EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "OnSubmitChatInput"));
         });
 
+        // Bundle dialogs' buttons that no field names or whose handler is not OnButtonClick(GameObject).
+        // The attendance dialog steps on a touch anywhere on it (`tap AttendDialog`).
+        static readonly bool s_attend = For("AttendDialog", dialog =>
+            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "OnClickStep"));
+
+        static readonly bool s_trade = For("TradeDialog", dialog =>
+        {
+            NewButton(dialog, null, "m_closeButton", "OnClickClose");
+            NewButton(dialog, null, "m_shopButton", "OnClickShop");
+            NewButton(dialog, null, "m_questionButton", "OnClickQuestion");
+        });
+
+        static readonly bool s_shop = For("ShopDialog", dialog =>
+        {
+            Click(dialog, "m_mileageRewardButton", "OnMileageRewardButton");
+            Click(dialog, "m_helpButton", "OnQuestionButton");
+            Click(dialog, "m_extendGuildTabButton", "OnExtendGuildTabButtonClick");
+        });
+
+        // A challenge mode entry is a button itself (`tap m_challengeModeRenderers3`).
+        static readonly bool s_challengeMode = For("ChallengeModeRenderer", entry =>
+            SceneKit.OnClick(entry.gameObject.GetComponent<UIButton>() ?? entry.gameObject.AddComponent<UIButton>(), entry, "OnButtonClick"));
+
         // The menu bar's entry: its name under its button, so `look` and `tap m_button@name` see it.
         static readonly bool s_menuEntry = For("VillageMenuRenderer", entry =>
             SceneKit.Label(SceneKit.Get<UIButton>(entry, "m_button"), SceneKit.Get<UILabel>(entry, "m_nameLabel")));
