@@ -1,6 +1,7 @@
 // Stands in for the game's servers: one account of the game-server stand-in, made from what the client sends and kept in memory only.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using ServerLibrary.Packets;
 using UnityEngine;
 using PlatformID = ServerLibrary.Packets.PlatformID;
@@ -19,10 +20,12 @@ namespace GameServerStandIn
 		public PlatformID PlatformID;
 		public string UserName = string.Empty;
 
-		// The tables that would give a new account its gold and gems are not in the data, so a new
-		// account has none.
 		public Gold Gold = new Gold(0);
 		public Gem Gem = new Gem(0);
+		// One per UserTicketType, in type order (TicketManager.Set puts each at the index of its type).
+		public UserTicketInfo[] UserTicketInfos;
+		// By class: what each character owns.
+		public readonly Dictionary<int, CreatureInventory> Inventories = new Dictionary<int, CreatureInventory>();
 
 		public readonly List<CreatureInfo> Creatures = new List<CreatureInfo>();
 		public int SelectedClassID = -1;
@@ -41,6 +44,108 @@ namespace GameServerStandIn
 		public CreatureInfo FindCreature(int classID)
 		{
 			return Creatures.Find(c => c.ClassID == classID);
+		}
+
+		/// <summary>
+		/// What the character of the class owns, made empty the first time it is asked for.
+		/// </summary>
+		public CreatureInventory GetInventory(int classID)
+		{
+			CreatureInventory inventory;
+			if (Inventories.TryGetValue(classID, out inventory) == false)
+			{
+				inventory = new CreatureInventory();
+				Inventories[classID] = inventory;
+			}
+			return inventory;
+		}
+
+		/// <summary>
+		/// The selected character's goods, or null before one is selected.
+		/// </summary>
+		public CreatureInventory SelectedInventory
+		{
+			get { return SelectedClassID == -1 ? null : GetInventory(SelectedClassID); }
+		}
+
+		/// <summary>
+		/// A new item of the table id with an id no other item of the stand-in has.
+		/// </summary>
+		public static InventoryItem NewItem(ItemTableID itemTableID)
+		{
+			return new InventoryItem(new ItemID(Interlocked.Increment(ref s_lastItemID)), itemTableID, EquipIndex.None, 0, 1, 0, new DynamicOption[0], new StackItemTableID[0])
+			{
+				LegendDynamicOptions = new DynamicOption[0],
+				EquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
+			};
+		}
+
+		private static long s_lastItemID;
+
+		/// <summary>
+		/// The account's tickets at their caps: the PVE cap is the story tickets LevelTable gives
+		/// the highest level of its characters (level 1 with none), the guild warfare one 1 (as
+		/// TicketManager.UserTicketTypeMaxCount has them); a type with no cap gets none.
+		/// </summary>
+		public void FillUserTickets()
+		{
+			List<UserTicketInfo> infos = new List<UserTicketInfo>();
+			foreach (UserTicketType type in DistinctValues<UserTicketType>())
+			{
+				int count = type == UserTicketType.PVE ? StoryTicketCap() : type == UserTicketType.GUILD_WARFARE ? 1 : 0;
+				infos.Add(new UserTicketInfo { UserTicketType = type, TicketFormula = TicketFormula.TIME, TicketCount = count });
+			}
+			UserTicketInfos = infos.ToArray();
+		}
+
+		/// <summary>
+		/// A character's tickets at the caps FormulaTable gives (TicketManager.TicketTypeMaxCount).
+		/// </summary>
+		public TicketInfo[] NewTicketInfos()
+		{
+			List<TicketInfo> infos = new List<TicketInfo>();
+			foreach (TicketType type in DistinctValues<TicketType>())
+			{
+				int count;
+				switch (type)
+				{
+					case TicketType.PVE: count = StoryTicketCap(); break;
+					case TicketType.PVP: count = DataTables.Formula("Max_PvpLeague_Ticket_Count"); break;
+					case TicketType.DEFENCE: count = DataTables.Formula("Max_Defence_Ticket_count"); break;
+					case TicketType.COOP: count = DataTables.Formula("Max_Coop_Ticket_Count"); break;
+					case TicketType.FREE_FOR_ALL: count = DataTables.Formula("Max_FreeForAll_Ticket_Count"); break;
+					case TicketType.GUILD_BATTLE: count = DataTables.Formula("Max_GuildBattle_Ticket_Count"); break;
+					default: count = 0; break;
+				}
+				infos.Add(new TicketInfo { TicketType = type, TicketCount = count });
+			}
+			return infos.ToArray();
+		}
+
+		private int StoryTicketCap()
+		{
+			int level = 1;
+			foreach (CreatureInfo creature in Creatures)
+			{
+				level = Math.Max(level, creature.Level.RawValue);
+			}
+			Dictionary<string, string> row = DataTables.Find("LevelTable", "Level", level.ToString());
+			int cap;
+			return row != null && int.TryParse(row["Max_StoryTicket"], out cap) ? cap : 0;
+		}
+
+		private static List<T> DistinctValues<T>() where T : struct, Enum
+		{
+			List<T> values = new List<T>();
+			foreach (T value in Enum.GetValues<T>())
+			{
+				if (values.Contains(value) == false)
+				{
+					values.Add(value);
+				}
+			}
+			values.Sort();
+			return values;
 		}
 
 		public int GetTutorialSequence(int classID)

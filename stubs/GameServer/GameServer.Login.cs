@@ -127,6 +127,7 @@ namespace GameServerStandIn
 					AccessToken = request.AccessToken,
 					PlatformID = request.AccountInfo.PlatformID,
 				};
+				account.FillUserTickets();
 				m_accounts.Add(account);
 			}
 			if (account.UserName.Length == 0)
@@ -172,6 +173,7 @@ namespace GameServerStandIn
 				Gem = account.Gem,
 				GuildID = GuildID.Invalid,
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
 			};
 		}
@@ -192,6 +194,7 @@ namespace GameServerStandIn
 			{
 				account.TutorialSequences[account.SelectedClassID] = request.TutorialSequence;
 			}
+			CreatureInventory inventory = account.SelectedInventory ?? new CreatureInventory();
 			return new ReconnectAuthorizeConfirmPacket
 			{
 				Success = true,
@@ -201,8 +204,17 @@ namespace GameServerStandIn
 					Gold = account.Gold.m_value,
 					Gem = account.Gem.m_value,
 					GuildID = GuildID.Invalid,
-					EquipStackItem = StackItemTableID.Invalid,
-					EquipStackItem2 = StackItemTableID.Invalid,
+					InventoryItems = inventory.Items.ToArray(),
+					StackInventoryItems = inventory.StackItems.ToArray(),
+					SkillGrownLockIDs = inventory.SkillGrownLockIDs.ToArray(),
+					SP = inventory.SP,
+					PurchaseSP = inventory.PurchaseSP,
+					TicketInfos = inventory.TicketInfos ?? account.NewTicketInfos(),
+					UserTicketInfos = account.UserTicketInfos,
+					ExpansionCount = inventory.ExpansionCount,
+					PetExpansionCount = inventory.PetExpansionCount,
+					EquipStackItem = inventory.EquipStackItem,
+					EquipStackItem2 = inventory.EquipStackItem2,
 					KeepSeconds = account.SecondsConnected,
 					TutorialSequence = request.TutorialSequence,
 					ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
@@ -243,6 +255,7 @@ namespace GameServerStandIn
 				GuildID = GuildID.Invalid,
 			};
 			account.Creatures.Add(creature);
+			account.GetInventory(classID).TicketInfos = account.NewTicketInfos();
 			reply.Result = CreateCreatureConfirmPacket.ResultType.SUCCESS;
 			reply.CreatureInfo = creature;
 			return reply;
@@ -256,12 +269,22 @@ namespace GameServerStandIn
 			}
 
 			account.SelectedClassID = classID;
+			CreatureInventory inventory = account.GetInventory(classID);
 			return new SelectCreatureConfirmPacket
 			{
 				Success = true,
 				classID = new ClassID(classID),
-				EquipStackItem = StackItemTableID.Invalid,
-				EquipStackItem2 = StackItemTableID.Invalid,
+				InventoryItems = inventory.Items.ToArray(),
+				StackInventoryItems = inventory.StackItems.ToArray(),
+				SkillGrownLockIDs = inventory.SkillGrownLockIDs.ToArray(),
+				SP = inventory.SP,
+				PurchaseSP = inventory.PurchaseSP,
+				TicketInfos = inventory.TicketInfos,
+				ExpansionCount = inventory.ExpansionCount,
+				PetExpansionCount = inventory.PetExpansionCount,
+				EquipStackItem = inventory.EquipStackItem,
+				EquipStackItem2 = inventory.EquipStackItem2,
+				SkillMasteryInfos = inventory.SkillMasteryInfos.ToArray(),
 				ConnectKeepSeconds = account.SecondsConnected,
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),

@@ -16,7 +16,8 @@ namespace GameServerStandIn
 			switch (request.ID)
 			{
 				case PacketID.CoopEliteBattleMapIDRequest:
-					reply = new CoopEliteBattleMapIDConfirmPacket { Result = CoopEliteBattleMapIDConfirmPacket.ResultType.SUCCESS };
+					// No elite co-op map is open: one Invalid id, as the client reads the first one.
+					reply = new CoopEliteBattleMapIDConfirmPacket { Result = CoopEliteBattleMapIDConfirmPacket.ResultType.SUCCESS, MapIDs = new MapID[] { MapID.Invalid } };
 					return true;
 				case PacketID.GuildInfoRequest:
 					// There are no guilds, so no guild's information is found (the only result
