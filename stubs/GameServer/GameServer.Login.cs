@@ -127,7 +127,7 @@ namespace GameServerStandIn
 					AccessToken = request.AccessToken,
 					PlatformID = request.AccountInfo.PlatformID,
 				};
-				account.FillUserTickets();
+				NewAccount.Give(account);
 				m_accounts.Add(account);
 			}
 			if (account.UserName.Length == 0)
@@ -255,7 +255,7 @@ namespace GameServerStandIn
 				GuildID = GuildID.Invalid,
 			};
 			account.Creatures.Add(creature);
-			account.GetInventory(classID).TicketInfos = account.NewTicketInfos();
+			NewAccount.Give(account, classID);
 			reply.Result = CreateCreatureConfirmPacket.ResultType.SUCCESS;
 			reply.CreatureInfo = creature;
 			return reply;
