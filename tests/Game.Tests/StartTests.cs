@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Assets.Script.Common;
+using ServerLibrary.Packets;
 using GameHost;
 using GameServerStandIn;
 using Xunit;
@@ -11,7 +12,9 @@ using Xunit;
 /// <summary>
 /// The start as the host plays it, on a copy of data/ pointed at the game-server stand-in on free
 /// ports: the logo and patch check, the PC login, the start screen with the engine, the tables and
-/// the server connector; a touch logs in and the new account is asked for its knightage name.
+/// the server connector; a touch logs in and the new account is asked for its knightage name; with
+/// it, character select creates and selects the first class, and the client's own handlers take the
+/// new account's goods, tickets and starting items (stubs/GameServer/NewAccount.txt).
 /// </summary>
 public class StartTests
 {
@@ -42,7 +45,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void StartReachesTheStartScreenAndLogsInToTheKnightageDialog()
+	public void StartLogsInCreatesTheFirstCharacterAndTakesItsGoods()
 	{
 		List<string> log = new List<string>();
 		GameServer server = new GameServer(0);
@@ -71,6 +74,28 @@ public class StartTests
 			{
 				Assert.Contains("[login] LoginRequest -> LoginConfirm", log);
 			}
+
+			Assert.True(Commands.Type("m_inputLabel", "Knights"));
+			RunUntil(() => { lock (log) return log.Contains("[login] NewUserNameCheckRequest -> NewUserNameCheckConfirm"); }, "the name check");
+			UnityEngine.Host.RunFrames(30);
+			Assert.True(Commands.Tap("m_confirmButton"));
+			RunUntil(() => Commands.Look().Contains("<_startButton>"), "character select");
+			Assert.True(Commands.Tap("_startButton"));
+			RunUntil(() => Commands.Look().Contains("<m_confirmButton>"), "the name dialog");
+			Assert.True(Commands.Tap("m_confirmButton"));
+			RunUntil(() => { lock (log) return log.Contains("[game] CreateCreatureRequest -> CreateCreatureConfirm"); }, "the created character");
+			UnityEngine.Host.RunFrames(90);
+			Assert.True(Commands.Tap("_startButton"));
+			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
+			RunUntil(() => engine.InventoryManager.ItemCountInBag > 0, "the selected character's items");
+
+			Assert.Equal(10000, engine.InventoryManager.CurrentGold.m_value);
+			Assert.Equal(30, engine.TicketManager.GetUserTicketCount(UserTicketType.PVE));
+			Assert.Equal(30, engine.TicketManager.GetTicketCount(TicketType.PVE));
+			Assert.Equal(5, engine.TicketManager.GetTicketCount(TicketType.COOP));
+			InventoryItem[] items = engine.InventoryManager.ExtractItems(ItemType.All);
+			Assert.Equal(new[] { 10001, 20001 }, Array.ConvertAll(items, i => i.ItemTableID.RawValue));
+			Assert.Equal(10, engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(30001)).Count);
 		}
 		finally
 		{
