@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Assets.Script.Common;
+using ServerLibrary.Packets;
 using GameHost;
 using GameServerStandIn;
 using Xunit;
@@ -11,7 +12,9 @@ using Xunit;
 /// <summary>
 /// The start as the host plays it, on a copy of data/ pointed at the game-server stand-in on free
 /// ports: the logo and patch check, the PC login, the start screen with the engine, the tables and
-/// the server connector; a touch logs in and the new account is asked for its knightage name.
+/// the server connector; a touch logs in and the new account is asked for its knightage name; with
+/// it, character select creates and selects the first class, and the client's own handlers take the
+/// new account's goods, tickets and starting items (stubs/GameServer/NewAccount.txt).
 /// </summary>
 public class StartTests
 {
@@ -23,16 +26,6 @@ public class StartTests
 			Assert.True(watch.ElapsedMilliseconds < 20000, what + " within 20 s; the screen shows:\n" + Commands.Look());
 			UnityEngine.Host.Step(1f / 30f);
 			Thread.Sleep(2);
-		}
-	}
-
-	// Frames in real time, while the stand-in answers.
-	static void Wait(float seconds)
-	{
-		for (int i = 0; i < seconds * 30; i++)
-		{
-			UnityEngine.Host.Step(1f / 30f);
-			Thread.Sleep(33);
 		}
 	}
 
@@ -52,8 +45,8 @@ public class StartTests
 	}
 
 	/// <summary>
-	/// The README's start to the camp: login, knightage name, a character made and selected, the tutorial skipped; then
-	/// inCamp runs in the camp with the game's errors and exceptions logged so far and the stand-in's log.
+	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
+	/// goods), the tutorial skipped; then inCamp runs in the camp with the game's errors logged so far and the stand-in's log.
 	/// </summary>
 	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
@@ -93,16 +86,26 @@ public class StartTests
 			}
 
 			Assert.True(Commands.Type("m_inputLabel", "Knights"));
-			// The stand-in checks the name.
-			Wait(2);
+			RunUntil(() => { lock (log) return log.Contains("[login] NewUserNameCheckRequest -> NewUserNameCheckConfirm"); }, "the name check");
+			UnityEngine.Host.RunFrames(30);
 			Assert.True(Commands.Tap("m_confirmButton"));
 			RunUntil(() => Commands.Look().Contains("<_startButton>"), "character select");
 			Assert.True(Commands.Tap("_startButton"));
 			RunUntil(() => Commands.Look().Contains("<m_confirmButton>"), "the name dialog");
 			Assert.True(Commands.Tap("m_confirmButton"));
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<CreateCharacterDialog>() == null, "the character made");
-			Wait(1);
+			RunUntil(() => { lock (log) return log.Contains("[game] CreateCreatureRequest -> CreateCreatureConfirm"); }, "the created character");
+			UnityEngine.Host.RunFrames(90);
 			Assert.True(Commands.Tap("_startButton"));
+			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
+			RunUntil(() => engine.InventoryManager.ItemCountInBag > 0, "the selected character's items");
+
+			Assert.Equal(10000, engine.InventoryManager.CurrentGold.m_value);
+			Assert.Equal(30, engine.TicketManager.GetUserTicketCount(UserTicketType.PVE));
+			Assert.Equal(30, engine.TicketManager.GetTicketCount(TicketType.PVE));
+			Assert.Equal(5, engine.TicketManager.GetTicketCount(TicketType.COOP));
+			InventoryItem[] items = engine.InventoryManager.ExtractItems(ItemType.All);
+			Assert.Equal(new[] { 10001, 20001 }, Array.ConvertAll(items, i => i.ItemTableID.RawValue));
+			Assert.Equal(10, engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(30001)).Count);
 			RunUntil(() => Commands.Look().Contains("<CancelButton>"), "the tutorial question");
 			Assert.True(Commands.Tap("CancelButton"));
 			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
@@ -124,11 +127,11 @@ public class StartTests
 	}
 
 	/// <summary>
-	/// The README's start into the camp leaves no error in the game's log, and a HUD button opens its dialog from its UI
-	/// bundle through the UI container.
+	/// The start takes the new account's goods; in the camp a HUD button opens its dialog from its UI bundle through the UI
+	/// container, and the game's log has no error.
 	/// </summary>
 	[Fact]
-	public void StartReachesTheCampWhereAHudButtonOpensItsBundleDialog()
+	public void StartTakesTheNewGoodsAndReachesTheCampWhereAHudButtonOpensItsBundleDialog()
 	{
 		ToTheCamp((errors, log) =>
 		{
