@@ -1,4 +1,6 @@
-// Stands in for the game's servers: the village: entering it and the user's state there.
+// Stands in for the game's servers: the village: entering it, its channels, the users in it, their moves and chat, whispers, visits, the auction.
+using System.Collections.Generic;
+using System.Reflection;
 using ServerLibrary;
 using ServerLibrary.Packets;
 
@@ -7,7 +9,8 @@ namespace GameServerStandIn
 	public partial class GameServer
 	{
 		/// <summary>
-		/// Entering the village and the user's state there.
+		/// Entering the village and the user's state there, its chat, whispers, camp visits and
+		/// the auction.
 		/// </summary>
 		private bool AnswerVillage(Account account, IPacket request, out IPacket reply)
 		{
@@ -26,11 +29,120 @@ namespace GameServerStandIn
 						InstantKey = account.VillageKey,
 					};
 					return true;
+				case PacketID.VillageMoveRequest:
+					reply = MoveVillage(account, ((VillageMoveRequestPacket)request).VillageID);
+					return true;
 				case PacketID.VillageChangeUserState:
 					account.VillageState = ((VillageChangeUserStatePacket)request).State;
+					ShowInVillage(account);
+					return true;
+				case PacketID.VillageSendChat:
+					foreach (Account other in SharingPlace(account))
+					{
+						other.VillageConnection.Send(new VillageChatPacket
+						{
+							UserID = account.UserID,
+							ClassID = new ClassID(account.SelectedClassID),
+							NetID = account.ShownNetID,
+							Msg = ((VillageSendChatPacket)request).Msg,
+						});
+					}
+					return true;
+				case PacketID.WhisperRequest:
+					reply = new WhisperConfirmPacket(Whisper(account, (WhisperRequestPacket)request));
+					return true;
+				case PacketID.UserCampMoveRequest:
+					Account host = m_accounts.Find(a => a.UserID == ((UserCampMoveRequestPacket)request).UserID);
+					reply = new UserCampMoveConfirmPacket
+					{
+						Success = host != null && host.Creatures.Count > 0,
+						CreatureInfos = host == null ? new CreatureInfo[0] : host.Creatures.ToArray(),
+					};
+					return true;
+				case PacketID.EnterAuctionRequest:
+					account.AuctionKey = NewKey();
+					reply = new EnterAuctionConfirmPacket { Result = EnterAuctionConfirmPacket.ResultType.SUCCESS, AuthKey = account.AuctionKey };
+					return true;
+				case PacketID.LeaveAuctionRequest:
+					// Nothing is bought or sold in an auction page that is never shown, so nothing
+					// of the inventory or gems changed; leaving an auction not entered fails.
+					reply = new LeaveAuctionConfirmPacket { Result = (LeaveAuctionConfirmPacket.ResultType)(account.AuctionKey == 0 ? 1 : 0) };
+					account.AuctionKey = 0;
 					return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// A packet from a user shown in the village that no part answers (a move, a stand, an
+		/// emote) goes to the others who see that user; a move or stand also keeps where it is.
+		/// </summary>
+		private bool RelayVillage(ServerConnection connection, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			Account account = connection.Account;
+			if (connection.Kind != "village" || account.VillageConnection != connection || account.ShownZone == 0)
+			{
+				return false;
+			}
+			if (request is MoveDirectionPacket)
+			{
+				account.VillagePosition = ((MoveDirectionPacket)request).Position;
+				account.VillageRotationY = ((MoveDirectionPacket)request).RotationY;
+			}
+			else if (request is StandPacket)
+			{
+				account.VillagePosition = ((StandPacket)request).Position;
+				account.VillageRotationY = ((StandPacket)request).RotationY;
+			}
+			foreach (Account other in SharingPlace(account))
+			{
+				other.VillageConnection.Send(request);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Another channel of the village: a new key to authorize there with. Channels are
+		/// numbered from 1, as the first entry gives.
+		/// </summary>
+		private VillageMoveConfirmPacket MoveVillage(Account account, int villageID)
+		{
+			if (villageID < 1 || account.SelectedClassID == -1)
+			{
+				return new VillageMoveConfirmPacket { Result = (VillageMoveConfirmPacket.ResultType)1, VillageIP = string.Empty };
+			}
+			account.VillageKey = NewKey();
+			account.VillageID = villageID;
+			return new VillageMoveConfirmPacket
+			{
+				Result = VillageMoveConfirmPacket.ResultType.SUCCESS,
+				VillageIP = Address,
+				VillagePort = VillagePort,
+				VillageID = villageID,
+				InstantKey = account.VillageKey,
+			};
+		}
+
+		/// <summary>
+		/// A whisper reaches the user of that account or character name whose village socket is
+		/// open, on that socket; any other name fails.
+		/// </summary>
+		private bool Whisper(Account account, WhisperRequestPacket request)
+		{
+			Account receiver = m_accounts.Find(a => a != account && a.VillageConnection != null
+				&& (a.UserName == request.ReceiverName || a.Creatures.Exists(c => c.ClassID == a.SelectedClassID && c.CreatureName == request.ReceiverName)));
+			CreatureInfo sender = account.FindCreature(account.SelectedClassID);
+			if (receiver == null || sender == null)
+			{
+				return false;
+			}
+			receiver.VillageConnection.Send(new WhisperNotifyPacket(account.UserName, sender.CreatureName, request.Message)
+			{
+				SenderUserID = account.UserID,
+				SenderClassID = new ClassID(sender.ClassID),
+			});
+			return true;
 		}
 
 		private AuthorizeVillageConfirmPacket AuthorizeVillage(ServerConnection connection, AuthorizeVillageRequestPacket request)
@@ -42,11 +154,126 @@ namespace GameServerStandIn
 				return new AuthorizeVillageConfirmPacket { Success = false, NetID = NetID.Invalid };
 			}
 
+			// Seen no more where it stood (another channel, an older socket); the state the
+			// client sends next shows it again.
+			HideInVillage(account);
 			connection.Account = account;
+			account.VillageConnection = connection;
 			account.VillageNetID = new NetID(++m_lastNetID);
 			account.VillagePosition = request.Position;
 			account.VillageRotationY = request.RotationY;
 			return new AuthorizeVillageConfirmPacket { Success = true, NetID = account.VillageNetID };
+		}
+
+		/// <summary>
+		/// The account's village socket closed: the others see it leave. An older socket of the
+		/// account (before a channel move) changes nothing.
+		/// </summary>
+		private void OnVillageClosed(ServerConnection connection)
+		{
+			Account account = connection.Account;
+			if (account.VillageConnection != connection)
+			{
+				return;
+			}
+			HideInVillage(account);
+			account.VillageConnection = null;
+			account.VillageNetID = NetID.Invalid;
+		}
+
+		/// <summary>
+		/// Where a state is seen: 1 the village itself (standing there, or in a battle, the
+		/// auction or the guild agit from it), 2 its training ground, 0 nowhere (camp, outside).
+		/// </summary>
+		private static int VillageZone(VillageUserState state)
+		{
+			switch (state)
+			{
+				case VillageUserState.VILLAGE_NORMAL:
+				case VillageUserState.BATTLE:
+				case VillageUserState.AUCTION:
+				case VillageUserState.AGIT:
+					return 1;
+				case VillageUserState.VILLAGE_BATTLE:
+					return 2;
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// After a state change: the users in the same zone and channel are told of it, or, when
+		/// the account moved to another zone, see it leave the old one and enter the new one, and
+		/// it is told who is there.
+		/// </summary>
+		private void ShowInVillage(Account account)
+		{
+			int zone = VillageZone(account.VillageState);
+			if (zone != 0 && account.ShownZone == zone && account.ShownVillageID == account.VillageID && account.ShownNetID == account.VillageNetID)
+			{
+				foreach (Account other in SharingPlace(account))
+				{
+					other.VillageConnection.Send(new VillageChangeOtherUserStatePacket
+					{
+						NetID = account.ShownNetID,
+						State = account.VillageState,
+						MapID = MapID.Invalid,
+						MatchRoomID = -1,
+					});
+				}
+				return;
+			}
+
+			HideInVillage(account);
+			if (zone == 0 || account.VillageConnection == null || account.FindCreature(account.SelectedClassID) == null)
+			{
+				return;
+			}
+			account.ShownZone = zone;
+			account.ShownVillageID = account.VillageID;
+			account.ShownNetID = account.VillageNetID;
+			foreach (Account other in SharingPlace(account))
+			{
+				other.VillageConnection.Send(UserEnter(account));
+				account.VillageConnection.Send(UserEnter(other));
+			}
+		}
+
+		private void HideInVillage(Account account)
+		{
+			foreach (Account other in SharingPlace(account))
+			{
+				other.VillageConnection.Send(new VillageUserLeavePacket { NetID = account.ShownNetID });
+			}
+			account.ShownZone = 0;
+		}
+
+		/// <summary>
+		/// The other accounts seen in the same zone and channel as this one.
+		/// </summary>
+		private List<Account> SharingPlace(Account account)
+		{
+			return m_accounts.FindAll(a => a != account && account.ShownZone != 0 && a.ShownZone == account.ShownZone
+				&& a.ShownVillageID == account.ShownVillageID && a.VillageConnection != null);
+		}
+
+		/// <summary>
+		/// The account's selected character as the others see it enter: a copy with its village
+		/// NetID, where it stands and its state.
+		/// </summary>
+		private static VillageUserEnterPacket UserEnter(Account account)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			CreatureInfo shown = (CreatureInfo)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(creature, null);
+			shown.NetID = account.ShownNetID;
+			return new VillageUserEnterPacket
+			{
+				PlayerInfo = shown,
+				State = account.VillageState,
+				MapID = MapID.Invalid,
+				MatchRoomID = -1,
+				Position = account.VillagePosition,
+				Rotation = account.VillageRotationY,
+			};
 		}
 	}
 }

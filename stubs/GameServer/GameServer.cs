@@ -122,7 +122,7 @@ namespace GameServerStandIn
 			{
 				lock (m_accounts)
 				{
-					connection.Account.VillageNetID = NetID.Invalid;
+					OnVillageClosed(connection);
 				}
 			}
 			Log(connection.Kind, "closed");
@@ -188,6 +188,7 @@ namespace GameServerStandIn
 
 			if (AnswerCharacters(account, request, out reply)
 				|| AnswerVillage(account, request, out reply)
+				|| RelayVillage(connection, request, out reply)
 				|| AnswerGrowth(account, request, out reply)
 				|| AnswerShop(account, request, out reply)
 				|| AnswerTogether(account, request, out reply)
