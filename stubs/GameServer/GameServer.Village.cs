@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.LoginServer;
 
 namespace GameServerStandIn
 {
@@ -69,6 +70,9 @@ namespace GameServerStandIn
 					reply = new LeaveAuctionConfirmPacket { Result = (LeaveAuctionConfirmPacket.ResultType)(account.AuctionKey == 0 ? 1 : 0) };
 					account.AuctionKey = 0;
 					return true;
+				case PacketID.NameChangeRequest:
+					reply = new NameChangeConfirmPacket { Result = (NameChangeConfirmPacket.ResultType)RenameCreature(account, (NameChangeRequestPacket)request) };
+					return true;
 			}
 			return false;
 		}
@@ -122,6 +126,25 @@ namespace GameServerStandIn
 				VillageID = villageID,
 				InstantKey = account.VillageKey,
 			};
+		}
+
+		/// <summary>
+		/// The character of the class takes the new name, which no character may have yet (the
+		/// name results of character creation); 0 when it did.
+		/// </summary>
+		private int RenameCreature(Account account, NameChangeRequestPacket request)
+		{
+			CreatureInfo creature = account.FindCreature(request.SelectedClassID.RawValue);
+			if (creature == null || string.IsNullOrEmpty(request.ChangedName))
+			{
+				return (int)LoginConfirmPacket.ResultType.NameTooShort;
+			}
+			if (m_accounts.Exists(a => a.Creatures.Exists(c => c.CreatureName == request.ChangedName)))
+			{
+				return (int)LoginConfirmPacket.ResultType.NameDuplicated;
+			}
+			creature.CreatureName = request.ChangedName;
+			return 0;
 		}
 
 		/// <summary>

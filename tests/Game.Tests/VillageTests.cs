@@ -185,4 +185,35 @@ public class VillageTests
 			Assert.Null(ann.Village.PopSinglePacket());
 		});
 	}
+
+	[Fact]
+	public void ANameChangeRenamesTheCharacterAndANameTakenIsRefused()
+	{
+		Run((server, opened) =>
+		{
+			User ann = Enter(server, "Ann", opened);
+			User bob = Enter(server, "Bob", opened);
+
+			Assert.False(Request<NameChangeConfirmPacket>(bob.Game, new NameChangeRequestPacket("Ann0", 1, new ClassID(0))).IsSuccess);
+			Assert.True(Request<NameChangeConfirmPacket>(bob.Game, new NameChangeRequestPacket("Robert", 1, new ClassID(0))).IsSuccess);
+			Send(ann.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
+			Send(bob.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
+			Assert.Equal("Robert", Next<VillageUserEnterPacket>(ann.Village).PlayerInfo.CreatureName);
+		});
+	}
+
+	[Fact]
+	public void TheAuctionGivesAKeyOnEnteringAndLeavingItTwiceFails()
+	{
+		Run((server, opened) =>
+		{
+			User ann = Enter(server, "Ann", opened);
+
+			Assert.NotEqual(0, Request<EnterAuctionConfirmPacket>(ann.Game, new EnterAuctionRequestPacket()).AuthKey);
+			LeaveAuctionConfirmPacket left = Request<LeaveAuctionConfirmPacket>(ann.Game, new LeaveAuctionRequestPacket());
+			Assert.True(left.IsSuccess);
+			Assert.False(left.UpdateInventory || left.UpdateStackInventory || left.UpdateGem);
+			Assert.False(Request<LeaveAuctionConfirmPacket>(ann.Game, new LeaveAuctionRequestPacket()).IsSuccess);
+		});
+	}
 }
