@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the village: entering it, its channels, the users in it, their moves and chat, whispers, visits, the auction.
+// Stands in for the game's servers: the village: entering it, its channels, the users in it, their moves and chat, whispers, visits, the auction, trades, name changes.
 using System.Collections.Generic;
 using System.Reflection;
 using ServerLibrary;
@@ -70,6 +70,9 @@ namespace GameServerStandIn
 					reply = new LeaveAuctionConfirmPacket { Result = (LeaveAuctionConfirmPacket.ResultType)(account.AuctionKey == 0 ? 1 : 0) };
 					account.AuctionKey = 0;
 					return true;
+				case PacketID.TradeRequest:
+					reply = Trade(account, (TradeRequestPacket)request);
+					return true;
 				case PacketID.NameChangeRequest:
 					reply = new NameChangeConfirmPacket { Result = (NameChangeConfirmPacket.ResultType)RenameCreature(account, (NameChangeRequestPacket)request) };
 					return true;
@@ -126,6 +129,55 @@ namespace GameServerStandIn
 				VillageID = villageID,
 				InstantKey = account.VillageKey,
 			};
+		}
+
+		/// <summary>
+		/// A trade of the trade table, count times: ProductValue of the product stack item and Cost
+		/// trade coins (the stack item FormulaTable Trade_Possession_Stack_Table_ID names) for
+		/// ResultValue of the result stack item. Too few of either fails and changes nothing.
+		/// </summary>
+		private TradeConfirmPacket Trade(Account account, TradeRequestPacket request)
+		{
+			TradeConfirmPacket reply = new TradeConfirmPacket { Result = (TradeConfirmPacket.ResultType)1, StackInventoryItems = new StackInventoryItem[0] };
+			Dictionary<string, string> row = DataTables.Find("TradeTable", "ID", request.TradeID.ToString());
+			if (row == null || account.SelectedClassID == -1 || request.TradeCount < 1)
+			{
+				return reply;
+			}
+			CreatureInventory inventory = account.SelectedInventory;
+			int[] ids = { int.Parse(row["ProductID"]), DataTables.Formula("Trade_Possession_Stack_Table_ID"), int.Parse(row["ResultID"]) };
+			int[] changes = { -int.Parse(row["ProductValue"]) * request.TradeCount, -int.Parse(row["Cost"]) * request.TradeCount, int.Parse(row["ResultValue"]) * request.TradeCount };
+			for (int i = 0; i < 2; ++i)
+			{
+				StackInventoryItem owned = inventory.FindStackItem(new StackItemTableID(ids[i]));
+				if (changes[i] < 0 && (owned == null || owned.Count < -changes[i]))
+				{
+					return reply;
+				}
+			}
+			List<StackInventoryItem> changed = new List<StackInventoryItem>();
+			for (int i = 0; i < ids.Length; ++i)
+			{
+				if (changes[i] == 0)
+				{
+					continue;
+				}
+				StackInventoryItem item = inventory.FindStackItem(new StackItemTableID(ids[i]));
+				if (item == null)
+				{
+					item = new StackInventoryItem(new StackItemTableID(ids[i]), 0, 0);
+					inventory.StackItems.Add(item);
+				}
+				item.Count += changes[i];
+				if (item.Count == 0)
+				{
+					inventory.StackItems.Remove(item);
+				}
+				changed.Add(new StackInventoryItem(item.StackItemTableID, item.Count, item.RemainSec));
+			}
+			reply.Result = TradeConfirmPacket.ResultType.SUCCESS;
+			reply.StackInventoryItems = changed.ToArray();
+			return reply;
 		}
 
 		/// <summary>
