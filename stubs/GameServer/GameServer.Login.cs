@@ -253,6 +253,8 @@ namespace GameServerStandIn
 				Level = new Level(1),
 				Exp = new Exp(0),
 				GuildID = GuildID.Invalid,
+				// No guild: no emblem (CharacterMark hides it at -1).
+				GuildEmblemMiniInfo = new ServerLibrary.Packets.Guild.GuildEmblemMiniInfo { MainIndex = -1 },
 			};
 			account.Creatures.Add(creature);
 			NewAccount.Give(account, classID);
