@@ -175,6 +175,7 @@ namespace GameServerStandIn
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
+				EventInfos = RunningEvents(),
 			};
 		}
 
@@ -219,6 +220,7 @@ namespace GameServerStandIn
 					TutorialSequence = request.TutorialSequence,
 					ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 					AccrueInfo = new AccrueInfo { _AccrueSec = account.SecondsConnected },
+					EventInfos = RunningEvents(),
 				},
 			};
 		}

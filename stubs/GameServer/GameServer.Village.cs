@@ -1,6 +1,7 @@
 // Stands in for the game's servers: the village: entering it, its channels, the users in it, their moves and chat, whispers, visits, the auction, trades, name changes.
+using System;
 using System.Collections.Generic;
-using System.Reflection;
+using BindingFlags = System.Reflection.BindingFlags;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.LoginServer;
@@ -137,6 +138,35 @@ namespace GameServerStandIn
 				VillageID = villageID,
 				InstantKey = account.VillageKey,
 			};
+		}
+
+		/// <summary>
+		/// The events the stand-in runs: the trade event of each TradeTable group (its value names
+		/// the group), open from the start of the day to its end (UTC); the day is a guess.
+		/// </summary>
+		private static EventInfo[] RunningEvents()
+		{
+			DateTime today = DateTime.UtcNow.Date;
+			List<EventInfo> events = new List<EventInfo>();
+			foreach (Dictionary<string, string> row in DataTables.Rows("TradeTable"))
+			{
+				int group = int.Parse(row["GroupID"]);
+				if (events.Exists(e => e.Value == group) == false)
+				{
+					events.Add(new EventInfo
+					{
+						ServerEventType = ServerEventType.Trade_Open,
+						EventTypeIndex = events.Count,
+						Value = group,
+						Notify = string.Empty,
+						RemainSec = (int)(today.AddDays(1) - DateTime.UtcNow).TotalSeconds,
+						EndTime = new DateTimeOffset(today.AddDays(1)).ToUnixTimeSeconds(),
+						StartDate = today.ToString("yyyy,M,d,H,m"),
+						EndDate = today.AddDays(1).ToString("yyyy,M,d,H,m"),
+					});
+				}
+			}
+			return events.ToArray();
 		}
 
 		/// <summary>
