@@ -175,6 +175,7 @@ namespace GameServerStandIn
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
+				EventInfos = RunningEvents(),
 			};
 		}
 
@@ -219,6 +220,7 @@ namespace GameServerStandIn
 					TutorialSequence = request.TutorialSequence,
 					ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 					AccrueInfo = new AccrueInfo { _AccrueSec = account.SecondsConnected },
+					EventInfos = RunningEvents(),
 				},
 			};
 		}
@@ -253,6 +255,8 @@ namespace GameServerStandIn
 				Level = new Level(1),
 				Exp = new Exp(0),
 				GuildID = GuildID.Invalid,
+				// No guild: no emblem (CharacterMark hides it at -1).
+				GuildEmblemMiniInfo = new ServerLibrary.Packets.Guild.GuildEmblemMiniInfo { MainIndex = -1 },
 			};
 			account.Creatures.Add(creature);
 			NewAccount.Give(account, classID);
