@@ -265,6 +265,7 @@ namespace GameServerStandIn
 				ConnectKeepSeconds = account.SecondsConnected,
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),
+				MapClearInfos = account.MapClearInfos(),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 			};
 		}

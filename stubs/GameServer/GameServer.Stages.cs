@@ -1,0 +1,291 @@
+// Stands in for the game's servers: the stages: a normal stage's start, revive and end, and the sweep (extinct) of a cleared stage.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using ServerLibrary;
+using ServerLibrary.Packets;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		// Any result that is not 0 is a failure; the client shows the error table's row of it.
+		private const int StageFailed = 1;
+
+		/// <summary>
+		/// BattleStart spends the map's tickets, BattleRevive the formula's gems, BattleEnd gives the
+		/// map's exp and gold with what the player won and keeps the clear; the sweep does the same
+		/// without a battle for a sweep ticket (or the accumulated price once none is left).
+		/// </summary>
+		private bool AnswerStages(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			switch (request.ID)
+			{
+				case PacketID.BattleStartRequest:
+					reply = BattleStart(account, ((BattleStartRequestPacket)request).MapID);
+					return true;
+				case PacketID.BattleReviveRequest:
+					reply = BattleRevive(account);
+					return true;
+				case PacketID.BattleEndRequest:
+					reply = BattleEnd(account, (BattleEndRequestPacket)request);
+					return true;
+				case PacketID.ExtinctStageCheckRequest:
+					FillExtinctTickets(account);
+					reply = new ExtinctStageCheckConfirmPacket { RemainTicketCount = account.ExtinctTickets, MaxTicketCount = account.ExtinctMaxTickets, AccumulatedGemUseCount = account.ExtinctGemUseCount };
+					return true;
+				case PacketID.ExtinctStageRequest:
+					reply = ExtinctStage(account, (ExtinctStageRequestPacket)request);
+					return true;
+				case PacketID.ExtinctTicketAddRequest:
+					reply = ExtinctTicketAdd(account, ((ExtinctTicketAddRequestPacket)request).PurchaseTicketCount);
+					return true;
+			}
+			return false;
+		}
+
+		private BattleStartConfirmPacket BattleStart(Account account, MapID mapID)
+		{
+			BattleStartConfirmPacket reply = new BattleStartConfirmPacket
+			{
+				BossDropItemIDs = new GachaResult[0],
+				SemiBossDropItemIDs = new GachaResult[0],
+				TimeOptionInfos = new TimeOptionInfo[0],
+			};
+			CSVRow map = FindRow("MapTable", "ID", mapID.RawValue.ToString());
+			int tickets = map == null ? 0 : map.GetInt("SpendNormalTicket");
+			int gems = map == null ? 0 : map.GetInt("SpendEnterGem");
+			if (map == null || account.NormalTickets < tickets || account.Gem.m_value < gems)
+			{
+				reply.Result = (BattleStartConfirmPacket.ResultType)StageFailed;
+			}
+			else
+			{
+				account.NormalTickets -= tickets;
+				account.Gem = new Gem(account.Gem.m_value - gems);
+				account.StageMapID = mapID;
+			}
+			reply.TicketCount = account.NormalTickets;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		private BattleReviveConfirmPacket BattleRevive(Account account)
+		{
+			CSVRow price = FindRow("FormulaTable", "Name", "Revive_Using_Gem");
+			if (account.StageMapID == MapID.Invalid || price == null || account.Gem.m_value < price.GetInt("Value"))
+			{
+				return new BattleReviveConfirmPacket { Result = (BattleReviveConfirmPacket.ResultType)StageFailed, RemainGem = account.Gem };
+			}
+			account.Gem = new Gem(account.Gem.m_value - price.GetInt("Value"));
+			return new BattleReviveConfirmPacket { RemainGem = account.Gem };
+		}
+
+		private BattleEndConfirmPacket BattleEnd(Account account, BattleEndRequestPacket request)
+		{
+			BattleEndConfirmPacket reply = new BattleEndConfirmPacket
+			{
+				IsStageCleared = request.IsStageCleared,
+				MapID = account.StageMapID,
+				MapClearLevel = MapClearLevel.Invalid,
+				WinExp = Exp.Zero,
+				RewardGold = Gold.Zero,
+			};
+			CSVRow map = FindRow("MapTable", "ID", account.StageMapID.RawValue.ToString());
+			if (map == null)
+			{
+				reply.Result = (BattleEndConfirmPacket.ResultType)StageFailed;
+			}
+			else if (request.IsStageCleared)
+			{
+				reply.WinExp = new Exp(map.GetLong("RewardExp") + request.WinExp.m_value);
+				reply.RewardGold = new Gold(map.GetLong("RewardGold") + request.Gold.m_value);
+				// Three stars within the best record time, two within the normal one, else one.
+				sbyte level = (sbyte)(request.PlayTimeSec <= map.GetInt("RecordTime_Best") ? 2 : request.PlayTimeSec <= map.GetInt("RecordTime_Normal") ? 1 : 0);
+				reply.MapClearLevel = new MapClearLevel(level);
+				MapClearLevel best;
+				if (account.MapClears.TryGetValue(account.StageMapID, out best) == false || best.m_value < level)
+				{
+					account.MapClears[account.StageMapID] = reply.MapClearLevel;
+				}
+				GiveStageRewards(account, reply.WinExp, reply.RewardGold);
+			}
+			account.StageMapID = MapID.Invalid;
+
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			reply.Level = creature.Level;
+			reply.Exp = creature.Exp;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			reply.NormalTicketCount = account.NormalTickets;
+			reply.Items = new InventoryItem[0];
+			reply.StackItems = new StackInventoryItem[0];
+			reply.RewardItems = new ItemTableID[0];
+			reply.RewardStackItems = new StackInventoryItem[0];
+			reply.PotionStackItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0);
+			reply.PotionStackItem2 = new StackInventoryItem(StackItemTableID.Invalid, 0, 0);
+			reply.MailBoxInfos = new MailBoxInfo[0];
+			return reply;
+		}
+
+		/// <summary>
+		/// Gold to the account, exp to the selected character, which goes up a level each time its
+		/// exp reaches the level table's NextLevelExp.
+		/// </summary>
+		private void GiveStageRewards(Account account, Exp exp, Gold gold)
+		{
+			account.Gold = new Gold(account.Gold.m_value + gold.m_value);
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			creature.Exp = new Exp(creature.Exp.m_value + exp.m_value);
+			for (CSVRow level = FindRow("LevelTable", "Level", creature.Level.m_value.ToString());
+				level != null && level.GetLong("NextLevelExp") > 0 && creature.Exp.m_value >= level.GetLong("NextLevelExp");
+				level = FindRow("LevelTable", "Level", creature.Level.m_value.ToString()))
+			{
+				creature.Exp = new Exp(creature.Exp.m_value - level.GetLong("NextLevelExp"));
+				creature.Level = new Level(creature.Level.m_value + 1);
+			}
+		}
+
+		/// <summary>
+		/// A new account's sweep tickets are full at the first count of the expansion table.
+		/// </summary>
+		private void FillExtinctTickets(Account account)
+		{
+			if (account.ExtinctMaxTickets == -1)
+			{
+				CSVRow first = FindRow("ExpandExtinctTicketTable", "ID", "1");
+				account.ExtinctMaxTickets = first == null ? 0 : first.GetInt("CurrentNum");
+				account.ExtinctTickets = account.ExtinctMaxTickets;
+			}
+		}
+
+		/// <summary>
+		/// A sweep of a map cleared with three stars: a sweep ticket, or once none is left the price
+		/// of the accumulated table's next row (cost type 1), and the map's tickets; gives the map's
+		/// exp and gold.
+		/// </summary>
+		private ExtinctStageConfirmPacket ExtinctStage(Account account, ExtinctStageRequestPacket request)
+		{
+			FillExtinctTickets(account);
+			CSVRow map = FindRow("MapTable", "ID", request.MapID.RawValue.ToString());
+			CSVRow price = FindRow("AccumulatedExtinctTable", "AccumulatedNum", (account.ExtinctGemUseCount + 1).ToString());
+			MapClearLevel cleared;
+			bool paid = request.ExtinctCostType == 0 ? account.ExtinctTickets > 0 : price != null && CanPay(account, price.GetString("PurchaseType"), price.GetInt("Value"));
+			ExtinctStageConfirmPacket reply = new ExtinctStageConfirmPacket { MapID = request.MapID, WinExp = Exp.Zero, RewardGold = Gold.Zero };
+			if (map == null || account.MapClears.TryGetValue(request.MapID, out cleared) == false || cleared.m_value < 2
+				|| paid == false || account.NormalTickets < map.GetInt("SpendNormalTicket"))
+			{
+				reply.Result = (ExtinctStageConfirmPacket.ResultType)StageFailed;
+			}
+			else
+			{
+				if (request.ExtinctCostType == 0)
+				{
+					account.ExtinctTickets--;
+				}
+				else
+				{
+					Pay(account, price.GetString("PurchaseType"), price.GetInt("Value"));
+					account.ExtinctGemUseCount++;
+				}
+				account.NormalTickets -= map.GetInt("SpendNormalTicket");
+				reply.WinExp = new Exp(map.GetLong("RewardExp"));
+				reply.RewardGold = new Gold(map.GetLong("RewardGold"));
+				GiveStageRewards(account, reply.WinExp, reply.RewardGold);
+			}
+
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			reply.Level = creature.Level;
+			reply.Exp = creature.Exp;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			reply.ExtinctTicketCount = account.ExtinctTickets;
+			reply.ExtinctMaxTicketCount = account.ExtinctMaxTickets;
+			reply.AccumulatedGemUseCount = account.ExtinctGemUseCount;
+			reply.NormalTicketCount = account.NormalTickets;
+			reply.Items = new InventoryItem[0];
+			reply.StackItems = new StackInventoryItem[0];
+			reply.RewardItems = new ItemTableID[0];
+			reply.RewardStackItems = new StackInventoryItem[0];
+			reply.PotionStackItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0);
+			reply.MailBoxInfos = new MailBoxInfo[0];
+			return reply;
+		}
+
+		/// <summary>
+		/// The expansion row (its ID) takes the sweep tickets from its CurrentNum to its NextNum for
+		/// its price; the tickets added are ready to use.
+		/// </summary>
+		private ExtinctTicketAddConfirmPacket ExtinctTicketAdd(Account account, int id)
+		{
+			FillExtinctTickets(account);
+			CSVRow row = FindRow("ExpandExtinctTicketTable", "ID", id.ToString());
+			ExtinctTicketAddConfirmPacket reply = new ExtinctTicketAddConfirmPacket();
+			if (row == null || row.GetInt("CurrentNum") != account.ExtinctMaxTickets || CanPay(account, row.GetString("PurchaseType"), row.GetInt("Value")) == false)
+			{
+				reply.Result = (ExtinctTicketAddConfirmPacket.ResultType)StageFailed;
+			}
+			else
+			{
+				Pay(account, row.GetString("PurchaseType"), row.GetInt("Value"));
+				account.ExtinctTickets += row.GetInt("NextNum") - account.ExtinctMaxTickets;
+				account.ExtinctMaxTickets = row.GetInt("NextNum");
+			}
+			reply.RemainTicketCount = account.ExtinctTickets;
+			reply.MaxTicketCount = account.ExtinctMaxTickets;
+			reply.AccExtinctGemUseCount = account.ExtinctGemUseCount;
+			reply.RemainGold = account.Gold;
+			reply.RemainGem = account.Gem;
+			return reply;
+		}
+
+		private static bool CanPay(Account account, string purchaseType, int value)
+		{
+			return (purchaseType == "Gold" ? account.Gold.m_value : account.Gem.m_value) >= value;
+		}
+
+		private static void Pay(Account account, string purchaseType, int value)
+		{
+			if (purchaseType == "Gold")
+			{
+				account.Gold = new Gold(account.Gold.m_value - value);
+			}
+			else
+			{
+				account.Gem = new Gem(account.Gem.m_value - value);
+			}
+		}
+
+		/// <summary>
+		/// The row of a table in data/ (looked for from the working folder upwards) whose column holds
+		/// the value, or null.
+		/// </summary>
+		private static CSVRow FindRow(string table, string column, string value)
+		{
+			for (DirectoryInfo folder = new DirectoryInfo(Directory.GetCurrentDirectory()); folder != null; folder = folder.Parent)
+			{
+				string path = Path.Combine(folder.FullName, "data", "AssetBundles", "asset", "table.ab", table + ".csv");
+				if (File.Exists(path) == false)
+				{
+					continue;
+				}
+				using (FileStream stream = File.OpenRead(path))
+				{
+					foreach (CSVRow row in CSVLoader.Load(stream, ','))
+					{
+						if (row.GetString(column) == value)
+						{
+							return row;
+						}
+					}
+				}
+				return null;
+			}
+			return null;
+		}
+	}
+}

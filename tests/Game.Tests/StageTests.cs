@@ -1,0 +1,135 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using GameServerStandIn;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.LoginServer;
+using Xunit;
+
+/// <summary>
+/// The stages against the game-server stand-in through the client's own ClientNetwork: a normal
+/// stage's start, revive and end, and the sweep of a cleared stage, with the map table's rows.
+/// </summary>
+[Collection("Engine")]
+public class StageTests : IDisposable
+{
+	readonly GameServer m_server = new GameServer(0);
+	ClientNetwork m_game;
+
+	public StageTests()
+	{
+		m_server.Start();
+		ClientNetwork login = Connect(m_server.LoginPort);
+		AccountInfo accountInfo = new AccountInfo();
+		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
+		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-stages", accountInfo, new ServerLibrary.Packets.Version(1)));
+		login.Close();
+		m_game = Connect(confirm.GameServerPort);
+		Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
+		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knights1" });
+		Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+	}
+
+	public void Dispose()
+	{
+		m_game.Close();
+		m_server.Stop();
+	}
+
+	static ClientNetwork Connect(ushort port)
+	{
+		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
+		network.Connect(GameServer.Address, port);
+		Stopwatch watch = Stopwatch.StartNew();
+		while (network.Alive == false || network.Cipher.IsReady() == false)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, "not connected within 5 s");
+			Thread.Sleep(10);
+		}
+		return network;
+	}
+
+	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
+	{
+		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
+		Stopwatch watch = Stopwatch.StartNew();
+		while (handle.Packet == null)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, request.ID + " not answered within 5 s");
+			Thread.Sleep(10);
+		}
+		return Assert.IsType<TConfirm>(handle.Packet);
+	}
+
+	BattleEndConfirmPacket Play(int mapID, bool cleared, int seconds)
+	{
+		BattleStartConfirmPacket start = Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(mapID), new bool[4]));
+		Assert.True(start.IsSuccess);
+		return Request<BattleEndConfirmPacket>(m_game, new BattleEndRequestPacket(cleared, new Exp(30), new Gold(15), new BattleEndRequestPacket.CatchMonster[0], false, seconds, new BattleResult()));
+	}
+
+	[Fact]
+	public void ANormalStageSpendsItsTicketAndItsClearGivesExpGoldAndStarsThatSelectRemembers()
+	{
+		BattleStartConfirmPacket start = Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+		Assert.True(start.IsSuccess);
+		Assert.Equal(9, start.TicketCount);
+
+		// Stage 1-1 gives 100 exp and 50 gold of its own, with the 30 exp and 15 gold won in it.
+		BattleEndConfirmPacket end = Request<BattleEndConfirmPacket>(m_game, new BattleEndRequestPacket(true, new Exp(30), new Gold(15), new BattleEndRequestPacket.CatchMonster[0], false, 120, new BattleResult()));
+		Assert.True(end.IsSuccess && end.IsStageCleared);
+		Assert.Equal(new MapID(1010), end.MapID);
+		Assert.Equal(130, end.WinExp.RawValue);
+		Assert.Equal(130, end.Exp.RawValue);
+		Assert.Equal(65, end.Gold.RawValue);
+		Assert.Equal(1, end.MapClearLevel.RawValue); // within the normal record time only
+
+		// A lost stage gives nothing and keeps the better clear.
+		BattleEndConfirmPacket lost = Play(1010, false, 10);
+		Assert.False(lost.IsStageCleared);
+		Assert.Equal(65, lost.Gold.RawValue);
+		SelectCreatureConfirmPacket select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+		MapClearInfo clear = Assert.Single(select.MapClearInfos);
+		Assert.Equal(new MapID(1010), clear.MapID);
+		Assert.Equal(1, clear.Level.RawValue);
+	}
+
+	[Fact]
+	public void AStageThatIsNotInTheMapTableOrARevivePaidWithNoGemsIsRefused()
+	{
+		Assert.False(Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(999), new bool[4])).IsSuccess);
+		Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+		BattleReviveConfirmPacket revive = Request<BattleReviveConfirmPacket>(m_game, new BattleReviveRequestPacket());
+		Assert.False(revive.IsSuccess);
+		Assert.Equal(0, revive.RemainGem.RawValue);
+	}
+
+	[Fact]
+	public void ASweepTakesATicketOfAThreeStarStageAndGivesItsRewardsAndWithoutTicketsOrGemsIsRefused()
+	{
+		// Not cleared with three stars yet; a new account's sweep tickets are full.
+		ExtinctStageConfirmPacket refused = Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 0));
+		Assert.False(refused.IsSuccess);
+		Assert.Equal(3, refused.ExtinctTicketCount);
+		Assert.Equal(3, refused.ExtinctMaxTicketCount);
+
+		Play(1010, true, 30);
+		ExtinctStageConfirmPacket swept = null;
+		for (int i = 0; i < 3; i++)
+		{
+			swept = Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 0));
+			Assert.True(swept.IsSuccess);
+		}
+		Assert.Equal(0, swept.ExtinctTicketCount);
+		Assert.Equal(100, swept.WinExp.RawValue);
+		Assert.Equal(65 + 3 * 50, swept.Gold.RawValue);
+		Assert.Equal(10 - 4, swept.NormalTicketCount);
+
+		// No sweep ticket left: a ticket sweep, and a sweep paid in gems with no gems, fail.
+		Assert.False(Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 0)).IsSuccess);
+		Assert.False(Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 1)).IsSuccess);
+	}
+}
