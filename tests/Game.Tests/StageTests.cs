@@ -76,21 +76,23 @@ public class StageTests : IDisposable
 	{
 		BattleStartConfirmPacket start = Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
 		Assert.True(start.IsSuccess);
-		Assert.Equal(9, start.TicketCount);
+		Assert.Equal(29, start.TicketCount); // of the 30 a new account has
 
 		// Stage 1-1 gives 100 exp and 50 gold of its own, with the 30 exp and 15 gold won in it.
 		BattleEndConfirmPacket end = Request<BattleEndConfirmPacket>(m_game, new BattleEndRequestPacket(true, new Exp(30), new Gold(15), new BattleEndRequestPacket.CatchMonster[0], false, 120, new BattleResult()));
 		Assert.True(end.IsSuccess && end.IsStageCleared);
 		Assert.Equal(new MapID(1010), end.MapID);
 		Assert.Equal(130, end.WinExp.RawValue);
-		Assert.Equal(130, end.Exp.RawValue);
-		Assert.Equal(65, end.Gold.RawValue);
+		// Level 1 needs 100 exp: level 2 with 30.
+		Assert.Equal(2, end.Level.RawValue);
+		Assert.Equal(30, end.Exp.RawValue);
+		Assert.Equal(10000 + 65, end.Gold.RawValue);
 		Assert.Equal(1, end.MapClearLevel.RawValue); // within the normal record time only
 
 		// A lost stage gives nothing and keeps the better clear.
 		BattleEndConfirmPacket lost = Play(1010, false, 10);
 		Assert.False(lost.IsStageCleared);
-		Assert.Equal(65, lost.Gold.RawValue);
+		Assert.Equal(10000 + 65, lost.Gold.RawValue);
 		SelectCreatureConfirmPacket select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
 		MapClearInfo clear = Assert.Single(select.MapClearInfos);
 		Assert.Equal(new MapID(1010), clear.MapID);
@@ -98,17 +100,19 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
-	public void AStageThatIsNotInTheMapTableOrARevivePaidWithNoGemsIsRefused()
+	public void ARevivePaysItsGemsInAStageOnlyAndAMapNotInTheTableIsRefused()
 	{
 		Assert.False(Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(999), new bool[4])).IsSuccess);
 		Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
 		BattleReviveConfirmPacket revive = Request<BattleReviveConfirmPacket>(m_game, new BattleReviveRequestPacket());
-		Assert.False(revive.IsSuccess);
-		Assert.Equal(0, revive.RemainGem.RawValue);
+		Assert.True(revive.IsSuccess);
+		Assert.Equal(100 - 10, revive.RemainGem.RawValue); // FormulaTable Revive_Using_Gem
+		Request<BattleEndConfirmPacket>(m_game, new BattleEndRequestPacket(false, Exp.Zero, Gold.Zero, new BattleEndRequestPacket.CatchMonster[0], false, 10, new BattleResult()));
+		Assert.False(Request<BattleReviveConfirmPacket>(m_game, new BattleReviveRequestPacket()).IsSuccess);
 	}
 
 	[Fact]
-	public void ASweepTakesATicketOfAThreeStarStageAndGivesItsRewardsAndWithoutTicketsOrGemsIsRefused()
+	public void ASweepTakesATicketOfAThreeStarStageAndGivesItsRewardsThenGems()
 	{
 		// Not cleared with three stars yet; a new account's sweep tickets are full.
 		ExtinctStageConfirmPacket refused = Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 0));
@@ -125,11 +129,14 @@ public class StageTests : IDisposable
 		}
 		Assert.Equal(0, swept.ExtinctTicketCount);
 		Assert.Equal(100, swept.WinExp.RawValue);
-		Assert.Equal(65 + 3 * 50, swept.Gold.RawValue);
-		Assert.Equal(10 - 4, swept.NormalTicketCount);
+		Assert.Equal(10000 + 65 + 3 * 50, swept.Gold.RawValue);
+		Assert.Equal(30 - 4, swept.NormalTicketCount);
 
-		// No sweep ticket left: a ticket sweep, and a sweep paid in gems with no gems, fail.
+		// No sweep ticket left: a ticket sweep fails; one paid in gems takes the accumulated table's first price.
 		Assert.False(Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 0)).IsSuccess);
-		Assert.False(Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 1)).IsSuccess);
+		swept = Request<ExtinctStageConfirmPacket>(m_game, new ExtinctStageRequestPacket(new MapID(1010), 1));
+		Assert.True(swept.IsSuccess);
+		Assert.Equal(100 - 10, swept.Gem.RawValue);
+		Assert.Equal(1, swept.AccumulatedGemUseCount);
 	}
 }
