@@ -191,7 +191,8 @@ namespace GameServerStandIn
 				|| AnswerGrowth(account, request, out reply)
 				|| AnswerShop(account, request, out reply)
 				|| AnswerTogether(account, request, out reply)
-				|| AnswerChallenge(account, request, out reply))
+				|| AnswerChallenge(account, request, out reply)
+				|| AnswerItems(account, request, out reply))
 			{
 				return reply;
 			}

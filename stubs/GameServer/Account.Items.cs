@@ -1,0 +1,26 @@
+// Stands in for the game's servers: what the account keeps for the items part: each character's active equipment slot group and the shared storage.
+using System.Collections.Generic;
+using ServerLibrary.Packets;
+
+namespace GameServerStandIn
+{
+	public partial class Account
+	{
+		// By class: the equipment slot group the character last switched to (A until it switches).
+		public readonly Dictionary<int, EquipmentSlotGroup> ActiveSlotGroups = new Dictionary<int, EquipmentSlotGroup>();
+
+		// The shared storage, one for all characters of the account.
+		public readonly List<InventoryItem> StorageItems = new List<InventoryItem>();
+		public readonly List<StackInventoryItem> StorageStackItems = new List<StackInventoryItem>();
+
+		public EquipmentSlotGroup ActiveSlotGroup
+		{
+			get
+			{
+				EquipmentSlotGroup group;
+				return ActiveSlotGroups.TryGetValue(SelectedClassID, out group) ? group : EquipmentSlotGroup.EQUIPMENT_SLOT_A;
+			}
+			set { ActiveSlotGroups[SelectedClassID] = value; }
+		}
+	}
+}

@@ -1,0 +1,349 @@
+// Stands in for the game's servers: the items part: equipment, selling, locks, inventory expansion, potions and buff items, slot groups and the shared storage.
+using System.Collections.Generic;
+using Assets.Script.Common;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.Item;
+using ServerLibrary.Packets.SharedStorage;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		// The result enums of these confirms name only their success (0); the client takes any
+		// other value as a failure and shows ErrorTable's text of that index. The stand-in
+		// refuses with 1.
+		private const int Refused = 1;
+
+		/// <summary>
+		/// The inventory of the selected character and the account's shared storage: each request
+		/// changes the account as it asks, or is refused when the account does not hold what it
+		/// names.
+		/// </summary>
+		private bool AnswerItems(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			CreatureInventory inventory = account.SelectedInventory;
+			if (inventory == null)
+			{
+				return false;
+			}
+			switch (request.ID)
+			{
+				case PacketID.ItemEquipRequest:
+					reply = new ItemEquipConfirmPacket(Equip(account, inventory, (ItemEquipRequestPacket)request));
+					return true;
+				case PacketID.ItemUnEquipRequest:
+				{
+					ItemUnEquipRequestPacket unEquip = (ItemUnEquipRequestPacket)request;
+					reply = new ItemUnEquipConfirmPacket(UnEquip(account, inventory.FindItem(unEquip.ItemID), unEquip.IsAll));
+					return true;
+				}
+				case PacketID.ItemUnEquipManyRequest:
+				{
+					ItemID[] ids = ((ItemUnEquipManyRequestPacket)request).ItemIDs ?? new ItemID[0];
+					bool success = System.Array.TrueForAll(ids, id => inventory.FindItem(id) != null && inventory.FindItem(id).IsEquip);
+					if (success)
+					{
+						foreach (ItemID id in ids)
+						{
+							UnEquip(account, inventory.FindItem(id), false);
+						}
+					}
+					reply = new ItemUnEquipManyConfirmPacket { Success = success };
+					return true;
+				}
+				case PacketID.StackItemEquipRequest:
+					reply = EquipStackItem(inventory, (StackItemEquipRequestPacket)request);
+					return true;
+				case PacketID.ItemSellRequest:
+					reply = SellItems(account, inventory, ((ItemSellRequestPacket)request).ItemID);
+					return true;
+				case PacketID.StackItemSellRequest:
+					reply = SellStackItems(account, inventory, (StackItemSellRequestPacket)request);
+					return true;
+				case PacketID.ItemLockRequest:
+				{
+					ItemLockRequestPacket lockRequest = (ItemLockRequestPacket)request;
+					InventoryItem item = inventory.FindItem(lockRequest.ItemID);
+					if (item != null)
+					{
+						item.ItemLock = lockRequest.ItemLock;
+					}
+					reply = new ItemLockConfirmPacket { Result = item != null ? ItemLockConfirmPacket.ResultType.SUCCESS : (ItemLockConfirmPacket.ResultType)Refused };
+					return true;
+				}
+				case PacketID.InventoryExpansionRequest:
+					reply = ExpandInventory(account, inventory, ((InventoryExpansionRequestPacket)request).ExpansionType);
+					return true;
+				case PacketID.UseBuffItemRequest:
+				{
+					StackInventoryItem used = TakeStackItem(inventory, ((UseBuffItemRequestPacket)request).StackItemTableID, 1);
+					reply = new UseBuffItemConfirmPacket
+					{
+						Result = used != null ? UseBuffItemConfirmPacket.ResultType.SUCCESS : (UseBuffItemConfirmPacket.ResultType)Refused,
+						StackInventoryItem = used,
+						TimeOptionInfos = new TimeOptionInfo[0],
+					};
+					return true;
+				}
+				case PacketID.EquipmentSlotGroupChangeRequest:
+				{
+					EquipmentSlotGroup target = ((EquipmentSlotGroupChangeRequestPacket)request).TargetGroup;
+					bool valid = target == EquipmentSlotGroup.EQUIPMENT_SLOT_A || target == EquipmentSlotGroup.EQUIPMENT_SLOT_B;
+					if (valid)
+					{
+						account.ActiveSlotGroup = target;
+					}
+					reply = new EquipmentSlotGroupChangeConfirmPacket { Result = valid ? EquipmentSlotGroupChangeConfirmPacket.ResultType.SUCCESS : (EquipmentSlotGroupChangeConfirmPacket.ResultType)Refused };
+					return true;
+				}
+				case PacketID.SharedStorageInfoRequest:
+					reply = new SharedStorageInfoConfirmPacket { Success = true, InventoryItems = account.StorageItems.ToArray(), StackInventoryItems = account.StorageStackItems.ToArray() };
+					return true;
+				case PacketID.SharedStorageItemRequest:
+					reply = MoveStorageItem(account, inventory, (SharedStorageItemRequestPacket)request);
+					return true;
+				case PacketID.SharedStorageStackItemRequest:
+					reply = MoveStorageStackItem(account, inventory, (SharedStorageStackItemRequestPacket)request);
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Puts the item in the slot of the active group; the item that held that slot in the
+		/// group leaves it (one kept in every group goes on in the other), as the client's
+		/// SwapEquipFlag does.
+		/// </summary>
+		private bool Equip(Account account, CreatureInventory inventory, ItemEquipRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.ItemID);
+			if (item == null || request.EquipIndex == EquipIndex.None)
+			{
+				return false;
+			}
+			EquipmentSlotGroup group = account.ActiveSlotGroup;
+			foreach (InventoryItem other in inventory.Items)
+			{
+				if (other != item && other.EquipIndex == request.EquipIndex && (other.EquipmentSlotGroup == group || other.EquipmentSlotGroup == EquipmentSlotGroup.EQUIPMENT_SLOT_ALL))
+				{
+					UnEquip(account, other, false);
+				}
+			}
+			item.EquipIndex = request.EquipIndex;
+			item.Equip = true;
+			item.EquipmentSlotGroup = group;
+			return true;
+		}
+
+		/// <summary>
+		/// Takes the item out of its slot; one kept in every group stays in the other group's
+		/// slot unless all are asked for, as the client's RemoveEquip does.
+		/// </summary>
+		private static bool UnEquip(Account account, InventoryItem item, bool isAll)
+		{
+			if (item == null || item.IsEquip == false)
+			{
+				return false;
+			}
+			if (item.EquipmentSlotGroup == EquipmentSlotGroup.EQUIPMENT_SLOT_ALL && isAll == false)
+			{
+				item.EquipmentSlotGroup = account.ActiveSlotGroup == EquipmentSlotGroup.EQUIPMENT_SLOT_A ? EquipmentSlotGroup.EQUIPMENT_SLOT_B : EquipmentSlotGroup.EQUIPMENT_SLOT_A;
+				return true;
+			}
+			item.EquipIndex = EquipIndex.None;
+			item.Equip = false;
+			item.EquipmentSlotGroup = EquipmentSlotGroup.INVALID_EQUIPMENT_SLOT_GROUP;
+			return true;
+		}
+
+		/// <summary>
+		/// The HP slot or the special slot takes a stack item the character holds; Invalid empties it.
+		/// </summary>
+		private static StackItemEquipConfirmPacket EquipStackItem(CreatureInventory inventory, StackItemEquipRequestPacket request)
+		{
+			bool valid = request.StackItemTableID == StackItemTableID.Invalid || inventory.FindStackItem(request.StackItemTableID) != null;
+			if (valid && request.TargetSlotIndex == StackItemEquipSlotIndex.STACK_ITEM_EQUIP_SLOT_INDEX_HP)
+			{
+				inventory.EquipStackItem = request.StackItemTableID;
+			}
+			else if (valid)
+			{
+				inventory.EquipStackItem2 = request.StackItemTableID;
+			}
+			return new StackItemEquipConfirmPacket { Result = valid ? StackItemEquipConfirmPacket.ResultType.SUCCESS : (StackItemEquipConfirmPacket.ResultType)Refused };
+		}
+
+		/// <summary>
+		/// The items leave the bag for their ItemTable price; none is sold when one is missing,
+		/// equipped or locked.
+		/// </summary>
+		private static ItemSellConfirmPacket SellItems(Account account, CreatureInventory inventory, ItemID[] ids)
+		{
+			List<InventoryItem> sold = new List<InventoryItem>();
+			long price = 0;
+			foreach (ItemID id in ids ?? new ItemID[0])
+			{
+				InventoryItem item = inventory.FindItem(id);
+				if (item == null || item.IsEquip || item.ItemLock || sold.Contains(item))
+				{
+					return new ItemSellConfirmPacket { Result = (ItemSellConfirmPacket.ResultType)Refused, _ClientUpdater = new ClientUpdaterNotifyPacket() };
+				}
+				sold.Add(item);
+				price += RowInt("ItemTable", "Id", item.ItemTableID.RawValue, "Price");
+			}
+			inventory.Items.RemoveAll(sold.Contains);
+			return new ItemSellConfirmPacket { Result = ItemSellConfirmPacket.ResultType.Success, _ClientUpdater = GoldUpdate(account, price) };
+		}
+
+		/// <summary>
+		/// A single sale takes the count of one stack; a sale by grade takes each named stack
+		/// whole. Each is paid at its StackItemTable price.
+		/// </summary>
+		private static StackItemSellConfirmPacket SellStackItems(Account account, CreatureInventory inventory, StackItemSellRequestPacket request)
+		{
+			StackItemTableID[] ids = request.StackItemTableIDs ?? new StackItemTableID[0];
+			long price = 0;
+			int left = 0;
+			bool valid = ids.Length > 0 && System.Array.TrueForAll(ids, id => inventory.FindStackItem(id) != null && inventory.EquipStackItem != id && inventory.EquipStackItem2 != id);
+			if (valid && request.StackItemSellType == StackItemSellType.SINGLE)
+			{
+				StackInventoryItem stack = inventory.FindStackItem(ids[0]);
+				valid = ids.Length == 1 && request.StackCount > 0 && request.StackCount <= stack.Count;
+			}
+			if (valid == false)
+			{
+				return new StackItemSellConfirmPacket { Result = (StackItemSellConfirmPacket.ResultType)Refused, _ClientUpdater = new ClientUpdaterNotifyPacket() };
+			}
+			foreach (StackItemTableID id in ids)
+			{
+				int count = request.StackItemSellType == StackItemSellType.SINGLE ? request.StackCount : inventory.FindStackItem(id).Count;
+				price += (long)count * RowInt("StackItemTable", "Id", id.RawValue, "Price");
+				left = TakeStackItem(inventory, id, count).Count;
+			}
+			return new StackItemSellConfirmPacket { Result = StackItemSellConfirmPacket.ResultType.SUCCESS, StackCount = left, _ClientUpdater = GoldUpdate(account, price) };
+		}
+
+		/// <summary>
+		/// One more row of the bag (or of the pet bag) for the gems the client's own check asks:
+		/// the unit cost of FormulaTable times the expansion it will be; refused past the maximum
+		/// or without the gems.
+		/// </summary>
+		private static InventoryExpansionConfirmPacket ExpandInventory(Account account, CreatureInventory inventory, ExpansionType type)
+		{
+			bool pet = type == ExpansionType.EXPANSION_TYPE_PET;
+			int count = pet ? inventory.PetExpansionCount : inventory.ExpansionCount;
+			int max = DataTables.Formula(pet ? "Max_Pet_Inventory_Expansion_Count" : "Max_Inventory_Expansion_Count");
+			long cost = (long)DataTables.Formula(pet ? "Default_Pet_Inven_Expansion_Using_Gem" : "Default_Inven_Expansion_Using_Gem") * (count + 1);
+			if (count >= max || account.Gem.m_value < cost)
+			{
+				return new InventoryExpansionConfirmPacket { Result = (InventoryExpansionConfirmPacket.ResultType)Refused, ExpansionCount = (byte)count, Gem = account.Gem };
+			}
+			account.Gem = new Gem(account.Gem.m_value - cost);
+			if (pet)
+			{
+				inventory.PetExpansionCount++;
+			}
+			else
+			{
+				inventory.ExpansionCount++;
+			}
+			return new InventoryExpansionConfirmPacket { Result = InventoryExpansionConfirmPacket.ResultType.Success, ExpansionCount = (byte)(count + 1), Gem = account.Gem };
+		}
+
+		/// <summary>
+		/// PLAYER_BAG puts a bag item that is not equipped into the storage; POP takes a storage
+		/// item back into the bag.
+		/// </summary>
+		private static SharedStorageItemConfirmPacket MoveStorageItem(Account account, CreatureInventory inventory, SharedStorageItemRequestPacket request)
+		{
+			bool toStorage = request.SharedStorageType == SharedStorageType.PLAYER_BAG;
+			List<InventoryItem> from = toStorage ? inventory.Items : account.StorageItems;
+			InventoryItem item = from.Find(i => i.ID == request.ItemID);
+			SharedStorageItemConfirmPacket reply = new SharedStorageItemConfirmPacket { SharedStorageType = request.SharedStorageType, ItemID = request.ItemID };
+			if (item == null || (toStorage && item.IsEquip) || request.SharedStorageType == SharedStorageType.PUT)
+			{
+				reply.Result = (SharedStorageItemConfirmPacket.ResultType)Refused;
+				return reply;
+			}
+			from.Remove(item);
+			(toStorage ? account.StorageItems : inventory.Items).Add(item);
+			reply.Result = SharedStorageItemConfirmPacket.ResultType.SUCCESS;
+			reply.InventoryItem = item;
+			return reply;
+		}
+
+		/// <summary>
+		/// Moves the count of a stack between the bag (PLAYER_BAG puts it in storage) and the
+		/// storage (POP takes it back); the reply tells both counts after.
+		/// </summary>
+		private static SharedStorageStackItemConfirmPacket MoveStorageStackItem(Account account, CreatureInventory inventory, SharedStorageStackItemRequestPacket request)
+		{
+			bool toStorage = request.SharedStorageType == SharedStorageType.PLAYER_BAG;
+			List<StackInventoryItem> from = toStorage ? inventory.StackItems : account.StorageStackItems;
+			List<StackInventoryItem> to = toStorage ? account.StorageStackItems : inventory.StackItems;
+			StackInventoryItem stack = from.Find(s => s.StackItemTableID == request.StackItemTableID);
+			SharedStorageStackItemConfirmPacket reply = new SharedStorageStackItemConfirmPacket { SharedStorageType = request.SharedStorageType, StackItemTableID = request.StackItemTableID };
+			bool equipped = toStorage && (inventory.EquipStackItem == request.StackItemTableID || inventory.EquipStackItem2 == request.StackItemTableID);
+			if (stack == null || equipped || request.StackCount <= 0 || request.StackCount > stack.Count || request.SharedStorageType == SharedStorageType.PUT)
+			{
+				reply.Result = (SharedStorageStackItemConfirmPacket.ResultType)Refused;
+				return reply;
+			}
+			StackInventoryItem moved = to.Find(s => s.StackItemTableID == request.StackItemTableID);
+			if (moved == null)
+			{
+				moved = new StackInventoryItem(request.StackItemTableID, 0, stack.RemainSec);
+				to.Add(moved);
+			}
+			moved.Count += request.StackCount;
+			stack.Count -= request.StackCount;
+			from.RemoveAll(s => s.Count == 0);
+			reply.Result = SharedStorageStackItemConfirmPacket.ResultType.SUCCESS;
+			reply.StackCount = (toStorage ? stack : moved).Count;
+			reply.StorageStackCount = (toStorage ? moved : stack).Count;
+			return reply;
+		}
+
+		/// <summary>
+		/// Takes count of the stack; a stack that runs out leaves the bag and the slot it was
+		/// equipped in. Null when the character holds fewer.
+		/// </summary>
+		private static StackInventoryItem TakeStackItem(CreatureInventory inventory, StackItemTableID id, int count)
+		{
+			StackInventoryItem stack = inventory.FindStackItem(id);
+			if (stack == null || count <= 0 || stack.Count < count)
+			{
+				return null;
+			}
+			stack.Count -= count;
+			if (stack.Count == 0)
+			{
+				inventory.StackItems.Remove(stack);
+				if (inventory.EquipStackItem == id) inventory.EquipStackItem = StackItemTableID.Invalid;
+				if (inventory.EquipStackItem2 == id) inventory.EquipStackItem2 = StackItemTableID.Invalid;
+			}
+			return stack;
+		}
+
+		/// <summary>
+		/// Adds the gold to the account and tells the client the change and the total.
+		/// </summary>
+		private static ClientUpdaterNotifyPacket GoldUpdate(Account account, long gold)
+		{
+			account.Gold = new Gold(account.Gold.m_value + gold);
+			return new ClientUpdaterNotifyPacket { _Golds = new[] { new ClientUpdaterGold { _UpdateGold = new Gold(gold), _TotalGold = account.Gold } } };
+		}
+
+		/// <summary>
+		/// An integer cell of the table's row whose key column holds the id; 0 without one.
+		/// </summary>
+		private static int RowInt(string table, string keyColumn, int id, string column)
+		{
+			Dictionary<string, string> row = DataTables.Find(table, keyColumn, id.ToString());
+			int value;
+			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : 0;
+		}
+	}
+}
