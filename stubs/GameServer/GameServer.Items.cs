@@ -82,7 +82,7 @@ namespace GameServerStandIn
 					reply = new UseBuffItemConfirmPacket
 					{
 						Result = used != null ? UseBuffItemConfirmPacket.ResultType.SUCCESS : (UseBuffItemConfirmPacket.ResultType)Refused,
-						StackInventoryItem = used,
+						StackInventoryItem = used ?? new StackInventoryItem(),
 						TimeOptionInfos = new TimeOptionInfo[0],
 					};
 					return true;
@@ -98,6 +98,18 @@ namespace GameServerStandIn
 					reply = new EquipmentSlotGroupChangeConfirmPacket { Result = valid ? EquipmentSlotGroupChangeConfirmPacket.ResultType.SUCCESS : (EquipmentSlotGroupChangeConfirmPacket.ResultType)Refused };
 					return true;
 				}
+				case PacketID.DisassembleRequest:
+					reply = Disassemble(inventory, ((DisassembleRequestPacket)request).ItemID);
+					return true;
+				case PacketID.SocketItemAppendRequest:
+					reply = AppendSocket(inventory, (SocketItemAppendRequestPacket)request);
+					return true;
+				case PacketID.SocketItemRemoveRequest:
+					reply = RemoveSockets(account, inventory, (SocketItemRemoveRequestPacket)request);
+					return true;
+				case PacketID.ItemLevelupRequest:
+					reply = LevelUp(account, inventory, (ItemLevelupRequestPacket)request);
+					return true;
 				case PacketID.SharedStorageInfoRequest:
 					reply = new SharedStorageInfoConfirmPacket { Success = true, InventoryItems = account.StorageItems.ToArray(), StackInventoryItems = account.StorageStackItems.ToArray() };
 					return true;
@@ -253,6 +265,183 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// The items leave the bag and give the stack items DisassembleTable lists for their
+		/// DisassembleID and level; none goes when one is missing, equipped or locked.
+		/// </summary>
+		private static DisassembleConfirmPacket Disassemble(CreatureInventory inventory, ItemID[] ids)
+		{
+			List<InventoryItem> items = new List<InventoryItem>();
+			foreach (ItemID id in ids ?? new ItemID[0])
+			{
+				InventoryItem item = inventory.FindItem(id);
+				if (item == null || item.IsEquip || item.ItemLock || items.Contains(item))
+				{
+					return new DisassembleConfirmPacket { Result = (DisassembleConfirmPacket.ResultType)Refused };
+				}
+				items.Add(item);
+			}
+			List<StackInventoryItem> given = new List<StackInventoryItem>();
+			foreach (InventoryItem item in items)
+			{
+				string disassembleID = RowInt("ItemTable", "Id", item.ItemTableID.RawValue, "DisassembleID").ToString();
+				Dictionary<string, string> row = DataTables.Rows("DisassembleTable").Find(r => r["DisassembleID"] == disassembleID && r["Item_Level"] == item.Level.ToString());
+				for (int slot = 1; row != null && row.ContainsKey("Result_TableID_" + slot); ++slot)
+				{
+					int tableID, count;
+					if (int.TryParse(row["Result_TableID_" + slot], out tableID) && tableID != -1 && int.TryParse(row["Result_Count_" + slot], out count) && count > 0)
+					{
+						given.Add(new StackInventoryItem(new StackItemTableID(tableID), count, 0));
+					}
+				}
+			}
+			inventory.Items.RemoveAll(items.Contains);
+			List<StackInventoryItem> totals = new List<StackInventoryItem>();
+			foreach (StackInventoryItem gift in given)
+			{
+				StackInventoryItem total = GiveStackItem(inventory, gift.StackItemTableID, gift.Count);
+				if (totals.Contains(total) == false)
+				{
+					totals.Add(total);
+				}
+			}
+			return new DisassembleConfirmPacket { Result = DisassembleConfirmPacket.ResultType.Success, TotalStackItems = totals.ToArray(), OffsetStackItems = given.ToArray() };
+		}
+
+		/// <summary>
+		/// A rune the character holds goes into an empty socket of the item; the item has as many
+		/// sockets as ItemGradeTable's SocketCount of its grade.
+		/// </summary>
+		private static SocketItemAppendConfirmPacket AppendSocket(CreatureInventory inventory, SocketItemAppendRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.ItemID);
+			StackInventoryItem rune = inventory.FindStackItem(request.StackItemTableID);
+			int sockets = item == null ? 0 : SocketCount(item);
+			if (item == null || rune == null || request.AppendPos >= sockets || (request.AppendPos < item.SocketInfos.Length && item.SocketInfos[request.AppendPos] != StackItemTableID.Invalid))
+			{
+				return new SocketItemAppendConfirmPacket { Result = (SocketItemAppendConfirmPacket.ResultType)Refused, InventoryItem = new InventoryItem(), StackInventoryItem = new StackInventoryItem() };
+			}
+			if (item.SocketInfos.Length < sockets)
+			{
+				int had = item.SocketInfos.Length;
+				System.Array.Resize(ref item.SocketInfos, sockets);
+				for (int i = had; i < sockets; ++i)
+				{
+					item.SocketInfos[i] = StackItemTableID.Invalid;
+				}
+			}
+			item.SocketInfos[request.AppendPos] = request.StackItemTableID;
+			StackInventoryItem left = TakeStackItem(inventory, request.StackItemTableID, 1);
+			return new SocketItemAppendConfirmPacket { Result = SocketItemAppendConfirmPacket.ResultType.SUCCESS, InventoryItem = item, StackInventoryItem = left };
+		}
+
+		/// <summary>
+		/// The runes of the sockets go back to the bag for the RemoveGold of each (StackItemTable);
+		/// refused without the gold or for an empty socket.
+		/// </summary>
+		private static SocketItemRemoveConfirmPacket RemoveSockets(Account account, CreatureInventory inventory, SocketItemRemoveRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.ItemID);
+			byte[] positions = request.RemovePoss ?? new byte[0];
+			long cost = 0;
+			bool valid = item != null && positions.Length > 0;
+			foreach (byte pos in positions)
+			{
+				valid = valid && pos < item.SocketInfos.Length && item.SocketInfos[pos] != StackItemTableID.Invalid;
+				cost += valid ? RowInt("StackItemTable", "Id", item.SocketInfos[pos].RawValue, "RemoveGold") : 0;
+			}
+			if (valid == false || account.Gold.m_value < cost)
+			{
+				return new SocketItemRemoveConfirmPacket { Result = (SocketItemRemoveConfirmPacket.ResultType)Refused, InventoryItem = new InventoryItem(), Gold = account.Gold };
+			}
+			List<StackInventoryItem> runes = new List<StackInventoryItem>();
+			foreach (byte pos in positions)
+			{
+				runes.Add(GiveStackItem(inventory, item.SocketInfos[pos], 1));
+				item.SocketInfos[pos] = StackItemTableID.Invalid;
+			}
+			account.Gold = new Gold(account.Gold.m_value - cost);
+			return new SocketItemRemoveConfirmPacket { Result = SocketItemRemoveConfirmPacket.ResultType.SUCCESS, InventoryItem = item, StackInventoryItems = runes.ToArray(), Gold = account.Gold };
+		}
+
+		/// <summary>
+		/// One level more for the gold and the stones of the item's ItemLevelTable row (its region,
+		/// level and grade): level-up stones as many as Need_Material_1_Count, the second material
+		/// Need_Material_2_Count, a prevent stone one. It succeeds at the row's rate (W_ for
+		/// weapons, in hundredths of a percent) plus the item's bonus; the materials and gold are
+		/// spent either way. Refused for an item that cannot level up, one past its rows, or
+		/// without the materials or gold.
+		/// </summary>
+		private ItemLevelupConfirmPacket LevelUp(Account account, CreatureInventory inventory, ItemLevelupRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.TargetItemID);
+			Dictionary<string, string> info = item == null ? null : DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString());
+			Dictionary<string, string> level = info == null ? null : DataTables.Rows("ItemLevelTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Item_Level"] == item.Level.ToString() && r["NeedM2_Type_Grade"] == info["Grade"]);
+			ItemLevelupConfirmPacket reply = new ItemLevelupConfirmPacket { Result = (ItemLevelupConfirmPacket.ResultType)Refused, TargetItemID = request.TargetItemID, CurrentGold = account.Gold, MaterialStackItems = new MaterialStackItem[0] };
+			if (level == null || info["Levelup"] != "1")
+			{
+				return reply;
+			}
+			Dictionary<StackItemTableID, int> materials = new Dictionary<StackItemTableID, int>();
+			materials[request.MaterialID_0] = int.Parse(level["Need_Material_1_Count"]);
+			if (request.MaterialID_1 != StackItemTableID.Invalid)
+			{
+				materials[request.MaterialID_1] = int.Parse(level["Need_Material_2_Count"]);
+			}
+			if (request.PreventStackID != StackItemTableID.Invalid)
+			{
+				materials[request.PreventStackID] = 1;
+			}
+			long gold = long.Parse(level["Need_Levelup_Gold"]);
+			foreach (KeyValuePair<StackItemTableID, int> material in materials)
+			{
+				StackInventoryItem held = inventory.FindStackItem(material.Key);
+				if (held == null || held.Count < material.Value)
+				{
+					return reply;
+				}
+			}
+			if (account.Gold.m_value < gold)
+			{
+				return reply;
+			}
+			List<MaterialStackItem> left = new List<MaterialStackItem>();
+			foreach (KeyValuePair<StackItemTableID, int> material in materials)
+			{
+				StackInventoryItem stack = inventory.FindStackItem(material.Key);
+				TakeStackItem(inventory, material.Key, material.Value);
+				left.Add(new MaterialStackItem { TargetItemTableID = material.Key, Count = stack.Count });
+			}
+			account.Gold = new Gold(account.Gold.m_value - gold);
+			int rate = int.Parse(level[info["ItemType"] == "Weapon" ? "W_Success_Rate" : "Success_Rate"]) + item.AddLevelupRate;
+			bool success;
+			lock (m_random)
+			{
+				success = m_random.Next(10000) < rate;
+			}
+			if (success)
+			{
+				item.Level++;
+				item.AddLevelupRate = 0;
+			}
+			reply.Result = ItemLevelupConfirmPacket.ResultType.SUCCESS;
+			reply.LevelupResult = success ? ItemLevelupConfirmPacket.ItemLevelupResult.SUCCESS : ItemLevelupConfirmPacket.ItemLevelupResult.FAIL;
+			reply.ItemLevel = new ItemLevel((sbyte)item.Level);
+			reply.AddLevelupRate = item.AddLevelupRate;
+			reply.TradePossibleCount = item.TradePossibleCount;
+			reply.CurrentGold = account.Gold;
+			reply.MaterialStackItems = left.ToArray();
+			return reply;
+		}
+
+		private static int SocketCount(InventoryItem item)
+		{
+			string grade = DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString())?["Grade"];
+			Dictionary<string, string> row = DataTables.Rows("ItemGradeTable").Find(r => r["Grade"] == grade);
+			int count;
+			return row != null && row.ContainsKey("SocketCount") && int.TryParse(row["SocketCount"], out count) ? count : 0;
+		}
+
+		/// <summary>
 		/// PLAYER_BAG puts a bag item that is not equipped into the storage; POP takes a storage
 		/// item back into the bag.
 		/// </summary>
@@ -261,7 +450,7 @@ namespace GameServerStandIn
 			bool toStorage = request.SharedStorageType == SharedStorageType.PLAYER_BAG;
 			List<InventoryItem> from = toStorage ? inventory.Items : account.StorageItems;
 			InventoryItem item = from.Find(i => i.ID == request.ItemID);
-			SharedStorageItemConfirmPacket reply = new SharedStorageItemConfirmPacket { SharedStorageType = request.SharedStorageType, ItemID = request.ItemID };
+			SharedStorageItemConfirmPacket reply = new SharedStorageItemConfirmPacket { SharedStorageType = request.SharedStorageType, ItemID = request.ItemID, InventoryItem = new InventoryItem() };
 			if (item == null || (toStorage && item.IsEquip) || request.SharedStorageType == SharedStorageType.PUT)
 			{
 				reply.Result = (SharedStorageItemConfirmPacket.ResultType)Refused;
@@ -324,6 +513,22 @@ namespace GameServerStandIn
 				if (inventory.EquipStackItem == id) inventory.EquipStackItem = StackItemTableID.Invalid;
 				if (inventory.EquipStackItem2 == id) inventory.EquipStackItem2 = StackItemTableID.Invalid;
 			}
+			return stack;
+		}
+
+		/// <summary>
+		/// Adds count to the character's stack of the id (a new stack when it has none) and
+		/// returns the stack.
+		/// </summary>
+		private static StackInventoryItem GiveStackItem(CreatureInventory inventory, StackItemTableID id, int count)
+		{
+			StackInventoryItem stack = inventory.FindStackItem(id);
+			if (stack == null)
+			{
+				stack = new StackInventoryItem(id, 0, 0);
+				inventory.StackItems.Add(stack);
+			}
+			stack.Count += count;
 			return stack;
 		}
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -16,8 +18,7 @@ using Xunit;
 /// <summary>
 /// The item jobs as the client's own InventoryManager and StorageManager send them through
 /// ClientNetwork to the game-server stand-in: a new account logs in, creates and selects a
-/// character (its starting weapon, armour and potions), and the engine takes the select confirm
-/// as the program does (the inventory part of it). The client's item tables are data/'s.
+/// character (its starting weapon, armour and potions). The client's item tables are data/'s.
 /// </summary>
 [Collection("Engine")]
 public class ItemTests : IDisposable
@@ -38,16 +39,26 @@ public class ItemTests : IDisposable
 		m_game = Connect(login.GameServerPort);
 		AuthorizeConfirmPacket authorized = Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty });
 		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knight1" });
-		SelectCreatureConfirmPacket selected = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket { ClassID = new ClassID(0) });
 
 		Engine engine = new Engine(null);
 		Engine.Instance = engine;
 		engine.UIRoot = new GameObject("UI Root");
 		engine.Network = m_game;
 		m_inventory = engine.InventoryManager;
-		// As the connector and Engine.OnSelectCreatureReceived fill it.
 		m_inventory.CurrentGold = authorized.Gold;
 		m_inventory.CurrentGem = authorized.Gem;
+	}
+
+	/// <summary>
+	/// Selects the character, which holds the given stack items besides its starting ones (as
+	/// the shop or a stage would give them), and fills the inventory from the confirm as
+	/// Engine.OnSelectCreatureReceived does.
+	/// </summary>
+	void Select(params StackInventoryItem[] given)
+	{
+		List<Account> accounts = (List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_server);
+		accounts[0].GetInventory(0).StackItems.AddRange(given);
+		SelectCreatureConfirmPacket selected = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket { ClassID = new ClassID(0) });
 		m_inventory.AddOrAppendItem(selected.InventoryItems, false, true, false);
 		m_inventory.AddStackItem(selected.StackInventoryItems);
 		m_inventory.InventoryExpansionCount = selected.ExpansionCount;
@@ -103,6 +114,7 @@ public class ItemTests : IDisposable
 	[Fact]
 	public void ItemsAreSoldLockedAndTheBagExpandedForGemsUntilTheyRunShort()
 	{
+		Select();
 		InventoryItem weapon = BagItem(10001);
 		InventoryItem armour = BagItem(20001);
 		long gold = m_inventory.CurrentGold.m_value;
@@ -124,5 +136,20 @@ public class ItemTests : IDisposable
 		m_inventory.ReqExntentInventorySize(ExpansionType.EXPANSION_TYPE_ITEM);
 		WaitFor(() => m_inventory.InventoryExpansionCount == 1, true);
 		Assert.Equal(50, m_inventory.CurrentGem.m_value);
+	}
+
+	[Fact]
+	public void ARuneGoesIntoAnEmptySocketOfItsGradeOnly()
+	{
+		StackItemTableID rune = new StackItemTableID(31001);
+		Select(new StackInventoryItem(rune, 2, 0));
+		InventoryItem weapon = BagItem(10001);
+
+		// A D-grade item has one socket (ItemGradeTable).
+		m_inventory.ReqInstallSocket(1, weapon.ID, rune);
+		m_inventory.ReqInstallSocket(0, weapon.ID, rune);
+		WaitFor(() => BagItem(10001).SocketInfos.Length == 1, true);
+		Assert.Equal(rune, BagItem(10001).SocketInfos[0]);
+		Assert.Equal(1, m_inventory.GetStackInventoryItem(rune).Count);
 	}
 }
