@@ -110,6 +110,9 @@ namespace GameServerStandIn
 				case PacketID.ItemLevelupRequest:
 					reply = LevelUp(account, inventory, (ItemLevelupRequestPacket)request);
 					return true;
+				case PacketID.ItemProducedRequest:
+					reply = Produce(account, inventory, (ItemProducedRequestPacket)request);
+					return true;
 				case PacketID.SharedStorageInfoRequest:
 					reply = new SharedStorageInfoConfirmPacket { Success = true, InventoryItems = account.StorageItems.ToArray(), StackInventoryItems = account.StorageStackItems.ToArray() };
 					return true;
@@ -430,6 +433,78 @@ namespace GameServerStandIn
 			reply.TradePossibleCount = item.TradePossibleCount;
 			reply.CurrentGold = account.Gold;
 			reply.MaterialStackItems = left.ToArray();
+			return reply;
+		}
+
+		/// <summary>
+		/// Makes ProducedCount times the reward of the ItemProducedTable row (a stack item, or an
+		/// item each time) from its stack materials ("id x count" each time), the items named as
+		/// its item materials and its gold or gem cost each time; refused when one is short.
+		/// </summary>
+		private static ItemProducedConfirmPacket Produce(Account account, CreatureInventory inventory, ItemProducedRequestPacket request)
+		{
+			Dictionary<string, string> row = DataTables.Find("ItemProducedTable", "ItemProducedID", request.ItemProducedID.ToString());
+			ItemID[] itemIDs = request.ItemMaterialIDs ?? new ItemID[0];
+			int times = request.ProducedCount;
+			ItemProducedConfirmPacket reply = new ItemProducedConfirmPacket { Result = (ItemProducedConfirmPacket.ResultType)Refused, ItemMaterialIDs = itemIDs, SeedItemID = request.SeedItemID, Gold = account.Gold, Gem = account.Gem };
+			if (row == null || times <= 0 || itemIDs.Length != int.Parse(row["ItemMaterialCount"]))
+			{
+				return reply;
+			}
+			List<KeyValuePair<StackItemTableID, int>> stacks = new List<KeyValuePair<StackItemTableID, int>>();
+			for (int i = 0; i < int.Parse(row["StackMaterialCount"]); ++i)
+			{
+				string[] idCount = row["StackMaterial_" + i].Split('x');
+				stacks.Add(new KeyValuePair<StackItemTableID, int>(new StackItemTableID(int.Parse(idCount[0])), int.Parse(idCount[1]) * times));
+			}
+			long cost = long.Parse(row["PossessionCount"]) * times;
+			bool gem = row["NeedPossessionType"] == "Gem";
+			bool enough = stacks.TrueForAll(m => inventory.FindStackItem(m.Key) != null && inventory.FindStackItem(m.Key).Count >= m.Value)
+				&& System.Array.TrueForAll(itemIDs, id => inventory.FindItem(id) != null && inventory.FindItem(id).IsEquip == false && inventory.FindItem(id).ItemLock == false)
+				&& (gem ? account.Gem.m_value : account.Gold.m_value) >= cost;
+			if (enough == false)
+			{
+				return reply;
+			}
+			List<StackInventoryItem> materials = new List<StackInventoryItem>();
+			foreach (KeyValuePair<StackItemTableID, int> material in stacks)
+			{
+				StackInventoryItem stack = inventory.FindStackItem(material.Key);
+				TakeStackItem(inventory, material.Key, material.Value);
+				materials.Add(stack);
+			}
+			inventory.Items.RemoveAll(i => System.Array.IndexOf(itemIDs, i.ID) >= 0);
+			if (gem)
+			{
+				account.Gem = new Gem(account.Gem.m_value - cost);
+			}
+			else
+			{
+				account.Gold = new Gold(account.Gold.m_value - cost);
+			}
+			List<InventoryItem> items = new List<InventoryItem>();
+			List<StackInventoryItem> made = new List<StackInventoryItem>();
+			int rewardID = int.Parse(row["Reward_ID"]);
+			if (row["Reward_Type"] == "Item")
+			{
+				for (int i = 0; i < times; ++i)
+				{
+					InventoryItem item = Account.NewItem(new ItemTableID(rewardID));
+					item.EquipmentSlotGroup = EquipmentSlotGroup.INVALID_EQUIPMENT_SLOT_GROUP;
+					inventory.Items.Add(item);
+					items.Add(item);
+				}
+			}
+			else
+			{
+				made.Add(GiveStackItem(inventory, new StackItemTableID(rewardID), int.Parse(row["Reward_Count"]) * times));
+			}
+			reply.Result = ItemProducedConfirmPacket.ResultType.Success;
+			reply.MaterialInfos = materials.ToArray();
+			reply.InventoryItems = items.ToArray();
+			reply.StackInventoryItems = made.ToArray();
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
 			return reply;
 		}
 
