@@ -367,8 +367,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// One level more for the gold and the stones of the item's ItemLevelTable row (its region,
-		/// level and grade): level-up stones as many as Need_Material_1_Count, the second material
+		/// One level more for the gold and the stones of the item's ItemLevelTable row (its region
+		/// and level, as ItemLevelKey matches): level-up stones as many as Need_Material_1_Count, the second material
 		/// Need_Material_2_Count, a prevent stone one. It succeeds at the row's rate (W_ for
 		/// weapons, in hundredths of a percent) plus the item's bonus; the materials and gold are
 		/// spent either way. Refused for an item that cannot level up, one past its rows, or
@@ -378,7 +378,7 @@ namespace GameServerStandIn
 		{
 			InventoryItem item = inventory.FindItem(request.TargetItemID);
 			Dictionary<string, string> info = item == null ? null : DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString());
-			Dictionary<string, string> level = info == null ? null : DataTables.Rows("ItemLevelTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Item_Level"] == item.Level.ToString() && r["NeedM2_Type_Grade"] == info["Grade"]);
+			Dictionary<string, string> level = info == null ? null : DataTables.Rows("ItemLevelTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Item_Level"] == item.Level.ToString());
 			ItemLevelupConfirmPacket reply = new ItemLevelupConfirmPacket { Result = (ItemLevelupConfirmPacket.ResultType)Refused, TargetItemID = request.TargetItemID, CurrentGold = account.Gold, MaterialStackItems = new MaterialStackItem[0] };
 			if (level == null || info["Levelup"] != "1")
 			{
