@@ -193,7 +193,8 @@ namespace GameServerStandIn
 				|| AnswerShop(account, request, out reply)
 				|| AnswerTogether(account, request, out reply)
 				|| AnswerChallenge(account, request, out reply)
-				|| AnswerStages(account, request, out reply))
+				|| AnswerStages(account, request, out reply)
+				|| AnswerItems(account, request, out reply))
 			{
 				return reply;
 			}
