@@ -1,4 +1,7 @@
 // Stands in for the game's servers: missions, skills, titles, ranking.
+using System;
+using System.Collections.Generic;
+using Assets.Script.Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
 
@@ -6,8 +9,12 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// The confirm packets' result enums name only success; a refusal answers the next value,
+		// which the client shows as the failure.
+		private const int Refused = 1;
+
 		/// <summary>
-		/// Growth and standing: missions.
+		/// Growth and standing: skills, skill mastery and missions.
 		/// </summary>
 		private bool AnswerGrowth(Account account, IPacket request, out IPacket reply)
 		{
@@ -17,8 +24,283 @@ namespace GameServerStandIn
 				case PacketID.MissionStatusUpdateRequest:
 					reply = new MissionStatusUpdateConfirmPacket();
 					return true;
+				case PacketID.SkillGrownRequest:
+					reply = SkillGrown(account, ((SkillGrownRequestPacket)request).SkillGrownTableID);
+					return true;
+				case PacketID.SkillPointPurchaseRequest:
+					reply = SkillPointPurchase(account, ((SkillPointPurchaseRequestPacket)request).SkillPoint);
+					return true;
+				case PacketID.SkillInitRequest:
+					reply = SkillInit(account, (SkillInitRequestPacket)request);
+					return true;
+				case PacketID.SkillLockRemoveRequest:
+					reply = SkillLockRemove(account, ((SkillLockRemoveRequestPacket)request).UnlockID);
+					return true;
+				case PacketID.SkillMasteryRegistRequest:
+					reply = SkillMasteryRegist(account, (SkillMasteryRegistRequestPacket)request);
+					return true;
+				case PacketID.SkillMasteryInitRequest:
+					reply = SkillMasteryInit(account, (SkillMasteryInitRequestPacket)request);
+					return true;
+				case PacketID.SkillMasteryOpenRequest:
+					reply = SkillMasteryOpen(account, ((SkillMasteryOpenRequestPacket)request).SkillMasteryType);
+					return true;
+				case PacketID.SkillMasteryTypeChangeRequest:
+					reply = SkillMasteryTypeChange(account, ((SkillMasteryTypeChangeRequestPacket)request).SkillMasteryType);
+					return true;
 			}
 			return false;
+		}
+
+		private static int Cell(Dictionary<string, string> row, string column)
+		{
+			int value;
+			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : -1;
+		}
+
+		/// <summary>
+		/// The skill tree nodes (SkillGrownTable rows) of the selected character's class.
+		/// </summary>
+		private static List<Dictionary<string, string>> ClassGrowns(Account account)
+		{
+			return DataTables.Rows("SkillGrownTable").FindAll(r => Cell(r, "ClassID") == account.SelectedClassID);
+		}
+
+		private static List<SkillGrownID> Mastered(Account account)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			return new List<SkillGrownID>(creature.MasteredSkillGrownIDs ?? new SkillGrownID[0]);
+		}
+
+		private static void SetMastered(Account account, List<SkillGrownID> mastered)
+		{
+			account.FindCreature(account.SelectedClassID).MasteredSkillGrownIDs = mastered.ToArray();
+		}
+
+		/// <summary>
+		/// A node is learned with its SP once the nodes it requires are learned and its lock is
+		/// open (the level reached or the lock removed).
+		/// </summary>
+		private SkillGrownConfirmPacket SkillGrown(Account account, SkillGrownID id)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			SkillGrownConfirmPacket reply = new SkillGrownConfirmPacket { Result = (SkillGrownResult)Refused, SkillGrownTableID = id, RemainSP = inventory.SP };
+			List<Dictionary<string, string>> growns = ClassGrowns(account);
+			Dictionary<string, string> row = growns.Find(r => Cell(r, "ID") == id.RawValue);
+			List<SkillGrownID> mastered = Mastered(account);
+			if (row == null || mastered.Contains(id) || inventory.SP < Cell(row, "UseSP") || Locked(account, Cell(row, "LockID")))
+			{
+				return reply;
+			}
+			foreach (string require in row["RequireIDs"].Split(new[] { ',', ' ', '"' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (growns.Exists(r => r["ID"] == require) && mastered.Contains(SkillGrownID.Parse(require)) == false)
+				{
+					return reply;
+				}
+			}
+
+			inventory.SP -= Cell(row, "UseSP");
+			mastered.Add(id);
+			SetMastered(account, mastered);
+			reply.Result = SkillGrownResult.Success;
+			reply.RemainSP = inventory.SP;
+			return reply;
+		}
+
+		private static bool Locked(Account account, int lockID)
+		{
+			Dictionary<string, string> row = DataTables.Find("SkillGrownLockTable", "ID", lockID.ToString());
+			return row != null
+				&& account.FindCreature(account.SelectedClassID).Level.RawValue < Cell(row, "RequireLevel")
+				&& account.SelectedInventory.SkillGrownLockIDs.Contains(new SkillGrownLockID(lockID)) == false;
+		}
+
+		/// <summary>
+		/// SP bought with gems, up to Max_Purchase_SkillPoint over the character's life.
+		/// </summary>
+		private SkillPointPurchaseConfirmPacket SkillPointPurchase(Account account, int count)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			long cost = (long)count * DataTables.Formula("SkillPoint_Purchase_Gem");
+			SkillPointPurchaseConfirmPacket reply = new SkillPointPurchaseConfirmPacket { Result = (SkillPointPurchaseConfirmPacket.ResultType)Refused, RemainSP = inventory.SP, PurchaseSP = inventory.PurchaseSP, Gem = account.Gem };
+			if (count <= 0 || inventory.PurchaseSP + count > DataTables.Formula("Max_Purchase_SkillPoint") || account.Gem.m_value < cost)
+			{
+				return reply;
+			}
+			account.Gem = new Gem(account.Gem.m_value - cost);
+			inventory.SP += count;
+			inventory.PurchaseSP += count;
+			reply.Result = SkillPointPurchaseConfirmPacket.ResultType.SUCCESS;
+			reply.RemainSP = inventory.SP;
+			reply.PurchaseSP = inventory.PurchaseSP;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
+		/// Unlearns the nodes of the tabs asked for (or all) for gold and gives their SP back.
+		/// </summary>
+		private SkillInitConfirmPacket SkillInit(Account account, SkillInitRequestPacket request)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			bool all = request.SkillInitType == SkillInitType.ALL;
+			byte[] tabs = request.TabIndices ?? new byte[0];
+			long cost = DataTables.Formula(all ? "Skill_All_Init_Gold" : "Skill_Group_Init_Gold");
+			SkillInitConfirmPacket reply = new SkillInitConfirmPacket { Result = (SkillInitConfirmPacket.ResultType)Refused, SkillInitType = request.SkillInitType, TabIndices = tabs, RemainSP = inventory.SP, Gold = account.Gold };
+			if (account.Gold.m_value < cost)
+			{
+				return reply;
+			}
+
+			List<SkillGrownID> mastered = Mastered(account);
+			foreach (Dictionary<string, string> row in ClassGrowns(account))
+			{
+				SkillGrownID id = new SkillGrownID(Cell(row, "ID"));
+				if (mastered.Contains(id) && (all || Array.IndexOf(tabs, (byte)Cell(row, "TabIndex")) >= 0))
+				{
+					mastered.Remove(id);
+					inventory.SP += Cell(row, "UseSP");
+				}
+			}
+			SetMastered(account, mastered);
+			account.Gold = new Gold(account.Gold.m_value - cost);
+			reply.Result = SkillInitConfirmPacket.ResultType.SUCCESS;
+			reply.RemainSP = inventory.SP;
+			reply.Gold = account.Gold;
+			return reply;
+		}
+
+		/// <summary>
+		/// Opens a level lock of the tree before its level for Skill_Unlock_Gem gems.
+		/// </summary>
+		private SkillLockRemoveConfirmPacket SkillLockRemove(Account account, SkillGrownLockID id)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			long cost = DataTables.Formula("Skill_Unlock_Gem");
+			SkillLockRemoveConfirmPacket reply = new SkillLockRemoveConfirmPacket { Result = (SkillLockRemoveConfirmPacket.ResultType)Refused, UnlockID = id, Gem = account.Gem };
+			if (DataTables.Find("SkillGrownLockTable", "ID", id.ToString()) == null || inventory.SkillGrownLockIDs.Contains(id) || account.Gem.m_value < cost)
+			{
+				return reply;
+			}
+			account.Gem = new Gem(account.Gem.m_value - cost);
+			inventory.SkillGrownLockIDs.Add(id);
+			reply.Result = SkillLockRemoveConfirmPacket.ResultType.SUCCESS;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		private static ClientUpdaterNotifyPacket GemUpdate(Account account, long spent)
+		{
+			return new ClientUpdaterNotifyPacket { _Gems = new[] { new ClientUpdaterGem { _UpdateGem = new Gem(-spent), _TotalGem = account.Gem } } };
+		}
+
+		/// <summary>
+		/// The mastery set's entry for a tab, made with empty slots the first time.
+		/// </summary>
+		private static int MasteryIndex(CreatureInventory inventory, SkillMasteryType type, byte tabIndex)
+		{
+			int index = inventory.SkillMasteryInfos.FindIndex(i => i.SkillMasteryType == type && i.TabIndex == tabIndex);
+			if (index < 0)
+			{
+				inventory.SkillMasteryInfos.Add(new ServerSkillMasteryInfo { SkillMasteryType = type, TabIndex = tabIndex, SkillMasteryIDs = new[] { -1, -1, -1, -1 } });
+				index = inventory.SkillMasteryInfos.Count - 1;
+			}
+			return index;
+		}
+
+		/// <summary>
+		/// Sets the four mastery slots of a tab in the set in use; each chosen mastery is of the
+		/// class and tab, and the SP spent on the tab's nodes reaches its Require_SP.
+		/// </summary>
+		private SkillMasteryRegistConfirmPacket SkillMasteryRegist(Account account, SkillMasteryRegistRequestPacket request)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			SkillMasteryType type = account.SelectedGrowth.CurrentSkillMastery;
+			int[] ids = new[] { request.SkillMasteryID_0, request.SkillMasteryID_1, request.SkillMasteryID_2, request.SkillMasteryID_3 };
+			SkillMasteryRegistConfirmPacket reply = new SkillMasteryRegistConfirmPacket { Result = (SkillMasteryRegistConfirmPacket.ResultType)Refused };
+
+			int spent = 0;
+			List<SkillGrownID> mastered = Mastered(account);
+			foreach (Dictionary<string, string> row in ClassGrowns(account))
+			{
+				if (Cell(row, "TabIndex") == request.TabIndex && mastered.Contains(new SkillGrownID(Cell(row, "ID"))))
+				{
+					spent += Cell(row, "UseSP");
+				}
+			}
+			foreach (int id in ids)
+			{
+				Dictionary<string, string> row = id > 0 ? DataTables.Find("SkillMasteryTable", "Mastery_ID", id.ToString()) : null;
+				if (id > 0 && (row == null || Cell(row, "ClassID") != account.SelectedClassID || Cell(row, "TabIndex") != request.TabIndex || Cell(row, "Require_SP") > spent))
+				{
+					reply.SkillMasteryInfo = inventory.SkillMasteryInfos[MasteryIndex(inventory, type, request.TabIndex)];
+					return reply;
+				}
+			}
+
+			int index = MasteryIndex(inventory, type, request.TabIndex);
+			inventory.SkillMasteryInfos[index] = new ServerSkillMasteryInfo { SkillMasteryType = type, TabIndex = request.TabIndex, SkillMasteryIDs = ids };
+			reply.Result = SkillMasteryRegistConfirmPacket.ResultType.SUCCESS;
+			reply.SkillMasteryInfo = inventory.SkillMasteryInfos[index];
+			return reply;
+		}
+
+		/// <summary>
+		/// Empties the mastery slots of one tab (Mastery_Group_Init_Gem) or of every tab
+		/// (Mastery_All_Init_Gem) of the set in use.
+		/// </summary>
+		private SkillMasteryInitConfirmPacket SkillMasteryInit(Account account, SkillMasteryInitRequestPacket request)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			SkillMasteryType type = account.SelectedGrowth.CurrentSkillMastery;
+			bool all = request.SkillInitType == SkillInitType.ALL;
+			long cost = DataTables.Formula(all ? "Mastery_All_Init_Gem" : "Mastery_Group_Init_Gem");
+			if (account.Gem.m_value < cost)
+			{
+				return new SkillMasteryInitConfirmPacket { Result = (SkillMasteryInitConfirmPacket.ResultType)Refused, SkillMasteryInfos = new ServerSkillMasteryInfo[0], _ClientUpdater = GemUpdate(account, 0) };
+			}
+
+			List<ServerSkillMasteryInfo> reset = new List<ServerSkillMasteryInfo>();
+			for (int i = 0; i < inventory.SkillMasteryInfos.Count; i++)
+			{
+				ServerSkillMasteryInfo info = inventory.SkillMasteryInfos[i];
+				if (info.SkillMasteryType == type && (all || info.TabIndex == request.TabIndex))
+				{
+					info.SkillMasteryIDs = new[] { -1, -1, -1, -1 };
+					inventory.SkillMasteryInfos[i] = info;
+					reset.Add(info);
+				}
+			}
+			account.Gem = new Gem(account.Gem.m_value - cost);
+			return new SkillMasteryInitConfirmPacket { Result = SkillMasteryInitConfirmPacket.ResultType.SUCCESS, SkillMasteryInfos = reset.ToArray(), _ClientUpdater = GemUpdate(account, cost) };
+		}
+
+		/// <summary>
+		/// Opens the next mastery set (B, then C) for its Mastery_Btype/Ctype_Expansion_Using_Gem.
+		/// </summary>
+		private SkillMasteryOpenConfirmPacket SkillMasteryOpen(Account account, SkillMasteryType type)
+		{
+			Account.CreatureGrowth growth = account.SelectedGrowth;
+			long cost = DataTables.Formula(type == SkillMasteryType.Mastery_C ? "Mastery_Ctype_Expansion_Using_Gem" : "Mastery_Btype_Expansion_Using_Gem");
+			if (type != growth.OpenSkillMastery + 1 || type >= SkillMasteryType.Mastery_Count || account.Gem.m_value < cost)
+			{
+				return new SkillMasteryOpenConfirmPacket { Result = (SkillMasteryOpenConfirmPacket.ResultType)Refused, SkillMasteryType = type, _ClientUpdater = GemUpdate(account, 0) };
+			}
+			account.Gem = new Gem(account.Gem.m_value - cost);
+			growth.OpenSkillMastery = type;
+			return new SkillMasteryOpenConfirmPacket { Result = SkillMasteryOpenConfirmPacket.ResultType.SUCCESS, SkillMasteryType = type, _ClientUpdater = GemUpdate(account, cost) };
+		}
+
+		private SkillMasteryTypeChangeConfirmPacket SkillMasteryTypeChange(Account account, SkillMasteryType type)
+		{
+			Account.CreatureGrowth growth = account.SelectedGrowth;
+			if (type == SkillMasteryType.None || type > growth.OpenSkillMastery)
+			{
+				return new SkillMasteryTypeChangeConfirmPacket { Result = (SkillMasteryTypeChangeConfirmPacket.ResultType)Refused };
+			}
+			growth.CurrentSkillMastery = type;
+			return new SkillMasteryTypeChangeConfirmPacket { Result = SkillMasteryTypeChangeConfirmPacket.ResultType.SUCCESS };
 		}
 	}
 }

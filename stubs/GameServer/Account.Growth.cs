@@ -1,0 +1,39 @@
+// Stands in for the game's servers: what an account's characters keep of growth and standing (skill mastery sets, titles, royal rank, missions).
+using System.Collections.Generic;
+using ServerLibrary.Packets;
+
+namespace GameServerStandIn
+{
+	public partial class Account
+	{
+		/// <summary>
+		/// A character's growth and standing beside its inventory: the mastery set in use and the
+		/// last one opened.
+		/// </summary>
+		public class CreatureGrowth
+		{
+			public SkillMasteryType CurrentSkillMastery = SkillMasteryType.Mastery_A;
+			public SkillMasteryType OpenSkillMastery = SkillMasteryType.Mastery_A;
+		}
+
+		// By class.
+		public readonly Dictionary<int, CreatureGrowth> Growths = new Dictionary<int, CreatureGrowth>();
+
+		/// <summary>
+		/// The selected character's growth, made the first time it is asked for.
+		/// </summary>
+		public CreatureGrowth SelectedGrowth
+		{
+			get
+			{
+				CreatureGrowth growth;
+				if (Growths.TryGetValue(SelectedClassID, out growth) == false)
+				{
+					growth = new CreatureGrowth();
+					Growths[SelectedClassID] = growth;
+				}
+				return growth;
+			}
+		}
+	}
+}
