@@ -16,6 +16,12 @@ namespace GameServerStandIn
 			public SkillMasteryType OpenSkillMastery = SkillMasteryType.Mastery_A;
 		}
 
+		// The hall of fame: the cheers each character of this account got (by class), whether this
+		// account has cheered, and the speech its ranked characters show.
+		public readonly Dictionary<int, int> CheerCounts = new Dictionary<int, int>();
+		public bool Cheered;
+		public string Speech = string.Empty;
+
 		// By class.
 		public readonly Dictionary<int, CreatureGrowth> Growths = new Dictionary<int, CreatureGrowth>();
 

@@ -45,6 +45,18 @@ namespace GameServerStandIn
 				case PacketID.SkillMasteryOpenRequest:
 					reply = SkillMasteryOpen(account, ((SkillMasteryOpenRequestPacket)request).SkillMasteryType);
 					return true;
+				case PacketID.LastWeekRankRequest:
+					reply = LastWeekRank(account, ((LastWeekRankRequestPacket)request).RankType);
+					return true;
+				case PacketID.UserCreatureInfoRequest:
+					reply = UserCreatureInfo((UserCreatureInfoRequestPacket)request);
+					return true;
+				case PacketID.HallOfFameCheerRequest:
+					reply = HallOfFameCheer(account, (HallOfFameCheerRequestPacket)request);
+					return true;
+				case PacketID.HallOfFameSpeechBubbleRequest:
+					reply = HallOfFameSpeechBubble(account, ((HallOfFameSpeechBubbleRequestPacket)request).Message);
+					return true;
 				case PacketID.SkillMasteryTypeChangeRequest:
 					reply = SkillMasteryTypeChange(account, ((SkillMasteryTypeChangeRequestPacket)request).SkillMasteryType);
 					return true;
@@ -301,6 +313,90 @@ namespace GameServerStandIn
 			}
 			growth.CurrentSkillMastery = type;
 			return new SkillMasteryTypeChangeConfirmPacket { Result = SkillMasteryTypeChangeConfirmPacket.ResultType.SUCCESS };
+		}
+	
+		/// <summary>
+		/// The hall of fame ranks every character of the stand-in's accounts by level, then
+		/// experience; the play modes' rankings rank nobody, as the stand-in keeps no mode scores.
+		/// </summary>
+		private List<LastWeekTotalRankerInfo> HallOfFame()
+		{
+			List<LastWeekTotalRankerInfo> ranked = new List<LastWeekTotalRankerInfo>();
+			foreach (Account other in m_accounts)
+			{
+				foreach (CreatureInfo creature in other.Creatures)
+				{
+					int cheers;
+					other.CheerCounts.TryGetValue(creature.ClassID, out cheers);
+					ranked.Add(new LastWeekTotalRankerInfo
+					{
+						UserID = other.UserID, ClassID = new ClassID(creature.ClassID), RankScore = creature.Exp.RawValue,
+						Level = creature.Level.RawValue, CheerCount = cheers,
+						UserName = other.UserName, CreatureName = creature.CreatureName, GuildName = string.Empty,
+					});
+				}
+			}
+			ranked.Sort((a, b) => a.Level != b.Level ? b.Level.CompareTo(a.Level) : b.RankScore.CompareTo(a.RankScore));
+			for (int i = 0; i < ranked.Count; i++)
+			{
+				LastWeekTotalRankerInfo info = ranked[i];
+				info.Ranking = i + 1;
+				ranked[i] = info;
+			}
+			return ranked;
+		}
+
+		private LastWeekRankConfirmPacket LastWeekRank(Account account, RankType type)
+		{
+			List<LastWeekTotalRankerInfo> ranked = type == RankType.HALL_OF_FAME ? HallOfFame() : new List<LastWeekTotalRankerInfo>();
+			LastWeekTotalRankerInfo mine = ranked.Find(r => r.UserID == account.UserID && r.ClassID.RawValue == account.SelectedClassID);
+			if (mine.UserName == null)
+			{
+				mine = new LastWeekTotalRankerInfo { UserID = UserID.Invalid, UserName = string.Empty, CreatureName = string.Empty, GuildName = string.Empty };
+			}
+			List<string> speeches = ranked.ConvertAll(r => m_accounts.Find(a => a.UserID == r.UserID).Speech);
+			return new LastWeekRankConfirmPacket
+			{
+				Result = LastWeekRankConfirmPacket.ResultType.Success, RankType = type, RankerInfoList = ranked.ToArray(), MyRankInfo = mine,
+				SpeechInfoList = speeches.ToArray(), EnableCheer = account.Cheered == false, Ratio = ranked.Count == 0 ? 0 : mine.Ranking * 100 / ranked.Count,
+			};
+		}
+
+		private UserCreatureInfoConfirmPacket UserCreatureInfo(UserCreatureInfoRequestPacket request)
+		{
+			Account other = m_accounts.Find(a => a.UserID == request.UserID);
+			CreatureInfo creature = other == null ? null : other.FindCreature(request.ClassID.RawValue);
+			return new UserCreatureInfoConfirmPacket { Success = creature != null, CreatureInfo = creature ?? new CreatureInfo() };
+		}
+
+		/// <summary>
+		/// One cheer an account, for a ranked character of another account.
+		/// </summary>
+		private HallOfFameCheerConfirmPacket HallOfFameCheer(Account account, HallOfFameCheerRequestPacket request)
+		{
+			LastWeekTotalRankerInfo ranked = HallOfFame().Find(r => r.UserID == request.UserID && r.ClassID == request.ClassID);
+			Account other = m_accounts.Find(a => a.UserID == request.UserID);
+			if (account.Cheered || other == null || other == account || ranked.Ranking == 0)
+			{
+				return new HallOfFameCheerConfirmPacket { Result = (HallOfFameCheerConfirmPacket.ResultType)Refused, MailBoxInfos = new MailBoxInfo[0] };
+			}
+			account.Cheered = true;
+			other.CheerCounts[request.ClassID.RawValue] = ranked.CheerCount + 1;
+			return new HallOfFameCheerConfirmPacket { Result = HallOfFameCheerConfirmPacket.ResultType.Success, Rank = ranked.Ranking, CheerCount = ranked.CheerCount + 1, MailBoxInfos = new MailBoxInfo[0] };
+		}
+
+		/// <summary>
+		/// The speech of a ranked character's account, shown above its place.
+		/// </summary>
+		private HallOfFameSpeechBubbleConfirmPacket HallOfFameSpeechBubble(Account account, string message)
+		{
+			LastWeekTotalRankerInfo mine = HallOfFame().Find(r => r.UserID == account.UserID && r.ClassID.RawValue == account.SelectedClassID);
+			if (mine.Ranking == 0)
+			{
+				return new HallOfFameSpeechBubbleConfirmPacket { Result = (HallOfFameSpeechBubbleConfirmPacket.ResultType)Refused };
+			}
+			account.Speech = message ?? string.Empty;
+			return new HallOfFameSpeechBubbleConfirmPacket { Result = HallOfFameSpeechBubbleConfirmPacket.ResultType.Success, Rank = mine.Ranking };
 		}
 	}
 }
