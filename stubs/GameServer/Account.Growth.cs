@@ -8,12 +8,18 @@ namespace GameServerStandIn
 	{
 		/// <summary>
 		/// A character's growth and standing beside its inventory: the mastery set in use and the
-		/// last one opened.
+		/// last one opened, its missions, titles and royal rank.
 		/// </summary>
 		public class CreatureGrowth
 		{
 			public SkillMasteryType CurrentSkillMastery = SkillMasteryType.Mastery_A;
 			public SkillMasteryType OpenSkillMastery = SkillMasteryType.Mastery_A;
+			// The missions whose reward was taken, by mission type, and the titles they earned.
+			public readonly HashSet<MissionInfoKey> Rewarded = new HashSet<MissionInfoKey>();
+			public readonly List<int> EarnedTitles = new List<int>();
+			// Royal rank exp toward the next rank (the rank itself is the CreatureInfo's).
+			public long RoyalRankExp;
+			public sbyte RoyalRankSkillIndex;
 		}
 
 		// The hall of fame: the cheers each character of this account got (by class), whether this

@@ -22,7 +22,19 @@ namespace GameServerStandIn
 			switch (request.ID)
 			{
 				case PacketID.MissionStatusUpdateRequest:
-					reply = new MissionStatusUpdateConfirmPacket();
+					reply = new MissionStatusUpdateConfirmPacket { UpdatedMissions = Missions(account).ToArray() };
+					return true;
+				case PacketID.MissionRewardRequest:
+					reply = MissionReward(account, ((MissionRewardRequestPacket)request).MissionInfoKey);
+					return true;
+				case PacketID.TitleEquipRequest:
+					reply = TitleEquip(account, ((TitleEquipRequestPacket)request).TitleTableID);
+					return true;
+				case PacketID.RoyalRankUpRequest:
+					reply = RoyalRankUp(account);
+					return true;
+				case PacketID.RoyalRankSkillChangeRequest:
+					reply = RoyalRankSkillChange(account, ((RoyalRankSkillChangeRequestPacket)request).RoyalRankSkillIndex);
 					return true;
 				case PacketID.SkillGrownRequest:
 					reply = SkillGrown(account, ((SkillGrownRequestPacket)request).SkillGrownTableID);
@@ -397,6 +409,186 @@ namespace GameServerStandIn
 			}
 			account.Speech = message ?? string.Empty;
 			return new HallOfFameSpeechBubbleConfirmPacket { Result = HallOfFameSpeechBubbleConfirmPacket.ResultType.Success, Rank = mine.Ranking };
+		}
+	
+		// The mission tables whose missions the stand-in keeps, by the type they are synced as.
+		private static readonly KeyValuePair<MissionType, string>[] MissionTables = new[]
+		{
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_DIARY, "DiaryMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_TIME_LIMIT, "TimeLimitMissionTable"),
+		};
+
+		/// <summary>
+		/// How far a mission is, from what the stand-in knows of the character: Creature_Level
+		/// counts once the character reaches the level, Mission_Clear once that mission's reward is
+		/// taken; a condition of play the stand-in does not see stays at 0.
+		/// </summary>
+		private static int Progress(Account account, MissionType type, Dictionary<string, string> row)
+		{
+			int condition = Cell(row, "Condition");
+			bool met;
+			switch (row.ContainsKey("Condition_Type") ? row["Condition_Type"] : string.Empty)
+			{
+				case "Creature_Level":
+					met = account.FindCreature(account.SelectedClassID).Level.RawValue >= condition;
+					break;
+				case MissionStoryModeConditionInfo.KEY_MISSION_CLEAR:
+					met = account.SelectedGrowth.Rewarded.Contains(new MissionInfoKey { MissionType = type, ID = new MissionTableID(condition) });
+					break;
+				default:
+					met = false;
+					break;
+			}
+			return met ? Cell(row, "Repeat_Count") : 0;
+		}
+
+		/// <summary>
+		/// Every mission of the kept tables with its state: rewarded, done (its count reached) or in
+		/// progress.
+		/// </summary>
+		private static List<MissionSyncData> Missions(Account account)
+		{
+			List<MissionSyncData> missions = new List<MissionSyncData>();
+			if (account.SelectedClassID == -1)
+			{
+				return missions;
+			}
+			foreach (KeyValuePair<MissionType, string> table in MissionTables)
+			{
+				foreach (Dictionary<string, string> row in DataTables.Rows(table.Value))
+				{
+					MissionSyncData data = new MissionSyncData();
+					data.RootKey.MissionType = table.Key;
+					data.RootKey.ID = new MissionTableID(Cell(row, "ID"));
+					data.CurrentID = data.RootKey.ID;
+					int count = Progress(account, table.Key, row);
+					data.RepeatCount = new MissionRepeatCount(count);
+					data.MissionStatus = account.SelectedGrowth.Rewarded.Contains(data.RootKey) ? MissionStatusType.MISSION_STATUS_TYPE_REWARD_COMPLETE
+						: count >= Cell(row, "Repeat_Count") ? MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE : MissionStatusType.MISSION_STATUS_TYPE_IN_PROGRESS;
+					missions.Add(data);
+				}
+			}
+			return missions;
+		}
+
+		/// <summary>
+		/// The reward of a done mission, once: its Reward_Type_0 (gold, gems, SP or a title) and its
+		/// royal rank exp.
+		/// </summary>
+		private MissionRewardConfirmPacket MissionReward(Account account, MissionInfoKey key)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			Account.CreatureGrowth growth = account.SelectedGrowth;
+			UserTicketInfo pve = Array.Find(account.UserTicketInfos ?? new UserTicketInfo[0], t => t.UserTicketType == UserTicketType.PVE);
+			MissionRewardConfirmPacket reply = new MissionRewardConfirmPacket
+			{
+				Result = (MissionRewardConfirmPacket.ResultType)Refused, Gold = account.Gold, Gem = account.Gem, Level = creature.Level, Exp = creature.Exp,
+				NormalTicketCount = pve.TicketCount, NormalTicketRemainSec = pve.RemainSec, DeletedMissions = new MissionInfoKey[0], UpdatedMissions = new MissionSyncData[0],
+				MailBoxInfos = new MailBoxInfo[0], NewlyEarnedTitles = new int[0], NewlyEarnedSealedBooks = new int[0], RoyalRankExp = growth.RoyalRankExp,
+				RewardAkkad = new ClientUpdaterMoney(),
+			};
+			MissionSyncData mission = Missions(account).Find(m => m.RootKey.Equals(key));
+			string table = Array.Find(MissionTables, t => t.Key == key.MissionType).Value;
+			Dictionary<string, string> row = table == null ? null : DataTables.Find(table, "ID", key.ID.RawValue.ToString());
+			if (row == null || mission.MissionStatus != MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE)
+			{
+				return reply;
+			}
+
+			int reward = Cell(row, "Reward_0");
+			switch (row["Reward_Type_0"])
+			{
+				case "Gold":
+					account.Gold = new Gold(account.Gold.m_value + reward);
+					reply.RewardGold = new Gold(reward);
+					break;
+				case "Gem":
+					account.Gem = new Gem(account.Gem.m_value + reward);
+					reply.RewardGem = new Gem(reward);
+					break;
+				case "SkillPoint":
+					account.SelectedInventory.SP += reward;
+					break;
+				case "Title":
+					growth.EarnedTitles.Add(reward);
+					reply.NewlyEarnedTitles = new[] { reward };
+					break;
+			}
+			reply.RewardRoyalRankExp = Math.Max(0, Cell(row, "RewardRoyalRankExp"));
+			growth.RoyalRankExp += reply.RewardRoyalRankExp;
+			growth.Rewarded.Add(key);
+
+			reply.Result = MissionRewardConfirmPacket.ResultType.SUCCESS;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			reply.RoyalRankExp = growth.RoyalRankExp;
+			reply.UpdatedMissions = Missions(account).ToArray();
+			return reply;
+		}
+
+		/// <summary>
+		/// Wears an earned title (TitleTable ID), or none with -1; the result is 0 when it is worn.
+		/// </summary>
+		private TitleEquipConfirmPacket TitleEquip(Account account, int titleID)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			if (titleID != -1 && account.SelectedGrowth.EarnedTitles.Contains(titleID) == false)
+			{
+				return new TitleEquipConfirmPacket { TitleEquipResult = Refused, CurrentTitleTableID = creature.EquippedTitle };
+			}
+			creature.EquippedTitle = titleID;
+			return new TitleEquipConfirmPacket { CurrentTitleTableID = titleID };
+		}
+
+		/// <summary>
+		/// The next royal rank once the exp reaches the NextRankExp of the rank held; the exp left
+		/// over is kept toward the one after.
+		/// </summary>
+		private RoyalRankUpConfirmPacket RoyalRankUp(Account account)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			Account.CreatureGrowth growth = account.SelectedGrowth;
+			Dictionary<string, string> rank = DataTables.Find("RoyalRankTable", "Rank", creature.RoyalRank.ToString());
+			RoyalRankUpConfirmPacket reply = new RoyalRankUpConfirmPacket { Result = (RoyalRankUpConfirmPacket.ResultType)Refused, RoyalRank = creature.RoyalRank, RoyalRankExp = growth.RoyalRankExp };
+			if (rank == null || DataTables.Find("RoyalRankTable", "Rank", (creature.RoyalRank + 1).ToString()) == null || growth.RoyalRankExp < Cell(rank, "NextRankExp"))
+			{
+				return reply;
+			}
+			growth.RoyalRankExp -= Cell(rank, "NextRankExp");
+			creature.RoyalRank++;
+			reply.Result = RoyalRankUpConfirmPacket.ResultType.SUCCESS;
+			reply.RoyalRank = creature.RoyalRank;
+			reply.RoyalRankExp = growth.RoyalRankExp;
+			return reply;
+		}
+
+		/// <summary>
+		/// Picks the first or second skill of the royal rank held (index 0 or 1) once a rank is
+		/// reached.
+		/// </summary>
+		private RoyalRankSkillChangeConfirmPacket RoyalRankSkillChange(Account account, sbyte index)
+		{
+			Account.CreatureGrowth growth = account.SelectedGrowth;
+			if (index < 0 || index > 1 || account.FindCreature(account.SelectedClassID).RoyalRank < 1)
+			{
+				return new RoyalRankSkillChangeConfirmPacket { Result = (RoyalRankSkillChangeConfirmPacket.ResultType)Refused, RoyalRankSkillIndex = growth.RoyalRankSkillIndex };
+			}
+			growth.RoyalRankSkillIndex = index;
+			return new RoyalRankSkillChangeConfirmPacket { Result = RoyalRankSkillChangeConfirmPacket.ResultType.SUCCESS, RoyalRankSkillIndex = index };
+		}
+
+		/// <summary>
+		/// What SelectCreatureConfirm carries of the character's growth and standing.
+		/// </summary>
+		private static SelectCreatureConfirmPacket WithGrowth(Account account, SelectCreatureConfirmPacket reply)
+		{
+			Account.CreatureGrowth growth = account.SelectedGrowth;
+			reply.EarnedTitles = growth.EarnedTitles.ToArray();
+			reply.RoyalRankExp = growth.RoyalRankExp;
+			reply.RoyalRankSkillIndex = growth.RoyalRankSkillIndex;
+			reply.CurrentSkillMastery = growth.CurrentSkillMastery;
+			reply.OpenSkillMastery = growth.OpenSkillMastery;
+			return reply;
 		}
 	}
 }

@@ -270,7 +270,7 @@ namespace GameServerStandIn
 
 			account.SelectedClassID = classID;
 			CreatureInventory inventory = account.GetInventory(classID);
-			return new SelectCreatureConfirmPacket
+			return WithGrowth(account, new SelectCreatureConfirmPacket
 			{
 				Success = true,
 				classID = new ClassID(classID),
@@ -289,7 +289,7 @@ namespace GameServerStandIn
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
-			};
+			});
 		}
 	}
 }

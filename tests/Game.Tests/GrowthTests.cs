@@ -21,6 +21,8 @@ public class GrowthTests : IDisposable
 	readonly GameServer m_server = new GameServer(0);
 	ClientNetwork m_game;
 	Gem m_gem;
+	Gold m_gold;
+	int m_logins;
 
 	public GrowthTests()
 	{
@@ -85,11 +87,13 @@ public class GrowthTests : IDisposable
 	{
 		ClientNetwork login = Connect(m_server.LoginPort);
 		AccountInfo account = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
-		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-" + Guid.NewGuid().ToString("N"), account, new ServerLibrary.Packets.Version(1)));
+		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights" + ++m_logins, "pc-" + Guid.NewGuid().ToString("N"), account, new ServerLibrary.Packets.Version(1)));
 		login.Close();
 		m_game = Connect(confirm.GameServerPort);
-		m_gem = Ask<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty }).Gem;
-		CreatureInfo creature = Ask<CreateCreatureConfirmPacket>(new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Ann" + confirm.UserID }).CreatureInfo;
+		AuthorizeConfirmPacket authorized = Ask<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
+		m_gem = authorized.Gem;
+		m_gold = authorized.Gold;
+		CreatureInfo creature = Ask<CreateCreatureConfirmPacket>(new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Ann" + m_logins }).CreatureInfo;
 		selected = Ask<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0)));
 		Engine.Instance.SkillGrownLockManager.Init(selected.SkillGrownLockIDs);
 		return creature;
@@ -127,5 +131,99 @@ public class GrowthTests : IDisposable
 		Assert.Equal(2, reset.RemainSP);
 		skills.ResetMasteredTabGroup(reset.TabIndices);
 		Assert.Equal(0, skills.TotalUseSPCount);
+	}
+
+	static MissionInfoKey Diary(int id)
+	{
+		return new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_DIARY, ID = new MissionTableID(id) };
+	}
+
+	static QuestStateType State(int id)
+	{
+		return (QuestStateType)Array.Find(MissionTable.GetMissionDiaryInfos(), m => m.ID == id).QuestState;
+	}
+
+	[Fact]
+	public void ADoneDiaryMissionsRewardOpensTheNextEarnsATitleToWearAndItsRoyalExpRaisesTheRank()
+	{
+		MissionTable.Clear();
+		LoadTable("DiaryMissionTable", MissionTable.LoadDiary);
+		LoadTable("TimeLimitMissionTable", MissionTable.LoadTimeLimit);
+		LoadTable("RoyalRankTable", MissionTable.LoadRoyalRank);
+		SelectCreatureConfirmPacket selected;
+		CreatureInfo creature = LogIn(out selected);
+		Engine.Instance.SetPlayerInfo(creature);
+		Engine.Instance.EarnedTitles = selected.EarnedTitles;
+		MissionTable.MissionSyncDataRefresh();
+		try
+		{
+			MissionTable.AppendOrRefreshSyncData(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions);
+			Assert.Equal(QuestStateType.QUEST_COMPLETE, State(1));
+			Assert.Equal(QuestStateType.IN_PROGRESS, State(3));
+
+			// Not done yet: refused, and nothing is given.
+			MissionRewardConfirmPacket early = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(3)));
+			Assert.False(early.IsSuccess);
+			Assert.Empty(early.NewlyEarnedTitles);
+
+			MissionRewardConfirmPacket first = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(1)));
+			Assert.True(first.IsSuccess);
+			Assert.Equal(m_gold.RawValue + first.RewardGold.RawValue, first.Gold.RawValue);
+			MissionTable.AppendOrRefreshSyncData(first.UpdatedMissions);
+			Assert.Equal(QuestStateType.NOT_ACEEPTABLE, State(1));
+			Assert.Equal(QuestStateType.QUEST_COMPLETE, State(3));
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(1))).IsSuccess);
+
+			// The title mission earns title 1, which can be worn; one not earned cannot.
+			Assert.Equal(new[] { 1 }, Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(3))).NewlyEarnedTitles);
+			Assert.Equal(1, Ask<TitleEquipConfirmPacket>(new TitleEquipRequestPacket { TitleTableID = 1 }).CurrentTitleTableID);
+			Assert.Equal(1, Ask<TitleEquipConfirmPacket>(new TitleEquipRequestPacket { TitleTableID = 2 }).CurrentTitleTableID);
+
+			// The first reward's royal exp is short of the rank's NextRankExp; the second's reaches it.
+			RoyalRankInfo commoner = MissionTable.GetRoyalRankInfo(creature.RoyalRank);
+			Assert.InRange(first.RoyalRankExp, 1, commoner.NextLevelExp - 1);
+			Assert.NotEqual(RoyalRankUpConfirmPacket.ResultType.SUCCESS, Ask<RoyalRankUpConfirmPacket>(new RoyalRankUpRequestPacket()).Result);
+			long exp = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(2))).RoyalRankExp;
+			RoyalRankUpConfirmPacket up = Ask<RoyalRankUpConfirmPacket>(new RoyalRankUpRequestPacket());
+			Assert.Equal(RoyalRankUpConfirmPacket.ResultType.SUCCESS, up.Result);
+			Assert.Equal(creature.RoyalRank + 1, up.RoyalRank);
+			Assert.Equal(exp - commoner.NextLevelExp, up.RoyalRankExp);
+		}
+		finally
+		{
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
+	public void TheHallOfFameRanksTheAccountsCharactersAndTakesOneCheerForAnotherAccountsCharacter()
+	{
+		SelectCreatureConfirmPacket selected;
+		CreatureInfo other = LogIn(out selected);
+		ClientNetwork first = m_game;
+		try
+		{
+			CreatureInfo mine = LogIn(out selected);
+			LastWeekRankConfirmPacket fame = Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME });
+			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(fame.RankerInfoList, r => r.Ranking));
+			Assert.Equal(mine.CreatureName, fame.MyRankInfo.CreatureName);
+			Assert.True(fame.EnableCheer);
+			// No play mode keeps scores: its ranking is empty, which the client tells as no ranking.
+			Assert.Empty(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.LEAGUE_BATTLE }).RankerInfoList);
+
+			UserCreatureInfoConfirmPacket details = Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(other.ClassID) });
+			Assert.Equal(other.CreatureName, details.CreatureInfo.CreatureName);
+
+			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = mine.UserID, ClassID = new ClassID(0) }).IsSuccess);
+			HallOfFameCheerConfirmPacket cheer = Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) });
+			Assert.True(cheer.IsSuccess);
+			Assert.Equal(1, cheer.CheerCount);
+			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) }).IsSuccess);
+			Assert.False(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME }).EnableCheer);
+		}
+		finally
+		{
+			first.Close();
+		}
 	}
 }
