@@ -416,6 +416,7 @@ namespace GameServerStandIn
 		{
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_DIARY, "DiaryMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_TIME_LIMIT, "TimeLimitMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_GUARDIAN, "GuardianMissionTable"),
 		};
 
 		/// <summary>
@@ -496,7 +497,9 @@ namespace GameServerStandIn
 			}
 
 			int reward = Cell(row, "Reward_0");
-			switch (row["Reward_Type_0"])
+			string rewardType;
+			row.TryGetValue("Reward_Type_0", out rewardType);
+			switch (rewardType)
 			{
 				case "Gold":
 					account.Gold = new Gold(account.Gold.m_value + reward);
