@@ -133,6 +133,43 @@ public class GrowthTests : IDisposable
 		Assert.Equal(0, skills.TotalUseSPCount);
 	}
 
+	static ServerSkillMasteryInfo Mastery(byte tab, int id)
+	{
+		return new ServerSkillMasteryInfo { SkillMasteryType = SkillMasteryType.Mastery_A, TabIndex = tab, SkillMasteryIDs = new[] { id, -1, -1, -1 } };
+	}
+
+	[Fact]
+	public void AMasteryIsSetOnceItsTabHasTheSPSpentAndAResetOrANewSetCostsGems()
+	{
+		SelectCreatureConfirmPacket selected;
+		LogIn(out selected);
+		SkillMasteryManager mastery = new SkillMasteryManager(null, null);
+		mastery.Set(selected.SkillMasteryInfos, selected.CurrentSkillMastery);
+		Ask<SkillPointPurchaseConfirmPacket>(new SkillPointPurchaseRequestPacket { SkillPoint = 2 });
+		Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = new SkillGrownID(1001) });
+		Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = new SkillGrownID(1002) });
+
+		// Tab 1 has its 2 SP spent; tab 2 has none.
+		Assert.False(Ask<SkillMasteryRegistConfirmPacket>(new SkillMasteryRegistRequestPacket(Mastery(2, 103))).IsSuccess);
+		SkillMasteryRegistConfirmPacket set = Ask<SkillMasteryRegistConfirmPacket>(new SkillMasteryRegistRequestPacket(Mastery(1, 101)));
+		Assert.True(set.IsSuccess);
+		mastery.Set(set.SkillMasteryInfo);
+		Assert.Equal(new[] { 101, -1, -1, -1 }, mastery.GetMasteryIDs(1));
+		Assert.True(mastery.HasTabInitData(1));
+
+		long gems = m_gem.RawValue - 2 * DataTables.Formula("SkillPoint_Purchase_Gem");
+		SkillMasteryInitConfirmPacket reset = Ask<SkillMasteryInitConfirmPacket>(new SkillMasteryInitRequestPacket { SkillInitType = SkillInitType.Tab, TabIndex = 1 });
+		Assert.True(reset.IsSuccess);
+		mastery.Set(reset.SkillMasteryInfos, mastery.CurrentSetNum);
+		Assert.False(mastery.HasTabInitData(1));
+		ClientDataUpdater.ClientDataUpdate(reset._ClientUpdater);
+		Assert.Equal(gems - DataTables.Formula("Mastery_Group_Init_Gem"), Engine.Instance.InventoryManager.CurrentGem.RawValue);
+
+		// Set B costs more gems than are left, and a set not opened cannot be taken.
+		Assert.False(Ask<SkillMasteryOpenConfirmPacket>(new SkillMasteryOpenRequestPacket { SkillMasteryType = SkillMasteryType.Mastery_B }).IsSuccess);
+		Assert.False(Ask<SkillMasteryTypeChangeConfirmPacket>(new SkillMasteryTypeChangeRequestPacket { SkillMasteryType = SkillMasteryType.Mastery_B }).IsSuccess);
+	}
+
 	static MissionInfoKey Diary(int id)
 	{
 		return new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_DIARY, ID = new MissionTableID(id) };
