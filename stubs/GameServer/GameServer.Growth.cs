@@ -33,6 +33,9 @@ namespace GameServerStandIn
 				case PacketID.RoyalRankUpRequest:
 					reply = RoyalRankUp(account);
 					return true;
+				case PacketID.GuardianRebornRequest:
+					reply = GuardianReborn(account);
+					return true;
 				case PacketID.RoyalRankSkillChangeRequest:
 					reply = RoyalRankSkillChange(account, ((RoyalRankSkillChangeRequestPacket)request).RoyalRankSkillIndex);
 					return true;
@@ -578,6 +581,23 @@ namespace GameServerStandIn
 			}
 			growth.RoyalRankSkillIndex = index;
 			return new RoyalRankSkillChangeConfirmPacket { Result = RoyalRankSkillChangeConfirmPacket.ResultType.SUCCESS, RoyalRankSkillIndex = index };
+		}
+
+		/// <summary>
+		/// A character at Max_Class_Level is born again as a guardian: the first level past the
+		/// class's last, with no exp toward the next.
+		/// </summary>
+		private GuardianRebornConfirmPacket GuardianReborn(Account account)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			int max = DataTables.Formula("Max_Class_Level");
+			if (creature.Level.RawValue != max)
+			{
+				return new GuardianRebornConfirmPacket { Result = (GuardianRebornConfirmPacket.ResultType)Refused, _ClientUpdater = new ClientUpdaterNotifyPacket() };
+			}
+			creature.Level = new Level(max + 1);
+			creature.Exp = new Exp(0);
+			return new GuardianRebornConfirmPacket { _ClientUpdater = new ClientUpdaterNotifyPacket { _Levels = new[] { creature.Level }, _Exps = new[] { creature.Exp } } };
 		}
 
 		/// <summary>
