@@ -250,6 +250,7 @@ public class GrowthTests : IDisposable
 
 			UserCreatureInfoConfirmPacket details = Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(other.ClassID) });
 			Assert.Equal(other.CreatureName, details.CreatureInfo.CreatureName);
+			Assert.False(Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(1) }).Success);
 
 			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = mine.UserID, ClassID = new ClassID(0) }).IsSuccess);
 			HallOfFameCheerConfirmPacket cheer = Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) });
