@@ -192,9 +192,11 @@ public class GrowthTests : IDisposable
 		Engine.Instance.SetPlayerInfo(creature);
 		Engine.Instance.EarnedTitles = selected.EarnedTitles;
 		MissionTable.MissionSyncDataRefresh();
+		MissionSyncData[] missions = new MissionSyncData[0];
 		try
 		{
-			MissionTable.AppendOrRefreshSyncData(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions);
+			missions = Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions;
+			MissionTable.AppendOrRefreshSyncData(missions);
 			Assert.Equal(QuestStateType.QUEST_COMPLETE, State(1));
 			Assert.Equal(QuestStateType.IN_PROGRESS, State(3));
 
@@ -228,6 +230,8 @@ public class GrowthTests : IDisposable
 		}
 		finally
 		{
+			// The time-limit missions outlive a refresh; none is left for the next test.
+			MissionTable.DeleteSyncData(Array.ConvertAll(missions, m => m.RootKey));
 			MissionTable.Clear();
 		}
 	}

@@ -64,6 +64,7 @@ public class MissionTests
 		finally
 		{
 			MissionTable.OnMissionsUpdated -= onUpdate;
+			MissionTable.DeleteSyncData(new[] { TimeLimit(3, 0).RootKey });
 			MissionTable.Clear();
 		}
 	}
@@ -84,6 +85,7 @@ public class MissionTests
 		Assert.False(MissionTable.GetSyncDataForMissionKey(diary.RootKey, out found));
 		Assert.Equal(MissionTable.INVALID_MISSION_SYNC_DATA.CurrentID, found.CurrentID);
 		Assert.Equal(1, MissionTable.GetClearCountForTab(MissionType.MISSION_TYPE_TIME_LIMIT)[0]);
+		MissionTable.DeleteSyncData(new[] { TimeLimit(1, 0).RootKey });
 		MissionTable.Clear();
 	}
 }
