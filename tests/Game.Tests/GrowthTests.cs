@@ -39,6 +39,9 @@ public class GrowthTests : IDisposable
 	{
 		if (m_game != null) m_game.Close();
 		m_server.Stop();
+		// The table set loads them again when the program starts.
+		SkillGrownTable.Clear();
+		SkillGrownLockTable.Clear();
 	}
 
 	static void LoadTable(string name, Action<Stream> load)
