@@ -274,7 +274,7 @@ namespace GameServerStandIn
 
 			account.SelectedClassID = classID;
 			CreatureInventory inventory = account.GetInventory(classID);
-			return new SelectCreatureConfirmPacket
+			return WithGrowth(account, new SelectCreatureConfirmPacket
 			{
 				Success = true,
 				classID = new ClassID(classID),
@@ -294,7 +294,7 @@ namespace GameServerStandIn
 				TutorialSequence = account.GetTutorialSequence(classID),
 				MapClearInfos = account.MapClearInfos(),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
-			};
+			});
 		}
 	}
 }
