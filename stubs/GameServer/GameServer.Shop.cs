@@ -1,11 +1,27 @@
 // Stands in for the game's servers: shop, mail, friends, attendance and events.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Script.Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.LoginServer;
 
 namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// ErrorTable codes of the refusals (guessed values; the client shows ErrorTable's text).
+		public const int ErrorNotEnoughGoods = 12101;
+		public const int ErrorNoSuchProduct = 12102;
+		public const int ErrorSoldOut = 12103;
+		public const int ErrorNotPaid = 12140;
+		public const int ErrorNoSuchMail = 12201;
+		public const int ErrorFriendRefused = 12301;
+
+		// A ticket can be sent to the same friend once a day (FriendsListActions.REMAIN_SECOND).
+		private const int TicketSendCoolSeconds = 3600 * 24;
+
 		/// <summary>
 		/// The shop, mail, friends, attendance and events.
 		/// </summary>
@@ -17,9 +33,67 @@ namespace GameServerStandIn
 				case PacketID.SequentialShopProductPopupRequest:
 					reply = new SequentialShopProductPopupConfirmPacket();
 					return true;
+				case PacketID.ShopOpenRequest:
+					reply = new ShopOpenConfirmPacket
+					{
+						ShopEventInfos = new ShopEventInfo[0],
+						MileagePoint = account.MileagePoint,
+						MileageRewardStep = account.MileageRewardStep,
+					};
+					return true;
+				case PacketID.ShopPurchaseRequest:
+					reply = ShopPurchase(account, ((ShopPurchaseRequestPacket)request).ShopTableID);
+					return true;
+				case PacketID.MileageRewardRequest:
+					reply = MileageReward(account);
+					return true;
+				case PacketID.IAPStartRequest:
+					reply = IAPStart(account, ((IAPStartRequestPacket)request).ShopTableID);
+					return true;
+				case PacketID.IAPEndRequest:
+					reply = IAPEnd(account, ((IAPEndRequestPacket)request).PurchaseResult);
+					return true;
+				case PacketID.NewMailRequest:
+					reply = new NewMailConfirmPacket { MailBoxInfos = account.Mails.ToArray() };
+					return true;
+				case PacketID.MailItemReciveRequest:
+					reply = ReceiveMail(account, ((MailItemReceiveRequestPacket)request).MailNO);
+					return true;
+				case PacketID.MailItemReciveAllRequest:
+					reply = ReceiveAllMail(account, ((MailItemReceiveRequestAllPacket)request).MailBoxCategory);
+					return true;
 				case PacketID.FriendOnlineInfoRequest:
-					// No other account is a friend: the lists are empty.
-					reply = new FriendOnlineInfoConfirmPacket { Result = FriendOnlineInfoConfirmPacket.ResultType.SUCCESS };
+					reply = new FriendOnlineInfoConfirmPacket
+					{
+						Result = FriendOnlineInfoConfirmPacket.ResultType.SUCCESS,
+						FriendInfos = FriendInfos(account, account.Friends),
+						SendInvitations = FriendInfos(account, account.SentInvites),
+						ReceiveInviations = FriendInfos(account, account.ReceivedInvites),
+					};
+					return true;
+				case PacketID.RandomFriendRequest:
+					reply = RandomFriends(account);
+					return true;
+				case PacketID.FriendInviteRequest:
+					reply = FriendInvite(account, ((FriendInviteRequestPacket)request).InviteUserID);
+					return true;
+				case PacketID.RequestFriendAcceptRequest:
+					reply = new RequestFriendAcceptConfirmPacket { Result = (RequestFriendAcceptConfirmPacket.ResultType)FriendAccept(account, ((RequestFriendAcceptRequestPacket)request).AcceptUserID) };
+					return true;
+				case PacketID.RequestFriendCancelRequest:
+					reply = new RequestFriendCancelConfirmPacket { Result = (RequestFriendCancelConfirmPacket.ResultType)DropInvite(FindAccount(((RequestFriendCancelRequestPacket)request).CancelUserID), account) };
+					return true;
+				case PacketID.FriendCancelInviteRequest:
+					reply = new FriendCancelInviteConfirmPacket { Result = (FriendCancelInviteConfirmPacket.ResultType)DropInvite(account, FindAccount(((FriendCancelInviteRequestPacket)request).InviteeUserID)) };
+					return true;
+				case PacketID.FriendDeleteRequest:
+					reply = new FriendDeleteConfirmPacket { Result = (FriendDeleteConfirmPacket.ResultType)FriendDelete(account, ((FriendDeleteRequestPacket)request).DeleteUserID) };
+					return true;
+				case PacketID.FriendSendTicketRequest:
+					reply = new FriendSendTicketConfirmPacket { Result = (FriendSendTicketConfirmPacket.ResultType)SendTicket(account, ((FriendSendTicketRequestPacket)request).FriendUserID) };
+					return true;
+				case PacketID.SearchUserNameRequest:
+					reply = SearchUserName(account, ((SearchUserNameRequestPacket)request).Name);
 					return true;
 				case PacketID.ConnectKeepRewardRequest:
 					// No reward is given: the totals stay as they are.
@@ -35,6 +109,458 @@ namespace GameServerStandIn
 					return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// The rows of a table of data/'s table bundle (data/ looked for from the working folder
+		/// upwards, as the client's Config.dat is).
+		/// </summary>
+		private static CSVData ReadTable(string name)
+		{
+			for (DirectoryInfo folder = new DirectoryInfo(Directory.GetCurrentDirectory()); folder != null; folder = folder.Parent)
+			{
+				string path = Path.Combine(folder.FullName, "data", "AssetBundles", "asset", "table.ab", name + ".csv");
+				if (File.Exists(path))
+				{
+					using (FileStream stream = File.OpenRead(path))
+					{
+						return CSVLoader.Load(stream);
+					}
+				}
+			}
+			return null;
+		}
+
+		private static CSVRow FindRow(string table, string idColumn, int id)
+		{
+			CSVData rows = ReadTable(table);
+			if (rows == null)
+			{
+				return null;
+			}
+			foreach (CSVRow row in rows)
+			{
+				if (row.GetInt(idColumn) == id)
+				{
+					return row;
+				}
+			}
+			return null;
+		}
+
+		private static CSVRow FindShopRow(int shopTableID)
+		{
+			return FindRow("ShopTable", "ShopTableID", shopTableID) ?? FindRow("BlackMarketShopTable", "ShopTableID", shopTableID);
+		}
+
+		private static ShopResultProduct ResultProduct(Account account)
+		{
+			return new ShopResultProduct
+			{
+				Gold = account.Gold,
+				Gem = account.Gem,
+				TicketCount = -1,
+				InventoryItems = new InventoryItem[0],
+				StackInventoryItems = new StackInventoryItem[0],
+				MailBoxInfos = new MailBoxInfo[0],
+				PurchaseAttendInfos = new AuthorizeConfirmPacket.AttendInfo[0],
+				GuildPoint = -1,
+				MileagePoint = account.MileagePoint,
+				TimeOptionInfos = new TimeOptionInfo[0],
+			};
+		}
+
+		/// <summary>
+		/// Takes the price in the row's currency (the client checks it first; a shortfall is
+		/// refused here too) and gives the product. Cash products are bought through IAPStart/IAPEnd.
+		/// </summary>
+		private ShopPurchaseConfirmPacket ShopPurchase(Account account, int shopTableID)
+		{
+			CSVRow row = FindShopRow(shopTableID);
+			ShopPurchaseConfirmPacket reply = new ShopPurchaseConfirmPacket { ResultProduct = ResultProduct(account) };
+			if (row == null)
+			{
+				reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorNoSuchProduct;
+				return reply;
+			}
+
+			int bought;
+			account.PurchaseCounts.TryGetValue(shopTableID, out bought);
+			int maxCount = row.GetInt("MaxPurchaseCount");
+			if (maxCount > 0 && bought >= maxCount)
+			{
+				reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorSoldOut;
+				return reply;
+			}
+
+			int price = row.GetInt("Price");
+			switch (row.GetEnum<PurchaseType>("Purchase_Type"))
+			{
+				case PurchaseType.Gold:
+					if (account.Gold.m_value < price)
+					{
+						reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorNotEnoughGoods;
+						return reply;
+					}
+					account.Gold = new Gold(account.Gold.m_value - price);
+					break;
+				case PurchaseType.Gem:
+					if (account.Gem.m_value < price)
+					{
+						reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorNotEnoughGoods;
+						return reply;
+					}
+					account.Gem = new Gem(account.Gem.m_value - price);
+					// Gems spent count toward the mileage (guessed rule).
+					account.MileagePoint += price;
+					break;
+				case PurchaseType.Free:
+					break;
+				default:
+					reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorNoSuchProduct;
+					return reply;
+			}
+
+			account.PurchaseCounts[shopTableID] = bought + 1;
+			reply.ResultProduct = GiveProduct(account, row);
+			return reply;
+		}
+
+		/// <summary>
+		/// Gives a row's product: gold and gems at once, item packages and gacha by mail to the
+		/// mail box's Gachas tab.
+		/// </summary>
+		private static ShopResultProduct GiveProduct(Account account, CSVRow row)
+		{
+			int value = row.GetInt("Value_0");
+			ShopResultProduct result;
+			switch (row.GetEnum<ProductType>("Product_Type_0"))
+			{
+				case ProductType.Gold:
+					account.Gold = new Gold(account.Gold.m_value + value);
+					result = ResultProduct(account);
+					result.RewardGold = new Gold(value);
+					return result;
+				case ProductType.Gem:
+					account.Gem = new Gem(account.Gem.m_value + value);
+					result = ResultProduct(account);
+					result.RewardGem = new Gem(value);
+					return result;
+				default:
+					MailBoxInfo mail = account.AddMail(MailType.ItemPackage, value, 1);
+					result = ResultProduct(account);
+					result.MailBoxInfos = new[] { mail };
+					return result;
+			}
+		}
+
+		/// <summary>
+		/// The next mileage step, once the points reach it: its rewards (MileageTable MailType_0..2,
+		/// Value_0..2) come by mail.
+		/// </summary>
+		private MileageRewardConfirmPacket MileageReward(Account account)
+		{
+			MileageRewardConfirmPacket reply = new MileageRewardConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
+			CSVRow row = FindRow("MileageTable", "MileageRewardStep", account.MileageRewardStep + 1);
+			if (row == null || account.MileagePoint < row.GetInt("MileagePoint"))
+			{
+				reply.Result = (MileageRewardConfirmPacket.ResultType)ErrorNotEnoughGoods;
+			}
+			else
+			{
+				List<MailBoxInfo> mails = new List<MailBoxInfo>();
+				for (int i = 0; i < 3; ++i)
+				{
+					MailType type;
+					if (RewardMailType(row.SafeGetEnum<RewardType>("MailType_" + i, RewardType.None), out type))
+					{
+						mails.Add(account.AddMail(type, row.GetInt("Value_" + i), 1));
+					}
+				}
+				account.MileageRewardStep++;
+				reply.MailBoxInfos = mails.ToArray();
+			}
+			reply.MileagePoint = account.MileagePoint;
+			reply.MileageRewardStep = account.MileageRewardStep;
+			return reply;
+		}
+
+		private static bool RewardMailType(RewardType reward, out MailType type)
+		{
+			switch (reward)
+			{
+				case RewardType.Gold: type = MailType.Gold; return true;
+				case RewardType.Gem: type = MailType.Gem; return true;
+				case RewardType.PackageItem: type = MailType.ItemPackage; return true;
+				default: type = MailType.Normal; return false;
+			}
+		}
+
+		/// <summary>
+		/// A payload for a Cash product, which the store hands back with the purchase.
+		/// </summary>
+		private IAPStartConfirmPacket IAPStart(Account account, int shopTableID)
+		{
+			CSVRow row = FindShopRow(shopTableID);
+			if (row == null || row.GetEnum<PurchaseType>("Purchase_Type") != PurchaseType.Cash)
+			{
+				return new IAPStartConfirmPacket { Result = (IAPStartConfirmPacket.ResultType)ErrorNoSuchProduct };
+			}
+			long payload = NewKey();
+			account.IAPPayloads[payload] = shopTableID;
+			return new IAPStartConfirmPacket { Payload = payload };
+		}
+
+		/// <summary>
+		/// Only a purchase the store reports paid, with a payload this server handed out, gives the
+		/// product; any other is refused. Either way the receipt is done with.
+		/// </summary>
+		private IAPEndConfirmPacket IAPEnd(Account account, PurchaseResult purchase)
+		{
+			int shopTableID;
+			IAPEndConfirmPacket reply = new IAPEndConfirmPacket { DeleteReceipt = true, ResultProduct = ResultProduct(account) };
+			if (account.IAPPayloads.TryGetValue(purchase.Payload, out shopTableID) == false || purchase.Success == false)
+			{
+				reply.Result = (IAPEndConfirmPacket.ResultType)ErrorNotPaid;
+				return reply;
+			}
+			account.IAPPayloads.Remove(purchase.Payload);
+			reply.ShopTableID = shopTableID;
+			reply.ResultProduct = GiveProduct(account, FindShopRow(shopTableID));
+			return reply;
+		}
+
+		/// <summary>
+		/// Takes one mail out of the box and gives what it holds.
+		/// </summary>
+		private MailItemReceiveConfirmPacket ReceiveMail(Account account, long mailNO)
+		{
+			MailBoxInfo mail = account.Mails.Find(m => m.MailNO == mailNO);
+			MailItemReceiveConfirmPacket reply = new MailItemReceiveConfirmPacket { MailNO = mailNO, TicketCount = -1 };
+			if (mail == null || GiveMail(account, mail) == false)
+			{
+				reply.Result = (MailItemReceiveConfirmPacket.ResultType)ErrorNoSuchMail;
+			}
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			reply.Level = creature != null ? creature.Level : new Level(1);
+			reply.Exp = creature != null ? creature.Exp : new Exp(0);
+			reply.InventoryItem = new InventoryItem[0];
+			reply.StackInventoryItem = new StackInventoryItem[0];
+			return reply;
+		}
+
+		/// <summary>
+		/// Takes every mail of a mail box tab that gives goods here.
+		/// </summary>
+		private MailItemReceiveAllConfirmPacket ReceiveAllMail(Account account, MailBoxCategory category)
+		{
+			List<long> taken = new List<long>();
+			foreach (MailBoxInfo mail in account.Mails.ToArray())
+			{
+				if (CategoryOf(mail.MailType) == category && GiveMail(account, mail))
+				{
+					taken.Add(mail.MailNO);
+				}
+			}
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			return new MailItemReceiveAllConfirmPacket
+			{
+				Gold = account.Gold,
+				Gem = account.Gem,
+				StackInventoryItem = new StackInventoryItem[0],
+				DeleteMailNOs = taken.ToArray(),
+				Level = creature != null ? creature.Level : new Level(1),
+				Exp = creature != null ? creature.Exp : new Exp(0),
+			};
+		}
+
+		private static MailBoxCategory CategoryOf(MailType type)
+		{
+			switch (type)
+			{
+				case MailType.PVE_TICKET:
+					return MailBoxCategory.Tickets;
+				case MailType.Gold:
+				case MailType.Gem:
+				case MailType.PurchaseGem:
+				case MailType.HonorPoint:
+				case MailType.Akkad:
+				case MailType.Exp:
+				case MailType.SkillPoint:
+				case MailType.RoyalRankExp:
+				case MailType.PackageItemTable:
+					return MailBoxCategory.Presents;
+				default:
+					return MailBoxCategory.Gachas;
+			}
+		}
+
+		/// <summary>
+		/// Gives the gold or gems a mail holds and takes it out of the box; false for a mail whose
+		/// goods this stand-in cannot give, which stays.
+		/// </summary>
+		private static bool GiveMail(Account account, MailBoxInfo mail)
+		{
+			switch (mail.MailType)
+			{
+				case MailType.Gold:
+					account.Gold = new Gold(account.Gold.m_value + mail.MailTypeValue);
+					break;
+				case MailType.Gem:
+				case MailType.PurchaseGem:
+					account.Gem = new Gem(account.Gem.m_value + mail.MailTypeValue);
+					break;
+				default:
+					return false;
+			}
+			account.Mails.Remove(mail);
+			return true;
+		}
+
+		private Account FindAccount(UserID userID)
+		{
+			return m_accounts.Find(a => a.UserID == userID);
+		}
+
+		private static FriendInfo MakeFriendInfo(Account owner, Account friend)
+		{
+			CreatureInfo creature = friend.FindCreature(friend.SelectedClassID) ?? (friend.Creatures.Count > 0 ? friend.Creatures[0] : null);
+			FriendInfo info = new FriendInfo
+			{
+				UserID = friend.UserID,
+				ClassID = new ClassID(creature != null ? creature.ClassID : 0),
+				Level = creature != null ? creature.Level : new Level(1),
+				UserName = friend.UserName,
+				CreatureName = creature != null ? creature.CreatureName : string.Empty,
+				IsOnline = friend.SelectedClassID != -1,
+				VillageID = friend.VillageID,
+				GuildID = GuildID.Invalid,
+				GuildName = string.Empty,
+			};
+			DateTime sentAt;
+			if (owner.TicketSentAt.TryGetValue(friend.UserID, out sentAt))
+			{
+				info.RemainSec = Math.Max(0, TicketSendCoolSeconds - (int)(DateTime.UtcNow - sentAt).TotalSeconds);
+				info.IsSend = info.RemainSec > 0;
+			}
+			return info;
+		}
+
+		private FriendInfo[] FriendInfos(Account owner, List<UserID> userIDs)
+		{
+			List<FriendInfo> infos = new List<FriendInfo>();
+			foreach (UserID userID in userIDs)
+			{
+				Account friend = FindAccount(userID);
+				if (friend != null)
+				{
+					infos.Add(MakeFriendInfo(owner, friend));
+				}
+			}
+			return infos.ToArray();
+		}
+
+		/// <summary>
+		/// Other accounts with a character that are not yet friends or invited either way.
+		/// </summary>
+		private RandomFriendConfirmPacket RandomFriends(Account account)
+		{
+			List<RandomFriendInfo> infos = new List<RandomFriendInfo>();
+			foreach (Account other in m_accounts)
+			{
+				if (other == account || other.Creatures.Count == 0 || account.Friends.Contains(other.UserID)
+					|| account.SentInvites.Contains(other.UserID) || account.ReceivedInvites.Contains(other.UserID))
+				{
+					continue;
+				}
+				FriendInfo info = MakeFriendInfo(account, other);
+				infos.Add(new RandomFriendInfo { UserID = info.UserID, ClassID = info.ClassID, Level = info.Level, UserName = info.UserName, CreatureName = info.CreatureName });
+			}
+			return new RandomFriendConfirmPacket { RandomFriendInfos = infos.ToArray() };
+		}
+
+		private FriendInviteConfirmPacket FriendInvite(Account account, UserID userID)
+		{
+			Account invitee = FindAccount(userID);
+			if (invitee == null || invitee == account || account.Friends.Contains(userID) || account.SentInvites.Contains(userID))
+			{
+				return new FriendInviteConfirmPacket { Result = (FriendInviteConfirmPacket.ResultType)ErrorFriendRefused };
+			}
+			account.SentInvites.Add(userID);
+			invitee.ReceivedInvites.Add(account.UserID);
+			return new FriendInviteConfirmPacket { FriendInfo = MakeFriendInfo(account, invitee) };
+		}
+
+		private int FriendAccept(Account account, UserID userID)
+		{
+			Account inviter = FindAccount(userID);
+			if (inviter == null || account.ReceivedInvites.Remove(userID) == false)
+			{
+				return ErrorFriendRefused;
+			}
+			inviter.SentInvites.Remove(account.UserID);
+			account.Friends.Add(userID);
+			inviter.Friends.Add(account.UserID);
+			return 0;
+		}
+
+		/// <summary>
+		/// Drops the invite the inviter sent the invitee (cancelled by either side).
+		/// </summary>
+		private static int DropInvite(Account inviter, Account invitee)
+		{
+			if (inviter == null || invitee == null || inviter.SentInvites.Remove(invitee.UserID) == false)
+			{
+				return ErrorFriendRefused;
+			}
+			invitee.ReceivedInvites.Remove(inviter.UserID);
+			return 0;
+		}
+
+		private int FriendDelete(Account account, UserID userID)
+		{
+			Account friend = FindAccount(userID);
+			if (friend == null || account.Friends.Remove(userID) == false)
+			{
+				return ErrorFriendRefused;
+			}
+			friend.Friends.Remove(account.UserID);
+			return 0;
+		}
+
+		/// <summary>
+		/// A friend gets one PVE ticket by mail, once a day from each friend.
+		/// </summary>
+		private int SendTicket(Account account, UserID userID)
+		{
+			Account friend = FindAccount(userID);
+			DateTime sentAt;
+			if (friend == null || account.Friends.Contains(userID) == false
+				|| (account.TicketSentAt.TryGetValue(userID, out sentAt) && (DateTime.UtcNow - sentAt).TotalSeconds < TicketSendCoolSeconds))
+			{
+				return ErrorFriendRefused;
+			}
+			account.TicketSentAt[userID] = DateTime.UtcNow;
+			MailBoxInfo mail = friend.AddMail(MailType.PVE_TICKET, 1, 1);
+			mail.SenderUserID = account.UserID;
+			mail.SenderName = account.UserName;
+			return 0;
+		}
+
+		/// <summary>
+		/// Another account by its (knightage) name or one of its characters' names.
+		/// </summary>
+		private SearchUserNameConfirmPacket SearchUserName(Account account, string name)
+		{
+			Account found = m_accounts.Find(a => a != account && a.Creatures.Count > 0
+				&& (a.UserName == name || a.Creatures.Exists(c => c.CreatureName == name)));
+			if (found == null)
+			{
+				return new SearchUserNameConfirmPacket { Success = false, ToFriendInfo = new FriendInfo { UserName = string.Empty, CreatureName = string.Empty, GuildName = string.Empty } };
+			}
+			return new SearchUserNameConfirmPacket { Success = true, ToFriendInfo = MakeFriendInfo(account, found) };
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Script.Common;
 using Assets.Script.Engine;
+using ServerLibrary.Packets;
 using Xunit;
 
 /// <summary>
@@ -9,6 +10,37 @@ using Xunit;
 /// </summary>
 public class CashBuyerTests
 {
+	[Fact]
+	public void TheServerGivesACashProductOnlyForAPaidPurchaseOfAPayloadItHandedOut()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Buyer");
+			BillingStore store = new BillingStore();
+			Purchaser purchaser = new Purchaser(store);
+			PendingPurchaseData answer = null;
+			purchaser.PurchaseCallback = (productId, data) => answer = data;
+			System.Func<int, IAPStartConfirmPacket> start = id => session.Request<IAPStartConfirmPacket>(game, new IAPStartRequestPacket(id));
+			System.Func<IAPEndConfirmPacket> end = () => session.Request<IAPEndConfirmPacket>(game, new IAPEndRequestPacket(answer.purchaseResult));
+
+			Assert.False(start(11).IsSuccess);
+			purchaser.BuyProductID("gem_100", start(1).Payload);
+			IAPEndConfirmPacket unpaid = end();
+			Assert.False(unpaid.IsSuccess);
+			Assert.True(unpaid.DeleteReceipt);
+			Assert.Equal(0, unpaid.ResultProduct.Gem.RawValue);
+
+			store.Pay("gem_100");
+			purchaser.BuyProductID("gem_100", start(1).Payload);
+			IAPEndConfirmPacket paid = end();
+			Assert.True(paid.IsSuccess);
+			Assert.Equal(1, paid.ShopTableID);
+			Assert.Equal(100, paid.ResultProduct.RewardGem.RawValue);
+			// The same receipt again gives nothing more.
+			Assert.False(end().IsSuccess);
+		}
+	}
+
 	[Fact]
 	public void AStorePurchaseFailsUnpaidAndOnlyAPaidOneIsHeldUntilTheServerConfirmsIt()
 	{

@@ -1,6 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using Assets.Script.Common;
 using Assets.Script.Engine;
+using GameHost;
+using GameServerStandIn;
+using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
 /// <summary>
@@ -11,6 +20,53 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
+	[Fact]
+	public void TheShopSellsItsTableRowsTakesThePriceAndTheMileageRewardComesByMail()
+	{
+		Engine engine = new Engine(null);
+		Engine.Instance = engine;
+		ShopTable.Clear();
+		using (FileStream table = File.OpenRead(Path.Combine(StartUp.FindData(), "AssetBundles/asset/table.ab/ShopTable.csv")))
+		{
+			ShopTable.Load(table);
+		}
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("Shopper");
+			ShopOpenConfirmPacket open = session.Request<ShopOpenConfirmPacket>(game, new ShopOpenRequestPacket());
+			Assert.Equal(0, open.MileagePoint);
+			ShopItemInfo goldPouch = engine.ShopDataManager.GetShopItem(ShopType.Normal, 11).Info;
+			Assert.Equal(new[] { "Gem", "Gold" }, engine.ShopDataManager.GetTabGroup(ShopType.Normal));
+			// No gems yet: the client's own check keeps the purchase from being sent.
+			Assert.False(engine.InventoryManager.CanBuy(goldPouch));
+
+			Func<int, ShopPurchaseConfirmPacket> buy = id =>
+			{
+				ShopPurchaseConfirmPacket confirm = session.Request<ShopPurchaseConfirmPacket>(game, new ShopPurchaseRequestPacket(id));
+				if (confirm.IsSuccess)
+					ShopDataManager.ProcessShopResultProduct(confirm.ResultProduct, ShopType.Normal);
+				return confirm;
+			};
+			Assert.True(buy(3).IsSuccess);
+			Assert.Equal(20, engine.InventoryManager.CurrentGem.RawValue);
+			Assert.False(buy(3).IsSuccess);
+			Assert.True(engine.InventoryManager.CanBuy(goldPouch));
+			ShopPurchaseConfirmPacket bought = buy(11);
+			Assert.Equal(1000, bought.ResultProduct.RewardGold.RawValue);
+			buy(11);
+			Assert.Equal(2000, engine.InventoryManager.CurrentGold.RawValue);
+			Assert.Equal(0, engine.InventoryManager.CurrentGem.RawValue);
+			Assert.False(buy(11).IsSuccess);
+			Assert.Equal(20, ShopDataManager.GetMileagePoint());
+
+			MileageRewardConfirmPacket reward = session.Request<MileageRewardConfirmPacket>(game, new MileageRewardRequestPacket());
+			Assert.Equal(1, reward.MileageRewardStep);
+			Assert.Equal(MailType.Gold, reward.MailBoxInfos[0].MailType);
+			Assert.False(session.Request<MileageRewardConfirmPacket>(game, new MileageRewardRequestPacket()).IsSuccess);
+		}
+		ShopTable.Clear();
+	}
+
 	[Fact]
 	public void APurchaseConfirmSetsTheWalletPutsMailedGoodsInTheMailBoxAndKeepsOnlyARealMileage()
 	{
@@ -58,5 +114,69 @@ public class ShopTests
 		Assert.InRange(state.NextAvailableRemainSec - Util.GetUnixTimeNow(), 3590, 3600);
 		Assert.True(shop.GetShopProductStateInfo(3, out state));
 		Assert.Equal(ShopProductOpenState.SHOP_PRODUCT_OPEN_STATE_OPEN_TEMPORARILY, state.OpenState);
+	}
+}
+
+/// <summary>
+/// The game-server stand-in on free ports, and clients that log in to it with the client's own
+/// ClientNetwork and select a character, as the start does (login, authorize, create, select).
+/// </summary>
+sealed class StandInSession : IDisposable
+{
+	public readonly GameServer Server = new GameServer(0);
+	readonly List<ClientNetwork> m_networks = new List<ClientNetwork>();
+
+	public StandInSession()
+	{
+		Server.Start();
+	}
+
+	public static void WaitFor(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (done() == false)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, "no answer within 5 s");
+			Thread.Sleep(10);
+		}
+	}
+
+	public TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
+	{
+		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
+		IPacket reply = null;
+		WaitFor(() => (reply = handle.Packet) != null);
+		return Assert.IsType<TConfirm>(reply);
+	}
+
+	ClientNetwork Connect(ushort port)
+	{
+		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
+		m_networks.Add(network);
+		network.Connect(GameServer.Address, port);
+		WaitFor(() => network.Alive && network.Cipher.IsReady());
+		return network;
+	}
+
+	/// <summary>
+	/// A new account of that name with a class 1 character of the same name, selected.
+	/// </summary>
+	public ClientNetwork Enter(string name)
+	{
+		AccountInfo accountInfo = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
+		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect(Server.LoginPort),
+			new LoginRequestPacket(name, "token-" + name, accountInfo, new ServerLibrary.Packets.Version(1)));
+		ClientNetwork game = Connect(login.GameServerPort);
+		Assert.True(Request<AuthorizeConfirmPacket>(game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty }).IsSuccess);
+		Request<CreateCreatureConfirmPacket>(game, new CreateCreatureRequestPacket { ClassID = new ClassID(1), CreatureName = name });
+		Assert.True(Request<SelectCreatureConfirmPacket>(game, new SelectCreatureRequestPacket(new ClassID(1))).Success);
+		return game;
+	}
+
+	public void Dispose()
+	{
+		foreach (ClientNetwork network in m_networks)
+			network.Close();
+		Server.Stop();
 	}
 }

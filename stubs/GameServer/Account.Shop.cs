@@ -1,0 +1,43 @@
+// Stands in for the game's servers: what an account keeps of the shop, mail and friends, in memory only.
+using System.Collections.Generic;
+using ServerLibrary.Packets;
+
+namespace GameServerStandIn
+{
+	public partial class Account
+	{
+		public int MileagePoint;
+		public byte MileageRewardStep;
+		// Purchases made of each shop product.
+		public readonly Dictionary<int, int> PurchaseCounts = new Dictionary<int, int>();
+
+		// The shop product each payload handed out by IAPStart is for.
+		public readonly Dictionary<long, int> IAPPayloads = new Dictionary<long, int>();
+
+		public readonly List<MailBoxInfo> Mails = new List<MailBoxInfo>();
+		public long LastMailNO;
+
+		// Friends by user id; invites this account sent and the ones it received.
+		public readonly List<UserID> Friends = new List<UserID>();
+		public readonly List<UserID> SentInvites = new List<UserID>();
+		public readonly List<UserID> ReceivedInvites = new List<UserID>();
+		// When a ticket was last sent to each friend.
+		public readonly Dictionary<UserID, System.DateTime> TicketSentAt = new Dictionary<UserID, System.DateTime>();
+
+		public MailBoxInfo AddMail(MailType type, int value, int stackCount)
+		{
+			MailBoxInfo mail = new MailBoxInfo
+			{
+				MailNO = ++LastMailNO,
+				SenderName = string.Empty,
+				Msg = string.Empty,
+				MailType = type,
+				MailTypeValue = value,
+				StackCount = stackCount,
+				PeriodType = PeriodType.Permanent,
+			};
+			Mails.Add(mail);
+			return mail;
+		}
+	}
+}
