@@ -14,6 +14,11 @@ namespace GameServerStandIn
 		// The shop product each payload handed out by IAPStart is for.
 		public readonly Dictionary<long, int> IAPPayloads = new Dictionary<long, int>();
 
+		public int AccrueRewardStep;
+		public int MarblePoint;
+		public int MarblePosition;
+		public byte MarbleRewardCount;
+
 		public readonly List<MailBoxInfo> Mails = new List<MailBoxInfo>();
 		public long LastMailNO;
 

@@ -18,6 +18,10 @@ namespace GameServerStandIn
 		public const int ErrorNotPaid = 12140;
 		public const int ErrorNoSuchMail = 12201;
 		public const int ErrorFriendRefused = 12301;
+		public const int ErrorUnknownCoupon = 12401;
+		public const int ErrorNotReached = 12501;
+		// The board has 16 blocks (MarbleEventTable.MAX_BLOCK_COUNT); a die has six faces.
+		private const int MarbleBlockCount = 16;
 
 		// A ticket can be sent to the same friend once a day (FriendsListActions.REMAIN_SECOND).
 		private const int TicketSendCoolSeconds = 3600 * 24;
@@ -81,10 +85,10 @@ namespace GameServerStandIn
 					reply = new RequestFriendAcceptConfirmPacket { Result = (RequestFriendAcceptConfirmPacket.ResultType)FriendAccept(account, ((RequestFriendAcceptRequestPacket)request).AcceptUserID) };
 					return true;
 				case PacketID.RequestFriendCancelRequest:
-					reply = new RequestFriendCancelConfirmPacket { Result = (RequestFriendCancelConfirmPacket.ResultType)DropInvite(FindAccount(((RequestFriendCancelRequestPacket)request).CancelUserID), account) };
+					reply = new RequestFriendCancelConfirmPacket { Result = (RequestFriendCancelConfirmPacket.ResultType)DropInvite(FindAccount(((RequestFriendCancelRequestPacket)request).CancelUserID), account, false) };
 					return true;
 				case PacketID.FriendCancelInviteRequest:
-					reply = new FriendCancelInviteConfirmPacket { Result = (FriendCancelInviteConfirmPacket.ResultType)DropInvite(account, FindAccount(((FriendCancelInviteRequestPacket)request).InviteeUserID)) };
+					reply = new FriendCancelInviteConfirmPacket { Result = (FriendCancelInviteConfirmPacket.ResultType)DropInvite(account, FindAccount(((FriendCancelInviteRequestPacket)request).InviteeUserID), true) };
 					return true;
 				case PacketID.FriendDeleteRequest:
 					reply = new FriendDeleteConfirmPacket { Result = (FriendDeleteConfirmPacket.ResultType)FriendDelete(account, ((FriendDeleteRequestPacket)request).DeleteUserID) };
@@ -105,7 +109,29 @@ namespace GameServerStandIn
 					};
 					return true;
 				case PacketID.AccrueRewardUpdateRequest:
-					reply = new AccrueRewardUpdateConfirmPacket { _AccrueSec = account.SecondsConnected };
+					reply = new AccrueRewardUpdateConfirmPacket { _AccrueSec = account.SecondsConnected, _MaxReceivedReward = account.AccrueRewardStep };
+					return true;
+				case PacketID.AccrueRewardReceiveRequest:
+					reply = AccrueRewardReceive(account);
+					return true;
+				case PacketID.CouponRegisterRequest:
+					// The stand-in knows no coupon: every code is refused with ErrorTable's text.
+					reply = new CouponRegisterConfirmPacket { Result = (CouponRegisterConfirmPacket.ResultType)ErrorUnknownCoupon, FailMsg = string.Empty };
+					return true;
+				case PacketID.MarbleInfoRequest:
+					reply = new MarbleInfoConfirmPacket
+					{
+						MarbleID = MarbleBoardID(),
+						MarblePoint = account.MarblePoint,
+						CurrentPosition = account.MarblePosition,
+						RewardCount = account.MarbleRewardCount,
+					};
+					return true;
+				case PacketID.MarbleThrowRequest:
+					reply = MarbleThrow(account);
+					return true;
+				case PacketID.MarbleRewardRequest:
+					reply = MarbleReward(account);
 					return true;
 			}
 			return false;
@@ -294,6 +320,124 @@ namespace GameServerStandIn
 				case RewardType.PackageItem: type = MailType.ItemPackage; return true;
 				default: type = MailType.Normal; return false;
 			}
+		}
+
+		/// <summary>
+		/// Every accrue-time tier (AccrueRewardTable: ID, Time in minutes, Type, Value) reached and
+		/// not yet claimed; the rewards come by mail.
+		/// </summary>
+		private AccrueRewardReceiveConfirmPacket AccrueRewardReceive(Account account)
+		{
+			int minutes = account.SecondsConnected / 60;
+			List<MailBoxInfo> mails = new List<MailBoxInfo>();
+			CSVData rows = ReadTable("AccrueRewardTable");
+			foreach (CSVRow row in rows)
+			{
+				int id = row.GetInt("ID");
+				MailType type;
+				if (id > account.AccrueRewardStep && row.GetInt("Time") <= minutes
+					&& RewardMailType(row.GetEnum<RewardType>("Type"), out type))
+				{
+					mails.Add(account.AddMail(type, row.GetInt("Value"), 1));
+					account.AccrueRewardStep = Math.Max(account.AccrueRewardStep, id);
+				}
+			}
+			return new AccrueRewardReceiveConfirmPacket
+			{
+				_Result = mails.Count > 0 ? 0 : ErrorNotReached,
+				_AccrueSec = account.SecondsConnected,
+				_MaxReceivedReward = account.AccrueRewardStep,
+				_ClientUpdater = new ClientUpdaterNotifyPacket { _Mails = mails.ToArray() },
+			};
+		}
+
+		/// <summary>
+		/// The board of the marble event: the first one of MarbleBoardTable.
+		/// </summary>
+		private static int MarbleBoardID()
+		{
+			CSVData rows = ReadTable("MarbleBoardTable");
+			return rows != null && rows.RowCount > 0 ? rows.GetRow(0).GetInt("BoardID") : MarbleEventTable.INVALIDE_EVENT_ID;
+		}
+
+		private static CSVRow FormulaRow(string name)
+		{
+			foreach (CSVRow row in ReadTable("FormulaTable"))
+			{
+				if (row.GetString("Name") == name)
+				{
+					return row;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A throw costs FormulaTable's Using_Marble_Point; the die moves the pawn on, and the block it
+		/// lands on gives its reward (MarbleBoardTable Type, Value) by mail.
+		/// </summary>
+		private MarbleThrowConfirmPacket MarbleThrow(Account account)
+		{
+			CSVRow cost = FormulaRow("Using_Marble_Point");
+			int price = cost != null ? cost.GetInt("Value") : int.MaxValue;
+			MarbleThrowConfirmPacket reply = new MarbleThrowConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
+			if (account.MarblePoint < price)
+			{
+				reply.Result = (MarbleThrowConfirmPacket.ResultType)ErrorNotEnoughGoods;
+			}
+			else
+			{
+				int board = MarbleBoardID();
+				account.MarblePoint -= price;
+				lock (m_random)
+				{
+					account.MarblePosition += m_random.Next(1, 7);
+				}
+				int block = (account.MarblePosition - 1) % MarbleBlockCount + 1;
+				foreach (CSVRow row in ReadTable("MarbleBoardTable"))
+				{
+					MailType type;
+					if (row.GetInt("BoardID") == board && row.GetInt("Block") == block && RewardMailType(row.GetEnum<RewardType>("Type"), out type))
+					{
+						reply.MailBoxInfos = new[] { account.AddMail(type, row.GetInt("Value"), 1) };
+					}
+				}
+			}
+			reply.Position = account.MarblePosition;
+			reply.MarblePoint = account.MarblePoint;
+			return reply;
+		}
+
+		/// <summary>
+		/// The next lap reward (MarbleFinishTable, in file order) once the pawn has gone round the
+		/// board that many times; it comes by mail.
+		/// </summary>
+		private MarbleRewardConfirmPacket MarbleReward(Account account)
+		{
+			int board = MarbleBoardID();
+			List<CSVRow> finishes = new List<CSVRow>();
+			foreach (CSVRow row in ReadTable("MarbleFinishTable"))
+			{
+				if (row.GetInt("BoardID") == board)
+				{
+					finishes.Add(row);
+				}
+			}
+			MarbleRewardConfirmPacket reply = new MarbleRewardConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
+			MailType type;
+			if (account.MarbleRewardCount >= finishes.Count
+				|| finishes[account.MarbleRewardCount].GetInt("Finish") > account.MarblePosition / MarbleBlockCount
+				|| RewardMailType(finishes[account.MarbleRewardCount].GetEnum<RewardType>("Type"), out type) == false)
+			{
+				reply.Result = (MarbleRewardConfirmPacket.ResultType)ErrorNotReached;
+			}
+			else
+			{
+				reply.MailBoxInfos = new[] { account.AddMail(type, finishes[account.MarbleRewardCount].GetInt("Value"), 1) };
+				account.MarbleRewardCount++;
+			}
+			reply.RewardCount = account.MarbleRewardCount;
+			return reply;
 		}
 
 		/// <summary>
@@ -490,6 +634,7 @@ namespace GameServerStandIn
 			}
 			account.SentInvites.Add(userID);
 			invitee.ReceivedInvites.Add(account.UserID);
+			Notify(invitee, new FriendInviteNotifyPacket { FriendInfo = MakeFriendInfo(invitee, account) });
 			return new FriendInviteConfirmPacket { FriendInfo = MakeFriendInfo(account, invitee) };
 		}
 
@@ -503,20 +648,45 @@ namespace GameServerStandIn
 			inviter.SentInvites.Remove(account.UserID);
 			account.Friends.Add(userID);
 			inviter.Friends.Add(account.UserID);
+			Notify(inviter, new FriendAcceptNotifyPacket { FriendInfo = MakeFriendInfo(inviter, account) });
 			return 0;
 		}
 
 		/// <summary>
-		/// Drops the invite the inviter sent the invitee (cancelled by either side).
+		/// Drops the invite the inviter sent the invitee (cancelled by either side); the other side
+		/// hears of it.
 		/// </summary>
-		private static int DropInvite(Account inviter, Account invitee)
+		private int DropInvite(Account inviter, Account invitee, bool byInviter)
 		{
 			if (inviter == null || invitee == null || inviter.SentInvites.Remove(invitee.UserID) == false)
 			{
 				return ErrorFriendRefused;
 			}
 			invitee.ReceivedInvites.Remove(inviter.UserID);
+			if (byInviter)
+			{
+				Notify(invitee, new FriendInviteCanceledNotifyPacket { TargetUserID = inviter.UserID, IsSentInvite = false });
+			}
+			else
+			{
+				Notify(inviter, new FriendInviteCanceledNotifyPacket { TargetUserID = invitee.UserID, IsSentInvite = true });
+			}
 			return 0;
+		}
+
+		/// <summary>
+		/// A notice to the account's game-server connection, if it has one.
+		/// </summary>
+		private void Notify(Account account, IPacket notice)
+		{
+			foreach (ServerConnection connection in Snapshot())
+			{
+				if (connection.Account == account && connection.Kind == "game")
+				{
+					Log(connection.Kind, "-> {0}", notice.ID);
+					connection.Send(notice);
+				}
+			}
 		}
 
 		private int FriendDelete(Account account, UserID userID)
@@ -527,6 +697,7 @@ namespace GameServerStandIn
 				return ErrorFriendRefused;
 			}
 			friend.Friends.Remove(account.UserID);
+			Notify(friend, new FriendDeletedNotifyPacket { FriendUserID = account.UserID });
 			return 0;
 		}
 

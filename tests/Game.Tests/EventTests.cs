@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Text;
 using Assets.Script;
 using Assets.Script.Common;
+using ServerLibrary.Packets;
 using Xunit;
 using GameEngine = Assets.Script.Engine.Engine;
 
@@ -12,6 +13,28 @@ public class EventTests
 	static MemoryStream Csv(string text)
 	{
 		return new MemoryStream(Encoding.UTF8.GetBytes(text));
+	}
+
+	[Fact]
+	public void AnAccrueTierIsClaimedOnceAnUnknownCouponIsRefusedAndTheMarbleDieNeedsPoints()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Eve");
+			AccrueRewardReceiveConfirmPacket accrue = session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket());
+			Assert.Equal(1, accrue._MaxReceivedReward);
+			Assert.Equal(MailType.Gold, Assert.Single(accrue._ClientUpdater._Mails).MailType);
+			Assert.False(session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket()).IsSuccess);
+
+			CouponRegisterConfirmPacket coupon = session.Request<CouponRegisterConfirmPacket>(game, new CouponRegisterRequestPacket { CouponCode = "ABCDEFGHIJKLMNOP" });
+			Assert.Equal(GameServerStandIn.GameServer.ErrorUnknownCoupon, coupon.MessageIndex);
+
+			MarbleInfoConfirmPacket marble = session.Request<MarbleInfoConfirmPacket>(game, new MarbleInfoRequestPacket());
+			Assert.Equal(1, marble.MarbleID);
+			Assert.Equal(0, marble.MarblePoint);
+			Assert.False(session.Request<MarbleThrowConfirmPacket>(game, new MarbleThrowRequestPacket()).IsSuccess);
+			Assert.False(session.Request<MarbleRewardConfirmPacket>(game, new MarbleRewardRequestPacket()).IsSuccess);
+		}
 	}
 
 	[Fact]

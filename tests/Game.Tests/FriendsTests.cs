@@ -18,6 +18,39 @@ public class FriendsTests
 	}
 
 	[Fact]
+	public void TwoAccountsFindEachOtherBecomeFriendsSendATicketByMailAndPart()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			var ann = session.Enter("Ann");
+			var bo = session.Enter("Bo");
+			Assert.False(session.Request<SearchUserNameConfirmPacket>(ann, new SearchUserNameRequestPacket { Name = "Nobody" }).Success);
+			UserID boID = session.Request<SearchUserNameConfirmPacket>(ann, new SearchUserNameRequestPacket { Name = "Bo" }).ToFriendInfo.UserID;
+			Assert.Equal(boID, Assert.Single(session.Request<RandomFriendConfirmPacket>(ann, new RandomFriendRequestPacket()).RandomFriendInfos).UserID);
+			Assert.True(session.Request<FriendInviteConfirmPacket>(ann, new FriendInviteRequestPacket { InviteUserID = boID }).IsSuccess);
+			Assert.False(session.Request<FriendInviteConfirmPacket>(ann, new FriendInviteRequestPacket { InviteUserID = boID }).IsSuccess);
+
+			UserID annID = session.Notice<FriendInviteNotifyPacket>(bo).FriendInfo.UserID;
+			Assert.True(session.Request<RequestFriendAcceptConfirmPacket>(bo, new RequestFriendAcceptRequestPacket { AcceptUserID = annID }).IsSuccess);
+			Assert.Equal("Bo", session.Notice<FriendAcceptNotifyPacket>(ann).FriendInfo.CreatureName);
+
+			// A ticket a day: it reaches the friend's mail box.
+			Assert.True(session.Request<FriendSendTicketConfirmPacket>(ann, new FriendSendTicketRequestPacket { FriendUserID = boID }).IsSuccess);
+			Assert.False(session.Request<FriendSendTicketConfirmPacket>(ann, new FriendSendTicketRequestPacket { FriendUserID = boID }).IsSuccess);
+			Assert.Equal(MailType.PVE_TICKET, Assert.Single(session.Request<NewMailConfirmPacket>(bo, new NewMailRequestPacket()).MailBoxInfos).MailType);
+			Assert.True(Assert.Single(session.Request<FriendOnlineInfoConfirmPacket>(ann, new FriendOnlineInfoRequestPacket()).FriendInfos).IsSend);
+
+			Assert.True(session.Request<FriendDeleteConfirmPacket>(bo, new FriendDeleteRequestPacket { DeleteUserID = annID }).IsSuccess);
+			Assert.Equal(boID, session.Notice<FriendDeletedNotifyPacket>(ann).FriendUserID);
+			// Invited again, Bo turns it down.
+			session.Request<FriendInviteConfirmPacket>(ann, new FriendInviteRequestPacket { InviteUserID = boID });
+			Assert.True(session.Request<RequestFriendCancelConfirmPacket>(bo, new RequestFriendCancelRequestPacket { CancelUserID = annID }).IsSuccess);
+			Assert.True(session.Notice<FriendInviteCanceledNotifyPacket>(ann).IsSentInvite);
+			Assert.Empty(session.Request<FriendOnlineInfoConfirmPacket>(ann, new FriendOnlineInfoRequestPacket()).SendInvitations);
+		}
+	}
+
+	[Fact]
 	public void AnInvitedRandomPlayerMovesToTheInvitedListAndAnAcceptedOneToTheFriendList()
 	{
 		FriendsListManager friends = GameEngine.Instance.FriendsManager;

@@ -7,8 +7,35 @@ using Xunit;
 /// The mail box as MailBoxAction fills it from NewMailConfirm and MailBoxDialog empties it on a
 /// MailItemReceiveConfirm; the dialog's tabs read the per-category counts.
 /// </summary>
+[Collection("Engine")]
 public class MailBoxManagerTests
 {
+	[Fact]
+	public void AMailTheServerSentIsReceivedIntoTheWalletOnceAndLeavesTheBox()
+	{
+		Engine engine = new Engine(null);
+		Engine.Instance = engine;
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Mailer");
+			// The first accrue-time tier sends its gold by mail.
+			session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket());
+			engine.MailBoxManager.Refresh(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
+			MailBoxInfo gold = Assert.Single(engine.MailBoxManager.Get(MailBoxCategory.Presents));
+			Assert.Equal(MailType.Gold, gold.MailType);
+
+			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO });
+			Assert.True(taken.IsSuccess);
+			Assert.Equal(500, taken.Gold.RawValue);
+			engine.MailBoxManager.ReceiveMail(MailBoxCategory.Presents, taken.MailNO);
+			Assert.Equal(0, engine.MailBoxManager.GetTotalMailCount());
+			Assert.False(session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO }).IsSuccess);
+			MailItemReceiveAllConfirmPacket all = session.Request<MailItemReceiveAllConfirmPacket>(game, new MailItemReceiveRequestAllPacket { MailBoxCategory = MailBoxCategory.Presents });
+			Assert.Empty(all.DeleteMailNOs);
+			Assert.Equal(500, all.Gold.RawValue);
+		}
+	}
+
 	static MailBoxInfo Mail(long mailNo, MailType type, PeriodType period, int remainSec)
 	{
 		return new MailBoxInfo { MailNO = mailNo, MailType = type, PeriodType = period, RemainSec = remainSec };

@@ -149,6 +149,16 @@ sealed class StandInSession : IDisposable
 		return Assert.IsType<TConfirm>(reply);
 	}
 
+	/// <summary>
+	/// The next packet the server sent unasked (a notice).
+	/// </summary>
+	public TNotice Notice<TNotice>(ClientNetwork network) where TNotice : class, IPacket
+	{
+		IPacket notice = null;
+		WaitFor(() => (notice = network.PopSinglePacket()) != null);
+		return Assert.IsType<TNotice>(notice);
+	}
+
 	ClientNetwork Connect(ushort port)
 	{
 		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
