@@ -15,6 +15,9 @@ namespace GameServerStandIn
 		public readonly Dictionary<long, int> IAPPayloads = new Dictionary<long, int>();
 
 		public int AccrueRewardStep;
+		public int AttendCount;
+		public int NewUserAttendCount;
+		public System.DateTime LastAttendDay;
 		public int MarblePoint;
 		public int MarblePosition;
 		public byte MarbleRewardCount;

@@ -22,6 +22,9 @@ namespace GameServerStandIn
 		public const int ErrorNotReached = 12501;
 		// The board has 16 blocks (MarbleEventTable.MAX_BLOCK_COUNT); a die has six faces.
 		private const int MarbleBlockCount = 16;
+		// The attendance rewards of AttandTable every account gets.
+		private const int AttendRewardID = 1;
+		private const int NewUserEventTableID = 1;
 
 		// A ticket can be sent to the same friend once a day (FriendsListActions.REMAIN_SECOND).
 		private const int TicketSendCoolSeconds = 3600 * 24;
@@ -35,7 +38,7 @@ namespace GameServerStandIn
 			switch (request.ID)
 			{
 				case PacketID.SequentialShopProductPopupRequest:
-					reply = new SequentialShopProductPopupConfirmPacket();
+					reply = new SequentialShopProductPopupConfirmPacket { SequentialShopProducts = SequentialShopProducts(account) };
 					return true;
 				case PacketID.ShopOpenRequest:
 					reply = new ShopOpenConfirmPacket
@@ -135,6 +138,82 @@ namespace GameServerStandIn
 					return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// What the authorize confirm carries of this part: the mail box, the friend lists and the
+		/// attendance. The first authorize of a (UTC) day attends: the day's reward of AttandTable
+		/// (reward id 1, one row a day, in a cycle) comes by mail.
+		/// </summary>
+		private void AuthorizeShop(Account account, AuthorizeConfirmPacket reply)
+		{
+			if (account.LastAttendDay != DateTime.UtcNow.Date)
+			{
+				account.LastAttendDay = DateTime.UtcNow.Date;
+				List<CSVRow> days = new List<CSVRow>();
+				foreach (CSVRow row in ReadTable("AttandTable"))
+				{
+					if (row.GetInt("AttendRewardID") == AttendRewardID)
+					{
+						days.Add(row);
+					}
+				}
+				MailType type;
+				if (days.Count > 0)
+				{
+					account.AttendCount = account.AttendCount % days.Count + 1;
+					CSVRow today = days.Find(d => d.GetInt("Day") == account.AttendCount);
+					if (today != null && RewardMailType(RewardOf(today.GetEnum<ProductType>("RewardType")), out type))
+					{
+						account.AddMail(type, today.GetInt("Count"), 1);
+					}
+					reply.AttendReward = true;
+				}
+				reply.AttendInfos = NewUserAttend(account);
+			}
+			reply.AttendCount = (sbyte)account.AttendCount;
+			reply.AttendRewardID = AttendRewardID;
+			reply.MailBoxInfos = account.Mails.ToArray();
+			reply.ToFriendInfos = FriendInfos(account, account.Friends);
+			reply.RequestFriendInfos = FriendInfos(account, account.ReceivedInvites);
+			reply.InvitedFriendInfos = FriendInfos(account, account.SentInvites);
+		}
+
+		/// <summary>
+		/// The new user's event attendance: one day of EventAttendTable's table NewUserEventTableID
+		/// (days in file order) a day until its days run out; the day's reward comes by mail.
+		/// </summary>
+		private static AuthorizeConfirmPacket.AttendInfo[] NewUserAttend(Account account)
+		{
+			List<CSVRow> days = new List<CSVRow>();
+			foreach (CSVRow row in ReadTable("EventAttendTable"))
+			{
+				if (row.GetInt("TableID") == NewUserEventTableID)
+				{
+					days.Add(row);
+				}
+			}
+			MailType type;
+			if (account.NewUserAttendCount >= days.Count)
+			{
+				return new AuthorizeConfirmPacket.AttendInfo[0];
+			}
+			CSVRow today = days[account.NewUserAttendCount++];
+			if (RewardMailType(RewardOf(today.GetEnum<ProductType>("ProductType")), out type))
+			{
+				account.AddMail(type, today.GetInt("RewardValue"), 1);
+			}
+			return new[] { new AuthorizeConfirmPacket.AttendInfo { EventType = AuthorizeConfirmPacket.EventType.NewUser, AttendCount = (sbyte)account.NewUserAttendCount, EventRewardTableID = NewUserEventTableID } };
+		}
+
+		private static RewardType RewardOf(ProductType product)
+		{
+			switch (product)
+			{
+				case ProductType.Gold: return RewardType.Gold;
+				case ProductType.Gem: return RewardType.Gem;
+				default: return RewardType.None;
+			}
 		}
 
 		/// <summary>
@@ -441,6 +520,32 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// For each sequence of SequentialShopProductTable (not Deleted), the first of its products
+		/// (ShopTableID_0 .. ShopTableID_Count-1) the account has not bought yet.
+		/// </summary>
+		private static SequentialShopProduct[] SequentialShopProducts(Account account)
+		{
+			List<SequentialShopProduct> products = new List<SequentialShopProduct>();
+			foreach (CSVRow row in ReadTable("SequentialShopProductTable"))
+			{
+				if (row.SafeGetString("Deleted", "N").ToUpper() == "Y")
+				{
+					continue;
+				}
+				for (int i = 0; i < row.GetInt("Count"); ++i)
+				{
+					int shopTableID = row.GetInt("ShopTableID_" + i);
+					if (account.PurchaseCounts.ContainsKey(shopTableID) == false)
+					{
+						products.Add(new SequentialShopProduct { SequentialShopProductTableID = row.GetInt("SequentialShopProductTableID"), ShopTableID = shopTableID });
+						break;
+					}
+				}
+			}
+			return products.ToArray();
+		}
+
+		/// <summary>
 		/// A payload for a Cash product, which the store hands back with the purchase.
 		/// </summary>
 		private IAPStartConfirmPacket IAPStart(Account account, int shopTableID)
@@ -469,6 +574,9 @@ namespace GameServerStandIn
 				return reply;
 			}
 			account.IAPPayloads.Remove(purchase.Payload);
+			int bought;
+			account.PurchaseCounts.TryGetValue(shopTableID, out bought);
+			account.PurchaseCounts[shopTableID] = bought + 1;
 			reply.ShopTableID = shopTableID;
 			reply.ResultProduct = GiveProduct(account, FindShopRow(shopTableID));
 			return reply;
