@@ -16,6 +16,7 @@ namespace GameServerStandIn
 
 		public int AccrueRewardStep;
 		public int AttendCount;
+		public readonly List<int> AnsweredSurveys = new List<int>();
 		public int NewUserAttendCount;
 		public System.DateTime LastAttendDay;
 		public int MarblePoint;

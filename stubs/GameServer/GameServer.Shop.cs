@@ -121,6 +121,9 @@ namespace GameServerStandIn
 					// The stand-in knows no coupon: every code is refused with ErrorTable's text.
 					reply = new CouponRegisterConfirmPacket { Result = (CouponRegisterConfirmPacket.ResultType)ErrorUnknownCoupon, FailMsg = string.Empty };
 					return true;
+				case PacketID.SurveyAnswerRequest:
+					reply = SurveyAnswer(account, ((SurveyAnswerRequestPacket)request).SurveyID);
+					return true;
 				case PacketID.MarbleInfoRequest:
 					reply = new MarbleInfoConfirmPacket
 					{
@@ -171,6 +174,7 @@ namespace GameServerStandIn
 				}
 				reply.AttendInfos = NewUserAttend(account);
 			}
+			reply.SurveyID = OpenSurvey(account);
 			reply.AttendCount = (sbyte)account.AttendCount;
 			reply.AttendRewardID = AttendRewardID;
 			reply.MailBoxInfos = account.Mails.ToArray();
@@ -543,6 +547,42 @@ namespace GameServerStandIn
 				}
 			}
 			return products.ToArray();
+		}
+
+		/// <summary>
+		/// The first survey of SurveyTable the account has not answered, else none (-1).
+		/// </summary>
+		private static int OpenSurvey(Account account)
+		{
+			foreach (CSVRow row in ReadTable("SurveyTable"))
+			{
+				if (account.AnsweredSurveys.Contains(row.GetInt("SurveyID")) == false)
+				{
+					return row.GetInt("SurveyID");
+				}
+			}
+			return SurveyManager.INVALIDE_INDEX;
+		}
+
+		/// <summary>
+		/// An open survey is answered once; its reward (SurveyRewardTable Value, guessed to be
+		/// gems) comes by mail.
+		/// </summary>
+		private SurveyAnswerConfirmPacket SurveyAnswer(Account account, int surveyID)
+		{
+			SurveyAnswerConfirmPacket reply = new SurveyAnswerConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
+			if (surveyID != OpenSurvey(account))
+			{
+				reply.Result = (SurveyAnswerConfirmPacket.ResultType)ErrorNotReached;
+				return reply;
+			}
+			account.AnsweredSurveys.Add(surveyID);
+			CSVRow reward = FindRow("SurveyRewardTable", "SurveyID", surveyID);
+			if (reward != null)
+			{
+				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, reward.GetInt("Value"), 1) };
+			}
+			return reply;
 		}
 
 		/// <summary>
