@@ -163,7 +163,7 @@ namespace GameServerStandIn
 
 			connection.Account = account;
 			account.AuthorizedAt = DateTime.UtcNow;
-			return new AuthorizeConfirmPacket
+			AuthorizeConfirmPacket reply = new AuthorizeConfirmPacket
 			{
 				ResultCode = AuthorizeConfirmPacket.ResultCodeEnum.SUCCESS,
 				UserName = account.UserName,
@@ -176,6 +176,8 @@ namespace GameServerStandIn
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
 			};
+			AuthorizeShop(account, reply);
+			return reply;
 		}
 
 		/// <summary>

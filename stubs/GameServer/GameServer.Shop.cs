@@ -1,7 +1,6 @@
 // Stands in for the game's servers: shop, mail, friends, attendance and events.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.Script.Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -153,10 +152,10 @@ namespace GameServerStandIn
 			if (account.LastAttendDay != DateTime.UtcNow.Date)
 			{
 				account.LastAttendDay = DateTime.UtcNow.Date;
-				List<CSVRow> days = new List<CSVRow>();
-				foreach (CSVRow row in ReadTable("AttandTable"))
+				List<Dictionary<string, string>> days = new List<Dictionary<string, string>>();
+				foreach (Dictionary<string, string> row in DataTables.Rows("AttandTable"))
 				{
-					if (row.GetInt("AttendRewardID") == AttendRewardID)
+					if (Int(row, "AttendRewardID") == AttendRewardID)
 					{
 						days.Add(row);
 					}
@@ -165,16 +164,17 @@ namespace GameServerStandIn
 				if (days.Count > 0)
 				{
 					account.AttendCount = account.AttendCount % days.Count + 1;
-					CSVRow today = days.Find(d => d.GetInt("Day") == account.AttendCount);
-					if (today != null && RewardMailType(RewardOf(today.GetEnum<ProductType>("RewardType")), out type))
+					Dictionary<string, string> today = days.Find(d => Int(d, "Day") == account.AttendCount);
+					if (today != null && RewardMailType(RewardOf(Enum(today, "RewardType", (ProductType)(-1))), out type))
 					{
-						account.AddMail(type, today.GetInt("Count"), 1);
+						account.AddMail(type, Int(today, "Count"), 1);
 					}
 					reply.AttendReward = true;
 				}
 				reply.AttendInfos = NewUserAttend(account);
 			}
 			reply.SurveyID = OpenSurvey(account);
+			reply.AccrueInfo._MaxReceivedReward = account.AccrueRewardStep;
 			reply.AttendCount = (sbyte)account.AttendCount;
 			reply.AttendRewardID = AttendRewardID;
 			reply.MailBoxInfos = account.Mails.ToArray();
@@ -189,10 +189,10 @@ namespace GameServerStandIn
 		/// </summary>
 		private static AuthorizeConfirmPacket.AttendInfo[] NewUserAttend(Account account)
 		{
-			List<CSVRow> days = new List<CSVRow>();
-			foreach (CSVRow row in ReadTable("EventAttendTable"))
+			List<Dictionary<string, string>> days = new List<Dictionary<string, string>>();
+			foreach (Dictionary<string, string> row in DataTables.Rows("EventAttendTable"))
 			{
-				if (row.GetInt("TableID") == NewUserEventTableID)
+				if (Int(row, "TableID") == NewUserEventTableID)
 				{
 					days.Add(row);
 				}
@@ -202,10 +202,10 @@ namespace GameServerStandIn
 			{
 				return new AuthorizeConfirmPacket.AttendInfo[0];
 			}
-			CSVRow today = days[account.NewUserAttendCount++];
-			if (RewardMailType(RewardOf(today.GetEnum<ProductType>("ProductType")), out type))
+			Dictionary<string, string> today = days[account.NewUserAttendCount++];
+			if (RewardMailType(RewardOf(Enum(today, "ProductType", (ProductType)(-1))), out type))
 			{
-				account.AddMail(type, today.GetInt("RewardValue"), 1);
+				account.AddMail(type, Int(today, "RewardValue"), 1);
 			}
 			return new[] { new AuthorizeConfirmPacket.AttendInfo { EventType = AuthorizeConfirmPacket.EventType.NewUser, AttendCount = (sbyte)account.NewUserAttendCount, EventRewardTableID = NewUserEventTableID } };
 		}
@@ -220,46 +220,21 @@ namespace GameServerStandIn
 			}
 		}
 
-		/// <summary>
-		/// The rows of a table of data/'s table bundle (data/ looked for from the working folder
-		/// upwards, as the client's Config.dat is).
-		/// </summary>
-		private static CSVData ReadTable(string name)
+		private static Dictionary<string, string> FindShopRow(int shopTableID)
 		{
-			for (DirectoryInfo folder = new DirectoryInfo(Directory.GetCurrentDirectory()); folder != null; folder = folder.Parent)
-			{
-				string path = Path.Combine(folder.FullName, "data", "AssetBundles", "asset", "table.ab", name + ".csv");
-				if (File.Exists(path))
-				{
-					using (FileStream stream = File.OpenRead(path))
-					{
-						return CSVLoader.Load(stream);
-					}
-				}
-			}
-			return null;
+			return DataTables.Find("ShopTable", "ShopTableID", shopTableID.ToString()) ?? DataTables.Find("BlackMarketShopTable", "ShopTableID", shopTableID.ToString());
 		}
 
-		private static CSVRow FindRow(string table, string idColumn, int id)
+		private static int Int(Dictionary<string, string> row, string column)
 		{
-			CSVData rows = ReadTable(table);
-			if (rows == null)
-			{
-				return null;
-			}
-			foreach (CSVRow row in rows)
-			{
-				if (row.GetInt(idColumn) == id)
-				{
-					return row;
-				}
-			}
-			return null;
+			int value;
+			return row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : 0;
 		}
 
-		private static CSVRow FindShopRow(int shopTableID)
+		private static T Enum<T>(Dictionary<string, string> row, string column, T otherwise) where T : struct
 		{
-			return FindRow("ShopTable", "ShopTableID", shopTableID) ?? FindRow("BlackMarketShopTable", "ShopTableID", shopTableID);
+			T value;
+			return row.ContainsKey(column) && System.Enum.TryParse(row[column], out value) ? value : otherwise;
 		}
 
 		private static ShopResultProduct ResultProduct(Account account)
@@ -285,7 +260,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private ShopPurchaseConfirmPacket ShopPurchase(Account account, int shopTableID)
 		{
-			CSVRow row = FindShopRow(shopTableID);
+			Dictionary<string, string> row = FindShopRow(shopTableID);
 			ShopPurchaseConfirmPacket reply = new ShopPurchaseConfirmPacket { ResultProduct = ResultProduct(account) };
 			if (row == null)
 			{
@@ -295,15 +270,15 @@ namespace GameServerStandIn
 
 			int bought;
 			account.PurchaseCounts.TryGetValue(shopTableID, out bought);
-			int maxCount = row.GetInt("MaxPurchaseCount");
+			int maxCount = Int(row, "MaxPurchaseCount");
 			if (maxCount > 0 && bought >= maxCount)
 			{
 				reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorSoldOut;
 				return reply;
 			}
 
-			int price = row.GetInt("Price");
-			switch (row.GetEnum<PurchaseType>("Purchase_Type"))
+			int price = Int(row, "Price");
+			switch (Enum(row, "Purchase_Type", PurchaseType.None))
 			{
 				case PurchaseType.Gold:
 					if (account.Gold.m_value < price)
@@ -339,11 +314,11 @@ namespace GameServerStandIn
 		/// Gives a row's product: gold and gems at once, item packages and gacha by mail to the
 		/// mail box's Gachas tab.
 		/// </summary>
-		private static ShopResultProduct GiveProduct(Account account, CSVRow row)
+		private static ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
 		{
-			int value = row.GetInt("Value_0");
+			int value = Int(row, "Value_0");
 			ShopResultProduct result;
-			switch (row.GetEnum<ProductType>("Product_Type_0"))
+			switch (Enum(row, "Product_Type_0", (ProductType)(-1)))
 			{
 				case ProductType.Gold:
 					account.Gold = new Gold(account.Gold.m_value + value);
@@ -370,8 +345,8 @@ namespace GameServerStandIn
 		private MileageRewardConfirmPacket MileageReward(Account account)
 		{
 			MileageRewardConfirmPacket reply = new MileageRewardConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
-			CSVRow row = FindRow("MileageTable", "MileageRewardStep", account.MileageRewardStep + 1);
-			if (row == null || account.MileagePoint < row.GetInt("MileagePoint"))
+			Dictionary<string, string> row = DataTables.Find("MileageTable", "MileageRewardStep", (account.MileageRewardStep + 1).ToString());
+			if (row == null || account.MileagePoint < Int(row, "MileagePoint"))
 			{
 				reply.Result = (MileageRewardConfirmPacket.ResultType)ErrorNotEnoughGoods;
 			}
@@ -381,9 +356,9 @@ namespace GameServerStandIn
 				for (int i = 0; i < 3; ++i)
 				{
 					MailType type;
-					if (RewardMailType(row.SafeGetEnum<RewardType>("MailType_" + i, RewardType.None), out type))
+					if (RewardMailType(Enum(row, "MailType_" + i, RewardType.None), out type))
 					{
-						mails.Add(account.AddMail(type, row.GetInt("Value_" + i), 1));
+						mails.Add(account.AddMail(type, Int(row, "Value_" + i), 1));
 					}
 				}
 				account.MileageRewardStep++;
@@ -413,15 +388,14 @@ namespace GameServerStandIn
 		{
 			int minutes = account.SecondsConnected / 60;
 			List<MailBoxInfo> mails = new List<MailBoxInfo>();
-			CSVData rows = ReadTable("AccrueRewardTable");
-			foreach (CSVRow row in rows)
+			foreach (Dictionary<string, string> row in DataTables.Rows("AccrueRewardTable"))
 			{
-				int id = row.GetInt("ID");
+				int id = Int(row, "ID");
 				MailType type;
-				if (id > account.AccrueRewardStep && row.GetInt("Time") <= minutes
-					&& RewardMailType(row.GetEnum<RewardType>("Type"), out type))
+				if (id > account.AccrueRewardStep && Int(row, "Time") <= minutes
+					&& RewardMailType(Enum(row, "Type", RewardType.None), out type))
 				{
-					mails.Add(account.AddMail(type, row.GetInt("Value"), 1));
+					mails.Add(account.AddMail(type, Int(row, "Value"), 1));
 					account.AccrueRewardStep = Math.Max(account.AccrueRewardStep, id);
 				}
 			}
@@ -439,20 +413,8 @@ namespace GameServerStandIn
 		/// </summary>
 		private static int MarbleBoardID()
 		{
-			CSVData rows = ReadTable("MarbleBoardTable");
-			return rows != null && rows.RowCount > 0 ? rows.GetRow(0).GetInt("BoardID") : MarbleEventTable.INVALIDE_EVENT_ID;
-		}
-
-		private static CSVRow FormulaRow(string name)
-		{
-			foreach (CSVRow row in ReadTable("FormulaTable"))
-			{
-				if (row.GetString("Name") == name)
-				{
-					return row;
-				}
-			}
-			return null;
+			List<Dictionary<string, string>> rows = DataTables.Rows("MarbleBoardTable");
+			return rows.Count > 0 ? Int(rows[0], "BoardID") : MarbleEventTable.INVALIDE_EVENT_ID;
 		}
 
 		/// <summary>
@@ -461,8 +423,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private MarbleThrowConfirmPacket MarbleThrow(Account account)
 		{
-			CSVRow cost = FormulaRow("Using_Marble_Point");
-			int price = cost != null ? cost.GetInt("Value") : int.MaxValue;
+			int price = DataTables.Formula("Using_Marble_Point");
 			MarbleThrowConfirmPacket reply = new MarbleThrowConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
 			if (account.MarblePoint < price)
 			{
@@ -477,12 +438,12 @@ namespace GameServerStandIn
 					account.MarblePosition += m_random.Next(1, 7);
 				}
 				int block = (account.MarblePosition - 1) % MarbleBlockCount + 1;
-				foreach (CSVRow row in ReadTable("MarbleBoardTable"))
+				foreach (Dictionary<string, string> row in DataTables.Rows("MarbleBoardTable"))
 				{
 					MailType type;
-					if (row.GetInt("BoardID") == board && row.GetInt("Block") == block && RewardMailType(row.GetEnum<RewardType>("Type"), out type))
+					if (Int(row, "BoardID") == board && Int(row, "Block") == block && RewardMailType(Enum(row, "Type", RewardType.None), out type))
 					{
-						reply.MailBoxInfos = new[] { account.AddMail(type, row.GetInt("Value"), 1) };
+						reply.MailBoxInfos = new[] { account.AddMail(type, Int(row, "Value"), 1) };
 					}
 				}
 			}
@@ -498,10 +459,10 @@ namespace GameServerStandIn
 		private MarbleRewardConfirmPacket MarbleReward(Account account)
 		{
 			int board = MarbleBoardID();
-			List<CSVRow> finishes = new List<CSVRow>();
-			foreach (CSVRow row in ReadTable("MarbleFinishTable"))
+			List<Dictionary<string, string>> finishes = new List<Dictionary<string, string>>();
+			foreach (Dictionary<string, string> row in DataTables.Rows("MarbleFinishTable"))
 			{
-				if (row.GetInt("BoardID") == board)
+				if (Int(row, "BoardID") == board)
 				{
 					finishes.Add(row);
 				}
@@ -509,14 +470,14 @@ namespace GameServerStandIn
 			MarbleRewardConfirmPacket reply = new MarbleRewardConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
 			MailType type;
 			if (account.MarbleRewardCount >= finishes.Count
-				|| finishes[account.MarbleRewardCount].GetInt("Finish") > account.MarblePosition / MarbleBlockCount
-				|| RewardMailType(finishes[account.MarbleRewardCount].GetEnum<RewardType>("Type"), out type) == false)
+				|| Int(finishes[account.MarbleRewardCount], "Finish") > account.MarblePosition / MarbleBlockCount
+				|| RewardMailType(Enum(finishes[account.MarbleRewardCount], "Type", RewardType.None), out type) == false)
 			{
 				reply.Result = (MarbleRewardConfirmPacket.ResultType)ErrorNotReached;
 			}
 			else
 			{
-				reply.MailBoxInfos = new[] { account.AddMail(type, finishes[account.MarbleRewardCount].GetInt("Value"), 1) };
+				reply.MailBoxInfos = new[] { account.AddMail(type, Int(finishes[account.MarbleRewardCount], "Value"), 1) };
 				account.MarbleRewardCount++;
 			}
 			reply.RewardCount = account.MarbleRewardCount;
@@ -530,18 +491,18 @@ namespace GameServerStandIn
 		private static SequentialShopProduct[] SequentialShopProducts(Account account)
 		{
 			List<SequentialShopProduct> products = new List<SequentialShopProduct>();
-			foreach (CSVRow row in ReadTable("SequentialShopProductTable"))
+			foreach (Dictionary<string, string> row in DataTables.Rows("SequentialShopProductTable"))
 			{
-				if (row.SafeGetString("Deleted", "N").ToUpper() == "Y")
+				if (row["Deleted"].ToUpper() == "Y")
 				{
 					continue;
 				}
-				for (int i = 0; i < row.GetInt("Count"); ++i)
+				for (int i = 0; i < Int(row, "Count"); ++i)
 				{
-					int shopTableID = row.GetInt("ShopTableID_" + i);
+					int shopTableID = Int(row, "ShopTableID_" + i);
 					if (account.PurchaseCounts.ContainsKey(shopTableID) == false)
 					{
-						products.Add(new SequentialShopProduct { SequentialShopProductTableID = row.GetInt("SequentialShopProductTableID"), ShopTableID = shopTableID });
+						products.Add(new SequentialShopProduct { SequentialShopProductTableID = Int(row, "SequentialShopProductTableID"), ShopTableID = shopTableID });
 						break;
 					}
 				}
@@ -554,11 +515,11 @@ namespace GameServerStandIn
 		/// </summary>
 		private static int OpenSurvey(Account account)
 		{
-			foreach (CSVRow row in ReadTable("SurveyTable"))
+			foreach (Dictionary<string, string> row in DataTables.Rows("SurveyTable"))
 			{
-				if (account.AnsweredSurveys.Contains(row.GetInt("SurveyID")) == false)
+				if (account.AnsweredSurveys.Contains(Int(row, "SurveyID")) == false)
 				{
-					return row.GetInt("SurveyID");
+					return Int(row, "SurveyID");
 				}
 			}
 			return SurveyManager.INVALIDE_INDEX;
@@ -577,10 +538,10 @@ namespace GameServerStandIn
 				return reply;
 			}
 			account.AnsweredSurveys.Add(surveyID);
-			CSVRow reward = FindRow("SurveyRewardTable", "SurveyID", surveyID);
+			Dictionary<string, string> reward = DataTables.Find("SurveyRewardTable", "SurveyID", surveyID.ToString());
 			if (reward != null)
 			{
-				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, reward.GetInt("Value"), 1) };
+				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, Int(reward, "Value"), 1) };
 			}
 			return reply;
 		}
@@ -590,8 +551,8 @@ namespace GameServerStandIn
 		/// </summary>
 		private IAPStartConfirmPacket IAPStart(Account account, int shopTableID)
 		{
-			CSVRow row = FindShopRow(shopTableID);
-			if (row == null || row.GetEnum<PurchaseType>("Purchase_Type") != PurchaseType.Cash)
+			Dictionary<string, string> row = FindShopRow(shopTableID);
+			if (row == null || Enum(row, "Purchase_Type", PurchaseType.None) != PurchaseType.Cash)
 			{
 				return new IAPStartConfirmPacket { Result = (IAPStartConfirmPacket.ResultType)ErrorNoSuchProduct };
 			}
@@ -633,6 +594,11 @@ namespace GameServerStandIn
 			{
 				reply.Result = (MailItemReceiveConfirmPacket.ResultType)ErrorNoSuchMail;
 			}
+			else if (mail.MailType == MailType.PVE_TICKET)
+			{
+				reply.TicketCount = account.UserTicketInfos[PveTickets(account)].TicketCount;
+				reply.RemainTime = account.UserTicketInfos[PveTickets(account)].RemainSec;
+			}
 			reply.Gold = account.Gold;
 			reply.Gem = account.Gem;
 			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
@@ -657,8 +623,11 @@ namespace GameServerStandIn
 				}
 			}
 			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			int pve = PveTickets(account);
 			return new MailItemReceiveAllConfirmPacket
 			{
+				TicketCount = pve < 0 ? 0 : account.UserTicketInfos[pve].TicketCount,
+				RemainTime = pve < 0 ? 0 : account.UserTicketInfos[pve].RemainSec,
 				Gold = account.Gold,
 				Gem = account.Gem,
 				StackInventoryItem = new StackInventoryItem[0],
@@ -690,7 +659,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives the gold or gems a mail holds and takes it out of the box; false for a mail whose
+		/// Gives the gold, gems or PVE tickets a mail holds and takes it out of the box; false for a mail whose
 		/// goods this stand-in cannot give, which stays.
 		/// </summary>
 		private static bool GiveMail(Account account, MailBoxInfo mail)
@@ -704,11 +673,27 @@ namespace GameServerStandIn
 				case MailType.PurchaseGem:
 					account.Gem = new Gem(account.Gem.m_value + mail.MailTypeValue);
 					break;
+				case MailType.PVE_TICKET:
+					int pve = PveTickets(account);
+					if (pve < 0)
+					{
+						return false;
+					}
+					account.UserTicketInfos[pve].TicketCount += mail.MailTypeValue;
+					break;
 				default:
 					return false;
 			}
 			account.Mails.Remove(mail);
 			return true;
+		}
+
+		/// <summary>
+		/// The index of the account's PVE tickets among its UserTicketInfos, -1 when it has none.
+		/// </summary>
+		private static int PveTickets(Account account)
+		{
+			return account.UserTicketInfos == null ? -1 : Array.FindIndex(account.UserTicketInfos, t => t.UserTicketType == UserTicketType.PVE);
 		}
 
 		private Account FindAccount(UserID userID)

@@ -28,7 +28,6 @@ public class CashBuyerTests
 			IAPEndConfirmPacket unpaid = end();
 			Assert.False(unpaid.IsSuccess);
 			Assert.True(unpaid.DeleteReceipt);
-			Assert.Equal(0, unpaid.ResultProduct.Gem.RawValue);
 
 			store.Pay("gem_100");
 			purchaser.BuyProductID("gem_100", start(1).Payload);
@@ -36,6 +35,7 @@ public class CashBuyerTests
 			Assert.True(paid.IsSuccess);
 			Assert.Equal(1, paid.ShopTableID);
 			Assert.Equal(100, paid.ResultProduct.RewardGem.RawValue);
+			Assert.Equal(unpaid.ResultProduct.Gem.RawValue + 100, paid.ResultProduct.Gem.RawValue);
 			// The same receipt again gives nothing more.
 			Assert.False(end().IsSuccess);
 		}

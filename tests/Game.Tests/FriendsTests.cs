@@ -37,7 +37,10 @@ public class FriendsTests
 			// A ticket a day: it reaches the friend's mail box.
 			Assert.True(session.Request<FriendSendTicketConfirmPacket>(ann, new FriendSendTicketRequestPacket { FriendUserID = boID }).IsSuccess);
 			Assert.False(session.Request<FriendSendTicketConfirmPacket>(ann, new FriendSendTicketRequestPacket { FriendUserID = boID }).IsSuccess);
-			Assert.Equal(MailType.PVE_TICKET, Assert.Single(session.Request<NewMailConfirmPacket>(bo, new NewMailRequestPacket()).MailBoxInfos).MailType);
+			MailBoxInfo ticket = Array.Find(session.Request<NewMailConfirmPacket>(bo, new NewMailRequestPacket()).MailBoxInfos, m => m.MailType == MailType.PVE_TICKET);
+			Assert.Equal("Ann", ticket.SenderName);
+			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(bo, new MailItemReceiveRequestPacket { MailNO = ticket.MailNO });
+			Assert.True(taken.TicketCount > 0);
 			Assert.True(Assert.Single(session.Request<FriendOnlineInfoConfirmPacket>(ann, new FriendOnlineInfoRequestPacket()).FriendInfos).IsSend);
 
 			Assert.True(session.Request<FriendDeleteConfirmPacket>(bo, new FriendDeleteRequestPacket { DeleteUserID = annID }).IsSuccess);

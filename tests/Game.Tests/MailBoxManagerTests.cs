@@ -18,21 +18,23 @@ public class MailBoxManagerTests
 		using (StandInSession session = new StandInSession())
 		{
 			var game = session.Enter("Mailer");
-			// The first accrue-time tier sends its gold by mail.
+			// The day's attendance and the first accrue-time tier send their gold by mail.
 			session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket());
 			engine.MailBoxManager.Refresh(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
-			MailBoxInfo gold = Assert.Single(engine.MailBoxManager.Get(MailBoxCategory.Presents));
-			Assert.Equal(MailType.Gold, gold.MailType);
+			int presents = engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Presents);
+			Assert.True(presents > 1);
+			MailBoxInfo gold = engine.MailBoxManager.Get(MailBoxCategory.Presents).Find(m => m.MailType == MailType.Gold);
 
 			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO });
 			Assert.True(taken.IsSuccess);
-			Assert.Equal(500, taken.Gold.RawValue);
 			engine.MailBoxManager.ReceiveMail(MailBoxCategory.Presents, taken.MailNO);
-			Assert.Equal(0, engine.MailBoxManager.GetTotalMailCount());
+			Assert.Equal(presents - 1, engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Presents));
 			Assert.False(session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO }).IsSuccess);
+
 			MailItemReceiveAllConfirmPacket all = session.Request<MailItemReceiveAllConfirmPacket>(game, new MailItemReceiveRequestAllPacket { MailBoxCategory = MailBoxCategory.Presents });
-			Assert.Empty(all.DeleteMailNOs);
-			Assert.Equal(500, all.Gold.RawValue);
+			Assert.Equal(presents - 1, all.DeleteMailNOs.Length);
+			Assert.True(all.Gold.RawValue > taken.Gold.RawValue);
+			Assert.Empty(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
 		}
 	}
 

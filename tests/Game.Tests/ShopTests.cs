@@ -35,10 +35,8 @@ public class ShopTests
 			ClientNetwork game = session.Enter("Shopper");
 			ShopOpenConfirmPacket open = session.Request<ShopOpenConfirmPacket>(game, new ShopOpenRequestPacket());
 			Assert.Equal(0, open.MileagePoint);
-			ShopItemInfo goldPouch = engine.ShopDataManager.GetShopItem(ShopType.Normal, 11).Info;
-			Assert.Equal(new[] { "Gem", "Gold" }, engine.ShopDataManager.GetTabGroup(ShopType.Normal));
-			// No gems yet: the client's own check keeps the purchase from being sent.
-			Assert.False(engine.InventoryManager.CanBuy(goldPouch));
+			ShopItemInfo goldChest = engine.ShopDataManager.GetShopItem(ShopType.Normal, 12).Info;
+			Assert.Equal(new[] { "Hot", "Gold", "Pass", "Gem" }, engine.ShopDataManager.GetTabGroup(ShopType.Normal));
 
 			Func<int, ShopPurchaseConfirmPacket> buy = id =>
 			{
@@ -47,22 +45,27 @@ public class ShopTests
 					ShopDataManager.ProcessShopResultProduct(confirm.ResultProduct, ShopType.Normal);
 				return confirm;
 			};
-			Assert.True(buy(3).IsSuccess);
-			Assert.Equal(20, engine.InventoryManager.CurrentGem.RawValue);
+			// The free gems once, then refused.
+			Assert.Equal(20, buy(3).ResultProduct.RewardGem.RawValue);
 			Assert.False(buy(3).IsSuccess);
-			Assert.True(engine.InventoryManager.CanBuy(goldPouch));
-			ShopPurchaseConfirmPacket bought = buy(11);
-			Assert.Equal(1000, bought.ResultProduct.RewardGold.RawValue);
-			buy(11);
-			Assert.Equal(2000, engine.InventoryManager.CurrentGold.RawValue);
-			Assert.Equal(0, engine.InventoryManager.CurrentGem.RawValue);
-			Assert.False(buy(11).IsSuccess);
-			Assert.Equal(20, ShopDataManager.GetMileagePoint());
+			// Gold chests for gems while the client's own check lets them be sent.
+			long gold = engine.InventoryManager.CurrentGold.RawValue;
+			int chests = 0;
+			for (; engine.InventoryManager.CanBuy(goldChest); ++chests)
+				Assert.Equal(6000, buy(12).ResultProduct.RewardGold.RawValue);
+			Assert.True(chests > 0);
+			Assert.Equal(gold + 6000 * chests, engine.InventoryManager.CurrentGold.RawValue);
+			Assert.InRange(engine.InventoryManager.CurrentGem.RawValue, 0, 49);
+			Assert.False(buy(12).IsSuccess);
+			Assert.Equal(50 * chests, ShopDataManager.GetMileagePoint());
 
+			// Each step the mileage reaches gives its reward by mail, one step a request.
 			MileageRewardConfirmPacket reward = session.Request<MileageRewardConfirmPacket>(game, new MileageRewardRequestPacket());
 			Assert.Equal(1, reward.MileageRewardStep);
 			Assert.Equal(MailType.Gold, reward.MailBoxInfos[0].MailType);
-			Assert.False(session.Request<MileageRewardConfirmPacket>(game, new MileageRewardRequestPacket()).IsSuccess);
+			while (reward.IsSuccess)
+				reward = session.Request<MileageRewardConfirmPacket>(game, new MileageRewardRequestPacket());
+			Assert.Empty(reward.MailBoxInfos);
 		}
 		ShopTable.Clear();
 	}
