@@ -16,11 +16,16 @@ public class EventTests
 	}
 
 	[Fact]
-	public void AnAccrueTierIsClaimedOnceAnUnknownCouponIsRefusedAndTheMarbleDieNeedsPoints()
+	public void TheDayIsAttendedAtLoginAnAccrueTierIsClaimedOnceAnUnknownCouponIsRefusedAndTheMarbleDieNeedsPoints()
 	{
 		using (StandInSession session = new StandInSession())
 		{
 			var game = session.Enter("Eve");
+			// The first login of the day attends: day 1 of the attendance and of the new-user event, by mail.
+			Assert.True(session.Authorized.AttendReward);
+			Assert.Equal(1, session.Authorized.AttendCount);
+			Assert.Equal(AuthorizeConfirmPacket.EventType.NewUser, Assert.Single(session.Authorized.AttendInfos).EventType);
+			Assert.Equal(new[] { 1000, 500 }, System.Array.ConvertAll(session.Authorized.MailBoxInfos, m => m.MailTypeValue));
 			AccrueRewardReceiveConfirmPacket accrue = session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket());
 			Assert.Equal(1, accrue._MaxReceivedReward);
 			Assert.Equal(MailType.Gold, Assert.Single(accrue._ClientUpdater._Mails).MailType);

@@ -127,6 +127,8 @@ public class ShopTests
 sealed class StandInSession : IDisposable
 {
 	public readonly GameServer Server = new GameServer(0);
+	// The authorize confirm of the last Enter.
+	public AuthorizeConfirmPacket Authorized;
 	readonly List<ClientNetwork> m_networks = new List<ClientNetwork>();
 
 	public StandInSession()
@@ -180,7 +182,8 @@ sealed class StandInSession : IDisposable
 		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect(Server.LoginPort),
 			new LoginRequestPacket(name, "token-" + name, accountInfo, new ServerLibrary.Packets.Version(1)));
 		ClientNetwork game = Connect(login.GameServerPort);
-		Assert.True(Request<AuthorizeConfirmPacket>(game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty }).IsSuccess);
+		Authorized = Request<AuthorizeConfirmPacket>(game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty });
+		Assert.True(Authorized.IsSuccess);
 		Request<CreateCreatureConfirmPacket>(game, new CreateCreatureRequestPacket { ClassID = new ClassID(1), CreatureName = name });
 		Assert.True(Request<SelectCreatureConfirmPacket>(game, new SelectCreatureRequestPacket(new ClassID(1))).Success);
 		return game;
