@@ -163,7 +163,7 @@ namespace GameServerStandIn
 
 			connection.Account = account;
 			account.AuthorizedAt = DateTime.UtcNow;
-			return new AuthorizeConfirmPacket
+			AuthorizeConfirmPacket reply = new AuthorizeConfirmPacket
 			{
 				ResultCode = AuthorizeConfirmPacket.ResultCodeEnum.SUCCESS,
 				UserName = account.UserName,
@@ -177,6 +177,8 @@ namespace GameServerStandIn
 				AccrueInfo = new AccrueInfo(),
 				EventInfos = RunningEvents(),
 			};
+			AuthorizeShop(account, reply);
+			return reply;
 		}
 
 		/// <summary>
