@@ -1,4 +1,8 @@
 // Stands in for the game's servers: party, co-op raids, PvP and guild.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Assets.Script.Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
@@ -7,6 +11,18 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// How long a room made public waits for other players of the same map before it starts
+		// with whoever is in it (a guess: long enough for a second player to press start).
+		private const int MatchWaitMilliseconds = 5000;
+
+		private readonly List<BattleRoom> m_rooms = new List<BattleRoom>();
+		private int m_lastRoomID;
+
+		// The notices a request gives to other players (or to the sender after its reply), sent
+		// once the reply has gone out; each request is answered on its connection's own thread.
+		[ThreadStatic]
+		private static List<KeyValuePair<Account, IPacket>> s_notices;
+
 		/// <summary>
 		/// Playing together: co-op raids and the guild.
 		/// </summary>
@@ -28,8 +44,362 @@ namespace GameServerStandIn
 						IsAttend = ((GuildInfoRequestPacket)request).IsAttend,
 					};
 					return true;
+				case PacketID.CoopEliteBattleInfoRequest:
+					// The elite raids are the map table's; no score or ranking played yet.
+					reply = new CoopEliteBattleInfoConfirmPacket
+					{
+						Result = CoopEliteBattleInfoConfirmPacket.ResultType.SUCCESS,
+						MapIDs = MapsOf(CombatType.EliteRaid),
+						RankerInfos = new EliteRaidRankerInfo[0],
+						TotalUserCount = m_accounts.Count,
+						TicketCount = TicketCount(account, TicketType.COOP),
+					};
+					return true;
+				case PacketID.RankingDefenceModeInfoRequest:
+					reply = new RankingDefenceModeInfoConfirmPacket
+					{
+						Success = true,
+						StrategyPoint = account.StrategyPoint,
+						RankerInfos = new RankerDefenceModeInfo[0],
+						TotalUserCount = m_accounts.Count,
+					};
+					return true;
+			}
+			return AnswerRoom(account, request, out reply);
+		}
+
+		/// <summary>
+		/// The battles of several players: the start of a co-op, elite or defence battle puts the
+		/// player in a room of its map, the room's start makes it public and matches it with the
+		/// other public rooms of that map, and the room's packets go between its members.
+		/// </summary>
+		private bool AnswerRoom(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			BattleRoom room = account.Room;
+			switch (request.ID)
+			{
+				case PacketID.CoopBattleStartRequest:
+				{
+					CoopBattleStartRequestPacket start = (CoopBattleStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.Coop, start.MapID, start.UseNormalTicket, TicketType.COOP);
+					reply = new CoopBattleStartConfirmPacket(entered ? CoopBattleStartConfirmPacket.ResultType.SUCCESS : (CoopBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+				case PacketID.CoopEliteBattleStartRequest:
+				{
+					CoopEliteBattleStartRequestPacket start = (CoopEliteBattleStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.EliteRaid, start.MapID, start.UseNormalTicket, TicketType.COOP);
+					reply = new CoopEliteBattleStartConfirmPacket(entered ? CoopEliteBattleStartConfirmPacket.ResultType.SUCCESS : (CoopEliteBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+				case PacketID.DefenceBattleStartRequest:
+				{
+					DefenceBattleStartRequestPacket start = (DefenceBattleStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.Defence, start.MapID, start.UseNormalTicket, TicketType.DEFENCE);
+					reply = new DefenceBattleStartConfirmPacket(entered ? DefenceBattleStartConfirmPacket.ResultType.SUCCESS : (DefenceBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+			}
+
+			if (room == null)
+			{
+				return false;
+			}
+			switch (request.ID)
+			{
+				case PacketID.LoadingCompleteRequest:
+					reply = new LoadingCompleteConfirmPacket { Success = true };
+					return true;
+				case PacketID.MatchMakePublicRequest:
+					reply = new MatchMakePublicConfirmPacket { Result = MatchMakePublicConfirmPacket.ResultType.Success };
+					MakePublic(account, room);
+					return true;
+				case PacketID.ReadyToStartRequest:
+					reply = new ReadyToStartConfirmPacket { Result = ReadyToStartConfirmPacket.ResultType.SUCCESS };
+					room.Ready.Add(account);
+					if (room.AllOf(room.Ready))
+					{
+						IPacket started = room.CombatType == CombatType.Coop ? new MultiBattleCoopStartPacket()
+							: room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopStartPacket()
+							: (IPacket)new MultiBattleDefenceStartPacket { StartTime = DateTime.UtcNow.Ticks };
+						room.Members.ForEach(member => Notify(member, started));
+					}
+					return true;
+				case PacketID.MultiBattleCancelRequest:
+					reply = new MultiBattleCancelConfirmtPacket { Success = true };
+					LeaveRoom(account);
+					return true;
+				case PacketID.MultiBattleGiveUp:
+					LeaveRoom(account);
+					return true;
+				case PacketID.CoopLevelClear:
+				case PacketID.DefenceModeClear:
+					EndRoom(room, MultiBattleResult.Win);
+					return true;
+				case PacketID.CoopTimeoutNotify:
+					EndRoom(room, MultiBattleResult.Fail);
+					return true;
+			}
+
+			// Any other packet of a started battle is the player's own play: the others see it.
+			string name = request.ID.ToString();
+			if (room.Started && name.EndsWith("Request") == false)
+			{
+				room.Members.ForEach(member => { if (member != account) Notify(member, request); });
+				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Pays the entry (a ticket of the mode, or the map's gems when the client asks to pay with
+		/// gems) and puts the player alone in a new room of the map.
+		/// </summary>
+		private bool EnterRoom(Account account, CombatType combatType, MapID mapID, bool payWithGem, TicketType ticketType)
+		{
+			if (account.Room != null)
+			{
+				LeaveRoom(account);
+			}
+			Dictionary<string, string> map = MapRow(mapID);
+			if (map == null)
+			{
+				return false;
+			}
+			if (payWithGem)
+			{
+				Gem cost = new Gem(long.Parse(map["SpendEnterGem"]));
+				if (account.Gem.RawValue < cost.RawValue)
+				{
+					return false;
+				}
+				account.Gem = new Gem(account.Gem.RawValue - cost.RawValue);
+			}
+			else if (SpendTicket(account, ticketType) == false)
+			{
+				return false;
+			}
+
+			BattleRoom room = new BattleRoom { ID = ++m_lastRoomID, CombatType = combatType, MapID = mapID };
+			room.Members.Add(account);
+			m_rooms.Add(room);
+			account.Room = room;
+			account.FindCreature(account.SelectedClassID).NetID = new NetID(++m_lastNetID);
+			return true;
+		}
+
+		/// <summary>
+		/// The room goes public: it joins the first public room of the same map that has seats for
+		/// it, or waits for others to join it and starts once full or once the wait is over.
+		/// </summary>
+		private void MakePublic(Account account, BattleRoom room)
+		{
+			room.Matched.Add(account);
+			BattleRoom other = m_rooms.Find(r => r != room && r.Started == false && r.Matched.Count > 0
+				&& r.CombatType == room.CombatType && r.MapID == room.MapID && r.Members.Count + room.Members.Count <= BattleRoom.MaxMembers);
+			if (other == null)
+			{
+				room.Members.ForEach(member => { if (member != account) Notify(member, new MatchMakePublicNotifyPacket { NetID = Creature(account).NetID }); });
+				Task.Delay(MatchWaitMilliseconds).ContinueWith(_ =>
+				{
+					lock (m_accounts)
+					{
+						StartRoom(room);
+					}
+					SendNotices();
+				});
+				return;
+			}
+
+			foreach (Account joining in room.Members)
+			{
+				foreach (Account member in other.Members)
+				{
+					Notify(member, new MultiBattleMemberJoinPacket(Creature(joining)));
+					Notify(joining, new MultiBattleMemberJoinPacket(Creature(member)));
+				}
+				joining.Room = other;
+				other.Matched.Add(joining);
+			}
+			other.Members.AddRange(room.Members);
+			m_rooms.Remove(room);
+			if (other.Members.Count == BattleRoom.MaxMembers)
+			{
+				StartRoom(other);
+			}
+		}
+
+		/// <summary>
+		/// Tells each member who plays (the first to come is the host, each its own spawn slot),
+		/// what its tickets and goods are now; the battle starts when all say they are ready.
+		/// </summary>
+		private void StartRoom(BattleRoom room)
+		{
+			if (room.Started || m_rooms.Contains(room) == false || room.Members.Count == 0)
+			{
+				return;
+			}
+			room.Started = true;
+			CreatureInfo[] members = room.Members.ConvertAll(Creature).ToArray();
+			for (int i = 0; i < room.Members.Count; ++i)
+			{
+				Account member = room.Members[i];
+				TicketType ticketType = room.CombatType == CombatType.Defence ? TicketType.DEFENCE : TicketType.COOP;
+				if (room.CombatType == CombatType.Defence)
+				{
+					Notify(member, new MultiBattleDefenceModeMemberInfoPacket
+					{
+						IsHost = i == 0, spawnIndex = i, Members = members, TicketCount = TicketCount(member, ticketType),
+						Gold = member.Gold, Gem = member.Gem, TimeOptionInfos = new TimeOptionInfo[0],
+					});
+					continue;
+				}
+				MultiBattleCoopMemberInfoPacket info = room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopMemberInfoPacket() : new MultiBattleCoopMemberInfoPacket();
+				info.IsHost = i == 0;
+				info.spawnIndex = i;
+				info.Members = members;
+				info.TicketCount = TicketCount(member, ticketType);
+				info.Gold = member.Gold;
+				info.Gem = member.Gem;
+				info.TimeOptionInfos = new TimeOptionInfo[0];
+				Notify(member, info);
+			}
+		}
+
+		private void LeaveRoom(Account account)
+		{
+			BattleRoom room = account.Room;
+			account.Room = null;
+			room.Members.Remove(account);
+			room.Matched.Remove(account);
+			room.Ready.Remove(account);
+			room.Members.ForEach(member => Notify(member, new MultiBattleMemberLeavePacket(Creature(account).NetID)));
+			if (room.Members.Count == 0)
+			{
+				m_rooms.Remove(room);
+			}
+		}
+
+		/// <summary>
+		/// The battle is over for all: a win gives each member the map's gold and experience.
+		/// </summary>
+		private void EndRoom(BattleRoom room, MultiBattleResult result)
+		{
+			Dictionary<string, string> map = MapRow(room.MapID);
+			Gold gold = new Gold(result == MultiBattleResult.Win ? long.Parse(map["RewardGold"]) : 0);
+			long exp = result == MultiBattleResult.Win ? Exp.Parse(map["RewardExp"]).RawValue : 0;
+			int strategyPoint = result == MultiBattleResult.Win ? int.Parse(map["StrategyPoint"]) : 0;
+			foreach (Account member in room.Members)
+			{
+				CreatureInfo creature = Creature(member);
+				member.Gold = member.Gold + gold;
+				creature.Exp = new Exp(creature.Exp.RawValue + exp);
+				member.StrategyPoint += strategyPoint;
+				if (room.CombatType == CombatType.Defence)
+				{
+					Notify(member, new MultiBattleDefenceEndPacket
+					{
+						Result = result, Gold = member.Gold, StrategyPoint = member.StrategyPoint,
+						DefenceModeRankings = new MultiBattleDefenceEndPacket.DefenceModeRanking[0],
+						RankerDefenceModeInfos = new RankerDefenceModeInfo[0],
+					});
+				}
+				else
+				{
+					MultiBattleCoopEndPacket end = room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopEndPacket { ScoreList = new long[0], ContributionList = new int[0] } : new MultiBattleCoopEndPacket();
+					end.Result = result;
+					end.Level = creature.Level;
+					end.Exp = creature.Exp;
+					end.TicketCount = TicketCount(member, TicketType.COOP);
+					end.TotalGold = member.Gold;
+					end.TotalGem = member.Gem;
+					end.PotionStackItem = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid };
+					end.PotionStackItem2 = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid };
+					Notify(member, end);
+				}
+				member.Room = null;
+			}
+			m_rooms.Remove(room);
+		}
+
+		private static MapID[] MapsOf(CombatType combatType)
+		{
+			return DataTables.Rows("MapTable").FindAll(r => r["CombatType"] == combatType.ToString()).ConvertAll(r => MapID.Parse(r["ID"])).ToArray();
+		}
+
+		private static Dictionary<string, string> MapRow(MapID mapID)
+		{
+			return DataTables.Find("MapTable", "ID", mapID.RawValue.ToString());
+		}
+
+		/// <summary>
+		/// The selected character's tickets of the type (one per type, at the index of its type).
+		/// </summary>
+		private static TicketInfo Ticket(Account account, TicketType type)
+		{
+			return account.SelectedInventory.TicketInfos[(int)type];
+		}
+
+		private static int TicketCount(Account account, TicketType type)
+		{
+			return Ticket(account, type).TicketCount;
+		}
+
+		private static bool SpendTicket(Account account, TicketType type)
+		{
+			TicketInfo ticket = Ticket(account, type);
+			if (ticket.TicketCount <= 0)
+			{
+				return false;
+			}
+			ticket.TicketCount -= 1;
+			account.SelectedInventory.TicketInfos[(int)type] = ticket;
+			return true;
+		}
+
+		private static CreatureInfo Creature(Account account)
+		{
+			return account.FindCreature(account.SelectedClassID);
+		}
+
+		/// <summary>
+		/// A notice to the player, sent after the reply to the request being answered.
+		/// </summary>
+		private static void Notify(Account account, IPacket packet)
+		{
+			if (s_notices == null)
+			{
+				s_notices = new List<KeyValuePair<Account, IPacket>>();
+			}
+			s_notices.Add(new KeyValuePair<Account, IPacket>(account, packet));
+		}
+
+		private void SendNotices()
+		{
+			if (s_notices == null)
+			{
+				return;
+			}
+			List<KeyValuePair<Account, IPacket>> notices = s_notices;
+			s_notices = null;
+			foreach (KeyValuePair<Account, IPacket> notice in notices)
+			{
+				SendNow(notice.Key, notice.Value);
+			}
+		}
+
+		/// <summary>
+		/// Sends on the player's game-server connection, if it has one.
+		/// </summary>
+		private void SendNow(Account account, IPacket packet)
+		{
+			ServerConnection connection = Snapshot().Find(c => c.Kind == "game" && c.Account == account);
+			if (connection != null)
+			{
+				Log("game", "{0} to {1}", packet.ID, account.UserName);
+				connection.Send(packet);
+			}
 		}
 	}
 }

@@ -147,10 +147,12 @@ namespace GameServerStandIn
 			if (reply == null)
 			{
 				Log(connection.Kind, "{0}", request.ID);
+				SendNotices();
 				return;
 			}
 			Log(connection.Kind, "{0} -> {1}", request.ID, reply.ID);
 			connection.Send(reply);
+			SendNotices();
 		}
 
 		private void Log(string kind, string format, params object[] args)

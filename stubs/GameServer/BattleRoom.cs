@@ -1,0 +1,33 @@
+// Stands in for the game's servers: the room of a battle of several players (co-op raid, elite raid, abyss defence), kept in memory only.
+using System.Collections.Generic;
+using ServerLibrary.Packets;
+
+namespace GameServerStandIn
+{
+	/// <summary>
+	/// The players who started the same map, up to four, in the order they came (the first is the
+	/// host); who has asked to be matched and who is ready; whether the battle is on.
+	/// </summary>
+	public class BattleRoom
+	{
+		public const int MaxMembers = 4;
+
+		public int ID;
+		public CombatType CombatType;
+		public MapID MapID;
+		public readonly List<Account> Members = new List<Account>();
+		public readonly HashSet<Account> Matched = new HashSet<Account>();
+		public readonly HashSet<Account> Ready = new HashSet<Account>();
+		public bool Started;
+
+		public bool IsOpenTo(CombatType combatType, MapID mapID)
+		{
+			return Started == false && Matched.Count == 0 && Members.Count < MaxMembers && CombatType == combatType && MapID == mapID;
+		}
+
+		public bool AllOf(HashSet<Account> accounts)
+		{
+			return Members.TrueForAll(accounts.Contains);
+		}
+	}
+}
