@@ -1,8 +1,18 @@
-// Stands in for the game's servers: what an account keeps of playing together (its battle room, its points of the abyss defence).
+// Stands in for the game's servers: what an account keeps of playing together (its battle room, its points of the abyss defence, its league).
+using ServerLibrary.Packets;
+
 namespace GameServerStandIn
 {
 	public partial class Account
 	{
+		// The league as it stands for the account: a new one is in the lowest class (3).
+		public readonly RankingLeagueInfo League = new RankingLeagueInfo
+		{
+			LeagueClass = 3, PreLeagueClass = 3,
+			LeagueRankerInfos = new AsyncRankerInfo[0], BestRankerInfos = new AsyncRankerInfo[0],
+		};
+		// Honor, the league's own currency.
+		public int HonorPoint;
 		// The room of the battle of several players it is in, or null.
 		public BattleRoom Room;
 		// What the abyss defence's wins have given (MapTable StrategyPoint).

@@ -5,12 +5,11 @@ using ServerLibrary.Packets;
 namespace GameServerStandIn
 {
 	/// <summary>
-	/// The players who started the same map, up to four, in the order they came (the first is the
-	/// host); who has asked to be matched and who is ready; whether the battle is on.
+	/// The players who started the same map, up to four (two in the league), in the order they came
+	/// (the first is the host); who has asked to be matched and who is ready; whether the battle is on.
 	/// </summary>
 	public class BattleRoom
 	{
-		public const int MaxMembers = 4;
 
 		public int ID;
 		public CombatType CombatType;
@@ -20,9 +19,9 @@ namespace GameServerStandIn
 		public readonly HashSet<Account> Ready = new HashSet<Account>();
 		public bool Started;
 
-		public bool IsOpenTo(CombatType combatType, MapID mapID)
+		public int Capacity
 		{
-			return Started == false && Matched.Count == 0 && Members.Count < MaxMembers && CombatType == combatType && MapID == mapID;
+			get { return CombatType == CombatType.PvPLeague ? 2 : 4; }
 		}
 
 		public bool AllOf(HashSet<Account> accounts)

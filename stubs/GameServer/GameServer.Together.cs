@@ -3,9 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Assets.Script.Common;
+using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using ServerLibrary.Packets.InfinityTower;
 
 namespace GameServerStandIn
 {
@@ -64,6 +66,25 @@ namespace GameServerStandIn
 						TotalUserCount = m_accounts.Count,
 					};
 					return true;
+				case PacketID.RankingLeagueInfoRequest:
+					account.League.Ranking = Ranking(account);
+					account.League.TotalUser = account.League.RankTotalUser = m_accounts.Count;
+					reply = new RankingLeagueInfoConfirmPacket { Result = RankingLeagueInfoConfirmPacket.ResultType.SUCCESS, RankingLeagueInfo = account.League };
+					return true;
+				case PacketID.RankingLeagueFriendScoreRequest:
+					// The stand-in keeps no friends: no friend has a score.
+					reply = new RankingLeagueFriendScoreConfirmPacket { Success = true, FriendRankerInfos = new AsyncRankerInfo[0] };
+					return true;
+				case PacketID.WeekRewardRequest:
+					// No league week has ended on the stand-in, so there is no week reward to take.
+					reply = new WeekRewardConfirmPacket { Result = (WeekRewardConfirmPacket.ResultType)1, Gem = account.Gem, Gold = account.Gold, HonorPoint = account.HonorPoint, MailBoxInfos = new MailBoxInfo[0] };
+					return true;
+				case PacketID.AsyncBattleStartRequest:
+					reply = new AsyncBattleStartConfirmPacket { Success = true };
+					return true;
+				case PacketID.AsyncBattleEndRequest:
+					reply = new AsyncBattleEndConfirmPacket { Success = true };
+					return true;
 			}
 			return AnswerRoom(account, request, out reply);
 		}
@@ -91,6 +112,13 @@ namespace GameServerStandIn
 					CoopEliteBattleStartRequestPacket start = (CoopEliteBattleStartRequestPacket)request;
 					bool entered = EnterRoom(account, CombatType.EliteRaid, start.MapID, start.UseNormalTicket, TicketType.COOP);
 					reply = new CoopEliteBattleStartConfirmPacket(entered ? CoopEliteBattleStartConfirmPacket.ResultType.SUCCESS : (CoopEliteBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+				case PacketID.RankingLeagueStartRequest:
+				{
+					RankingLeagueStartRequestPacket start = (RankingLeagueStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.PvPLeague, start.MapID, start.UseGem, TicketType.PVP);
+					reply = new RankingLeagueStartConfirmPacket(entered ? RankingLeagueStartConfirmPacket.ResultType.SUCCESS : (RankingLeagueStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0);
 					return true;
 				}
 				case PacketID.DefenceBattleStartRequest:
@@ -122,6 +150,7 @@ namespace GameServerStandIn
 					{
 						IPacket started = room.CombatType == CombatType.Coop ? new MultiBattleCoopStartPacket()
 							: room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopStartPacket()
+							: room.CombatType == CombatType.PvPLeague ? new MultiBattlePvpLeagueStartPacket()
 							: (IPacket)new MultiBattleDefenceStartPacket { StartTime = DateTime.UtcNow.Ticks };
 						room.Members.ForEach(member => Notify(member, started));
 					}
@@ -140,6 +169,21 @@ namespace GameServerStandIn
 				case PacketID.CoopTimeoutNotify:
 					EndRoom(room, MultiBattleResult.Fail);
 					return true;
+				case PacketID.RankingLeagueEndRequest:
+				{
+					// The one who saw the fight decided tells it; the other hears the opposite.
+					bool isWin = ((RankingLeagueEndRequestPacket)request).IsWin;
+					reply = new RankingLeagueEndConfirmPacket { Result = RankingLeagueEndConfirmPacket.ResultType.SUCCESS, RankingBattleResult = EndLeague(account, isWin) };
+					return true;
+				}
+				case PacketID.PvpLeagueBattleTimeout:
+				{
+					// At the time limit the one with more HP left wins.
+					PvpLeagueBattleTimeoutPacket timeout = (PvpLeagueBattleTimeoutPacket)request;
+					bool isWin = timeout.MyHP > timeout.OtherHP;
+					Notify(account, new MultiBattlePvpLeagueEndPacket { Result = isWin ? MultiBattleResult.Win : MultiBattleResult.Lose, RankingBattleResult = EndLeague(account, isWin) });
+					return true;
+				}
 			}
 
 			// Any other packet of a started battle is the player's own play: the others see it.
@@ -197,7 +241,7 @@ namespace GameServerStandIn
 		{
 			room.Matched.Add(account);
 			BattleRoom other = m_rooms.Find(r => r != room && r.Started == false && r.Matched.Count > 0
-				&& r.CombatType == room.CombatType && r.MapID == room.MapID && r.Members.Count + room.Members.Count <= BattleRoom.MaxMembers);
+				&& r.CombatType == room.CombatType && r.MapID == room.MapID && r.Members.Count + room.Members.Count <= r.Capacity);
 			if (other == null)
 			{
 				room.Members.ForEach(member => { if (member != account) Notify(member, new MatchMakePublicNotifyPacket { NetID = Creature(account).NetID }); });
@@ -216,15 +260,15 @@ namespace GameServerStandIn
 			{
 				foreach (Account member in other.Members)
 				{
-					Notify(member, new MultiBattleMemberJoinPacket(Creature(joining)));
-					Notify(joining, new MultiBattleMemberJoinPacket(Creature(member)));
+					Notify(member, MemberJoin(joining));
+					Notify(joining, MemberJoin(member));
 				}
 				joining.Room = other;
 				other.Matched.Add(joining);
 			}
 			other.Members.AddRange(room.Members);
 			m_rooms.Remove(room);
-			if (other.Members.Count == BattleRoom.MaxMembers)
+			if (other.Members.Count == other.Capacity)
 			{
 				StartRoom(other);
 			}
@@ -246,6 +290,17 @@ namespace GameServerStandIn
 			{
 				Account member = room.Members[i];
 				TicketType ticketType = room.CombatType == CombatType.Defence ? TicketType.DEFENCE : TicketType.COOP;
+				if (room.CombatType == CombatType.PvPLeague)
+				{
+					// Alone, the player fights another account's character (or its own) played as AI.
+					bool alone = room.Members.Count == 1;
+					Notify(member, new MultiBattlePvpLeagueMemberInfoPacket
+					{
+						PvpSide = (PvpSide)i, MyInfo = members[i], EnemyInfo = alone ? RecordedOpponent(member) : members[1 - i],
+						AIPlay = alone, TicketCount = TicketCount(member, TicketType.PVP), Gem = member.Gem,
+					});
+					continue;
+				}
 				if (room.CombatType == CombatType.Defence)
 				{
 					Notify(member, new MultiBattleDefenceModeMemberInfoPacket
@@ -356,6 +411,70 @@ namespace GameServerStandIn
 			ticket.TicketCount -= 1;
 			account.SelectedInventory.TicketInfos[(int)type] = ticket;
 			return true;
+		}
+
+		private MultiBattleMemberJoinPacket MemberJoin(Account account)
+		{
+			return new MultiBattleMemberJoinPacket(Creature(account))
+			{
+				OtherLeagueClass = account.League.LeagueClass,
+				OtherRanking = Ranking(account),
+				OtherSuccessiveWin = account.League.SuccessiveWin,
+			};
+		}
+
+		private int Ranking(Account account)
+		{
+			return 1 + m_accounts.FindAll(a => a.League.RankScore > account.League.RankScore).Count;
+		}
+
+		/// <summary>
+		/// A character of another account, or the player's own, as the AI that plays it sees it.
+		/// </summary>
+		private CreatureInfo RecordedOpponent(Account account)
+		{
+			Account other = m_accounts.Find(a => a != account && a.Creatures.Count > 0) ?? account;
+			CreatureInfo recorded = other == account ? Creature(account) : other.Creatures[0];
+			return new CreatureInfo(CreatureType.Player, recorded.UserName, recorded.CreatureName, recorded.ClassID, new NetID(++m_lastNetID),
+				recorded.MaxHp, recorded.Level, recorded.Exp, new InventoryItem[0], new SkillGrownID[0], new TimeOptionInfo[0], recorded.ElementalType, new ElementalInfo[0]) { UserID = UserID.Invalid };
+		}
+
+		/// <summary>
+		/// The league fight is over: the winner gains rank score (20) and honor (10), the loser
+		/// loses score (10, not below 0) and gets honor (2) (amounts guessed); the other player of
+		/// the room hears the opposite.
+		/// </summary>
+		private RankingBattleResult EndLeague(Account account, bool isWin)
+		{
+			BattleRoom room = account.Room;
+			foreach (Account other in room.Members)
+			{
+				if (other != account)
+				{
+					Notify(other, new MultiBattlePvpLeagueEndPacket { Result = isWin ? MultiBattleResult.Lose : MultiBattleResult.Win, RankingBattleResult = LeagueResult(other, isWin == false) });
+				}
+				other.Room = null;
+			}
+			m_rooms.Remove(room);
+			return LeagueResult(account, isWin);
+		}
+
+		private RankingBattleResult LeagueResult(Account account, bool isWin)
+		{
+			RankingLeagueInfo league = account.League;
+			int honor = isWin ? 10 : 2;
+			league.RankScore = isWin ? league.RankScore + 20 : Math.Max(0, league.RankScore - 10);
+			league.TotalWin += isWin ? 1 : 0;
+			league.TotalLose += isWin ? 0 : 1;
+			league.SuccessiveWin = isWin ? league.SuccessiveWin + 1 : 0;
+			league.BestSuccessiveWin = Math.Max(league.BestSuccessiveWin, league.SuccessiveWin);
+			account.HonorPoint += honor;
+			return new RankingBattleResult
+			{
+				Ranking = Ranking(account), RankScore = league.RankScore, WinCount = league.TotalWin, LoseCount = league.TotalLose,
+				Successive_win = league.SuccessiveWin, AsyncRankerInfo = new AsyncRankerInfo[0], HonorPoint = account.HonorPoint,
+				RewardHonorPoint = honor, CurrentLeagueClass = league.LeagueClass,
+			};
 		}
 
 		private static CreatureInfo Creature(Account account)

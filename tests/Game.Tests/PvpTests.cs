@@ -1,3 +1,7 @@
+using Assets.Script.Common;
+using GameServerStandIn;
+using ServerLibrary;
+using ServerLibrary.Packets;
 using Xunit;
 
 public class PvpTests
@@ -26,5 +30,42 @@ public class PvpTests
 		Assert.False(CombatType.PvPLeague.CanApplyGuildBuff());
 		Assert.False(CombatType.AsyncBattle.CanApplyGuildBuff());
 		Assert.True(CombatType.Coop.CanApplyGuildBuff());
+	}
+
+	[Fact]
+	public void ALeaguePlayerAloneFightsARecordedOpponentAndTheWinCountsInTheLeague()
+	{
+		GameServer server = new GameServer(0);
+		server.OnLog += line => { };
+		server.Start();
+		try
+		{
+			ClientNetwork player = PartyTests.Play(server, "Cid");
+			RankingLeagueInfo before = PartyTests.Request<RankingLeagueInfoConfirmPacket>(player, new RankingLeagueInfoRequestPacket()).RankingLeagueInfo;
+			Assert.Equal(3, before.LeagueClass);
+			// No league week has ended yet: no week reward to take.
+			Assert.False(PartyTests.Request<WeekRewardConfirmPacket>(player, new WeekRewardRequestPacket(RankType.LEAGUE_BATTLE)).IsSuccess);
+			Assert.True(PartyTests.Request<RankingLeagueStartConfirmPacket>(player, new RankingLeagueStartRequestPacket(Assets.Script.Engine.Engine.pvpMapID)).IsSuccess);
+			PartyTests.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
+			PartyTests.Request<MatchMakePublicConfirmPacket>(player, new MatchMakePublicRequestPacket());
+
+			MultiBattlePvpLeagueMemberInfoPacket info = PartyTests.Next<MultiBattlePvpLeagueMemberInfoPacket>(player);
+			Assert.True(info.AIPlay);
+			Assert.Equal(PvpSide.SideA, info.PvpSide);
+			Assert.Equal(UserID.Invalid, info.EnemyInfo.UserID);
+			PartyTests.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
+			PartyTests.Next<MultiBattlePvpLeagueStartPacket>(player);
+
+			RankingBattleResult result = PartyTests.Request<RankingLeagueEndConfirmPacket>(player, new RankingLeagueEndRequestPacket(true)).RankingBattleResult;
+			Assert.Equal(20, result.RankScore);
+			Assert.Equal(1, result.Successive_win);
+			Assert.Equal(10, result.HonorPoint);
+			Assert.Equal(1, PartyTests.Request<RankingLeagueInfoConfirmPacket>(player, new RankingLeagueInfoRequestPacket()).RankingLeagueInfo.TotalWin);
+			player.Close();
+		}
+		finally
+		{
+			server.Stop();
+		}
 	}
 }
