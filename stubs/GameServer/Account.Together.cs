@@ -11,7 +11,9 @@ namespace GameServerStandIn
 			LeagueClass = 3, PreLeagueClass = 3,
 			LeagueRankerInfos = new AsyncRankerInfo[0], BestRankerInfos = new AsyncRankerInfo[0],
 		};
-		// Honor, the league's own currency.
+		// The free-for-all's rank score and best kill streak.
+		public long FreeForAllScore;
+		// Honor, the league's and the free-for-all's currency.
 		public int HonorPoint;
 		// The room of the battle of several players it is in, or null.
 		public BattleRoom Room;

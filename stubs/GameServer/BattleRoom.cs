@@ -18,6 +18,9 @@ namespace GameServerStandIn
 		public readonly HashSet<Account> Matched = new HashSet<Account>();
 		public readonly HashSet<Account> Ready = new HashSet<Account>();
 		public bool Started;
+		// Free-for-all: each member's total offence as it told it, and the kills its play counted.
+		public readonly Dictionary<Account, long> Offence = new Dictionary<Account, long>();
+		public readonly Dictionary<NetID, int> Kills = new Dictionary<NetID, int>();
 
 		public int Capacity
 		{

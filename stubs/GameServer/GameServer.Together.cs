@@ -1,6 +1,7 @@
 // Stands in for the game's servers: party, co-op raids, PvP and guild.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Assets.Script.Common;
 using Assets.Script.Engine;
@@ -16,6 +17,8 @@ namespace GameServerStandIn
 		// How long a room made public waits for other players of the same map before it starts
 		// with whoever is in it (a guess: long enough for a second player to press start).
 		private const int MatchWaitMilliseconds = 5000;
+		// How long a free-for-all lasts once started (a guess; the server's clock ends it).
+		private const int FreeForAllMilliseconds = 180000;
 
 		private readonly List<BattleRoom> m_rooms = new List<BattleRoom>();
 		private int m_lastRoomID;
@@ -79,6 +82,14 @@ namespace GameServerStandIn
 					// No league week has ended on the stand-in, so there is no week reward to take.
 					reply = new WeekRewardConfirmPacket { Result = (WeekRewardConfirmPacket.ResultType)1, Gem = account.Gem, Gold = account.Gold, HonorPoint = account.HonorPoint, MailBoxInfos = new MailBoxInfo[0] };
 					return true;
+				case PacketID.FreeForAllInfoRequest:
+					reply = new FreeForAllInfoConfirmPacket
+					{
+						Success = true, RankScore = account.FreeForAllScore, TotalUserCount = m_accounts.Count,
+						Ranking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > account.FreeForAllScore).Count,
+						Rankers = new FreeForAllRankerInfo[0], TicketCount = TicketCount(account, TicketType.FREE_FOR_ALL),
+					};
+					return true;
 				case PacketID.AsyncBattleStartRequest:
 					reply = new AsyncBattleStartConfirmPacket { Success = true };
 					return true;
@@ -121,6 +132,13 @@ namespace GameServerStandIn
 					reply = new RankingLeagueStartConfirmPacket(entered ? RankingLeagueStartConfirmPacket.ResultType.SUCCESS : (RankingLeagueStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0);
 					return true;
 				}
+				case PacketID.FreeForAllStartRequest:
+				{
+					FreeForAllStartRequestPacket start = (FreeForAllStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.FreeForAll, start.MapID, start.UseGem, TicketType.FREE_FOR_ALL);
+					reply = new FreeForAllStartConfirmPacket { Result = entered ? FreeForAllStartConfirmPacket.ResultType.SUCCESS : (FreeForAllStartConfirmPacket.ResultType)1 };
+					return true;
+				}
 				case PacketID.DefenceBattleStartRequest:
 				{
 					DefenceBattleStartRequestPacket start = (DefenceBattleStartRequestPacket)request;
@@ -138,6 +156,14 @@ namespace GameServerStandIn
 			{
 				case PacketID.LoadingCompleteRequest:
 					reply = new LoadingCompleteConfirmPacket { Success = true };
+					// The free-for-all has no start button: a loaded player is matched at once.
+					if (room.CombatType == CombatType.FreeForAll)
+					{
+						MakePublic(account, room);
+					}
+					return true;
+				case PacketID.MultiBattleTotalOffenseRequest:
+					room.Offence[account] = ((MultiBattleTotalOffenseRequestPacket)request).TotalOffense;
 					return true;
 				case PacketID.MatchMakePublicRequest:
 					reply = new MatchMakePublicConfirmPacket { Result = MatchMakePublicConfirmPacket.ResultType.Success };
@@ -151,8 +177,20 @@ namespace GameServerStandIn
 						IPacket started = room.CombatType == CombatType.Coop ? new MultiBattleCoopStartPacket()
 							: room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopStartPacket()
 							: room.CombatType == CombatType.PvPLeague ? new MultiBattlePvpLeagueStartPacket()
+							: room.CombatType == CombatType.FreeForAll ? new MultiBattleFreeForAllStartPacket { TotalDamage = room.Members.ConvertAll(TotalOffence).Sum(), UserCount = room.Members.Count }
 							: (IPacket)new MultiBattleDefenceStartPacket { StartTime = DateTime.UtcNow.Ticks };
 						room.Members.ForEach(member => Notify(member, started));
+						if (room.CombatType == CombatType.FreeForAll)
+						{
+							Task.Delay(FreeForAllMilliseconds).ContinueWith(_ =>
+							{
+								lock (m_accounts)
+								{
+									EndFreeForAll(room);
+								}
+								SendNotices();
+							});
+						}
 					}
 					return true;
 				case PacketID.MultiBattleCancelRequest:
@@ -186,10 +224,18 @@ namespace GameServerStandIn
 				}
 			}
 
-			// Any other packet of a started battle is the player's own play: the others see it.
+			// Any other packet of a started battle is the player's own play: the others see it
+			// (and the free-for-all counts its kills).
 			string name = request.ID.ToString();
 			if (room.Started && name.EndsWith("Request") == false)
 			{
+				DeadPacket dead = request as DeadPacket;
+				if (dead != null && dead.AttackerNetID != dead.NetID)
+				{
+					int kills;
+					room.Kills.TryGetValue(dead.AttackerNetID, out kills);
+					room.Kills[dead.AttackerNetID] = kills + 1;
+				}
 				room.Members.ForEach(member => { if (member != account) Notify(member, request); });
 				return true;
 			}
@@ -290,6 +336,15 @@ namespace GameServerStandIn
 			{
 				Account member = room.Members[i];
 				TicketType ticketType = room.CombatType == CombatType.Defence ? TicketType.DEFENCE : TicketType.COOP;
+				if (room.CombatType == CombatType.FreeForAll)
+				{
+					Notify(member, new MultiBattleFreeForAllMemberInfoPacket
+					{
+						SpawnIndex = i, Members = members, Position = new UnityEngine.Vector3[members.Length], HealthPoint = Array.ConvertAll(members, m => -1),
+						IsStart = true, TicketCount = TicketCount(member, TicketType.FREE_FOR_ALL), TotalGem = member.Gem,
+					});
+					continue;
+				}
 				if (room.CombatType == CombatType.PvPLeague)
 				{
 					// Alone, the player fights another account's character (or its own) played as AI.
@@ -411,6 +466,43 @@ namespace GameServerStandIn
 			ticket.TicketCount -= 1;
 			account.SelectedInventory.TicketInfos[(int)type] = ticket;
 			return true;
+		}
+
+		private long TotalOffence(Account account)
+		{
+			long offence;
+			return account.Room.Offence.TryGetValue(account, out offence) ? offence : 0;
+		}
+
+		/// <summary>
+		/// The free-for-all's time is up: each kill is worth 10 rank score and 2 honor over a base
+		/// of 5 honor (guessed); the one with most kills is first.
+		/// </summary>
+		private void EndFreeForAll(BattleRoom room)
+		{
+			if (m_rooms.Remove(room) == false)
+			{
+				return;
+			}
+			FreeForAllScore[] scores = room.Members.ConvertAll(member =>
+			{
+				int kills;
+				room.Kills.TryGetValue(Creature(member).NetID, out kills);
+				return new FreeForAllScore { NetID = Creature(member).NetID, KillCount = kills, RankScore = kills * 10 };
+			}).ToArray();
+			for (int i = 0; i < room.Members.Count; ++i)
+			{
+				Account member = room.Members[i];
+				member.FreeForAllScore += scores[i].RankScore;
+				member.HonorPoint += 5 + scores[i].KillCount * 2;
+				member.Room = null;
+				Notify(member, new MultiBattleFreeForAllEndPacket
+				{
+					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, RankScore = member.FreeForAllScore, AllScores = scores,
+					BaseHonorPoint = 5, BonusHonorPoint = scores[i].KillCount * 2, HonorPoint = member.HonorPoint,
+					TotalUser = m_accounts.Count, TotalRanking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > member.FreeForAllScore).Count,
+				});
+			}
 		}
 
 		private MultiBattleMemberJoinPacket MemberJoin(Account account)

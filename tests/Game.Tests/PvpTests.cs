@@ -68,4 +68,35 @@ public class PvpTests
 			server.Stop();
 		}
 	}
+
+	[Fact]
+	public void AFreeForAllStartsForWhoeverHasLoadedWithTheirOffenceSummed()
+	{
+		GameServer server = new GameServer(0);
+		server.OnLog += line => { };
+		server.Start();
+		try
+		{
+			ClientNetwork player = PartyTests.Play(server, "Dee");
+			FreeForAllInfoConfirmPacket info = PartyTests.Request<FreeForAllInfoConfirmPacket>(player, new FreeForAllInfoRequestPacket());
+			Assert.True(info.TicketCount > 0);
+			Assert.True(PartyTests.Request<FreeForAllStartConfirmPacket>(player, new FreeForAllStartRequestPacket(Assets.Script.Engine.Engine.freeForAllMapID, false)).IsSuccess);
+			Assert.Equal(info.TicketCount - 1, PartyTests.Request<FreeForAllInfoConfirmPacket>(player, new FreeForAllInfoRequestPacket()).TicketCount);
+			PartyTests.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
+
+			MultiBattleFreeForAllMemberInfoPacket members = PartyTests.Next<MultiBattleFreeForAllMemberInfoPacket>(player);
+			Assert.True(members.IsStart);
+			Assert.Equal("Dee", Assert.Single(members.Members).CreatureName);
+			player.Send(new MultiBattleTotalOffenseRequestPacket(70));
+			PartyTests.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
+			MultiBattleFreeForAllStartPacket start = PartyTests.Next<MultiBattleFreeForAllStartPacket>(player);
+			Assert.Equal(70, start.TotalDamage);
+			Assert.Equal(1, start.UserCount);
+			player.Close();
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
 }
