@@ -15,6 +15,8 @@ namespace GameServerStandIn
 		public long FreeForAllScore;
 		// Honor, the league's and the free-for-all's currency.
 		public int HonorPoint;
+		// The guild it is in, or null.
+		public GuildState Guild;
 		// The room of the battle of several players it is in, or null.
 		public BattleRoom Room;
 		// What the abyss defence's wins have given (MapTable StrategyPoint).

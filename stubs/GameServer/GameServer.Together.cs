@@ -1,4 +1,4 @@
-// Stands in for the game's servers: party, co-op raids, PvP and guild.
+// Stands in for the game's servers: battles of several players (co-op and elite raids, abyss defence, league, free-for-all) and the guild.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,8 @@ namespace GameServerStandIn
 		private const int FreeForAllMilliseconds = 180000;
 
 		private readonly List<BattleRoom> m_rooms = new List<BattleRoom>();
+		private readonly List<GuildState> m_guilds = new List<GuildState>();
+		private long m_lastGuildID;
 		private int m_lastRoomID;
 
 		// The notices a request gives to other players (or to the sender after its reply), sent
@@ -39,15 +41,6 @@ namespace GameServerStandIn
 				case PacketID.CoopEliteBattleMapIDRequest:
 					// No elite co-op map is open: one Invalid id, as the client reads the first one.
 					reply = new CoopEliteBattleMapIDConfirmPacket { Result = CoopEliteBattleMapIDConfirmPacket.ResultType.SUCCESS, MapIDs = new MapID[] { MapID.Invalid } };
-					return true;
-				case PacketID.GuildInfoRequest:
-					// There are no guilds, so no guild's information is found (the only result
-					// named is SUCCESS; any other value is a failure).
-					reply = new GuildInfoConfirmPacket
-					{
-						Result = (GuildInfoConfirmPacket.ResultType)1,
-						IsAttend = ((GuildInfoRequestPacket)request).IsAttend,
-					};
 					return true;
 				case PacketID.CoopEliteBattleInfoRequest:
 					// The elite raids are the map table's; no score or ranking played yet.
@@ -97,7 +90,7 @@ namespace GameServerStandIn
 					reply = new AsyncBattleEndConfirmPacket { Success = true };
 					return true;
 			}
-			return AnswerRoom(account, request, out reply);
+			return AnswerGuild(account, request, out reply) || AnswerRoom(account, request, out reply);
 		}
 
 		/// <summary>
@@ -611,6 +604,302 @@ namespace GameServerStandIn
 				Log("game", "{0} to {1}", packet.ID, account.UserName);
 				connection.Send(packet);
 			}
+		}
+
+		// The results the packets name are SUCCESS only; this is any failure.
+		private const int GuildFailed = 1;
+
+		/// <summary>
+		/// The guild: each request's own effect on the guilds the accounts made (a failure
+		/// changes nothing).
+		/// </summary>
+		private bool AnswerGuild(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			GuildState guild = account.Guild;
+			switch (request.ID)
+			{
+				case PacketID.GuildInfoRequest:
+				{
+					GuildInfoRequestPacket info = (GuildInfoRequestPacket)request;
+					GuildState asked = m_guilds.Find(g => g.Info.GuildID == info.GuildID);
+					if (asked == null)
+					{
+						reply = new GuildInfoConfirmPacket { Result = (GuildInfoConfirmPacket.ResultType)GuildFailed, IsAttend = info.IsAttend };
+						return true;
+					}
+					// Asked with IsAttend by a member, the member attends the guild for the day.
+					bool attends = info.IsAttend && asked == guild && Array.Exists(asked.Info.GuildAttendUserInfos, u => u.UserID == account.UserID) == false;
+					if (attends)
+					{
+						GuildMemberInfo member = asked.Grades[account];
+						member.AttendDay += 1;
+						member.IsAttendReward = true;
+						asked.Grades[account] = member;
+						asked.Info.GuildAttendCount += 1;
+						asked.Info.GuildAttendUserInfos = asked.Info.GuildAttendUserInfos.Append(new GuildAttendUserInfo { UserID = account.UserID, UserName = account.UserName, CreatureName = Creature(account).CreatureName }).ToArray();
+					}
+					reply = new GuildInfoConfirmPacket
+					{
+						Result = GuildInfoConfirmPacket.ResultType.SUCCESS, GuildInfo = WithCount(asked), GuildMemberInfos = asked.MemberInfos(),
+						GuildAcceptInfos = asked.AcceptInfos(), IsAttend = attends,
+					};
+					return true;
+				}
+				case PacketID.GuildRandomRequest:
+					// Up to five guilds the player is not in, in no order.
+					reply = new GuildRandomConfirmPacket
+					{
+						Result = GuildRandomConfirmPacket.ResultType.SUCCESS,
+						GuildRandomInfos = m_guilds.Where(g => g != guild).OrderBy(g => Guid.NewGuid()).Take(5).Select(g => g.RandomInfo()).ToArray(),
+					};
+					return true;
+				case PacketID.GuildSearchRequest:
+				{
+					GuildState found = m_guilds.Find(g => g.Info.GuildName == ((GuildSearchRequestPacket)request).GuildName);
+					reply = found == null ? new GuildSearchConfirmPacket { Result = (GuildSearchConfirmPacket.ResultType)GuildFailed }
+						: new GuildSearchConfirmPacket { Result = GuildSearchConfirmPacket.ResultType.SUCCESS, GuildRandomInfo = found.RandomInfo() };
+					return true;
+				}
+				case PacketID.GuildCreateRequest:
+					reply = CreateGuild(account, (GuildCreateRequestPacket)request);
+					return true;
+				case PacketID.GuildJoinRequest:
+					reply = JoinGuild(account, ((GuildJoinRequestPacket)request).GuildID);
+					return true;
+				case PacketID.GuildJoinInfoRequest:
+					reply = new GuildJoinInfoConfirmPacket { Result = GuildJoinInfoConfirmPacket.ResultType.SUCCESS, GuildJoinInfos = JoinInfos(account) };
+					return true;
+				case PacketID.GuildJoinCancelRequest:
+				{
+					GuildState applied = m_guilds.Find(g => g.Info.GuildID == ((GuildJoinCancelRequestPacket)request).GuildID);
+					bool cancelled = applied != null && applied.Applicants.Remove(account);
+					reply = new GuildJoinCancelConfirmPacket { Result = cancelled ? GuildJoinCancelConfirmPacket.ResultType.SUCCESS : (GuildJoinCancelConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+			}
+
+			if (guild == null)
+			{
+				return false;
+			}
+			switch (request.ID)
+			{
+				case PacketID.GuildAcceptRequest:
+				{
+					Account applicant = guild.Applicants.Find(a => a.UserID == ((GuildAcceptRequestPacket)request).UserID);
+					bool accepted = applicant != null && applicant.Guild == null && Allowed(guild, account, "AcceptRequest");
+					if (accepted)
+					{
+						AddMember(guild, applicant, GuildMemberGrade.Member);
+						Notify(applicant, new GuildAcceptNotifyPacket { GuildID = guild.Info.GuildID, GuildName = guild.Info.GuildName });
+					}
+					reply = new GuildAcceptConfirmPacket { Result = accepted ? GuildAcceptConfirmPacket.ResultType.SUCCESS : (GuildAcceptConfirmPacket.ResultType)GuildFailed, GuildMemberInfos = guild.MemberInfos() };
+					return true;
+				}
+				case PacketID.GuildAcceptCancelRequest:
+				{
+					bool refused = Allowed(guild, account, "AcceptCancel") && guild.Applicants.RemoveAll(a => a.UserID == ((GuildAcceptCancelRequestPacket)request).UserID) > 0;
+					reply = new GuildAcceptCancelConfirmPacket { Result = refused ? GuildAcceptCancelConfirmPacket.ResultType.SUCCESS : (GuildAcceptCancelConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildGradeChangeRequest:
+				{
+					GuildGradeChangeRequestPacket change = (GuildGradeChangeRequestPacket)request;
+					Account target = guild.Find(change.UserID);
+					bool changed = target != null && target != account && change.GuildMemberGrade != GuildMemberGrade.Master && Allowed(guild, account, "ChangeGrade");
+					if (changed)
+					{
+						SetGrade(guild, target, change.GuildMemberGrade);
+					}
+					reply = new GuildGradeChangeConfirmPacket { Result = changed ? GuildGradeChangeConfirmPacket.ResultType.SUCCESS : (GuildGradeChangeConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildLeaderChangeRequest:
+				{
+					// The master hands the lead over and becomes a member.
+					Account target = guild.Find(((GuildLeaderChangeRequestPacket)request).UserID);
+					bool changed = target != null && target != account && guild.Info.LeaderUserID == account.UserID;
+					if (changed)
+					{
+						SetGrade(guild, target, GuildMemberGrade.Master);
+						SetGrade(guild, account, GuildMemberGrade.Member);
+						guild.Info.LeaderUserID = target.UserID;
+					}
+					reply = new GuildLeaderChangeConfirmPacket { Result = changed ? GuildLeaderChangeConfirmPacket.ResultType.SUCCESS : (GuildLeaderChangeConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildNotifyChangeRequest:
+				{
+					bool changed = Allowed(guild, account, "ChangeNotify");
+					if (changed)
+					{
+						guild.Info.GuildNotify = ((GuildNotifyChangeRequestPacket)request).Notify;
+					}
+					reply = new GuildNotifyChangeConfirmPacket { Result = changed ? GuildNotifyChangeConfirmPacket.ResultType.SUCCESS : (GuildNotifyChangeConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildNoticeBoardRequest:
+					reply = new GuildNoticeBoardConfirmPacket { Result = GuildNoticeBoardConfirmPacket.ResultType.SUCCESS, guildNoticeBoardInfos = guild.NoticeBoard.ToArray() };
+					return true;
+				case PacketID.GuildInsertNoticeBoardRequest:
+				{
+					GuildMemberInfo writer = guild.MemberInfo(account);
+					guild.NoticeBoard.Insert(0, new GuildNoticeBoardInfo
+					{
+						UserID = account.UserID, ClassID = writer.ClassID, UserName = writer.UserName, CreatureName = writer.CreatureName,
+						GuildMemberGrade = writer.GuildMemberGrade, Message = ((GuildInsertNoticeBoardRequestPacket)request).Message, RegTime = DateTime.UtcNow.Ticks,
+					});
+					reply = new GuildInsertNoticeBoardConfirmPacket { Result = GuildInsertNoticeBoardConfirmPacket.ResultType.SUCCESS, GuildNoticeBoardInfos = guild.NoticeBoard.ToArray() };
+					return true;
+				}
+				case PacketID.GuildEmblemChangeRequest:
+				{
+					// The emblem costs the guild's gold (GuildFormulaTable UsingGuildEmblemChange).
+					int cost = GuildFormula("UsingGuildEmblemChange");
+					bool changed = Allowed(guild, account, "ChangeFlag") && guild.Info.GuildGold >= cost;
+					if (changed)
+					{
+						guild.Info.GuildGold -= cost;
+						guild.Info.GuildEmblem = ((GuildEmblemChangeRequestPacket)request).GuildEmblemInfo;
+					}
+					reply = new GuildEmblemChangeConfirmPacket { Result = changed ? GuildEmblemChangeConfirmPacket.ResultType.SUCCESS : (GuildEmblemChangeConfirmPacket.ResultType)GuildFailed, GuildGold = guild.Info.GuildGold };
+					return true;
+				}
+				case PacketID.GuildForceLeaveRequest:
+				{
+					Account target = guild.Find(((GuildForceLeaveRequestPacket)request).UserID);
+					bool removed = target != null && target != account && Allowed(guild, account, "ForceLeave");
+					if (removed)
+					{
+						RemoveMember(guild, target);
+						Notify(target, new GuildForceLeaveNotifyPacket());
+					}
+					reply = new GuildForceLeaveConfirmPacket { Result = removed ? GuildForceLeaveConfirmPacket.ResultType.SUCCESS : (GuildForceLeaveConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildLeaveRequest:
+				{
+					// The master leaves only a guild with nobody else in it, which then closes.
+					bool left = guild.Info.LeaderUserID != account.UserID || guild.Members.Count == 1;
+					if (left)
+					{
+						RemoveMember(guild, account);
+					}
+					reply = new GuildLeaveConfirmPacket { Result = left ? GuildLeaveConfirmPacket.ResultType.SUCCESS : (GuildLeaveConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// A guild of a name no other has, made by a player in none, for the gold GuildFormulaTable
+		/// asks (GuildCreateGold); its maker is its master.
+		/// </summary>
+		private GuildCreateConfirmPacket CreateGuild(Account account, GuildCreateRequestPacket request)
+		{
+			Gold cost = new Gold(GuildFormula("GuildCreateGold"));
+			if (string.IsNullOrEmpty(request.GuildName) || account.Guild != null || account.Gold < cost || m_guilds.Exists(g => g.Info.GuildName == request.GuildName))
+			{
+				return new GuildCreateConfirmPacket { Result = (GuildCreateConfirmPacket.ResultType)GuildFailed, Gold = account.Gold, GuildMemberInfos = new GuildMemberInfo[0] };
+			}
+			account.Gold = account.Gold - cost;
+			GuildState guild = new GuildState();
+			guild.Info = new GuildInfo
+			{
+				GuildID = new GuildID(++m_lastGuildID), GuildName = request.GuildName, LeaderUserID = account.UserID, GuildNotify = string.Empty,
+				GuildLevel = new GuildLevel(1), GuildProveMethod = request.GuildProveMethod, GuildAttendUserInfos = new GuildAttendUserInfo[0],
+			};
+			m_guilds.Add(guild);
+			AddMember(guild, account, GuildMemberGrade.Master);
+			return new GuildCreateConfirmPacket { Result = GuildCreateConfirmPacket.ResultType.SUCCESS, GuildInfo = WithCount(guild), GuildMemberInfos = guild.MemberInfos(), Gold = account.Gold };
+		}
+
+		/// <summary>
+		/// A guild that takes all (Auto) makes the player a member at once; one that approves by
+		/// hand keeps the request, up to GuildFormulaTable MaxGuildJoinCount requests a player.
+		/// </summary>
+		private GuildJoinConfirmPacket JoinGuild(Account account, GuildID guildID)
+		{
+			GuildState guild = m_guilds.Find(g => g.Info.GuildID == guildID);
+			GuildJoinConfirmPacket reply = new GuildJoinConfirmPacket { Result = (GuildJoinConfirmPacket.ResultType)GuildFailed, GuildMemberInfos = new GuildMemberInfo[0], GuildJoinInfo = JoinInfos(account) };
+			if (guild == null || account.Guild != null || guild.Applicants.Contains(account) || JoinInfos(account).Length >= GuildFormula("MaxGuildJoinCount"))
+			{
+				return reply;
+			}
+			reply.Result = GuildJoinConfirmPacket.ResultType.SUCCESS;
+			reply.GuildProveMethod = guild.Info.GuildProveMethod;
+			if (guild.Info.GuildProveMethod == GuildProveMethod.Auto)
+			{
+				AddMember(guild, account, GuildMemberGrade.Member);
+				reply.GuildInfo = WithCount(guild);
+				reply.GuildMemberInfos = guild.MemberInfos();
+			}
+			else
+			{
+				guild.Applicants.Add(account);
+				reply.GuildJoinInfo = JoinInfos(account);
+			}
+			return reply;
+		}
+
+		private GuildJoinInfo[] JoinInfos(Account account)
+		{
+			return m_guilds.Where(g => g.Applicants.Contains(account)).Select(g => g.JoinInfo()).ToArray();
+		}
+
+		/// <summary>
+		/// A new member, whose requests to other guilds end; its characters carry the guild.
+		/// </summary>
+		private void AddMember(GuildState guild, Account account, GuildMemberGrade grade)
+		{
+			m_guilds.ForEach(g => g.Applicants.Remove(account));
+			guild.Members.Add(account);
+			guild.Grades[account] = new GuildMemberInfo { GuildMemberGrade = grade, RegTime = DateTime.UtcNow.Ticks, IsOnline = true };
+			account.Guild = guild;
+			account.Creatures.ForEach(c => { c.GuildID = guild.Info.GuildID; c.GuildName = guild.Info.GuildName; });
+		}
+
+		private void RemoveMember(GuildState guild, Account account)
+		{
+			guild.Members.Remove(account);
+			guild.Grades.Remove(account);
+			account.Guild = null;
+			account.Creatures.ForEach(c => { c.GuildID = GuildID.Invalid; c.GuildName = string.Empty; });
+			if (guild.Members.Count == 0)
+			{
+				m_guilds.Remove(guild);
+			}
+		}
+
+		private static void SetGrade(GuildState guild, Account member, GuildMemberGrade grade)
+		{
+			GuildMemberInfo info = guild.Grades[member];
+			info.GuildMemberGrade = grade;
+			guild.Grades[member] = info;
+		}
+
+		private static GuildInfo WithCount(GuildState guild)
+		{
+			GuildInfo info = guild.Info;
+			info.GuildUserCount = guild.Members.Count;
+			return info;
+		}
+
+		/// <summary>
+		/// Whether the member's grade has the right (a column of GuildGradeTable, 1 for yes).
+		/// </summary>
+		private static bool Allowed(GuildState guild, Account member, string right)
+		{
+			Dictionary<string, string> row = DataTables.Find("GuildGradeTable", "GuildGrade", guild.Grades[member].GuildMemberGrade.ToString());
+			return row != null && row[right] == "1";
+		}
+
+		private static int GuildFormula(string name)
+		{
+			Dictionary<string, string> row = DataTables.Find("GuildFormulaTable", "Name", name);
+			return row == null ? 0 : int.Parse(row["Value"]);
 		}
 	}
 }
