@@ -146,7 +146,7 @@ public class PartyTests
 			ClientNetwork host = Play(server, "Ann");
 			ClientNetwork guest = Play(server, "Bob");
 			MapID raid = new MapID(1000020);
-			// No gems to pay for it: refused.
+			// Too few gems to pay for it (the map asks 200): refused.
 			Assert.False(Request<CoopBattleStartConfirmPacket>(host, new CoopBattleStartRequestPacket(raid, UserID.Invalid, -1, new bool[4]) { UseNormalTicket = true }).IsSuccess);
 			foreach (ClientNetwork player in new[] { host, guest })
 			{
@@ -179,7 +179,7 @@ public class PartyTests
 			{
 				MultiBattleCoopEndPacket end = Next<MultiBattleCoopEndPacket>(player);
 				Assert.Equal(MultiBattleResult.Win, end.Result);
-				Assert.Equal(100, end.TotalGold.RawValue);
+				Assert.Equal(100, end.TotalGold.RawValue - (player == host ? hostInfo : guestInfo).Gold.RawValue);
 				Assert.Equal(100, end.Exp.RawValue);
 				Assert.Equal(tickets, end.TicketCount);
 			}
