@@ -17,6 +17,11 @@ namespace GameServerStandIn
 		public int HonorPoint;
 		// The guild it is in, or null.
 		public GuildState Guild;
+
+		public GuildID GuildID
+		{
+			get { return Guild == null ? GuildID.Invalid : Guild.Info.GuildID; }
+		}
 		// The room of the battle of several players it is in, or null.
 		public BattleRoom Room;
 		// What the abyss defence's wins have given (MapTable StrategyPoint).
