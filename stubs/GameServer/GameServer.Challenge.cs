@@ -1,11 +1,17 @@
-// Stands in for the game's servers: the challenge menu, treasure chests, exploration and the rest.
+// Stands in for the game's servers: the challenge menu's modes (infinity tower, day dungeons, proof tower), treasure chests and exploration.
+using System;
+using System.Collections.Generic;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.InfinityTower;
 
 namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// Any result that is not 0 is a failure; the client shows the error table's row of it.
+		private const int ChallengeFailed = 1;
+
 		/// <summary>
 		/// The challenge modes, treasure chests and exploration.
 		/// </summary>
@@ -25,8 +31,291 @@ namespace GameServerStandIn
 					// No exploration played yet: no damage score, currency or day tickets.
 					reply = new ExplorationInfoConfirmPacket { Success = true };
 					return true;
+				case PacketID.InfinityTowerInfoRequest:
+					reply = InfinityTowerInfo(account);
+					return true;
+				case PacketID.InfinityTowerStartRequest:
+					reply = InfinityTowerStart(account, ((InfinityTowerStartRequestPacket)request).InfinityTowerLevel);
+					return true;
+				case PacketID.InfinityTowerEnd_2_Request:
+					reply = InfinityTowerEnd(account, (InfinityTowerEnd_2_RequestPacket)request);
+					return true;
+				case PacketID.WeekdayDungeonInfoRequest:
+					reply = new WeekdayDungeonInfoConfirmPacket { WeekdayDungeonInfos = new[] { DayPlays(account, Today()), DayPlays(account, WeekdayType.Everyday) } };
+					return true;
+				case PacketID.WeekdayDungeonStartRequest:
+					reply = WeekdayDungeonStart(account, ((WeekdayDungeonStartRequestPacket)request).MapID);
+					return true;
+				case PacketID.WeekdayDungeonEndRequest:
+					reply = WeekdayDungeonEnd(account, (WeekdayDungeonEndRequestPacket)request);
+					return true;
+				case PacketID.ProofTowerInfoRequest:
+					reply = new ProofTowerInfoConfirmPacket { LastClearMapID = account.ProofTowerLastClearMapID };
+					return true;
+				case PacketID.ProofTowerStartRequest:
+					reply = ProofTowerStart(account, ((ProofTowerStartRequestPacket)request).MapID);
+					return true;
+				case PacketID.ProofTowerEndRequest:
+					reply = ProofTowerEnd(account, ((ProofTowerEndRequestPacket)request).IsClear);
+					return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// The map table's rows of a combat type, in the table's order.
+		/// </summary>
+		private static List<Dictionary<string, string>> ModeMaps(string combatType)
+		{
+			return DataTables.Rows("MapTable").FindAll(r => r["CombatType"] == combatType);
+		}
+
+		private static int Cell(Dictionary<string, string> row, string column)
+		{
+			int value;
+			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// The tower's levels as SelectCreatureConfirm gives them (one per tower map, in order); an
+		/// advanced start is never offered.
+		/// </summary>
+		public static InfinityTowerAdvancedStartAvailableInfo[] InfinityTowerLevels()
+		{
+			int count = ModeMaps("InfinityTower").Count;
+			InfinityTowerAdvancedStartAvailableInfo[] infos = new InfinityTowerAdvancedStartAvailableInfo[count];
+			for (int i = 0; i < count; ++i)
+			{
+				infos[i].InfinityTowerLevel = (sbyte)(i + 1);
+			}
+			return infos;
+		}
+
+		private InfinityTowerInfoConfirmPacket InfinityTowerInfo(Account account)
+		{
+			FillInfinityTowerTickets(account);
+			bool played = account.InfinityTowerLevel > 0;
+			return new InfinityTowerInfoConfirmPacket
+			{
+				Success = true,
+				// The only player the stand-in ranks is this one.
+				Ranking = played ? 1 : 0,
+				TotalUserCount = 1,
+				RankScore = account.InfinityTowerBestStage,
+				StageCount = account.InfinityTowerBestStage,
+				PlayTime = account.InfinityTowerPlayTime,
+				InfinityTowerLevel = account.InfinityTowerLevel,
+				RankerInfos = new RankerInfo[0],
+				TicketCount = account.InfinityTowerTickets,
+			};
+		}
+
+		private static void FillInfinityTowerTickets(Account account)
+		{
+			if (account.InfinityTowerTickets < 0)
+			{
+				account.InfinityTowerTickets = DataTables.Formula("Max_InfinityTower_Ticket_Count");
+			}
+		}
+
+		private InfinityTowerStartConfirmPacket InfinityTowerStart(Account account, sbyte level)
+		{
+			FillInfinityTowerTickets(account);
+			InfinityTowerStartConfirmPacket reply = new InfinityTowerStartConfirmPacket { LatWeekRankerInfos = new LatWeekRankerInfo[0], TimeOptionInfos = new TimeOptionInfo[0] };
+			List<Dictionary<string, string>> maps = ModeMaps("InfinityTower");
+			if (level < 1 || level > maps.Count || account.InfinityTowerTickets <= 0)
+			{
+				reply.Result = (InfinityTowerStartConfirmPacket.ResultType)ChallengeFailed;
+			}
+			else
+			{
+				account.InfinityTowerTickets--;
+				account.InfinityTowerLevel = level;
+				account.ChallengeMapID = new MapID(Cell(maps[level - 1], "ID"));
+			}
+			reply.TicketCount = account.InfinityTowerTickets;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
+		/// Each floor cleared gives the honor LocalFormulaTable names for the level (as the client's
+		/// own count does); the best floor and its time are kept. A give-up gives nothing.
+		/// </summary>
+		private InfinityTowerEnd_2_ConfirmPacket InfinityTowerEnd(Account account, InfinityTowerEnd_2_RequestPacket request)
+		{
+			InfinityTowerEnd_2_ConfirmPacket reply = new InfinityTowerEnd_2_ConfirmPacket
+			{
+				RankerInfos = new RankerInfo[0],
+				GachaResult = new GachaResult { GachaType = GachaType.None, Value = -1 },
+				InventoryItem = new InventoryItem(),
+				StackInventoryItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				PotionStackItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				PotionStackItem2 = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				InfinityTowerAdvancedStartAvailableInfo = new InfinityTowerAdvancedStartAvailableInfo { InfinityTowerLevel = account.InfinityTowerLevel },
+				PlayMiliSecond = request.PlayTimeMillisecond,
+			};
+			if (account.ChallengeMapID == MapID.Invalid || ModeMaps("InfinityTower").Exists(r => r["ID"] == account.ChallengeMapID.RawValue.ToString()) == false)
+			{
+				reply.Result = (InfinityTowerEnd_2_ConfirmPacket.ResultType)ChallengeFailed;
+			}
+			else if (request.Canceled == false)
+			{
+				Dictionary<string, string> honor = DataTables.Find("LocalFormulaTable", "Name", "InfinityTowerRewardHonorPoint" + (account.InfinityTowerLevel - 1));
+				account.HonorPoint += request.Stage * Cell(honor, "Value");
+				if (request.Stage > account.InfinityTowerBestStage)
+				{
+					account.InfinityTowerBestStage = request.Stage;
+					account.InfinityTowerPlayTime = request.PlayTimeMillisecond;
+				}
+				reply.Ranking = 1;
+			}
+			account.ChallengeMapID = MapID.Invalid;
+			reply.HonorPoint = account.HonorPoint;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		private static WeekdayType Today()
+		{
+			return (WeekdayType)(int)DateTime.Now.DayOfWeek;
+		}
+
+		private static WeekdayDungeonInfo DayPlays(Account account, WeekdayType day)
+		{
+			int plays;
+			account.WeekdayDungeonPlays.TryGetValue(day, out plays);
+			return new WeekdayDungeonInfo(day, (byte)plays);
+		}
+
+		/// <summary>
+		/// A map of today's row of DayOfWeekTable (Saturday and Sunday play Monday's and Wednesday's,
+		/// as DayChoiceDialog shows them) is a weekday play, one of its Everyday rows a gold dungeon
+		/// play; each counts against its FormulaTable cap, and the map's entry gems are spent.
+		/// </summary>
+		private WeekdayDungeonStartConfirmPacket WeekdayDungeonStart(Account account, MapID mapID)
+		{
+			WeekdayType today = Today();
+			string shown = (today == WeekdayType.Saturday ? WeekdayType.Monday : today == WeekdayType.Sunday ? WeekdayType.Wednesday : today).ToString();
+			string map = mapID.RawValue.ToString();
+			List<Dictionary<string, string>> rows = DataTables.Rows("DayOfWeekTable").FindAll(r => r["MapID"] == map);
+			WeekdayType day = rows.Exists(r => r["DayOfWeek"] == shown) ? today : rows.Exists(r => r["DayOfWeek"] == "Everyday") ? WeekdayType.Everyday : WeekdayType.None;
+			int cap = DataTables.Formula(day == WeekdayType.Everyday ? "Max_Everyday_Dungeon_PlayCount" : "Max_Weekday_Dungeon_PlayCount");
+			int gems = Cell(DataTables.Find("MapTable", "ID", map), "SpendEnterGem");
+
+			WeekdayDungeonStartConfirmPacket reply = new WeekdayDungeonStartConfirmPacket { TimeOptionInfos = new TimeOptionInfo[0] };
+			if (day == WeekdayType.None || DayPlays(account, day).Count >= cap || account.Gem.m_value < gems)
+			{
+				reply.Result = (WeekdayDungeonStartConfirmPacket.ResultType)ChallengeFailed;
+			}
+			else
+			{
+				account.WeekdayDungeonPlays[day] = DayPlays(account, day).Count + 1;
+				account.Gem = new Gem(account.Gem.m_value - gems);
+				account.ChallengeMapID = mapID;
+			}
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
+		/// A clear gives the map's gold with the gold won in it.
+		/// </summary>
+		private WeekdayDungeonEndConfirmPacket WeekdayDungeonEnd(Account account, WeekdayDungeonEndRequestPacket request)
+		{
+			WeekdayDungeonEndConfirmPacket reply = EmptyWeekdayDungeonEnd();
+			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", account.ChallengeMapID.RawValue.ToString());
+			if (map == null)
+			{
+				reply.Result = (WeekdayDungeonEndConfirmPacket.ResultType)ChallengeFailed;
+			}
+			else if (request.IsClear)
+			{
+				account.Gold = new Gold(account.Gold.m_value + Cell(map, "RewardGold") + request.Gold.m_value);
+				reply.IsStageCleared = true;
+			}
+			account.ChallengeMapID = MapID.Invalid;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			reply.HonorPoint = account.HonorPoint;
+			return reply;
+		}
+
+		private static WeekdayDungeonEndConfirmPacket EmptyWeekdayDungeonEnd()
+		{
+			return new WeekdayDungeonEndConfirmPacket
+			{
+				InventoryItems = new InventoryItem[0],
+				StackInventoryItems = new StackInventoryItem[0],
+				PotionStackItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				PotionStackItem2 = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				GachaResult = new GachaResult { GachaType = GachaType.None },
+			};
+		}
+
+		/// <summary>
+		/// A floor of the proof tower (a ProofTower map) spends the map's normal tickets, as a
+		/// stage does; a floor above the one after the last clear is refused.
+		/// </summary>
+		private ProofTowerStartConfirmPacket ProofTowerStart(Account account, MapID mapID)
+		{
+			ProofTowerStartConfirmPacket reply = new ProofTowerStartConfirmPacket { TimeOptionInfos = new TimeOptionInfo[0] };
+			List<Dictionary<string, string>> floors = ModeMaps("ProofTower");
+			int floor = floors.FindIndex(r => r["ID"] == mapID.RawValue.ToString());
+			int cleared = floors.FindIndex(r => r["ID"] == account.ProofTowerLastClearMapID.ToString());
+			int tickets = floor < 0 ? 0 : Cell(floors[floor], "SpendNormalTicket");
+			if (floor < 0 || floor > cleared + 1 || account.NormalTickets < tickets)
+			{
+				reply.Result = (ProofTowerStartConfirmPacket.ResultType)ChallengeFailed;
+			}
+			else
+			{
+				account.NormalTickets -= tickets;
+				account.ChallengeMapID = mapID;
+			}
+			reply.TicketCount = account.NormalTickets;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
+		/// A clear gives the floor's gold and, past the last clear, becomes the last clear.
+		/// </summary>
+		private ProofTowerEndConfirmPacket ProofTowerEnd(Account account, bool isClear)
+		{
+			ProofTowerEndConfirmPacket reply = new ProofTowerEndConfirmPacket
+			{
+				GachaResult = new GachaResult { GachaType = GachaType.None },
+				InventoryItem = new InventoryItem(),
+				StackInventoryItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				PotionStackItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+				PotionStackItem2 = new StackInventoryItem(StackItemTableID.Invalid, 0, 0),
+			};
+			List<Dictionary<string, string>> floors = ModeMaps("ProofTower");
+			string map = account.ChallengeMapID.RawValue.ToString();
+			int floor = floors.FindIndex(r => r["ID"] == map);
+			if (floor < 0)
+			{
+				reply.Result = (ProofTowerEndConfirmPacket.ResultType)ChallengeFailed;
+			}
+			else if (isClear)
+			{
+				reply.IsClear = true;
+				account.Gold = new Gold(account.Gold.m_value + Cell(floors[floor], "RewardGold"));
+				if (floor > floors.FindIndex(r => r["ID"] == account.ProofTowerLastClearMapID.ToString()))
+				{
+					account.ProofTowerLastClearMapID = account.ChallengeMapID.RawValue;
+				}
+			}
+			account.ChallengeMapID = MapID.Invalid;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
+			reply.HonorPoint = account.HonorPoint;
+			return reply;
 		}
 	}
 }

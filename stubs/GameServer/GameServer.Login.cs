@@ -289,6 +289,7 @@ namespace GameServerStandIn
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),
 				MapClearInfos = account.MapClearInfos(),
+				InfinityTowerAdvancedStartAvailableInfos = InfinityTowerLevels(),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 			};
 		}

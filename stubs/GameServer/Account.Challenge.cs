@@ -1,0 +1,25 @@
+// Stands in for the game's servers: what an account keeps of the challenge modes: tower records and tickets, the day dungeons played, the proof tower's last clear.
+using System.Collections.Generic;
+using ServerLibrary.Packets;
+
+namespace GameServerStandIn
+{
+	public partial class Account
+	{
+		public int HonorPoint;
+		// The challenge stage a start entered, until its end.
+		public MapID ChallengeMapID = MapID.Invalid;
+
+		// Infinity tower: -1 until the first info fills them to FormulaTable's cap.
+		public int InfinityTowerTickets = -1;
+		public sbyte InfinityTowerLevel;
+		public int InfinityTowerBestStage;
+		public int InfinityTowerPlayTime;
+
+		// Day dungeons played, by weekday type (Everyday is the gold dungeon).
+		public readonly Dictionary<WeekdayType, int> WeekdayDungeonPlays = new Dictionary<WeekdayType, int>();
+
+		// Proof tower: the highest floor's map cleared, -1 for none.
+		public int ProofTowerLastClearMapID = -1;
+	}
+}

@@ -1,0 +1,148 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using Assets.Script.Common;
+using GameServerStandIn;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.InfinityTower;
+using ServerLibrary.Packets.LoginServer;
+using Xunit;
+
+/// <summary>
+/// The challenge menu's modes, dispatch, treasure chests and the settings against the game-server
+/// stand-in through the client's own ClientNetwork, with the map table's challenge rows.
+/// </summary>
+[Collection("Engine")]
+public class ChallengeTests : IDisposable
+{
+	readonly GameServer m_server = new GameServer(0);
+	ClientNetwork m_game;
+	SelectCreatureConfirmPacket m_select;
+
+	public ChallengeTests()
+	{
+		m_server.Start();
+		ClientNetwork login = Connect(m_server.LoginPort);
+		AccountInfo accountInfo = new AccountInfo();
+		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
+		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-challenge", accountInfo, new ServerLibrary.Packets.Version(1)));
+		login.Close();
+		m_game = Connect(confirm.GameServerPort);
+		Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
+		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knights1" });
+		m_select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+	}
+
+	public void Dispose()
+	{
+		m_game.Close();
+		m_server.Stop();
+	}
+
+	static ClientNetwork Connect(ushort port)
+	{
+		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
+		network.Connect(GameServer.Address, port);
+		Stopwatch watch = Stopwatch.StartNew();
+		while (network.Alive == false || network.Cipher.IsReady() == false)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, "not connected within 5 s");
+			Thread.Sleep(10);
+		}
+		return network;
+	}
+
+	TConfirm Request<TConfirm>(IPacket request) where TConfirm : class, IPacket
+	{
+		return Request<TConfirm>(m_game, request);
+	}
+
+	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
+	{
+		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
+		Stopwatch watch = Stopwatch.StartNew();
+		while (handle.Packet == null)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, request.ID + " not answered within 5 s");
+			Thread.Sleep(10);
+		}
+		return Assert.IsType<TConfirm>(handle.Packet);
+	}
+
+	[Fact]
+	public void AnInfinityTowerRunSpendsATicketGivesHonorPerFloorAndKeepsTheBestRecord()
+	{
+		// One level per tower map, which the end's level is written back into.
+		InfinityTowerAdvancedStartAvailableInfo level = Assert.Single(m_select.InfinityTowerAdvancedStartAvailableInfos);
+		Assert.Equal(1, level.InfinityTowerLevel);
+		InfinityTowerInfoConfirmPacket info = Request<InfinityTowerInfoConfirmPacket>(new InfinityTowerInfoRequestPacket());
+		Assert.Equal(5, info.TicketCount);
+		Assert.Equal(0, info.Ranking);
+
+		InfinityTowerStartConfirmPacket start = Request<InfinityTowerStartConfirmPacket>(new InfinityTowerStartRequestPacket(1, new bool[4]));
+		Assert.True(start.IsSuccess);
+		Assert.Equal(4, start.TicketCount);
+		// Three floors of level 1 at LocalFormulaTable's 10 honor each.
+		InfinityTowerEnd_2_ConfirmPacket end = Request<InfinityTowerEnd_2_ConfirmPacket>(new InfinityTowerEnd_2_RequestPacket(3, 95000, false, new Assets.Script.Engine.BattleResult()));
+		Assert.True(end.IsSuccess);
+		Assert.Equal(30, end.HonorPoint);
+		Assert.Equal(1, end.InfinityTowerAdvancedStartAvailableInfo.InfinityTowerLevel);
+
+		// A give-up gives nothing and keeps the better record.
+		Request<InfinityTowerStartConfirmPacket>(new InfinityTowerStartRequestPacket(1, new bool[4]));
+		Assert.Equal(30, Request<InfinityTowerEnd_2_ConfirmPacket>(new InfinityTowerEnd_2_RequestPacket(0, 0, true, new Assets.Script.Engine.BattleResult())).HonorPoint);
+		info = Request<InfinityTowerInfoConfirmPacket>(new InfinityTowerInfoRequestPacket());
+		Assert.Equal(new object[] { 1, 3, 95000, 3 }, new object[] { info.Ranking, info.StageCount, info.PlayTime, info.TicketCount });
+	}
+
+	[Fact]
+	public void AnInfinityTowerLevelThatIsNotATowerMapOrARunWithNoTicketsLeftIsRefused()
+	{
+		Assert.False(Request<InfinityTowerStartConfirmPacket>(new InfinityTowerStartRequestPacket(2, new bool[4])).IsSuccess);
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(Request<InfinityTowerStartConfirmPacket>(new InfinityTowerStartRequestPacket(1, new bool[4])).IsSuccess);
+		}
+		InfinityTowerStartConfirmPacket refused = Request<InfinityTowerStartConfirmPacket>(new InfinityTowerStartRequestPacket(1, new bool[4]));
+		Assert.False(refused.IsSuccess);
+		Assert.Equal(0, refused.TicketCount);
+	}
+
+	[Fact]
+	public void ADayDungeonCountsTodaysPlaysUpToItsCapAndItsClearGivesTheGoldWon()
+	{
+		WeekdayDungeonInfoConfirmPacket info = Request<WeekdayDungeonInfoConfirmPacket>(new WeekdayDungeonInfoRequestPacket());
+		Assert.Equal((WeekdayType)(int)DateTime.Now.DayOfWeek, info.WeekdayDungeonInfos[0].WeekdayType);
+		Assert.Equal(0, info.WeekdayDungeonInfos[0].Count);
+
+		Assert.True(Request<WeekdayDungeonStartConfirmPacket>(new WeekdayDungeonStartRequestPacket(new MapID(1000050), new bool[4])).IsSuccess);
+		WeekdayDungeonEndConfirmPacket end = Request<WeekdayDungeonEndConfirmPacket>(new WeekdayDungeonEndRequestPacket(true, new Gold(250), new Assets.Script.Engine.BattleResult(), 60));
+		Assert.True(end.IsStageCleared);
+		Assert.Equal(10000 + 250, end.Gold.RawValue);
+
+		// FormulaTable allows three plays a day; a map that is no day dungeon is refused.
+		Request<WeekdayDungeonStartConfirmPacket>(new WeekdayDungeonStartRequestPacket(new MapID(1000050), new bool[4]));
+		Request<WeekdayDungeonStartConfirmPacket>(new WeekdayDungeonStartRequestPacket(new MapID(1000050), new bool[4]));
+		Assert.False(Request<WeekdayDungeonStartConfirmPacket>(new WeekdayDungeonStartRequestPacket(new MapID(1000050), new bool[4])).IsSuccess);
+		Assert.False(Request<WeekdayDungeonStartConfirmPacket>(new WeekdayDungeonStartRequestPacket(new MapID(1010), new bool[4])).IsSuccess);
+		Assert.Equal(3, Request<WeekdayDungeonInfoConfirmPacket>(new WeekdayDungeonInfoRequestPacket()).WeekdayDungeonInfos[0].Count);
+	}
+
+	[Fact]
+	public void AProofTowerFloorClearedBecomesTheLastClearAndAFloorPastTheNextIsRefused()
+	{
+		Assert.Equal(-1, Request<ProofTowerInfoConfirmPacket>(new ProofTowerInfoRequestPacket()).LastClearMapID);
+		Assert.False(Request<ProofTowerStartConfirmPacket>(new ProofTowerStartRequestPacket(new MapID(1000081), new bool[4])).IsSuccess);
+
+		// A lost floor changes nothing; a cleared one is kept.
+		Assert.True(Request<ProofTowerStartConfirmPacket>(new ProofTowerStartRequestPacket(new MapID(1000080), new bool[4])).IsSuccess);
+		Assert.False(Request<ProofTowerEndConfirmPacket>(new ProofTowerEndRequestPacket(false, new Assets.Script.Engine.BattleResult())).IsClear);
+		Assert.Equal(-1, Request<ProofTowerInfoConfirmPacket>(new ProofTowerInfoRequestPacket()).LastClearMapID);
+		Request<ProofTowerStartConfirmPacket>(new ProofTowerStartRequestPacket(new MapID(1000080), new bool[4]));
+		Assert.True(Request<ProofTowerEndConfirmPacket>(new ProofTowerEndRequestPacket(true, new Assets.Script.Engine.BattleResult())).IsClear);
+		Assert.Equal(1000080, Request<ProofTowerInfoConfirmPacket>(new ProofTowerInfoRequestPacket()).LastClearMapID);
+		// An end with no floor started is refused.
+		Assert.False(Request<ProofTowerEndConfirmPacket>(new ProofTowerEndRequestPacket(true, new Assets.Script.Engine.BattleResult())).IsSuccess);
+	}
+}
