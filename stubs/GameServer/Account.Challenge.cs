@@ -1,4 +1,5 @@
 // Stands in for the game's servers: what an account keeps of the challenge modes: tower records and tickets, the day dungeons played, the proof tower's last clear.
+using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 
@@ -21,5 +22,10 @@ namespace GameServerStandIn
 
 		// Proof tower: the highest floor's map cleared, -1 for none.
 		public int ProofTowerLastClearMapID = -1;
+
+		// The dispatch under way (the DispatchMapTable map and the classes sent), none when its map is -1.
+		public int DispatchMapID = -1;
+		public int[] DispatchClassTypes;
+		public DateTime DispatchEndTime;
 	}
 }

@@ -59,7 +59,7 @@ namespace GameServerStandIn
 					reply = ProofTowerEnd(account, ((ProofTowerEndRequestPacket)request).IsClear);
 					return true;
 			}
-			return false;
+			return AnswerDispatch(account, request, out reply);
 		}
 
 		/// <summary>

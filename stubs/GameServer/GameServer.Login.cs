@@ -175,6 +175,7 @@ namespace GameServerStandIn
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
+				_DispatchMapInfos = Dispatches(account),
 			};
 		}
 

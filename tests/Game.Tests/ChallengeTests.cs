@@ -145,4 +145,31 @@ public class ChallengeTests : IDisposable
 		// An end with no floor started is refused.
 		Assert.False(Request<ProofTowerEndConfirmPacket>(new ProofTowerEndRequestPacket(true, new Assets.Script.Engine.BattleResult())).IsSuccess);
 	}
+
+	[Fact]
+	public void ADispatchNeedsItsRequiredClearAndFinishedEarlyForGemsGivesItsRewardsOnce()
+	{
+		// Map 1 needs stage 1010 cleared.
+		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 0 } }).IsSuccess);
+		Request<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+		Request<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new Assets.Script.Engine.BattleResult()));
+
+		DispatchStartConfirmPacket start = Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 0 } });
+		Assert.True(start.IsSuccess);
+		DispatchMapInfo away = start._ClientUpdater._DispatchMapInfos[0]._UpsertItem[0];
+		Assert.InRange(away._RemainTime, 599, 600);
+		// One dispatch at a time, and it is not over yet.
+		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 2, _ClassType = new[] { 0 } }).IsSuccess);
+		Assert.False(Request<DispatchEndConfirmPacket>(new DispatchEndRequestPacket { _TableMapID = 1, _OPCode = DispatchEndRequestPacket.OPCodeType.COMPLETE }).IsSuccess);
+		Assert.Equal(1, Request<DispatchInfoConfirmPacket>(new DispatchInfoRequestPacket())._DispatchMapInfos[0]._TableMapID);
+
+		// Finished at once: Finish_Gem (10) for the time left, and one, less the gem it gives; its 100 gold.
+		DispatchEndConfirmPacket end = Request<DispatchEndConfirmPacket>(new DispatchEndRequestPacket { _TableMapID = 1, _OPCode = DispatchEndRequestPacket.OPCodeType.USEGEM });
+		Assert.True(end.IsSuccess);
+		Assert.InRange(end._ClientUpdater._Gems[0]._TotalGem.RawValue, 100 - 11 + 1, 100 - 10 + 1);
+		Assert.Equal(100, end._ClientUpdater._Golds[0]._UpdateGold.RawValue);
+		Assert.Equal(1, end._ClientUpdater._DispatchMapInfos[0]._DeleteItem[0]._TableMapID);
+		Assert.Empty(Request<DispatchInfoConfirmPacket>(new DispatchInfoRequestPacket())._DispatchMapInfos);
+		Assert.False(Request<DispatchEndConfirmPacket>(new DispatchEndRequestPacket { _TableMapID = 1, _OPCode = DispatchEndRequestPacket.OPCodeType.REMOVE }).IsSuccess);
+	}
 }
