@@ -27,5 +27,11 @@ namespace GameServerStandIn
 		public int DispatchMapID = -1;
 		public int[] DispatchClassTypes;
 		public DateTime DispatchEndTime;
+
+		// Treasure boxes (at most five), with when each one being opened is open; release slots opened.
+		public readonly List<TreasureBoxItem> TreasureBoxes = new List<TreasureBoxItem>();
+		public readonly Dictionary<long, DateTime> TreasureBoxOpenTimes = new Dictionary<long, DateTime>();
+		public int TreasureBoxSlots = 1;
+		public long LastTreasureBoxSortNum;
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the challenge menu's modes (infinity tower, day dungeons, proof tower), treasure chests and exploration.
+// Stands in for the game's servers: the challenge menu's modes (infinity tower, day dungeons, proof tower) and exploration; dispatch and treasure chests in files of their own.
 using System;
 using System.Collections.Generic;
 using ServerLibrary;
@@ -13,20 +13,13 @@ namespace GameServerStandIn
 		private const int ChallengeFailed = 1;
 
 		/// <summary>
-		/// The challenge modes, treasure chests and exploration.
+		/// The challenge modes and exploration, then dispatch and treasure chests.
 		/// </summary>
 		private bool AnswerChallenge(Account account, IPacket request, out IPacket reply)
 		{
 			reply = null;
 			switch (request.ID)
 			{
-				case PacketID.TreasureBoxInfoRequest:
-					// The account has no treasure boxes and no slot opened for one.
-					reply = new TreasureBoxInfoConfirmPacket
-					{
-						_TreasureBoxInfos = new TreasureBoxInfos { _OpenSlotMaxCount = 0, _TreasureBoxItems = new TreasureBoxItem[0] },
-					};
-					return true;
 				case PacketID.ExplorationInfoRequest:
 					// No exploration played yet: no damage score, currency or day tickets.
 					reply = new ExplorationInfoConfirmPacket { Success = true };
@@ -59,7 +52,7 @@ namespace GameServerStandIn
 					reply = ProofTowerEnd(account, ((ProofTowerEndRequestPacket)request).IsClear);
 					return true;
 			}
-			return AnswerDispatch(account, request, out reply);
+			return AnswerDispatch(account, request, out reply) || AnswerTreasureBox(account, request, out reply);
 		}
 
 		/// <summary>

@@ -172,4 +172,40 @@ public class ChallengeTests : IDisposable
 		Assert.Empty(Request<DispatchInfoConfirmPacket>(new DispatchInfoRequestPacket())._DispatchMapInfos);
 		Assert.False(Request<DispatchEndConfirmPacket>(new DispatchEndRequestPacket { _TableMapID = 1, _OPCode = DispatchEndRequestPacket.OPCodeType.REMOVE }).IsSuccess);
 	}
+
+	[Fact]
+	public void AClearedStageGivesATreasureBoxThatOpensInAReleaseSlotAndEarlyForGems()
+	{
+		TreasureBoxInfos none = Request<TreasureBoxInfoConfirmPacket>(new TreasureBoxInfoRequestPacket())._TreasureBoxInfos;
+		Assert.Empty(none._TreasureBoxItems);
+		Assert.Equal(1, none._OpenSlotMaxCount);
+		for (int i = 0; i < 2; i++)
+		{
+			Request<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+			Request<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new Assets.Script.Engine.BattleResult()));
+		}
+		TreasureBoxItem[] boxes = Request<TreasureBoxInfoConfirmPacket>(new TreasureBoxInfoRequestPacket())._TreasureBoxInfos._TreasureBoxItems;
+		Assert.Equal(2, boxes.Length);
+
+		// (The client takes each of these replies as a success: only _Result tells.) One release slot: the first box goes in it, the second waits; a box still closed cannot be opened.
+		TreasureBoxOpenStartConfirmPacket opening = Request<TreasureBoxOpenStartConfirmPacket>(new TreasureBoxOpenStartRequestPacket { _SortNum = boxes[0]._SortNum });
+		Assert.Equal(0, opening._Result);
+		Assert.Equal(0, opening._ClientUpdater._TreasureBoxs[0]._UpdateItem[0]._OpenSlotIndex);
+		Assert.False(Request<TreasureBoxOpenStartConfirmPacket>(new TreasureBoxOpenStartRequestPacket { _SortNum = boxes[1]._SortNum })._Result == 0);
+		Assert.False(Request<TreasureBoxOpenEndConfirmPacket>(new TreasureBoxOpenEndRequestPacket { _SortNum = boxes[1]._SortNum, _OPCode = TreasureBoxOpenEndRequestPacket.OPCodeType.USEGEM })._Result == 0);
+		Assert.False(Request<TreasureBoxOpenEndConfirmPacket>(new TreasureBoxOpenEndRequestPacket { _SortNum = boxes[0]._SortNum, _OPCode = TreasureBoxOpenEndRequestPacket.OPCodeType.COMPLETE })._Result == 0);
+
+		// Open at once: Open_Cost (30) for the time left and one, less the 5 gems it gives; its 500 gold.
+		TreasureBoxOpenEndConfirmPacket opened = Request<TreasureBoxOpenEndConfirmPacket>(new TreasureBoxOpenEndRequestPacket { _SortNum = boxes[0]._SortNum, _OPCode = TreasureBoxOpenEndRequestPacket.OPCodeType.USEGEM });
+		Assert.Equal(0, opened._Result);
+		Assert.InRange(opened._ClientUpdater._Gems[0]._TotalGem.RawValue, 100 - 31 + 5, 100 - 30 + 5);
+		Assert.Equal(500, opened._ClientUpdater._Golds[0]._UpdateGold.RawValue);
+
+		// The second slot costs TreasureBoxOpenCostTable's 50 gems; the third needs level 10.
+		TreasureBoxOpenSlotExpansionConfirmPacket slot = Request<TreasureBoxOpenSlotExpansionConfirmPacket>(new TreasureBoxOpenSlotExpansionRequestPacket());
+		Assert.Equal(0, slot._Result);
+		Assert.Equal(2, slot._OpenSlotMaxCount);
+		Assert.False(Request<TreasureBoxOpenSlotExpansionConfirmPacket>(new TreasureBoxOpenSlotExpansionRequestPacket())._Result == 0);
+		Assert.Single(Request<TreasureBoxInfoConfirmPacket>(new TreasureBoxInfoRequestPacket())._TreasureBoxInfos._TreasureBoxItems);
+	}
 }
