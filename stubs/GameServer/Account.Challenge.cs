@@ -1,4 +1,4 @@
-// Stands in for the game's servers: what an account keeps of the challenge modes: tower records and tickets, the day dungeons played, the proof tower's last clear.
+// Stands in for the game's servers: what an account keeps of the challenge menu and the rest: tower records and tickets, day dungeon plays, the proof tower's last clear, dispatch, treasure boxes, alarms.
 using System;
 using System.Collections.Generic;
 using ServerLibrary.Packets;
@@ -33,5 +33,9 @@ namespace GameServerStandIn
 		public readonly Dictionary<long, DateTime> TreasureBoxOpenTimes = new Dictionary<long, DateTime>();
 		public int TreasureBoxSlots = 1;
 		public long LastTreasureBoxSortNum;
+
+		// The push and SMS alarms the settings chose.
+		public AlarmInfo PushAlarm = AlarmInfo.None;
+		public AlarmInfo SmsAlarm = AlarmInfo.None;
 	}
 }

@@ -13,7 +13,7 @@ namespace GameServerStandIn
 		private const int ChallengeFailed = 1;
 
 		/// <summary>
-		/// The challenge modes and exploration, then dispatch and treasure chests.
+		/// The challenge modes and exploration, then dispatch, treasure chests and the settings.
 		/// </summary>
 		private bool AnswerChallenge(Account account, IPacket request, out IPacket reply)
 		{
@@ -52,7 +52,7 @@ namespace GameServerStandIn
 					reply = ProofTowerEnd(account, ((ProofTowerEndRequestPacket)request).IsClear);
 					return true;
 			}
-			return AnswerDispatch(account, request, out reply) || AnswerTreasureBox(account, request, out reply);
+			return AnswerDispatch(account, request, out reply) || AnswerTreasureBox(account, request, out reply) || AnswerSettings(account, request, out reply);
 		}
 
 		/// <summary>

@@ -208,4 +208,21 @@ public class ChallengeTests : IDisposable
 		Assert.False(Request<TreasureBoxOpenSlotExpansionConfirmPacket>(new TreasureBoxOpenSlotExpansionRequestPacket())._Result == 0);
 		Assert.Single(Request<TreasureBoxInfoConfirmPacket>(new TreasureBoxInfoRequestPacket())._TreasureBoxInfos._TreasureBoxItems);
 	}
+
+	[Fact]
+	public void AWithdrawnAccountIsForgottenSoItsTokenAndNameMakeANewOne()
+	{
+		Assert.True(Request<SecessionConfirmPacket>(new SecessionRequestPacket()).IsSuccess);
+		m_game.Close();
+
+		ClientNetwork login = Connect(m_server.LoginPort);
+		AccountInfo accountInfo = new AccountInfo();
+		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
+		LoginConfirmPacket again = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-challenge", accountInfo, new ServerLibrary.Packets.Version(1)));
+		login.Close();
+		Assert.True(again.IsSuccess);
+		m_game = Connect(again.GameServerPort);
+		AuthorizeConfirmPacket authorize = Request<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = again.UserID, InstanceKey = again.InstantKey, XignCodeCookie = string.Empty });
+		Assert.Empty(authorize.CreatureInfos);
+	}
 }
