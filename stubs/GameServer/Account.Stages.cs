@@ -10,8 +10,12 @@ namespace GameServerStandIn
 		public readonly Dictionary<MapID, MapClearLevel> MapClears = new Dictionary<MapID, MapClearLevel>();
 		// The stage a BattleStart entered, until its BattleEnd.
 		public MapID StageMapID = MapID.Invalid;
-		// Normal stage tickets; the level table that would cap them is not in the data (a guessed count).
-		public int NormalTickets = 10;
+		// Normal stage tickets: the account's PVE ticket.
+		public int NormalTickets
+		{
+			get { return UserTicketInfos[(int)UserTicketType.PVE].TicketCount; }
+			set { UserTicketInfos[(int)UserTicketType.PVE].TicketCount = value; }
+		}
 		// Sweep tickets: -1 until the first check fills them to the expansion table's first count.
 		public int ExtinctTickets = -1;
 		public int ExtinctMaxTickets = -1;

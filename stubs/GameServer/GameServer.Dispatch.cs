@@ -52,16 +52,14 @@ namespace GameServerStandIn
 			Dictionary<string, string> map = DataTables.Find("DispatchMapTable", "Map_ID", request._TableMapID.ToString());
 			int[] classes = request._ClassType ?? new int[0];
 			bool known = Array.TrueForAll(classes, c => account.FindCreature(c) != null) && new HashSet<int>(classes).Count == classes.Length;
-			UserTicketInfo pve = account.UserTicketInfos[(int)UserTicketType.PVE];
 			int tickets = Math.Max(0, Cell(map, "Use_Ticket"));
 			int required = map == null ? 0 : Cell(map, "Map_RequireID");
 			if (map == null || account.DispatchMapID != -1 || classes.Length < 1 || classes.Length > 3 || known == false
-				|| (required > 0 && account.MapClears.ContainsKey(new MapID(required)) == false) || pve.TicketCount < tickets)
+				|| (required > 0 && account.MapClears.ContainsKey(new MapID(required)) == false) || account.NormalTickets < tickets)
 			{
 				return new DispatchStartConfirmPacket { _Result = ChallengeFailed, _ClientUpdater = new ClientUpdaterNotifyPacket() };
 			}
-			pve.TicketCount -= tickets;
-			account.UserTicketInfos[(int)UserTicketType.PVE] = pve;
+			account.NormalTickets -= tickets;
 			account.DispatchMapID = request._TableMapID;
 			account.DispatchClassTypes = classes;
 			account.DispatchEndTime = DateTime.Now.AddSeconds(Cell(map, "Map_Time"));

@@ -1,7 +1,6 @@
 // Stands in for the game's servers: the stages: a normal stage's start, revive and end, and the sweep (extinct) of a cleared stage.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary;
@@ -55,9 +54,9 @@ namespace GameServerStandIn
 				SemiBossDropItemIDs = new GachaResult[0],
 				TimeOptionInfos = new TimeOptionInfo[0],
 			};
-			CSVRow map = FindRow("MapTable", "ID", mapID.RawValue.ToString());
-			int tickets = map == null ? 0 : map.GetInt("SpendNormalTicket");
-			int gems = map == null ? 0 : map.GetInt("SpendEnterGem");
+			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", mapID.RawValue.ToString());
+			int tickets = map == null ? 0 : Int(map, "SpendNormalTicket");
+			int gems = map == null ? 0 : Int(map, "SpendEnterGem");
 			if (map == null || account.NormalTickets < tickets || account.Gem.m_value < gems)
 			{
 				reply.Result = (BattleStartConfirmPacket.ResultType)StageFailed;
@@ -76,12 +75,12 @@ namespace GameServerStandIn
 
 		private BattleReviveConfirmPacket BattleRevive(Account account)
 		{
-			CSVRow price = FindRow("FormulaTable", "Name", "Revive_Using_Gem");
-			if (account.StageMapID == MapID.Invalid || price == null || account.Gem.m_value < price.GetInt("Value"))
+			Dictionary<string, string> price = DataTables.Find("FormulaTable", "Name", "Revive_Using_Gem");
+			if (account.StageMapID == MapID.Invalid || price == null || account.Gem.m_value < Int(price, "Value"))
 			{
 				return new BattleReviveConfirmPacket { Result = (BattleReviveConfirmPacket.ResultType)StageFailed, RemainGem = account.Gem };
 			}
-			account.Gem = new Gem(account.Gem.m_value - price.GetInt("Value"));
+			account.Gem = new Gem(account.Gem.m_value - Int(price, "Value"));
 			return new BattleReviveConfirmPacket { RemainGem = account.Gem };
 		}
 
@@ -95,17 +94,17 @@ namespace GameServerStandIn
 				WinExp = Exp.Zero,
 				RewardGold = Gold.Zero,
 			};
-			CSVRow map = FindRow("MapTable", "ID", account.StageMapID.RawValue.ToString());
+			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", account.StageMapID.RawValue.ToString());
 			if (map == null)
 			{
 				reply.Result = (BattleEndConfirmPacket.ResultType)StageFailed;
 			}
 			else if (request.IsStageCleared)
 			{
-				reply.WinExp = new Exp(map.GetLong("RewardExp") + request.WinExp.m_value);
-				reply.RewardGold = new Gold(map.GetLong("RewardGold") + request.Gold.m_value);
+				reply.WinExp = new Exp(Int(map, "RewardExp") + request.WinExp.m_value);
+				reply.RewardGold = new Gold(Int(map, "RewardGold") + request.Gold.m_value);
 				// Three stars within the best record time, two within the normal one, else one.
-				sbyte level = (sbyte)(request.PlayTimeSec <= map.GetInt("RecordTime_Best") ? 2 : request.PlayTimeSec <= map.GetInt("RecordTime_Normal") ? 1 : 0);
+				sbyte level = (sbyte)(request.PlayTimeSec <= Int(map, "RecordTime_Best") ? 2 : request.PlayTimeSec <= Int(map, "RecordTime_Normal") ? 1 : 0);
 				reply.MapClearLevel = new MapClearLevel(level);
 				MapClearLevel best;
 				if (account.MapClears.TryGetValue(account.StageMapID, out best) == false || best.m_value < level)
@@ -134,18 +133,19 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Gold to the account, exp to the selected character, which goes up a level each time its
-		/// exp reaches the level table's NextLevelExp.
+		/// exp reaches its class's NextLevelExp in the level table.
 		/// </summary>
 		private void GiveStageRewards(Account account, Exp exp, Gold gold)
 		{
 			account.Gold = new Gold(account.Gold.m_value + gold.m_value);
 			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
 			creature.Exp = new Exp(creature.Exp.m_value + exp.m_value);
-			for (CSVRow level = FindRow("LevelTable", "Level", creature.Level.m_value.ToString());
-				level != null && level.GetLong("NextLevelExp") > 0 && creature.Exp.m_value >= level.GetLong("NextLevelExp");
-				level = FindRow("LevelTable", "Level", creature.Level.m_value.ToString()))
+			Predicate<Dictionary<string, string>> current = r => r["ID"] == creature.ClassID.ToString() && r["Level"] == creature.Level.m_value.ToString();
+			for (Dictionary<string, string> level = DataTables.Rows("LevelTable").Find(current);
+				level != null && Int(level, "NextLevelExp") > 0 && creature.Exp.m_value >= Int(level, "NextLevelExp");
+				level = DataTables.Rows("LevelTable").Find(current))
 			{
-				creature.Exp = new Exp(creature.Exp.m_value - level.GetLong("NextLevelExp"));
+				creature.Exp = new Exp(creature.Exp.m_value - Int(level, "NextLevelExp"));
 				creature.Level = new Level(creature.Level.m_value + 1);
 			}
 		}
@@ -157,8 +157,8 @@ namespace GameServerStandIn
 		{
 			if (account.ExtinctMaxTickets == -1)
 			{
-				CSVRow first = FindRow("ExpandExtinctTicketTable", "ID", "1");
-				account.ExtinctMaxTickets = first == null ? 0 : first.GetInt("CurrentNum");
+				Dictionary<string, string> first = DataTables.Find("ExpandExtinctTicketTable", "ID", "1");
+				account.ExtinctMaxTickets = first == null ? 0 : Int(first, "CurrentNum");
 				account.ExtinctTickets = account.ExtinctMaxTickets;
 			}
 		}
@@ -171,13 +171,13 @@ namespace GameServerStandIn
 		private ExtinctStageConfirmPacket ExtinctStage(Account account, ExtinctStageRequestPacket request)
 		{
 			FillExtinctTickets(account);
-			CSVRow map = FindRow("MapTable", "ID", request.MapID.RawValue.ToString());
-			CSVRow price = FindRow("AccumulatedExtinctTable", "AccumulatedNum", (account.ExtinctGemUseCount + 1).ToString());
+			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", request.MapID.RawValue.ToString());
+			Dictionary<string, string> price = DataTables.Find("AccumulatedExtinctTable", "AccumulatedNum", (account.ExtinctGemUseCount + 1).ToString());
 			MapClearLevel cleared;
-			bool paid = request.ExtinctCostType == 0 ? account.ExtinctTickets > 0 : price != null && CanPay(account, price.GetString("PurchaseType"), price.GetInt("Value"));
+			bool paid = request.ExtinctCostType == 0 ? account.ExtinctTickets > 0 : price != null && CanPay(account, price["PurchaseType"], Int(price, "Value"));
 			ExtinctStageConfirmPacket reply = new ExtinctStageConfirmPacket { MapID = request.MapID, WinExp = Exp.Zero, RewardGold = Gold.Zero };
 			if (map == null || account.MapClears.TryGetValue(request.MapID, out cleared) == false || cleared.m_value < 2
-				|| paid == false || account.NormalTickets < map.GetInt("SpendNormalTicket"))
+				|| paid == false || account.NormalTickets < Int(map, "SpendNormalTicket"))
 			{
 				reply.Result = (ExtinctStageConfirmPacket.ResultType)StageFailed;
 			}
@@ -189,12 +189,12 @@ namespace GameServerStandIn
 				}
 				else
 				{
-					Pay(account, price.GetString("PurchaseType"), price.GetInt("Value"));
+					Pay(account, price["PurchaseType"], Int(price, "Value"));
 					account.ExtinctGemUseCount++;
 				}
-				account.NormalTickets -= map.GetInt("SpendNormalTicket");
-				reply.WinExp = new Exp(map.GetLong("RewardExp"));
-				reply.RewardGold = new Gold(map.GetLong("RewardGold"));
+				account.NormalTickets -= Int(map, "SpendNormalTicket");
+				reply.WinExp = new Exp(Int(map, "RewardExp"));
+				reply.RewardGold = new Gold(Int(map, "RewardGold"));
 				GiveStageRewards(account, reply.WinExp, reply.RewardGold);
 			}
 
@@ -223,17 +223,17 @@ namespace GameServerStandIn
 		private ExtinctTicketAddConfirmPacket ExtinctTicketAdd(Account account, int id)
 		{
 			FillExtinctTickets(account);
-			CSVRow row = FindRow("ExpandExtinctTicketTable", "ID", id.ToString());
+			Dictionary<string, string> row = DataTables.Find("ExpandExtinctTicketTable", "ID", id.ToString());
 			ExtinctTicketAddConfirmPacket reply = new ExtinctTicketAddConfirmPacket();
-			if (row == null || row.GetInt("CurrentNum") != account.ExtinctMaxTickets || CanPay(account, row.GetString("PurchaseType"), row.GetInt("Value")) == false)
+			if (row == null || Int(row, "CurrentNum") != account.ExtinctMaxTickets || CanPay(account, row["PurchaseType"], Int(row, "Value")) == false)
 			{
 				reply.Result = (ExtinctTicketAddConfirmPacket.ResultType)StageFailed;
 			}
 			else
 			{
-				Pay(account, row.GetString("PurchaseType"), row.GetInt("Value"));
-				account.ExtinctTickets += row.GetInt("NextNum") - account.ExtinctMaxTickets;
-				account.ExtinctMaxTickets = row.GetInt("NextNum");
+				Pay(account, row["PurchaseType"], Int(row, "Value"));
+				account.ExtinctTickets += Int(row, "NextNum") - account.ExtinctMaxTickets;
+				account.ExtinctMaxTickets = Int(row, "NextNum");
 			}
 			reply.RemainTicketCount = account.ExtinctTickets;
 			reply.MaxTicketCount = account.ExtinctMaxTickets;
@@ -260,32 +260,10 @@ namespace GameServerStandIn
 			}
 		}
 
-		/// <summary>
-		/// The row of a table in data/ (looked for from the working folder upwards) whose column holds
-		/// the value, or null.
-		/// </summary>
-		private static CSVRow FindRow(string table, string column, string value)
+		private static int Int(Dictionary<string, string> row, string column)
 		{
-			for (DirectoryInfo folder = new DirectoryInfo(Directory.GetCurrentDirectory()); folder != null; folder = folder.Parent)
-			{
-				string path = Path.Combine(folder.FullName, "data", "AssetBundles", "asset", "table.ab", table + ".csv");
-				if (File.Exists(path) == false)
-				{
-					continue;
-				}
-				using (FileStream stream = File.OpenRead(path))
-				{
-					foreach (CSVRow row in CSVLoader.Load(stream, ','))
-					{
-						if (row.GetString(column) == value)
-						{
-							return row;
-						}
-					}
-				}
-				return null;
-			}
-			return null;
+			int value;
+			return int.TryParse(row[column], out value) ? value : 0;
 		}
 	}
 }
