@@ -177,6 +177,8 @@ namespace GameServerStandIn
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
 				EventInfos = RunningEvents(),
+
+				_DispatchMapInfos = Dispatches(account),
 			};
 			AuthorizeShop(account, reply);
 			return reply;
@@ -296,6 +298,7 @@ namespace GameServerStandIn
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),
 				MapClearInfos = account.MapClearInfos(),
+				InfinityTowerAdvancedStartAvailableInfos = InfinityTowerLevels(),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 			});
 		}
