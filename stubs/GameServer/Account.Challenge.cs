@@ -7,7 +7,6 @@ namespace GameServerStandIn
 {
 	public partial class Account
 	{
-		public int HonorPoint;
 		// The challenge stage a start entered, until its end.
 		public MapID ChallengeMapID = MapID.Invalid;
 

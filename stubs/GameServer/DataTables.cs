@@ -76,6 +76,15 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// A row's whole number, or the value given for a missing row, column or number.
+		/// </summary>
+		public static int Int(Dictionary<string, string> row, string column, int otherwise = 0)
+		{
+			int value;
+			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : otherwise;
+		}
+
+		/// <summary>
 		/// A FormulaTable value by its name; 0 when the table has no such row.
 		/// </summary>
 		public static int Formula(string name)

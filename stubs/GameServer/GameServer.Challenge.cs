@@ -63,12 +63,6 @@ namespace GameServerStandIn
 			return DataTables.Rows("MapTable").FindAll(r => r["CombatType"] == combatType);
 		}
 
-		private static int Cell(Dictionary<string, string> row, string column)
-		{
-			int value;
-			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : 0;
-		}
-
 		/// <summary>
 		/// The tower's levels as SelectCreatureConfirm gives them (one per tower map, in order); an
 		/// advanced start is never offered.
@@ -124,7 +118,7 @@ namespace GameServerStandIn
 			{
 				account.InfinityTowerTickets--;
 				account.InfinityTowerLevel = level;
-				account.ChallengeMapID = new MapID(Cell(maps[level - 1], "ID"));
+				account.ChallengeMapID = new MapID(DataTables.Int(maps[level - 1], "ID"));
 			}
 			reply.TicketCount = account.InfinityTowerTickets;
 			reply.Gold = account.Gold;
@@ -156,7 +150,7 @@ namespace GameServerStandIn
 			else if (request.Canceled == false)
 			{
 				Dictionary<string, string> honor = DataTables.Find("LocalFormulaTable", "Name", "InfinityTowerRewardHonorPoint" + (account.InfinityTowerLevel - 1));
-				account.HonorPoint += request.Stage * Cell(honor, "Value");
+				account.HonorPoint += request.Stage * DataTables.Int(honor, "Value");
 				if (request.Stage > account.InfinityTowerBestStage)
 				{
 					account.InfinityTowerBestStage = request.Stage;
@@ -196,7 +190,7 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> rows = DataTables.Rows("DayOfWeekTable").FindAll(r => r["MapID"] == map);
 			WeekdayType day = rows.Exists(r => r["DayOfWeek"] == shown) ? today : rows.Exists(r => r["DayOfWeek"] == "Everyday") ? WeekdayType.Everyday : WeekdayType.None;
 			int cap = DataTables.Formula(day == WeekdayType.Everyday ? "Max_Everyday_Dungeon_PlayCount" : "Max_Weekday_Dungeon_PlayCount");
-			int gems = Cell(DataTables.Find("MapTable", "ID", map), "SpendEnterGem");
+			int gems = DataTables.Int(DataTables.Find("MapTable", "ID", map), "SpendEnterGem");
 
 			WeekdayDungeonStartConfirmPacket reply = new WeekdayDungeonStartConfirmPacket { TimeOptionInfos = new TimeOptionInfo[0] };
 			if (day == WeekdayType.None || DayPlays(account, day).Count >= cap || account.Gem.m_value < gems)
@@ -227,7 +221,7 @@ namespace GameServerStandIn
 			}
 			else if (request.IsClear)
 			{
-				account.Gold = new Gold(account.Gold.m_value + Cell(map, "RewardGold") + request.Gold.m_value);
+				account.Gold = new Gold(account.Gold.m_value + DataTables.Int(map, "RewardGold") + request.Gold.m_value);
 				reply.IsStageCleared = true;
 			}
 			account.ChallengeMapID = MapID.Invalid;
@@ -259,7 +253,7 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> floors = ModeMaps("ProofTower");
 			int floor = floors.FindIndex(r => r["ID"] == mapID.RawValue.ToString());
 			int cleared = floors.FindIndex(r => r["ID"] == account.ProofTowerLastClearMapID.ToString());
-			int tickets = floor < 0 ? 0 : Cell(floors[floor], "SpendNormalTicket");
+			int tickets = floor < 0 ? 0 : DataTables.Int(floors[floor], "SpendNormalTicket");
 			if (floor < 0 || floor > cleared + 1 || account.NormalTickets < tickets)
 			{
 				reply.Result = (ProofTowerStartConfirmPacket.ResultType)ChallengeFailed;
@@ -298,7 +292,7 @@ namespace GameServerStandIn
 			else if (isClear)
 			{
 				reply.IsClear = true;
-				account.Gold = new Gold(account.Gold.m_value + Cell(floors[floor], "RewardGold"));
+				account.Gold = new Gold(account.Gold.m_value + DataTables.Int(floors[floor], "RewardGold"));
 				if (floor > floors.FindIndex(r => r["ID"] == account.ProofTowerLastClearMapID.ToString()))
 				{
 					account.ProofTowerLastClearMapID = account.ChallengeMapID.RawValue;

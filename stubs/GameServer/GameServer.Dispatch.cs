@@ -52,8 +52,8 @@ namespace GameServerStandIn
 			Dictionary<string, string> map = DataTables.Find("DispatchMapTable", "Map_ID", request._TableMapID.ToString());
 			int[] classes = request._ClassType ?? new int[0];
 			bool known = Array.TrueForAll(classes, c => account.FindCreature(c) != null) && new HashSet<int>(classes).Count == classes.Length;
-			int tickets = Math.Max(0, Cell(map, "Use_Ticket"));
-			int required = map == null ? 0 : Cell(map, "Map_RequireID");
+			int tickets = Math.Max(0, DataTables.Int(map, "Use_Ticket"));
+			int required = map == null ? 0 : DataTables.Int(map, "Map_RequireID");
 			if (map == null || account.DispatchMapID != -1 || classes.Length < 1 || classes.Length > 3 || known == false
 				|| (required > 0 && account.MapClears.ContainsKey(new MapID(required)) == false) || account.NormalTickets < tickets)
 			{
@@ -62,7 +62,7 @@ namespace GameServerStandIn
 			account.NormalTickets -= tickets;
 			account.DispatchMapID = request._TableMapID;
 			account.DispatchClassTypes = classes;
-			account.DispatchEndTime = DateTime.Now.AddSeconds(Cell(map, "Map_Time"));
+			account.DispatchEndTime = DateTime.Now.AddSeconds(DataTables.Int(map, "Map_Time"));
 			ClientUpdaterNotifyPacket updater = new ClientUpdaterNotifyPacket { _DispatchMapInfos = new[] { new ClientDispatchInfo { _UpsertItem = Dispatches(account) } } };
 			return new DispatchStartConfirmPacket { _ClientUpdater = updater };
 		}
@@ -82,9 +82,9 @@ namespace GameServerStandIn
 				return reply;
 			}
 			Dictionary<string, string> map = DataTables.Find("DispatchMapTable", "Map_ID", account.DispatchMapID.ToString());
-			Dictionary<string, string> rewards = DataTables.Rows("DispatchRewardTable").Find(r => r["Map_ID"] == account.DispatchMapID.ToString() && Cell(r, "Creature_Count") == account.DispatchClassTypes.Length);
+			Dictionary<string, string> rewards = DataTables.Rows("DispatchRewardTable").Find(r => r["Map_ID"] == account.DispatchMapID.ToString() && DataTables.Int(r, "Creature_Count") == account.DispatchClassTypes.Length);
 			double remain = Math.Max(0, (account.DispatchEndTime - DateTime.Now).TotalSeconds);
-			int gems = request._OPCode == DispatchEndRequestPacket.OPCodeType.USEGEM ? (int)(Cell(rewards, "Finish_Gem") * remain / Math.Max(1, Cell(map, "Map_Time"))) + 1 : 0;
+			int gems = request._OPCode == DispatchEndRequestPacket.OPCodeType.USEGEM ? (int)(DataTables.Int(rewards, "Finish_Gem") * remain / Math.Max(1, DataTables.Int(map, "Map_Time"))) + 1 : 0;
 			if ((request._OPCode == DispatchEndRequestPacket.OPCodeType.COMPLETE && remain > 0) || account.Gem.m_value < gems)
 			{
 				reply._Result = ChallengeFailed;
@@ -101,10 +101,10 @@ namespace GameServerStandIn
 					{
 						roll = m_random.Next(10000);
 					}
-					if (roll < Cell(rewards, "Rate" + i))
+					if (roll < DataTables.Int(rewards, "Rate" + i))
 					{
-						gold += rewards["Type" + i] == "Gold" ? Cell(rewards, "Value" + i) : 0;
-						gem += rewards["Type" + i] == "Gem" ? Cell(rewards, "Value" + i) : 0;
+						gold += rewards["Type" + i] == "Gold" ? DataTables.Int(rewards, "Value" + i) : 0;
+						gem += rewards["Type" + i] == "Gem" ? DataTables.Int(rewards, "Value" + i) : 0;
 					}
 				}
 				account.Gold = new Gold(account.Gold.m_value + gold);

@@ -9,10 +9,6 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
-		// The confirm packets' result enums name only success; a refusal answers the next value,
-		// which the client shows as the failure.
-		private const int Refused = 1;
-
 		/// <summary>
 		/// Growth and standing: skills, skill mastery and missions.
 		/// </summary>
@@ -79,18 +75,12 @@ namespace GameServerStandIn
 			return false;
 		}
 
-		private static int Cell(Dictionary<string, string> row, string column)
-		{
-			int value;
-			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : -1;
-		}
-
 		/// <summary>
 		/// The skill tree nodes (SkillGrownTable rows) of the selected character's class.
 		/// </summary>
 		private static List<Dictionary<string, string>> ClassGrowns(Account account)
 		{
-			return DataTables.Rows("SkillGrownTable").FindAll(r => Cell(r, "ClassID") == account.SelectedClassID);
+			return DataTables.Rows("SkillGrownTable").FindAll(r => DataTables.Int(r, "ClassID", -1) == account.SelectedClassID);
 		}
 
 		private static List<SkillGrownID> Mastered(Account account)
@@ -113,9 +103,9 @@ namespace GameServerStandIn
 			CreatureInventory inventory = account.SelectedInventory;
 			SkillGrownConfirmPacket reply = new SkillGrownConfirmPacket { Result = (SkillGrownResult)Refused, SkillGrownTableID = id, RemainSP = inventory.SP };
 			List<Dictionary<string, string>> growns = ClassGrowns(account);
-			Dictionary<string, string> row = growns.Find(r => Cell(r, "ID") == id.RawValue);
+			Dictionary<string, string> row = growns.Find(r => DataTables.Int(r, "ID", -1) == id.RawValue);
 			List<SkillGrownID> mastered = Mastered(account);
-			if (row == null || mastered.Contains(id) || inventory.SP < Cell(row, "UseSP") || Locked(account, Cell(row, "LockID")))
+			if (row == null || mastered.Contains(id) || inventory.SP < DataTables.Int(row, "UseSP", -1) || Locked(account, DataTables.Int(row, "LockID", -1)))
 			{
 				return reply;
 			}
@@ -127,7 +117,7 @@ namespace GameServerStandIn
 				}
 			}
 
-			inventory.SP -= Cell(row, "UseSP");
+			inventory.SP -= DataTables.Int(row, "UseSP", -1);
 			mastered.Add(id);
 			SetMastered(account, mastered);
 			reply.Result = SkillGrownResult.Success;
@@ -139,7 +129,7 @@ namespace GameServerStandIn
 		{
 			Dictionary<string, string> row = DataTables.Find("SkillGrownLockTable", "ID", lockID.ToString());
 			return row != null
-				&& account.FindCreature(account.SelectedClassID).Level.RawValue < Cell(row, "RequireLevel")
+				&& account.FindCreature(account.SelectedClassID).Level.RawValue < DataTables.Int(row, "RequireLevel", -1)
 				&& account.SelectedInventory.SkillGrownLockIDs.Contains(new SkillGrownLockID(lockID)) == false;
 		}
 
@@ -183,11 +173,11 @@ namespace GameServerStandIn
 			List<SkillGrownID> mastered = Mastered(account);
 			foreach (Dictionary<string, string> row in ClassGrowns(account))
 			{
-				SkillGrownID id = new SkillGrownID(Cell(row, "ID"));
-				if (mastered.Contains(id) && (all || Array.IndexOf(tabs, (byte)Cell(row, "TabIndex")) >= 0))
+				SkillGrownID id = new SkillGrownID(DataTables.Int(row, "ID", -1));
+				if (mastered.Contains(id) && (all || Array.IndexOf(tabs, (byte)DataTables.Int(row, "TabIndex", -1)) >= 0))
 				{
 					mastered.Remove(id);
-					inventory.SP += Cell(row, "UseSP");
+					inventory.SP += DataTables.Int(row, "UseSP", -1);
 				}
 			}
 			SetMastered(account, mastered);
@@ -251,15 +241,15 @@ namespace GameServerStandIn
 			List<SkillGrownID> mastered = Mastered(account);
 			foreach (Dictionary<string, string> row in ClassGrowns(account))
 			{
-				if (Cell(row, "TabIndex") == request.TabIndex && mastered.Contains(new SkillGrownID(Cell(row, "ID"))))
+				if (DataTables.Int(row, "TabIndex", -1) == request.TabIndex && mastered.Contains(new SkillGrownID(DataTables.Int(row, "ID", -1))))
 				{
-					spent += Cell(row, "UseSP");
+					spent += DataTables.Int(row, "UseSP", -1);
 				}
 			}
 			foreach (int id in ids)
 			{
 				Dictionary<string, string> row = id > 0 ? DataTables.Find("SkillMasteryTable", "Mastery_ID", id.ToString()) : null;
-				if (id > 0 && (row == null || Cell(row, "ClassID") != account.SelectedClassID || Cell(row, "TabIndex") != request.TabIndex || Cell(row, "Require_SP") > spent))
+				if (id > 0 && (row == null || DataTables.Int(row, "ClassID", -1) != account.SelectedClassID || DataTables.Int(row, "TabIndex", -1) != request.TabIndex || DataTables.Int(row, "Require_SP", -1) > spent))
 				{
 					reply.SkillMasteryInfo = inventory.SkillMasteryInfos[MasteryIndex(inventory, type, request.TabIndex)];
 					return reply;
@@ -429,7 +419,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private static int Progress(Account account, MissionType type, Dictionary<string, string> row)
 		{
-			int condition = Cell(row, "Condition");
+			int condition = DataTables.Int(row, "Condition", -1);
 			bool met;
 			switch (row.ContainsKey("Condition_Type") ? row["Condition_Type"] : string.Empty)
 			{
@@ -443,7 +433,7 @@ namespace GameServerStandIn
 					met = false;
 					break;
 			}
-			return met ? Cell(row, "Repeat_Count") : 0;
+			return met ? DataTables.Int(row, "Repeat_Count", -1) : 0;
 		}
 
 		/// <summary>
@@ -463,12 +453,12 @@ namespace GameServerStandIn
 				{
 					MissionSyncData data = new MissionSyncData();
 					data.RootKey.MissionType = table.Key;
-					data.RootKey.ID = new MissionTableID(Cell(row, "ID"));
+					data.RootKey.ID = new MissionTableID(DataTables.Int(row, "ID", -1));
 					data.CurrentID = data.RootKey.ID;
 					int count = Progress(account, table.Key, row);
 					data.RepeatCount = new MissionRepeatCount(count);
 					data.MissionStatus = account.SelectedGrowth.Rewarded.Contains(data.RootKey) ? MissionStatusType.MISSION_STATUS_TYPE_REWARD_COMPLETE
-						: count >= Cell(row, "Repeat_Count") ? MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE : MissionStatusType.MISSION_STATUS_TYPE_IN_PROGRESS;
+						: count >= DataTables.Int(row, "Repeat_Count", -1) ? MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE : MissionStatusType.MISSION_STATUS_TYPE_IN_PROGRESS;
 					missions.Add(data);
 				}
 			}
@@ -499,7 +489,7 @@ namespace GameServerStandIn
 				return reply;
 			}
 
-			int reward = Cell(row, "Reward_0");
+			int reward = DataTables.Int(row, "Reward_0", -1);
 			string rewardType;
 			row.TryGetValue("Reward_Type_0", out rewardType);
 			switch (rewardType)
@@ -520,7 +510,7 @@ namespace GameServerStandIn
 					reply.NewlyEarnedTitles = new[] { reward };
 					break;
 			}
-			reply.RewardRoyalRankExp = Math.Max(0, Cell(row, "RewardRoyalRankExp"));
+			reply.RewardRoyalRankExp = Math.Max(0, DataTables.Int(row, "RewardRoyalRankExp", -1));
 			growth.RoyalRankExp += reply.RewardRoyalRankExp;
 			growth.Rewarded.Add(key);
 
@@ -556,11 +546,11 @@ namespace GameServerStandIn
 			Account.CreatureGrowth growth = account.SelectedGrowth;
 			Dictionary<string, string> rank = DataTables.Find("RoyalRankTable", "Rank", creature.RoyalRank.ToString());
 			RoyalRankUpConfirmPacket reply = new RoyalRankUpConfirmPacket { Result = (RoyalRankUpConfirmPacket.ResultType)Refused, RoyalRank = creature.RoyalRank, RoyalRankExp = growth.RoyalRankExp };
-			if (rank == null || DataTables.Find("RoyalRankTable", "Rank", (creature.RoyalRank + 1).ToString()) == null || growth.RoyalRankExp < Cell(rank, "NextRankExp"))
+			if (rank == null || DataTables.Find("RoyalRankTable", "Rank", (creature.RoyalRank + 1).ToString()) == null || growth.RoyalRankExp < DataTables.Int(rank, "NextRankExp", -1))
 			{
 				return reply;
 			}
-			growth.RoyalRankExp -= Cell(rank, "NextRankExp");
+			growth.RoyalRankExp -= DataTables.Int(rank, "NextRankExp", -1);
 			creature.RoyalRank++;
 			reply.Result = RoyalRankUpConfirmPacket.ResultType.SUCCESS;
 			reply.RoyalRank = creature.RoyalRank;

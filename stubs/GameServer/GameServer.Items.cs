@@ -10,11 +10,6 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
-		// The result enums of these confirms name only their success (0); the client takes any
-		// other value as a failure and shows ErrorTable's text of that index. The stand-in
-		// refuses with 1.
-		private const int Refused = 1;
-
 		/// <summary>
 		/// The inventory of the selected character and the account's shared storage: each request
 		/// changes the account as it asks, or is refused when the account does not hold what it

@@ -177,7 +177,6 @@ namespace GameServerStandIn
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
 				EventInfos = RunningEvents(),
-
 				_DispatchMapInfos = Dispatches(account),
 			};
 			AuthorizeShop(account, reply);

@@ -155,7 +155,7 @@ namespace GameServerStandIn
 				List<Dictionary<string, string>> days = new List<Dictionary<string, string>>();
 				foreach (Dictionary<string, string> row in DataTables.Rows("AttandTable"))
 				{
-					if (Int(row, "AttendRewardID") == AttendRewardID)
+					if (DataTables.Int(row, "AttendRewardID") == AttendRewardID)
 					{
 						days.Add(row);
 					}
@@ -164,10 +164,10 @@ namespace GameServerStandIn
 				if (days.Count > 0)
 				{
 					account.AttendCount = account.AttendCount % days.Count + 1;
-					Dictionary<string, string> today = days.Find(d => Int(d, "Day") == account.AttendCount);
+					Dictionary<string, string> today = days.Find(d => DataTables.Int(d, "Day") == account.AttendCount);
 					if (today != null && RewardMailType(RewardOf(Enum(today, "RewardType", (ProductType)(-1))), out type))
 					{
-						account.AddMail(type, Int(today, "Count"), 1);
+						account.AddMail(type, DataTables.Int(today, "Count"), 1);
 					}
 					reply.AttendReward = true;
 				}
@@ -192,7 +192,7 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> days = new List<Dictionary<string, string>>();
 			foreach (Dictionary<string, string> row in DataTables.Rows("EventAttendTable"))
 			{
-				if (Int(row, "TableID") == NewUserEventTableID)
+				if (DataTables.Int(row, "TableID") == NewUserEventTableID)
 				{
 					days.Add(row);
 				}
@@ -205,7 +205,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> today = days[account.NewUserAttendCount++];
 			if (RewardMailType(RewardOf(Enum(today, "ProductType", (ProductType)(-1))), out type))
 			{
-				account.AddMail(type, Int(today, "RewardValue"), 1);
+				account.AddMail(type, DataTables.Int(today, "RewardValue"), 1);
 			}
 			return new[] { new AuthorizeConfirmPacket.AttendInfo { EventType = AuthorizeConfirmPacket.EventType.NewUser, AttendCount = (sbyte)account.NewUserAttendCount, EventRewardTableID = NewUserEventTableID } };
 		}
@@ -223,12 +223,6 @@ namespace GameServerStandIn
 		private static Dictionary<string, string> FindShopRow(int shopTableID)
 		{
 			return DataTables.Find("ShopTable", "ShopTableID", shopTableID.ToString()) ?? DataTables.Find("BlackMarketShopTable", "ShopTableID", shopTableID.ToString());
-		}
-
-		private static int Int(Dictionary<string, string> row, string column)
-		{
-			int value;
-			return row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : 0;
 		}
 
 		private static T Enum<T>(Dictionary<string, string> row, string column, T otherwise) where T : struct
@@ -270,14 +264,14 @@ namespace GameServerStandIn
 
 			int bought;
 			account.PurchaseCounts.TryGetValue(shopTableID, out bought);
-			int maxCount = Int(row, "MaxPurchaseCount");
+			int maxCount = DataTables.Int(row, "MaxPurchaseCount");
 			if (maxCount > 0 && bought >= maxCount)
 			{
 				reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorSoldOut;
 				return reply;
 			}
 
-			int price = Int(row, "Price");
+			int price = DataTables.Int(row, "Price");
 			switch (Enum(row, "Purchase_Type", PurchaseType.None))
 			{
 				case PurchaseType.Gold:
@@ -316,7 +310,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private static ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
 		{
-			int value = Int(row, "Value_0");
+			int value = DataTables.Int(row, "Value_0");
 			ShopResultProduct result;
 			switch (Enum(row, "Product_Type_0", (ProductType)(-1)))
 			{
@@ -346,7 +340,7 @@ namespace GameServerStandIn
 		{
 			MileageRewardConfirmPacket reply = new MileageRewardConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
 			Dictionary<string, string> row = DataTables.Find("MileageTable", "MileageRewardStep", (account.MileageRewardStep + 1).ToString());
-			if (row == null || account.MileagePoint < Int(row, "MileagePoint"))
+			if (row == null || account.MileagePoint < DataTables.Int(row, "MileagePoint"))
 			{
 				reply.Result = (MileageRewardConfirmPacket.ResultType)ErrorNotEnoughGoods;
 			}
@@ -358,7 +352,7 @@ namespace GameServerStandIn
 					MailType type;
 					if (RewardMailType(Enum(row, "MailType_" + i, RewardType.None), out type))
 					{
-						mails.Add(account.AddMail(type, Int(row, "Value_" + i), 1));
+						mails.Add(account.AddMail(type, DataTables.Int(row, "Value_" + i), 1));
 					}
 				}
 				account.MileageRewardStep++;
@@ -390,12 +384,12 @@ namespace GameServerStandIn
 			List<MailBoxInfo> mails = new List<MailBoxInfo>();
 			foreach (Dictionary<string, string> row in DataTables.Rows("AccrueRewardTable"))
 			{
-				int id = Int(row, "ID");
+				int id = DataTables.Int(row, "ID");
 				MailType type;
-				if (id > account.AccrueRewardStep && Int(row, "Time") <= minutes
+				if (id > account.AccrueRewardStep && DataTables.Int(row, "Time") <= minutes
 					&& RewardMailType(Enum(row, "Type", RewardType.None), out type))
 				{
-					mails.Add(account.AddMail(type, Int(row, "Value"), 1));
+					mails.Add(account.AddMail(type, DataTables.Int(row, "Value"), 1));
 					account.AccrueRewardStep = Math.Max(account.AccrueRewardStep, id);
 				}
 			}
@@ -414,7 +408,7 @@ namespace GameServerStandIn
 		private static int MarbleBoardID()
 		{
 			List<Dictionary<string, string>> rows = DataTables.Rows("MarbleBoardTable");
-			return rows.Count > 0 ? Int(rows[0], "BoardID") : MarbleEventTable.INVALIDE_EVENT_ID;
+			return rows.Count > 0 ? DataTables.Int(rows[0], "BoardID") : MarbleEventTable.INVALIDE_EVENT_ID;
 		}
 
 		/// <summary>
@@ -441,9 +435,9 @@ namespace GameServerStandIn
 				foreach (Dictionary<string, string> row in DataTables.Rows("MarbleBoardTable"))
 				{
 					MailType type;
-					if (Int(row, "BoardID") == board && Int(row, "Block") == block && RewardMailType(Enum(row, "Type", RewardType.None), out type))
+					if (DataTables.Int(row, "BoardID") == board && DataTables.Int(row, "Block") == block && RewardMailType(Enum(row, "Type", RewardType.None), out type))
 					{
-						reply.MailBoxInfos = new[] { account.AddMail(type, Int(row, "Value"), 1) };
+						reply.MailBoxInfos = new[] { account.AddMail(type, DataTables.Int(row, "Value"), 1) };
 					}
 				}
 			}
@@ -462,7 +456,7 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> finishes = new List<Dictionary<string, string>>();
 			foreach (Dictionary<string, string> row in DataTables.Rows("MarbleFinishTable"))
 			{
-				if (Int(row, "BoardID") == board)
+				if (DataTables.Int(row, "BoardID") == board)
 				{
 					finishes.Add(row);
 				}
@@ -470,14 +464,14 @@ namespace GameServerStandIn
 			MarbleRewardConfirmPacket reply = new MarbleRewardConfirmPacket { MailBoxInfos = new MailBoxInfo[0] };
 			MailType type;
 			if (account.MarbleRewardCount >= finishes.Count
-				|| Int(finishes[account.MarbleRewardCount], "Finish") > account.MarblePosition / MarbleBlockCount
+				|| DataTables.Int(finishes[account.MarbleRewardCount], "Finish") > account.MarblePosition / MarbleBlockCount
 				|| RewardMailType(Enum(finishes[account.MarbleRewardCount], "Type", RewardType.None), out type) == false)
 			{
 				reply.Result = (MarbleRewardConfirmPacket.ResultType)ErrorNotReached;
 			}
 			else
 			{
-				reply.MailBoxInfos = new[] { account.AddMail(type, Int(finishes[account.MarbleRewardCount], "Value"), 1) };
+				reply.MailBoxInfos = new[] { account.AddMail(type, DataTables.Int(finishes[account.MarbleRewardCount], "Value"), 1) };
 				account.MarbleRewardCount++;
 			}
 			reply.RewardCount = account.MarbleRewardCount;
@@ -497,12 +491,12 @@ namespace GameServerStandIn
 				{
 					continue;
 				}
-				for (int i = 0; i < Int(row, "Count"); ++i)
+				for (int i = 0; i < DataTables.Int(row, "Count"); ++i)
 				{
-					int shopTableID = Int(row, "ShopTableID_" + i);
+					int shopTableID = DataTables.Int(row, "ShopTableID_" + i);
 					if (account.PurchaseCounts.ContainsKey(shopTableID) == false)
 					{
-						products.Add(new SequentialShopProduct { SequentialShopProductTableID = Int(row, "SequentialShopProductTableID"), ShopTableID = shopTableID });
+						products.Add(new SequentialShopProduct { SequentialShopProductTableID = DataTables.Int(row, "SequentialShopProductTableID"), ShopTableID = shopTableID });
 						break;
 					}
 				}
@@ -517,9 +511,9 @@ namespace GameServerStandIn
 		{
 			foreach (Dictionary<string, string> row in DataTables.Rows("SurveyTable"))
 			{
-				if (account.AnsweredSurveys.Contains(Int(row, "SurveyID")) == false)
+				if (account.AnsweredSurveys.Contains(DataTables.Int(row, "SurveyID")) == false)
 				{
-					return Int(row, "SurveyID");
+					return DataTables.Int(row, "SurveyID");
 				}
 			}
 			return SurveyManager.INVALIDE_INDEX;
@@ -541,7 +535,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> reward = DataTables.Find("SurveyRewardTable", "SurveyID", surveyID.ToString());
 			if (reward != null)
 			{
-				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, Int(reward, "Value"), 1) };
+				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, DataTables.Int(reward, "Value"), 1) };
 			}
 			return reply;
 		}
@@ -767,7 +761,7 @@ namespace GameServerStandIn
 			}
 			account.SentInvites.Add(userID);
 			invitee.ReceivedInvites.Add(account.UserID);
-			Notify(invitee, new FriendInviteNotifyPacket { FriendInfo = MakeFriendInfo(invitee, account) });
+			SendNow(invitee, new FriendInviteNotifyPacket { FriendInfo = MakeFriendInfo(invitee, account) });
 			return new FriendInviteConfirmPacket { FriendInfo = MakeFriendInfo(account, invitee) };
 		}
 
@@ -781,7 +775,7 @@ namespace GameServerStandIn
 			inviter.SentInvites.Remove(account.UserID);
 			account.Friends.Add(userID);
 			inviter.Friends.Add(account.UserID);
-			Notify(inviter, new FriendAcceptNotifyPacket { FriendInfo = MakeFriendInfo(inviter, account) });
+			SendNow(inviter, new FriendAcceptNotifyPacket { FriendInfo = MakeFriendInfo(inviter, account) });
 			return 0;
 		}
 
@@ -798,28 +792,13 @@ namespace GameServerStandIn
 			invitee.ReceivedInvites.Remove(inviter.UserID);
 			if (byInviter)
 			{
-				Notify(invitee, new FriendInviteCanceledNotifyPacket { TargetUserID = inviter.UserID, IsSentInvite = false });
+				SendNow(invitee, new FriendInviteCanceledNotifyPacket { TargetUserID = inviter.UserID, IsSentInvite = false });
 			}
 			else
 			{
-				Notify(inviter, new FriendInviteCanceledNotifyPacket { TargetUserID = invitee.UserID, IsSentInvite = true });
+				SendNow(inviter, new FriendInviteCanceledNotifyPacket { TargetUserID = invitee.UserID, IsSentInvite = true });
 			}
 			return 0;
-		}
-
-		/// <summary>
-		/// A notice to the account's game-server connection, if it has one.
-		/// </summary>
-		private void Notify(Account account, IPacket notice)
-		{
-			foreach (ServerConnection connection in Snapshot())
-			{
-				if (connection.Account == account && connection.Kind == "game")
-				{
-					Log(connection.Kind, "-> {0}", notice.ID);
-					connection.Send(notice);
-				}
-			}
 		}
 
 		private int FriendDelete(Account account, UserID userID)
@@ -830,7 +809,7 @@ namespace GameServerStandIn
 				return ErrorFriendRefused;
 			}
 			friend.Friends.Remove(account.UserID);
-			Notify(friend, new FriendDeletedNotifyPacket { FriendUserID = account.UserID });
+			SendNow(friend, new FriendDeletedNotifyPacket { FriendUserID = account.UserID });
 			return 0;
 		}
 

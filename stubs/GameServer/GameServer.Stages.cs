@@ -55,8 +55,8 @@ namespace GameServerStandIn
 				TimeOptionInfos = new TimeOptionInfo[0],
 			};
 			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", mapID.RawValue.ToString());
-			int tickets = map == null ? 0 : Int(map, "SpendNormalTicket");
-			int gems = map == null ? 0 : Int(map, "SpendEnterGem");
+			int tickets = map == null ? 0 : DataTables.Int(map, "SpendNormalTicket");
+			int gems = map == null ? 0 : DataTables.Int(map, "SpendEnterGem");
 			if (map == null || account.NormalTickets < tickets || account.Gem.m_value < gems)
 			{
 				reply.Result = (BattleStartConfirmPacket.ResultType)StageFailed;
@@ -76,11 +76,11 @@ namespace GameServerStandIn
 		private BattleReviveConfirmPacket BattleRevive(Account account)
 		{
 			Dictionary<string, string> price = DataTables.Find("FormulaTable", "Name", "Revive_Using_Gem");
-			if (account.StageMapID == MapID.Invalid || price == null || account.Gem.m_value < Int(price, "Value"))
+			if (account.StageMapID == MapID.Invalid || price == null || account.Gem.m_value < DataTables.Int(price, "Value"))
 			{
 				return new BattleReviveConfirmPacket { Result = (BattleReviveConfirmPacket.ResultType)StageFailed, RemainGem = account.Gem };
 			}
-			account.Gem = new Gem(account.Gem.m_value - Int(price, "Value"));
+			account.Gem = new Gem(account.Gem.m_value - DataTables.Int(price, "Value"));
 			return new BattleReviveConfirmPacket { RemainGem = account.Gem };
 		}
 
@@ -101,10 +101,10 @@ namespace GameServerStandIn
 			}
 			else if (request.IsStageCleared)
 			{
-				reply.WinExp = new Exp(Int(map, "RewardExp") + request.WinExp.m_value);
-				reply.RewardGold = new Gold(Int(map, "RewardGold") + request.Gold.m_value);
+				reply.WinExp = new Exp(DataTables.Int(map, "RewardExp") + request.WinExp.m_value);
+				reply.RewardGold = new Gold(DataTables.Int(map, "RewardGold") + request.Gold.m_value);
 				// Three stars within the best record time, two within the normal one, else one.
-				sbyte level = (sbyte)(request.PlayTimeSec <= Int(map, "RecordTime_Best") ? 2 : request.PlayTimeSec <= Int(map, "RecordTime_Normal") ? 1 : 0);
+				sbyte level = (sbyte)(request.PlayTimeSec <= DataTables.Int(map, "RecordTime_Best") ? 2 : request.PlayTimeSec <= DataTables.Int(map, "RecordTime_Normal") ? 1 : 0);
 				reply.MapClearLevel = new MapClearLevel(level);
 				MapClearLevel best;
 				if (account.MapClears.TryGetValue(account.StageMapID, out best) == false || best.m_value < level)
@@ -142,10 +142,10 @@ namespace GameServerStandIn
 			creature.Exp = new Exp(creature.Exp.m_value + exp.m_value);
 			Predicate<Dictionary<string, string>> current = r => r["ID"] == creature.ClassID.ToString() && r["Level"] == creature.Level.m_value.ToString();
 			for (Dictionary<string, string> level = DataTables.Rows("LevelTable").Find(current);
-				level != null && Int(level, "NextLevelExp") > 0 && creature.Exp.m_value >= Int(level, "NextLevelExp");
+				level != null && DataTables.Int(level, "NextLevelExp") > 0 && creature.Exp.m_value >= DataTables.Int(level, "NextLevelExp");
 				level = DataTables.Rows("LevelTable").Find(current))
 			{
-				creature.Exp = new Exp(creature.Exp.m_value - Int(level, "NextLevelExp"));
+				creature.Exp = new Exp(creature.Exp.m_value - DataTables.Int(level, "NextLevelExp"));
 				creature.Level = new Level(creature.Level.m_value + 1);
 			}
 		}
@@ -158,7 +158,7 @@ namespace GameServerStandIn
 			if (account.ExtinctMaxTickets == -1)
 			{
 				Dictionary<string, string> first = DataTables.Find("ExpandExtinctTicketTable", "ID", "1");
-				account.ExtinctMaxTickets = first == null ? 0 : Int(first, "CurrentNum");
+				account.ExtinctMaxTickets = first == null ? 0 : DataTables.Int(first, "CurrentNum");
 				account.ExtinctTickets = account.ExtinctMaxTickets;
 			}
 		}
@@ -174,10 +174,10 @@ namespace GameServerStandIn
 			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", request.MapID.RawValue.ToString());
 			Dictionary<string, string> price = DataTables.Find("AccumulatedExtinctTable", "AccumulatedNum", (account.ExtinctGemUseCount + 1).ToString());
 			MapClearLevel cleared;
-			bool paid = request.ExtinctCostType == 0 ? account.ExtinctTickets > 0 : price != null && CanPay(account, price["PurchaseType"], Int(price, "Value"));
+			bool paid = request.ExtinctCostType == 0 ? account.ExtinctTickets > 0 : price != null && CanPay(account, price["PurchaseType"], DataTables.Int(price, "Value"));
 			ExtinctStageConfirmPacket reply = new ExtinctStageConfirmPacket { MapID = request.MapID, WinExp = Exp.Zero, RewardGold = Gold.Zero };
 			if (map == null || account.MapClears.TryGetValue(request.MapID, out cleared) == false || cleared.m_value < 2
-				|| paid == false || account.NormalTickets < Int(map, "SpendNormalTicket"))
+				|| paid == false || account.NormalTickets < DataTables.Int(map, "SpendNormalTicket"))
 			{
 				reply.Result = (ExtinctStageConfirmPacket.ResultType)StageFailed;
 			}
@@ -189,12 +189,12 @@ namespace GameServerStandIn
 				}
 				else
 				{
-					Pay(account, price["PurchaseType"], Int(price, "Value"));
+					Pay(account, price["PurchaseType"], DataTables.Int(price, "Value"));
 					account.ExtinctGemUseCount++;
 				}
-				account.NormalTickets -= Int(map, "SpendNormalTicket");
-				reply.WinExp = new Exp(Int(map, "RewardExp"));
-				reply.RewardGold = new Gold(Int(map, "RewardGold"));
+				account.NormalTickets -= DataTables.Int(map, "SpendNormalTicket");
+				reply.WinExp = new Exp(DataTables.Int(map, "RewardExp"));
+				reply.RewardGold = new Gold(DataTables.Int(map, "RewardGold"));
 				GiveStageRewards(account, reply.WinExp, reply.RewardGold);
 			}
 
@@ -225,15 +225,15 @@ namespace GameServerStandIn
 			FillExtinctTickets(account);
 			Dictionary<string, string> row = DataTables.Find("ExpandExtinctTicketTable", "ID", id.ToString());
 			ExtinctTicketAddConfirmPacket reply = new ExtinctTicketAddConfirmPacket();
-			if (row == null || Int(row, "CurrentNum") != account.ExtinctMaxTickets || CanPay(account, row["PurchaseType"], Int(row, "Value")) == false)
+			if (row == null || DataTables.Int(row, "CurrentNum") != account.ExtinctMaxTickets || CanPay(account, row["PurchaseType"], DataTables.Int(row, "Value")) == false)
 			{
 				reply.Result = (ExtinctTicketAddConfirmPacket.ResultType)StageFailed;
 			}
 			else
 			{
-				Pay(account, row["PurchaseType"], Int(row, "Value"));
-				account.ExtinctTickets += Int(row, "NextNum") - account.ExtinctMaxTickets;
-				account.ExtinctMaxTickets = Int(row, "NextNum");
+				Pay(account, row["PurchaseType"], DataTables.Int(row, "Value"));
+				account.ExtinctTickets += DataTables.Int(row, "NextNum") - account.ExtinctMaxTickets;
+				account.ExtinctMaxTickets = DataTables.Int(row, "NextNum");
 			}
 			reply.RemainTicketCount = account.ExtinctTickets;
 			reply.MaxTicketCount = account.ExtinctMaxTickets;
@@ -258,12 +258,6 @@ namespace GameServerStandIn
 			{
 				account.Gem = new Gem(account.Gem.m_value - value);
 			}
-		}
-
-		private static int Int(Dictionary<string, string> row, string column)
-		{
-			int value;
-			return int.TryParse(row[column], out value) ? value : 0;
 		}
 	}
 }

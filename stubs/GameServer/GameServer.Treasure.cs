@@ -84,7 +84,7 @@ namespace GameServerStandIn
 				return new TreasureBoxOpenStartConfirmPacket { _Result = ChallengeFailed, _ClientUpdater = new ClientUpdaterNotifyPacket() };
 			}
 			box._OpenSlotIndex = slot;
-			account.TreasureBoxOpenTimes[sortNum] = DateTime.Now.AddSeconds(Cell(row, "Open_Time"));
+			account.TreasureBoxOpenTimes[sortNum] = DateTime.Now.AddSeconds(DataTables.Int(row, "Open_Time"));
 			TreasureBoxes(account);
 			return new TreasureBoxOpenStartConfirmPacket { _ClientUpdater = TreasureBoxUpdater(new[] { box }, new TreasureBoxItem[0]) };
 		}
@@ -96,9 +96,9 @@ namespace GameServerStandIn
 		{
 			Dictionary<string, string> row = DataTables.Find("TreasureBoxOpenCostTable", "Slot", (account.TreasureBoxSlots + 1).ToString());
 			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
-			int gems = Cell(row, "Box_Open_Cost_Gem");
+			int gems = DataTables.Int(row, "Box_Open_Cost_Gem");
 			TreasureBoxOpenSlotExpansionConfirmPacket reply = new TreasureBoxOpenSlotExpansionConfirmPacket { _ClientUpdater = TreasureBoxUpdater(new TreasureBoxItem[0], new TreasureBoxItem[0]) };
-			if (row == null || creature == null || creature.Level.m_value < Cell(row, "Box_Open_Level") || account.Gem.m_value < gems)
+			if (row == null || creature == null || creature.Level.m_value < DataTables.Int(row, "Box_Open_Level") || account.Gem.m_value < gems)
 			{
 				reply._Result = ChallengeFailed;
 			}
@@ -125,7 +125,7 @@ namespace GameServerStandIn
 			TreasureBoxOpenEndConfirmPacket reply = new TreasureBoxOpenEndConfirmPacket { _ClientUpdater = TreasureBoxUpdater(new TreasureBoxItem[0], new TreasureBoxItem[0]) };
 			TreasureBoxes(account);
 			int remain = box == null ? 0 : box._RemainTime;
-			int gems = request._OPCode == TreasureBoxOpenEndRequestPacket.OPCodeType.USEGEM ? (int)(Cell(row, "Open_Cost") * (float)remain / Math.Max(1, Cell(row, "Open_Time"))) + 1 : 0;
+			int gems = request._OPCode == TreasureBoxOpenEndRequestPacket.OPCodeType.USEGEM ? (int)(DataTables.Int(row, "Open_Cost") * (float)remain / Math.Max(1, DataTables.Int(row, "Open_Time"))) + 1 : 0;
 			bool opening = box != null && box._OpenSlotIndex != -1;
 			if (row == null || request._OPCode == TreasureBoxOpenEndRequestPacket.OPCodeType.ADVERTISEMENT
 				|| (request._OPCode == TreasureBoxOpenEndRequestPacket.OPCodeType.COMPLETE && (opening == false || remain > 0))
@@ -145,8 +145,8 @@ namespace GameServerStandIn
 			long gem = -gems;
 			for (int i = 1; row.ContainsKey("Reward_Type_" + i); ++i)
 			{
-				gold += row["Reward_Type_" + i] == "Gold" ? Cell(row, "Reward_ID_" + i) : 0;
-				gem += row["Reward_Type_" + i] == "Gem" ? Cell(row, "Reward_ID_" + i) : 0;
+				gold += row["Reward_Type_" + i] == "Gold" ? DataTables.Int(row, "Reward_ID_" + i) : 0;
+				gem += row["Reward_Type_" + i] == "Gem" ? DataTables.Int(row, "Reward_ID_" + i) : 0;
 			}
 			account.Gold = new Gold(account.Gold.m_value + gold);
 			account.Gem = new Gem(account.Gem.m_value + gem);

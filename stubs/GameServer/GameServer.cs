@@ -21,6 +21,11 @@ namespace GameServerStandIn
 		// Above every range NetID keeps for level and monster objects.
 		private const int FirstPlayerNetID = 31000000;
 
+		// The result enums of most confirms name only their success (0); the client takes any
+		// other value as a failure and shows ErrorTable's text of that index. The stand-in
+		// refuses with 1.
+		private const int Refused = 1;
+
 		private readonly TcpListener m_loginListener;
 		private readonly TcpListener m_gameListener;
 		private readonly TcpListener m_villageListener;
