@@ -169,6 +169,36 @@ namespace GameHost
                     creatures[i] = Resources.Load<GameObject>(field.Substring(2) + i);
                 SceneKit.Set(dataManager, field, creatures);
             }
+            BestParts(dataManager);
+        }
+
+        /// <summary>
+        /// The parts table and each class's best parts (the character select preview and the camp's characters wear
+        /// them): a part for each class and slot, id 1000 + class * 10 + slot, its model missing art (a guess: the
+        /// prefab's ids are not known).
+        /// </summary>
+        static void BestParts(Component dataManager)
+        {
+            var parts = new List<PartsInfo>();
+            var best = new BestPartsInfos[(int)ClassType.ClassMax];
+            string[] slots = { "Head", "Armor", "Glove", "Boots", "Weapon", "Cloak" };
+            for (int c = 0; c < best.Length; c++)
+            {
+                var ids = new int[slots.Length];
+                for (int s = 0; s < slots.Length; s++)
+                {
+                    ids[s] = 1000 + c * 10 + s;
+                    string name = (ClassType)c + "_Best" + slots[s];
+                    parts.Add(new PartsInfo { m_id = ids[s], Name = name,
+                        m_partsPrefabNames = new[] { "Assets/Character/Parts/" + name + ".prefab|character/parts.ab" } });
+                }
+                best[c] = new BestPartsInfos { BestHead = ids[0], BestArmor = ids[1], BestGlove = ids[2], BestBoots = ids[3],
+                    BestWeapon = ids[4], BestCloak = ids[5] };
+            }
+            var partsTable = SceneKit.Get<PartsTable>(dataManager, "m_partsTable");
+            if (partsTable != null)
+                partsTable.m_parts = parts.ToArray();
+            SceneKit.Set(dataManager, "m_bestPartsInfos", best);
         }
 
         // The game UI container's screen fields and the script each screen's prefab holds.

@@ -27,6 +27,10 @@ namespace GameHost
             SceneKit.Hide(bar, "m_guildPoint");
             SceneKit.Hide(bar, "m_guildGold");
             NewButton(bar, null, "m_settingButton", "OnClickSettingButton");
+            // The level label's "Lv" label under it, which SetCharacterIcon colours by name.
+            var level = SceneKit.Get<UILabel>(bar, "m_creatureLevel");
+            if (level != null)
+                SceneKit.Child<UILabel>(level.gameObject, "LvLabel");
         });
 
         static readonly bool s_systemDialog = For("SystemDialog", dialog =>
