@@ -43,7 +43,7 @@ namespace GameHost
         }
 
         /// <summary>
-        /// What the screen shows: each active button (<name> and the text of its labels, "(disabled)" when it cannot be
+        /// What the screen shows (an object faded out to nothing is not): each active button (<name> and the text of its labels, "(disabled)" when it cannot be
         /// pressed), each active input ([name: value]) and the text of each other active label that has any, in the order
         /// the objects were made. Components are looked up without GetComponent, which fills a blank prefab's object
         /// with whatever is asked for.
@@ -54,15 +54,15 @@ namespace GameHost
             var shown = new HashSet<UILabel>();
             foreach (GameObject go in UnityEngine.Host.AllObjects())
             {
-                if (!go.activeInHierarchy)
+                if (!go.activeInHierarchy || !Opaque(go))
                     continue;
                 var button = Own<UIButton>(go);
                 if (button != null)
                 {
                     text.Append("<").Append(go.name).Append(">");
                     foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
-                        if (shown.Add(label) && label.enabled && label.text.Length > 0)
-                            text.Append(" ").Append(OneLine(label.text));
+                        if (shown.Add(label) && label.enabled && Drawn(label).Length > 0)
+                            text.Append(" ").Append(Drawn(label));
                     text.AppendLine(button.isEnabled ? "" : " (disabled)");
                     continue;
                 }
@@ -75,10 +75,19 @@ namespace GameHost
                     continue;
                 }
                 var own = Own<UILabel>(go);
-                if (own != null && !shown.Contains(own) && own.text.Length > 0)
-                    text.AppendLine(OneLine(own.text));
+                if (own != null && !shown.Contains(own) && Drawn(own).Length > 0)
+                    text.AppendLine(Drawn(own));
             }
             return text.ToString();
+        }
+
+        // Not faded out: the alphas of the widgets and panels it is in (its own too) multiply, as NGUI draws them.
+        static bool Opaque(GameObject go)
+        {
+            float alpha = 1f;
+            foreach (UIRect rect in go.GetComponentsInParent<UIRect>(true))
+                alpha *= rect.alpha;
+            return alpha > 0.001f;
         }
 
         // The object's own enabled component of that type, if it has one.
@@ -90,9 +99,10 @@ namespace GameHost
             return null;
         }
 
-        static string OneLine(string text)
+        // The label's text as drawn, on one line: its color and style codes ([febd09], [-], [b]) are not shown.
+        static string Drawn(UILabel label)
         {
-            return text.Replace("\r", "").Replace("\n", " / ");
+            return NGUIText.StripSymbols(label.text).Replace("\r", "").Replace("\n", " / ").Trim();
         }
 
         /// <summary>
@@ -131,7 +141,7 @@ namespace GameHost
         static bool Shows(GameObject go, string text)
         {
             foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
-                if (label.enabled && OneLine(label.text).Contains(text))
+                if (label.enabled && Drawn(label).Contains(text))
                     return true;
             return false;
         }

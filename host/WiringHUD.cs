@@ -17,6 +17,10 @@ namespace GameHost
             // Saved empty: CreateWorldMapDialog makes them from the container's world-map prefab.
             Empty(hud, "m_worldMapDialog");
             Empty(hud, "m_eliteWorldMapDialog");
+            // A menu entry no code reads (the menu bar makes its own): saved hidden (a guess).
+            SceneKit.Hide(hud, "m_menuRenderer");
+            // The monthly pass's days left: saved hidden, shown while a pass runs (a guess).
+            SceneKit.Hide(hud, "m_flatRateButtonDayLabel");
         });
 
         static readonly bool s_goodsBar = For("VillageTypeTopGoodsBar", bar =>
@@ -77,8 +81,19 @@ namespace GameHost
             SceneKit.OnClick(entry.gameObject.GetComponent<UIButton>() ?? entry.gameObject.AddComponent<UIButton>(), entry, "OnButtonClick"));
 
         // The menu bar's entry: its name under its button, so `look` and `tap m_button@name` see it.
+        // Its identifier stands on its button, its count label in the count icon that hides it at 0.
         static readonly bool s_menuEntry = For("VillageMenuRenderer", entry =>
-            SceneKit.Label(SceneKit.Get<UIButton>(entry, "m_button"), SceneKit.Get<UILabel>(entry, "m_nameLabel")));
+        {
+            var button = SceneKit.Get<UIButton>(entry, "m_button");
+            SceneKit.Label(button, SceneKit.Get<UILabel>(entry, "m_nameLabel"));
+            Empty(entry, "m_identifier");
+            if (button != null)
+                SceneKit.Set(entry, "m_identifier", button.gameObject.AddComponent<UIButtonIdentifier>());
+            var count = SceneKit.Get<UILabel>(entry, "m_countLabel");
+            var icon = SceneKit.Get<GameObject>(entry, "m_countIcon");
+            if (count != null && icon != null)
+                count.transform.SetParent(icon.transform, false);
+        });
 
         // Arrays the code indexes with a fixed count: the prefab has that many parts.
         static readonly bool s_chests = For("TreasureChestDialog", dialog =>
