@@ -46,15 +46,22 @@ public class StartTests
 
 	/// <summary>
 	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
-	/// goods), the tutorial skipped; then inCamp runs in the camp with the stand-in's log.
+	/// goods), the tutorial skipped; then inCamp runs in the camp with the game's errors logged so far and the stand-in's log.
 	/// </summary>
-	static void ToTheCamp(Action<List<string>> inCamp)
+	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
+		List<string> errors = new List<string>();
 		GameServer server = new GameServer(0);
 		server.OnLog += line => { lock (log) log.Add(line); };
 		server.Start();
 		string data = CopyData(server.LoginPort);
+		var sink = UnityEngine.Debug.Sink;
+		UnityEngine.Debug.Sink = (type, text) =>
+		{
+			if (type == UnityEngine.LogType.Exception || type == UnityEngine.LogType.Error)
+				lock (errors) errors.Add(text);
+		};
 		try
 		{
 			// Other tests leave an engine of their own behind; the start creates its engine only when none exists.
@@ -104,10 +111,11 @@ public class StartTests
 			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
 			// The HUD fades its menu in before its buttons take touches.
 			UnityEngine.Host.RunFrames(60);
-			inCamp(log);
+			inCamp(errors, log);
 		}
 		finally
 		{
+			UnityEngine.Debug.Sink = sink;
 			// The scene's scripts leave the static events they joined (the HUD's mission listeners) as a scene change does.
 			foreach (UnityEngine.GameObject go in UnityEngine.Host.AllObjects().ToArray())
 				UnityEngine.Object.Destroy(go);
@@ -120,17 +128,19 @@ public class StartTests
 
 	/// <summary>
 	/// The start takes the new account's goods; in the camp a HUD button opens its dialog from its UI bundle through the UI
-	/// container.
+	/// container, and the game's log has no error.
 	/// </summary>
 	[Fact]
 	public void StartTakesTheNewGoodsAndReachesTheCampWhereAHudButtonOpensItsBundleDialog()
 	{
-		ToTheCamp(log =>
+		ToTheCamp((errors, log) =>
 		{
 			Assert.True(Commands.Tap("m_attendButton"));
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<AttendDialog>() != null, "the attendance dialog");
 			Assert.True(Assets.Script.Engine.Engine.Instance.UIContainer.GetComponentInChildren<UIBundleComponent>()
 				.GetCashedDialog(UIBundleType.AttendDialog, out AttendDialog dialog));
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
 }
