@@ -21,6 +21,17 @@ namespace GameHost
             SceneKit.Hide(hud, "m_menuRenderer");
             // The monthly pass's days left: saved hidden, shown while a pass runs (a guess).
             SceneKit.Hide(hud, "m_flatRateButtonDayLabel");
+            // The chat event button is a ChatEventButton (as the combat HUD's chatEventButton): its touch opens and closes the
+            // chat window, its notice label sits in its notice window.
+            var chat = SceneKit.Get<UIButton>(hud, "m_chatEventButton");
+            if (chat != null)
+            {
+                var chatScript = UnityEngine.Host.AddFilled(chat.gameObject, SceneKit.Script("ChatEventButton"));
+                SceneKit.OnClick(chat, chatScript, "OnButtonClick");
+                var notice = SceneKit.Get<UISprite>(chatScript, "m_noticeWindow");
+                if (notice != null)
+                    SceneKit.Get<UILabel>(chatScript, "m_noticeLabel")?.transform.SetParent(notice.transform, false);
+            }
         });
 
         static readonly bool s_goodsBar = For("VillageTypeTopGoodsBar", bar =>
@@ -35,6 +46,18 @@ namespace GameHost
             var level = SceneKit.Get<UILabel>(bar, "m_creatureLevel");
             if (level != null)
                 SceneKit.Child<UILabel>(level.gameObject, "LvLabel");
+        });
+
+        // The menu bar fades out while a dialog covers the HUD and back in after (Show): its root's alpha tween, shown at
+        // the start (a guess: a quarter second).
+        static readonly bool s_menuBar = For("CommonMenuBar", bar =>
+        {
+            bar.gameObject.AddComponent<UIWidget>();
+            var fade = bar.gameObject.AddComponent<TweenAlpha>();
+            fade.from = 0f;
+            fade.to = 1f;
+            fade.duration = 0.25f;
+            fade.enabled = false;
         });
 
         static readonly bool s_systemDialog = For("SystemDialog", dialog =>

@@ -11,7 +11,7 @@ public class Webview
 
     /// <summary>
     /// Opens the page inside the given margins (in screen pixels). Nothing can be loaded here, so
-    /// the callback hears that the load failed.
+    /// the callback hears on the next frame that the load failed.
     /// </summary>
     public void Open(string url, int leftMargin, int topMargin, int rightMargin = 0, int bottomMargin = 0, Action<bool> loadFinishedCallback = null)
     {
@@ -21,7 +21,21 @@ public class Webview
 
         if (loadFinishedCallback != null)
         {
-            loadFinishedCallback(false);
+            new GameObject("Webview load").AddComponent<LoadFinished>().m_callback = loadFinishedCallback;
+        }
+    }
+
+    /// <summary>
+    /// A page ends loading after Open has returned: the callback hears it on the next frame.
+    /// </summary>
+    private class LoadFinished : MonoBehaviour
+    {
+        public Action<bool> m_callback;
+
+        private void Update()
+        {
+            Destroy(gameObject);
+            m_callback(false);
         }
     }
 
