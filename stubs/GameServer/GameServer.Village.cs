@@ -344,18 +344,25 @@ namespace GameServerStandIn
 			account.ShownZone = zone;
 			account.ShownVillageID = account.VillageID;
 			account.ShownNetID = account.VillageNetID;
-			foreach (Account other in SharingPlace(account))
+			List<Account> others = SharingPlace(account);
+			foreach (Account other in others)
 			{
 				other.VillageConnection.Send(UserEnter(account));
 				account.VillageConnection.Send(UserEnter(other));
 			}
+			Log("village", "{0} enters zone {1} of channel {2} ({3}), seen by {4} other(s)", account.UserName, zone, account.VillageID, account.VillageState, others.Count);
 		}
 
 		private void HideInVillage(Account account)
 		{
-			foreach (Account other in SharingPlace(account))
+			List<Account> others = SharingPlace(account);
+			foreach (Account other in others)
 			{
 				other.VillageConnection.Send(new VillageUserLeavePacket { NetID = account.ShownNetID });
+			}
+			if (account.ShownZone != 0)
+			{
+				Log("village", "{0} leaves zone {1} of channel {2}, seen by {3} other(s)", account.UserName, account.ShownZone, account.ShownVillageID, others.Count);
 			}
 			account.ShownZone = 0;
 		}
