@@ -110,7 +110,7 @@ public class InventoryWindow : InventoryScrollView
             new ItemTab(true, (int)ItemCategory.Weapon),
             new ItemTab(true, (int)ItemCategory.DefenceItem),
             new ItemTab(true, (int)ItemCategory.Accessorys),
-            new ItemTab(false, (int)StackItemCategory.Material),
+            new ItemTab(false, (int)StackItemCategory.All),
             new ItemTab(true, (int)ItemCategory.Costume),
         };
     }
