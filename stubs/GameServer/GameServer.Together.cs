@@ -1,12 +1,35 @@
-// Stands in for the game's servers: party, co-op raids, PvP and guild.
+// Stands in for the game's servers: battles of several players (co-op and elite raids, abyss defence, league, free-for-all) and the guild.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Assets.Script.Common;
+using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using ServerLibrary.Packets.InfinityTower;
 
 namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// How long a room made public waits for other players of the same map before it starts
+		// with whoever is in it (a guess: long enough for a second player to press start).
+		private const int MatchWaitMilliseconds = 5000;
+		// How long a free-for-all lasts once started (a guess; the server's clock ends it).
+		private const int FreeForAllMilliseconds = 180000;
+
+		private readonly List<BattleRoom> m_rooms = new List<BattleRoom>();
+		private readonly List<GuildState> m_guilds = new List<GuildState>();
+		private long m_lastGuildID;
+		private int m_lastRoomID;
+
+		// The notices a request gives to other players (or to the sender after its reply), sent
+		// once the reply has gone out; each request is answered on its connection's own thread.
+		[ThreadStatic]
+		private static List<KeyValuePair<Account, IPacket>> s_notices;
+
 		/// <summary>
 		/// Playing together: co-op raids and the guild.
 		/// </summary>
@@ -19,17 +42,864 @@ namespace GameServerStandIn
 					// No elite co-op map is open: one Invalid id, as the client reads the first one.
 					reply = new CoopEliteBattleMapIDConfirmPacket { Result = CoopEliteBattleMapIDConfirmPacket.ResultType.SUCCESS, MapIDs = new MapID[] { MapID.Invalid } };
 					return true;
-				case PacketID.GuildInfoRequest:
-					// There are no guilds, so no guild's information is found (the only result
-					// named is SUCCESS; any other value is a failure).
-					reply = new GuildInfoConfirmPacket
+				case PacketID.CoopEliteBattleInfoRequest:
+					// The elite raids are the map table's; no score or ranking played yet.
+					reply = new CoopEliteBattleInfoConfirmPacket
 					{
-						Result = (GuildInfoConfirmPacket.ResultType)1,
-						IsAttend = ((GuildInfoRequestPacket)request).IsAttend,
+						Result = CoopEliteBattleInfoConfirmPacket.ResultType.SUCCESS,
+						MapIDs = MapsOf(CombatType.EliteRaid),
+						RankerInfos = new EliteRaidRankerInfo[0],
+						TotalUserCount = m_accounts.Count,
+						TicketCount = TicketCount(account, TicketType.COOP),
 					};
 					return true;
+				case PacketID.RankingDefenceModeInfoRequest:
+					reply = new RankingDefenceModeInfoConfirmPacket
+					{
+						Success = true,
+						StrategyPoint = account.StrategyPoint,
+						RankerInfos = new RankerDefenceModeInfo[0],
+						TotalUserCount = m_accounts.Count,
+					};
+					return true;
+				case PacketID.RankingLeagueInfoRequest:
+					account.League.Ranking = Ranking(account);
+					account.League.TotalUser = account.League.RankTotalUser = m_accounts.Count;
+					reply = new RankingLeagueInfoConfirmPacket { Result = RankingLeagueInfoConfirmPacket.ResultType.SUCCESS, RankingLeagueInfo = account.League };
+					return true;
+				case PacketID.RankingLeagueFriendScoreRequest:
+					// The stand-in keeps no friends: no friend has a score.
+					reply = new RankingLeagueFriendScoreConfirmPacket { Success = true, FriendRankerInfos = new AsyncRankerInfo[0] };
+					return true;
+				case PacketID.WeekRewardRequest:
+					// No league week has ended on the stand-in, so there is no week reward to take.
+					reply = new WeekRewardConfirmPacket { Result = (WeekRewardConfirmPacket.ResultType)1, Gem = account.Gem, Gold = account.Gold, HonorPoint = account.HonorPoint, MailBoxInfos = new MailBoxInfo[0] };
+					return true;
+				case PacketID.FreeForAllInfoRequest:
+					reply = new FreeForAllInfoConfirmPacket
+					{
+						Success = true, RankScore = account.FreeForAllScore, TotalUserCount = m_accounts.Count,
+						Ranking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > account.FreeForAllScore).Count,
+						Rankers = new FreeForAllRankerInfo[0], TicketCount = TicketCount(account, TicketType.FREE_FOR_ALL),
+					};
+					return true;
+				case PacketID.AsyncBattleStartRequest:
+					reply = new AsyncBattleStartConfirmPacket { Success = true };
+					return true;
+				case PacketID.AsyncBattleEndRequest:
+					reply = new AsyncBattleEndConfirmPacket { Success = true };
+					return true;
+			}
+			return AnswerGuild(account, request, out reply) || AnswerRoom(account, request, out reply);
+		}
+
+		/// <summary>
+		/// The battles of several players: the start of a co-op, elite or defence battle puts the
+		/// player in a room of its map, the room's start makes it public and matches it with the
+		/// other public rooms of that map, and the room's packets go between its members.
+		/// </summary>
+		private bool AnswerRoom(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			BattleRoom room = account.Room;
+			switch (request.ID)
+			{
+				case PacketID.CoopBattleStartRequest:
+				{
+					CoopBattleStartRequestPacket start = (CoopBattleStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.Coop, start.MapID, start.UseNormalTicket, TicketType.COOP);
+					reply = new CoopBattleStartConfirmPacket(entered ? CoopBattleStartConfirmPacket.ResultType.SUCCESS : (CoopBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+				case PacketID.CoopEliteBattleStartRequest:
+				{
+					CoopEliteBattleStartRequestPacket start = (CoopEliteBattleStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.EliteRaid, start.MapID, start.UseNormalTicket, TicketType.COOP);
+					reply = new CoopEliteBattleStartConfirmPacket(entered ? CoopEliteBattleStartConfirmPacket.ResultType.SUCCESS : (CoopEliteBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+				case PacketID.RankingLeagueStartRequest:
+				{
+					RankingLeagueStartRequestPacket start = (RankingLeagueStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.PvPLeague, start.MapID, start.UseGem, TicketType.PVP);
+					reply = new RankingLeagueStartConfirmPacket(entered ? RankingLeagueStartConfirmPacket.ResultType.SUCCESS : (RankingLeagueStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0);
+					return true;
+				}
+				case PacketID.FreeForAllStartRequest:
+				{
+					FreeForAllStartRequestPacket start = (FreeForAllStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.FreeForAll, start.MapID, start.UseGem, TicketType.FREE_FOR_ALL);
+					reply = new FreeForAllStartConfirmPacket { Result = entered ? FreeForAllStartConfirmPacket.ResultType.SUCCESS : (FreeForAllStartConfirmPacket.ResultType)1 };
+					return true;
+				}
+				case PacketID.DefenceBattleStartRequest:
+				{
+					DefenceBattleStartRequestPacket start = (DefenceBattleStartRequestPacket)request;
+					bool entered = EnterRoom(account, CombatType.Defence, start.MapID, start.UseNormalTicket, TicketType.DEFENCE);
+					reply = new DefenceBattleStartConfirmPacket(entered ? DefenceBattleStartConfirmPacket.ResultType.SUCCESS : (DefenceBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					return true;
+				}
+			}
+
+			if (room == null)
+			{
+				return false;
+			}
+			switch (request.ID)
+			{
+				case PacketID.LoadingCompleteRequest:
+					reply = new LoadingCompleteConfirmPacket { Success = true };
+					// The free-for-all has no start button: a loaded player is matched at once.
+					if (room.CombatType == CombatType.FreeForAll)
+					{
+						MakePublic(account, room);
+					}
+					return true;
+				case PacketID.MultiBattleTotalOffenseRequest:
+					room.Offence[account] = ((MultiBattleTotalOffenseRequestPacket)request).TotalOffense;
+					return true;
+				case PacketID.MatchMakePublicRequest:
+					reply = new MatchMakePublicConfirmPacket { Result = MatchMakePublicConfirmPacket.ResultType.Success };
+					MakePublic(account, room);
+					return true;
+				case PacketID.ReadyToStartRequest:
+					reply = new ReadyToStartConfirmPacket { Result = ReadyToStartConfirmPacket.ResultType.SUCCESS };
+					room.Ready.Add(account);
+					if (room.AllOf(room.Ready))
+					{
+						IPacket started = room.CombatType == CombatType.Coop ? new MultiBattleCoopStartPacket()
+							: room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopStartPacket()
+							: room.CombatType == CombatType.PvPLeague ? new MultiBattlePvpLeagueStartPacket()
+							: room.CombatType == CombatType.FreeForAll ? new MultiBattleFreeForAllStartPacket { TotalDamage = room.Members.ConvertAll(TotalOffence).Sum(), UserCount = room.Members.Count }
+							: (IPacket)new MultiBattleDefenceStartPacket { StartTime = DateTime.UtcNow.Ticks };
+						room.Members.ForEach(member => Notify(member, started));
+						if (room.CombatType == CombatType.FreeForAll)
+						{
+							Task.Delay(FreeForAllMilliseconds).ContinueWith(_ =>
+							{
+								lock (m_accounts)
+								{
+									EndFreeForAll(room);
+								}
+								SendNotices();
+							});
+						}
+					}
+					return true;
+				case PacketID.MultiBattleCancelRequest:
+					reply = new MultiBattleCancelConfirmtPacket { Success = true };
+					LeaveRoom(account);
+					return true;
+				case PacketID.MultiBattleGiveUp:
+					LeaveRoom(account);
+					return true;
+				case PacketID.CoopLevelClear:
+				case PacketID.DefenceModeClear:
+					EndRoom(room, MultiBattleResult.Win);
+					return true;
+				case PacketID.CoopTimeoutNotify:
+					EndRoom(room, MultiBattleResult.Fail);
+					return true;
+				case PacketID.RankingLeagueEndRequest:
+				{
+					// The one who saw the fight decided tells it; the other hears the opposite.
+					bool isWin = ((RankingLeagueEndRequestPacket)request).IsWin;
+					reply = new RankingLeagueEndConfirmPacket { Result = RankingLeagueEndConfirmPacket.ResultType.SUCCESS, RankingBattleResult = EndLeague(account, isWin) };
+					return true;
+				}
+				case PacketID.PvpLeagueBattleTimeout:
+				{
+					// At the time limit the one with more HP left wins.
+					PvpLeagueBattleTimeoutPacket timeout = (PvpLeagueBattleTimeoutPacket)request;
+					bool isWin = timeout.MyHP > timeout.OtherHP;
+					Notify(account, new MultiBattlePvpLeagueEndPacket { Result = isWin ? MultiBattleResult.Win : MultiBattleResult.Lose, RankingBattleResult = EndLeague(account, isWin) });
+					return true;
+				}
+			}
+
+			// Any other packet of a started battle is the player's own play: the others see it
+			// (and the free-for-all counts its kills).
+			string name = request.ID.ToString();
+			if (room.Started && name.EndsWith("Request") == false)
+			{
+				DeadPacket dead = request as DeadPacket;
+				if (dead != null && dead.AttackerNetID != dead.NetID)
+				{
+					int kills;
+					room.Kills.TryGetValue(dead.AttackerNetID, out kills);
+					room.Kills[dead.AttackerNetID] = kills + 1;
+				}
+				room.Members.ForEach(member => { if (member != account) Notify(member, request); });
+				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Pays the entry (a ticket of the mode, or the map's gems when the client asks to pay with
+		/// gems) and puts the player alone in a new room of the map.
+		/// </summary>
+		private bool EnterRoom(Account account, CombatType combatType, MapID mapID, bool payWithGem, TicketType ticketType)
+		{
+			if (account.Room != null)
+			{
+				LeaveRoom(account);
+			}
+			Dictionary<string, string> map = MapRow(mapID);
+			if (map == null)
+			{
+				return false;
+			}
+			if (payWithGem)
+			{
+				Gem cost = new Gem(long.Parse(map["SpendEnterGem"]));
+				if (account.Gem.RawValue < cost.RawValue)
+				{
+					return false;
+				}
+				account.Gem = new Gem(account.Gem.RawValue - cost.RawValue);
+			}
+			else if (SpendTicket(account, ticketType) == false)
+			{
+				return false;
+			}
+
+			BattleRoom room = new BattleRoom { ID = ++m_lastRoomID, CombatType = combatType, MapID = mapID };
+			room.Members.Add(account);
+			m_rooms.Add(room);
+			account.Room = room;
+			account.FindCreature(account.SelectedClassID).NetID = new NetID(++m_lastNetID);
+			return true;
+		}
+
+		/// <summary>
+		/// The room goes public: it joins the first public room of the same map that has seats for
+		/// it, or waits for others to join it and starts once full or once the wait is over.
+		/// </summary>
+		private void MakePublic(Account account, BattleRoom room)
+		{
+			room.Matched.Add(account);
+			BattleRoom other = m_rooms.Find(r => r != room && r.Started == false && r.Matched.Count > 0
+				&& r.CombatType == room.CombatType && r.MapID == room.MapID && r.Members.Count + room.Members.Count <= r.Capacity);
+			if (other == null)
+			{
+				room.Members.ForEach(member => { if (member != account) Notify(member, new MatchMakePublicNotifyPacket { NetID = Creature(account).NetID }); });
+				Task.Delay(MatchWaitMilliseconds).ContinueWith(_ =>
+				{
+					lock (m_accounts)
+					{
+						StartRoom(room);
+					}
+					SendNotices();
+				});
+				return;
+			}
+
+			foreach (Account joining in room.Members)
+			{
+				foreach (Account member in other.Members)
+				{
+					Notify(member, MemberJoin(joining));
+					Notify(joining, MemberJoin(member));
+				}
+				joining.Room = other;
+				other.Matched.Add(joining);
+			}
+			other.Members.AddRange(room.Members);
+			m_rooms.Remove(room);
+			if (other.Members.Count == other.Capacity)
+			{
+				StartRoom(other);
+			}
+		}
+
+		/// <summary>
+		/// Tells each member who plays (the first to come is the host, each its own spawn slot),
+		/// what its tickets and goods are now; the battle starts when all say they are ready.
+		/// </summary>
+		private void StartRoom(BattleRoom room)
+		{
+			if (room.Started || m_rooms.Contains(room) == false || room.Members.Count == 0)
+			{
+				return;
+			}
+			room.Started = true;
+			CreatureInfo[] members = room.Members.ConvertAll(Creature).ToArray();
+			for (int i = 0; i < room.Members.Count; ++i)
+			{
+				Account member = room.Members[i];
+				TicketType ticketType = room.CombatType == CombatType.Defence ? TicketType.DEFENCE : TicketType.COOP;
+				if (room.CombatType == CombatType.FreeForAll)
+				{
+					Notify(member, new MultiBattleFreeForAllMemberInfoPacket
+					{
+						SpawnIndex = i, Members = members, Position = new UnityEngine.Vector3[members.Length], HealthPoint = Array.ConvertAll(members, m => -1),
+						IsStart = true, TicketCount = TicketCount(member, TicketType.FREE_FOR_ALL), TotalGem = member.Gem,
+					});
+					continue;
+				}
+				if (room.CombatType == CombatType.PvPLeague)
+				{
+					// Alone, the player fights another account's character (or its own) played as AI.
+					bool alone = room.Members.Count == 1;
+					Notify(member, new MultiBattlePvpLeagueMemberInfoPacket
+					{
+						PvpSide = (PvpSide)i, MyInfo = members[i], EnemyInfo = alone ? RecordedOpponent(member) : members[1 - i],
+						AIPlay = alone, TicketCount = TicketCount(member, TicketType.PVP), Gem = member.Gem,
+					});
+					continue;
+				}
+				if (room.CombatType == CombatType.Defence)
+				{
+					Notify(member, new MultiBattleDefenceModeMemberInfoPacket
+					{
+						IsHost = i == 0, spawnIndex = i, Members = members, TicketCount = TicketCount(member, ticketType),
+						Gold = member.Gold, Gem = member.Gem, TimeOptionInfos = new TimeOptionInfo[0],
+					});
+					continue;
+				}
+				MultiBattleCoopMemberInfoPacket info = room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopMemberInfoPacket() : new MultiBattleCoopMemberInfoPacket();
+				info.IsHost = i == 0;
+				info.spawnIndex = i;
+				info.Members = members;
+				info.TicketCount = TicketCount(member, ticketType);
+				info.Gold = member.Gold;
+				info.Gem = member.Gem;
+				info.TimeOptionInfos = new TimeOptionInfo[0];
+				Notify(member, info);
+			}
+		}
+
+		private void LeaveRoom(Account account)
+		{
+			BattleRoom room = account.Room;
+			account.Room = null;
+			room.Members.Remove(account);
+			room.Matched.Remove(account);
+			room.Ready.Remove(account);
+			room.Members.ForEach(member => Notify(member, new MultiBattleMemberLeavePacket(Creature(account).NetID)));
+			if (room.Members.Count == 0)
+			{
+				m_rooms.Remove(room);
+			}
+		}
+
+		/// <summary>
+		/// The battle is over for all: a win gives each member the map's gold and experience.
+		/// </summary>
+		private void EndRoom(BattleRoom room, MultiBattleResult result)
+		{
+			Dictionary<string, string> map = MapRow(room.MapID);
+			Gold gold = new Gold(result == MultiBattleResult.Win ? long.Parse(map["RewardGold"]) : 0);
+			long exp = result == MultiBattleResult.Win ? Exp.Parse(map["RewardExp"]).RawValue : 0;
+			int strategyPoint = result == MultiBattleResult.Win ? int.Parse(map["StrategyPoint"]) : 0;
+			foreach (Account member in room.Members)
+			{
+				CreatureInfo creature = Creature(member);
+				member.Gold = member.Gold + gold;
+				creature.Exp = new Exp(creature.Exp.RawValue + exp);
+				member.StrategyPoint += strategyPoint;
+				if (room.CombatType == CombatType.Defence)
+				{
+					Notify(member, new MultiBattleDefenceEndPacket
+					{
+						Result = result, Gold = member.Gold, StrategyPoint = member.StrategyPoint,
+						DefenceModeRankings = new MultiBattleDefenceEndPacket.DefenceModeRanking[0],
+						RankerDefenceModeInfos = new RankerDefenceModeInfo[0],
+					});
+				}
+				else
+				{
+					MultiBattleCoopEndPacket end = room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopEndPacket { ScoreList = new long[0], ContributionList = new int[0] } : new MultiBattleCoopEndPacket();
+					end.Result = result;
+					end.Level = creature.Level;
+					end.Exp = creature.Exp;
+					end.TicketCount = TicketCount(member, TicketType.COOP);
+					end.TotalGold = member.Gold;
+					end.TotalGem = member.Gem;
+					end.PotionStackItem = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid };
+					end.PotionStackItem2 = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid };
+					Notify(member, end);
+				}
+				member.Room = null;
+			}
+			m_rooms.Remove(room);
+		}
+
+		private static MapID[] MapsOf(CombatType combatType)
+		{
+			return DataTables.Rows("MapTable").FindAll(r => r["CombatType"] == combatType.ToString()).ConvertAll(r => MapID.Parse(r["ID"])).ToArray();
+		}
+
+		private static Dictionary<string, string> MapRow(MapID mapID)
+		{
+			return DataTables.Find("MapTable", "ID", mapID.RawValue.ToString());
+		}
+
+		/// <summary>
+		/// The selected character's tickets of the type (one per type, at the index of its type).
+		/// </summary>
+		private static TicketInfo Ticket(Account account, TicketType type)
+		{
+			return account.SelectedInventory.TicketInfos[(int)type];
+		}
+
+		private static int TicketCount(Account account, TicketType type)
+		{
+			return Ticket(account, type).TicketCount;
+		}
+
+		private static bool SpendTicket(Account account, TicketType type)
+		{
+			TicketInfo ticket = Ticket(account, type);
+			if (ticket.TicketCount <= 0)
+			{
+				return false;
+			}
+			ticket.TicketCount -= 1;
+			account.SelectedInventory.TicketInfos[(int)type] = ticket;
+			return true;
+		}
+
+		private long TotalOffence(Account account)
+		{
+			long offence;
+			return account.Room.Offence.TryGetValue(account, out offence) ? offence : 0;
+		}
+
+		/// <summary>
+		/// The free-for-all's time is up: each kill is worth 10 rank score and 2 honor over a base
+		/// of 5 honor (guessed); the one with most kills is first.
+		/// </summary>
+		private void EndFreeForAll(BattleRoom room)
+		{
+			if (m_rooms.Remove(room) == false)
+			{
+				return;
+			}
+			FreeForAllScore[] scores = room.Members.ConvertAll(member =>
+			{
+				int kills;
+				room.Kills.TryGetValue(Creature(member).NetID, out kills);
+				return new FreeForAllScore { NetID = Creature(member).NetID, KillCount = kills, RankScore = kills * 10 };
+			}).ToArray();
+			for (int i = 0; i < room.Members.Count; ++i)
+			{
+				Account member = room.Members[i];
+				member.FreeForAllScore += scores[i].RankScore;
+				member.HonorPoint += 5 + scores[i].KillCount * 2;
+				member.Room = null;
+				Notify(member, new MultiBattleFreeForAllEndPacket
+				{
+					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, RankScore = member.FreeForAllScore, AllScores = scores,
+					BaseHonorPoint = 5, BonusHonorPoint = scores[i].KillCount * 2, HonorPoint = member.HonorPoint,
+					TotalUser = m_accounts.Count, TotalRanking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > member.FreeForAllScore).Count,
+				});
+			}
+		}
+
+		private MultiBattleMemberJoinPacket MemberJoin(Account account)
+		{
+			return new MultiBattleMemberJoinPacket(Creature(account))
+			{
+				OtherLeagueClass = account.League.LeagueClass,
+				OtherRanking = Ranking(account),
+				OtherSuccessiveWin = account.League.SuccessiveWin,
+			};
+		}
+
+		private int Ranking(Account account)
+		{
+			return 1 + m_accounts.FindAll(a => a.League.RankScore > account.League.RankScore).Count;
+		}
+
+		/// <summary>
+		/// A character of another account, or the player's own, as the AI that plays it sees it.
+		/// </summary>
+		private CreatureInfo RecordedOpponent(Account account)
+		{
+			Account other = m_accounts.Find(a => a != account && a.Creatures.Count > 0) ?? account;
+			CreatureInfo recorded = other == account ? Creature(account) : other.Creatures[0];
+			return new CreatureInfo(CreatureType.Player, recorded.UserName, recorded.CreatureName, recorded.ClassID, new NetID(++m_lastNetID),
+				recorded.MaxHp, recorded.Level, recorded.Exp, new InventoryItem[0], new SkillGrownID[0], new TimeOptionInfo[0], recorded.ElementalType, new ElementalInfo[0]) { UserID = UserID.Invalid };
+		}
+
+		/// <summary>
+		/// The league fight is over: the winner gains rank score (20) and honor (10), the loser
+		/// loses score (10, not below 0) and gets honor (2) (amounts guessed); the other player of
+		/// the room hears the opposite.
+		/// </summary>
+		private RankingBattleResult EndLeague(Account account, bool isWin)
+		{
+			BattleRoom room = account.Room;
+			foreach (Account other in room.Members)
+			{
+				if (other != account)
+				{
+					Notify(other, new MultiBattlePvpLeagueEndPacket { Result = isWin ? MultiBattleResult.Lose : MultiBattleResult.Win, RankingBattleResult = LeagueResult(other, isWin == false) });
+				}
+				other.Room = null;
+			}
+			m_rooms.Remove(room);
+			return LeagueResult(account, isWin);
+		}
+
+		private RankingBattleResult LeagueResult(Account account, bool isWin)
+		{
+			RankingLeagueInfo league = account.League;
+			int honor = isWin ? 10 : 2;
+			league.RankScore = isWin ? league.RankScore + 20 : Math.Max(0, league.RankScore - 10);
+			league.TotalWin += isWin ? 1 : 0;
+			league.TotalLose += isWin ? 0 : 1;
+			league.SuccessiveWin = isWin ? league.SuccessiveWin + 1 : 0;
+			league.BestSuccessiveWin = Math.Max(league.BestSuccessiveWin, league.SuccessiveWin);
+			account.HonorPoint += honor;
+			return new RankingBattleResult
+			{
+				Ranking = Ranking(account), RankScore = league.RankScore, WinCount = league.TotalWin, LoseCount = league.TotalLose,
+				Successive_win = league.SuccessiveWin, AsyncRankerInfo = new AsyncRankerInfo[0], HonorPoint = account.HonorPoint,
+				RewardHonorPoint = honor, CurrentLeagueClass = league.LeagueClass,
+			};
+		}
+
+		private static CreatureInfo Creature(Account account)
+		{
+			return account.FindCreature(account.SelectedClassID);
+		}
+
+		/// <summary>
+		/// A notice to the player, sent after the reply to the request being answered.
+		/// </summary>
+		private static void Notify(Account account, IPacket packet)
+		{
+			if (s_notices == null)
+			{
+				s_notices = new List<KeyValuePair<Account, IPacket>>();
+			}
+			s_notices.Add(new KeyValuePair<Account, IPacket>(account, packet));
+		}
+
+		private void SendNotices()
+		{
+			if (s_notices == null)
+			{
+				return;
+			}
+			List<KeyValuePair<Account, IPacket>> notices = s_notices;
+			s_notices = null;
+			foreach (KeyValuePair<Account, IPacket> notice in notices)
+			{
+				SendNow(notice.Key, notice.Value);
+			}
+		}
+
+		/// <summary>
+		/// Sends on the player's game-server connection, if it has one.
+		/// </summary>
+		private void SendNow(Account account, IPacket packet)
+		{
+			ServerConnection connection = Snapshot().Find(c => c.Kind == "game" && c.Account == account);
+			if (connection != null)
+			{
+				Log("game", "{0} to {1}", packet.ID, account.UserName);
+				connection.Send(packet);
+			}
+		}
+
+		// The results the packets name are SUCCESS only; this is any failure.
+		private const int GuildFailed = 1;
+
+		/// <summary>
+		/// The guild: each request's own effect on the guilds the accounts made (a failure
+		/// changes nothing).
+		/// </summary>
+		private bool AnswerGuild(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			GuildState guild = account.Guild;
+			switch (request.ID)
+			{
+				case PacketID.GuildInfoRequest:
+				{
+					GuildInfoRequestPacket info = (GuildInfoRequestPacket)request;
+					GuildState asked = m_guilds.Find(g => g.Info.GuildID == info.GuildID);
+					if (asked == null)
+					{
+						reply = new GuildInfoConfirmPacket { Result = (GuildInfoConfirmPacket.ResultType)GuildFailed, IsAttend = info.IsAttend };
+						return true;
+					}
+					// Asked with IsAttend by a member, the member attends the guild for the day.
+					bool attends = info.IsAttend && asked == guild && Array.Exists(asked.Info.GuildAttendUserInfos, u => u.UserID == account.UserID) == false;
+					if (attends)
+					{
+						GuildMemberInfo member = asked.Grades[account];
+						member.AttendDay += 1;
+						member.IsAttendReward = true;
+						asked.Grades[account] = member;
+						asked.Info.GuildAttendCount += 1;
+						asked.Info.GuildAttendUserInfos = asked.Info.GuildAttendUserInfos.Append(new GuildAttendUserInfo { UserID = account.UserID, UserName = account.UserName, CreatureName = Creature(account).CreatureName }).ToArray();
+					}
+					reply = new GuildInfoConfirmPacket
+					{
+						Result = GuildInfoConfirmPacket.ResultType.SUCCESS, GuildInfo = WithCount(asked), GuildMemberInfos = asked.MemberInfos(),
+						GuildAcceptInfos = asked.AcceptInfos(), IsAttend = attends,
+					};
+					return true;
+				}
+				case PacketID.GuildRandomRequest:
+					// Up to five guilds the player is not in, in no order.
+					reply = new GuildRandomConfirmPacket
+					{
+						Result = GuildRandomConfirmPacket.ResultType.SUCCESS,
+						GuildRandomInfos = m_guilds.Where(g => g != guild).OrderBy(g => Guid.NewGuid()).Take(5).Select(g => g.RandomInfo()).ToArray(),
+					};
+					return true;
+				case PacketID.GuildSearchRequest:
+				{
+					GuildState found = m_guilds.Find(g => g.Info.GuildName == ((GuildSearchRequestPacket)request).GuildName);
+					reply = found == null ? new GuildSearchConfirmPacket { Result = (GuildSearchConfirmPacket.ResultType)GuildFailed }
+						: new GuildSearchConfirmPacket { Result = GuildSearchConfirmPacket.ResultType.SUCCESS, GuildRandomInfo = found.RandomInfo() };
+					return true;
+				}
+				case PacketID.GuildCreateRequest:
+					reply = CreateGuild(account, (GuildCreateRequestPacket)request);
+					return true;
+				case PacketID.GuildJoinRequest:
+					reply = JoinGuild(account, ((GuildJoinRequestPacket)request).GuildID);
+					return true;
+				case PacketID.GuildJoinInfoRequest:
+					reply = new GuildJoinInfoConfirmPacket { Result = GuildJoinInfoConfirmPacket.ResultType.SUCCESS, GuildJoinInfos = JoinInfos(account) };
+					return true;
+				case PacketID.GuildJoinCancelRequest:
+				{
+					GuildState applied = m_guilds.Find(g => g.Info.GuildID == ((GuildJoinCancelRequestPacket)request).GuildID);
+					bool cancelled = applied != null && applied.Applicants.Remove(account);
+					reply = new GuildJoinCancelConfirmPacket { Result = cancelled ? GuildJoinCancelConfirmPacket.ResultType.SUCCESS : (GuildJoinCancelConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+			}
+
+			if (guild == null)
+			{
+				return false;
+			}
+			switch (request.ID)
+			{
+				case PacketID.GuildAcceptRequest:
+				{
+					Account applicant = guild.Applicants.Find(a => a.UserID == ((GuildAcceptRequestPacket)request).UserID);
+					bool accepted = applicant != null && applicant.Guild == null && Allowed(guild, account, "AcceptRequest");
+					if (accepted)
+					{
+						AddMember(guild, applicant, GuildMemberGrade.Member);
+						Notify(applicant, new GuildAcceptNotifyPacket { GuildID = guild.Info.GuildID, GuildName = guild.Info.GuildName });
+					}
+					reply = new GuildAcceptConfirmPacket { Result = accepted ? GuildAcceptConfirmPacket.ResultType.SUCCESS : (GuildAcceptConfirmPacket.ResultType)GuildFailed, GuildMemberInfos = guild.MemberInfos() };
+					return true;
+				}
+				case PacketID.GuildAcceptCancelRequest:
+				{
+					bool refused = Allowed(guild, account, "AcceptCancel") && guild.Applicants.RemoveAll(a => a.UserID == ((GuildAcceptCancelRequestPacket)request).UserID) > 0;
+					reply = new GuildAcceptCancelConfirmPacket { Result = refused ? GuildAcceptCancelConfirmPacket.ResultType.SUCCESS : (GuildAcceptCancelConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildGradeChangeRequest:
+				{
+					GuildGradeChangeRequestPacket change = (GuildGradeChangeRequestPacket)request;
+					Account target = guild.Find(change.UserID);
+					bool changed = target != null && target != account && change.GuildMemberGrade != GuildMemberGrade.Master && Allowed(guild, account, "ChangeGrade");
+					if (changed)
+					{
+						SetGrade(guild, target, change.GuildMemberGrade);
+					}
+					reply = new GuildGradeChangeConfirmPacket { Result = changed ? GuildGradeChangeConfirmPacket.ResultType.SUCCESS : (GuildGradeChangeConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildLeaderChangeRequest:
+				{
+					// The master hands the lead over and becomes a member.
+					Account target = guild.Find(((GuildLeaderChangeRequestPacket)request).UserID);
+					bool changed = target != null && target != account && guild.Info.LeaderUserID == account.UserID;
+					if (changed)
+					{
+						SetGrade(guild, target, GuildMemberGrade.Master);
+						SetGrade(guild, account, GuildMemberGrade.Member);
+						guild.Info.LeaderUserID = target.UserID;
+					}
+					reply = new GuildLeaderChangeConfirmPacket { Result = changed ? GuildLeaderChangeConfirmPacket.ResultType.SUCCESS : (GuildLeaderChangeConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildNotifyChangeRequest:
+				{
+					bool changed = Allowed(guild, account, "ChangeNotify");
+					if (changed)
+					{
+						guild.Info.GuildNotify = ((GuildNotifyChangeRequestPacket)request).Notify;
+					}
+					reply = new GuildNotifyChangeConfirmPacket { Result = changed ? GuildNotifyChangeConfirmPacket.ResultType.SUCCESS : (GuildNotifyChangeConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildNoticeBoardRequest:
+					reply = new GuildNoticeBoardConfirmPacket { Result = GuildNoticeBoardConfirmPacket.ResultType.SUCCESS, guildNoticeBoardInfos = guild.NoticeBoard.ToArray() };
+					return true;
+				case PacketID.GuildInsertNoticeBoardRequest:
+				{
+					GuildMemberInfo writer = guild.MemberInfo(account);
+					guild.NoticeBoard.Insert(0, new GuildNoticeBoardInfo
+					{
+						UserID = account.UserID, ClassID = writer.ClassID, UserName = writer.UserName, CreatureName = writer.CreatureName,
+						GuildMemberGrade = writer.GuildMemberGrade, Message = ((GuildInsertNoticeBoardRequestPacket)request).Message, RegTime = DateTime.UtcNow.Ticks,
+					});
+					reply = new GuildInsertNoticeBoardConfirmPacket { Result = GuildInsertNoticeBoardConfirmPacket.ResultType.SUCCESS, GuildNoticeBoardInfos = guild.NoticeBoard.ToArray() };
+					return true;
+				}
+				case PacketID.GuildEmblemChangeRequest:
+				{
+					// The emblem costs the guild's gold (GuildFormulaTable UsingGuildEmblemChange).
+					int cost = GuildFormula("UsingGuildEmblemChange");
+					bool changed = Allowed(guild, account, "ChangeFlag") && guild.Info.GuildGold >= cost;
+					if (changed)
+					{
+						guild.Info.GuildGold -= cost;
+						guild.Info.GuildEmblem = ((GuildEmblemChangeRequestPacket)request).GuildEmblemInfo;
+					}
+					reply = new GuildEmblemChangeConfirmPacket { Result = changed ? GuildEmblemChangeConfirmPacket.ResultType.SUCCESS : (GuildEmblemChangeConfirmPacket.ResultType)GuildFailed, GuildGold = guild.Info.GuildGold };
+					return true;
+				}
+				case PacketID.GuildForceLeaveRequest:
+				{
+					Account target = guild.Find(((GuildForceLeaveRequestPacket)request).UserID);
+					bool removed = target != null && target != account && Allowed(guild, account, "ForceLeave");
+					if (removed)
+					{
+						RemoveMember(guild, target);
+						Notify(target, new GuildForceLeaveNotifyPacket());
+					}
+					reply = new GuildForceLeaveConfirmPacket { Result = removed ? GuildForceLeaveConfirmPacket.ResultType.SUCCESS : (GuildForceLeaveConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+				case PacketID.GuildLeaveRequest:
+				{
+					// The master leaves only a guild with nobody else in it, which then closes.
+					bool left = guild.Info.LeaderUserID != account.UserID || guild.Members.Count == 1;
+					if (left)
+					{
+						RemoveMember(guild, account);
+					}
+					reply = new GuildLeaveConfirmPacket { Result = left ? GuildLeaveConfirmPacket.ResultType.SUCCESS : (GuildLeaveConfirmPacket.ResultType)GuildFailed };
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// A guild of a name no other has, made by a player in none, for the gold GuildFormulaTable
+		/// asks (GuildCreateGold); its maker is its master.
+		/// </summary>
+		private GuildCreateConfirmPacket CreateGuild(Account account, GuildCreateRequestPacket request)
+		{
+			Gold cost = new Gold(GuildFormula("GuildCreateGold"));
+			if (string.IsNullOrEmpty(request.GuildName) || account.Guild != null || account.Gold < cost || m_guilds.Exists(g => g.Info.GuildName == request.GuildName))
+			{
+				return new GuildCreateConfirmPacket { Result = (GuildCreateConfirmPacket.ResultType)GuildFailed, Gold = account.Gold, GuildMemberInfos = new GuildMemberInfo[0] };
+			}
+			account.Gold = account.Gold - cost;
+			GuildState guild = new GuildState();
+			guild.Info = new GuildInfo
+			{
+				GuildID = new GuildID(++m_lastGuildID), GuildName = request.GuildName, LeaderUserID = account.UserID, GuildNotify = string.Empty,
+				GuildLevel = new GuildLevel(1), GuildProveMethod = request.GuildProveMethod, GuildAttendUserInfos = new GuildAttendUserInfo[0],
+			};
+			m_guilds.Add(guild);
+			AddMember(guild, account, GuildMemberGrade.Master);
+			return new GuildCreateConfirmPacket { Result = GuildCreateConfirmPacket.ResultType.SUCCESS, GuildInfo = WithCount(guild), GuildMemberInfos = guild.MemberInfos(), Gold = account.Gold };
+		}
+
+		/// <summary>
+		/// A guild that takes all (Auto) makes the player a member at once; one that approves by
+		/// hand keeps the request, up to GuildFormulaTable MaxGuildJoinCount requests a player.
+		/// </summary>
+		private GuildJoinConfirmPacket JoinGuild(Account account, GuildID guildID)
+		{
+			GuildState guild = m_guilds.Find(g => g.Info.GuildID == guildID);
+			GuildJoinConfirmPacket reply = new GuildJoinConfirmPacket { Result = (GuildJoinConfirmPacket.ResultType)GuildFailed, GuildMemberInfos = new GuildMemberInfo[0], GuildJoinInfo = JoinInfos(account) };
+			if (guild == null || account.Guild != null || guild.Applicants.Contains(account) || JoinInfos(account).Length >= GuildFormula("MaxGuildJoinCount"))
+			{
+				return reply;
+			}
+			reply.Result = GuildJoinConfirmPacket.ResultType.SUCCESS;
+			reply.GuildProveMethod = guild.Info.GuildProveMethod;
+			if (guild.Info.GuildProveMethod == GuildProveMethod.Auto)
+			{
+				AddMember(guild, account, GuildMemberGrade.Member);
+				reply.GuildInfo = WithCount(guild);
+				reply.GuildMemberInfos = guild.MemberInfos();
+			}
+			else
+			{
+				guild.Applicants.Add(account);
+				reply.GuildJoinInfo = JoinInfos(account);
+			}
+			return reply;
+		}
+
+		private GuildJoinInfo[] JoinInfos(Account account)
+		{
+			return m_guilds.Where(g => g.Applicants.Contains(account)).Select(g => g.JoinInfo()).ToArray();
+		}
+
+		/// <summary>
+		/// A new member, whose requests to other guilds end; its characters carry the guild.
+		/// </summary>
+		private void AddMember(GuildState guild, Account account, GuildMemberGrade grade)
+		{
+			m_guilds.ForEach(g => g.Applicants.Remove(account));
+			guild.Members.Add(account);
+			guild.Grades[account] = new GuildMemberInfo { GuildMemberGrade = grade, RegTime = DateTime.UtcNow.Ticks, IsOnline = true };
+			account.Guild = guild;
+			account.Creatures.ForEach(c => { c.GuildID = guild.Info.GuildID; c.GuildName = guild.Info.GuildName; });
+		}
+
+		private void RemoveMember(GuildState guild, Account account)
+		{
+			guild.Members.Remove(account);
+			guild.Grades.Remove(account);
+			account.Guild = null;
+			account.Creatures.ForEach(c => { c.GuildID = GuildID.Invalid; c.GuildName = string.Empty; });
+			if (guild.Members.Count == 0)
+			{
+				m_guilds.Remove(guild);
+			}
+		}
+
+		private static void SetGrade(GuildState guild, Account member, GuildMemberGrade grade)
+		{
+			GuildMemberInfo info = guild.Grades[member];
+			info.GuildMemberGrade = grade;
+			guild.Grades[member] = info;
+		}
+
+		private static GuildInfo WithCount(GuildState guild)
+		{
+			GuildInfo info = guild.Info;
+			info.GuildUserCount = guild.Members.Count;
+			return info;
+		}
+
+		/// <summary>
+		/// Whether the member's grade has the right (a column of GuildGradeTable, 1 for yes).
+		/// </summary>
+		private static bool Allowed(GuildState guild, Account member, string right)
+		{
+			Dictionary<string, string> row = DataTables.Find("GuildGradeTable", "GuildGrade", guild.Grades[member].GuildMemberGrade.ToString());
+			return row != null && row[right] == "1";
+		}
+
+		private static int GuildFormula(string name)
+		{
+			Dictionary<string, string> row = DataTables.Find("GuildFormulaTable", "Name", name);
+			return row == null ? 0 : int.Parse(row["Value"]);
 		}
 	}
 }

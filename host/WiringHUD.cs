@@ -1,0 +1,98 @@
+// The wiring of the HUD screens and the dialogs every screen opens (see Wiring.cs).
+using UnityEngine;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        static readonly bool s_hud = For("HUDScene", hud =>
+        {
+            OwnPrefab(hud, "_SystemDialog");
+            OwnPrefab(hud, "_systemSettingDialog");
+        });
+
+        static readonly bool s_villageHud = For("VillageHUDScene", hud =>
+        {
+            Click(hud, "m_guardianMissionButton", "OnGuardianMissionButton");
+            // Saved empty: CreateWorldMapDialog makes them from the container's world-map prefab.
+            Empty(hud, "m_worldMapDialog");
+            Empty(hud, "m_eliteWorldMapDialog");
+        });
+
+        static readonly bool s_goodsBar = For("VillageTypeTopGoodsBar", bar =>
+        {
+            Click(bar, "m_guildAgitExitButton", "OnExtiButton");
+            // Saved hidden: only the guild agit shows them.
+            SceneKit.Hide(bar, "m_guildAgitExitButton");
+            SceneKit.Hide(bar, "m_guildPoint");
+            SceneKit.Hide(bar, "m_guildGold");
+            NewButton(bar, null, "m_settingButton", "OnClickSettingButton");
+        });
+
+        static readonly bool s_systemDialog = For("SystemDialog", dialog =>
+        {
+            foreach (string button in new[] { "_Button0", "_Button1", "_Button2", "_Button3" })
+                Click(dialog, button, "onMouseClick");
+        });
+
+        static readonly bool s_normalDialog = For("NormalDialog", dialog =>
+        {
+            Click(dialog, "ConfirmButton", "onButtonClick");
+            Click(dialog, "CancelButton", "onButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "ConfirmButton"), SceneKit.Get<UILabel>(dialog, "ConfirmLabel"));
+        });
+
+        static readonly bool s_chatDialog = For("ChatDialog", dialog =>
+        {
+            var input = SceneKit.Get<UIInput>(dialog, "m_chatInputField");
+            if (input != null)
+                EventDelegate.Add(input.onSubmit, new EventDelegate((MonoBehaviour)dialog, "OnSubmitChatInput"));
+        });
+
+        // Bundle dialogs' buttons that no field names or whose handler is not OnButtonClick(GameObject).
+        // The attendance dialog steps on a touch anywhere on it (`tap AttendDialog`).
+        static readonly bool s_attend = For("AttendDialog", dialog =>
+            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "OnClickStep"));
+
+        static readonly bool s_trade = For("TradeDialog", dialog =>
+        {
+            NewButton(dialog, null, "m_closeButton", "OnClickClose");
+            NewButton(dialog, null, "m_shopButton", "OnClickShop");
+            NewButton(dialog, null, "m_questionButton", "OnClickQuestion");
+        });
+
+        static readonly bool s_shop = For("ShopDialog", dialog =>
+        {
+            Click(dialog, "m_mileageRewardButton", "OnMileageRewardButton");
+            Click(dialog, "m_helpButton", "OnQuestionButton");
+            Click(dialog, "m_extendGuildTabButton", "OnExtendGuildTabButtonClick");
+        });
+
+        // A challenge mode entry is a button itself (`tap m_challengeModeRenderers3`).
+        static readonly bool s_challengeMode = For("ChallengeModeRenderer", entry =>
+            SceneKit.OnClick(entry.gameObject.GetComponent<UIButton>() ?? entry.gameObject.AddComponent<UIButton>(), entry, "OnButtonClick"));
+
+        // The menu bar's entry: its name under its button, so `look` and `tap m_button@name` see it.
+        static readonly bool s_menuEntry = For("VillageMenuRenderer", entry =>
+            SceneKit.Label(SceneKit.Get<UIButton>(entry, "m_button"), SceneKit.Get<UILabel>(entry, "m_nameLabel")));
+
+        // Arrays the code indexes with a fixed count: the prefab has that many parts.
+        static readonly bool s_chests = For("TreasureChestDialog", dialog =>
+        {
+            Elements(dialog, "m_ChestInvenSlots", 5);
+            Elements(dialog, "m_ReleaseSlots", 3);
+        });
+
+        // One renderer for each of its ten mode titles (m_modeTitle).
+        static readonly bool s_challenge = For("ChallengeDialog", dialog => Elements(dialog, "m_challengeModeRenderers", 10));
+
+        static readonly bool s_inventory = For("InventoryWindow", window => Elements(window, "m_equipmentSlotGroup", 2));
+
+        static readonly bool s_petInventory = For("PetInventoryDialog", dialog => Elements(dialog, "m_eventBadges", 3));
+
+        // A block for each LeftBlockType but None, in its order (a guess: the multi-battle block for the versus modes).
+        static readonly bool s_combatHud = For("CombatHUDScene", hud => Parts(hud, "_CombatHudLeftBlocks", "CombatHUDLeftBlockMission",
+            "CombatHUDLeftBlockRaid", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockExploration",
+            "CombatHUDLeftBlockMultiBattle"));
+    }
+}
