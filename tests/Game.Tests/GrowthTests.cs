@@ -103,7 +103,7 @@ public class GrowthTests : IDisposable
 	}
 
 	[Fact]
-	public void SkillPointsBoughtWithGemsLearnASkillItsNextRankAfterItAndAResetGivesThemBack()
+	public void SkillPointsBoughtWithGemsLearnASkillItsNextRankAfterItALockOpensForGemsAndAResetGivesThemBack()
 	{
 		SelectCreatureConfirmPacket selected;
 		CreatureInfo creature = LogIn(out selected);
@@ -128,6 +128,15 @@ public class GrowthTests : IDisposable
 		skills.GetGrown(learned.SkillGrownTableID).SetMastered(true);
 		Assert.Equal((GrownQueryFlag)0, strikeRank2.MasterQuery(creature.Level, learned.RemainSP));
 		Assert.Equal(SkillGrownResult.Success, Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = strikeRank2.Info.ID }).Result);
+
+		// Counter's level-10 lock opens for gems before the level, once.
+		SkillGrownLockID counterLock = skills.GetGrown(new SkillGrownID(1005)).Info.LockID;
+		Assert.True(Engine.Instance.SkillGrownLockManager.CheckLocked(counterLock, creature.Level.RawValue));
+		SkillLockRemoveConfirmPacket unlocked = Ask<SkillLockRemoveConfirmPacket>(new SkillLockRemoveRequestPacket { UnlockID = counterLock });
+		Assert.True(unlocked.IsSuccess);
+		Engine.Instance.SkillGrownLockManager.Unlock(unlocked.UnlockID);
+		Assert.False(Engine.Instance.SkillGrownLockManager.CheckLocked(counterLock, creature.Level.RawValue));
+		Assert.False(Ask<SkillLockRemoveConfirmPacket>(new SkillLockRemoveRequestPacket { UnlockID = counterLock }).IsSuccess);
 
 		SkillInitConfirmPacket reset = Ask<SkillInitConfirmPacket>(new SkillInitRequestPacket { SkillInitType = SkillInitType.Tab, TabIndices = new byte[] { 1 } });
 		Assert.True(reset.IsSuccess);
