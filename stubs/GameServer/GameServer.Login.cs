@@ -163,7 +163,7 @@ namespace GameServerStandIn
 
 			connection.Account = account;
 			account.AuthorizedAt = DateTime.UtcNow;
-			return new AuthorizeConfirmPacket
+			AuthorizeConfirmPacket reply = new AuthorizeConfirmPacket
 			{
 				ResultCode = AuthorizeConfirmPacket.ResultCodeEnum.SUCCESS,
 				UserName = account.UserName,
@@ -171,11 +171,16 @@ namespace GameServerStandIn
 				ClassID = account.SelectedClassID,
 				Gold = account.Gold,
 				Gem = account.Gem,
-				GuildID = GuildID.Invalid,
+				HonorPoint = account.HonorPoint,
+				GuildID = account.GuildID,
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
+				EventInfos = RunningEvents(),
+				_DispatchMapInfos = Dispatches(account),
 			};
+			AuthorizeShop(account, reply);
+			return reply;
 		}
 
 		/// <summary>
@@ -203,7 +208,7 @@ namespace GameServerStandIn
 					IsVillage = account.VillageNetID != NetID.Invalid,
 					Gold = account.Gold.m_value,
 					Gem = account.Gem.m_value,
-					GuildID = GuildID.Invalid,
+					GuildID = account.GuildID,
 					InventoryItems = inventory.Items.ToArray(),
 					StackInventoryItems = inventory.StackItems.ToArray(),
 					SkillGrownLockIDs = inventory.SkillGrownLockIDs.ToArray(),
@@ -219,6 +224,7 @@ namespace GameServerStandIn
 					TutorialSequence = request.TutorialSequence,
 					ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 					AccrueInfo = new AccrueInfo { _AccrueSec = account.SecondsConnected },
+					EventInfos = RunningEvents(),
 				},
 			};
 		}
@@ -253,6 +259,8 @@ namespace GameServerStandIn
 				Level = new Level(1),
 				Exp = new Exp(0),
 				GuildID = GuildID.Invalid,
+				// No guild: no emblem (CharacterMark hides it at -1).
+				GuildEmblemMiniInfo = new ServerLibrary.Packets.Guild.GuildEmblemMiniInfo { MainIndex = -1 },
 			};
 			account.Creatures.Add(creature);
 			NewAccount.Give(account, classID);
@@ -288,6 +296,8 @@ namespace GameServerStandIn
 				ConnectKeepSeconds = account.SecondsConnected,
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),
+				MapClearInfos = account.MapClearInfos(),
+				InfinityTowerAdvancedStartAvailableInfos = InfinityTowerLevels(),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 			});
 		}

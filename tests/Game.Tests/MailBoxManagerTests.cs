@@ -7,8 +7,37 @@ using Xunit;
 /// The mail box as MailBoxAction fills it from NewMailConfirm and MailBoxDialog empties it on a
 /// MailItemReceiveConfirm; the dialog's tabs read the per-category counts.
 /// </summary>
+[Collection("Engine")]
 public class MailBoxManagerTests
 {
+	[Fact]
+	public void AMailTheServerSentIsReceivedIntoTheWalletOnceAndLeavesTheBox()
+	{
+		Engine engine = new Engine(null);
+		Engine.Instance = engine;
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Mailer");
+			// The day's attendance and the first accrue-time tier send their gold by mail.
+			session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket());
+			engine.MailBoxManager.Refresh(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
+			int presents = engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Presents);
+			Assert.True(presents > 1);
+			MailBoxInfo gold = engine.MailBoxManager.Get(MailBoxCategory.Presents).Find(m => m.MailType == MailType.Gold);
+
+			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO });
+			Assert.True(taken.IsSuccess);
+			engine.MailBoxManager.ReceiveMail(MailBoxCategory.Presents, taken.MailNO);
+			Assert.Equal(presents - 1, engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Presents));
+			Assert.False(session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO }).IsSuccess);
+
+			MailItemReceiveAllConfirmPacket all = session.Request<MailItemReceiveAllConfirmPacket>(game, new MailItemReceiveRequestAllPacket { MailBoxCategory = MailBoxCategory.Presents });
+			Assert.Equal(presents - 1, all.DeleteMailNOs.Length);
+			Assert.True(all.Gold.RawValue > taken.Gold.RawValue);
+			Assert.Empty(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
+		}
+	}
+
 	static MailBoxInfo Mail(long mailNo, MailType type, PeriodType period, int remainSec)
 	{
 		return new MailBoxInfo { MailNO = mailNo, MailType = type, PeriodType = period, RemainSec = remainSec };
