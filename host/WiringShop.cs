@@ -1,0 +1,88 @@
+// The wiring of the shop, mail box, friends, attendance and event dialogs (see Wiring.cs).
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        /// <summary>
+        /// The rows a wrap-content list of the owner's field shows at once: parts of the row's script under it.
+        /// </summary>
+        static void Rows(Component owner, string field, string script, int count)
+        {
+            var list = SceneKit.Get<UIWrapContentEx>(owner, field);
+            if (list == null)
+                return;
+            // The rows are the list's children (it collects them when first used), none other.
+            list.renderers.Clear();
+            for (int i = list.transform.childCount - 1; i >= 0; i--)
+                Object.DestroyImmediate(list.transform.GetChild(i).gameObject);
+            for (int i = 0; i < count; i++)
+                SceneKit.Part(list, script, script + i);
+        }
+
+        static readonly bool s_shopDialog = For("ShopDialog", dialog => Rows(dialog, "m_wrappedContentEx", "ShopRenderer", 6));
+
+        // The dimmer that blocks the screen while a purchase or a mail is sent (AttachComponent.BlockScreen) plays its
+        // tween (Dimmer.Awake takes it).
+        static readonly bool s_dimmer = For("Dimmer", dimmer =>
+        {
+            if (dimmer.GetComponent<UITweener>() == null)
+                dimmer.gameObject.AddComponent<TweenAlpha>();
+        });
+
+        // The two banner pages the carousel swaps.
+        static readonly bool s_shopBanner = For("ShopBanner", banner => Elements(banner, "m_bannerList", 2));
+
+        // The normal, guild and black-market sections' buttons (ShopNavigation.m_types).
+        static readonly bool s_shopNavigation = For("ShopNavigation", navigation =>
+        {
+            Elements(navigation, "m_buttons", 3);
+            Elements(navigation, "m_buttonLabels", 3);
+        });
+
+        static readonly bool s_shopRenderer = For("ShopRenderer", row =>
+        {
+            var buy = SceneKit.Get<CommonBuyButton>(row, "buyButton");
+            if (buy == null || buy.button == null)
+                return;
+            SceneKit.OnClick(buy.button, row, "OnClickEvent");
+            // The row's name shows on its buy button, so `tap button@<name>` buys it.
+            SceneKit.Label(buy.button, SceneKit.Get<UILabel>(row, "m_itemNameLabel"));
+        });
+
+        static readonly bool s_mailBoxDialog = For("MailBoxDialog", dialog => Rows(dialog, "scrollViewWrap", "MailBoxListRenderer", 5));
+
+        static readonly bool s_mailRow = For("MailBoxListRenderer", row =>
+        {
+            Click(row, "m_receiveButton", "OnButtonClick");
+            // The mail's text shows on its receive button, so `tap m_receiveButton@<text>` takes it.
+            SceneKit.Label(SceneKit.Get<UIButton>(row, "m_receiveButton"), SceneKit.Get<UILabel>(row, "m_mailInfoLabel"));
+        });
+
+        static readonly bool s_friendsDialog = For("FriendsListDialog", dialog =>
+        {
+            // A new badge for each of the four tabs (friends, requests, invited, recommended).
+            Elements(dialog, "m_tabButtonNewBadges", 4);
+            Rows(dialog, "scrollViewWrap", "FriendsListRenderer", 5);
+        });
+
+        // Each of a friend row's buttons shows its label (`tap FriendsListRenderer0/m_button1`, or `m_button1@<label>`).
+        static readonly bool s_friendRow = For("FriendsListRenderer", row =>
+        {
+            for (int i = 0; i < 5; i++)
+                SceneKit.Label(SceneKit.Get<UIButton>(row, "m_button" + i), SceneKit.Get<UILabel>(row, "m_buttonLebel" + i));
+        });
+
+        // A tab (mail box, friends): its button checks its toggle, and shows its name (`tap button@<name>`).
+        static readonly bool s_tabButton = For("TabButton", tab =>
+        {
+            var button = SceneKit.Get<UIButton>(tab, "button");
+            var toggle = SceneKit.Get<UIToggle>(tab, "toggle");
+            if (button != null && toggle != null && button.gameObject != toggle.gameObject)
+                SceneKit.OnClick(button, toggle, "OnClick");
+            SceneKit.Label(button, SceneKit.Get<UILabel>(tab, "label"));
+        });
+    }
+}
