@@ -42,6 +42,15 @@ namespace GameHost
             Elements(navigation, "m_buttonLabels", 3);
         });
 
+        // The shop's tab (and the inventory's): a button with a toggle on its own object; a touch chooses it
+        // (`tap _inventoryMenuTabButtonRenderer(Clone)@<tab name>`).
+        static readonly bool s_inventoryTab = For("InventoryTabButton", tab =>
+        {
+            if (tab.GetComponent<UIToggle>() == null)
+                tab.gameObject.AddComponent<UIToggle>();
+            SceneKit.OnClick(tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>(), tab, "OnButtonClick");
+        });
+
         static readonly bool s_shopRenderer = For("ShopRenderer", row =>
         {
             var buy = SceneKit.Get<CommonBuyButton>(row, "buyButton");

@@ -25,6 +25,9 @@ namespace GameServerStandIn
 
 		public readonly List<MailBoxInfo> Mails = new List<MailBoxInfo>();
 		public long LastMailNO;
+		// Mail put in the box by another account's request, which the client hears of by NewMail; an
+		// account's own requests hand their mail out in their reply.
+		public readonly List<MailBoxInfo> UnsentMails = new List<MailBoxInfo>();
 
 		// Friends by user id; invites this account sent and the ones it received.
 		public readonly List<UserID> Friends = new List<UserID>();

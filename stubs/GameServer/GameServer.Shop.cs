@@ -60,7 +60,9 @@ namespace GameServerStandIn
 					reply = IAPEnd(account, ((IAPEndRequestPacket)request).PurchaseResult);
 					return true;
 				case PacketID.NewMailRequest:
-					reply = new NewMailConfirmPacket { MailBoxInfos = account.Mails.ToArray() };
+					// Only the mail the client has not been sent yet (MailBoxManager.Refresh adds what it gets).
+					reply = new NewMailConfirmPacket { MailBoxInfos = account.UnsentMails.ToArray() };
+					account.UnsentMails.Clear();
 					return true;
 				case PacketID.MailItemReciveRequest:
 					reply = ReceiveMail(account, ((MailItemReceiveRequestPacket)request).MailNO);
@@ -178,6 +180,7 @@ namespace GameServerStandIn
 			reply.AttendCount = (sbyte)account.AttendCount;
 			reply.AttendRewardID = AttendRewardID;
 			reply.MailBoxInfos = account.Mails.ToArray();
+			account.UnsentMails.Clear();
 			reply.ToFriendInfos = FriendInfos(account, account.Friends);
 			reply.RequestFriendInfos = FriendInfos(account, account.ReceivedInvites);
 			reply.InvitedFriendInfos = FriendInfos(account, account.SentInvites);
@@ -305,7 +308,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives a row's product: gold and gems at once, item packages and gacha by mail to the
+		/// Gives a row's product: gold, gems and PVE tickets at once, item packages and gacha by mail to the
 		/// mail box's Gachas tab.
 		/// </summary>
 		private static ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
@@ -323,6 +326,17 @@ namespace GameServerStandIn
 					account.Gem = new Gem(account.Gem.m_value + value);
 					result = ResultProduct(account);
 					result.RewardGem = new Gem(value);
+					return result;
+				case ProductType.Ticket:
+					int pve = PveTickets(account);
+					if (pve >= 0)
+					{
+						account.UserTicketInfos[pve].TicketCount += value;
+					}
+					result = ResultProduct(account);
+					result.TicketCount = pve >= 0 ? account.UserTicketInfos[pve].TicketCount : -1;
+					result.TicketRemainSec = pve >= 0 ? account.UserTicketInfos[pve].RemainSec : 0;
+					result.RewardTicketCount = value;
 					return result;
 				default:
 					MailBoxInfo mail = account.AddMail(MailType.ItemPackage, value, 1);
@@ -827,6 +841,7 @@ namespace GameServerStandIn
 			}
 			account.TicketSentAt[userID] = DateTime.UtcNow;
 			MailBoxInfo mail = friend.AddMail(MailType.PVE_TICKET, 1, 1);
+			friend.UnsentMails.Add(mail);
 			mail.SenderUserID = account.UserID;
 			mail.SenderName = account.UserName;
 			return 0;

@@ -37,7 +37,7 @@ public class FriendsTests
 			// A ticket a day: it reaches the friend's mail box.
 			Assert.True(session.Request<FriendSendTicketConfirmPacket>(ann, new FriendSendTicketRequestPacket { FriendUserID = boID }).IsSuccess);
 			Assert.False(session.Request<FriendSendTicketConfirmPacket>(ann, new FriendSendTicketRequestPacket { FriendUserID = boID }).IsSuccess);
-			MailBoxInfo ticket = Array.Find(session.Request<NewMailConfirmPacket>(bo, new NewMailRequestPacket()).MailBoxInfos, m => m.MailType == MailType.PVE_TICKET);
+			MailBoxInfo ticket = Assert.Single(session.Request<NewMailConfirmPacket>(bo, new NewMailRequestPacket()).MailBoxInfos);
 			Assert.Equal("Ann", ticket.SenderName);
 			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(bo, new MailItemReceiveRequestPacket { MailNO = ticket.MailNO });
 			Assert.True(taken.TicketCount > 0);

@@ -18,9 +18,11 @@ public class MailBoxManagerTests
 		using (StandInSession session = new StandInSession())
 		{
 			var game = session.Enter("Mailer");
-			// The day's attendance and the first accrue-time tier send their gold by mail.
-			session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket());
-			engine.MailBoxManager.Refresh(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
+			// The day's attendance comes by mail at login, the first accrue-time tier in its reply; NewMail
+			// has nothing more (the box would show each twice).
+			engine.MailBoxManager.Refresh(session.Authorized.MailBoxInfos);
+			engine.MailBoxManager.Refresh(session.Request<AccrueRewardReceiveConfirmPacket>(game, new AccrueRewardReceiveRequestPacket())._ClientUpdater._Mails);
+			Assert.Empty(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
 			int presents = engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Presents);
 			Assert.True(presents > 1);
 			MailBoxInfo gold = engine.MailBoxManager.Get(MailBoxCategory.Presents).Find(m => m.MailType == MailType.Gold);

@@ -36,7 +36,7 @@ public class ShopTests
 			ShopOpenConfirmPacket open = session.Request<ShopOpenConfirmPacket>(game, new ShopOpenRequestPacket());
 			Assert.Equal(0, open.MileagePoint);
 			ShopItemInfo goldChest = engine.ShopDataManager.GetShopItem(ShopType.Normal, 12).Info;
-			Assert.Equal(new[] { "Hot", "Gold", "Pass", "Gem" }, engine.ShopDataManager.GetTabGroup(ShopType.Normal));
+			Assert.Equal(new[] { "Hot", "Gold", "Ticket", "Gem" }, engine.ShopDataManager.GetTabGroup(ShopType.Normal));
 
 			Func<int, ShopPurchaseConfirmPacket> buy = id =>
 			{
