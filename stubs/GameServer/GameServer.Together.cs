@@ -8,6 +8,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using ServerLibrary.Packets.GuildWarfare;
 using ServerLibrary.Packets.InfinityTower;
 
 namespace GameServerStandIn
@@ -38,6 +39,9 @@ namespace GameServerStandIn
 			reply = null;
 			switch (request.ID)
 			{
+				case PacketID.MultiBattlePing:
+					// The battle's keep-alive: nothing to answer.
+					return true;
 				case PacketID.CoopEliteBattleMapIDRequest:
 					// No elite co-op map is open: one Invalid id, as the client reads the first one.
 					reply = new CoopEliteBattleMapIDConfirmPacket { Result = CoopEliteBattleMapIDConfirmPacket.ResultType.SUCCESS, MapIDs = new MapID[] { MapID.Invalid } };
@@ -685,6 +689,14 @@ namespace GameServerStandIn
 			}
 			switch (request.ID)
 			{
+				case PacketID.GuildWarfareBaseInfosRequest:
+					// No guild holds any of the ten territories (TerritoryType 1..10), so none has an agit.
+					reply = new GuildWarfareBaseInfosConfirmPacket
+					{
+						Result = GuildWarfareBaseInfosConfirmPacket.ResultType.Success, GuildID = ((GuildWarfareBaseInfosRequestPacket)request).GuildID,
+						Infos = Enumerable.Range(1, 10).Select(t => new TerritoryOccupationGuildInfo { TerritoryID = t, GuildID = GuildID.Invalid, GuildName = string.Empty }).ToArray(),
+					};
+					return true;
 				case PacketID.GuildAcceptRequest:
 				{
 					Account applicant = guild.Applicants.Find(a => a.UserID == ((GuildAcceptRequestPacket)request).UserID);
