@@ -163,7 +163,7 @@ namespace GameServerStandIn
 
 			connection.Account = account;
 			account.AuthorizedAt = DateTime.UtcNow;
-			return new AuthorizeConfirmPacket
+			AuthorizeConfirmPacket reply = new AuthorizeConfirmPacket
 			{
 				ResultCode = AuthorizeConfirmPacket.ResultCodeEnum.SUCCESS,
 				UserName = account.UserName,
@@ -176,7 +176,11 @@ namespace GameServerStandIn
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
+				EventInfos = RunningEvents(),
+				_DispatchMapInfos = Dispatches(account),
 			};
+			AuthorizeShop(account, reply);
+			return reply;
 		}
 
 		/// <summary>
@@ -220,6 +224,7 @@ namespace GameServerStandIn
 					TutorialSequence = request.TutorialSequence,
 					ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 					AccrueInfo = new AccrueInfo { _AccrueSec = account.SecondsConnected },
+					EventInfos = RunningEvents(),
 				},
 			};
 		}
@@ -254,6 +259,8 @@ namespace GameServerStandIn
 				Level = new Level(1),
 				Exp = new Exp(0),
 				GuildID = GuildID.Invalid,
+				// No guild: no emblem (CharacterMark hides it at -1).
+				GuildEmblemMiniInfo = new ServerLibrary.Packets.Guild.GuildEmblemMiniInfo { MainIndex = -1 },
 			};
 			account.Creatures.Add(creature);
 			NewAccount.Give(account, classID);
@@ -271,7 +278,7 @@ namespace GameServerStandIn
 
 			account.SelectedClassID = classID;
 			CreatureInventory inventory = account.GetInventory(classID);
-			return new SelectCreatureConfirmPacket
+			return WithGrowth(account, new SelectCreatureConfirmPacket
 			{
 				Success = true,
 				classID = new ClassID(classID),
@@ -289,8 +296,10 @@ namespace GameServerStandIn
 				ConnectKeepSeconds = account.SecondsConnected,
 				TutorialEnabled = true,
 				TutorialSequence = account.GetTutorialSequence(classID),
+				MapClearInfos = account.MapClearInfos(),
+				InfinityTowerAdvancedStartAvailableInfos = InfinityTowerLevels(),
 				ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
-			};
+			});
 		}
 	}
 }

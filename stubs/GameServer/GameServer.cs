@@ -21,6 +21,11 @@ namespace GameServerStandIn
 		// Above every range NetID keeps for level and monster objects.
 		private const int FirstPlayerNetID = 31000000;
 
+		// The result enums of most confirms name only their success (0); the client takes any
+		// other value as a failure and shows ErrorTable's text of that index. The stand-in
+		// refuses with 1.
+		private const int Refused = 1;
+
 		private readonly TcpListener m_loginListener;
 		private readonly TcpListener m_gameListener;
 		private readonly TcpListener m_villageListener;
@@ -122,7 +127,7 @@ namespace GameServerStandIn
 			{
 				lock (m_accounts)
 				{
-					connection.Account.VillageNetID = NetID.Invalid;
+					OnVillageClosed(connection);
 				}
 			}
 			Log(connection.Kind, "closed");
@@ -190,10 +195,13 @@ namespace GameServerStandIn
 
 			if (AnswerCharacters(account, request, out reply)
 				|| AnswerVillage(account, request, out reply)
+				|| RelayVillage(connection, request, out reply)
 				|| AnswerGrowth(account, request, out reply)
 				|| AnswerShop(account, request, out reply)
 				|| AnswerTogether(account, request, out reply)
-				|| AnswerChallenge(account, request, out reply))
+				|| AnswerChallenge(account, request, out reply)
+				|| AnswerStages(account, request, out reply)
+				|| AnswerItems(account, request, out reply))
 			{
 				return reply;
 			}

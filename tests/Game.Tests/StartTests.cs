@@ -44,8 +44,11 @@ public class StartTests
 		return to;
 	}
 
-	[Fact]
-	public void StartLogsInCreatesTheFirstCharacterAndTakesItsGoods()
+	/// <summary>
+	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
+	/// goods), the tutorial skipped; then inCamp runs in the camp with the stand-in's log.
+	/// </summary>
+	static void ToTheCamp(Action<List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
 		GameServer server = new GameServer(0);
@@ -96,12 +99,38 @@ public class StartTests
 			InventoryItem[] items = engine.InventoryManager.ExtractItems(ItemType.All);
 			Assert.Equal(new[] { 10001, 20001 }, Array.ConvertAll(items, i => i.ItemTableID.RawValue));
 			Assert.Equal(10, engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(30001)).Count);
+			RunUntil(() => Commands.Look().Contains("<CancelButton>"), "the tutorial question");
+			Assert.True(Commands.Tap("CancelButton"));
+			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
+			// The HUD fades its menu in before its buttons take touches.
+			UnityEngine.Host.RunFrames(60);
+			inCamp(log);
 		}
 		finally
 		{
+			// The scene's scripts leave the static events they joined (the HUD's mission listeners) as a scene change does.
+			foreach (UnityEngine.GameObject go in UnityEngine.Host.AllObjects().ToArray())
+				UnityEngine.Object.Destroy(go);
+			UnityEngine.Host.Step(1f / 30f);
 			server.Stop();
 			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
 		}
+	}
+
+	/// <summary>
+	/// The start takes the new account's goods; in the camp a HUD button opens its dialog from its UI bundle through the UI
+	/// container.
+	/// </summary>
+	[Fact]
+	public void StartTakesTheNewGoodsAndReachesTheCampWhereAHudButtonOpensItsBundleDialog()
+	{
+		ToTheCamp(log =>
+		{
+			Assert.True(Commands.Tap("m_attendButton"));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<AttendDialog>() != null, "the attendance dialog");
+			Assert.True(Assets.Script.Engine.Engine.Instance.UIContainer.GetComponentInChildren<UIBundleComponent>()
+				.GetCashedDialog(UIBundleType.AttendDialog, out AttendDialog dialog));
+		});
 	}
 }

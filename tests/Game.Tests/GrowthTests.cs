@@ -1,0 +1,274 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using GameServerStandIn;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.LoginServer;
+using Xunit;
+
+/// <summary>
+/// Growth and standing as the client asks the game-server stand-in for it over its own
+/// ClientNetwork (a character of class 0 logged in and selected) and applies the confirms
+/// with its own managers, on data/'s tables.
+/// </summary>
+[Collection("Engine")]
+public class GrowthTests : IDisposable
+{
+	readonly GameServer m_server = new GameServer(0);
+	ClientNetwork m_game;
+	Gem m_gem;
+	Gold m_gold;
+	int m_logins;
+
+	public GrowthTests()
+	{
+		m_server.OnLog += line => { };
+		m_server.Start();
+		Engine.Instance = new Engine(null);
+		SkillGrownTable.Clear();
+		SkillGrownLockTable.Clear();
+		LoadTable("SkillGrownTable", SkillGrownTable.Load);
+		LoadTable("SkillGrownLockTable", SkillGrownLockTable.Load);
+	}
+
+	public void Dispose()
+	{
+		if (m_game != null) m_game.Close();
+		m_server.Stop();
+		// The table set loads them again when the program starts.
+		SkillGrownTable.Clear();
+		SkillGrownLockTable.Clear();
+	}
+
+	static void LoadTable(string name, Action<Stream> load)
+	{
+		using (Stream stream = File.OpenRead(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", name + ".csv")))
+		{
+			load(stream);
+		}
+	}
+
+	static ClientNetwork Connect(ushort port)
+	{
+		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
+		network.Connect(GameServer.Address, port);
+		Stopwatch watch = Stopwatch.StartNew();
+		while ((network.Alive && network.Cipher.IsReady()) == false)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, "no cipher within 5 s");
+			Thread.Sleep(10);
+		}
+		return network;
+	}
+
+	static T Request<T>(ClientNetwork network, IPacket request) where T : class, IPacket
+	{
+		IReserveHandle handle = network.SendAndReserveReceive<T>(request);
+		Stopwatch watch = Stopwatch.StartNew();
+		while (handle.Packet == null)
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, "no answer to " + request.ID + " within 5 s");
+			Thread.Sleep(10);
+		}
+		return Assert.IsType<T>(handle.Packet);
+	}
+
+	T Ask<T>(IPacket request) where T : class, IPacket
+	{
+		return Request<T>(m_game, request);
+	}
+
+	/// <summary>
+	/// Logs a new account in, creates its class 0 character and selects it; the authorize
+	/// confirm's creature is the character as the client builds it.
+	/// </summary>
+	CreatureInfo LogIn(out SelectCreatureConfirmPacket selected)
+	{
+		ClientNetwork login = Connect(m_server.LoginPort);
+		AccountInfo account = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
+		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights" + ++m_logins, "pc-" + Guid.NewGuid().ToString("N"), account, new ServerLibrary.Packets.Version(1)));
+		login.Close();
+		m_game = Connect(confirm.GameServerPort);
+		AuthorizeConfirmPacket authorized = Ask<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
+		m_gem = authorized.Gem;
+		m_gold = authorized.Gold;
+		CreatureInfo creature = Ask<CreateCreatureConfirmPacket>(new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Ann" + m_logins }).CreatureInfo;
+		selected = Ask<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0)));
+		Engine.Instance.SkillGrownLockManager.Init(selected.SkillGrownLockIDs);
+		return creature;
+	}
+
+	[Fact]
+	public void SkillPointsBoughtWithGemsLearnASkillItsNextRankAfterItAndAResetGivesThemBack()
+	{
+		SelectCreatureConfirmPacket selected;
+		CreatureInfo creature = LogIn(out selected);
+		SkillGrownManager skills = new SkillGrownManager(null, null, creature);
+		IGrown strike = skills.GetGrown(new SkillGrownID(1001));
+		IGrown strikeRank2 = skills.GetGrown(new SkillGrownID(1002));
+		Assert.Equal(GrownQueryFlag.NotEnoughSp, strike.MasterQuery(creature.Level, selected.SP));
+
+		// With no SP the server refuses too; bought SP past the limit is refused.
+		Assert.NotEqual(SkillGrownResult.Success, Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = strike.Info.ID }).Result);
+		int max = DataTables.Formula("Max_Purchase_SkillPoint");
+		Assert.False(Ask<SkillPointPurchaseConfirmPacket>(new SkillPointPurchaseRequestPacket { SkillPoint = max + 1 }).IsSuccess);
+		SkillPointPurchaseConfirmPacket bought = Ask<SkillPointPurchaseConfirmPacket>(new SkillPointPurchaseRequestPacket { SkillPoint = 2 });
+		Assert.True(bought.IsSuccess);
+		Assert.Equal(2, bought.RemainSP);
+		Assert.Equal(m_gem.RawValue - 2 * DataTables.Formula("SkillPoint_Purchase_Gem"), bought.Gem.RawValue);
+
+		// The second rank waits for the first.
+		Assert.NotEqual(SkillGrownResult.Success, Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = strikeRank2.Info.ID }).Result);
+		SkillGrownConfirmPacket learned = Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = strike.Info.ID });
+		Assert.Equal(SkillGrownResult.Success, learned.Result);
+		skills.GetGrown(learned.SkillGrownTableID).SetMastered(true);
+		Assert.Equal((GrownQueryFlag)0, strikeRank2.MasterQuery(creature.Level, learned.RemainSP));
+		Assert.Equal(SkillGrownResult.Success, Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = strikeRank2.Info.ID }).Result);
+
+		SkillInitConfirmPacket reset = Ask<SkillInitConfirmPacket>(new SkillInitRequestPacket { SkillInitType = SkillInitType.Tab, TabIndices = new byte[] { 1 } });
+		Assert.True(reset.IsSuccess);
+		Assert.Equal(2, reset.RemainSP);
+		skills.ResetMasteredTabGroup(reset.TabIndices);
+		Assert.Equal(0, skills.TotalUseSPCount);
+	}
+
+	static ServerSkillMasteryInfo Mastery(byte tab, int id)
+	{
+		return new ServerSkillMasteryInfo { SkillMasteryType = SkillMasteryType.Mastery_A, TabIndex = tab, SkillMasteryIDs = new[] { id, -1, -1, -1 } };
+	}
+
+	[Fact]
+	public void AMasteryIsSetOnceItsTabHasTheSPSpentAndAResetOrANewSetCostsGems()
+	{
+		SelectCreatureConfirmPacket selected;
+		LogIn(out selected);
+		SkillMasteryManager mastery = new SkillMasteryManager(null, null);
+		mastery.Set(selected.SkillMasteryInfos, selected.CurrentSkillMastery);
+		Ask<SkillPointPurchaseConfirmPacket>(new SkillPointPurchaseRequestPacket { SkillPoint = 2 });
+		Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = new SkillGrownID(1001) });
+		Ask<SkillGrownConfirmPacket>(new SkillGrownRequestPacket { SkillGrownTableID = new SkillGrownID(1002) });
+
+		// Tab 1 has its 2 SP spent; tab 2 has none.
+		Assert.False(Ask<SkillMasteryRegistConfirmPacket>(new SkillMasteryRegistRequestPacket(Mastery(2, 103))).IsSuccess);
+		SkillMasteryRegistConfirmPacket set = Ask<SkillMasteryRegistConfirmPacket>(new SkillMasteryRegistRequestPacket(Mastery(1, 101)));
+		Assert.True(set.IsSuccess);
+		mastery.Set(set.SkillMasteryInfo);
+		Assert.Equal(new[] { 101, -1, -1, -1 }, mastery.GetMasteryIDs(1));
+		Assert.True(mastery.HasTabInitData(1));
+
+		long gems = m_gem.RawValue - 2 * DataTables.Formula("SkillPoint_Purchase_Gem");
+		SkillMasteryInitConfirmPacket reset = Ask<SkillMasteryInitConfirmPacket>(new SkillMasteryInitRequestPacket { SkillInitType = SkillInitType.Tab, TabIndex = 1 });
+		Assert.True(reset.IsSuccess);
+		mastery.Set(reset.SkillMasteryInfos, mastery.CurrentSetNum);
+		Assert.False(mastery.HasTabInitData(1));
+		ClientDataUpdater.ClientDataUpdate(reset._ClientUpdater);
+		Assert.Equal(gems - DataTables.Formula("Mastery_Group_Init_Gem"), Engine.Instance.InventoryManager.CurrentGem.RawValue);
+
+		// Set B costs more gems than are left, and a set not opened cannot be taken.
+		Assert.False(Ask<SkillMasteryOpenConfirmPacket>(new SkillMasteryOpenRequestPacket { SkillMasteryType = SkillMasteryType.Mastery_B }).IsSuccess);
+		Assert.False(Ask<SkillMasteryTypeChangeConfirmPacket>(new SkillMasteryTypeChangeRequestPacket { SkillMasteryType = SkillMasteryType.Mastery_B }).IsSuccess);
+	}
+
+	static MissionInfoKey Diary(int id)
+	{
+		return new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_DIARY, ID = new MissionTableID(id) };
+	}
+
+	static QuestStateType State(int id)
+	{
+		return (QuestStateType)Array.Find(MissionTable.GetMissionDiaryInfos(), m => m.ID == id).QuestState;
+	}
+
+	[Fact]
+	public void ADoneDiaryMissionsRewardOpensTheNextEarnsATitleToWearAndItsRoyalExpRaisesTheRank()
+	{
+		MissionTable.Clear();
+		LoadTable("DiaryMissionTable", MissionTable.LoadDiary);
+		LoadTable("TimeLimitMissionTable", MissionTable.LoadTimeLimit);
+		LoadTable("RoyalRankTable", MissionTable.LoadRoyalRank);
+		SelectCreatureConfirmPacket selected;
+		CreatureInfo creature = LogIn(out selected);
+		Engine.Instance.SetPlayerInfo(creature);
+		Engine.Instance.EarnedTitles = selected.EarnedTitles;
+		MissionTable.MissionSyncDataRefresh();
+		MissionSyncData[] missions = new MissionSyncData[0];
+		try
+		{
+			missions = Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions;
+			MissionTable.AppendOrRefreshSyncData(missions);
+			Assert.Equal(QuestStateType.QUEST_COMPLETE, State(1));
+			Assert.Equal(QuestStateType.IN_PROGRESS, State(3));
+
+			// Not done yet: refused, and nothing is given.
+			MissionRewardConfirmPacket early = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(3)));
+			Assert.False(early.IsSuccess);
+			Assert.Empty(early.NewlyEarnedTitles);
+
+			MissionRewardConfirmPacket first = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(1)));
+			Assert.True(first.IsSuccess);
+			Assert.Equal(m_gold.RawValue + first.RewardGold.RawValue, first.Gold.RawValue);
+			MissionTable.AppendOrRefreshSyncData(first.UpdatedMissions);
+			Assert.Equal(QuestStateType.NOT_ACEEPTABLE, State(1));
+			Assert.Equal(QuestStateType.QUEST_COMPLETE, State(3));
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(1))).IsSuccess);
+
+			// The title mission earns title 1, which can be worn; one not earned cannot.
+			Assert.Equal(new[] { 1 }, Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(3))).NewlyEarnedTitles);
+			Assert.Equal(1, Ask<TitleEquipConfirmPacket>(new TitleEquipRequestPacket { TitleTableID = 1 }).CurrentTitleTableID);
+			Assert.Equal(1, Ask<TitleEquipConfirmPacket>(new TitleEquipRequestPacket { TitleTableID = 2 }).CurrentTitleTableID);
+
+			// The first reward's royal exp is short of the rank's NextRankExp; the second's reaches it.
+			RoyalRankInfo commoner = MissionTable.GetRoyalRankInfo(creature.RoyalRank);
+			Assert.InRange(first.RoyalRankExp, 1, commoner.NextLevelExp - 1);
+			Assert.NotEqual(RoyalRankUpConfirmPacket.ResultType.SUCCESS, Ask<RoyalRankUpConfirmPacket>(new RoyalRankUpRequestPacket()).Result);
+			long exp = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(Diary(2))).RoyalRankExp;
+			RoyalRankUpConfirmPacket up = Ask<RoyalRankUpConfirmPacket>(new RoyalRankUpRequestPacket());
+			Assert.Equal(RoyalRankUpConfirmPacket.ResultType.SUCCESS, up.Result);
+			Assert.Equal(creature.RoyalRank + 1, up.RoyalRank);
+			Assert.Equal(exp - commoner.NextLevelExp, up.RoyalRankExp);
+		}
+		finally
+		{
+			// The time-limit missions outlive a refresh; none is left for the next test.
+			MissionTable.DeleteSyncData(Array.ConvertAll(missions, m => m.RootKey));
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
+	public void TheHallOfFameRanksTheAccountsCharactersAndTakesOneCheerForAnotherAccountsCharacter()
+	{
+		SelectCreatureConfirmPacket selected;
+		CreatureInfo other = LogIn(out selected);
+		ClientNetwork first = m_game;
+		try
+		{
+			CreatureInfo mine = LogIn(out selected);
+			LastWeekRankConfirmPacket fame = Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME });
+			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(fame.RankerInfoList, r => r.Ranking));
+			Assert.Equal(mine.CreatureName, fame.MyRankInfo.CreatureName);
+			Assert.True(fame.EnableCheer);
+			// No play mode keeps scores: its ranking is empty, which the client tells as no ranking.
+			Assert.Empty(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.LEAGUE_BATTLE }).RankerInfoList);
+
+			UserCreatureInfoConfirmPacket details = Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(other.ClassID) });
+			Assert.Equal(other.CreatureName, details.CreatureInfo.CreatureName);
+			Assert.False(Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(1) }).Success);
+
+			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = mine.UserID, ClassID = new ClassID(0) }).IsSuccess);
+			HallOfFameCheerConfirmPacket cheer = Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) });
+			Assert.True(cheer.IsSuccess);
+			Assert.Equal(1, cheer.CheerCount);
+			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) }).IsSuccess);
+			Assert.False(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME }).EnableCheer);
+		}
+		finally
+		{
+			first.Close();
+		}
+	}
+}
