@@ -77,7 +77,7 @@ namespace GameServerStandIn
 					return true;
 				case PacketID.WeekRewardRequest:
 					// No league week has ended on the stand-in, so there is no week reward to take.
-					reply = new WeekRewardConfirmPacket { Result = (WeekRewardConfirmPacket.ResultType)1, Gem = account.Gem, Gold = account.Gold, HonorPoint = account.HonorPoint, MailBoxInfos = new MailBoxInfo[0] };
+					reply = new WeekRewardConfirmPacket { Result = (WeekRewardConfirmPacket.ResultType)Refused, Gem = account.Gem, Gold = account.Gold, HonorPoint = account.HonorPoint, MailBoxInfos = new MailBoxInfo[0] };
 					return true;
 				case PacketID.FreeForAllInfoRequest:
 					reply = new FreeForAllInfoConfirmPacket
@@ -112,35 +112,35 @@ namespace GameServerStandIn
 				{
 					CoopBattleStartRequestPacket start = (CoopBattleStartRequestPacket)request;
 					bool entered = EnterRoom(account, CombatType.Coop, start.MapID, start.UseNormalTicket, TicketType.COOP);
-					reply = new CoopBattleStartConfirmPacket(entered ? CoopBattleStartConfirmPacket.ResultType.SUCCESS : (CoopBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					reply = new CoopBattleStartConfirmPacket(entered ? CoopBattleStartConfirmPacket.ResultType.SUCCESS : (CoopBattleStartConfirmPacket.ResultType)Refused, entered ? account.Room.ID : 0, 0);
 					return true;
 				}
 				case PacketID.CoopEliteBattleStartRequest:
 				{
 					CoopEliteBattleStartRequestPacket start = (CoopEliteBattleStartRequestPacket)request;
 					bool entered = EnterRoom(account, CombatType.EliteRaid, start.MapID, start.UseNormalTicket, TicketType.COOP);
-					reply = new CoopEliteBattleStartConfirmPacket(entered ? CoopEliteBattleStartConfirmPacket.ResultType.SUCCESS : (CoopEliteBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					reply = new CoopEliteBattleStartConfirmPacket(entered ? CoopEliteBattleStartConfirmPacket.ResultType.SUCCESS : (CoopEliteBattleStartConfirmPacket.ResultType)Refused, entered ? account.Room.ID : 0, 0);
 					return true;
 				}
 				case PacketID.RankingLeagueStartRequest:
 				{
 					RankingLeagueStartRequestPacket start = (RankingLeagueStartRequestPacket)request;
 					bool entered = EnterRoom(account, CombatType.PvPLeague, start.MapID, start.UseGem, TicketType.PVP);
-					reply = new RankingLeagueStartConfirmPacket(entered ? RankingLeagueStartConfirmPacket.ResultType.SUCCESS : (RankingLeagueStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0);
+					reply = new RankingLeagueStartConfirmPacket(entered ? RankingLeagueStartConfirmPacket.ResultType.SUCCESS : (RankingLeagueStartConfirmPacket.ResultType)Refused, entered ? account.Room.ID : 0);
 					return true;
 				}
 				case PacketID.FreeForAllStartRequest:
 				{
 					FreeForAllStartRequestPacket start = (FreeForAllStartRequestPacket)request;
 					bool entered = EnterRoom(account, CombatType.FreeForAll, start.MapID, start.UseGem, TicketType.FREE_FOR_ALL);
-					reply = new FreeForAllStartConfirmPacket { Result = entered ? FreeForAllStartConfirmPacket.ResultType.SUCCESS : (FreeForAllStartConfirmPacket.ResultType)1 };
+					reply = new FreeForAllStartConfirmPacket { Result = entered ? FreeForAllStartConfirmPacket.ResultType.SUCCESS : (FreeForAllStartConfirmPacket.ResultType)Refused };
 					return true;
 				}
 				case PacketID.DefenceBattleStartRequest:
 				{
 					DefenceBattleStartRequestPacket start = (DefenceBattleStartRequestPacket)request;
 					bool entered = EnterRoom(account, CombatType.Defence, start.MapID, start.UseNormalTicket, TicketType.DEFENCE);
-					reply = new DefenceBattleStartConfirmPacket(entered ? DefenceBattleStartConfirmPacket.ResultType.SUCCESS : (DefenceBattleStartConfirmPacket.ResultType)1, entered ? account.Room.ID : 0, 0);
+					reply = new DefenceBattleStartConfirmPacket(entered ? DefenceBattleStartConfirmPacket.ResultType.SUCCESS : (DefenceBattleStartConfirmPacket.ResultType)Refused, entered ? account.Room.ID : 0, 0);
 					return true;
 				}
 			}
@@ -610,9 +610,6 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The results the packets name are SUCCESS only; this is any failure.
-		private const int GuildFailed = 1;
-
 		/// <summary>
 		/// The guild: each request's own effect on the guilds the accounts made (a failure
 		/// changes nothing).
@@ -629,7 +626,7 @@ namespace GameServerStandIn
 					GuildState asked = m_guilds.Find(g => g.Info.GuildID == info.GuildID);
 					if (asked == null)
 					{
-						reply = new GuildInfoConfirmPacket { Result = (GuildInfoConfirmPacket.ResultType)GuildFailed, IsAttend = info.IsAttend };
+						reply = new GuildInfoConfirmPacket { Result = (GuildInfoConfirmPacket.ResultType)Refused, IsAttend = info.IsAttend };
 						return true;
 					}
 					// Asked with IsAttend by a member, the member attends the guild for the day.
@@ -661,7 +658,7 @@ namespace GameServerStandIn
 				case PacketID.GuildSearchRequest:
 				{
 					GuildState found = m_guilds.Find(g => g.Info.GuildName == ((GuildSearchRequestPacket)request).GuildName);
-					reply = found == null ? new GuildSearchConfirmPacket { Result = (GuildSearchConfirmPacket.ResultType)GuildFailed }
+					reply = found == null ? new GuildSearchConfirmPacket { Result = (GuildSearchConfirmPacket.ResultType)Refused }
 						: new GuildSearchConfirmPacket { Result = GuildSearchConfirmPacket.ResultType.SUCCESS, GuildRandomInfo = found.RandomInfo() };
 					return true;
 				}
@@ -678,7 +675,7 @@ namespace GameServerStandIn
 				{
 					GuildState applied = m_guilds.Find(g => g.Info.GuildID == ((GuildJoinCancelRequestPacket)request).GuildID);
 					bool cancelled = applied != null && applied.Applicants.Remove(account);
-					reply = new GuildJoinCancelConfirmPacket { Result = cancelled ? GuildJoinCancelConfirmPacket.ResultType.SUCCESS : (GuildJoinCancelConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildJoinCancelConfirmPacket { Result = cancelled ? GuildJoinCancelConfirmPacket.ResultType.SUCCESS : (GuildJoinCancelConfirmPacket.ResultType)Refused };
 					return true;
 				}
 			}
@@ -706,13 +703,13 @@ namespace GameServerStandIn
 						AddMember(guild, applicant, GuildMemberGrade.Member);
 						Notify(applicant, new GuildAcceptNotifyPacket { GuildID = guild.Info.GuildID, GuildName = guild.Info.GuildName });
 					}
-					reply = new GuildAcceptConfirmPacket { Result = accepted ? GuildAcceptConfirmPacket.ResultType.SUCCESS : (GuildAcceptConfirmPacket.ResultType)GuildFailed, GuildMemberInfos = guild.MemberInfos() };
+					reply = new GuildAcceptConfirmPacket { Result = accepted ? GuildAcceptConfirmPacket.ResultType.SUCCESS : (GuildAcceptConfirmPacket.ResultType)Refused, GuildMemberInfos = guild.MemberInfos() };
 					return true;
 				}
 				case PacketID.GuildAcceptCancelRequest:
 				{
 					bool refused = Allowed(guild, account, "AcceptCancel") && guild.Applicants.RemoveAll(a => a.UserID == ((GuildAcceptCancelRequestPacket)request).UserID) > 0;
-					reply = new GuildAcceptCancelConfirmPacket { Result = refused ? GuildAcceptCancelConfirmPacket.ResultType.SUCCESS : (GuildAcceptCancelConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildAcceptCancelConfirmPacket { Result = refused ? GuildAcceptCancelConfirmPacket.ResultType.SUCCESS : (GuildAcceptCancelConfirmPacket.ResultType)Refused };
 					return true;
 				}
 				case PacketID.GuildGradeChangeRequest:
@@ -724,7 +721,7 @@ namespace GameServerStandIn
 					{
 						SetGrade(guild, target, change.GuildMemberGrade);
 					}
-					reply = new GuildGradeChangeConfirmPacket { Result = changed ? GuildGradeChangeConfirmPacket.ResultType.SUCCESS : (GuildGradeChangeConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildGradeChangeConfirmPacket { Result = changed ? GuildGradeChangeConfirmPacket.ResultType.SUCCESS : (GuildGradeChangeConfirmPacket.ResultType)Refused };
 					return true;
 				}
 				case PacketID.GuildLeaderChangeRequest:
@@ -738,7 +735,7 @@ namespace GameServerStandIn
 						SetGrade(guild, account, GuildMemberGrade.Member);
 						guild.Info.LeaderUserID = target.UserID;
 					}
-					reply = new GuildLeaderChangeConfirmPacket { Result = changed ? GuildLeaderChangeConfirmPacket.ResultType.SUCCESS : (GuildLeaderChangeConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildLeaderChangeConfirmPacket { Result = changed ? GuildLeaderChangeConfirmPacket.ResultType.SUCCESS : (GuildLeaderChangeConfirmPacket.ResultType)Refused };
 					return true;
 				}
 				case PacketID.GuildNotifyChangeRequest:
@@ -748,7 +745,7 @@ namespace GameServerStandIn
 					{
 						guild.Info.GuildNotify = ((GuildNotifyChangeRequestPacket)request).Notify;
 					}
-					reply = new GuildNotifyChangeConfirmPacket { Result = changed ? GuildNotifyChangeConfirmPacket.ResultType.SUCCESS : (GuildNotifyChangeConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildNotifyChangeConfirmPacket { Result = changed ? GuildNotifyChangeConfirmPacket.ResultType.SUCCESS : (GuildNotifyChangeConfirmPacket.ResultType)Refused };
 					return true;
 				}
 				case PacketID.GuildNoticeBoardRequest:
@@ -775,7 +772,7 @@ namespace GameServerStandIn
 						guild.Info.GuildGold -= cost;
 						guild.Info.GuildEmblem = ((GuildEmblemChangeRequestPacket)request).GuildEmblemInfo;
 					}
-					reply = new GuildEmblemChangeConfirmPacket { Result = changed ? GuildEmblemChangeConfirmPacket.ResultType.SUCCESS : (GuildEmblemChangeConfirmPacket.ResultType)GuildFailed, GuildGold = guild.Info.GuildGold };
+					reply = new GuildEmblemChangeConfirmPacket { Result = changed ? GuildEmblemChangeConfirmPacket.ResultType.SUCCESS : (GuildEmblemChangeConfirmPacket.ResultType)Refused, GuildGold = guild.Info.GuildGold };
 					return true;
 				}
 				case PacketID.GuildForceLeaveRequest:
@@ -787,7 +784,7 @@ namespace GameServerStandIn
 						RemoveMember(guild, target);
 						Notify(target, new GuildForceLeaveNotifyPacket());
 					}
-					reply = new GuildForceLeaveConfirmPacket { Result = removed ? GuildForceLeaveConfirmPacket.ResultType.SUCCESS : (GuildForceLeaveConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildForceLeaveConfirmPacket { Result = removed ? GuildForceLeaveConfirmPacket.ResultType.SUCCESS : (GuildForceLeaveConfirmPacket.ResultType)Refused };
 					return true;
 				}
 				case PacketID.GuildLeaveRequest:
@@ -798,7 +795,7 @@ namespace GameServerStandIn
 					{
 						RemoveMember(guild, account);
 					}
-					reply = new GuildLeaveConfirmPacket { Result = left ? GuildLeaveConfirmPacket.ResultType.SUCCESS : (GuildLeaveConfirmPacket.ResultType)GuildFailed };
+					reply = new GuildLeaveConfirmPacket { Result = left ? GuildLeaveConfirmPacket.ResultType.SUCCESS : (GuildLeaveConfirmPacket.ResultType)Refused };
 					return true;
 				}
 			}
@@ -814,7 +811,7 @@ namespace GameServerStandIn
 			Gold cost = new Gold(GuildFormula("GuildCreateGold"));
 			if (string.IsNullOrEmpty(request.GuildName) || account.Guild != null || account.Gold < cost || m_guilds.Exists(g => g.Info.GuildName == request.GuildName))
 			{
-				return new GuildCreateConfirmPacket { Result = (GuildCreateConfirmPacket.ResultType)GuildFailed, Gold = account.Gold, GuildMemberInfos = new GuildMemberInfo[0] };
+				return new GuildCreateConfirmPacket { Result = (GuildCreateConfirmPacket.ResultType)Refused, Gold = account.Gold, GuildMemberInfos = new GuildMemberInfo[0] };
 			}
 			account.Gold = account.Gold - cost;
 			GuildState guild = new GuildState();
@@ -835,7 +832,7 @@ namespace GameServerStandIn
 		private GuildJoinConfirmPacket JoinGuild(Account account, GuildID guildID)
 		{
 			GuildState guild = m_guilds.Find(g => g.Info.GuildID == guildID);
-			GuildJoinConfirmPacket reply = new GuildJoinConfirmPacket { Result = (GuildJoinConfirmPacket.ResultType)GuildFailed, GuildMemberInfos = new GuildMemberInfo[0], GuildJoinInfo = JoinInfos(account) };
+			GuildJoinConfirmPacket reply = new GuildJoinConfirmPacket { Result = (GuildJoinConfirmPacket.ResultType)Refused, GuildMemberInfos = new GuildMemberInfo[0], GuildJoinInfo = JoinInfos(account) };
 			if (guild == null || account.Guild != null || guild.Applicants.Contains(account) || JoinInfos(account).Length >= GuildFormula("MaxGuildJoinCount"))
 			{
 				return reply;
@@ -910,8 +907,7 @@ namespace GameServerStandIn
 
 		private static int GuildFormula(string name)
 		{
-			Dictionary<string, string> row = DataTables.Find("GuildFormulaTable", "Name", name);
-			return row == null ? 0 : int.Parse(row["Value"]);
+			return DataTables.Int(DataTables.Find("GuildFormulaTable", "Name", name), "Value");
 		}
 	}
 }

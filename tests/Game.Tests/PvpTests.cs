@@ -4,6 +4,7 @@ using ServerLibrary;
 using ServerLibrary.Packets;
 using Xunit;
 
+[Collection("Engine")]
 public class PvpTests
 {
 	[Fact]

@@ -16,6 +16,7 @@ using Xunit;
 /// it, character select creates and selects the first class, and the client's own handlers take the
 /// new account's goods, tickets and starting items (stubs/GameServer/NewAccount.txt).
 /// </summary>
+[Collection("Engine")]
 public class StartTests
 {
 	static void RunUntil(Func<bool> done, string what)
