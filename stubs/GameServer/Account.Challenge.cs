@@ -20,6 +20,9 @@ namespace GameServerStandIn
 		// Day dungeons played, by weekday type (Everyday is the gold dungeon).
 		public readonly Dictionary<WeekdayType, int> WeekdayDungeonPlays = new Dictionary<WeekdayType, int>();
 
+		// Exploration day tickets: -1 until the first info fills them.
+		public int ExplorationTickets = -1;
+
 		// Proof tower: the highest floor's map cleared, -1 for none.
 		public int ProofTowerLastClearMapID = -1;
 

@@ -21,8 +21,31 @@ namespace GameServerStandIn
 			switch (request.ID)
 			{
 				case PacketID.ExplorationInfoRequest:
-					// No exploration played yet: no damage score, currency or day tickets.
-					reply = new ExplorationInfoConfirmPacket { Success = true };
+					FillExplorationTickets(account);
+					reply = new ExplorationInfoConfirmPacket { Success = true, ExplorationDayTicket = account.ExplorationTickets };
+					return true;
+				case PacketID.ExplorationStartRequest:
+					reply = ExplorationStart(account, (ExplorationStartRequestPacket)request);
+					return true;
+				case PacketID.ZoneEnterRequest:
+					// Alone in the exploration, the player is the zone's host, who spawns its monsters.
+					reply = new ZoneEnterConfirmPacket { Success = true, IsHost = true, ZoneID = ((ZoneEnterRequestPacket)request).ZoneID, UserNetIDs = new NetID[0], MonsterInfos = new MonsterInfo[0] };
+					return true;
+				case PacketID.ZoneLeaveRequest:
+					reply = new ZoneLeaveConfirmPacket { Success = true, ZoneID = ((ZoneLeaveRequestPacket)request).ZoneID };
+					return true;
+				case PacketID.ZoneClear:
+					// A notice: the zone's monsters are all down; nothing to answer.
+					return true;
+				case PacketID.ExplorationMonsterSpawnRequest:
+					reply = new ExplorationMonsterSpawnConfirmPacket { ZoneID = ((ExplorationMonsterSpawnRequestPacket)request).ZoneID };
+					return true;
+				case PacketID.ExplorationPickUpItemRequest:
+					reply = ExplorationPickUp(account, (ExplorationPickUpItemRequestPacket)request);
+					return true;
+				case PacketID.ExplorationContributionRequest:
+					// The only player, with no damage reported to the stand-in.
+					reply = new ExplorationContributionConfirmPacket { DamageDatas = new ExplorationContributionData[0] };
 					return true;
 				case PacketID.InfinityTowerInfoRequest:
 					reply = InfinityTowerInfo(account);
@@ -61,6 +84,64 @@ namespace GameServerStandIn
 		private static List<Dictionary<string, string>> ModeMaps(string combatType)
 		{
 			return DataTables.Rows("MapTable").FindAll(r => r["CombatType"] == combatType);
+		}
+
+		/// <summary>
+		/// The day's exploration tickets, as many as ExplorationChoiceDialog shows for the most
+		/// (FormulaTable's Max_Exploration_Revive_Count, FormulaTable.GetReviveCount).
+		/// </summary>
+		private static void FillExplorationTickets(Account account)
+		{
+			if (account.ExplorationTickets < 0)
+			{
+				account.ExplorationTickets = DataTables.Formula("Max_Exploration_Revive_Count");
+			}
+		}
+
+		/// <summary>
+		/// An Exploration map spends a day ticket, or with none left (UseGem) the map's entry gems.
+		/// </summary>
+		private ExplorationStartConfirmPacket ExplorationStart(Account account, ExplorationStartRequestPacket request)
+		{
+			FillExplorationTickets(account);
+			Dictionary<string, string> map = ModeMaps("Exploration").Find(r => r["ID"] == request.MapID.RawValue.ToString());
+			int gems = Cell(map, "SpendEnterGem");
+			if (map == null || (request.UseGem ? account.Gem.m_value < gems : account.ExplorationTickets <= 0))
+			{
+				return new ExplorationStartConfirmPacket { Result = (ExplorationStartConfirmPacket.ResultType)ChallengeFailed };
+			}
+			if (request.UseGem)
+			{
+				account.Gem = new Gem(account.Gem.m_value - gems);
+			}
+			else
+			{
+				account.ExplorationTickets--;
+			}
+			account.ChallengeMapID = request.MapID;
+			return new ExplorationStartConfirmPacket();
+		}
+
+		/// <summary>
+		/// An item picked up in the exploration goes to the character's stack items.
+		/// </summary>
+		private ExplorationPickUpItemConfirmPacket ExplorationPickUp(Account account, ExplorationPickUpItemRequestPacket request)
+		{
+			CreatureInventory inventory = account.SelectedInventory;
+			if (inventory == null || account.ChallengeMapID == MapID.Invalid || request.PickUpCount <= 0)
+			{
+				return new ExplorationPickUpItemConfirmPacket { Result = (ExplorationPickUpItemConfirmPacket.ResultType)ChallengeFailed };
+			}
+			StackInventoryItem stack = inventory.FindStackItem(request.PicUpItemID);
+			if (stack == null)
+			{
+				inventory.StackItems.Add(new StackInventoryItem(request.PicUpItemID, request.PickUpCount, 0));
+			}
+			else
+			{
+				stack.Count += request.PickUpCount;
+			}
+			return new ExplorationPickUpItemConfirmPacket();
 		}
 
 		private static int Cell(Dictionary<string, string> row, string column)

@@ -225,4 +225,24 @@ public class ChallengeTests : IDisposable
 		AuthorizeConfirmPacket authorize = Request<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = again.UserID, InstanceKey = again.InstantKey, XignCodeCookie = string.Empty });
 		Assert.Empty(authorize.CreatureInfos);
 	}
+
+	[Fact]
+	public void AnExplorationSpendsADayTicketOrItsGemsAndWhatIsPickedUpIsKept()
+	{
+		Assert.Equal(3, Request<ExplorationInfoConfirmPacket>(new ExplorationInfoRequestPacket()).ExplorationDayTicket);
+		Assert.False(Request<ExplorationStartConfirmPacket>(new ExplorationStartRequestPacket(new MapID(1010), UserID.Invalid, 0, null, false)).IsSuccess);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.True(Request<ExplorationStartConfirmPacket>(new ExplorationStartRequestPacket(new MapID(1000060), UserID.Invalid, 0, null, false)).IsSuccess);
+		}
+		// No day ticket left: only a start paid in gems (the map asks none) goes.
+		Assert.False(Request<ExplorationStartConfirmPacket>(new ExplorationStartRequestPacket(new MapID(1000060), UserID.Invalid, 0, null, false)).IsSuccess);
+		Assert.True(Request<ExplorationStartConfirmPacket>(new ExplorationStartRequestPacket(new MapID(1000060), UserID.Invalid, 0, null, true)).IsSuccess);
+		Assert.Equal(0, Request<ExplorationInfoConfirmPacket>(new ExplorationInfoRequestPacket()).ExplorationDayTicket);
+
+		Assert.True(Request<ZoneEnterConfirmPacket>(new ZoneEnterRequestPacket(2)).IsHost);
+		Request<ExplorationPickUpItemConfirmPacket>(new ExplorationPickUpItemRequestPacket(new StackItemTableID(30001), 2, 7));
+		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
+		Assert.Equal(10 + 2, potions.Count);
+	}
 }
