@@ -9,9 +9,6 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
-		// Any result that is not 0 is a failure; the client shows the error table's row of it.
-		private const int ChallengeFailed = 1;
-
 		/// <summary>
 		/// The challenge modes and exploration, then dispatch, treasure chests and the settings.
 		/// </summary>
@@ -105,10 +102,10 @@ namespace GameServerStandIn
 		{
 			FillExplorationTickets(account);
 			Dictionary<string, string> map = ModeMaps("Exploration").Find(r => r["ID"] == request.MapID.RawValue.ToString());
-			int gems = Cell(map, "SpendEnterGem");
+			int gems = DataTables.Int(map, "SpendEnterGem");
 			if (map == null || (request.UseGem ? account.Gem.m_value < gems : account.ExplorationTickets <= 0))
 			{
-				return new ExplorationStartConfirmPacket { Result = (ExplorationStartConfirmPacket.ResultType)ChallengeFailed };
+				return new ExplorationStartConfirmPacket { Result = (ExplorationStartConfirmPacket.ResultType)Refused };
 			}
 			if (request.UseGem)
 			{
@@ -130,7 +127,7 @@ namespace GameServerStandIn
 			CreatureInventory inventory = account.SelectedInventory;
 			if (inventory == null || account.ChallengeMapID == MapID.Invalid || request.PickUpCount <= 0)
 			{
-				return new ExplorationPickUpItemConfirmPacket { Result = (ExplorationPickUpItemConfirmPacket.ResultType)ChallengeFailed };
+				return new ExplorationPickUpItemConfirmPacket { Result = (ExplorationPickUpItemConfirmPacket.ResultType)Refused };
 			}
 			StackInventoryItem stack = inventory.FindStackItem(request.PicUpItemID);
 			if (stack == null)
@@ -142,12 +139,6 @@ namespace GameServerStandIn
 				stack.Count += request.PickUpCount;
 			}
 			return new ExplorationPickUpItemConfirmPacket();
-		}
-
-		private static int Cell(Dictionary<string, string> row, string column)
-		{
-			int value;
-			return row != null && row.ContainsKey(column) && int.TryParse(row[column], out value) ? value : 0;
 		}
 
 		/// <summary>
@@ -199,13 +190,13 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> maps = ModeMaps("InfinityTower");
 			if (level < 1 || level > maps.Count || account.InfinityTowerTickets <= 0)
 			{
-				reply.Result = (InfinityTowerStartConfirmPacket.ResultType)ChallengeFailed;
+				reply.Result = (InfinityTowerStartConfirmPacket.ResultType)Refused;
 			}
 			else
 			{
 				account.InfinityTowerTickets--;
 				account.InfinityTowerLevel = level;
-				account.ChallengeMapID = new MapID(Cell(maps[level - 1], "ID"));
+				account.ChallengeMapID = new MapID(DataTables.Int(maps[level - 1], "ID"));
 			}
 			reply.TicketCount = account.InfinityTowerTickets;
 			reply.Gold = account.Gold;
@@ -232,12 +223,12 @@ namespace GameServerStandIn
 			};
 			if (account.ChallengeMapID == MapID.Invalid || ModeMaps("InfinityTower").Exists(r => r["ID"] == account.ChallengeMapID.RawValue.ToString()) == false)
 			{
-				reply.Result = (InfinityTowerEnd_2_ConfirmPacket.ResultType)ChallengeFailed;
+				reply.Result = (InfinityTowerEnd_2_ConfirmPacket.ResultType)Refused;
 			}
 			else if (request.Canceled == false)
 			{
 				Dictionary<string, string> honor = DataTables.Find("LocalFormulaTable", "Name", "InfinityTowerRewardHonorPoint" + (account.InfinityTowerLevel - 1));
-				account.HonorPoint += request.Stage * Cell(honor, "Value");
+				account.HonorPoint += request.Stage * DataTables.Int(honor, "Value");
 				if (request.Stage > account.InfinityTowerBestStage)
 				{
 					account.InfinityTowerBestStage = request.Stage;
@@ -277,12 +268,12 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> rows = DataTables.Rows("DayOfWeekTable").FindAll(r => r["MapID"] == map);
 			WeekdayType day = rows.Exists(r => r["DayOfWeek"] == shown) ? today : rows.Exists(r => r["DayOfWeek"] == "Everyday") ? WeekdayType.Everyday : WeekdayType.None;
 			int cap = DataTables.Formula(day == WeekdayType.Everyday ? "Max_Everyday_Dungeon_PlayCount" : "Max_Weekday_Dungeon_PlayCount");
-			int gems = Cell(DataTables.Find("MapTable", "ID", map), "SpendEnterGem");
+			int gems = DataTables.Int(DataTables.Find("MapTable", "ID", map), "SpendEnterGem");
 
 			WeekdayDungeonStartConfirmPacket reply = new WeekdayDungeonStartConfirmPacket { TimeOptionInfos = new TimeOptionInfo[0] };
 			if (day == WeekdayType.None || DayPlays(account, day).Count >= cap || account.Gem.m_value < gems)
 			{
-				reply.Result = (WeekdayDungeonStartConfirmPacket.ResultType)ChallengeFailed;
+				reply.Result = (WeekdayDungeonStartConfirmPacket.ResultType)Refused;
 			}
 			else
 			{
@@ -304,11 +295,11 @@ namespace GameServerStandIn
 			Dictionary<string, string> map = DataTables.Find("MapTable", "ID", account.ChallengeMapID.RawValue.ToString());
 			if (map == null)
 			{
-				reply.Result = (WeekdayDungeonEndConfirmPacket.ResultType)ChallengeFailed;
+				reply.Result = (WeekdayDungeonEndConfirmPacket.ResultType)Refused;
 			}
 			else if (request.IsClear)
 			{
-				account.Gold = new Gold(account.Gold.m_value + Cell(map, "RewardGold") + request.Gold.m_value);
+				account.Gold = new Gold(account.Gold.m_value + DataTables.Int(map, "RewardGold") + request.Gold.m_value);
 				reply.IsStageCleared = true;
 			}
 			account.ChallengeMapID = MapID.Invalid;
@@ -340,10 +331,10 @@ namespace GameServerStandIn
 			List<Dictionary<string, string>> floors = ModeMaps("ProofTower");
 			int floor = floors.FindIndex(r => r["ID"] == mapID.RawValue.ToString());
 			int cleared = floors.FindIndex(r => r["ID"] == account.ProofTowerLastClearMapID.ToString());
-			int tickets = floor < 0 ? 0 : Cell(floors[floor], "SpendNormalTicket");
+			int tickets = floor < 0 ? 0 : DataTables.Int(floors[floor], "SpendNormalTicket");
 			if (floor < 0 || floor > cleared + 1 || account.NormalTickets < tickets)
 			{
-				reply.Result = (ProofTowerStartConfirmPacket.ResultType)ChallengeFailed;
+				reply.Result = (ProofTowerStartConfirmPacket.ResultType)Refused;
 			}
 			else
 			{
@@ -374,12 +365,12 @@ namespace GameServerStandIn
 			int floor = floors.FindIndex(r => r["ID"] == map);
 			if (floor < 0)
 			{
-				reply.Result = (ProofTowerEndConfirmPacket.ResultType)ChallengeFailed;
+				reply.Result = (ProofTowerEndConfirmPacket.ResultType)Refused;
 			}
 			else if (isClear)
 			{
 				reply.IsClear = true;
-				account.Gold = new Gold(account.Gold.m_value + Cell(floors[floor], "RewardGold"));
+				account.Gold = new Gold(account.Gold.m_value + DataTables.Int(floors[floor], "RewardGold"));
 				if (floor > floors.FindIndex(r => r["ID"] == account.ProofTowerLastClearMapID.ToString()))
 				{
 					account.ProofTowerLastClearMapID = account.ChallengeMapID.RawValue;
