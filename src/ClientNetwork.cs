@@ -224,8 +224,9 @@ public class ClientNetwork : INetwork, ISocketController
 
     public void FlushSend()
     {
-        // if not valid, can't flush send
-        if (Alive == false)
+        // if not valid, can't flush send; before the server's cipher table arrives a packet would go out in clear and
+        // not be understood, so it waits for a later flush
+        if (Alive == false || Cipher.IsReady() == false)
             return;
 
         m_packetSender.Send(m_packetsToSend);
