@@ -13,5 +13,12 @@ namespace GameHost
                 best.BestHead = best.BestArmor = best.BestGlove = best.BestBoots = best.BestWeapon = best.BestCloak = -1;
             SceneKit.Get<PartsTable>(dataManager, "m_partsTable").m_parts = new[] { new PartsInfo { Name = "Naked", m_id = -1 } };
         });
+
+        // The channel dialog's confirm and cancel go to OnClickEvent (not OnButtonClick, so the general rule misses them).
+        static readonly bool s_channelMove = For("ChannelMoveDialog", dialog =>
+        {
+            Click(dialog, "m_confirmButton", "OnClickEvent");
+            Click(dialog, "m_cancelButton", "OnClickEvent");
+        });
     }
 }
