@@ -37,6 +37,32 @@ namespace GameHost
             SceneKit.Set(toggle, "m_imageURLs", new[] { string.Empty, string.Empty });
         });
 
+        // The room dialog's four stage blessings (StageBlessTable's Element1..4).
+        static readonly bool s_blessings = For("StageBlessSelector", selector =>
+        {
+            var buttons = new StageBlessSelector.StageBlessSelectButton[4];
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                var go = new GameObject("buttons" + i);
+                go.transform.SetParent(selector.transform, false);
+                buttons[i].toggle = go.AddComponent<UIToggle>();
+                go.AddComponent<UIButton>();
+                buttons[i].icon = SceneKit.Child<UISprite>(go, "icon");
+                buttons[i].nameLabel = SceneKit.Child<UILabel>(go, "nameLabel");
+                buttons[i].priceIcon = SceneKit.Child<UISprite>(go, "priceIcon");
+                buttons[i].priceLabel = SceneKit.Child<UILabel>(go, "priceLabel");
+            }
+            SceneKit.Set(selector, "buttons", buttons);
+        });
+
+        // The UI container's screen block, which the room dialog's start waits on: its fade tween (the prefab's, which
+        // a blank one lacks).
+        static readonly bool s_dimmer = For("Dimmer", dimmer =>
+        {
+            if (dimmer.GetComponent<UITweener>() == null)
+                dimmer.gameObject.AddComponent<TweenAlpha>();
+        });
+
         // A normal stage's (and the tutorial's) scene holds its combat timer set to count down: the battle logic's own timer, set once the
         // scene is awake and before it starts.
         static readonly bool s_stageTimer = StageTimer();
