@@ -34,7 +34,11 @@ namespace GameHost
             };
             Console.WriteLine("The game's log: " + logPath);
             Console.WriteLine("Commands: look | tap <button> | type <input> <text> | wait <seconds> | quit");
-            StartUp.Begin(dataPath, dataPath);
+            // A scene name after the data path starts at that scene, as the editor plays it (OfflineStart).
+            if (args.Length > 1)
+                OfflineStart.Begin(dataPath, args[1]);
+            else
+                StartUp.Begin(dataPath, dataPath);
 
             var commands = new BlockingCollection<string>();
             var reader = new Thread(() =>

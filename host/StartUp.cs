@@ -34,13 +34,21 @@ namespace GameHost
         /// </summary>
         public static void Begin(string dataPath, string persistentPath)
         {
+            Prepare(dataPath, persistentPath);
+            UnityEngine.Host.LoadScene("SceneBooting");
+        }
+
+        /// <summary>
+        /// The folders, layer names, wiring and scenes, before the first scene.
+        /// </summary>
+        public static void Prepare(string dataPath, string persistentPath)
+        {
             UnityEngine.Host.DataPath = dataPath;
             UnityEngine.Host.PersistentDataPath = persistentPath;
             for (int i = 0; i < s_layers.Length; i++)
                 UnityEngine.Host.NameLayer(8 + i, s_layers[i]);
             Wiring.Register();
             Scenes.Register(dataPath);
-            UnityEngine.Host.LoadScene("SceneBooting");
         }
     }
 }
