@@ -57,7 +57,7 @@ namespace GameServerStandIn
 			if (map == null || account.DispatchMapID != -1 || classes.Length < 1 || classes.Length > 3 || known == false
 				|| (required > 0 && account.MapClears.ContainsKey(new MapID(required)) == false) || account.NormalTickets < tickets)
 			{
-				return new DispatchStartConfirmPacket { _Result = ChallengeFailed, _ClientUpdater = new ClientUpdaterNotifyPacket() };
+				return new DispatchStartConfirmPacket { _Result = Refused, _ClientUpdater = new ClientUpdaterNotifyPacket() };
 			}
 			account.NormalTickets -= tickets;
 			account.DispatchMapID = request._TableMapID;
@@ -78,7 +78,7 @@ namespace GameServerStandIn
 			DispatchEndConfirmPacket reply = new DispatchEndConfirmPacket { _ClientUpdater = updater };
 			if (account.DispatchMapID == -1 || account.DispatchMapID != request._TableMapID)
 			{
-				reply._Result = ChallengeFailed;
+				reply._Result = Refused;
 				return reply;
 			}
 			Dictionary<string, string> map = DataTables.Find("DispatchMapTable", "Map_ID", account.DispatchMapID.ToString());
@@ -87,7 +87,7 @@ namespace GameServerStandIn
 			int gems = request._OPCode == DispatchEndRequestPacket.OPCodeType.USEGEM ? (int)(DataTables.Int(rewards, "Finish_Gem") * remain / Math.Max(1, DataTables.Int(map, "Map_Time"))) + 1 : 0;
 			if ((request._OPCode == DispatchEndRequestPacket.OPCodeType.COMPLETE && remain > 0) || account.Gem.m_value < gems)
 			{
-				reply._Result = ChallengeFailed;
+				reply._Result = Refused;
 				return reply;
 			}
 			if (request._OPCode != DispatchEndRequestPacket.OPCodeType.REMOVE)

@@ -81,7 +81,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> row = box == null ? null : DataTables.Find("TreasureBoxRewardTable", "Box_ID", box._ItemTableID.ToString());
 			if (row == null || box._OpenSlotIndex != -1 || slot >= account.TreasureBoxSlots)
 			{
-				return new TreasureBoxOpenStartConfirmPacket { _Result = ChallengeFailed, _ClientUpdater = new ClientUpdaterNotifyPacket() };
+				return new TreasureBoxOpenStartConfirmPacket { _Result = Refused, _ClientUpdater = new ClientUpdaterNotifyPacket() };
 			}
 			box._OpenSlotIndex = slot;
 			account.TreasureBoxOpenTimes[sortNum] = DateTime.Now.AddSeconds(DataTables.Int(row, "Open_Time"));
@@ -100,7 +100,7 @@ namespace GameServerStandIn
 			TreasureBoxOpenSlotExpansionConfirmPacket reply = new TreasureBoxOpenSlotExpansionConfirmPacket { _ClientUpdater = TreasureBoxUpdater(new TreasureBoxItem[0], new TreasureBoxItem[0]) };
 			if (row == null || creature == null || creature.Level.m_value < DataTables.Int(row, "Box_Open_Level") || account.Gem.m_value < gems)
 			{
-				reply._Result = ChallengeFailed;
+				reply._Result = Refused;
 			}
 			else
 			{
@@ -131,7 +131,7 @@ namespace GameServerStandIn
 				|| (request._OPCode == TreasureBoxOpenEndRequestPacket.OPCodeType.COMPLETE && (opening == false || remain > 0))
 				|| (request._OPCode == TreasureBoxOpenEndRequestPacket.OPCodeType.USEGEM && (opening == false || account.Gem.m_value < gems)))
 			{
-				reply._Result = ChallengeFailed;
+				reply._Result = Refused;
 				return reply;
 			}
 			account.TreasureBoxes.Remove(box);
