@@ -1,5 +1,5 @@
 // The stages' parts of the game's prefabs and stage scenes (see Wiring.cs): the world map's chapter titles the data
-// manager holds, and a normal stage's clear condition.
+// manager holds, its stage nodes and grade toggle, the room dialog's blessings, and a normal stage's clear condition.
 using Assets.Script;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,14 +53,6 @@ namespace GameHost
                 buttons[i].priceLabel = SceneKit.Child<UILabel>(go, "priceLabel");
             }
             SceneKit.Set(selector, "buttons", buttons);
-        });
-
-        // The UI container's screen block, which the room dialog's start waits on: its fade tween (the prefab's, which
-        // a blank one lacks).
-        static readonly bool s_dimmer = For("Dimmer", dimmer =>
-        {
-            if (dimmer.GetComponent<UITweener>() == null)
-                dimmer.gameObject.AddComponent<TweenAlpha>();
         });
 
         // A normal stage's (and the tutorial's) scene holds its combat timer set to count down: the battle logic's own timer, set once the
