@@ -1,5 +1,5 @@
 // The stages' parts of the game's prefabs and stage scenes (see Wiring.cs): the world map's chapter titles the data
-// manager holds, and a normal stage's clear condition.
+// manager holds, its stage nodes and grade toggle, the room dialog's blessings, and a normal stage's clear condition.
 using Assets.Script;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,6 +35,24 @@ namespace GameHost
         {
             Elements(toggle, "m_renderers", 2);
             SceneKit.Set(toggle, "m_imageURLs", new[] { string.Empty, string.Empty });
+        });
+
+        // The room dialog's four stage blessings (StageBlessTable's Element1..4).
+        static readonly bool s_blessings = For("StageBlessSelector", selector =>
+        {
+            var buttons = new StageBlessSelector.StageBlessSelectButton[4];
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                var go = new GameObject("buttons" + i);
+                go.transform.SetParent(selector.transform, false);
+                buttons[i].toggle = go.AddComponent<UIToggle>();
+                go.AddComponent<UIButton>();
+                buttons[i].icon = SceneKit.Child<UISprite>(go, "icon");
+                buttons[i].nameLabel = SceneKit.Child<UILabel>(go, "nameLabel");
+                buttons[i].priceIcon = SceneKit.Child<UISprite>(go, "priceIcon");
+                buttons[i].priceLabel = SceneKit.Child<UILabel>(go, "priceLabel");
+            }
+            SceneKit.Set(selector, "buttons", buttons);
         });
 
         // A normal stage's (and the tutorial's) scene holds its combat timer set to count down: the battle logic's own timer, set once the
