@@ -1,0 +1,47 @@
+// The wiring of the growth and standing dialogs (see Wiring.cs): the skill dialog, its SP purchase dialog, the mastery
+// set box, the event missions.
+using UnityEngine;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        static readonly bool s_skill = For("SkillDialog", dialog =>
+        {
+            Click(dialog, "m_buySPButton", "OnBuySPPointButtonClick");
+            Click(dialog, "m_skillPointRefreshButton", "CreateSkillRefreshDialog");
+            Click(dialog, "m_skillModeButton", "OnChangeMode");
+            Click(dialog, "m_masteryModeButton", "OnChangeMode");
+        });
+
+        // A skill tree cell is a button itself (`tap SkillRenderer0000`: row 00, column 00).
+        static readonly bool s_skillCell = For("SkillDialogRenderer", cell =>
+            SceneKit.OnClick(cell.gameObject.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnButtonClick"));
+
+        static readonly bool s_skillPointBuy = For("SkillPointBuyDialog", dialog =>
+        {
+            foreach (string button in new[] { "exitButton", "countPlusButton", "countMinusButton", "countMaxButton", "confirmButton" })
+                Click(dialog, button, "OnClickButton");
+        });
+
+        // The mastery set box: a labelled item button and a lock for each of the three sets (`tap m_mainButton` opens
+        // the list, `tap m_itemButtons1` picks set B).
+        static readonly bool s_masteryBox = For("MasteryComboBox", box =>
+        {
+            Click(box, "m_mainButton", "OnMainButtonClick");
+            Elements(box, "m_itemButtons", 3);
+            Elements(box, "m_itemLocks", 3);
+            foreach (UIButton item in SceneKit.Get<UIButton[]>(box, "m_itemButtons"))
+            {
+                var label = new GameObject("label");
+                label.transform.SetParent(item.transform, false);
+                label.AddComponent<UILabel>();
+                SceneKit.OnClick(item, box, "OnItemButtonClick");
+            }
+        });
+
+        // A gauge label for each of the first three star rewards, which the code indexes.
+
+        static readonly bool s_eventMission = For("EventMissionDialog", dialog => Elements(dialog, "m_gaugeLabel", 3));
+    }
+}
