@@ -43,5 +43,19 @@ namespace GameHost
         // A gauge label for each of the first three star rewards, which the code indexes.
 
         static readonly bool s_eventMission = For("EventMissionDialog", dialog => Elements(dialog, "m_gaugeLabel", 3));
+
+        // A mission row's second reward (the royal rank exp) shows its icon on a child the code finds by name.
+        static readonly bool s_missionRow = For("MissionListRenderer", row =>
+        {
+            var container = SceneKit.Get<GameObject>(row, "m_rewardItemContainer2");
+            if (container == null)
+                return;
+            var icon = new GameObject("IconImage");
+            icon.transform.SetParent(container.transform, false);
+            UnityEngine.Host.AddFilled(icon, typeof(UITextureLoaderFromAssetBundle));
+        });
+
+        // The diary's new marks: one for each of its four clear counts (MissionTable.GetClearCountForTab).
+        static readonly bool s_diary = For("MissionDiaryDialog", dialog => Elements(dialog, "m_newIconSprites", 4));
     }
 }
