@@ -44,9 +44,11 @@ namespace GameHost
 
         static readonly bool s_eventMission = For("EventMissionDialog", dialog => Elements(dialog, "m_gaugeLabel", 3));
 
-        // A mission row's second reward (the royal rank exp) shows its icon on a child the code finds by name.
+        // A mission row's reward button (`tap m_receiveButton@ReceiveReward`); its second reward (the royal rank exp)
+        // shows its icon on a child the code finds by name.
         static readonly bool s_missionRow = For("MissionListRenderer", row =>
         {
+            Click(row, "m_receiveButton", "RewardRecieveButtonClick");
             var container = SceneKit.Get<GameObject>(row, "m_rewardItemContainer2");
             if (container == null)
                 return;
