@@ -23,6 +23,26 @@ namespace GameHost
                 SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, proxy).button, dialog, "OnButtonClick");
         });
 
+        // The guild lists' items: each list holds its renderers (a guild each; tap recommendGuildList0/guildJoinAutoButton).
+        static readonly bool s_guildList = For("GuildListDialog", dialog =>
+        {
+            ListItems(dialog, "recommendGuildList", "GuildItemRenderer", 5);
+            ListItems(dialog, "joiningGuildList", "GuildItemRenderer", 3);
+        });
+
+        static void ListItems(Component owner, string list, string script, int count)
+        {
+            var wrap = SceneKit.Get<UIWrapContentEx>(owner, list);
+            for (int i = 0; i < count; i++)
+            {
+                var go = new GameObject(list + i);
+                go.layer = wrap.gameObject.layer;
+                go.transform.SetParent(wrap.transform, false);
+                UnityEngine.Host.AddFilled(go, SceneKit.Script(script));
+                wrap.renderers.Add(go.transform);
+            }
+        }
+
         // The guild's main screen: a menu button and badge per MenuButtonType (INFO..AGIT), a button per territory
         // (1..10), the two notices (GuildWarFare, GuildBattle) and their three places (CENTER is 2).
         static readonly bool s_guildMain = For("GuildMainDialog", dialog =>

@@ -657,9 +657,13 @@ namespace GameServerStandIn
 					return true;
 				case PacketID.GuildSearchRequest:
 				{
+					// No guild of the name is a reply of one guild with no id (GuildListDialog shows none).
 					GuildState found = m_guilds.Find(g => g.Info.GuildName == ((GuildSearchRequestPacket)request).GuildName);
-					reply = found == null ? new GuildSearchConfirmPacket { Result = (GuildSearchConfirmPacket.ResultType)Refused }
-						: new GuildSearchConfirmPacket { Result = GuildSearchConfirmPacket.ResultType.SUCCESS, GuildRandomInfo = found.RandomInfo() };
+					reply = new GuildSearchConfirmPacket
+					{
+						Result = GuildSearchConfirmPacket.ResultType.SUCCESS,
+						GuildRandomInfo = found == null ? new GuildRandomInfo { GuildID = GuildID.Invalid } : found.RandomInfo(),
+					};
 					return true;
 				}
 				case PacketID.GuildCreateRequest:
