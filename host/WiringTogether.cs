@@ -5,13 +5,6 @@ namespace GameHost
 {
     public static partial class Wiring
     {
-        // The screen dimmer plays its own alpha tween (Dimmer.Awake takes it); every start button dims through it.
-        static readonly bool s_dimmer = For("Dimmer", dimmer =>
-        {
-            if (dimmer.GetComponent<UITweener>() == null)
-                dimmer.gameObject.AddComponent<TweenAlpha>();
-        });
-
         // A notice writes its text into the label of its icon count (0..2).
         static readonly bool s_notice = For("NoticeWindow", notice => Elements(notice, "m_dataLabel", 3));
 
@@ -23,7 +16,7 @@ namespace GameHost
                 SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, proxy).button, dialog, "OnButtonClick");
         });
 
-        // The guild lists' items: each list holds its renderers (a guild each; tap recommendGuildList0/guildJoinAutoButton).
+        // The guild lists' items: a guild each (tap recommendGuildList0/guildJoinAutoButton).
         static readonly bool s_guildList = For("GuildListDialog", dialog =>
         {
             ListItems(dialog, "recommendGuildList", "GuildItemRenderer", 5);
