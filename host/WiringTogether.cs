@@ -37,7 +37,7 @@ namespace GameHost
         }
 
         // The guild's main screen: a menu button and badge per MenuButtonType (INFO..AGIT), a button per territory
-        // (1..10), the two notices (GuildWarFare, GuildBattle) and their three places (CENTER is 2).
+        // (1..10) with its occupation info, the two notices (GuildWarFare, GuildBattle) and their three places (CENTER is 2).
         static readonly bool s_guildMain = For("GuildMainDialog", dialog =>
         {
             Elements(dialog, "m_guildMenuButton", 7);
@@ -45,6 +45,8 @@ namespace GameHost
                 SceneKit.OnClick(button, dialog, "OnButtonClick");
             Elements(dialog, "m_newbadge", 7);
             Elements(dialog, "m_guildTerritoryButton", 10);
+            foreach (UIButton territory in SceneKit.Get<UIButton[]>(dialog, "m_guildTerritoryButton"))
+                UnityEngine.Host.AddFilled(territory.gameObject, SceneKit.Script("OccupationGuildInfo"));
             Elements(dialog, "m_guildMainNoticeDialog", 2);
             Elements(dialog, "m_guildMainNoticeTitleLabel", 2);
             Elements(dialog, "m_guildMainNoticeLabel", 2);
