@@ -12,6 +12,9 @@ namespace GameHost
                 dimmer.gameObject.AddComponent<TweenAlpha>();
         });
 
+        // A tower level (and a raid) joins through OnButtonClick(), which takes no target.
+        static readonly bool s_raidRenderer = For("RaidRenderer", renderer => Click(renderer, "m_joinButton", "OnButtonClick"));
+
         // A day dungeon level: its two recommend values (offence, defence), each with its title; a touch on it picks it.
         static readonly bool s_dayDungeon = For("DayDungeonRenderer", renderer =>
         {

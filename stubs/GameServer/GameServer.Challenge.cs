@@ -44,6 +44,15 @@ namespace GameServerStandIn
 					// The only player, with no damage reported to the stand-in.
 					reply = new ExplorationContributionConfirmPacket { DamageDatas = new ExplorationContributionData[0] };
 					return true;
+				case PacketID.LoadingCompleteRequest:
+					// A battle room's loading is the together part's; a challenge stage (its start answered
+					// here) is loaded alone, and the tower's waves begin on this answer.
+					if (account.ChallengeMapID == MapID.Invalid)
+					{
+						return false;
+					}
+					reply = new LoadingCompleteConfirmPacket { Success = true };
+					return true;
 				case PacketID.InfinityTowerInfoRequest:
 					reply = InfinityTowerInfo(account);
 					return true;

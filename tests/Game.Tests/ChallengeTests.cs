@@ -83,6 +83,8 @@ public class ChallengeTests : IDisposable
 		InfinityTowerStartConfirmPacket start = Request<InfinityTowerStartConfirmPacket>(new InfinityTowerStartRequestPacket(1, new bool[4]));
 		Assert.True(start.IsSuccess);
 		Assert.Equal(4, start.TicketCount);
+		// The tower's waves begin when its loading is confirmed.
+		Assert.True(Request<LoadingCompleteConfirmPacket>(new LoadingCompleteRequestPacket()).IsSuccess);
 		// Three floors of level 1 at LocalFormulaTable's 10 honor each.
 		InfinityTowerEnd_2_ConfirmPacket end = Request<InfinityTowerEnd_2_ConfirmPacket>(new InfinityTowerEnd_2_RequestPacket(3, 95000, false, new Assets.Script.Engine.BattleResult()));
 		Assert.True(end.IsSuccess);
