@@ -5,13 +5,6 @@ namespace GameHost
 {
     public static partial class Wiring
     {
-        // The screen dimmer that a start button blocks the screen with fades by its alpha tween (its Awake reads it).
-        static readonly bool s_dimmer = For("Dimmer", dimmer =>
-        {
-            if (dimmer.GetComponent<UITweener>() == null)
-                dimmer.gameObject.AddComponent<TweenAlpha>();
-        });
-
         // A tower level (and a raid) joins through OnButtonClick(), which takes no target.
         static readonly bool s_raidRenderer = For("RaidRenderer", renderer => Click(renderer, "m_joinButton", "OnButtonClick"));
 
