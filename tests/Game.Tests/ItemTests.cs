@@ -69,6 +69,10 @@ public class ItemTests : IDisposable
 		m_login.Close();
 		m_game.Close();
 		m_server.Stop();
+		// The start loads data/'s tables again and takes no row twice.
+		FormulaTable.Clear();
+		ItemTable.Clear();
+		StackItemTable.Clear();
 	}
 
 	static void LoadTable(string name, Action clear, Action<Stream> load)

@@ -1,0 +1,99 @@
+// The wiring of the item dialogs (see Wiring.cs): what their prefabs hold beside the general rules.
+using UnityEngine;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        // The camp's empty class slots take their best parts (DataManager) from the parts table, which the data has no rows
+        // for: the prefab here holds none, so those slots keep their default look and the camp goes on to select the player.
+        static readonly bool s_dataManager = For("DataManager", dataManager => SceneKit.Set(dataManager, "m_bestPartsInfos", new BestPartsInfos[0]));
+
+        static readonly bool s_inventoryWindow = For("InventoryWindow", window =>
+        {
+            // Prefabs the window copies (the code instantiates each), not parts shown with it.
+            foreach (string prefab in new[] { "m_inventoryEquipSlotPrefeb", "m_topGoodsBarPrefeb", "m_equipItemInformationDialog",
+                "m_inventoryItemInformationDialog", "m_equipstackItemInformationDialog", "m_stackItemInformationDialog" })
+                OwnPrefab(window, prefab);
+        });
+
+        static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
+        {
+            ItemCells(SceneKit.Get<UIWrapContentEx>(view, "wrapContent"), 10);
+            // The slot group toggles (their parts made with the window's, before its base class): toggle 0 is group A,
+            // toggle 1 group B (SetEquipmentSlotButton); each calls OnEquipmentSlotGroupButton with its object.
+            foreach (UIToggle toggle in SceneKit.Get<UIToggle[]>(view, "m_equipmentSlotGroup") ?? new UIToggle[0])
+                SceneKit.OnClick(toggle.gameObject.GetComponent<UIButton>() ?? toggle.gameObject.AddComponent<UIButton>(), view, "OnEquipmentSlotGroupButton");
+        });
+
+        static readonly bool s_tabButton = For("TabButton", tab =>
+        {
+            // A tab's toggle and button sit on its own object (TabContainer.OnToggleChanged reads the toggle of the tab's
+            // object, and a tap on the tab turns it on).
+            OnOwnObject<UIToggle>(tab, "toggle");
+            OnOwnObject<UIButton>(tab, "button");
+        });
+
+        static void OnOwnObject<T>(Component owner, string field) where T : Component
+        {
+            var part = SceneKit.Get<T>(owner, field);
+            if (part != null && part.gameObject != owner.gameObject && part.transform.parent == owner.transform)
+                Object.DestroyImmediate(part.gameObject);
+            SceneKit.Set(owner, field, owner.GetComponent<T>() ?? owner.gameObject.AddComponent<T>());
+        }
+
+        /// <summary>
+        /// The cells a wrap content of items recycles (its children): each an item renderer on a button that calls its
+        /// OnClickEvent, named item0, item1, ...
+        /// </summary>
+        static void ItemCells(UIWrapContentEx wrap, int count)
+        {
+            if (wrap == null)
+                return;
+            for (int i = 0; i < count; i++)
+            {
+                var go = new GameObject("item" + i);
+                go.layer = wrap.gameObject.layer;
+                go.transform.SetParent(wrap.transform, false);
+                var button = go.AddComponent<UIButton>();
+                var renderer = UnityEngine.Host.AddFilled(go, typeof(InventoryRenderer));
+                SceneKit.OnClick(button, renderer, "OnClickEvent");
+            }
+        }
+
+        // Four sockets at most (InventoryEquipSlot writes the fourth): each part a socket of the item shown.
+        static readonly bool s_equipSlot = For("InventoryEquipSlot", slot => Sockets(slot, "m_sockets", "m_socketChecks"));
+        static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
+        static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
+
+        // The loader sits on the texture it fills (GetTexture takes the UITexture of its own object).
+        static readonly bool s_textureLoader = For("UITextureLoaderFromAssetBundle", loader =>
+        {
+            if (loader.GetComponent<UITexture>() == null)
+                loader.gameObject.AddComponent<UITexture>();
+        });
+
+        // The screen dimmer plays the tween of its own object (Awake takes it); the slot group change blocks the screen with it.
+        static readonly bool s_dimmer = For("Dimmer", dimmer =>
+        {
+            if (dimmer.GetComponent<UITweener>() == null)
+                dimmer.gameObject.AddComponent<TweenAlpha>();
+        });
+
+        static void Sockets(Component owner, params string[] fields)
+        {
+            foreach (string field in fields)
+                Elements(owner, field, 4);
+        }
+
+        static readonly bool s_equipedItems = For("EquipedItemDisplayer", displayer =>
+        {
+            // One slot a place of the equipment (EquipIndex 0..18, as SetEquipItemPrefixData counts them), each made from
+            // the equip slot prefab.
+            Elements(displayer, "_equipedSlotInstantiators", 19);
+            foreach (ObjectInstantiator slot in SceneKit.Get<ObjectInstantiator[]>(displayer, "_equipedSlotInstantiators"))
+                slot.source = ((Component)Resources.Load("InventoryEquipSlot", typeof(InventoryEquipSlot))).gameObject;
+        });
+    }
+}
