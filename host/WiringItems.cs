@@ -26,6 +26,17 @@ namespace GameHost
                 SceneKit.OnClick(toggle.gameObject.GetComponent<UIButton>() ?? toggle.gameObject.AddComponent<UIButton>(), view, "OnEquipmentSlotGroupButton");
         });
 
+        static readonly bool s_storage = For("StorageDialog", dialog =>
+        {
+            // Five tabs a side (weapon, defence, accessory, stack items, costume), each calling its side's tab handler.
+            Elements(dialog, "m_mainSortButtons", 5);
+            Elements(dialog, "m_storageSortButtons", 5);
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_mainSortButtons"))
+                SceneKit.OnClick(button, dialog, "inventoryMainTabButtonClick");
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_storageSortButtons"))
+                SceneKit.OnClick(button, dialog, "StorageTabButtonClick");
+        });
+
         static readonly bool s_tabButton = For("TabButton", tab =>
         {
             // A tab's toggle and button sit on its own object (TabContainer.OnToggleChanged reads the toggle of the tab's
@@ -66,6 +77,8 @@ namespace GameHost
         static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
         static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
+        static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
 
         // The loader sits on the texture it fills (GetTexture takes the UITexture of its own object).
         static readonly bool s_textureLoader = For("UITextureLoaderFromAssetBundle", loader =>
