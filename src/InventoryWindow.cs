@@ -284,6 +284,7 @@ public class InventoryWindow : InventoryScrollView
             m_inventoryInfoDialog.transform.localPosition = Vector3.zero;
 
             m_inventoryInfoDialog.CreateItemDisassembleDialog += CreateItemDisassembleDialog;
+            m_inventoryInfoDialog.CreateItemSellDialog += CreateItemDisassembleDialog;
             m_inventoryInfoDialog.OnFadeOut += DestroyItemInfoDialogs;
             m_inventoryInfoDialog.OnRefreshIventory += RefrechInventoryData;
             m_inventoryInfoDialog.OnCreateKingdomstoneInfoDialog += CreateKingdomStoneInfoDialog;
