@@ -5,10 +5,6 @@ namespace GameHost
 {
     public static partial class Wiring
     {
-        // The camp's empty class slots take their best parts (DataManager) from the parts table, which the data has no rows
-        // for: the prefab here holds none, so those slots keep their default look and the camp goes on to select the player.
-        static readonly bool s_dataManager = For("DataManager", dataManager => SceneKit.Set(dataManager, "m_bestPartsInfos", new BestPartsInfos[0]));
-
         static readonly bool s_inventoryWindow = For("InventoryWindow", window =>
         {
             // Prefabs the window copies (the code instantiates each), not parts shown with it.
@@ -37,10 +33,10 @@ namespace GameHost
                 SceneKit.OnClick(button, dialog, "StorageTabButtonClick");
         });
 
-        static readonly bool s_tabButton = For("TabButton", tab =>
+        static readonly bool s_tabOnItsObject = For("TabButton", tab =>
         {
-            // A tab's toggle and button sit on its own object (TabContainer.OnToggleChanged reads the toggle of the tab's
-            // object, and a tap on the tab turns it on).
+            // A tab's toggle and button sit on its own object: TabContainer.OnToggleChanged reads the toggle of the tab's
+            // object (a toggle on a child never tells the container, and the inventory's first tab never fills its list).
             OnOwnObject<UIToggle>(tab, "toggle");
             OnOwnObject<UIButton>(tab, "button");
         });
@@ -85,13 +81,6 @@ namespace GameHost
         {
             if (loader.GetComponent<UITexture>() == null)
                 loader.gameObject.AddComponent<UITexture>();
-        });
-
-        // The screen dimmer plays the tween of its own object (Awake takes it); the slot group change blocks the screen with it.
-        static readonly bool s_dimmer = For("Dimmer", dimmer =>
-        {
-            if (dimmer.GetComponent<UITweener>() == null)
-                dimmer.gameObject.AddComponent<TweenAlpha>();
         });
 
         static void Sockets(Component owner, params string[] fields)
