@@ -1,0 +1,101 @@
+// The wiring of the item dialogs (see Wiring.cs): what their prefabs hold beside the general rules.
+using UnityEngine;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        static readonly bool s_inventoryWindow = For("InventoryWindow", window =>
+        {
+            // Prefabs the window copies (the code instantiates each), not parts shown with it.
+            foreach (string prefab in new[] { "m_inventoryEquipSlotPrefeb", "m_topGoodsBarPrefeb", "m_equipItemInformationDialog",
+                "m_inventoryItemInformationDialog", "m_equipstackItemInformationDialog", "m_stackItemInformationDialog" })
+                OwnPrefab(window, prefab);
+        });
+
+        static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
+        {
+            ItemCells(SceneKit.Get<UIWrapContentEx>(view, "wrapContent"), 10);
+            // The slot group toggles (their parts made with the window's, before its base class): toggle 0 is group A,
+            // toggle 1 group B (SetEquipmentSlotButton); each calls OnEquipmentSlotGroupButton with its object.
+            foreach (UIToggle toggle in SceneKit.Get<UIToggle[]>(view, "m_equipmentSlotGroup") ?? new UIToggle[0])
+                SceneKit.OnClick(toggle.gameObject.GetComponent<UIButton>() ?? toggle.gameObject.AddComponent<UIButton>(), view, "OnEquipmentSlotGroupButton");
+        });
+
+        static readonly bool s_storage = For("StorageDialog", dialog =>
+        {
+            // Five tabs a side (weapon, defence, accessory, stack items, costume), each calling its side's tab handler.
+            Elements(dialog, "m_mainSortButtons", 5);
+            Elements(dialog, "m_storageSortButtons", 5);
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_mainSortButtons"))
+                SceneKit.OnClick(button, dialog, "inventoryMainTabButtonClick");
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_storageSortButtons"))
+                SceneKit.OnClick(button, dialog, "StorageTabButtonClick");
+        });
+
+        static readonly bool s_tabOnItsObject = For("TabButton", tab =>
+        {
+            // A tab's toggle and button sit on its own object: TabContainer.OnToggleChanged reads the toggle of the tab's
+            // object (a toggle on a child never tells the container, and the inventory's first tab never fills its list).
+            OnOwnObject<UIToggle>(tab, "toggle");
+            OnOwnObject<UIButton>(tab, "button");
+        });
+
+        static void OnOwnObject<T>(Component owner, string field) where T : Component
+        {
+            var part = SceneKit.Get<T>(owner, field);
+            if (part != null && part.gameObject != owner.gameObject && part.transform.parent == owner.transform)
+                Object.DestroyImmediate(part.gameObject);
+            SceneKit.Set(owner, field, owner.GetComponent<T>() ?? owner.gameObject.AddComponent<T>());
+        }
+
+        /// <summary>
+        /// The cells a wrap content of items recycles (its children): each an item renderer on a button that calls its
+        /// OnClickEvent, named item0, item1, ...
+        /// </summary>
+        static void ItemCells(UIWrapContentEx wrap, int count)
+        {
+            if (wrap == null)
+                return;
+            for (int i = 0; i < count; i++)
+            {
+                var go = new GameObject("item" + i);
+                go.layer = wrap.gameObject.layer;
+                go.transform.SetParent(wrap.transform, false);
+                var button = go.AddComponent<UIButton>();
+                var renderer = UnityEngine.Host.AddFilled(go, typeof(InventoryRenderer));
+                SceneKit.OnClick(button, renderer, "OnClickEvent");
+            }
+        }
+
+        // Four sockets at most (InventoryEquipSlot writes the fourth): each part a socket of the item shown.
+        static readonly bool s_equipSlot = For("InventoryEquipSlot", slot => Sockets(slot, "m_sockets", "m_socketChecks"));
+        static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
+        static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
+        static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
+
+        // The loader sits on the texture it fills (GetTexture takes the UITexture of its own object).
+        static readonly bool s_textureLoader = For("UITextureLoaderFromAssetBundle", loader =>
+        {
+            if (loader.GetComponent<UITexture>() == null)
+                loader.gameObject.AddComponent<UITexture>();
+        });
+
+        static void Sockets(Component owner, params string[] fields)
+        {
+            foreach (string field in fields)
+                Elements(owner, field, 4);
+        }
+
+        static readonly bool s_equipedItems = For("EquipedItemDisplayer", displayer =>
+        {
+            // One slot a place of the equipment (EquipIndex 0..18, as SetEquipItemPrefixData counts them), each made from
+            // the equip slot prefab.
+            Elements(displayer, "_equipedSlotInstantiators", 19);
+            foreach (ObjectInstantiator slot in SceneKit.Get<ObjectInstantiator[]>(displayer, "_equipedSlotInstantiators"))
+                slot.source = ((Component)Resources.Load("InventoryEquipSlot", typeof(InventoryEquipSlot))).gameObject;
+        });
+    }
+}
