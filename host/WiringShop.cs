@@ -84,14 +84,14 @@ namespace GameHost
                 SceneKit.Label(SceneKit.Get<UIButton>(row, "m_button" + i), SceneKit.Get<UILabel>(row, "m_buttonLebel" + i));
         });
 
-        // A tab (mail box, friends): its button checks its toggle, and shows its name (`tap button@<name>`).
+        // A tab (mail box, friends): its toggle and button are on the tab's own object, where TabContainer's
+        // OnToggleChanged looks for the toggle; a touch checks it (`tap <tab>@<name>`).
         static readonly bool s_tabButton = For("TabButton", tab =>
         {
-            var button = SceneKit.Get<UIButton>(tab, "button");
-            var toggle = SceneKit.Get<UIToggle>(tab, "toggle");
-            if (button != null && toggle != null && button.gameObject != toggle.gameObject)
-                SceneKit.OnClick(button, toggle, "OnClick");
-            SceneKit.Label(button, SceneKit.Get<UILabel>(tab, "label"));
+            Empty(tab, "toggle");
+            Empty(tab, "button");
+            SceneKit.Set(tab, "toggle", tab.GetComponent<UIToggle>() ?? tab.gameObject.AddComponent<UIToggle>());
+            SceneKit.Set(tab, "button", tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>());
         });
     }
 }

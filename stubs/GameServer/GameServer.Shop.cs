@@ -240,6 +240,7 @@ namespace GameServerStandIn
 			{
 				Gold = account.Gold,
 				Gem = account.Gem,
+				HonorPoint = account.HonorPoint,
 				TicketCount = -1,
 				InventoryItems = new InventoryItem[0],
 				StackInventoryItems = new StackInventoryItem[0],
@@ -614,6 +615,9 @@ namespace GameServerStandIn
 			reply.Exp = creature != null ? creature.Exp : new Exp(0);
 			reply.InventoryItem = new InventoryItem[0];
 			reply.StackInventoryItem = new StackInventoryItem[0];
+			// The client takes these as the totals it now has.
+			reply.SkillPoint = account.SelectedInventory != null ? account.SelectedInventory.SP : 0;
+			reply.HonorPoint = account.HonorPoint;
 			return reply;
 		}
 
@@ -640,6 +644,8 @@ namespace GameServerStandIn
 				Gem = account.Gem,
 				StackInventoryItem = new StackInventoryItem[0],
 				DeleteMailNOs = taken.ToArray(),
+				SkillPoint = account.SelectedInventory != null ? account.SelectedInventory.SP : 0,
+				HonorPoint = account.HonorPoint,
 				Level = creature != null ? creature.Level : new Level(1),
 				Exp = creature != null ? creature.Exp : new Exp(0),
 			};
