@@ -93,5 +93,12 @@ namespace GameHost
             SceneKit.Set(tab, "toggle", tab.GetComponent<UIToggle>() ?? tab.gameObject.AddComponent<UIToggle>());
             SceneKit.Set(tab, "button", tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>());
         });
+
+        // The input dialog (the friends' search): its confirm buttons are proxies' buttons (`tap confirmButton/button`).
+        static readonly bool s_inputDialog = For("NormalInputDialog", dialog =>
+        {
+            foreach (string proxy in new[] { "confirmButton", "confirmPurchaseButton" })
+                SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, proxy)?.button, dialog, "OnButtonClick");
+        });
     }
 }
