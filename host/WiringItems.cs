@@ -33,22 +33,6 @@ namespace GameHost
                 SceneKit.OnClick(button, dialog, "StorageTabButtonClick");
         });
 
-        static readonly bool s_tabOnItsObject = For("TabButton", tab =>
-        {
-            // A tab's toggle and button sit on its own object: TabContainer.OnToggleChanged reads the toggle of the tab's
-            // object (a toggle on a child never tells the container, and the inventory's first tab never fills its list).
-            OnOwnObject<UIToggle>(tab, "toggle");
-            OnOwnObject<UIButton>(tab, "button");
-        });
-
-        static void OnOwnObject<T>(Component owner, string field) where T : Component
-        {
-            var part = SceneKit.Get<T>(owner, field);
-            if (part != null && part.gameObject != owner.gameObject && part.transform.parent == owner.transform)
-                Object.DestroyImmediate(part.gameObject);
-            SceneKit.Set(owner, field, owner.GetComponent<T>() ?? owner.gameObject.AddComponent<T>());
-        }
-
         /// <summary>
         /// The cells a wrap content of items recycles (its children): each an item renderer on a button that calls its
         /// OnClickEvent, named item0, item1, ...
