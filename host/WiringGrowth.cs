@@ -40,9 +40,15 @@ namespace GameHost
             }
         });
 
-        // A gauge label for each of the first three star rewards, which the code indexes.
+        // A gauge label, mark and icon for each of the first three star rewards, which the code indexes; the exit button.
 
-        static readonly bool s_eventMission = For("EventMissionDialog", dialog => Elements(dialog, "m_gaugeLabel", 3));
+        static readonly bool s_eventMission = For("EventMissionDialog", dialog =>
+        {
+            Elements(dialog, "m_gaugeLabel", 3);
+            Elements(dialog, "m_gaugeMark", 3);
+            Elements(dialog, "m_gaugeRewardIcon", 3);
+            Click(dialog, "m_exitButton", "OnExitButtonClick");
+        });
 
         // A mission row's reward button (`tap m_receiveButton@ReceiveReward`); its second reward (the royal rank exp)
         // shows its icon on a child the code finds by name.

@@ -85,6 +85,10 @@ namespace GameHost
         static readonly bool s_attend = For("AttendDialog", dialog =>
             SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "OnClickStep"));
 
+        // The new-user event's attendance closes on a touch anywhere on it (`tap AttendNewUserEventDialog`).
+        static readonly bool s_newUserAttend = For("AttendNewUserEventDialog", dialog =>
+            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "OnButtonClick"));
+
         static readonly bool s_trade = For("TradeDialog", dialog =>
         {
             NewButton(dialog, null, "m_closeButton", "OnClickClose");
