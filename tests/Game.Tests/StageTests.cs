@@ -1,12 +1,9 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
 /// <summary>
@@ -16,52 +13,22 @@ using Xunit;
 [Collection("Engine")]
 public class StageTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer(0);
-	ClientNetwork m_game;
+	readonly StandInSession m_session = new StandInSession();
+	readonly ClientNetwork m_game;
 
 	public StageTests()
 	{
-		m_server.Start();
-		ClientNetwork login = Connect(m_server.LoginPort);
-		AccountInfo accountInfo = new AccountInfo();
-		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
-		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-stages", accountInfo, new ServerLibrary.Packets.Version(1)));
-		login.Close();
-		m_game = Connect(confirm.GameServerPort);
-		Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
-		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knights1" });
-		Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+		m_game = m_session.Enter("Knights");
 	}
 
 	public void Dispose()
 	{
-		m_game.Close();
-		m_server.Stop();
+		m_session.Dispose();
 	}
 
-	static ClientNetwork Connect(ushort port)
+	TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
 	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (network.Alive == false || network.Cipher.IsReady() == false)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "not connected within 5 s");
-			Thread.Sleep(10);
-		}
-		return network;
-	}
-
-	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (handle.Packet == null)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, request.ID + " not answered within 5 s");
-			Thread.Sleep(10);
-		}
-		return Assert.IsType<TConfirm>(handle.Packet);
+		return m_session.Request<TConfirm>(network, request);
 	}
 
 	BattleEndConfirmPacket Play(int mapID, bool cleared, int seconds)
@@ -93,7 +60,7 @@ public class StageTests : IDisposable
 		BattleEndConfirmPacket lost = Play(1010, false, 10);
 		Assert.False(lost.IsStageCleared);
 		Assert.Equal(10000 + 65, lost.Gold.RawValue);
-		SelectCreatureConfirmPacket select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+		SelectCreatureConfirmPacket select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(1)));
 		MapClearInfo clear = Assert.Single(select.MapClearInfos);
 		Assert.Equal(new MapID(1010), clear.MapID);
 		Assert.Equal(1, clear.Level.RawValue);
