@@ -17,6 +17,8 @@ namespace GameHost
             // Saved empty: CreateWorldMapDialog makes them from the container's world-map prefab.
             Empty(hud, "m_worldMapDialog");
             Empty(hud, "m_eliteWorldMapDialog");
+            // A prefab (the goods bar copies its own): a live TooltipRenderer, a dialog, would halt user control for good.
+            OwnPrefab(hud, "m_tooltipRanderer");
             // A menu entry no code reads (the menu bar makes its own): saved hidden (a guess).
             SceneKit.Hide(hud, "m_menuRenderer");
             // The monthly pass's days left: saved hidden, shown while a pass runs (a guess).
@@ -41,6 +43,8 @@ namespace GameHost
             SceneKit.Hide(bar, "m_guildAgitExitButton");
             SceneKit.Hide(bar, "m_guildPoint");
             SceneKit.Hide(bar, "m_guildGold");
+            // The buff tooltip's prefab, copied on a buff icon's touch.
+            OwnPrefab(bar, "m_tooltipRanderer");
             NewButton(bar, null, "m_settingButton", "OnClickSettingButton");
             // The level label's "Lv" label under it, which SetCharacterIcon colours by name.
             var level = SceneKit.Get<UILabel>(bar, "m_creatureLevel");

@@ -16,8 +16,8 @@ public class EventAttendState : InnerState
     {
         m_owner = owner;
         CheckStart (owner);
-        // Shows the right-side menu over 0.3 seconds (the HUD's Awake hid it); its buttons take events when the fade ends.
-        m_owner.RightMenuVisibleMode (true, 0.3f);
+        // Hides the right-side menu over 0.3 seconds while the reward dialogs may be up.
+        m_owner.RightMenuVisibleMode (false, 0.3f);
     }
 
     private void CheckStart(VillageHUDScene owner)
