@@ -29,6 +29,8 @@ namespace GameHost
                     if (parts.Length < 2 || !Type(parts[1], parts.Length > 2 ? parts[2] : ""))
                         Console.WriteLine("No such input on the screen.");
                     return 0f;
+                case "move":
+                    return Move(parts.Length > 1 ? line.Trim().Substring(4) : "");
                 case "wait":
                     float seconds;
                     return parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float,
@@ -37,9 +39,29 @@ namespace GameHost
                     UnityEngine.Host.Quit();
                     return 0f;
                 default:
-                    Console.WriteLine("Commands: look | tap <button> | type <input> <text> | wait <seconds> | quit");
+                    Console.WriteLine("Commands: look | tap <button> | type <input> <text> | move <dx> <dy> <seconds> | wait <seconds> | quit");
                     return 0f;
             }
+        }
+
+        /// <summary>
+        /// A finger's drag on the left half of the screen (where the player's movement is steered): down at its middle,
+        /// dx, dy pixels away (right, up) for the seconds given, then lifted; the next command waits for it.
+        /// </summary>
+        static float Move(string args)
+        {
+            string[] values = args.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var numbers = new float[3];
+            for (int i = 0; i < 3; i++)
+                if (values.Length != 3 || !float.TryParse(values[i], System.Globalization.NumberStyles.Float,
+                    System.Globalization.CultureInfo.InvariantCulture, out numbers[i]))
+                {
+                    Console.WriteLine("move <dx> <dy> <seconds>");
+                    return 0f;
+                }
+            var from = new Vector2(Screen.width * 0.25f, Screen.height * 0.5f);
+            UnityEngine.Host.Drag(from, from + new Vector2(numbers[0], numbers[1]), numbers[2]);
+            return numbers[2];
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 // The start: plays the engine's part. Builds each scene the code loads, loads SceneBooting and runs frames in real
-// time; reads commands (look, tap, type, wait, quit) from the console between frames.
+// time; reads commands (look, tap, type, move, wait, quit) from the console between frames.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -33,7 +33,7 @@ namespace GameHost
                     Console.Error.WriteLine(type + ": " + FirstLine(text));
             };
             Console.WriteLine("The game's log: " + logPath);
-            Console.WriteLine("Commands: look | tap <button> | type <input> <text> | wait <seconds> | quit");
+            Console.WriteLine("Commands: look | tap <button> | type <input> <text> | move <dx> <dy> <seconds> | wait <seconds> | quit");
             // A scene name after the data path starts at that scene, as the editor plays it (OfflineStart).
             if (args.Length > 1)
                 OfflineStart.Begin(dataPath, args[1]);

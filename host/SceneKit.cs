@@ -81,6 +81,9 @@ namespace GameHost
             var root = Root<UIRoot>(name).gameObject;
             root.layer = LayerMask.NameToLayer("UILayer");
             var camera = Child<Camera>(root, "Camera");
+            // NGUI's UI camera: orthographic, its size 1 spanning the root's scaled height.
+            camera.orthographic = true;
+            camera.orthographicSize = 1f;
             camera.gameObject.AddComponent<UICamera>();
             Add(camera.gameObject, "UICameraSingleton");
             return root;

@@ -62,7 +62,7 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             EngineLoop.Step(deltaTime);
-            Input.EndFrame();
+            Input.EndFrame(deltaTime);
         }
 
         public static void RunFrames(int count, float deltaTime = 1f / 30f)
@@ -81,6 +81,8 @@ namespace UnityEngine
 
         public static void SetTouches(params Touch[] touches) { Input.s_touches = touches ?? new Touch[0]; }
         public static void SetAxis(string name, float value) { Input.s_axes[name] = value; }
+        // A finger put down at from, dragged to to and held there for the seconds given, then lifted (one touch a frame).
+        public static void Drag(Vector2 from, Vector2 to, float seconds) { Input.Drag(from, to, seconds); }
 
         public static void Pause(bool paused)
         {
