@@ -47,7 +47,8 @@ public class StartTests
 
 	/// <summary>
 	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
-	/// goods), the tutorial skipped; then inCamp runs in the camp with the game's errors logged so far and the stand-in's log.
+	/// goods), the tutorial skipped, the camp's arrival dialogs closed and a move made; then inCamp runs in the camp with the
+	/// game's errors logged so far and the stand-in's log.
 	/// </summary>
 	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
@@ -110,8 +111,20 @@ public class StartTests
 			RunUntil(() => Commands.Look().Contains("<CancelButton>"), "the tutorial question");
 			Assert.True(Commands.Tap("CancelButton"));
 			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
-			// The HUD fades its menu in before its buttons take touches.
-			UnityEngine.Host.RunFrames(60);
+			// The arrival dialogs one after the other: the new-user event's attendance, the day's attendance (its reward,
+			// then it closes), the event missions.
+			foreach (string dialog in new[] { "AttendNewUserEventDialog", "AttendDialog", "AttendDialog", "m_exitButton" })
+			{
+				RunUntil(() => Commands.Look().Contains("<" + dialog + ">"), dialog);
+				Assert.True(Commands.Tap(dialog));
+				UnityEngine.Host.RunFrames(15);
+			}
+			// The right menu stays hidden, its buttons off, until the player has moved and stopped.
+			HUDScene hud = Assets.Script.Engine.Engine.Instance.UIContainer.HudScene;
+			UnityEngine.Host.RunFrames(30);
+			Assert.False(hud.IsPossibleButtonEvent);
+			Commands.Run("move 100 0 0.5");
+			RunUntil(() => hud.IsPossibleButtonEvent, "the HUD's buttons after a move");
 			inCamp(errors, log);
 		}
 		finally
@@ -128,8 +141,8 @@ public class StartTests
 	}
 
 	/// <summary>
-	/// The start takes the new account's goods; in the camp a HUD button opens its dialog from its UI bundle through the UI
-	/// container, and the game's log has no error.
+	/// The start takes the new account's goods; in the camp, after the arrival dialogs and a move, a HUD button opens its
+	/// dialog from its UI bundle through the UI container, and the game's log has no error.
 	/// </summary>
 	[Fact]
 	public void StartTakesTheNewGoodsAndReachesTheCampWhereAHudButtonOpensItsBundleDialog()
