@@ -134,6 +134,9 @@ public class StartTests
 			foreach (UnityEngine.GameObject go in UnityEngine.Host.AllObjects().ToArray())
 				UnityEngine.Object.Destroy(go);
 			UnityEngine.Host.Step(1f / 30f);
+			// The time-limit missions the camp synced outlive it, as the client keeps them: none is left to the next test.
+			MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
+				{ MissionType = MissionType.MISSION_TYPE_TIME_LIMIT, ID = new MissionTableID(info.ID) }));
 			server.Stop();
 			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
