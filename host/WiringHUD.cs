@@ -52,6 +52,20 @@ namespace GameHost
                 SceneKit.Child<UILabel>(level.gameObject, "LvLabel");
         });
 
+        // The goods' icons show their tooltip while pressed: On Press calls OnButtonPress with the icon.
+        static readonly bool s_topGoods = For("TopGoodsBar", bar =>
+        {
+            foreach (string field in new[] { "m_ticketButton", "m_goldButton", "m_gemButton" })
+            {
+                var button = SceneKit.Get<UIButton>(bar, field);
+                if (button == null)
+                    continue;
+                var press = new EventDelegate((MonoBehaviour)bar, "OnButtonPress");
+                press.parameters[0].obj = button.gameObject;
+                EventDelegate.Add(button.gameObject.AddComponent<UIEventTrigger>().onPress, press);
+            }
+        });
+
         // The menu bar fades out while a dialog covers the HUD and back in after (Show): its root's alpha tween, shown at
         // the start (a guess: a quarter second).
         static readonly bool s_menuBar = For("CommonMenuBar", bar =>
