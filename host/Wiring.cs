@@ -116,7 +116,7 @@ namespace GameHost
         }
 
         /// <summary>
-        /// A field named as a prefab (…Prefab, …Pref) holds a dialog the code copies: a prefab of its own, not a part of
+        /// A field named as a prefab (…Prefab, …Pref, the code's …Prefeb) holds a dialog the code copies: a prefab of its own, not a part of
         /// this one shown with it.
         /// </summary>
         static void OwnPrefabs(Component c)
@@ -125,7 +125,7 @@ namespace GameHost
                 foreach (FieldInfo field in t.GetFields(FieldFlags))
                 {
                     string lower = field.Name.ToLowerInvariant();
-                    if (lower.EndsWith("prefab") || lower.EndsWith("pref"))
+                    if (lower.EndsWith("prefab") || lower.EndsWith("pref") || lower.EndsWith("prefeb"))
                         OwnPrefab(c, field.Name);
                 }
         }
