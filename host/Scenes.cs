@@ -137,7 +137,7 @@ namespace GameHost
             var dummyStartInfo = SceneKit.Script("Assets.Script.DummyStartInfo");
             if (dummyStartInfo != null)
                 SceneKit.Set(initializer, "m_dummyStartInfo", System.Activator.CreateInstance(dummyStartInfo));
-            return initializer;
+            return Wiring.SceneScript(initializer);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace GameHost
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
             if (logicScript != null)
-                SceneKit.Root(logicScript, logicScript);
+                Wiring.SceneScript(SceneKit.Root(logicScript, logicScript));
         }
 
         static Camera MainCamera()

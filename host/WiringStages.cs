@@ -1,8 +1,13 @@
 // The stages' parts of the game's prefabs and stage scenes (see Wiring.cs): the world map's chapter titles the data
 // manager holds, its stage nodes and grade toggle, the room dialog's blessings, and a normal stage's clear condition.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using Assets.Script;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 namespace GameHost
 {
@@ -53,6 +58,145 @@ namespace GameHost
                 buttons[i].priceLabel = SceneKit.Child<UILabel>(go, "priceLabel");
             }
             SceneKit.Set(selector, "buttons", buttons);
+        });
+
+        /// <summary>
+        /// A script a scene saved (a level's logic script, the engine initializer) as the serializer loads it: its arrays
+        /// and lists never null, a [Serializable] class field an instance, as deep as the fields go (object references
+        /// stay as the scene left them); then its script's wiring.
+        /// </summary>
+        public static Component SceneScript(Component script)
+        {
+            if (script == null)
+                return null;
+            Saved(script, new List<Type>());
+            for (Type t = script.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                List<Action<Component>> list;
+                if (s_scripts != null && s_scripts.TryGetValue(t.Name, out list))
+                    foreach (Action<Component> wire in list)
+                        wire(script);
+            }
+            return script;
+        }
+
+        static void Saved(object target, List<Type> path)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo field in t.GetFields(FieldFlags))
+                {
+                    Type type = field.FieldType;
+                    if (field.IsInitOnly || field.IsLiteral || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
+                        || field.IsDefined(typeof(NonSerializedAttribute), false) || path.Contains(type))
+                        continue;
+                    object value = field.GetValue(target);
+                    if (value == null && type.IsArray)
+                        field.SetValue(target, value = Array.CreateInstance(type.GetElementType(), 0));
+                    else if (value == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(target, value = Activator.CreateInstance(type));
+                    else if (value == null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false)
+                        && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && type.GetConstructor(Type.EmptyTypes) != null)
+                        field.SetValue(target, value = Activator.CreateInstance(type));
+                    if (value != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is IEnumerable) && !(value is Object))
+                    {
+                        path.Add(type);
+                        Saved(value, path);
+                        path.Remove(type);
+                    }
+                }
+        }
+
+        // The tutorial's hero as its scene sets it (guessed: the scene's values are not known): each class wears its own
+        // level-1 weapon and armour (ItemTable 10001 + class, 20001 + class), a hero's plain stats, and keeps the player's
+        // name (no NameTable row of its own).
+        static readonly bool s_tutorial = For("TutorialLogicScript", logic =>
+        {
+            string[] fields = { "m_pc01Items", "m_pc02Items", "m_pc03Items", "m_pc12Items", "m_pc22Items", "m_pc32Items" };
+            for (int c = 0; c < fields.Length; c++)
+                SceneKit.Set(logic, fields[c], HeroItems(c));
+            SceneKit.Set(logic, "m_playerMinHp", 1);
+            SceneKit.Set(logic, "m_playerMaxHp", 1000);
+            SceneKit.Set(logic, "m_playerOffence", 100);
+            SceneKit.Set(logic, "m_playerDefence", 50);
+            SceneKit.Set(logic, "m_useOtherPlayerName", false);
+        });
+
+        // The offline start's player (DummyStartInfo, which the editor's engine initializer holds): level 1, each class in
+        // its own level-1 weapon and armour, as the new account's (guessed: the scene's values are not known).
+        static readonly bool s_dummyStart = For("EngineInitializerScript", initializer =>
+        {
+            var info = SceneKit.Get<DummyStartInfo>(initializer, "m_dummyStartInfo");
+            if (info == null)
+                return;
+            info.m_level = 1;
+            info.m_pc01Items = HeroItems(0);
+            info.m_pc02Items = HeroItems(1);
+            info.m_pc03Items = HeroItems(2);
+            info.m_pc12Items = HeroItems(3);
+            info.m_pc22Items = HeroItems(4);
+            info.m_pc32Items = HeroItems(5);
+        });
+
+        static DummyItem[] HeroItems(int classID)
+        {
+            return new[] { new DummyItem { ItemTableID = 10001 + classID, Level = 1 }, new DummyItem { ItemTableID = 20001 + classID, Level = 1 } };
+        }
+
+        // The combat HUD's target gauges, one of each type (CombatGaugeType: normal, raid, artifact, mid-boss), each with
+        // its title, light and one health bar.
+        static readonly bool s_combatGauges = For("CombatHUDTopBlock", block =>
+        {
+            var gauges = new CombatHUDTopBlock.CombatGauge[4];
+            for (int i = 0; i < gauges.Length; i++)
+            {
+                var go = Part(block.gameObject, "combatGauges" + i);
+                gauges[i].gaugeType = (CombatHUDTopBlock.CombatGaugeType)i;
+                gauges[i].gaugeObject = go;
+                gauges[i].titleLabel = SceneKit.Child<UILabel>(go, "titleLabel");
+                gauges[i].lightObject = Part(go, "lightObject");
+                gauges[i].uiSliders = new[] { SceneKit.Child<UISlider>(go, "uiSliders0") };
+                gauges[i].hpGraphNumberLabel = SceneKit.Child<UILabel>(go, "hpGraphNumberLabel");
+                gauges[i].ElementalSprite = SceneKit.Child<UISprite>(go, "ElementalSprite");
+            }
+            SceneKit.Set(block, "combatGauges", gauges);
+        });
+
+        // The exploration block's three grand missions (its code counts three), each with its lock and state objects.
+        static readonly bool s_grandMissions = For("CombatHUDLeftBlockExploration", block =>
+        {
+            var states = new CombatHUDLeftBlockExploration.GrandMissionState[3];
+            for (int i = 0; i < states.Length; i++)
+            {
+                var go = Part(block.gameObject, "grandMissionStateObjects" + i);
+                states[i] = new CombatHUDLeftBlockExploration.GrandMissionState { lockSprite = SceneKit.Child<UISprite>(go, "lockSprite"),
+                    openObject = Part(go, "openObject"), successObject = Part(go, "successObject"), failObject = Part(go, "failObject") };
+            }
+            SceneKit.Set(block, "grandMissionStateObjects", states);
+        });
+
+        static GameObject Part(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.layer = parent.layer;
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        // The level-up notice a stage's exp brings: its three description blocks (the code shows one of 0 to 2).
+        static readonly bool s_levelup = For("LevelupNoticeDialog", dialog =>
+        {
+            Elements(dialog, "m_openDescLabel1s", 3);
+            Elements(dialog, "m_openDescLabel2s", 3);
+            Elements(dialog, "m_descObjects", 3);
+        });
+
+        // The result dialog: a star sprite for each clear grade (three) and the exp gauge's glow, which fades by its tween.
+        static readonly bool s_result = For("ResultDialog", dialog =>
+        {
+            Elements(dialog, "m_clearGradeSprites", 3);
+            var glow = SceneKit.Get<UISprite>(dialog, "_expGuageEff");
+            if (glow != null && glow.GetComponent<UITweener>() == null)
+                glow.gameObject.AddComponent<TweenAlpha>();
         });
 
         // A normal stage's (and the tutorial's) scene holds its combat timer set to count down: the battle logic's own timer, set once the
