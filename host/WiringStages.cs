@@ -194,10 +194,18 @@ namespace GameHost
         static readonly bool s_result = For("ResultDialog", dialog =>
         {
             Elements(dialog, "m_clearGradeSprites", 3);
-            var glow = SceneKit.Get<UISprite>(dialog, "_expGuageEff");
+            Glow(dialog, "_expGuageEff");
+        });
+
+        // A sweep's result row (one a sweep): its exp gauge's glow, which fades by its tween.
+        static readonly bool s_sweepResult = For("PassRewardResultRenderer", row => Glow(row, "m_progressBarEffect"));
+
+        static void Glow(Component owner, string field)
+        {
+            var glow = SceneKit.Get<UISprite>(owner, field);
             if (glow != null && glow.GetComponent<UITweener>() == null)
                 glow.gameObject.AddComponent<TweenAlpha>();
-        });
+        }
 
         // A normal stage's (and the tutorial's) scene holds its combat timer set to count down: the battle logic's own timer, set once the
         // scene is awake and before it starts.
