@@ -22,8 +22,7 @@ namespace GameHost
             // The data manager SceneDataManager holds, as the prefab EngineInitializerScript instantiates.
             UnityEngine.Host.RegisterAsset("DataManager2", () =>
             {
-                typeof(Scenes).GetMethod("BuildDataManager", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-                DataManager manager = Object.FindObjectOfType<DataManager>();
+                var manager = (Component)typeof(Scenes).GetMethod("BuildDataManager", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
                 return manager == null ? null : manager.gameObject;
             });
             UnityEngine.Host.LoadScene(scene);

@@ -28,7 +28,7 @@ namespace GameHost
             UnityEngine.Host.RegisterScene("SceneBooting", () => BuildBooting(dataPath));
             UnityEngine.Host.RegisterScene("SceneStart", BuildStart);
             UnityEngine.Host.RegisterScene("SceneLoading", BuildLoading);
-            UnityEngine.Host.RegisterScene("SceneDataManager", BuildDataManager);
+            UnityEngine.Host.RegisterScene("SceneDataManager", () => BuildDataManager());
             UnityEngine.Host.RegisterScene("Character_Select_Stage", BuildSelectPC);
             foreach (KeyValuePair<string, string> level in s_levels)
                 UnityEngine.Host.RegisterScene(level.Key, () => BuildLevel(level.Value));
@@ -157,7 +157,7 @@ namespace GameHost
         /// <summary>
         /// Loaded beside the start scene for its DataManager (prefabs and the engine's own tables).
         /// </summary>
-        static void BuildDataManager()
+        static Component BuildDataManager()
         {
             var dataManager = SceneKit.Place(null, "DataManager", "DataManager");
             SceneKit.Set(dataManager, "m_uiRoot", GameUIRoot());
@@ -170,6 +170,7 @@ namespace GameHost
                 SceneKit.Set(dataManager, field, creatures);
             }
             BestParts(dataManager);
+            return dataManager;
         }
 
         /// <summary>
