@@ -122,9 +122,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Puts the item in the slot of the active group; the item that held that slot in the
-		/// group leaves it (one kept in every group goes on in the other), as the client's
-		/// SwapEquipFlag does.
+		/// Puts the item in the slot of the active group (an item worn in the other group then
+		/// is worn in both); the item that held that slot in the group leaves it (one kept in
+		/// every group goes on in the other), as the client's SwapEquipFlag does.
 		/// </summary>
 		private bool Equip(Account account, CreatureInventory inventory, ItemEquipRequestPacket request)
 		{
@@ -141,9 +141,10 @@ namespace GameServerStandIn
 					UnEquip(account, other, false);
 				}
 			}
+			bool inOtherGroup = item.EquipmentSlotGroup != group && (item.EquipmentSlotGroup == EquipmentSlotGroup.EQUIPMENT_SLOT_A || item.EquipmentSlotGroup == EquipmentSlotGroup.EQUIPMENT_SLOT_B);
 			item.EquipIndex = request.EquipIndex;
 			item.Equip = true;
-			item.EquipmentSlotGroup = group;
+			item.EquipmentSlotGroup = inOtherGroup ? EquipmentSlotGroup.EQUIPMENT_SLOT_ALL : group;
 			return true;
 		}
 
@@ -485,7 +486,6 @@ namespace GameServerStandIn
 				for (int i = 0; i < times; ++i)
 				{
 					InventoryItem item = Account.NewItem(new ItemTableID(rewardID));
-					item.EquipmentSlotGroup = EquipmentSlotGroup.INVALID_EQUIPMENT_SLOT_GROUP;
 					inventory.Items.Add(item);
 					items.Add(item);
 				}
