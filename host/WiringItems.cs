@@ -33,6 +33,23 @@ namespace GameHost
                 SceneKit.OnClick(button, dialog, "StorageTabButtonClick");
         });
 
+        // Crafting's stack item panel: its count and making buttons call OnClickButtons with their object; a recipe row is
+        // touched as a whole (Renderer0, Renderer1, ...).
+        static readonly bool s_makingStack = For("MakingStackItemDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_minusButton", "m_plusButton", "m_maxButton", "m_makingButton" })
+                Click(dialog, button, "OnClickButtons");
+        });
+        // Its owned count sits in a box of its own, which the row hides for a reward not held (CheckOwndCount).
+        static readonly bool s_makingStackRow = For("MakingStackItemRenderer", row =>
+        {
+            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenderer");
+            var box = new GameObject("ownedCount");
+            box.layer = row.gameObject.layer;
+            box.transform.SetParent(row.transform, false);
+            SceneKit.Get<UILabel>(row, "m_ownedCountLabel").transform.SetParent(box.transform, false);
+        });
+
         /// <summary>
         /// The cells a wrap content of items recycles (its children): each an item renderer on a button that calls its
         /// OnClickEvent, named item0, item1, ...
