@@ -89,9 +89,14 @@ namespace UnityEngine
             for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly || f.IsLiteral)
+                    if (f.IsLiteral)
                         continue;
                     object value = f.GetValue(target);
+                    // A readonly field is not serialized: the copy gets its own empty collection, as its initializer gives it.
+                    if (f.IsInitOnly && value is ICollection && value.GetType().GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(target, Activator.CreateInstance(value.GetType()));
+                    if (f.IsInitOnly)
+                        continue;
                     object mapped = RemapValue(value, map, depth);
                     if (!ReferenceEquals(mapped, value))
                         f.SetValue(target, mapped);
