@@ -11,6 +11,11 @@ namespace GameHost
             foreach (string prefab in new[] { "m_inventoryEquipSlotPrefeb", "m_topGoodsBarPrefeb", "m_equipItemInformationDialog",
                 "m_inventoryItemInformationDialog", "m_equipstackItemInformationDialog", "m_stackItemInformationDialog" })
                 OwnPrefab(window, prefab);
+            Click(window, "m_inventoryExtentionButton", "ExtendsInventorySize");
+            Click(window, "m_itemGradeSellButton", "ItemGradeAllSell");
+            Click(window, "m_itemGradeDissassemButton", "ItemGradeDisassembleDialog");
+            Click(window, "m_petButton", "OnOpenPetInventoryDialog");
+            Click(window, "m_elementalButton", "OnElementalDialog");
         });
 
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
