@@ -63,7 +63,23 @@ namespace GameHost
             UnityEngine.Host.AddFilled(icon, typeof(UITextureLoaderFromAssetBundle));
         });
 
-        // The diary's new marks: one for each of its four clear counts (MissionTable.GetClearCountForTab).
-        static readonly bool s_diary = For("MissionDiaryDialog", dialog => Elements(dialog, "m_newIconSprites", 4));
+        // The time-limit missions' row (a prefab the dialog copies, not a row of its own), its guardian list (tab 0 selects
+        // its first row) and that mission's reward icons; a new mark for each of its four tabs.
+        static readonly bool s_timeLimit = For("MissionTimeLimitDialog", dialog =>
+        {
+            OwnPrefab(dialog, "MissionListRenderer");
+            Rows(dialog, "m_scrollViewWrap", "GuardianMissionListRenderer", 4);
+            Rows(dialog, "m_rewardScrollViewWrap", "EliteRaidItemRenderer", 4);
+            Elements(dialog, "m_newIconSprites", 4);
+        });
+
+        // The diary's new marks: one for each of its four clear counts (MissionTable.GetClearCountForTab); its mission,
+        // title and royal rank rows are prefabs the dialog copies.
+        static readonly bool s_diary = For("MissionDiaryDialog", dialog =>
+        {
+            Elements(dialog, "m_newIconSprites", 4);
+            foreach (string row in new[] { "MissionListRenderer", "TitleRenderer", "m_royalRankRenderer" })
+                OwnPrefab(dialog, row);
+        });
     }
 }
