@@ -22,7 +22,40 @@ namespace GameHost
                 SceneKit.Part(list, script, script + i);
         }
 
-        static readonly bool s_shopDialog = For("ShopDialog", dialog => Rows(dialog, "m_wrappedContentEx", "ShopRenderer", 6));
+        static readonly bool s_shopDialog = For("ShopDialog", dialog =>
+        {
+            Rows(dialog, "m_wrappedContentEx", "ShopRenderer", 6);
+            // The mileage gauge: three point labels (SetMileageInfo fills three), a mark and a reward icon for
+            // each step up to FormulaTable's Max_Mileage_RewardStep (5).
+            Elements(dialog, "m_gaugeLabel", 3);
+            Elements(dialog, "m_gaugeMark", 5);
+            Elements(dialog, "m_gaugeRewardIcon", 5);
+            Click(dialog, "m_mileageRewardButton", "OnMileageRewardButton");
+        });
+
+        // The offer pop-up's layouts, one for each product SequentialShopProductTable offers (the monthly
+        // passes); its buy button is a proxy's button.
+        static readonly bool s_noticeShopDialog = For("NoticeShopDialog", dialog =>
+        {
+            var layouts = dialog.GetType().GetField("noticeShopDatas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var ids = new[] { 7000001, 7000002 };
+            var array = System.Array.CreateInstance(layouts.FieldType.GetElementType(), ids.Length);
+            for (int i = 0; i < ids.Length; i++)
+            {
+                object layout = array.GetValue(i);
+                layout.GetType().GetField("shopTableId").SetValue(layout, ids[i]);
+                array.SetValue(layout, i);
+            }
+            layouts.SetValue(dialog, array);
+            SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, "m_buyButton")?.button, dialog, "OnButtonClick");
+        });
+
+        // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
+        static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
+        {
+            Click(dialog, "m_confirmButton", "OnClickEvent");
+            Click(dialog, "m_cancelButton", "OnClickEvent");
+        });
 
         // The dimmer that blocks the screen while a purchase or a mail is sent (AttachComponent.BlockScreen) plays its
         // tween (Dimmer.Awake takes it).
