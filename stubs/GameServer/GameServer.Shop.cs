@@ -309,13 +309,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives a row's product: gold, gems and PVE tickets at once, item packages and gacha by mail to the
-		/// mail box's Gachas tab.
+		/// Gives a row's product: gold, gems and PVE tickets at once, a gacha's draw (a stack item) and item
+		/// packages by mail to the mail box's Gachas tab.
 		/// </summary>
-		private static ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
+		private ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
 		{
 			int value = DataTables.Int(row, "Value_0");
 			ShopResultProduct result;
+			MailBoxInfo mail;
 			switch (Enum(row, "Product_Type_0", (ProductType)(-1)))
 			{
 				case ProductType.Gold:
@@ -339,12 +340,51 @@ namespace GameServerStandIn
 					result.TicketRemainSec = pve >= 0 ? account.UserTicketInfos[pve].RemainSec : 0;
 					result.RewardTicketCount = value;
 					return result;
+				case ProductType.Gacha:
+					mail = account.AddMail(MailType.StackItem, DrawGacha(value), 1);
+					result = ResultProduct(account);
+					result.MailBoxInfos = new[] { mail };
+					return result;
 				default:
-					MailBoxInfo mail = account.AddMail(MailType.ItemPackage, value, 1);
+					mail = account.AddMail(MailType.ItemPackage, value, 1);
 					result = ResultProduct(account);
 					result.MailBoxInfos = new[] { mail };
 					return result;
 			}
+		}
+
+		/// <summary>
+		/// A draw of GachaAllTable's gacha: one of its item pools by its rate (ItemPool_ID_n, Rate_n), then one
+		/// of the pool's stack items (ItemPoolTable StackItemID_n); the stack item's id.
+		/// </summary>
+		private int DrawGacha(int gachaID)
+		{
+			Dictionary<string, string> gacha = DataTables.Find("GachaAllTable", "GachaID", gachaID.ToString());
+			int count = gacha == null ? 0 : DataTables.Int(gacha, "Count");
+			int total = 0;
+			for (int i = 0; i < count; ++i)
+			{
+				total += DataTables.Int(gacha, "Rate_" + i);
+			}
+			int roll;
+			lock (m_random)
+			{
+				roll = m_random.Next(Math.Max(total, 1));
+			}
+			for (int i = 0; i < count; ++i)
+			{
+				roll -= DataTables.Int(gacha, "Rate_" + i);
+				if (roll < 0)
+				{
+					Dictionary<string, string> pool = DataTables.Find("ItemPoolTable", "ItemPool_ID", DataTables.Int(gacha, "ItemPool_ID_" + i).ToString());
+					int stackCount = pool == null ? 0 : DataTables.Int(pool, "StackItemCount");
+					lock (m_random)
+					{
+						return stackCount == 0 ? 0 : DataTables.Int(pool, "StackItemID_" + m_random.Next(stackCount));
+					}
+				}
+			}
+			return 0;
 		}
 
 		/// <summary>
@@ -599,7 +639,8 @@ namespace GameServerStandIn
 		{
 			MailBoxInfo mail = account.Mails.Find(m => m.MailNO == mailNO);
 			MailItemReceiveConfirmPacket reply = new MailItemReceiveConfirmPacket { MailNO = mailNO, TicketCount = -1 };
-			if (mail == null || GiveMail(account, mail) == false)
+			List<StackInventoryItem> stacks = new List<StackInventoryItem>();
+			if (mail == null || GiveMail(account, mail, stacks) == false)
 			{
 				reply.Result = (MailItemReceiveConfirmPacket.ResultType)ErrorNoSuchMail;
 			}
@@ -614,7 +655,7 @@ namespace GameServerStandIn
 			reply.Level = creature != null ? creature.Level : new Level(1);
 			reply.Exp = creature != null ? creature.Exp : new Exp(0);
 			reply.InventoryItem = new InventoryItem[0];
-			reply.StackInventoryItem = new StackInventoryItem[0];
+			reply.StackInventoryItem = stacks.ToArray();
 			// The client takes these as the totals it now has.
 			reply.SkillPoint = account.SelectedInventory != null ? account.SelectedInventory.SP : 0;
 			reply.HonorPoint = account.HonorPoint;
@@ -627,9 +668,10 @@ namespace GameServerStandIn
 		private MailItemReceiveAllConfirmPacket ReceiveAllMail(Account account, MailBoxCategory category)
 		{
 			List<long> taken = new List<long>();
+			List<StackInventoryItem> stacks = new List<StackInventoryItem>();
 			foreach (MailBoxInfo mail in account.Mails.ToArray())
 			{
-				if (CategoryOf(mail.MailType) == category && GiveMail(account, mail))
+				if (CategoryOf(mail.MailType) == category && GiveMail(account, mail, stacks))
 				{
 					taken.Add(mail.MailNO);
 				}
@@ -642,7 +684,7 @@ namespace GameServerStandIn
 				RemainTime = pve < 0 ? 0 : account.UserTicketInfos[pve].RemainSec,
 				Gold = account.Gold,
 				Gem = account.Gem,
-				StackInventoryItem = new StackInventoryItem[0],
+				StackInventoryItem = stacks.ToArray(),
 				DeleteMailNOs = taken.ToArray(),
 				SkillPoint = account.SelectedInventory != null ? account.SelectedInventory.SP : 0,
 				HonorPoint = account.HonorPoint,
@@ -673,10 +715,11 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives the gold, gems or PVE tickets a mail holds and takes it out of the box; false for a mail whose
-		/// goods this stand-in cannot give, which stays.
+		/// Gives the gold, gems, PVE tickets or stack items (the selected character's; the stack's new total
+		/// joins stacks) a mail holds and takes it out of the box; false for a mail whose goods this
+		/// stand-in cannot give, which stays.
 		/// </summary>
-		private static bool GiveMail(Account account, MailBoxInfo mail)
+		private static bool GiveMail(Account account, MailBoxInfo mail, List<StackInventoryItem> stacks)
 		{
 			switch (mail.MailType)
 			{
@@ -694,6 +737,15 @@ namespace GameServerStandIn
 						return false;
 					}
 					account.UserTicketInfos[pve].TicketCount += mail.MailTypeValue;
+					break;
+				case MailType.StackItem:
+					if (account.SelectedInventory == null || mail.MailTypeValue <= 0)
+					{
+						return false;
+					}
+					StackInventoryItem stack = GiveStackItem(account.SelectedInventory, new StackItemTableID(mail.MailTypeValue), mail.StackCount);
+					stacks.RemoveAll(s => s.StackItemTableID == stack.StackItemTableID);
+					stacks.Add(stack);
 					break;
 				default:
 					return false;

@@ -71,6 +71,27 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AGachaDrawsAStackItemOfItsPoolsByMailAndTakingTheMailPutsItInTheBag()
+	{
+		Engine.Instance = new Engine(null);
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("Gambler");
+			ShopPurchaseConfirmPacket bought = session.Request<ShopPurchaseConfirmPacket>(game, new ShopPurchaseRequestPacket(14));
+			Assert.Equal(70, bought.ResultProduct.Gem.RawValue);
+			MailBoxInfo mail = Assert.Single(bought.ResultProduct.MailBoxInfos);
+			Assert.Equal(MailType.StackItem, mail.MailType);
+			Assert.Contains(mail.MailTypeValue, new[] { 30001, 32001 });
+
+			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = mail.MailNO });
+			StackInventoryItem stack = Assert.Single(taken.StackInventoryItem);
+			Assert.Equal(mail.MailTypeValue, stack.StackItemTableID.m_value);
+			// A new character has ten potions.
+			Assert.Equal(mail.MailTypeValue == 30001 ? 11 : 1, stack.Count);
+		}
+	}
+
+	[Fact]
 	public void APurchaseConfirmSetsTheWalletPutsMailedGoodsInTheMailBoxAndKeepsOnlyARealMileage()
 	{
 		Engine engine = new Engine(null);
