@@ -50,6 +50,18 @@ namespace GameHost
             SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, "m_buyButton")?.button, dialog, "OnButtonClick");
         });
 
+        // The choice of a rune (a mail's): its buttons call onButtonClick; its item information is saved hidden.
+        static readonly bool s_itemSelectDialog = For("ItemSelectDialog", dialog =>
+        {
+            SceneKit.Hide(dialog, "m_ItemInformationDialog");
+            // Each choice is a copy of the item renderer, which a touch selects (`tap InventoryRenderer001`).
+            var cell = SceneKit.Get<InventoryRenderer>(dialog, "m_InventoryRenderer");
+            if (cell != null)
+                SceneKit.OnClick(cell.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnClickEvent");
+            Click(dialog, "m_ComfirmButton", "onButtonClick");
+            Click(dialog, "m_CancelButton", "onButtonClick");
+        });
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {

@@ -67,6 +67,9 @@ namespace GameServerStandIn
 				case PacketID.MailItemReciveRequest:
 					reply = ReceiveMail(account, ((MailItemReceiveRequestPacket)request).MailNO);
 					return true;
+				case PacketID.SelectedRuneRequest:
+					reply = SelectedRune(account, (SelectedRuneRequestPacket)request);
+					return true;
 				case PacketID.MailItemReciveAllRequest:
 					reply = ReceiveAllMail(account, ((MailItemReceiveRequestAllPacket)request).MailBoxCategory);
 					return true;
@@ -339,6 +342,12 @@ namespace GameServerStandIn
 					result.TicketCount = pve >= 0 ? account.UserTicketInfos[pve].TicketCount : -1;
 					result.TicketRemainSec = pve >= 0 ? account.UserTicketInfos[pve].RemainSec : 0;
 					result.RewardTicketCount = value;
+					return result;
+				case ProductType.SelectedRune:
+					// A choice of SelectedRuneTable's runes, made in the mail box (SelectedRune).
+					mail = account.AddMail(MailType.SelectedRune, value, 1);
+					result = ResultProduct(account);
+					result.MailBoxInfos = new[] { mail };
 					return result;
 				case ProductType.Gacha:
 					mail = account.AddMail(MailType.StackItem, DrawGacha(value), 1);
@@ -660,6 +669,23 @@ namespace GameServerStandIn
 			reply.SkillPoint = account.SelectedInventory != null ? account.SelectedInventory.SP : 0;
 			reply.HonorPoint = account.HonorPoint;
 			return reply;
+		}
+
+		/// <summary>
+		/// A rune-choice mail is taken with the rune at the chosen position of its SelectedRuneTable row,
+		/// which goes to the selected character's bag.
+		/// </summary>
+		private SelectedRuneConfirmPacket SelectedRune(Account account, SelectedRuneRequestPacket request)
+		{
+			MailBoxInfo mail = account.Mails.Find(m => m.MailNO == request.MailNO && m.MailType == MailType.SelectedRune);
+			Dictionary<string, string> row = mail == null ? null : DataTables.Find("SelectedRuneTable", "SelectedRuneID", mail.MailTypeValue.ToString());
+			if (row == null || request.Position >= DataTables.Int(row, "Count") || account.SelectedInventory == null)
+			{
+				return new SelectedRuneConfirmPacket { Result = (SelectedRuneConfirmPacket.ResultType)ErrorNoSuchMail, StackInventoryItem = new StackInventoryItem(StackItemTableID.Invalid, 0, 0) };
+			}
+			account.Mails.Remove(mail);
+			StackItemTableID rune = new StackItemTableID(DataTables.Int(row, "StackItemTableID_" + request.Position));
+			return new SelectedRuneConfirmPacket { StackInventoryItem = GiveStackItem(account.SelectedInventory, rune, mail.StackCount) };
 		}
 
 		/// <summary>

@@ -1,6 +1,8 @@
+using System;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
 /// <summary>
@@ -37,6 +39,27 @@ public class MailBoxManagerTests
 			Assert.Equal(presents - 1, all.DeleteMailNOs.Length);
 			Assert.True(all.Gold.RawValue > taken.Gold.RawValue);
 			Assert.Empty(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
+		}
+	}
+
+	[Fact]
+	public void ARuneChoiceMailGivesTheRuneChosenOnceAndNoneOutsideItsRow()
+	{
+		Engine.Instance = new Engine(null);
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Chooser");
+			MailBoxInfo mail = session.Request<ShopPurchaseConfirmPacket>(game, new ShopPurchaseRequestPacket(15)).ResultProduct.MailBoxInfos[0];
+			Assert.Equal(MailType.SelectedRune, mail.MailType);
+			Func<byte, SelectedRuneConfirmPacket> choose = position =>
+				session.Request<SelectedRuneConfirmPacket>(game, new SelectedRuneRequestPacket { MailNO = mail.MailNO, Position = position });
+
+			Assert.False(choose(2).IsSuccess);
+			SelectedRuneConfirmPacket chosen = choose(1);
+			Assert.True(chosen.IsSuccess);
+			Assert.Equal(31002, chosen.StackInventoryItem.StackItemTableID.m_value);
+			Assert.Equal(1, chosen.StackInventoryItem.Count);
+			Assert.False(choose(1).IsSuccess);
 		}
 	}
 
