@@ -62,6 +62,13 @@ namespace GameHost
             Click(dialog, "m_CancelButton", "onButtonClick");
         });
 
+        // A growth package row shows two rewards (PackageCommonTable's rows have two).
+        static readonly bool s_growthPackageRow = For("GrowthPackageItemRenderer", row =>
+        {
+            Elements(row, "m_itemIconSprites", 2);
+            Elements(row, "m_itemNameLabels", 2);
+        });
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {
