@@ -69,6 +69,29 @@ namespace GameHost
             Elements(row, "m_itemNameLabels", 2);
         });
 
+        // The package event's pop-up: three products' buy buttons (each a button with its collider and its price label,
+        // `tap m_buyButtons0`), stack labels and preview buttons, and the layout of MultipleCRMTable's key Three.
+        static readonly bool s_multipleCrmDialog = For("MultipleCRMDialog", dialog =>
+        {
+            var datas = SceneKit.Get<MultipleCRMDatas>(dialog, "m_multipleCRMData");
+            var placement = SceneKit.Get<MultipleCRMBtnPlacementData>(dialog, "MultipleCrmBtnPlacementData");
+            if (datas == null || placement == null)
+                return;
+            Elements(datas, "m_buyButtons", 3);
+            Elements(datas, "m_buyButtonLabels", 3);
+            Elements(datas, "m_stackLabels", 3);
+            Elements(datas, "m_prevButtons", 3);
+            var layout = new MultipleCRMBtnPlacementData.MultipleDicInfo { m_keyName = "Three" };
+            for (int i = 0; i < 3; i++)
+            {
+                datas.m_buyButtons[i].gameObject.AddComponent<BoxCollider>();
+                SceneKit.Label(datas.m_buyButtons[i], datas.m_buyButtonLabels[i]);
+                SceneKit.OnClick(datas.m_buyButtons[i], datas, "OnButtonClick");
+                layout.m_placementInfos.Add(new MultipleCRMBtnPlacementData.BtnPlacementInfo());
+            }
+            placement.m_multipleBtnInfoList = new System.Collections.Generic.List<MultipleCRMBtnPlacementData.MultipleDicInfo> { layout };
+        });
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {
