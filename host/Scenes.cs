@@ -305,7 +305,7 @@ namespace GameHost
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
             if (logicScript != null)
-                SceneKit.Root(logicScript, logicScript);
+                Wiring.BattleOfSeveral(SceneKit.Root(logicScript, logicScript));
         }
 
         static Camera MainCamera()

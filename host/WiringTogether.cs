@@ -1,4 +1,5 @@
 // The wiring of the prefabs the jobs of playing together open (see Wiring.cs).
+using Assets.Script;
 using UnityEngine;
 
 namespace GameHost
@@ -14,6 +15,34 @@ namespace GameHost
         {
             foreach (string proxy in new[] { "confirmButton", "confirmPurchaseButton" })
                 SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, proxy).button, dialog, "OnButtonClick");
+        });
+
+        // A battle of several players as its scene holds its logic script: the camera prefab its waiting room and result
+        // show through, and a spawn point per member (four, as a room holds at most).
+        public static void BattleOfSeveral(Component logic)
+        {
+            if (!(logic is MultiBattleLogicScript) || logic is Assets.Script.Logic.Exploration.ExplorationLogicScript)
+                return;
+            SceneKit.Set(logic, "m_showWindowCameraPrefab", Resources.Load<GameObject>("ShowWindowCamera"));
+            Elements(logic, "m_spawnPositions", 4);
+            Elements(logic, "m_playerSpawns", 4);
+            // The league's fight has a time limit (90 s, a guess); at its end the fighters' HP decide.
+            if (logic is PvPLeagueLogicScript)
+                logic.gameObject.AddComponent<CombatTimer>().m_gameTime = LeagueSeconds;
+        }
+
+        const float LeagueSeconds = 90f;
+
+        // The waiting room of a battle of several players: a member's place each (four, the player's first).
+        static readonly bool s_multiPlay = For("MultiPlayDialog", dialog => Elements(dialog, "m_renderers", 4));
+
+        // The league's reward list: a toggle and its label per league class (0..3).
+        static readonly bool s_leagueReward = For("LeagueRewardInfoDialog", dialog =>
+        {
+            Elements(dialog, "toggles", 4);
+            Elements(dialog, "toggleLabels", 4);
+            foreach (UIToggle toggle in SceneKit.Get<UIToggle[]>(dialog, "toggles"))
+                SceneKit.OnChange(toggle, dialog, "OnChangedToggle");
         });
 
         // The guild lists' items: a guild each (tap recommendGuildList0/guildJoinAutoButton).

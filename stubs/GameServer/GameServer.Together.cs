@@ -153,8 +153,9 @@ namespace GameServerStandIn
 			{
 				case PacketID.LoadingCompleteRequest:
 					reply = new LoadingCompleteConfirmPacket { Success = true };
-					// The free-for-all has no start button: a loaded player is matched at once.
-					if (room.CombatType == CombatType.FreeForAll)
+					// The free-for-all and the league have no start button (nothing calls the league waiting dialog's
+					// OnReady): a loaded player is matched at once.
+					if (room.CombatType == CombatType.FreeForAll || room.CombatType == CombatType.PvPLeague)
 					{
 						MakePublic(account, room);
 					}
@@ -273,6 +274,8 @@ namespace GameServerStandIn
 			m_rooms.Add(room);
 			account.Room = room;
 			account.FindCreature(account.SelectedClassID).NetID = new NetID(++m_lastNetID);
+			// The stand-in keeps no play hours (the elite raid's start asks whether the server checks them).
+			Notify(account, new TimeCheckNotifyPacket { IsTimeCheck = false });
 			return true;
 		}
 
