@@ -26,15 +26,41 @@ namespace GameHost
             SceneKit.Set(logic, "m_showWindowCameraPrefab", Resources.Load<GameObject>("ShowWindowCamera"));
             Elements(logic, "m_spawnPositions", 4);
             Elements(logic, "m_playerSpawns", 4);
-            // The league's fight has a time limit (90 s, a guess); at its end the fighters' HP decide.
-            if (logic is PvPLeagueLogicScript)
-                logic.gameObject.AddComponent<CombatTimer>().m_gameTime = LeagueSeconds;
+            // The league's fight and the raids have a time limit (90 s, a guess): at its end the league's fighters' HP decide,
+            // a raid is lost, the abyss is held (the stages have no monsters, so nothing else ends them).
+            if (logic is PvPLeagueLogicScript || logic is AbstractCoopLogicScript)
+                logic.gameObject.AddComponent<CombatTimer>().m_gameTime = BattleSeconds;
         }
 
-        const float LeagueSeconds = 90f;
+        const float BattleSeconds = 90f;
 
         // The waiting room of a battle of several players: a member's place each (four, the player's first).
         static readonly bool s_multiPlay = For("MultiPlayDialog", dialog => Elements(dialog, "m_renderers", 4));
+
+        // The co-op indicator each creature wears (CoopIndicatorType: self, ally, enemy): no art, so an empty path each.
+        static readonly bool s_coopIndicators = For("DataManager", manager => SceneKit.Set(manager, "m_coopIndicators", new[] { "", "", "" }));
+
+        // A battle's result: five result lines of the league, the elapsed time's title and data, and three buttons
+        // (retry goes back to the mode's menu, exit to the camp, the tower's next floor) with their labels.
+        static readonly bool s_battleResult = For("PVPResultScene", scene =>
+        {
+            foreach (string field in new[] { "m_battleResultGeneral", "m_proofBattleResult" })
+            {
+                var area = SceneKit.Get<Component>(scene, field);
+                Elements(area, "m_pvpResultInfos", 5);
+                Elements(area, "m_titleLabels", 1);
+                Elements(area, "m_dataLabels", 1);
+                Elements(area, "m_buttons", 3);
+                Elements(area, "m_buttonLabels", 3);
+                UIButton[] buttons = SceneKit.Get<UIButton[]>(area, "m_buttons");
+                SceneKit.OnClick(buttons[0], scene, "OnExitToLobbyButtonClick");
+                SceneKit.OnClick(buttons[1], scene, "OnButtonClick");
+                for (int i = 0; i < buttons.Length; i++)
+                    SceneKit.Label(buttons[i], SceneKit.Get<UILabel[]>(area, "m_buttonLabels")[i]);
+                // The glow at the end of the exp gauge fades with a tween of its own.
+                SceneKit.Get<UISprite>(area, "_expGuageEff").gameObject.AddComponent<TweenAlpha>();
+            }
+        });
 
         // The league's reward list: a toggle and its label per league class (0..3).
         static readonly bool s_leagueReward = For("LeagueRewardInfoDialog", dialog =>
