@@ -306,7 +306,7 @@ namespace GameHost
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
             if (logicScript != null)
-                Wiring.SceneScript(SceneKit.Root(logicScript, logicScript));
+                Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));
         }
 
         static Camera MainCamera()
