@@ -304,6 +304,8 @@ namespace GameHost
             if (logicScript == "CampFireLogicScript")
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
+            if (logicScript == "InfinityTowerLogicScript")
+                Wiring.TowerFloors();
             if (logicScript != null)
                 SceneKit.Root(logicScript, logicScript);
         }

@@ -1,5 +1,10 @@
 // The wiring of the challenge menu's dialogs (see Wiring.cs).
+using System;
+using System.Reflection;
+using Assets.Script;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 namespace GameHost
 {
@@ -29,5 +34,82 @@ namespace GameHost
                 EventDelegate.Add(button.onClick, call);
             }
         });
+
+        // The infinity tower's floors: its scene's spawn manager (tag SpawnManager) holds one spawn group a floor, in name
+        // order. No monster prefabs or tables are in data/, so each floor's group is empty and counts as cleared once it
+        // begins (three floors, guessed).
+        public static void TowerFloors()
+        {
+            var manager = new GameObject("SpawnManager") { tag = "SpawnManager" };
+            for (int floor = 0; floor < 3; floor++)
+            {
+                var group = new GameObject("Floor" + floor);
+                group.transform.SetParent(manager.transform, false);
+                UnityEngine.Host.AddFilled(group, typeof(MonsterSpawnGroup));
+            }
+            Empty(UnityEngine.Host.AddFilled(manager, typeof(MonsterSpawnManagerScript)), "m_revisionTableFile");
+        }
+
+        // The combat HUD's mission rows (four, guessed), each a label with its check and effect.
+        static readonly bool s_missionRows = For("CombatHUDLeftBlockMission", block =>
+        {
+            FieldInfo rows = block.GetType().GetField("_mapmissionComponents", BindingFlags.Instance | BindingFlags.NonPublic);
+            Array parts = Array.CreateInstance(rows.FieldType.GetElementType(), 4);
+            for (int i = 0; i < parts.Length; i++)
+            {
+                object row = Activator.CreateInstance(parts.GetType().GetElementType());
+                var label = SceneKit.Child<UILabel>(block.gameObject, "mapmission" + i);
+                row.GetType().GetField("label").SetValue(row, label);
+                row.GetType().GetField("check").SetValue(row, new GameObject("check") { transform = { parent = label.transform } });
+                row.GetType().GetField("completeEff").SetValue(row, new GameObject("completeEff") { transform = { parent = label.transform } });
+                parts.SetValue(row, i);
+            }
+            rows.SetValue(block, parts);
+        });
+
+        // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
+        // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
+        // (the logic's OnExit), next floor is the proof tower's.
+        static readonly bool s_modeResult = For("PVPResultScene", scene =>
+        {
+            foreach (string name in new[] { "m_battleResultGeneral", "m_proofBattleResult" })
+            {
+                var area = SceneKit.Get<BattleResultArea>(scene, name);
+                if (area == null)
+                    continue;
+                // Saved hidden: Start shows each for its own mode.
+                SceneKit.Hide(area, "m_explorationShopButton");
+                SceneKit.Hide(area, "m_pvpLeagueButton");
+                Elements(area, "m_pvpResultInfos", 5);
+                Elements(area, "m_titleLabels", 1);
+                Elements(area, "m_dataLabels", 1);
+                Elements(area, "m_buttons", 3);
+                Elements(area, "m_buttonLabels", 3);
+                var buttons = SceneKit.Get<UIButton[]>(area, "m_buttons");
+                string[] calls = { "OnExitToLobbyButtonClick", "OnButtonClick", "OnProofTowerNextMapSelect" };
+                for (int i = 0; i < buttons.Length; i++)
+                {
+                    SceneKit.OnClick(buttons[i], scene, calls[i]);
+                    SceneKit.Label(buttons[i], SceneKit.Get<UILabel[]>(area, "m_buttonLabels")[i]);
+                }
+            }
+        });
+
+        // The day dungeon's scene holds its combat timer set to count down, as a normal stage's (WiringStages).
+        static readonly bool s_dayDungeonTimer = DayDungeonTimer();
+
+        static bool DayDungeonTimer()
+        {
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                WeekdayDungeonLogicScript logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
+                CombatTimer timer = logic == null ? null : logic.GetComponent<CombatTimer>();
+                if (timer == null)
+                    return;
+                timer.m_gameTime = StageSeconds;
+                timer.CheckTimerType();
+            };
+            return true;
+        }
     }
 }
