@@ -67,6 +67,27 @@ namespace GameHost
             rows.SetValue(block, parts);
         });
 
+        // The proof tower dialog: the player's and the support character's infos, the support slot's empty and chosen
+        // states, and its buttons' labels.
+        static readonly bool s_proofTower = For("ProofTowerDialog", dialog =>
+        {
+            Elements(dialog, "m_characterInfos", 2);
+            Elements(dialog, "m_subClassStates", 2);
+            foreach (string button in new[] { "m_combatButton", "m_selectMemberButton", "m_changeMemberButton" })
+                SceneKit.Label(SceneKit.Get<UIButton>(dialog, button), SceneKit.Get<UILabel>(dialog, button + "Label"));
+        });
+
+        // The support character picker: a button for each class (its index is the class id; six classes, as the new
+        // account's items per class), the main and the support character's infos.
+        static readonly bool s_supportPicker = For("ProofTowerSubClassSelectDialog", dialog =>
+        {
+            Elements(dialog, "m_selectButtons", 6);
+            Elements(dialog, "m_charInfos", 2);
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_confirmButton"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
+        });
+
+        static readonly bool s_supportButton = For("ProofTowerSubClassSelectButton", button => Click(button, "m_button", "OnButtonClick"));
+
         // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
         // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
         // (the logic's OnExit), next floor is the proof tower's.
