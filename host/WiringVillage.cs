@@ -1,4 +1,8 @@
 // The wiring the village needs of the prefabs (see Wiring.cs).
+using System;
+using System.Reflection;
+using UnityEngine;
+
 namespace GameHost
 {
     public static partial class Wiring
@@ -8,6 +12,56 @@ namespace GameHost
         {
             Click(dialog, "m_confirmButton", "OnClickEvent");
             Click(dialog, "m_cancelButton", "OnClickEvent");
+        });
+
+        // A touch on the chat's text opens the community menu of the line's user link (`tap textLabel`).
+        static readonly bool s_chatLines = For("ChatDialog", dialog =>
+        {
+            var label = SceneKit.Get<UITextList>(dialog, "m_chatTextList")?.textLabel;
+            if (label != null)
+                SceneKit.OnClick(label.gameObject.GetComponent<UIButton>() ?? label.gameObject.AddComponent<UIButton>(), dialog, "OnClickChatTextList");
+        });
+
+        // A trade row is touched as a whole (`tap TradeRenderer_000`); the amount pop-up's buttons.
+        static readonly bool s_tradeRow = For("TradeRenderer", row =>
+            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClick"));
+
+        static readonly bool s_tradePopup = For("TradePopupDialog", dialog =>
+        {
+            Click(dialog, "m_confirmButton", "OnClickConfirm");
+            NewButton(dialog, null, "m_closeButton", "OnClickClose");
+            NewButton(dialog, null, "m_plusButton", "OnClickPlus");
+            NewButton(dialog, null, "m_minusButton", "OnClickMinus");
+            NewButton(dialog, null, "m_maxButton", "OnClickMax");
+        });
+
+        // The name change dialog: a row per class (its Renderer struct of labels, icon, toggle button and marks), its buttons to
+        // onButtonClick (`tap m_renderers1/Button` picks a row), and the name dialog it opens is a prefab of its own.
+        static readonly bool s_nameChange = For("NameChangeDialog", dialog =>
+        {
+            Click(dialog, "m_CancelButton", "onButtonClick");
+            Click(dialog, "m_ConfirmButton", "onButtonClick");
+            OwnPrefab(dialog, "m_createCharacterDialog");
+            FieldInfo field = dialog.GetType().GetField("m_renderers", FieldFlags);
+            Type row = field.FieldType.GetElementType();
+            Array rows = Array.CreateInstance(row, 6);
+            for (int i = 0; i < rows.Length; i++)
+            {
+                var go = new GameObject("m_renderers" + i);
+                go.transform.SetParent(dialog.transform, false);
+                object part = Activator.CreateInstance(row);
+                foreach (FieldInfo member in row.GetFields())
+                {
+                    var child = new GameObject(member.Name);
+                    child.transform.SetParent(go.transform, false);
+                    member.SetValue(part, member.FieldType == typeof(GameObject) ? child : (object)UnityEngine.Host.AddFilled(child, member.FieldType));
+                }
+                var button = (UIButton)row.GetField("Button").GetValue(part);
+                button.gameObject.AddComponent<UIToggle>();
+                SceneKit.OnClick(button, dialog, "onItemClick");
+                rows.SetValue(part, i);
+            }
+            field.SetValue(dialog, rows);
         });
     }
 }

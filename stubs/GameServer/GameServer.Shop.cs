@@ -310,7 +310,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Gives a row's product: gold, gems and PVE tickets at once, item packages and gacha by mail to the
-		/// mail box's Gachas tab.
+		/// mail box's Gachas tab, a name change ticket as a name change mail.
 		/// </summary>
 		private static ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
 		{
@@ -340,7 +340,7 @@ namespace GameServerStandIn
 					result.RewardTicketCount = value;
 					return result;
 				default:
-					MailBoxInfo mail = account.AddMail(MailType.ItemPackage, value, 1);
+					MailBoxInfo mail = account.AddMail(Enum(row, "Product_Type_0", (ProductType)(-1)) == ProductType.NickNameChangeTicket ? MailType.NickNameChange : MailType.ItemPackage, value, 1);
 					result = ResultProduct(account);
 					result.MailBoxInfos = new[] { mail };
 					return result;

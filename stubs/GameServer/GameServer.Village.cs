@@ -220,11 +220,17 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The character of the class takes the new name, which no character may have yet (the
-		/// name results of character creation); 0 when it did.
+		/// name results of character creation), and the name change mail named is spent; 0 when
+		/// it did.
 		/// </summary>
 		private int RenameCreature(Account account, NameChangeRequestPacket request)
 		{
 			CreatureInfo creature = account.FindCreature(request.SelectedClassID.RawValue);
+			MailBoxInfo mail = account.Mails.Find(m => m.MailNO == request.MailNO && m.MailType == MailType.NickNameChange);
+			if (mail == null)
+			{
+				return ErrorNoSuchMail;
+			}
 			if (creature == null || string.IsNullOrEmpty(request.ChangedName))
 			{
 				return (int)LoginConfirmPacket.ResultType.NameTooShort;
@@ -234,6 +240,7 @@ namespace GameServerStandIn
 				return (int)LoginConfirmPacket.ResultType.NameDuplicated;
 			}
 			creature.CreatureName = request.ChangedName;
+			account.Mails.Remove(mail);
 			return 0;
 		}
 

@@ -16,8 +16,9 @@ using Xunit;
 sealed class StandInSession : IDisposable
 {
 	public readonly GameServer Server = new GameServer(0);
-	// The authorize confirm of the last Enter.
+	// The authorize confirm and the user id of the last Enter.
 	public AuthorizeConfirmPacket Authorized;
+	public UserID UserID;
 	readonly List<ClientNetwork> m_networks = new List<ClientNetwork>();
 
 	public StandInSession()
@@ -53,7 +54,7 @@ sealed class StandInSession : IDisposable
 		return Assert.IsType<TNotice>(notice);
 	}
 
-	ClientNetwork Connect(ushort port)
+	public ClientNetwork Connect(ushort port)
 	{
 		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
 		m_networks.Add(network);
@@ -71,6 +72,7 @@ sealed class StandInSession : IDisposable
 		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect(Server.LoginPort),
 			new LoginRequestPacket(name, "token-" + name, accountInfo, new ServerLibrary.Packets.Version(1)));
 		ClientNetwork game = Connect(login.GameServerPort);
+		UserID = login.UserID;
 		Authorized = Request<AuthorizeConfirmPacket>(game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty });
 		Assert.True(Authorized.IsSuccess);
 		Request<CreateCreatureConfirmPacket>(game, new CreateCreatureRequestPacket { ClassID = new ClassID(1), CreatureName = name });

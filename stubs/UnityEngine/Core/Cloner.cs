@@ -127,7 +127,7 @@ namespace UnityEngine
 
         static bool IsSerializedByValue(Type type)
         {
-            return type.IsClass && !typeof(Delegate).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
+            return (type.IsClass || type.IsValueType) && !typeof(Delegate).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
                 && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly;
         }
 
