@@ -22,6 +22,10 @@ namespace GameHost
                 SceneKit.OnClick(label.gameObject.GetComponent<UIButton>() ?? label.gameObject.AddComponent<UIButton>(), dialog, "OnClickChatTextList");
         });
 
+        // The community menu of a chat line (SelectionDialog): its first button, which the code copies for each entry, goes
+        // to OnButtonClick (`tap defaultButton(Clone)@BlockUserBlock`).
+        static readonly bool s_selection = For("SelectionDialog", dialog => Click(dialog, "defaultButton", "OnButtonClick"));
+
         // A trade row is touched as a whole (`tap TradeRenderer_000`); the amount pop-up's buttons.
         static readonly bool s_tradeRow = For("TradeRenderer", row =>
             SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClick"));
