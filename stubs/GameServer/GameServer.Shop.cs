@@ -312,8 +312,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Gives a row's product: gold, gems and PVE tickets at once, a gacha's draw (a stack item) and item
-		/// packages by mail to the mail box's Gachas tab.
+		/// Gives a row's product: gold, gems and PVE tickets at once, a gacha's draw (a stack item), item packages
+		/// by mail to the mail box's Gachas tab, a name change ticket as a name change mail.
 		/// </summary>
 		private ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
 		{
@@ -355,7 +355,7 @@ namespace GameServerStandIn
 					result.MailBoxInfos = new[] { mail };
 					return result;
 				default:
-					mail = account.AddMail(MailType.ItemPackage, value, 1);
+					mail = account.AddMail(Enum(row, "Product_Type_0", (ProductType)(-1)) == ProductType.NickNameChangeTicket ? MailType.NickNameChange : MailType.ItemPackage, value, 1);
 					result = ResultProduct(account);
 					result.MailBoxInfos = new[] { mail };
 					return result;
