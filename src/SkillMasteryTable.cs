@@ -168,12 +168,12 @@ public static class SkillMasteryTable
 
     private static readonly Dictionary<int, MasteryClassDatas> m_datasInClass = new Dictionary<int, MasteryClassDatas>();
     /// <summary>
-    /// Only the flat list is emptied; m_datasInClass keeps its entries, so a Clear then Load adds
-    /// the same Mastery_IDs into existing slots and the Add there throws.
+    /// Empties the flat list and the class tree, so a Clear then Load builds both anew.
     /// </summary>
     public static void Clear()
     {
         m_skillMasteryDataList.Clear();
+        m_datasInClass.Clear();
     }
 
     public static void Load(System.IO.Stream stream)

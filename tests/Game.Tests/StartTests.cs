@@ -30,10 +30,14 @@ public class StartTests
 		}
 	}
 
+	// The game keeps its data folder's file paths in statics (Config, LocalDataContainer), as of the one folder a device
+	// has: every start in this process uses the same folder.
+	static readonly string Folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+
 	static string CopyData(int loginPort)
 	{
 		string from = StartUp.FindData();
-		string to = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		string to = Folder;
 		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
 		{
 			string copy = Path.Combine(to, Path.GetRelativePath(from, file));
@@ -138,7 +142,6 @@ public class StartTests
 			MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
 				{ MissionType = MissionType.MISSION_TYPE_TIME_LIMIT, ID = new MissionTableID(info.ID) }));
 			server.Stop();
-			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
 		}
 	}
