@@ -19,7 +19,7 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
-	static void RunUntil(Func<bool> done, string what)
+	internal static void RunUntil(Func<bool> done, string what)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (done() == false)
@@ -30,10 +30,14 @@ public class StartTests
 		}
 	}
 
+	// The game keeps its data folder's file paths in statics (Config, LocalDataContainer), as of the one folder a device
+	// has: every start in this process uses the same folder.
+	static readonly string Folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+
 	static string CopyData(int loginPort)
 	{
 		string from = StartUp.FindData();
-		string to = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		string to = Folder;
 		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
 		{
 			string copy = Path.Combine(to, Path.GetRelativePath(from, file));
@@ -50,7 +54,7 @@ public class StartTests
 	/// goods), the tutorial skipped, the camp's arrival dialogs closed and a move made; then inCamp runs in the camp with the
 	/// game's errors logged so far and the stand-in's log.
 	/// </summary>
-	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
+	internal static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
 		List<string> errors = new List<string>();
@@ -138,7 +142,6 @@ public class StartTests
 			MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
 				{ MissionType = MissionType.MISSION_TYPE_TIME_LIMIT, ID = new MissionTableID(info.ID) }));
 			server.Stop();
-			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
 		}
 	}
