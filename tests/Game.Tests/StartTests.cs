@@ -116,12 +116,13 @@ public class StartTests
 			Assert.True(Commands.Tap("CancelButton"));
 			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
 			// The arrival dialogs one after the other: the new-user event's attendance, the day's attendance (its reward,
-			// then it closes), the event missions.
+			// then it closes), the event missions. Each tap waits a second: the day's reward shows 0.5 s after the first
+			// tap, and AttendDialog takes no tap before (15 frames were that 0.5 s to a rounding of the engine's clock).
 			foreach (string dialog in new[] { "AttendNewUserEventDialog", "AttendDialog", "AttendDialog", "m_exitButton" })
 			{
 				RunUntil(() => Commands.Look().Contains("<" + dialog + ">"), dialog);
 				Assert.True(Commands.Tap(dialog));
-				UnityEngine.Host.RunFrames(15);
+				UnityEngine.Host.RunFrames(30);
 			}
 			// The right menu stays hidden, its buttons off, until the player has moved and stopped.
 			HUDScene hud = Assets.Script.Engine.Engine.Instance.UIContainer.HudScene;
@@ -141,6 +142,14 @@ public class StartTests
 			// The time-limit missions the camp synced outlive it, as the client keeps them: none is left to the next test.
 			MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
 				{ MissionType = MissionType.MISSION_TYPE_TIME_LIMIT, ID = new MissionTableID(info.ID) }));
+			// The tables, the engine and the bundles go as the game lets them go before a patch (BootingScript.Cleanup):
+			// the next start loads them anew, as after a restart.
+			Assets.Script.EngineInitializerScript.ClearAll();
+			if (Assets.Script.Engine.Engine.Instance != null)
+				Assets.Script.Engine.Engine.Instance.Destroy();
+			Assets.Script.Engine.Engine.Instance = null;
+			AssetBundleUtil.FlushAssetsHeap();
+			AssetBundleManager.ClearCore();
 			server.Stop();
 			Directory.Delete(data, true);
 		}
