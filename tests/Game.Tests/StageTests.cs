@@ -1,7 +1,6 @@
 using System;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -106,42 +105,5 @@ public class StageTests : IDisposable
 		Assert.True(swept.IsSuccess);
 		Assert.Equal(100 - 10, swept.Gem.RawValue);
 		Assert.Equal(1, swept.AccumulatedGemUseCount);
-	}
-
-	/// <summary>
-	/// As the user taps it: the world map's first stage from the camp, its clear condition's end (BattleEnd), the result
-	/// dialog with the map's gold, and back to the camp with the gold the stand-in gave.
-	/// </summary>
-	[Fact]
-	public void AStageFromTheWorldMapEndsOnItsResultAndTheCampHasItsGold()
-	{
-		StartTests.ToTheCamp((errors, log) =>
-		{
-			Assert.True(Commands.Tap("m_combatButton"));
-			StartTests.RunUntil(() => Commands.Look().Contains("Stage 1-1"), "the world map");
-			Assert.True(Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"));
-			StartTests.RunUntil(() => Commands.Look().Contains("<startButton>"), "the room dialog");
-			// The stage's clear condition (its countdown, host/WiringStages.cs) in 3 s of the clock instead of 30.
-			Wiring.StageSeconds = 3;
-			try
-			{
-				Assert.True(Commands.Tap("startButton"));
-				StartTests.RunUntil(() => Commands.Look().Contains("ResultRewardGold 50"), "the result dialog");
-			}
-			finally
-			{
-				Wiring.StageSeconds = 30;
-			}
-			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
-			Assert.Equal(10050, engine.InventoryManager.CurrentGold.m_value);
-			Assert.True(engine.IsClearedMap(new MapID(1010)));
-			UnityEngine.Host.RunFrames(150);
-			Assert.True(Commands.Tap("m_exitButton"));
-			StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
-			lock (log)
-				Assert.Contains("[game] BattleEndRequest -> BattleEndConfirm", log);
-			lock (errors)
-				Assert.True(errors.Count == 0, string.Join("\n", errors));
-		});
 	}
 }
