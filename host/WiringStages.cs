@@ -190,6 +190,10 @@ namespace GameHost
             Elements(dialog, "m_descObjects", 3);
         });
 
+        // The combat HUD's pause button (no field names it; its On Click opens the system dialog, whose leave button gives
+        // the stage up).
+        static readonly bool s_pause = For("CombatHUDScene", hud => NewButton(hud, null, "pauseButton", "OnPauseButtonClick"));
+
         // The result dialog: a star sprite for each clear grade (three) and the exp gauge's glow, which fades by its tween.
         static readonly bool s_result = For("ResultDialog", dialog =>
         {
