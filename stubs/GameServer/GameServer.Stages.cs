@@ -112,6 +112,11 @@ namespace GameServerStandIn
 					account.MapClears[account.StageMapID] = reply.MapClearLevel;
 				}
 				GiveStageRewards(account, reply.WinExp, reply.RewardGold);
+				// The tutorial stage cleared: the character is no longer asked to play it.
+				if (map["CombatType"] == "Tutorial")
+				{
+					account.TutorialSequences[account.SelectedClassID] = TutorialGuideTable.TutorialStageCleared;
+				}
 			}
 			account.StageMapID = MapID.Invalid;
 

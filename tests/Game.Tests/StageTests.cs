@@ -106,4 +106,13 @@ public class StageTests : IDisposable
 		Assert.Equal(100 - 10, swept.Gem.RawValue);
 		Assert.Equal(1, swept.AccumulatedGemUseCount);
 	}
+
+	[Fact]
+	public void TheTutorialStageClearedIsNotAskedAgainAtSelect()
+	{
+		Assert.Equal(-1, Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(1))).TutorialSequence);
+		BattleEndConfirmPacket end = Play(1001000, true, 30);
+		Assert.True(end.IsSuccess && end.IsStageCleared);
+		Assert.Equal(TutorialGuideTable.TutorialStageCleared, Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(1))).TutorialSequence);
+	}
 }
