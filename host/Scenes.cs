@@ -305,8 +305,10 @@ namespace GameHost
             if (logicScript == "CampFireLogicScript")
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
+            if (logicScript == "InfinityTowerLogicScript")
+                Wiring.TowerFloors();
             if (logicScript != null)
-                Wiring.SceneScript(SceneKit.Root(logicScript, logicScript));
+                Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));
         }
 
         static Camera MainCamera()

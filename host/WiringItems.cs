@@ -11,6 +11,11 @@ namespace GameHost
             foreach (string prefab in new[] { "m_inventoryEquipSlotPrefeb", "m_topGoodsBarPrefeb", "m_equipItemInformationDialog",
                 "m_inventoryItemInformationDialog", "m_equipstackItemInformationDialog", "m_stackItemInformationDialog" })
                 OwnPrefab(window, prefab);
+            Click(window, "m_inventoryExtentionButton", "ExtendsInventorySize");
+            Click(window, "m_itemGradeSellButton", "ItemGradeAllSell");
+            Click(window, "m_itemGradeDissassemButton", "ItemGradeDisassembleDialog");
+            Click(window, "m_petButton", "OnOpenPetInventoryDialog");
+            Click(window, "m_elementalButton", "OnElementalDialog");
         });
 
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
@@ -31,6 +36,23 @@ namespace GameHost
                 SceneKit.OnClick(button, dialog, "inventoryMainTabButtonClick");
             foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_storageSortButtons"))
                 SceneKit.OnClick(button, dialog, "StorageTabButtonClick");
+        });
+
+        // Crafting's stack item panel: its count and making buttons call OnClickButtons with their object; a recipe row is
+        // touched as a whole (Renderer0, Renderer1, ...).
+        static readonly bool s_makingStack = For("MakingStackItemDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_minusButton", "m_plusButton", "m_maxButton", "m_makingButton" })
+                Click(dialog, button, "OnClickButtons");
+        });
+        // Its owned count sits in a box of its own, which the row hides for a reward not held (CheckOwndCount).
+        static readonly bool s_makingStackRow = For("MakingStackItemRenderer", row =>
+        {
+            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenderer");
+            var box = new GameObject("ownedCount");
+            box.layer = row.gameObject.layer;
+            box.transform.SetParent(row.transform, false);
+            SceneKit.Get<UILabel>(row, "m_ownedCountLabel").transform.SetParent(box.transform, false);
         });
 
         /// <summary>
