@@ -15,7 +15,7 @@ namespace GameHost
     {
         // How long a normal stage's countdown runs; its time-over is the timer's default result, a victory (a guess: the
         // stages have no monsters, whose prefabs and tables are not in data/).
-        const float StageSeconds = 30f;
+        public static float StageSeconds = 30f;
 
         // The one chapter of normal stages (category 3001 in MapTable and LocalFormulaTable): its title is NameTable's
         // row 3001, its background none.

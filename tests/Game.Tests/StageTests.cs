@@ -1,6 +1,7 @@
 using System;
 using Assets.Script.Common;
 using Assets.Script.Engine;
+using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;

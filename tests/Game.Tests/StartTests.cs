@@ -19,7 +19,7 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
-	static void RunUntil(Func<bool> done, string what)
+	internal static void RunUntil(Func<bool> done, string what)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (done() == false)
@@ -54,7 +54,7 @@ public class StartTests
 	/// goods), the tutorial skipped, the camp's arrival dialogs closed and a move made; then inCamp runs in the camp with the
 	/// game's errors logged so far and the stand-in's log.
 	/// </summary>
-	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
+	internal static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
 		List<string> errors = new List<string>();
