@@ -144,4 +144,13 @@ public class StageTests : IDisposable
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+
+	[Fact]
+	public void TheTutorialStageClearedIsNotAskedAgainAtSelect()
+	{
+		Assert.Equal(-1, Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(1))).TutorialSequence);
+		BattleEndConfirmPacket end = Play(1001000, true, 30);
+		Assert.True(end.IsSuccess && end.IsStageCleared);
+		Assert.Equal(TutorialGuideTable.TutorialStageCleared, Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(1))).TutorialSequence);
+	}
 }
