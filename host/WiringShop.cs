@@ -115,6 +115,14 @@ namespace GameHost
         {
             Elements(navigation, "m_buttons", 3);
             Elements(navigation, "m_buttonLabels", 3);
+            // Each section's button opens it (`tap m_currentButton`, then `tap m_buttons2`: the black market); the
+            // menu's animator and tween play as it opens and closes.
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(navigation, "m_buttons"))
+                SceneKit.OnClick(button, navigation, "OnButtonClick");
+            if (SceneKit.Get<Animator>(navigation, "m_animator") == null)
+                SceneKit.Set(navigation, "m_animator", navigation.gameObject.AddComponent<Animator>());
+            if (SceneKit.Get<UITweener>(navigation, "m_tweenAlpha") == null)
+                SceneKit.Set(navigation, "m_tweenAlpha", navigation.gameObject.AddComponent<TweenAlpha>());
         });
 
         // The shop's tab (and the inventory's): a button with a toggle on its own object; a touch chooses it

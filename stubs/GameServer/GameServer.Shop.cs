@@ -299,6 +299,14 @@ namespace GameServerStandIn
 					// Gems spent count toward the mileage (guessed rule).
 					account.MileagePoint += price;
 					break;
+				case PurchaseType.HonorPoint:
+					if (account.HonorPoint < price)
+					{
+						reply.Result = (ShopPurchaseConfirmPacket.ResultType)ErrorNotEnoughGoods;
+						return reply;
+					}
+					account.HonorPoint -= price;
+					break;
 				case PurchaseType.Free:
 					break;
 				default:
