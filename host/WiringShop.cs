@@ -92,6 +92,13 @@ namespace GameHost
             placement.m_multipleBtnInfoList = new System.Collections.Generic.List<MultipleCRMBtnPlacementData.MultipleDicInfo> { layout };
         });
 
+        // The marble board's buttons: the throw (OnDiceThrow) and the close (OnClose).
+        static readonly bool s_marbleDialog = For("MarbleEventDialog", dialog =>
+        {
+            Click(dialog, "m_throwButton", "OnDiceThrow");
+            Click(dialog, "m_closeButton", "OnClose");
+        });
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {
