@@ -114,6 +114,15 @@ namespace GameHost
                 dimmer.gameObject.AddComponent<TweenAlpha>();
         });
 
+        // The goods bar's ticket, gold and gem shop buttons open the shop on ShopTable's tab of that name (Hot 0, Gold 1,
+        // Ticket 2, Gem 3).
+        static readonly bool s_goodsBarShop = For("TopGoodsBar", bar =>
+        {
+            SceneKit.Set(bar, "TicketTabNumber", 2);
+            SceneKit.Set(bar, "GoldTabTabNumber", 1);
+            SceneKit.Set(bar, "GemTabTabNumber", 3);
+        });
+
         // The two banner pages the carousel swaps.
         static readonly bool s_shopBanner = For("ShopBanner", banner => Elements(banner, "m_bannerList", 2));
 
