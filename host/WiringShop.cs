@@ -92,6 +92,13 @@ namespace GameHost
             placement.m_multipleBtnInfoList = new System.Collections.Generic.List<MultipleCRMBtnPlacementData.MultipleDicInfo> { layout };
         });
 
+        // The marble board's buttons: the throw (OnDiceThrow) and the close (OnClose).
+        static readonly bool s_marbleDialog = For("MarbleEventDialog", dialog =>
+        {
+            Click(dialog, "m_throwButton", "OnDiceThrow");
+            Click(dialog, "m_closeButton", "OnClose");
+        });
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {
@@ -107,6 +114,15 @@ namespace GameHost
                 dimmer.gameObject.AddComponent<TweenAlpha>();
         });
 
+        // The goods bar's ticket, gold and gem shop buttons open the shop on ShopTable's tab of that name (Hot 0, Gold 1,
+        // Ticket 2, Gem 3).
+        static readonly bool s_goodsBarShop = For("TopGoodsBar", bar =>
+        {
+            SceneKit.Set(bar, "TicketTabNumber", 2);
+            SceneKit.Set(bar, "GoldTabTabNumber", 1);
+            SceneKit.Set(bar, "GemTabTabNumber", 3);
+        });
+
         // The two banner pages the carousel swaps.
         static readonly bool s_shopBanner = For("ShopBanner", banner => Elements(banner, "m_bannerList", 2));
 
@@ -115,6 +131,14 @@ namespace GameHost
         {
             Elements(navigation, "m_buttons", 3);
             Elements(navigation, "m_buttonLabels", 3);
+            // Each section's button opens it (`tap m_currentButton`, then `tap m_buttons2`: the black market); the
+            // menu's animator and tween play as it opens and closes.
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(navigation, "m_buttons"))
+                SceneKit.OnClick(button, navigation, "OnButtonClick");
+            if (SceneKit.Get<Animator>(navigation, "m_animator") == null)
+                SceneKit.Set(navigation, "m_animator", navigation.gameObject.AddComponent<Animator>());
+            if (SceneKit.Get<UITweener>(navigation, "m_tweenAlpha") == null)
+                SceneKit.Set(navigation, "m_tweenAlpha", navigation.gameObject.AddComponent<TweenAlpha>());
         });
 
         // The shop's tab (and the inventory's): a button with a toggle on its own object; a touch chooses it
