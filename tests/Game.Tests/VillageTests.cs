@@ -158,6 +158,23 @@ public class VillageTests
 	}
 
 	[Fact]
+	public void AfterReturningToCharacterSelectTheOthersSeeTheNextCharacterSelected()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			User ann = Enter(session, "Ann");
+			User bob = Enter(session, "Bob");
+
+			Assert.True(session.Request<ReturnToCreatreSelectConfirmPacket>(bob.Game, new ReturnToCreatureSelectRequestPacket()).Success);
+			session.Request<CreateCreatureConfirmPacket>(bob.Game, new CreateCreatureRequestPacket { ClassID = new ClassID(2), CreatureName = "Bobby" });
+			Assert.True(session.Request<SelectCreatureConfirmPacket>(bob.Game, new SelectCreatureRequestPacket(new ClassID(2))).Success);
+			Send(ann.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
+			Send(bob.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
+			Assert.Equal("Bobby", session.Notice<VillageUserEnterPacket>(ann.Village).PlayerInfo.CreatureName);
+		}
+	}
+
+	[Fact]
 	public void TheAuctionGivesAKeyOnEnteringAndLeavingItTwiceFails()
 	{
 		using (StandInSession session = new StandInSession())
