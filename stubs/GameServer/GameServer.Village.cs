@@ -10,6 +10,9 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// The ErrorTable code of a channel move to a channel that is not there (guessed value).
+		public const int ErrorNoSuchChannel = 12601;
+
 		/// <summary>
 		/// Entering the village and the user's state there, its chat, whispers, camp visits and
 		/// the auction.
@@ -126,7 +129,7 @@ namespace GameServerStandIn
 		{
 			if (villageID < 1 || account.SelectedClassID == -1)
 			{
-				return new VillageMoveConfirmPacket { Result = (VillageMoveConfirmPacket.ResultType)1, VillageIP = string.Empty };
+				return new VillageMoveConfirmPacket { Result = (VillageMoveConfirmPacket.ResultType)ErrorNoSuchChannel, VillageIP = string.Empty };
 			}
 			account.VillageKey = NewKey();
 			account.VillageID = villageID;
@@ -190,6 +193,7 @@ namespace GameServerStandIn
 				StackInventoryItem owned = inventory.FindStackItem(new StackItemTableID(ids[i]));
 				if (changes[i] < 0 && (owned == null || owned.Count < -changes[i]))
 				{
+					reply.Result = (TradeConfirmPacket.ResultType)ErrorNotEnoughGoods;
 					return reply;
 				}
 			}
