@@ -28,7 +28,7 @@ namespace GameHost
             UnityEngine.Host.RegisterScene("SceneBooting", () => BuildBooting(dataPath));
             UnityEngine.Host.RegisterScene("SceneStart", BuildStart);
             UnityEngine.Host.RegisterScene("SceneLoading", BuildLoading);
-            UnityEngine.Host.RegisterScene("SceneDataManager", BuildDataManager);
+            UnityEngine.Host.RegisterScene("SceneDataManager", () => BuildDataManager());
             UnityEngine.Host.RegisterScene("Character_Select_Stage", BuildSelectPC);
             foreach (KeyValuePair<string, string> level in s_levels)
                 UnityEngine.Host.RegisterScene(level.Key, () => BuildLevel(level.Value));
@@ -137,7 +137,7 @@ namespace GameHost
             var dummyStartInfo = SceneKit.Script("Assets.Script.DummyStartInfo");
             if (dummyStartInfo != null)
                 SceneKit.Set(initializer, "m_dummyStartInfo", System.Activator.CreateInstance(dummyStartInfo));
-            return initializer;
+            return Wiring.SceneScript(initializer);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace GameHost
         /// <summary>
         /// Loaded beside the start scene for its DataManager (prefabs and the engine's own tables).
         /// </summary>
-        static void BuildDataManager()
+        static Component BuildDataManager()
         {
             var dataManager = SceneKit.Place(null, "DataManager", "DataManager");
             SceneKit.Set(dataManager, "m_uiRoot", GameUIRoot());
@@ -170,6 +170,7 @@ namespace GameHost
                 SceneKit.Set(dataManager, field, creatures);
             }
             BestParts(dataManager);
+            return dataManager;
         }
 
         /// <summary>
@@ -304,8 +305,10 @@ namespace GameHost
             if (logicScript == "CampFireLogicScript")
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
+            if (logicScript == "InfinityTowerLogicScript")
+                Wiring.TowerFloors();
             if (logicScript != null)
-                SceneKit.Root(logicScript, logicScript);
+                Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));
         }
 
         static Camera MainCamera()
