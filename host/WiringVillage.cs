@@ -26,6 +26,14 @@ namespace GameHost
         // to OnButtonClick (`tap defaultButton(Clone)@BlockUserBlock`).
         static readonly bool s_selection = For("SelectionDialog", dialog => Click(dialog, "defaultButton", "OnButtonClick"));
 
+        // The camp scene's fixed camera target, which a visit to another's camp (the community menu's VisitCampFire) follows.
+        static readonly bool s_otherCamp = For("CampFireLogicScript", logic =>
+            SceneKit.Set(logic, "m_otherCampCameraTarget", SceneKit.Child(logic.gameObject, "OtherCampCameraTarget", "DummyTargetScript")));
+
+        // The visited camp's way back shows its icon on the button's child sprite.
+        static readonly bool s_otherCampHud = For("CampFireHUDScene", hud =>
+            SceneKit.Child<UISprite>(SceneKit.Get<UIButton>(hud, "m_gotoVillageButton2").gameObject, "Sprite"));
+
         // A trade row is touched as a whole (`tap TradeRenderer_000`); the amount pop-up's buttons.
         static readonly bool s_tradeRow = For("TradeRenderer", row =>
             SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClick"));
