@@ -559,13 +559,13 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Picks the first or second skill of the royal rank held (index 0 or 1) once a rank is
-		/// reached.
+		/// Picks the first or second skill of the royal rank held (index 0 or 1) once a rank past the
+		/// first (rank 1, which has no skills) is reached.
 		/// </summary>
 		private RoyalRankSkillChangeConfirmPacket RoyalRankSkillChange(Account account, sbyte index)
 		{
 			Account.CreatureGrowth growth = account.SelectedGrowth;
-			if (index < 0 || index > 1 || account.FindCreature(account.SelectedClassID).RoyalRank < 1)
+			if (index < 0 || index > 1 || account.FindCreature(account.SelectedClassID).RoyalRank < 2)
 			{
 				return new RoyalRankSkillChangeConfirmPacket { Result = (RoyalRankSkillChangeConfirmPacket.ResultType)Refused, RoyalRankSkillIndex = growth.RoyalRankSkillIndex };
 			}

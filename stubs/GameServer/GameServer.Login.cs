@@ -258,6 +258,8 @@ namespace GameServerStandIn
 				NetID = NetID.Invalid,
 				Level = new Level(1),
 				Exp = new Exp(0),
+				// The first royal rank (ranks count from 1: MissionDiaryDialog shows rank r in slot r - 1).
+				RoyalRank = 1,
 				GuildID = GuildID.Invalid,
 				// No guild: no emblem (CharacterMark hides it at -1).
 				GuildEmblemMiniInfo = new ServerLibrary.Packets.Guild.GuildEmblemMiniInfo { MainIndex = -1 },
