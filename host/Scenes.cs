@@ -304,8 +304,11 @@ namespace GameHost
             if (logicScript == "CampFireLogicScript")
                 foreach (string tag in new[] { "RespawnA", "RespawnB", "RespawnC", "RespawnD", "RespawnE", "RespawnF" })
                     new GameObject(tag).tag = tag;
-            if (logicScript != null)
-                SceneKit.Root(logicScript, logicScript);
+            var logic = logicScript == null ? null : SceneKit.Root(logicScript, logicScript);
+            // The camp's shows of a royal rank up and a guardian reborn trigger no sockets of the scene.
+            if (logicScript == "CampFireLogicScript")
+                foreach (string sockets in new[] { "m_royalRankUpEventSockets", "m_guardianRebornEventSockets" })
+                    SceneKit.Set(logic, sockets, new EventReceiveSocket[0]);
         }
 
         static Camera MainCamera()

@@ -80,6 +80,32 @@ namespace GameHost
             Elements(dialog, "m_newIconSprites", 4);
             foreach (string row in new[] { "MissionListRenderer", "TitleRenderer", "m_royalRankRenderer" })
                 OwnPrefab(dialog, row);
+            Click(dialog, "m_royalRankLevelUpButton", "OnRankUpButtonClick");
+            Click(dialog, "m_leftButton", "MoveRoyalRankList");
+            Click(dialog, "m_rightButton", "MoveRoyalRankList");
+        });
+
+        // The royal rank up and guardian reborn shows: a scene the level loads on top of itself, whose SceneEventScript
+        // (no trigger sockets) plays for its time and then hands back to the code that asked for it.
+        static readonly bool s_shows = Shows();
+
+        static bool Shows()
+        {
+            foreach (string scene in Assets.Script.Engine.Engine.SceneEvents)
+                UnityEngine.Host.RegisterScene(scene, () =>
+                {
+                    var show = SceneKit.Root("SceneEventScript", "SceneEventScript");
+                    SceneKit.Set(show, "m_eventSockets", new EventReceiveSocket[0]);
+                    SceneKit.Set(show, "m_abortEventSockets", new EventReceiveSocket[0]);
+                });
+            return true;
+        }
+
+        // The selected title's receive button (its diary mission's reward) and its wear button.
+        static readonly bool s_titleWindow = For("TitleInfoAndEquipWindow", window =>
+        {
+            Click(window, "m_confirmButton", "OnButtonClick");
+            Click(window, "m_equipButton", "OnButtonClick");
         });
     }
 }
