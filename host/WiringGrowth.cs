@@ -85,6 +85,25 @@ namespace GameHost
             Click(dialog, "m_rightButton", "MoveRoyalRankList");
         });
 
+        // The ranking: its row is a prefab the dialog copies ten times; the cheer and buff buttons; the own row's speech
+        // (`type m_rankingMessageInput TEXT`) is sent when submitted.
+        static readonly bool s_ranking = For("RankingListDialog", dialog =>
+        {
+            OwnPrefab(dialog, "m_rankingRenderer");
+            Click(dialog, "m_supportButton", "OnClickButton");
+            Click(dialog, "m_buffButton", "OnClickButton");
+            var speech = SceneKit.Get<UIInput>(dialog, "m_rankingMessageInput");
+            if (speech != null)
+                EventDelegate.Add(speech.onSubmit, new EventDelegate((MonoBehaviour)dialog, "OnSubmitChanageSpeech"));
+        });
+
+        // A ranked row: a touch shows the character (`tap RankingRenderer1`), its show button the details.
+        static readonly bool s_rankingRow = For("RankingRenderer", row =>
+        {
+            Click(row, "m_showButton", "OnButtonClick");
+            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenerer");
+        });
+
         // The royal rank up and guardian reborn shows: a scene the level loads on top of itself, whose SceneEventScript
         // (no trigger sockets) plays for its time and then hands back to the code that asked for it.
         static readonly bool s_shows = Shows();
