@@ -14,6 +14,18 @@ namespace GameHost
             Click(dialog, "m_masteryModeButton", "OnChangeMode");
         });
 
+        // The skill (and mastery) reset dialog: the four texts it indexes, the event badge on each reset button.
+        static readonly bool s_skillReset = For("SkillTreeResetDialog", dialog =>
+        {
+            Elements(dialog, "m_descLabels", 4);
+            foreach (string button in new[] { "m_button0", "m_button1" })
+            {
+                var go = SceneKit.Get<UIButton>(dialog, button)?.gameObject;
+                if (go != null && go.GetComponent<EventBadge>() == null)
+                    UnityEngine.Host.AddFilled(go, typeof(EventBadge));
+            }
+        });
+
         // A skill tree cell is a button itself (`tap SkillRenderer0000`: row 00, column 00).
         static readonly bool s_skillCell = For("SkillDialogRenderer", cell =>
             SceneKit.OnClick(cell.gameObject.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnButtonClick"));
@@ -22,6 +34,24 @@ namespace GameHost
         {
             foreach (string button in new[] { "exitButton", "countPlusButton", "countMinusButton", "countMaxButton", "confirmButton" })
                 Click(dialog, button, "OnClickButton");
+        });
+
+        // The mastery view: its four slots (MaxSlotCount) and the choices of the slot selected (a tab's slot has two
+        // here), each a toggle and a button (`tap m_SkillMasteryEffects0` picks the first choice).
+        static readonly bool s_masteryView = For("SkillMasteryView", view =>
+        {
+            Elements(view, "m_SkillMasterySlots", 4);
+            Elements(view, "m_SkillMasteryEffects", 4);
+        });
+
+        // A mastery cell is a toggle and a button; its selection frame has three sprites (the code keeps their colours).
+        static readonly bool s_masteryCell = For("SkillMasteryDialogRenderer", cell =>
+        {
+            var selection = SceneKit.Get<UISprite>(cell, "m_selection");
+            for (int i = 0; selection != null && i < 2; i++)
+                SceneKit.Child<UISprite>(selection.gameObject, "over" + i);
+            cell.gameObject.AddComponent<UIToggle>();
+            SceneKit.OnClick(cell.gameObject.AddComponent<UIButton>(), cell, "OnButtonClick");
         });
 
         // The mastery set box: a labelled item button and a lock for each of the three sets (`tap m_mainButton` opens
