@@ -134,6 +134,18 @@ namespace GameHost
             SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenerer");
         });
 
+        // The quest book (the world map's quest button): its row is a prefab the dialog copies four times; a row's reward
+        // button, labelled (`tap m_rewardButton@ReceiveReward`), takes its reward, a touch on the row selects it.
+        static readonly bool s_questBook = For("QuestDialog", dialog => OwnPrefab(dialog, "m_questListRenderer"));
+
+        static readonly bool s_questRow = For("QuestRenderer", row =>
+        {
+            var reward = SceneKit.Get<UIButton>(row, "m_rewardButton");
+            SceneKit.Get<UILabel>(row, "m_buttonLabel")?.transform.SetParent(reward?.transform, false);
+            Click(row, "m_rewardButton", "RewardButtonClick");
+            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent");
+        });
+
         // The royal rank up and guardian reborn shows: a scene the level loads on top of itself, whose SceneEventScript
         // (no trigger sockets) plays for its time and then hands back to the code that asked for it.
         static readonly bool s_shows = Shows();

@@ -410,6 +410,7 @@ namespace GameServerStandIn
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_DIARY, "DiaryMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_TIME_LIMIT, "TimeLimitMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_GUARDIAN, "GuardianMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_QUEST_BOOK, "QuestBookMissionTable"),
 		};
 
 		/// <summary>
