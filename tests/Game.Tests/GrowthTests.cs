@@ -249,6 +249,33 @@ public class GrowthTests : IDisposable
 	}
 
 	[Fact]
+	public void AQuestBookChaptersRewardWaitsForTheRewardOfItsQuest()
+	{
+		MissionTable.Clear();
+		MissionTable.LoadStroyModeCondition(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeConditionTable.csv"))));
+		LoadTable("QuestBookMissionTable", MissionTable.LoadQuestBook);
+		try
+		{
+			// Chapter 1's quest (done at level 1) and its chapter reward, as QuestDialog sorts them.
+			MissionQuestBookInfo[] book = MissionTable.GetMissionQuestBookInfos(3001);
+			MissionQuestBookInfo chapter = Array.Find(book, q => q.ConditionInfo.Key == MissionStoryModeConditionInfo.KEY_MISSION_CLEAR);
+			MissionQuestBookInfo quest = Array.Find(book, q => q != chapter);
+			SelectCreatureConfirmPacket selected;
+			LogIn(out selected);
+			MissionInfoKey chapterKey = new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_QUEST_BOOK, ID = new MissionTableID(chapter.ID) };
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(chapterKey)).IsSuccess);
+			Assert.True(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_QUEST_BOOK, ID = new MissionTableID(quest.ID) })).IsSuccess);
+			MissionRewardConfirmPacket done = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(chapterKey));
+			Assert.True(done.IsSuccess);
+			Assert.Equal(m_gem.RawValue + chapter.RewardValue, done.Gem.RawValue);
+		}
+		finally
+		{
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
 	public void TheHallOfFameRanksTheAccountsCharactersAndTakesOneCheerForAnotherAccountsCharacter()
 	{
 		SelectCreatureConfirmPacket selected;
