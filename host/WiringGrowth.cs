@@ -153,12 +153,7 @@ namespace GameHost
         static bool Shows()
         {
             foreach (string scene in Assets.Script.Engine.Engine.SceneEvents)
-                UnityEngine.Host.RegisterScene(scene, () =>
-                {
-                    var show = SceneKit.Root("SceneEventScript", "SceneEventScript");
-                    SceneKit.Set(show, "m_eventSockets", new EventReceiveSocket[0]);
-                    SceneKit.Set(show, "m_abortEventSockets", new EventReceiveSocket[0]);
-                });
+                UnityEngine.Host.RegisterScene(scene, () => SceneScript(SceneKit.Root("SceneEventScript", "SceneEventScript")));
             return true;
         }
 
