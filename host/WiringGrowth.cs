@@ -14,6 +14,18 @@ namespace GameHost
             Click(dialog, "m_masteryModeButton", "OnChangeMode");
         });
 
+        // The skill (and mastery) reset dialog: the four texts it indexes, the event badge on each reset button.
+        static readonly bool s_skillReset = For("SkillTreeResetDialog", dialog =>
+        {
+            Elements(dialog, "m_descLabels", 4);
+            foreach (string button in new[] { "m_button0", "m_button1" })
+            {
+                var go = SceneKit.Get<UIButton>(dialog, button)?.gameObject;
+                if (go != null && go.GetComponent<EventBadge>() == null)
+                    UnityEngine.Host.AddFilled(go, typeof(EventBadge));
+            }
+        });
+
         // A skill tree cell is a button itself (`tap SkillRenderer0000`: row 00, column 00).
         static readonly bool s_skillCell = For("SkillDialogRenderer", cell =>
             SceneKit.OnClick(cell.gameObject.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnButtonClick"));
@@ -22,6 +34,24 @@ namespace GameHost
         {
             foreach (string button in new[] { "exitButton", "countPlusButton", "countMinusButton", "countMaxButton", "confirmButton" })
                 Click(dialog, button, "OnClickButton");
+        });
+
+        // The mastery view: its four slots (MaxSlotCount) and the choices of the slot selected (a tab's slot has two
+        // here), each a toggle and a button (`tap m_SkillMasteryEffects0` picks the first choice).
+        static readonly bool s_masteryView = For("SkillMasteryView", view =>
+        {
+            Elements(view, "m_SkillMasterySlots", 4);
+            Elements(view, "m_SkillMasteryEffects", 4);
+        });
+
+        // A mastery cell is a toggle and a button; its selection frame has three sprites (the code keeps their colours).
+        static readonly bool s_masteryCell = For("SkillMasteryDialogRenderer", cell =>
+        {
+            var selection = SceneKit.Get<UISprite>(cell, "m_selection");
+            for (int i = 0; selection != null && i < 2; i++)
+                SceneKit.Child<UISprite>(selection.gameObject, "over" + i);
+            cell.gameObject.AddComponent<UIToggle>();
+            SceneKit.OnClick(cell.gameObject.AddComponent<UIButton>(), cell, "OnButtonClick");
         });
 
         // The mastery set box: a labelled item button and a lock for each of the three sets (`tap m_mainButton` opens
@@ -80,6 +110,58 @@ namespace GameHost
             Elements(dialog, "m_newIconSprites", 4);
             foreach (string row in new[] { "MissionListRenderer", "TitleRenderer", "m_royalRankRenderer" })
                 OwnPrefab(dialog, row);
+            Click(dialog, "m_royalRankLevelUpButton", "OnRankUpButtonClick");
+            Click(dialog, "m_leftButton", "MoveRoyalRankList");
+            Click(dialog, "m_rightButton", "MoveRoyalRankList");
+        });
+
+        // The ranking: its row is a prefab the dialog copies ten times; the cheer and buff buttons; the own row's speech
+        // (`type m_rankingMessageInput TEXT`) is sent when submitted.
+        static readonly bool s_ranking = For("RankingListDialog", dialog =>
+        {
+            OwnPrefab(dialog, "m_rankingRenderer");
+            Click(dialog, "m_supportButton", "OnClickButton");
+            Click(dialog, "m_buffButton", "OnClickButton");
+            var speech = SceneKit.Get<UIInput>(dialog, "m_rankingMessageInput");
+            if (speech != null)
+                EventDelegate.Add(speech.onSubmit, new EventDelegate((MonoBehaviour)dialog, "OnSubmitChanageSpeech"));
+        });
+
+        // A ranked row: a touch shows the character (`tap RankingRenderer1`), its show button the details.
+        static readonly bool s_rankingRow = For("RankingRenderer", row =>
+        {
+            Click(row, "m_showButton", "OnButtonClick");
+            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenerer");
+        });
+
+        // The quest book (the world map's quest button): its row is a prefab the dialog copies four times; a row's reward
+        // button, labelled (`tap m_rewardButton@ReceiveReward`), takes its reward, a touch on the row selects it.
+        static readonly bool s_questBook = For("QuestDialog", dialog => OwnPrefab(dialog, "m_questListRenderer"));
+
+        static readonly bool s_questRow = For("QuestRenderer", row =>
+        {
+            var reward = SceneKit.Get<UIButton>(row, "m_rewardButton");
+            SceneKit.Get<UILabel>(row, "m_buttonLabel")?.transform.SetParent(reward?.transform, false);
+            Click(row, "m_rewardButton", "RewardButtonClick");
+            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent");
+        });
+
+        // The royal rank up and guardian reborn shows: a scene the level loads on top of itself, whose SceneEventScript
+        // (no trigger sockets) plays for its time and then hands back to the code that asked for it.
+        static readonly bool s_shows = Shows();
+
+        static bool Shows()
+        {
+            foreach (string scene in Assets.Script.Engine.Engine.SceneEvents)
+                UnityEngine.Host.RegisterScene(scene, () => SceneScript(SceneKit.Root("SceneEventScript", "SceneEventScript")));
+            return true;
+        }
+
+        // The selected title's receive button (its diary mission's reward) and its wear button.
+        static readonly bool s_titleWindow = For("TitleInfoAndEquipWindow", window =>
+        {
+            Click(window, "m_confirmButton", "OnButtonClick");
+            Click(window, "m_equipButton", "OnButtonClick");
         });
     }
 }
