@@ -55,6 +55,13 @@ namespace GameHost
             SceneKit.Get<UILabel>(row, "m_ownedCountLabel").transform.SetParent(box.transform, false);
         });
 
+        // The count dialog (a stack item's sale or move): each of its buttons calls OnClickEvent with its object.
+        static readonly bool s_count = For("CountEventDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_allCountButton", "m_confirmButton", "m_cancelButton", "m_sellButton", "m_plusButton", "m_minusButton" })
+                Click(dialog, button, "OnClickEvent");
+        });
+
         /// <summary>
         /// The cells a wrap content of items recycles (its children): each an item renderer on a button that calls its
         /// OnClickEvent, named item0, item1, ...

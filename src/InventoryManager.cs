@@ -2634,7 +2634,7 @@ public class InventoryManager
     #region Method::Shared
     #region Item
     /// <summary>
-    /// PLAYER_BAG moves the item from the bag into storage. POP moves it back. Other types only
+    /// PUT moves the item from the bag into storage. POP moves it back. Other types only
     /// refresh.
     /// </summary>
     public void ReqSharedStorageItem(ItemID id, SharedStorageType sharedType = SharedStorageType.PLAYER_BAG)
@@ -2647,7 +2647,7 @@ public class InventoryManager
         {
             if (ack.IsSuccess)
             {
-                if (sharedType == SharedStorageType.PLAYER_BAG)
+                if (sharedType == SharedStorageType.PUT)
                 {
                     Engine.Instance.UIContainer.CreateNotice(false, UIStringDatas.GetStringData(UIStringDatas.StringData.StorageMoveSuccess));
                     RemoveItem(ack.ItemID);
@@ -2682,7 +2682,7 @@ public class InventoryManager
         {
             if (ack.IsSuccess)
             {
-                if (sharedType == SharedStorageType.PLAYER_BAG)
+                if (sharedType == SharedStorageType.PUT)
                 {
                     Engine.Instance.UIContainer.CreateNotice(false, UIStringDatas.GetStringData(UIStringDatas.StringData.StorageMoveSuccess));
                     // isStorageType true keeps the move from setting earned-potion hints.

@@ -512,16 +512,16 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// PLAYER_BAG puts a bag item that is not equipped into the storage; POP takes a storage
-		/// item back into the bag.
+		/// PUT puts a bag item that is not equipped into the storage; POP takes a storage item
+		/// back into the bag.
 		/// </summary>
 		private static SharedStorageItemConfirmPacket MoveStorageItem(Account account, CreatureInventory inventory, SharedStorageItemRequestPacket request)
 		{
-			bool toStorage = request.SharedStorageType == SharedStorageType.PLAYER_BAG;
+			bool toStorage = request.SharedStorageType == SharedStorageType.PUT;
 			List<InventoryItem> from = toStorage ? inventory.Items : account.StorageItems;
 			InventoryItem item = from.Find(i => i.ID == request.ItemID);
 			SharedStorageItemConfirmPacket reply = new SharedStorageItemConfirmPacket { SharedStorageType = request.SharedStorageType, ItemID = request.ItemID, InventoryItem = new InventoryItem() };
-			if (item == null || (toStorage && item.IsEquip) || request.SharedStorageType == SharedStorageType.PUT)
+			if (item == null || (toStorage && item.IsEquip) || request.SharedStorageType == SharedStorageType.PLAYER_BAG)
 			{
 				reply.Result = (SharedStorageItemConfirmPacket.ResultType)Refused;
 				return reply;
@@ -534,18 +534,18 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Moves the count of a stack between the bag (PLAYER_BAG puts it in storage) and the
-		/// storage (POP takes it back); the reply tells both counts after.
+		/// Moves the count of a stack between the bag and the storage (PUT puts it in, POP takes
+		/// it back); the reply tells both counts after.
 		/// </summary>
 		private static SharedStorageStackItemConfirmPacket MoveStorageStackItem(Account account, CreatureInventory inventory, SharedStorageStackItemRequestPacket request)
 		{
-			bool toStorage = request.SharedStorageType == SharedStorageType.PLAYER_BAG;
+			bool toStorage = request.SharedStorageType == SharedStorageType.PUT;
 			List<StackInventoryItem> from = toStorage ? inventory.StackItems : account.StorageStackItems;
 			List<StackInventoryItem> to = toStorage ? account.StorageStackItems : inventory.StackItems;
 			StackInventoryItem stack = from.Find(s => s.StackItemTableID == request.StackItemTableID);
 			SharedStorageStackItemConfirmPacket reply = new SharedStorageStackItemConfirmPacket { SharedStorageType = request.SharedStorageType, StackItemTableID = request.StackItemTableID };
 			bool equipped = toStorage && (inventory.EquipStackItem == request.StackItemTableID || inventory.EquipStackItem2 == request.StackItemTableID);
-			if (stack == null || equipped || request.StackCount <= 0 || request.StackCount > stack.Count || request.SharedStorageType == SharedStorageType.PUT)
+			if (stack == null || equipped || request.StackCount <= 0 || request.StackCount > stack.Count || request.SharedStorageType == SharedStorageType.PLAYER_BAG)
 			{
 				reply.Result = (SharedStorageStackItemConfirmPacket.ResultType)Refused;
 				return reply;
