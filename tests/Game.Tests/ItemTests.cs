@@ -11,7 +11,6 @@ using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.LoginServer;
 using UnityEngine;
 using Xunit;
 
@@ -23,8 +22,7 @@ using Xunit;
 [Collection("Engine")]
 public class ItemTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer(0);
-	readonly ClientNetwork m_login;
+	readonly StandInSession m_session = new StandInSession();
 	readonly ClientNetwork m_game;
 	readonly InventoryManager m_inventory;
 
@@ -33,32 +31,27 @@ public class ItemTests : IDisposable
 		LoadTable("FormulaTable", FormulaTable.Clear, FormulaTable.Load);
 		LoadTable("ItemTable", ItemTable.Clear, ItemTable.Load);
 		LoadTable("StackItemTable", StackItemTable.Clear, StackItemTable.Load);
-		m_server.Start();
-		m_login = Connect(m_server.LoginPort);
-		LoginConfirmPacket login = Request<LoginConfirmPacket>(m_login, new LoginRequestPacket("Knights", "item-tester", new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC }, new ServerLibrary.Packets.Version(1)));
-		m_game = Connect(login.GameServerPort);
-		AuthorizeConfirmPacket authorized = Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty });
-		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knight1" });
+		m_game = m_session.Enter("item-tester");
 
 		Engine engine = new Engine(null);
 		Engine.Instance = engine;
 		engine.UIRoot = new GameObject("UI Root");
 		engine.Network = m_game;
 		m_inventory = engine.InventoryManager;
-		m_inventory.CurrentGold = authorized.Gold;
-		m_inventory.CurrentGem = authorized.Gem;
+		m_inventory.CurrentGold = m_session.Authorized.Gold;
+		m_inventory.CurrentGem = m_session.Authorized.Gem;
 	}
 
 	/// <summary>
-	/// Selects the character, which holds the given stack items besides its starting ones (as
-	/// the shop or a stage would give them), and fills the inventory from the confirm as
-	/// Engine.OnSelectCreatureReceived does.
+	/// Selects the (class 1) character again, which now holds the given stack items besides its
+	/// starting ones (as the shop or a stage would give them), and fills the inventory from the
+	/// confirm as Engine.OnSelectCreatureReceived does.
 	/// </summary>
 	void Select(params StackInventoryItem[] given)
 	{
-		List<Account> accounts = (List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_server);
-		accounts[0].GetInventory(0).StackItems.AddRange(given);
-		SelectCreatureConfirmPacket selected = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket { ClassID = new ClassID(0) });
+		List<Account> accounts = (List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_session.Server);
+		accounts[0].GetInventory(1).StackItems.AddRange(given);
+		SelectCreatureConfirmPacket selected = m_session.Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket { ClassID = new ClassID(1) });
 		m_inventory.AddOrAppendItem(selected.InventoryItems, false, true, false);
 		m_inventory.AddStackItem(selected.StackInventoryItems);
 		m_inventory.InventoryExpansionCount = selected.ExpansionCount;
@@ -66,9 +59,7 @@ public class ItemTests : IDisposable
 
 	public void Dispose()
 	{
-		m_login.Close();
-		m_game.Close();
-		m_server.Stop();
+		m_session.Dispose();
 		// The start loads data/'s tables again and takes no row twice.
 		FormulaTable.Clear();
 		ItemTable.Clear();
@@ -95,21 +86,6 @@ public class ItemTests : IDisposable
 		}
 	}
 
-	static ClientNetwork Connect(ushort port)
-	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		WaitFor(() => network.Alive && network.Cipher.IsReady());
-		return network;
-	}
-
-	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
-		WaitFor(() => handle.Packet != null);
-		return Assert.IsType<TConfirm>(handle.Packet);
-	}
-
 	InventoryItem BagItem(int itemTableID)
 	{
 		return m_inventory.GetBagItem(new ItemTableID(itemTableID));
@@ -119,8 +95,8 @@ public class ItemTests : IDisposable
 	public void ItemsAreSoldLockedAndTheBagExpandedForGemsUntilTheyRunShort()
 	{
 		Select();
-		InventoryItem weapon = BagItem(10001);
-		InventoryItem armour = BagItem(20001);
+		InventoryItem weapon = BagItem(10002);
+		InventoryItem armour = BagItem(20002);
 		long gold = m_inventory.CurrentGold.m_value;
 
 		m_inventory.ReqLockItem(armour, true);
@@ -128,9 +104,9 @@ public class ItemTests : IDisposable
 
 		m_inventory.ReqSellItems(new[] { armour.ID, weapon.ID });
 		m_inventory.ReqSellItems(new[] { weapon.ID });
-		WaitFor(() => BagItem(10001) == null, true);
+		WaitFor(() => BagItem(10002) == null, true);
 		Assert.Equal(gold + 10, m_inventory.CurrentGold.m_value);
-		Assert.Same(armour, BagItem(20001));
+		Assert.Same(armour, BagItem(20002));
 
 		StackInventoryItem potions = m_inventory.GetStackInventoryItem(new StackItemTableID(30001));
 		m_inventory.ReqSellStackItem(potions, 4);
@@ -147,13 +123,60 @@ public class ItemTests : IDisposable
 	{
 		StackItemTableID rune = new StackItemTableID(31001);
 		Select(new StackInventoryItem(rune, 2, 0));
-		InventoryItem weapon = BagItem(10001);
+		InventoryItem weapon = BagItem(10002);
 
 		// A D-grade item has one socket (ItemGradeTable).
 		m_inventory.ReqInstallSocket(1, weapon.ID, rune);
 		m_inventory.ReqInstallSocket(0, weapon.ID, rune);
-		WaitFor(() => BagItem(10001).SocketInfos.Length == 1, true);
-		Assert.Equal(rune, BagItem(10001).SocketInfos[0]);
+		WaitFor(() => BagItem(10002).SocketInfos.Length == 1, true);
+		Assert.Equal(rune, BagItem(10002).SocketInfos[0]);
 		Assert.Equal(1, m_inventory.GetStackInventoryItem(rune).Count);
+	}
+}
+
+/// <summary>
+/// The item jobs from the start to the camp, as the host's Commands tap them.
+/// </summary>
+[Collection("Engine")]
+public class ItemCampTests
+{
+	/// <summary>
+	/// In the camp as the README taps it: the storage (menu bar) takes the bag's first item and two
+	/// of the potions (StorageDialog sends PUT, which the client's manager moves on); crafting makes
+	/// a rune from two potions for gold.
+	/// </summary>
+	[Fact]
+	public void TheStorageTakesAnItemAndPotionsAndCraftingMakesARuneAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@Storage"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the storage dialog");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_moveButton>"), "the item's move dialog");
+			Assert.True(Commands.Tap("m_moveButton"));
+			StartTests.RunUntil(() => engine.StorageManager.GetTotalCount == 1, "the item in storage");
+			Assert.Null(engine.InventoryManager.GetBagItem(new ItemTableID(10001)));
+
+			StackItemTableID potion = new StackItemTableID(30001);
+			Assert.True(Commands.Tap("m_mainSortButtons3"));
+			StartTests.RunUntil(() => Commands.Tap("item0@StarterPotion"), "the potions");
+			StartTests.RunUntil(() => Commands.Tap("m_moveButton"), "the potions' move dialog");
+			StartTests.RunUntil(() => Commands.Tap("m_plusButton"), "the count dialog");
+			Assert.True(Commands.Tap("m_confirmButton"));
+			StartTests.RunUntil(() => engine.StorageManager.GetStackInventoryItem(potion) != null, "the potions in storage");
+			Assert.Equal(2, engine.StorageManager.GetStackInventoryItem(potion).Count);
+			Assert.Equal(8, engine.InventoryManager.GetStackInventoryItem(potion).Count);
+
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the rune");
+			Assert.Equal(6, engine.InventoryManager.GetStackInventoryItem(potion).Count);
+			Assert.Equal(10000 - 200, engine.InventoryManager.CurrentGold.m_value);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }

@@ -19,7 +19,7 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
-	static void RunUntil(Func<bool> done, string what)
+	internal static void RunUntil(Func<bool> done, string what)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (done() == false)
@@ -49,7 +49,7 @@ public class StartTests
 	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
 	/// goods), the tutorial skipped; then inCamp runs in the camp with the game's errors logged so far and the stand-in's log.
 	/// </summary>
-	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
+	internal static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
 		List<string> errors = new List<string>();
