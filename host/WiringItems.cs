@@ -16,6 +16,27 @@ namespace GameHost
             Click(window, "m_itemGradeDissassemButton", "ItemGradeDisassembleDialog");
             Click(window, "m_petButton", "OnOpenPetInventoryDialog");
             Click(window, "m_elementalButton", "OnElementalDialog");
+            // A new and an event badge on each of the five tabs (weapon, defence, accessory, material, costume).
+            Elements(window, "m_tabNewBadges", 5);
+            Elements(window, "m_tabEventBadges", 5);
+            foreach (GameObject badge in SceneKit.Get<GameObject[]>(window, "m_tabEventBadges"))
+                UnityEngine.Host.AddFilled(badge, typeof(EventBadge));
+        });
+
+        // The level-up dialog's before/after labels (as InvalidateTargetItem indexes them) and its three material slots
+        // (level-up stone, second material, prevent stone), each made from the material renderer's prefab, and the item shown.
+        static readonly bool s_itemLevelUp = For("ItemLevelUpDialog", dialog =>
+        {
+            Elements(dialog, "baHeaderLabels", 3);
+            Elements(dialog, "baBeforeLabels", 4);
+            Elements(dialog, "baAfterLabels", 3);
+            Elements(dialog, "materialRendererInstantiators", 3);
+            foreach (ObjectInstantiator slot in SceneKit.Get<ObjectInstantiator[]>(dialog, "materialRendererInstantiators"))
+                slot.source = ((Component)Resources.Load("ItemLevelupMaterialRenderer", typeof(ItemLevelupMaterialRenderer))).gameObject;
+            // Its chance's colours, one a band (GetPercentColors reads the sixth).
+            var colors = dialog.GetType().GetField("levelupColors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            colors.SetValue(dialog, System.Array.CreateInstance(colors.FieldType.GetElementType(), 6));
+            SceneKit.Get<ObjectInstantiator>(dialog, "targetItemRendererInstantiator").source = ((Component)Resources.Load("InventoryRenderer", typeof(InventoryRenderer))).gameObject;
         });
 
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
