@@ -107,6 +107,14 @@ namespace GameHost
         static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
         static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
+        // The rune dialog: four sockets, each with its labels, remove button (calls OnButtonClick) and toggle's place.
+        static readonly bool s_itemSocket = For("ItemSocketDialog", dialog =>
+        {
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_removeButtons", "m_descSockets", "m_upperSprites", "m_underSprites", "m_equipSlotPosition");
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_removeButtons"))
+                SceneKit.OnClick(button, dialog, "OnButtonClick");
+            OwnPrefab(dialog, "m_runeSocketTogglePrefeb");
+        });
         static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
 

@@ -70,12 +70,12 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// A new item of the table id with an id no other item of the stand-in has, unequipped (in no
-		/// slot group), its value the lowest of its ItemTable row (MinValue).
+		/// slot group), its value the lowest of its ItemTable row (MinValue), its sockets empty.
 		/// </summary>
 		public static InventoryItem NewItem(ItemTableID itemTableID)
 		{
 			int value = DataTables.Int(DataTables.Find("ItemTable", "Id", itemTableID.RawValue.ToString()), "MinValue");
-			return new InventoryItem(new ItemID(Interlocked.Increment(ref s_lastItemID)), itemTableID, EquipIndex.None, value, 1, 0, new DynamicOption[0], new StackItemTableID[0])
+			return new InventoryItem(new ItemID(Interlocked.Increment(ref s_lastItemID)), itemTableID, EquipIndex.None, value, 1, 0, new DynamicOption[0], EmptySockets(itemTableID))
 			{
 				LegendDynamicOptions = new DynamicOption[0],
 				EquipmentSlotGroup = EquipmentSlotGroup.INVALID_EQUIPMENT_SLOT_GROUP,

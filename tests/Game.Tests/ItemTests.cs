@@ -128,8 +128,8 @@ public class ItemTests : IDisposable
 		// A D-grade item has one socket (ItemGradeTable).
 		m_inventory.ReqInstallSocket(1, weapon.ID, rune);
 		m_inventory.ReqInstallSocket(0, weapon.ID, rune);
-		WaitFor(() => BagItem(10002).SocketInfos.Length == 1, true);
-		Assert.Equal(rune, BagItem(10002).SocketInfos[0]);
+		WaitFor(() => BagItem(10002).SocketInfos[0] == rune, true);
+		Assert.Single(BagItem(10002).SocketInfos);
 		Assert.Equal(1, m_inventory.GetStackInventoryItem(rune).Count);
 	}
 }
