@@ -133,3 +133,50 @@ public class ItemTests : IDisposable
 		Assert.Equal(1, m_inventory.GetStackInventoryItem(rune).Count);
 	}
 }
+
+/// <summary>
+/// The item jobs from the start to the camp, as the host's Commands tap them.
+/// </summary>
+[Collection("Engine")]
+public class ItemCampTests
+{
+	/// <summary>
+	/// In the camp as the README taps it: the storage (menu bar) takes the bag's first item and two
+	/// of the potions (StorageDialog sends PUT, which the client's manager moves on); crafting makes
+	/// a rune from two potions for gold.
+	/// </summary>
+	[Fact]
+	public void TheStorageTakesAnItemAndPotionsAndCraftingMakesARuneAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@Storage"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the storage dialog");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_moveButton>"), "the item's move dialog");
+			Assert.True(Commands.Tap("m_moveButton"));
+			StartTests.RunUntil(() => engine.StorageManager.GetTotalCount == 1, "the item in storage");
+			Assert.Null(engine.InventoryManager.GetBagItem(new ItemTableID(10001)));
+
+			StackItemTableID potion = new StackItemTableID(30001);
+			Assert.True(Commands.Tap("m_mainSortButtons3"));
+			StartTests.RunUntil(() => Commands.Tap("item0@StarterPotion"), "the potions");
+			StartTests.RunUntil(() => Commands.Tap("m_moveButton"), "the potions' move dialog");
+			StartTests.RunUntil(() => Commands.Tap("m_plusButton"), "the count dialog");
+			Assert.True(Commands.Tap("m_confirmButton"));
+			StartTests.RunUntil(() => engine.StorageManager.GetStackInventoryItem(potion) != null, "the potions in storage");
+			Assert.Equal(2, engine.StorageManager.GetStackInventoryItem(potion).Count);
+			Assert.Equal(8, engine.InventoryManager.GetStackInventoryItem(potion).Count);
+
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the rune");
+			Assert.Equal(6, engine.InventoryManager.GetStackInventoryItem(potion).Count);
+			Assert.Equal(10000 - 200, engine.InventoryManager.CurrentGold.m_value);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+}
