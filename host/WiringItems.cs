@@ -16,6 +16,27 @@ namespace GameHost
             Click(window, "m_itemGradeDissassemButton", "ItemGradeDisassembleDialog");
             Click(window, "m_petButton", "OnOpenPetInventoryDialog");
             Click(window, "m_elementalButton", "OnElementalDialog");
+            // A new and an event badge on each of the five tabs (weapon, defence, accessory, material, costume).
+            Elements(window, "m_tabNewBadges", 5);
+            Elements(window, "m_tabEventBadges", 5);
+            foreach (GameObject badge in SceneKit.Get<GameObject[]>(window, "m_tabEventBadges"))
+                UnityEngine.Host.AddFilled(badge, typeof(EventBadge));
+        });
+
+        // The level-up dialog's before/after labels (as InvalidateTargetItem indexes them) and its three material slots
+        // (level-up stone, second material, prevent stone), each made from the material renderer's prefab, and the item shown.
+        static readonly bool s_itemLevelUp = For("ItemLevelUpDialog", dialog =>
+        {
+            Elements(dialog, "baHeaderLabels", 3);
+            Elements(dialog, "baBeforeLabels", 4);
+            Elements(dialog, "baAfterLabels", 3);
+            Elements(dialog, "materialRendererInstantiators", 3);
+            foreach (ObjectInstantiator slot in SceneKit.Get<ObjectInstantiator[]>(dialog, "materialRendererInstantiators"))
+                slot.source = ((Component)Resources.Load("ItemLevelupMaterialRenderer", typeof(ItemLevelupMaterialRenderer))).gameObject;
+            // Its chance's colours, one a band (GetPercentColors reads the sixth).
+            var colors = dialog.GetType().GetField("levelupColors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            colors.SetValue(dialog, System.Array.CreateInstance(colors.FieldType.GetElementType(), 6));
+            SceneKit.Get<ObjectInstantiator>(dialog, "targetItemRendererInstantiator").source = ((Component)Resources.Load("InventoryRenderer", typeof(InventoryRenderer))).gameObject;
         });
 
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
@@ -55,6 +76,13 @@ namespace GameHost
             SceneKit.Get<UILabel>(row, "m_ownedCountLabel").transform.SetParent(box.transform, false);
         });
 
+        // The count dialog (a stack item's sale or move): each of its buttons calls OnClickEvent with its object.
+        static readonly bool s_count = For("CountEventDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_allCountButton", "m_confirmButton", "m_cancelButton", "m_sellButton", "m_plusButton", "m_minusButton" })
+                Click(dialog, button, "OnClickEvent");
+        });
+
         /// <summary>
         /// The cells a wrap content of items recycles (its children): each an item renderer on a button that calls its
         /// OnClickEvent, named item0, item1, ...
@@ -79,6 +107,14 @@ namespace GameHost
         static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
         static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
+        // The rune dialog: four sockets, each with its labels, remove button (calls OnButtonClick) and toggle's place.
+        static readonly bool s_itemSocket = For("ItemSocketDialog", dialog =>
+        {
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_removeButtons", "m_descSockets", "m_upperSprites", "m_underSprites", "m_equipSlotPosition");
+            foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_removeButtons"))
+                SceneKit.OnClick(button, dialog, "OnButtonClick");
+            OwnPrefab(dialog, "m_runeSocketTogglePrefeb");
+        });
         static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
 
