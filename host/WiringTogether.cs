@@ -62,6 +62,18 @@ namespace GameHost
             }
         });
 
+        // The guild battle's dialog finds labels by name: the anchored member row's six, and each button's label.
+        static readonly bool s_guildVersus = For("GuildVersusDialog", dialog =>
+        {
+            var anchor = SceneKit.Get<GameObject>(dialog, "m_anchorMember");
+            foreach (string name in new[] { "my_Label", "Ranking_Label", "LevelLabel", "NameLabel", "ContributeLabel", "ContributeScoreLabel" })
+                SceneKit.Child<UILabel>(anchor, name);
+            SceneKit.Child<UILabel>(SceneKit.Child<UISprite>(SceneKit.Get<UIButton>(dialog, "m_clearRewardButton").gameObject, "Background").gameObject, "Label");
+            foreach (string button in new[] { "m_contributivenessViewButton", "m_contributivenessRewardButton", "m_confirmButton" })
+                SceneKit.Child<UILabel>(SceneKit.Get<UIButton>(dialog, button).gameObject, "Label");
+            SceneKit.Child<UILabel>(SceneKit.Get<UIButton>(dialog, "m_disableButton").gameObject, "Label_TextTime");
+        });
+
         // The league's reward list: a toggle and its label per league class (0..3).
         static readonly bool s_leagueReward = For("LeagueRewardInfoDialog", dialog =>
         {
