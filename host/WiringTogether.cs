@@ -113,7 +113,10 @@ namespace GameHost
             Elements(dialog, "m_newbadge", 7);
             Elements(dialog, "m_guildTerritoryButton", 10);
             foreach (UIButton territory in SceneKit.Get<UIButton[]>(dialog, "m_guildTerritoryButton"))
+            {
                 UnityEngine.Host.AddFilled(territory.gameObject, SceneKit.Script("OccupationGuildInfo"));
+                SceneKit.OnClick(territory, dialog, "OnTerritoryButtonClick");
+            }
             Elements(dialog, "m_guildMainNoticeDialog", 2);
             Elements(dialog, "m_guildMainNoticeTitleLabel", 2);
             Elements(dialog, "m_guildMainNoticeLabel", 2);

@@ -8,6 +8,7 @@ using Assets.Script.Engine;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.Guild;
+using ServerLibrary.Packets.GuildBattle;
 using ServerLibrary.Packets.GuildWarfare;
 using ServerLibrary.Packets.InfinityTower;
 
@@ -693,6 +694,14 @@ namespace GameServerStandIn
 			}
 			switch (request.ID)
 			{
+				case PacketID.GuildRankingInfoRequest:
+					// No guild battle has been played: every guild ranks first with no score, no week reward.
+					reply = new GuildRankingInfoConfirmPacket
+					{
+						Result = GuildRankingInfoConfirmPacket.ResultType.Success, Ranking = 1, TotalGuildCount = m_guilds.Count,
+						GuildRankingInfos = new GuildRankingInfo[0], TicketCount = TicketCount(account, TicketType.GUILD_BATTLE),
+					};
+					return true;
 				case PacketID.GuildWarfareBaseInfosRequest:
 					// No guild holds any of the ten territories (TerritoryType 1..10), so none has an agit.
 					reply = new GuildWarfareBaseInfosConfirmPacket
