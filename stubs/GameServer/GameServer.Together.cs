@@ -614,6 +614,11 @@ namespace GameServerStandIn
 			}
 		}
 
+		private static WarFareApplicationGuildInfo Application(GuildState guild)
+		{
+			return new WarFareApplicationGuildInfo { GuildID = guild.Info.GuildID, GuildName = guild.Info.GuildName, GuildLevel = guild.Info.GuildLevel, Ranking = 1 };
+		}
+
 		/// <summary>
 		/// The guild: each request's own effect on the guilds the accounts made (a failure
 		/// changes nothing).
@@ -702,6 +707,37 @@ namespace GameServerStandIn
 						GuildRankingInfos = new GuildRankingInfo[0], TicketCount = TicketCount(account, TicketType.GUILD_BATTLE),
 					};
 					return true;
+				case PacketID.GuildWarfareInfoRequest:
+				{
+					// Registration is open all week (guessed); the guilds registered for the territory are its applicants; no warfare
+					// has been played, so the tickets are at their cap.
+					int territory = ((GuildWarfareInfoRequestPacket)request).TerritoryID;
+					WarFareApplicationGuildInfo[] applicants = m_guilds.Where(g => g.WarfareTerritory == territory).Select(Application).ToArray();
+					reply = new GuildWarfareInfoConfirmPacket
+					{
+						Result = GuildWarfareInfoConfirmPacket.ResultType.Success, GuildInfo = Application(guild),
+						WarfareProcessType = guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
+						TicketCount = DataTables.Formula("Max_Guild_Warfare_Ticket_Count"), ApplicationGuildCount = applicants.Length, ApplicationInfos = applicants,
+						OccupationInfo = new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = GuildID.Invalid, GuildName = string.Empty }, MaxPlayUserCount = 5,
+					};
+					return true;
+				}
+				case PacketID.GuildWarfareRegistRequest:
+				{
+					// One territory a guild, registered by one who may choose how the guild is run (ProveMethod).
+					int territory = ((GuildWarfareRegistRequestPacket)request).TerritoryID;
+					bool registered = guild.WarfareTerritory == 0 && Allowed(guild, account, "ProveMethod");
+					if (registered)
+					{
+						guild.WarfareTerritory = territory;
+					}
+					reply = new GuildWarfareRegistConfirmPacket
+					{
+						Result = registered ? GuildWarfareRegistConfirmPacket.ResultType.Success : (GuildWarfareRegistConfirmPacket.ResultType)Refused,
+						GuildID = guild.Info.GuildID, TerritoryID = territory, WarfareProcessType = registered ? ProcessType.REGIST_COMPLETE : ProcessType.REGIST_IMPOSSIBLE,
+					};
+					return true;
+				}
 				case PacketID.GuildWarfareBaseInfosRequest:
 					// No guild holds any of the ten territories (TerritoryType 1..10), so none has an agit.
 					reply = new GuildWarfareBaseInfosConfirmPacket

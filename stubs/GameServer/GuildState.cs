@@ -16,6 +16,8 @@ namespace GameServerStandIn
 		public readonly Dictionary<Account, GuildMemberInfo> Grades = new Dictionary<Account, GuildMemberInfo>();
 		public readonly List<Account> Applicants = new List<Account>();
 		public readonly List<GuildNoticeBoardInfo> NoticeBoard = new List<GuildNoticeBoardInfo>();
+		// The territory the guild has registered for warfare (0: none).
+		public int WarfareTerritory;
 
 		public Account Find(UserID userID)
 		{
