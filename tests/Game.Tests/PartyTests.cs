@@ -4,10 +4,8 @@ using System.Threading;
 using Assets.Script;
 using Assets.Script.Common;
 using Assets.Script.Engine;
-using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.LoginServer;
 using Xunit;
 using GameEngine = Assets.Script.Engine.Engine;
 
@@ -88,39 +86,10 @@ public class PartyTests
 		Assert.Empty(party.GetInviteMemberList(PartyInviteType.Guild));
 	}
 
-	// A player on the stand-in as the client's own ClientNetwork reaches it: logged in, authorized
-	// on the game server, with a character of class 1 made and selected.
-	public static ClientNetwork Play(GameServer server, string name)
-	{
-		ClientNetwork login = Connect(server.LoginPort);
-		LoginRequestPacket request = new LoginRequestPacket(name, "token-" + name, new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC }, new ServerLibrary.Packets.Version(1));
-		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, request);
-		login.Close();
-		ClientNetwork game = Connect(confirm.GameServerPort);
-		Request<AuthorizeConfirmPacket>(game, new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
-		Request<CreateCreatureConfirmPacket>(game, new CreateCreatureRequestPacket { ClassID = new ClassID(1), CreatureName = name });
-		Assert.True(Request<SelectCreatureConfirmPacket>(game, new SelectCreatureRequestPacket(new ClassID(1))).Success);
-		return game;
-	}
-
-	public static T Request<T>(ClientNetwork network, IPacket request) where T : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<T>(request);
-		return Assert.IsType<T>(WaitFor(() => handle.Packet));
-	}
-
 	// The next packet of that type the server sends unasked; the others before it are dropped.
 	public static T Next<T>(ClientNetwork network) where T : class, IPacket
 	{
 		return (T)WaitFor(() => network.PopSinglePacket() as T);
-	}
-
-	static ClientNetwork Connect(ushort port)
-	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		WaitFor(() => network.Alive && network.Cipher.IsReady() ? network : null);
-		return network;
 	}
 
 	static T WaitFor<T>(Func<T> get) where T : class
@@ -138,21 +107,18 @@ public class PartyTests
 	[Fact]
 	public void TwoPlayersOfOneRaidAreMatchedPlayTogetherAndAreBothRewarded()
 	{
-		GameServer server = new GameServer(0);
-		server.OnLog += line => { };
-		server.Start();
-		try
+		using (StandInSession session = new StandInSession())
 		{
-			ClientNetwork host = Play(server, "Ann");
-			ClientNetwork guest = Play(server, "Bob");
+			ClientNetwork host = session.Enter("Ann");
+			ClientNetwork guest = session.Enter("Bob");
 			MapID raid = new MapID(1000020);
 			// Too few gems to pay for it (the map asks 200): refused.
-			Assert.False(Request<CoopBattleStartConfirmPacket>(host, new CoopBattleStartRequestPacket(raid, UserID.Invalid, -1, new bool[4]) { UseNormalTicket = true }).IsSuccess);
+			Assert.False(session.Request<CoopBattleStartConfirmPacket>(host, new CoopBattleStartRequestPacket(raid, UserID.Invalid, -1, new bool[4]) { UseNormalTicket = true }).IsSuccess);
 			foreach (ClientNetwork player in new[] { host, guest })
 			{
-				Assert.True(Request<CoopBattleStartConfirmPacket>(player, new CoopBattleStartRequestPacket(raid, UserID.Invalid, -1, new bool[4])).IsSuccess);
-				Assert.True(Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket()).IsSuccess);
-				Assert.True(Request<MatchMakePublicConfirmPacket>(player, new MatchMakePublicRequestPacket()).IsSuccess);
+				Assert.True(session.Request<CoopBattleStartConfirmPacket>(player, new CoopBattleStartRequestPacket(raid, UserID.Invalid, -1, new bool[4])).IsSuccess);
+				Assert.True(session.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket()).IsSuccess);
+				Assert.True(session.Request<MatchMakePublicConfirmPacket>(player, new MatchMakePublicRequestPacket()).IsSuccess);
 			}
 			Assert.Equal("Ann", Next<MultiBattleMemberJoinPacket>(guest).OtherMember.CreatureName);
 			Assert.Equal("Bob", Next<MultiBattleMemberJoinPacket>(host).OtherMember.CreatureName);
@@ -164,8 +130,8 @@ public class PartyTests
 			Assert.Equal(1, guestInfo.spawnIndex);
 			Assert.Equal(2, guestInfo.Members.Length);
 			int tickets = hostInfo.TicketCount;
-			Request<ReadyToStartConfirmPacket>(host, new ReadyToStartRequestPacket());
-			Request<ReadyToStartConfirmPacket>(guest, new ReadyToStartRequestPacket());
+			session.Request<ReadyToStartConfirmPacket>(host, new ReadyToStartRequestPacket());
+			session.Request<ReadyToStartConfirmPacket>(guest, new ReadyToStartRequestPacket());
 			Next<MultiBattleCoopStartPacket>(host);
 			Next<MultiBattleCoopStartPacket>(guest);
 
@@ -183,12 +149,6 @@ public class PartyTests
 				Assert.Equal(100, end.Exp.RawValue);
 				Assert.Equal(tickets, end.TicketCount);
 			}
-			host.Close();
-			guest.Close();
-		}
-		finally
-		{
-			server.Stop();
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using Assets.Script.Common;
-using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using Xunit;
@@ -36,68 +35,52 @@ public class PvpTests
 	[Fact]
 	public void ALeaguePlayerAloneFightsARecordedOpponentAndTheWinCountsInTheLeague()
 	{
-		GameServer server = new GameServer(0);
-		server.OnLog += line => { };
-		server.Start();
-		try
+		using (StandInSession session = new StandInSession())
 		{
-			ClientNetwork player = PartyTests.Play(server, "Cid");
-			RankingLeagueInfo before = PartyTests.Request<RankingLeagueInfoConfirmPacket>(player, new RankingLeagueInfoRequestPacket()).RankingLeagueInfo;
+			ClientNetwork player = session.Enter("Cid");
+			RankingLeagueInfo before = session.Request<RankingLeagueInfoConfirmPacket>(player, new RankingLeagueInfoRequestPacket()).RankingLeagueInfo;
 			Assert.Equal(3, before.LeagueClass);
 			// No league week has ended yet: no week reward to take.
-			Assert.False(PartyTests.Request<WeekRewardConfirmPacket>(player, new WeekRewardRequestPacket(RankType.LEAGUE_BATTLE)).IsSuccess);
-			Assert.True(PartyTests.Request<RankingLeagueStartConfirmPacket>(player, new RankingLeagueStartRequestPacket(Assets.Script.Engine.Engine.pvpMapID)).IsSuccess);
-			PartyTests.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
-			PartyTests.Request<MatchMakePublicConfirmPacket>(player, new MatchMakePublicRequestPacket());
+			Assert.False(session.Request<WeekRewardConfirmPacket>(player, new WeekRewardRequestPacket(RankType.LEAGUE_BATTLE)).IsSuccess);
+			Assert.True(session.Request<RankingLeagueStartConfirmPacket>(player, new RankingLeagueStartRequestPacket(Assets.Script.Engine.Engine.pvpMapID)).IsSuccess);
+			// Loaded, the player is matched at once (the league's waiting room sends no MatchMakePublic).
+			session.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
 
 			MultiBattlePvpLeagueMemberInfoPacket info = PartyTests.Next<MultiBattlePvpLeagueMemberInfoPacket>(player);
 			Assert.True(info.AIPlay);
 			Assert.Equal(PvpSide.SideA, info.PvpSide);
 			Assert.Equal(UserID.Invalid, info.EnemyInfo.UserID);
-			PartyTests.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
+			session.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
 			PartyTests.Next<MultiBattlePvpLeagueStartPacket>(player);
 
-			RankingBattleResult result = PartyTests.Request<RankingLeagueEndConfirmPacket>(player, new RankingLeagueEndRequestPacket(true)).RankingBattleResult;
+			RankingBattleResult result = session.Request<RankingLeagueEndConfirmPacket>(player, new RankingLeagueEndRequestPacket(true)).RankingBattleResult;
 			Assert.Equal(20, result.RankScore);
 			Assert.Equal(1, result.Successive_win);
 			Assert.Equal(10, result.HonorPoint);
-			Assert.Equal(1, PartyTests.Request<RankingLeagueInfoConfirmPacket>(player, new RankingLeagueInfoRequestPacket()).RankingLeagueInfo.TotalWin);
-			player.Close();
-		}
-		finally
-		{
-			server.Stop();
+			Assert.Equal(1, session.Request<RankingLeagueInfoConfirmPacket>(player, new RankingLeagueInfoRequestPacket()).RankingLeagueInfo.TotalWin);
 		}
 	}
 
 	[Fact]
 	public void AFreeForAllStartsForWhoeverHasLoadedWithTheirOffenceSummed()
 	{
-		GameServer server = new GameServer(0);
-		server.OnLog += line => { };
-		server.Start();
-		try
+		using (StandInSession session = new StandInSession())
 		{
-			ClientNetwork player = PartyTests.Play(server, "Dee");
-			FreeForAllInfoConfirmPacket info = PartyTests.Request<FreeForAllInfoConfirmPacket>(player, new FreeForAllInfoRequestPacket());
+			ClientNetwork player = session.Enter("Dee");
+			FreeForAllInfoConfirmPacket info = session.Request<FreeForAllInfoConfirmPacket>(player, new FreeForAllInfoRequestPacket());
 			Assert.True(info.TicketCount > 0);
-			Assert.True(PartyTests.Request<FreeForAllStartConfirmPacket>(player, new FreeForAllStartRequestPacket(Assets.Script.Engine.Engine.freeForAllMapID, false)).IsSuccess);
-			Assert.Equal(info.TicketCount - 1, PartyTests.Request<FreeForAllInfoConfirmPacket>(player, new FreeForAllInfoRequestPacket()).TicketCount);
-			PartyTests.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
+			Assert.True(session.Request<FreeForAllStartConfirmPacket>(player, new FreeForAllStartRequestPacket(Assets.Script.Engine.Engine.freeForAllMapID, false)).IsSuccess);
+			Assert.Equal(info.TicketCount - 1, session.Request<FreeForAllInfoConfirmPacket>(player, new FreeForAllInfoRequestPacket()).TicketCount);
+			session.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
 
 			MultiBattleFreeForAllMemberInfoPacket members = PartyTests.Next<MultiBattleFreeForAllMemberInfoPacket>(player);
 			Assert.True(members.IsStart);
 			Assert.Equal("Dee", Assert.Single(members.Members).CreatureName);
 			player.Send(new MultiBattleTotalOffenseRequestPacket(70));
-			PartyTests.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
+			session.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
 			MultiBattleFreeForAllStartPacket start = PartyTests.Next<MultiBattleFreeForAllStartPacket>(player);
 			Assert.Equal(70, start.TotalDamage);
 			Assert.Equal(1, start.UserCount);
-			player.Close();
-		}
-		finally
-		{
-			server.Stop();
 		}
 	}
 }
