@@ -225,7 +225,8 @@ namespace GameServerStandIn
 
 		private static Dictionary<string, string> FindShopRow(int shopTableID)
 		{
-			return DataTables.Find("ShopTable", "ShopTableID", shopTableID.ToString()) ?? DataTables.Find("BlackMarketShopTable", "ShopTableID", shopTableID.ToString());
+			return DataTables.Find("ShopTable", "ShopTableID", shopTableID.ToString()) ?? DataTables.Find("BlackMarketShopTable", "ShopTableID", shopTableID.ToString())
+				?? DataTables.Find("GuildShopTable", "ShopTableID", shopTableID.ToString());
 		}
 
 		private static T Enum<T>(Dictionary<string, string> row, string column, T otherwise) where T : struct
