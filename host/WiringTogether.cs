@@ -74,6 +74,17 @@ namespace GameHost
             SceneKit.Child<UILabel>(SceneKit.Get<UIButton>(dialog, "m_disableButton").gameObject, "Label_TextTime");
         });
 
+        // The guild's contribution ranking: three titles, three ranking titles and values, two reward labels, and the
+        // reward button's glow.
+        static readonly bool s_guildRanking = For("GuildRankingDialog", dialog =>
+        {
+            Elements(dialog, "TitleLabel", 3);
+            Elements(dialog, "RankingTitleLabel", 3);
+            Elements(dialog, "RankingValueLabel", 3);
+            Elements(dialog, "RewardLabel", 2);
+            SceneKit.Child<UISprite>(SceneKit.Get<UIButton>(dialog, "RewardButton").gameObject, "Sprite_Effect");
+        });
+
         // The league's reward list: a toggle and its label per league class (0..3).
         static readonly bool s_leagueReward = For("LeagueRewardInfoDialog", dialog =>
         {
