@@ -62,6 +62,29 @@ namespace GameHost
             }
         });
 
+        // The guild battle's dialog finds labels by name: the anchored member row's six, and each button's label.
+        static readonly bool s_guildVersus = For("GuildVersusDialog", dialog =>
+        {
+            var anchor = SceneKit.Get<GameObject>(dialog, "m_anchorMember");
+            foreach (string name in new[] { "my_Label", "Ranking_Label", "LevelLabel", "NameLabel", "ContributeLabel", "ContributeScoreLabel" })
+                SceneKit.Child<UILabel>(anchor, name);
+            SceneKit.Child<UILabel>(SceneKit.Child<UISprite>(SceneKit.Get<UIButton>(dialog, "m_clearRewardButton").gameObject, "Background").gameObject, "Label");
+            foreach (string button in new[] { "m_contributivenessViewButton", "m_contributivenessRewardButton", "m_confirmButton" })
+                SceneKit.Child<UILabel>(SceneKit.Get<UIButton>(dialog, button).gameObject, "Label");
+            SceneKit.Child<UILabel>(SceneKit.Get<UIButton>(dialog, "m_disableButton").gameObject, "Label_TextTime");
+        });
+
+        // The guild's contribution ranking: three titles, three ranking titles and values, two reward labels, and the
+        // reward button's glow.
+        static readonly bool s_guildRanking = For("GuildRankingDialog", dialog =>
+        {
+            Elements(dialog, "TitleLabel", 3);
+            Elements(dialog, "RankingTitleLabel", 3);
+            Elements(dialog, "RankingValueLabel", 3);
+            Elements(dialog, "RewardLabel", 2);
+            SceneKit.Child<UISprite>(SceneKit.Get<UIButton>(dialog, "RewardButton").gameObject, "Sprite_Effect");
+        });
+
         // The league's reward list: a toggle and its label per league class (0..3).
         static readonly bool s_leagueReward = For("LeagueRewardInfoDialog", dialog =>
         {
@@ -101,7 +124,10 @@ namespace GameHost
             Elements(dialog, "m_newbadge", 7);
             Elements(dialog, "m_guildTerritoryButton", 10);
             foreach (UIButton territory in SceneKit.Get<UIButton[]>(dialog, "m_guildTerritoryButton"))
+            {
                 UnityEngine.Host.AddFilled(territory.gameObject, SceneKit.Script("OccupationGuildInfo"));
+                SceneKit.OnClick(territory, dialog, "OnTerritoryButtonClick");
+            }
             Elements(dialog, "m_guildMainNoticeDialog", 2);
             Elements(dialog, "m_guildMainNoticeTitleLabel", 2);
             Elements(dialog, "m_guildMainNoticeLabel", 2);
