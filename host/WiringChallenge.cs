@@ -88,6 +88,30 @@ namespace GameHost
 
         static readonly bool s_supportButton = For("ProofTowerSubClassSelectButton", button => Click(button, "m_button", "OnButtonClick"));
 
+        // An exploration map's entry in the choice dialog: its join button (labelled) picks the map.
+        static readonly bool s_explorationMap = For("ExplorationRenderer", renderer =>
+        {
+            Click(renderer, "m_joinButton", "OnJoinButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(renderer, "m_joinButton"), SceneKit.Get<UILabel>(renderer, "m_buttonLabel"));
+        });
+
+        // The exploration HUD's three grand missions (the block keeps three totals), each with its lock, open, success
+        // and fail marks.
+        static readonly bool s_grandMissions = For("CombatHUDLeftBlockExploration", block =>
+        {
+            var states = new CombatHUDLeftBlockExploration.GrandMissionState[3];
+            for (int i = 0; i < states.Length; i++)
+            {
+                var mark = new GameObject("grandMission" + i);
+                mark.transform.SetParent(block.transform, false);
+                states[i] = new CombatHUDLeftBlockExploration.GrandMissionState { lockSprite = SceneKit.Child<UISprite>(mark, "lockSprite"),
+                    openObject = new GameObject("openObject"), successObject = new GameObject("successObject"), failObject = new GameObject("failObject") };
+                foreach (GameObject part in new[] { states[i].openObject, states[i].successObject, states[i].failObject })
+                    part.transform.SetParent(mark.transform, false);
+            }
+            SceneKit.Set(block, "grandMissionStateObjects", states);
+        });
+
         // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
         // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
         // (the logic's OnExit), next floor is the proof tower's.
