@@ -112,6 +112,40 @@ namespace GameHost
             SceneKit.Set(block, "grandMissionStateObjects", states);
         });
 
+        // The dispatch dialog: its four buttons, one character renderer a class (six, TotalClassCount; each a button of
+        // its own that picks it); a map of its list is a radio toggle that picks the map.
+        static readonly bool s_dispatch = For("DispatchDialog", dialog =>
+        {
+            Click(dialog, "m_startButton", "ClickDispatchStart");
+            Click(dialog, "m_cancelButton", "ClickCancel");
+            Click(dialog, "m_immediateButton", "ClickImmadiate");
+            Click(dialog, "m_completeButton", "ClickDispatchRewardInfo");
+            Elements(dialog, "m_characterRenderers", 6);
+        });
+
+        static readonly bool s_dispatchCharacter = For("DispatchCharacterRenderer", character =>
+            SceneKit.OnClick(character.gameObject.AddComponent<UIButton>(), character, "OnClickCharacter"));
+
+        static readonly bool s_dispatchMap = For("DispatchMapListRenderer", map =>
+        {
+            var toggle = map.GetComponent<UIToggle>() ?? map.gameObject.AddComponent<UIToggle>();
+            toggle.group = 1;
+            EventDelegate.Add(toggle.onChange, new EventDelegate((MonoBehaviour)map, "OnToggleMapList"));
+        });
+
+        // The dispatch's start and finish scenes: a slot for each character sent (three at most, as the stand-in takes).
+        static readonly bool s_dispatchStart = For("DispatchAnimationEvent", scene =>
+        {
+            foreach (string slots in new[] { "characterObj", "levelLabel", "nameLabel", "characterImage", "characterFrame" })
+                Elements(scene, slots, 3);
+        });
+
+        static readonly bool s_dispatchFinish = For("DispatchFinishAnimationEvent", scene =>
+        {
+            Elements(scene, "characterObj", 3);
+            Elements(scene, "characterImage", 3);
+        });
+
         // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
         // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
         // (the logic's OnExit), next floor is the proof tower's.

@@ -163,6 +163,8 @@ namespace GameServerStandIn
 
 			connection.Account = account;
 			account.AuthorizedAt = DateTime.UtcNow;
+			// The clears are the account's: each character's info carries them (the dispatch dialog reads another's).
+			account.Creatures.ForEach(creature => creature.MapClearInfos = account.MapClearInfos());
 			AuthorizeConfirmPacket reply = new AuthorizeConfirmPacket
 			{
 				ResultCode = AuthorizeConfirmPacket.ResultCodeEnum.SUCCESS,
