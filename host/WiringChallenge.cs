@@ -174,14 +174,17 @@ namespace GameHost
             }
         });
 
-        // The day dungeon's scene holds its combat timer set to count down, as a normal stage's (WiringStages).
+        // The day dungeon's and a proof tower floor's scene hold their combat timer set to count down, as a normal stage's
+        // (WiringStages).
         static readonly bool s_dayDungeonTimer = DayDungeonTimer();
 
         static bool DayDungeonTimer()
         {
             SceneManager.sceneLoaded += (scene, mode) =>
             {
-                WeekdayDungeonLogicScript logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
+                SingleBattleLogicScript logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
+                if (logic == null)
+                    logic = Object.FindObjectOfType<ProofTowerLogicScript>();
                 CombatTimer timer = logic == null ? null : logic.GetComponent<CombatTimer>();
                 if (timer == null)
                     return;
