@@ -146,6 +146,26 @@ namespace GameHost
             Elements(scene, "characterImage", 3);
         });
 
+        // Treasure chests: a box in the bag and a release slot pass their button to OnClickEvent(GameObject); the open popup's
+        // buttons (no field names them; names guessed): close, and in its free layout open (into a release slot) or throw
+        // away, in its full layout open at once for gems or throw away.
+        static readonly bool s_chestBox = For("TreasureChestInvenSlot", slot => Click(slot, "m_slotButton", "OnClickEvent"));
+
+        static readonly bool s_chestSlot = For("TreasureChestReleaseSlot", slot =>
+        {
+            foreach (string button in new[] { "m_boxIconButton", "m_actionButton", "m_openActionButton" })
+                Click(slot, button, "OnClickEvent");
+        });
+
+        static readonly bool s_chestPopup = For("TreasureChestOpenPopupDialog", popup =>
+        {
+            NewButton(popup, null, "exitButton", "OnClickExit");
+            NewButton(popup, "m_freeSlotTypeGO", "openButton", "OnClickConfirm");
+            NewButton(popup, "m_freeSlotTypeGO", "throwAwayButton", "OnClickThrowAway");
+            NewButton(popup, "m_fullSlotTypeGO", "openNowButton", "OnClickImmediatelyOpen");
+            NewButton(popup, "m_fullSlotTypeGO", "throwAwayButton", "OnClickThrowAway");
+        });
+
         // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
         // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
         // (the logic's OnExit), next floor is the proof tower's.
