@@ -166,6 +166,53 @@ namespace GameHost
             NewButton(popup, "m_fullSlotTypeGO", "throwAwayButton", "OnClickThrowAway");
         });
 
+        // The camp's, the village's and the guild agit's logic objects have the names SystemSettingDialog finds them by
+        // (its credit button plays in the one found).
+        static readonly bool s_logicNames = LogicNames();
+
+        static bool LogicNames()
+        {
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                Component logic = Object.FindObjectOfType<CampFireLogicScript>();
+                if (logic != null)
+                    logic.gameObject.name = "GameLogic";
+                logic = Object.FindObjectOfType<VillageLogicScript>();
+                if (logic != null)
+                    logic.gameObject.name = "VillageGameObject";
+                logic = Object.FindObjectOfType<GuildAgitLogicScript>();
+                if (logic != null)
+                    logic.gameObject.name = "GuildAgitGameObject";
+            };
+            return true;
+        }
+
+        // The settings dialog: an on and an off toggle with its label for each Options.LotionSwitch (17), high, middle
+        // and low for the first three, a page for each of its three tabs, the two sign-in buttons of each platform (each
+        // with its label). A toggle is a button on its own object that passes that object to its dialog.
+        static readonly bool s_settings = For("SystemSettingDialog", dialog =>
+        {
+            foreach (string row in new[] { "m_onLabels", "m_offLabels", "m_onToggles", "m_offToggles" })
+                Elements(dialog, row, Enum.GetValues(typeof(Options.LotionSwitch)).Length);
+            foreach (string row in new[] { "m_highLabels", "m_middleLabels", "m_lowLabels", "m_highToggles", "m_middleToggles", "m_lowToggles" })
+                Elements(dialog, row, 3);
+            Elements(dialog, "m_tabObjects", 3);
+            foreach (string platform in new[] { "m_androidButtons", "m_iosButtons" })
+            {
+                Elements(dialog, platform, 2);
+                foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, platform))
+                    SceneKit.Child<UILabel>(button.gameObject, "label");
+            }
+        });
+
+        static readonly bool s_settingsToggle = For("ToggleButtonRenderer", toggle =>
+        {
+            Empty(toggle, "m_button");
+            var button = toggle.gameObject.AddComponent<UIButton>();
+            SceneKit.Set(toggle, "m_button", button);
+            SceneKit.OnClick(button, toggle, "StateChange");
+        });
+
         // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
         // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
         // (the logic's OnExit), next floor is the proof tower's.
