@@ -22,7 +22,82 @@ namespace GameHost
                 SceneKit.Part(list, script, script + i);
         }
 
-        static readonly bool s_shopDialog = For("ShopDialog", dialog => Rows(dialog, "m_wrappedContentEx", "ShopRenderer", 6));
+        static readonly bool s_shopDialog = For("ShopDialog", dialog =>
+        {
+            Rows(dialog, "m_wrappedContentEx", "ShopRenderer", 6);
+            // The mileage gauge: three point labels (SetMileageInfo fills three), a mark and a reward icon for
+            // each step up to FormulaTable's Max_Mileage_RewardStep (5).
+            Elements(dialog, "m_gaugeLabel", 3);
+            Elements(dialog, "m_gaugeMark", 5);
+            Elements(dialog, "m_gaugeRewardIcon", 5);
+            Click(dialog, "m_mileageRewardButton", "OnMileageRewardButton");
+        });
+
+        // The offer pop-up's layouts, one for each product SequentialShopProductTable offers (the monthly
+        // passes); its buy button is a proxy's button.
+        static readonly bool s_noticeShopDialog = For("NoticeShopDialog", dialog =>
+        {
+            var layouts = dialog.GetType().GetField("noticeShopDatas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var ids = new[] { 7000001, 7000002 };
+            var array = System.Array.CreateInstance(layouts.FieldType.GetElementType(), ids.Length);
+            for (int i = 0; i < ids.Length; i++)
+            {
+                object layout = array.GetValue(i);
+                layout.GetType().GetField("shopTableId").SetValue(layout, ids[i]);
+                array.SetValue(layout, i);
+            }
+            layouts.SetValue(dialog, array);
+            SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, "m_buyButton")?.button, dialog, "OnButtonClick");
+        });
+
+        // The choice of a rune (a mail's): its buttons call onButtonClick; its item information is saved hidden.
+        static readonly bool s_itemSelectDialog = For("ItemSelectDialog", dialog =>
+        {
+            SceneKit.Hide(dialog, "m_ItemInformationDialog");
+            // Each choice is a copy of the item renderer, which a touch selects (`tap InventoryRenderer001`).
+            var cell = SceneKit.Get<InventoryRenderer>(dialog, "m_InventoryRenderer");
+            if (cell != null)
+                SceneKit.OnClick(cell.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnClickEvent");
+            Click(dialog, "m_ComfirmButton", "onButtonClick");
+            Click(dialog, "m_CancelButton", "onButtonClick");
+        });
+
+        // A growth package row shows two rewards (PackageCommonTable's rows have two).
+        static readonly bool s_growthPackageRow = For("GrowthPackageItemRenderer", row =>
+        {
+            Elements(row, "m_itemIconSprites", 2);
+            Elements(row, "m_itemNameLabels", 2);
+        });
+
+        // The package event's pop-up: three products' buy buttons (each a button with its collider and its price label,
+        // `tap m_buyButtons0`), stack labels and preview buttons, and the layout of MultipleCRMTable's key Three.
+        static readonly bool s_multipleCrmDialog = For("MultipleCRMDialog", dialog =>
+        {
+            var datas = SceneKit.Get<MultipleCRMDatas>(dialog, "m_multipleCRMData");
+            var placement = SceneKit.Get<MultipleCRMBtnPlacementData>(dialog, "MultipleCrmBtnPlacementData");
+            if (datas == null || placement == null)
+                return;
+            Elements(datas, "m_buyButtons", 3);
+            Elements(datas, "m_buyButtonLabels", 3);
+            Elements(datas, "m_stackLabels", 3);
+            Elements(datas, "m_prevButtons", 3);
+            var layout = new MultipleCRMBtnPlacementData.MultipleDicInfo { m_keyName = "Three" };
+            for (int i = 0; i < 3; i++)
+            {
+                datas.m_buyButtons[i].gameObject.AddComponent<BoxCollider>();
+                SceneKit.Label(datas.m_buyButtons[i], datas.m_buyButtonLabels[i]);
+                SceneKit.OnClick(datas.m_buyButtons[i], datas, "OnButtonClick");
+                layout.m_placementInfos.Add(new MultipleCRMBtnPlacementData.BtnPlacementInfo());
+            }
+            placement.m_multipleBtnInfoList = new System.Collections.Generic.List<MultipleCRMBtnPlacementData.MultipleDicInfo> { layout };
+        });
+
+        // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
+        static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
+        {
+            Click(dialog, "m_confirmButton", "OnClickEvent");
+            Click(dialog, "m_cancelButton", "OnClickEvent");
+        });
 
         // The dimmer that blocks the screen while a purchase or a mail is sent (AttachComponent.BlockScreen) plays its
         // tween (Dimmer.Awake takes it).

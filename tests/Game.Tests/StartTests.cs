@@ -19,7 +19,7 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
-	static void RunUntil(Func<bool> done, string what)
+	internal static void RunUntil(Func<bool> done, string what)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (done() == false)
@@ -30,10 +30,14 @@ public class StartTests
 		}
 	}
 
+	// The game keeps its data folder's file paths in statics (Config, LocalDataContainer), as of the one folder a device
+	// has: every start in this process uses the same folder.
+	static readonly string Folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+
 	static string CopyData(int loginPort)
 	{
 		string from = StartUp.FindData();
-		string to = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		string to = Folder;
 		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
 		{
 			string copy = Path.Combine(to, Path.GetRelativePath(from, file));
@@ -47,9 +51,10 @@ public class StartTests
 
 	/// <summary>
 	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
-	/// goods), the tutorial skipped; then inCamp runs in the camp with the game's errors logged so far and the stand-in's log.
+	/// goods), the tutorial skipped, the camp's arrival dialogs closed and a move made; then inCamp runs in the camp with the
+	/// game's errors logged so far and the stand-in's log.
 	/// </summary>
-	static void ToTheCamp(Action<List<string>, List<string>> inCamp)
+	internal static void ToTheCamp(Action<List<string>, List<string>> inCamp)
 	{
 		List<string> log = new List<string>();
 		List<string> errors = new List<string>();
@@ -110,8 +115,20 @@ public class StartTests
 			RunUntil(() => Commands.Look().Contains("<CancelButton>"), "the tutorial question");
 			Assert.True(Commands.Tap("CancelButton"));
 			RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp's HUD");
-			// The HUD fades its menu in before its buttons take touches.
-			UnityEngine.Host.RunFrames(60);
+			// The arrival dialogs one after the other: the new-user event's attendance, the day's attendance (its reward,
+			// then it closes), the event missions.
+			foreach (string dialog in new[] { "AttendNewUserEventDialog", "AttendDialog", "AttendDialog", "m_exitButton" })
+			{
+				RunUntil(() => Commands.Look().Contains("<" + dialog + ">"), dialog);
+				Assert.True(Commands.Tap(dialog));
+				UnityEngine.Host.RunFrames(15);
+			}
+			// The right menu stays hidden, its buttons off, until the player has moved and stopped.
+			HUDScene hud = Assets.Script.Engine.Engine.Instance.UIContainer.HudScene;
+			UnityEngine.Host.RunFrames(30);
+			Assert.False(hud.IsPossibleButtonEvent);
+			Commands.Run("move 100 0 0.5");
+			RunUntil(() => hud.IsPossibleButtonEvent, "the HUD's buttons after a move");
 			inCamp(errors, log);
 		}
 		finally
@@ -121,15 +138,17 @@ public class StartTests
 			foreach (UnityEngine.GameObject go in UnityEngine.Host.AllObjects().ToArray())
 				UnityEngine.Object.Destroy(go);
 			UnityEngine.Host.Step(1f / 30f);
+			// The time-limit missions the camp synced outlive it, as the client keeps them: none is left to the next test.
+			MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
+				{ MissionType = MissionType.MISSION_TYPE_TIME_LIMIT, ID = new MissionTableID(info.ID) }));
 			server.Stop();
-			UnityEngine.Host.Quit();
 			Directory.Delete(data, true);
 		}
 	}
 
 	/// <summary>
-	/// The start takes the new account's goods; in the camp a HUD button opens its dialog from its UI bundle through the UI
-	/// container, and the game's log has no error.
+	/// The start takes the new account's goods; in the camp, after the arrival dialogs and a move, a HUD button opens its
+	/// dialog from its UI bundle through the UI container, and the game's log has no error.
 	/// </summary>
 	[Fact]
 	public void StartTakesTheNewGoodsAndReachesTheCampWhereAHudButtonOpensItsBundleDialog()
