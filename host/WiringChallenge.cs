@@ -95,23 +95,6 @@ namespace GameHost
             SceneKit.Label(SceneKit.Get<UIButton>(renderer, "m_joinButton"), SceneKit.Get<UILabel>(renderer, "m_buttonLabel"));
         });
 
-        // The exploration HUD's three grand missions (the block keeps three totals), each with its lock, open, success
-        // and fail marks.
-        static readonly bool s_grandMissions = For("CombatHUDLeftBlockExploration", block =>
-        {
-            var states = new CombatHUDLeftBlockExploration.GrandMissionState[3];
-            for (int i = 0; i < states.Length; i++)
-            {
-                var mark = new GameObject("grandMission" + i);
-                mark.transform.SetParent(block.transform, false);
-                states[i] = new CombatHUDLeftBlockExploration.GrandMissionState { lockSprite = SceneKit.Child<UISprite>(mark, "lockSprite"),
-                    openObject = new GameObject("openObject"), successObject = new GameObject("successObject"), failObject = new GameObject("failObject") };
-                foreach (GameObject part in new[] { states[i].openObject, states[i].successObject, states[i].failObject })
-                    part.transform.SetParent(mark.transform, false);
-            }
-            SceneKit.Set(block, "grandMissionStateObjects", states);
-        });
-
         // The dispatch dialog: its four buttons, one character renderer a class (six, TotalClassCount; each a button of
         // its own that picks it); a map of its list is a radio toggle that picks the map.
         static readonly bool s_dispatch = For("DispatchDialog", dialog =>
@@ -213,31 +196,15 @@ namespace GameHost
             SceneKit.OnClick(button, toggle, "StateChange");
         });
 
-        // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
-        // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
-        // (the logic's OnExit), next floor is the proof tower's.
+        // The mode result's two areas (general, proof tower; their rows and buttons are WiringTogether's): the exploration
+        // shop and league buttons are saved hidden, BattleResultArea.Start shows each for its own mode.
         static readonly bool s_modeResult = For("PVPResultScene", scene =>
         {
             foreach (string name in new[] { "m_battleResultGeneral", "m_proofBattleResult" })
             {
-                var area = SceneKit.Get<BattleResultArea>(scene, name);
-                if (area == null)
-                    continue;
-                // Saved hidden: Start shows each for its own mode.
+                var area = SceneKit.Get<Component>(scene, name);
                 SceneKit.Hide(area, "m_explorationShopButton");
                 SceneKit.Hide(area, "m_pvpLeagueButton");
-                Elements(area, "m_pvpResultInfos", 5);
-                Elements(area, "m_titleLabels", 1);
-                Elements(area, "m_dataLabels", 1);
-                Elements(area, "m_buttons", 3);
-                Elements(area, "m_buttonLabels", 3);
-                var buttons = SceneKit.Get<UIButton[]>(area, "m_buttons");
-                string[] calls = { "OnExitToLobbyButtonClick", "OnButtonClick", "OnProofTowerNextMapSelect" };
-                for (int i = 0; i < buttons.Length; i++)
-                {
-                    SceneKit.OnClick(buttons[i], scene, calls[i]);
-                    SceneKit.Label(buttons[i], SceneKit.Get<UILabel[]>(area, "m_buttonLabels")[i]);
-                }
             }
         });
 
