@@ -88,42 +88,137 @@ namespace GameHost
 
         static readonly bool s_supportButton = For("ProofTowerSubClassSelectButton", button => Click(button, "m_button", "OnButtonClick"));
 
-        // The mode result's two areas (general, proof tower): their five result rows, title and data labels, and three
-        // buttons (the label of each as BattleResultArea sets it): retry goes back to the mode's own menu, exit leaves
-        // (the logic's OnExit), next floor is the proof tower's.
+        // An exploration map's entry in the choice dialog: its join button (labelled) picks the map.
+        static readonly bool s_explorationMap = For("ExplorationRenderer", renderer =>
+        {
+            Click(renderer, "m_joinButton", "OnJoinButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(renderer, "m_joinButton"), SceneKit.Get<UILabel>(renderer, "m_buttonLabel"));
+        });
+
+        // The dispatch dialog: its four buttons, one character renderer a class (six, TotalClassCount; each a button of
+        // its own that picks it); a map of its list is a radio toggle that picks the map.
+        static readonly bool s_dispatch = For("DispatchDialog", dialog =>
+        {
+            Click(dialog, "m_startButton", "ClickDispatchStart");
+            Click(dialog, "m_cancelButton", "ClickCancel");
+            Click(dialog, "m_immediateButton", "ClickImmadiate");
+            Click(dialog, "m_completeButton", "ClickDispatchRewardInfo");
+            Elements(dialog, "m_characterRenderers", 6);
+        });
+
+        static readonly bool s_dispatchCharacter = For("DispatchCharacterRenderer", character =>
+            SceneKit.OnClick(character.gameObject.AddComponent<UIButton>(), character, "OnClickCharacter"));
+
+        static readonly bool s_dispatchMap = For("DispatchMapListRenderer", map =>
+        {
+            var toggle = map.GetComponent<UIToggle>() ?? map.gameObject.AddComponent<UIToggle>();
+            toggle.group = 1;
+            EventDelegate.Add(toggle.onChange, new EventDelegate((MonoBehaviour)map, "OnToggleMapList"));
+        });
+
+        // The dispatch's start and finish scenes: a slot for each character sent (three at most, as the stand-in takes).
+        static readonly bool s_dispatchStart = For("DispatchAnimationEvent", scene =>
+        {
+            foreach (string slots in new[] { "characterObj", "levelLabel", "nameLabel", "characterImage", "characterFrame" })
+                Elements(scene, slots, 3);
+        });
+
+        static readonly bool s_dispatchFinish = For("DispatchFinishAnimationEvent", scene =>
+        {
+            Elements(scene, "characterObj", 3);
+            Elements(scene, "characterImage", 3);
+        });
+
+        // Treasure chests: a box in the bag and a release slot pass their button to OnClickEvent(GameObject); the open popup's
+        // buttons (no field names them; names guessed): close, and in its free layout open (into a release slot) or throw
+        // away, in its full layout open at once for gems or throw away.
+        static readonly bool s_chestBox = For("TreasureChestInvenSlot", slot => Click(slot, "m_slotButton", "OnClickEvent"));
+
+        static readonly bool s_chestSlot = For("TreasureChestReleaseSlot", slot =>
+        {
+            foreach (string button in new[] { "m_boxIconButton", "m_actionButton", "m_openActionButton" })
+                Click(slot, button, "OnClickEvent");
+        });
+
+        static readonly bool s_chestPopup = For("TreasureChestOpenPopupDialog", popup =>
+        {
+            NewButton(popup, null, "exitButton", "OnClickExit");
+            NewButton(popup, "m_freeSlotTypeGO", "openButton", "OnClickConfirm");
+            NewButton(popup, "m_freeSlotTypeGO", "throwAwayButton", "OnClickThrowAway");
+            NewButton(popup, "m_fullSlotTypeGO", "openNowButton", "OnClickImmediatelyOpen");
+            NewButton(popup, "m_fullSlotTypeGO", "throwAwayButton", "OnClickThrowAway");
+        });
+
+        // The camp's, the village's and the guild agit's logic objects have the names SystemSettingDialog finds them by
+        // (its credit button plays in the one found).
+        static readonly bool s_logicNames = LogicNames();
+
+        static bool LogicNames()
+        {
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                Component logic = Object.FindObjectOfType<CampFireLogicScript>();
+                if (logic != null)
+                    logic.gameObject.name = "GameLogic";
+                logic = Object.FindObjectOfType<VillageLogicScript>();
+                if (logic != null)
+                    logic.gameObject.name = "VillageGameObject";
+                logic = Object.FindObjectOfType<GuildAgitLogicScript>();
+                if (logic != null)
+                    logic.gameObject.name = "GuildAgitGameObject";
+            };
+            return true;
+        }
+
+        // The settings dialog: an on and an off toggle with its label for each Options.LotionSwitch (17), high, middle
+        // and low for the first three, a page for each of its three tabs, the two sign-in buttons of each platform (each
+        // with its label). A toggle is a button on its own object that passes that object to its dialog.
+        static readonly bool s_settings = For("SystemSettingDialog", dialog =>
+        {
+            foreach (string row in new[] { "m_onLabels", "m_offLabels", "m_onToggles", "m_offToggles" })
+                Elements(dialog, row, Enum.GetValues(typeof(Options.LotionSwitch)).Length);
+            foreach (string row in new[] { "m_highLabels", "m_middleLabels", "m_lowLabels", "m_highToggles", "m_middleToggles", "m_lowToggles" })
+                Elements(dialog, row, 3);
+            Elements(dialog, "m_tabObjects", 3);
+            foreach (string platform in new[] { "m_androidButtons", "m_iosButtons" })
+            {
+                Elements(dialog, platform, 2);
+                foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, platform))
+                    SceneKit.Child<UILabel>(button.gameObject, "label");
+            }
+        });
+
+        static readonly bool s_settingsToggle = For("ToggleButtonRenderer", toggle =>
+        {
+            Empty(toggle, "m_button");
+            var button = toggle.gameObject.AddComponent<UIButton>();
+            SceneKit.Set(toggle, "m_button", button);
+            SceneKit.OnClick(button, toggle, "StateChange");
+        });
+
+        // The mode result's two areas (general, proof tower; their rows and buttons are WiringTogether's): the exploration
+        // shop and league buttons are saved hidden, BattleResultArea.Start shows each for its own mode.
         static readonly bool s_modeResult = For("PVPResultScene", scene =>
         {
             foreach (string name in new[] { "m_battleResultGeneral", "m_proofBattleResult" })
             {
-                var area = SceneKit.Get<BattleResultArea>(scene, name);
-                if (area == null)
-                    continue;
-                // Saved hidden: Start shows each for its own mode.
+                var area = SceneKit.Get<Component>(scene, name);
                 SceneKit.Hide(area, "m_explorationShopButton");
                 SceneKit.Hide(area, "m_pvpLeagueButton");
-                Elements(area, "m_pvpResultInfos", 5);
-                Elements(area, "m_titleLabels", 1);
-                Elements(area, "m_dataLabels", 1);
-                Elements(area, "m_buttons", 3);
-                Elements(area, "m_buttonLabels", 3);
-                var buttons = SceneKit.Get<UIButton[]>(area, "m_buttons");
-                string[] calls = { "OnExitToLobbyButtonClick", "OnButtonClick", "OnProofTowerNextMapSelect" };
-                for (int i = 0; i < buttons.Length; i++)
-                {
-                    SceneKit.OnClick(buttons[i], scene, calls[i]);
-                    SceneKit.Label(buttons[i], SceneKit.Get<UILabel[]>(area, "m_buttonLabels")[i]);
-                }
             }
         });
 
-        // The day dungeon's scene holds its combat timer set to count down, as a normal stage's (WiringStages).
+        // The day dungeon's and a proof tower floor's scene hold their combat timer set to count down, as a normal stage's
+        // (WiringStages).
         static readonly bool s_dayDungeonTimer = DayDungeonTimer();
 
         static bool DayDungeonTimer()
         {
             SceneManager.sceneLoaded += (scene, mode) =>
             {
-                WeekdayDungeonLogicScript logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
+                SingleBattleLogicScript logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
+                if (logic == null)
+                    logic = Object.FindObjectOfType<ProofTowerLogicScript>();
                 CombatTimer timer = logic == null ? null : logic.GetComponent<CombatTimer>();
                 if (timer == null)
                     return;
