@@ -307,6 +307,7 @@ public class FreeForAllWaiting : MonoBehaviour {
                 m_elementalSprite.spriteName = UIUnitConverter.GetElementalIconName(-1);
                 m_elementalValueLabel.text = string.Empty;
             }
+            Destroy(mockCharacter.gameObject);
         }
     }
 }
