@@ -151,25 +151,35 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
-            foreach (Component c in InChildren(typeof(T), includeInactive))
+            foreach (Component c in InChildren(typeof(T), includeInactive, true))
                 results.Add((T)(object)c);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
-            return new List<Component>(InChildren(type, includeInactive)).ToArray();
+            return new List<Component>(InChildren(type, includeInactive, true)).ToArray();
         }
 
-        IEnumerable<Component> InChildren(Type type, bool includeInactive)
+        // The plural search (rootAlways) searches the object asked always and skips only what is inactive below it, as
+        // the engine does: called on an inactive object it still finds its active children.
+        IEnumerable<Component> InChildren(Type type, bool includeInactive, bool rootAlways = false)
         {
             foreach (Transform t in m_transform.SelfAndDescendants())
             {
-                if (!includeInactive && !t.m_gameObject.activeInHierarchy)
+                if (!includeInactive && !(rootAlways ? ActiveBelow(t) : t.m_gameObject.activeInHierarchy))
                     continue;
                 foreach (Component c in t.m_gameObject.m_components.ToArray())
                     if (type.IsInstanceOfType(c))
                         yield return c;
             }
+        }
+
+        bool ActiveBelow(Transform t)
+        {
+            for (; t != m_transform; t = t.m_parent)
+                if (!t.m_gameObject.m_activeSelf)
+                    return false;
+            return true;
         }
 
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
