@@ -137,6 +137,13 @@ namespace GameServerStandIn
 					reply = new FreeForAllStartConfirmPacket { Result = entered ? FreeForAllStartConfirmPacket.ResultType.SUCCESS : (FreeForAllStartConfirmPacket.ResultType)Refused };
 					return true;
 				}
+				case PacketID.GuildBattleStartRequest:
+				{
+					GuildBattleStartRequestPacket start = (GuildBattleStartRequestPacket)request;
+					bool entered = account.Guild != null && EnterRoom(account, CombatType.GuildBattle, start.MapID, start.UseGem, TicketType.GUILD_BATTLE);
+					reply = new GuildBattleStartConfirmPacket { Result = entered ? GuildBattleStartConfirmPacket.ResultType.Success : (GuildBattleStartConfirmPacket.ResultType)Refused, MatchRoomID = entered ? account.Room.ID : 0 };
+					return true;
+				}
 				case PacketID.DefenceBattleStartRequest:
 				{
 					DefenceBattleStartRequestPacket start = (DefenceBattleStartRequestPacket)request;
@@ -177,15 +184,19 @@ namespace GameServerStandIn
 							: room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopStartPacket()
 							: room.CombatType == CombatType.PvPLeague ? new MultiBattlePvpLeagueStartPacket()
 							: room.CombatType == CombatType.FreeForAll ? new MultiBattleFreeForAllStartPacket { TotalDamage = room.Members.ConvertAll(TotalOffence).Sum(), UserCount = room.Members.Count }
+							: room.CombatType == CombatType.GuildBattle ? new MultiGuildBattleStartPacket()
 							: (IPacket)new MultiBattleDefenceStartPacket { StartTime = DateTime.UtcNow.Ticks };
 						room.Members.ForEach(member => Notify(member, started));
-						if (room.CombatType == CombatType.FreeForAll)
+						if (room.CombatType == CombatType.FreeForAll || room.CombatType == CombatType.GuildBattle)
 						{
 							Task.Delay(FreeForAllMilliseconds).ContinueWith(_ =>
 							{
 								lock (m_accounts)
 								{
-									EndFreeForAll(room);
+									if (room.CombatType == CombatType.GuildBattle)
+										EndGuildBattle(room);
+									else
+										EndFreeForAll(room);
 								}
 								SendNotices();
 							});
@@ -346,6 +357,18 @@ namespace GameServerStandIn
 					});
 					continue;
 				}
+				if (room.CombatType == CombatType.GuildBattle)
+				{
+					// Two sides: the members of this one's guild, and the others.
+					List<Account> mine = room.Members.FindAll(m => m.Guild == member.Guild), theirs = room.Members.FindAll(m => m.Guild != member.Guild);
+					Notify(member, new GuildBattleMemberInfoPacket
+					{
+						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),
+						MyTeamSpawnIndexs = Enumerable.Range(0, mine.Count).ToArray(), TargetTeamSpawnIndexs = Enumerable.Range(0, theirs.Count).ToArray(),
+						MyTeamType = TeamType.Blue, TargetTeamType = TeamType.Red, TicketCount = TicketCount(member, TicketType.GUILD_BATTLE), Gold = member.Gold, Gem = member.Gem,
+					});
+					continue;
+				}
 				if (room.CombatType == CombatType.PvPLeague)
 				{
 					// Alone, the player fights another account's character (or its own) played as AI.
@@ -502,6 +525,29 @@ namespace GameServerStandIn
 					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, RankScore = member.FreeForAllScore, AllScores = scores,
 					BaseHonorPoint = 5, BonusHonorPoint = scores[i].KillCount * 2, HonorPoint = member.HonorPoint,
 					TotalUser = m_accounts.Count, TotalRanking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > member.FreeForAllScore).Count,
+				});
+			}
+		}
+
+		/// <summary>
+		/// The guild battle's clock has run out: each member's kills are its score, the side with more wins.
+		/// </summary>
+		private void EndGuildBattle(BattleRoom room)
+		{
+			if (m_rooms.Remove(room) == false)
+			{
+				return;
+			}
+			Func<Account, int> kills = member => { int count; room.Kills.TryGetValue(Creature(member).NetID, out count); return count; };
+			FreeForAllScore[] scores = room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = kills(m), RankScore = kills(m) * 10 }).ToArray();
+			foreach (Account member in room.Members)
+			{
+				int mine = room.Members.FindAll(m => m.Guild == member.Guild).Sum(kills), theirs = room.Members.FindAll(m => m.Guild != member.Guild).Sum(kills);
+				member.Room = null;
+				Notify(member, new MultiGuildBattleEndPacket
+				{
+					Result = mine >= theirs ? MultiBattleResult.Win : MultiBattleResult.Lose, Score = mine * 10, MyScore = kills(member) * 10, TotalMyScore = kills(member) * 10,
+					AllScores = scores, GuildScores = new GuildScore[0], Gold = member.Gold, UseTicket = true, TicketCount = TicketCount(member, TicketType.GUILD_BATTLE),
 				});
 			}
 		}
