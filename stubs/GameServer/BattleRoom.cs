@@ -1,11 +1,11 @@
-// Stands in for the game's servers: the room of a battle of several players (co-op raid, elite raid, abyss defence, guild battle), kept in memory only.
+// Stands in for the game's servers: the room of a battle of several players (co-op raid, elite raid, abyss defence, guild battle and warfare), kept in memory only.
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 
 namespace GameServerStandIn
 {
 	/// <summary>
-	/// The players who started the same map, up to four (two in the league, ten in a guild battle: five a guild, a guess), in the order they came
+	/// The players who started the same map, up to four (two in the league, ten in a guild battle or warfare: five a guild, a guess), in the order they came
 	/// (the first is the host); who has asked to be matched and who is ready; whether the battle is on.
 	/// </summary>
 	public class BattleRoom
@@ -24,7 +24,7 @@ namespace GameServerStandIn
 
 		public int Capacity
 		{
-			get { return CombatType == CombatType.PvPLeague ? 2 : CombatType == CombatType.GuildBattle ? 10 : 4; }
+			get { return CombatType == CombatType.PvPLeague ? 2 : CombatType == CombatType.GuildBattle || CombatType == CombatType.GuildWarFare ? 10 : 4; }
 		}
 
 		public bool AllOf(HashSet<Account> accounts)

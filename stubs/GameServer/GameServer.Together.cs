@@ -144,6 +144,14 @@ namespace GameServerStandIn
 					reply = new GuildBattleStartConfirmPacket { Result = entered ? GuildBattleStartConfirmPacket.ResultType.Success : (GuildBattleStartConfirmPacket.ResultType)Refused, MatchRoomID = entered ? account.Room.ID : 0 };
 					return true;
 				}
+				case PacketID.GuildWarfareStartRequest:
+				{
+					// Only a guild registered for the territory; no warfare ticket is kept, so the map's entry gems (none) are paid.
+					GuildWarfareStartRequestPacket start = (GuildWarfareStartRequestPacket)request;
+					bool entered = account.Guild != null && account.Guild.WarfareTerritory == start.TerritoryID && EnterRoom(account, CombatType.GuildWarFare, start.MapID, true, TicketType.GUILD_BATTLE);
+					reply = new GuildWarfareStartConfirmPacket { Result = entered ? GuildWarfareStartConfirmPacket.ResultType.Success : (GuildWarfareStartConfirmPacket.ResultType)Refused, MatchRoomID = entered ? account.Room.ID : 0 };
+					return true;
+				}
 				case PacketID.DefenceBattleStartRequest:
 				{
 					DefenceBattleStartRequestPacket start = (DefenceBattleStartRequestPacket)request;
@@ -185,15 +193,16 @@ namespace GameServerStandIn
 							: room.CombatType == CombatType.PvPLeague ? new MultiBattlePvpLeagueStartPacket()
 							: room.CombatType == CombatType.FreeForAll ? new MultiBattleFreeForAllStartPacket { TotalDamage = room.Members.ConvertAll(TotalOffence).Sum(), UserCount = room.Members.Count }
 							: room.CombatType == CombatType.GuildBattle ? new MultiGuildBattleStartPacket()
+							: room.CombatType == CombatType.GuildWarFare ? new MultiGuildWarfareStartPacket()
 							: (IPacket)new MultiBattleDefenceStartPacket { StartTime = DateTime.UtcNow.Ticks };
 						room.Members.ForEach(member => Notify(member, started));
-						if (room.CombatType == CombatType.FreeForAll || room.CombatType == CombatType.GuildBattle)
+						if (room.CombatType == CombatType.FreeForAll || room.CombatType == CombatType.GuildBattle || room.CombatType == CombatType.GuildWarFare)
 						{
 							Task.Delay(FreeForAllMilliseconds).ContinueWith(_ =>
 							{
 								lock (m_accounts)
 								{
-									if (room.CombatType == CombatType.GuildBattle)
+									if (room.CombatType != CombatType.FreeForAll)
 										EndGuildBattle(room);
 									else
 										EndFreeForAll(room);
@@ -369,6 +378,17 @@ namespace GameServerStandIn
 					});
 					continue;
 				}
+				if (room.CombatType == CombatType.GuildWarFare)
+				{
+					List<Account> mine = room.Members.FindAll(m => m.Guild == member.Guild), theirs = room.Members.FindAll(m => m.Guild != member.Guild);
+					Notify(member, new GuildWarfareMemberInfoPacket
+					{
+						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),
+						MyTeamSpawnIndexs = Enumerable.Range(0, mine.Count).ToArray(), TargetTeamSpawnIndexs = Enumerable.Range(0, theirs.Count).ToArray(),
+						MyTeamType = TeamType.Blue, TargetTeamType = TeamType.Red, Gold = member.Gold, Gem = member.Gem,
+					});
+					continue;
+				}
 				if (room.CombatType == CombatType.PvPLeague)
 				{
 					// Alone, the player fights another account's character (or its own) played as AI.
@@ -530,7 +550,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The guild battle's clock has run out: each member's kills are its score, the side with more wins.
+		/// The guild battle's (or warfare's) clock has run out: each member's kills are its score, the side with more wins.
 		/// </summary>
 		private void EndGuildBattle(BattleRoom room)
 		{
@@ -544,9 +564,15 @@ namespace GameServerStandIn
 			{
 				int mine = room.Members.FindAll(m => m.Guild == member.Guild).Sum(kills), theirs = room.Members.FindAll(m => m.Guild != member.Guild).Sum(kills);
 				member.Room = null;
+				MultiBattleResult result = mine >= theirs ? MultiBattleResult.Win : MultiBattleResult.Lose;
+				if (room.CombatType == CombatType.GuildWarFare)
+				{
+					Notify(member, new MultiGuildWarfareEndPacket { Result = result, Score = mine * 10, AllScores = scores });
+					continue;
+				}
 				Notify(member, new MultiGuildBattleEndPacket
 				{
-					Result = mine >= theirs ? MultiBattleResult.Win : MultiBattleResult.Lose, Score = mine * 10, MyScore = kills(member) * 10, TotalMyScore = kills(member) * 10,
+					Result = result, Score = mine * 10, MyScore = kills(member) * 10, TotalMyScore = kills(member) * 10,
 					AllScores = scores, GuildScores = new GuildScore[0], Gold = member.Gold, UseTicket = true, TicketCount = TicketCount(member, TicketType.GUILD_BATTLE),
 				});
 			}
