@@ -686,6 +686,18 @@ namespace GameServerStandIn
 			}
 		}
 
+		/// <summary>
+		/// Whether now (local time, as the client shows it) is in GuildBattleTimeTable's warfare registration
+		/// window; outside it a registered guild may enter its territory's battle.
+		/// </summary>
+		private static bool WarfareRegistTime()
+		{
+			Dictionary<string, string> row = DataTables.Rows("GuildBattleTimeTable").Find(r => r["CombatType"] == "GuildWarFare" && r["GuildMethod"] == "Regist");
+			DateTime now = DateTime.Now;
+			return row != null && row[now.DayOfWeek.ToString().Substring(0, 3)] == "1"
+				&& TimeSpan.Parse(row["StartTime_1"]) <= now.TimeOfDay && now.TimeOfDay < TimeSpan.Parse(row["EndTime_1"]).Add(TimeSpan.FromMinutes(1));
+		}
+
 		private static WarFareApplicationGuildInfo Application(GuildState guild)
 		{
 			return new WarFareApplicationGuildInfo { GuildID = guild.Info.GuildID, GuildName = guild.Info.GuildName, GuildLevel = guild.Info.GuildLevel, Ranking = 1 };
@@ -788,7 +800,8 @@ namespace GameServerStandIn
 					reply = new GuildWarfareInfoConfirmPacket
 					{
 						Result = GuildWarfareInfoConfirmPacket.ResultType.Success, GuildInfo = Application(guild),
-						WarfareProcessType = guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
+						WarfareProcessType = WarfareRegistTime() == false ? (guild.WarfareTerritory == territory ? ProcessType.ENTER_POSSIBLE : ProcessType.ENTER_IMPOSSIBLE)
+							: guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
 						TicketCount = DataTables.Formula("Max_Guild_Warfare_Ticket_Count"), ApplicationGuildCount = applicants.Length, ApplicationInfos = applicants,
 						OccupationInfo = new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = GuildID.Invalid, GuildName = string.Empty }, MaxPlayUserCount = 5,
 					};
