@@ -163,5 +163,8 @@ namespace GameHost
             Click(window, "m_confirmButton", "OnButtonClick");
             Click(window, "m_equipButton", "OnButtonClick");
         });
+
+        // A growth package row's receive button (its level's reward: MissionReward).
+        static readonly bool s_growthPackageReceive = For("GrowthPackageItemRenderer", row => Click(row, "m_receiveButton", "OnButtonClick"));
     }
 }

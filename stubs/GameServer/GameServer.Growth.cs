@@ -463,6 +463,31 @@ namespace GameServerStandIn
 					missions.Add(data);
 				}
 			}
+			// Each growth package chain (a row no Next_Mission_ID leads to) as one mission: its current
+			// row is the first whose reward is not taken, done once the character reaches its level.
+			foreach (Dictionary<string, string> row in DataTables.Rows("GrowthPackageMissionTable"))
+			{
+				string id = row["ID"];
+				if (DataTables.Rows("GrowthPackageMissionTable").Exists(r => r["Next_Mission_ID"] == id))
+				{
+					continue;
+				}
+				MissionSyncData data = new MissionSyncData();
+				data.RootKey = new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_GROWTH_PACKAGE, ID = new MissionTableID(DataTables.Int(row, "ID")) };
+				Dictionary<string, string> current = row;
+				while (account.SelectedGrowth.Rewarded.Contains(new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_GROWTH_PACKAGE, ID = new MissionTableID(DataTables.Int(current, "ID")) })
+					&& DataTables.Find("GrowthPackageMissionTable", "ID", current["Next_Mission_ID"]) != null)
+				{
+					current = DataTables.Find("GrowthPackageMissionTable", "ID", current["Next_Mission_ID"]);
+				}
+				data.CurrentID = new MissionTableID(DataTables.Int(current, "ID"));
+				bool reached = account.FindCreature(account.SelectedClassID).Level.RawValue >= DataTables.Int(current, "Condition");
+				data.RepeatCount = new MissionRepeatCount(reached ? 1 : 0);
+				data.MissionStatus = account.SelectedGrowth.Rewarded.Contains(new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_GROWTH_PACKAGE, ID = data.CurrentID })
+					? MissionStatusType.MISSION_STATUS_TYPE_REWARD_COMPLETE
+					: reached ? MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE : MissionStatusType.MISSION_STATUS_TYPE_IN_PROGRESS;
+				missions.Add(data);
+			}
 			return missions;
 		}
 
@@ -482,6 +507,10 @@ namespace GameServerStandIn
 				MailBoxInfos = new MailBoxInfo[0], NewlyEarnedTitles = new int[0], NewlyEarnedSealedBooks = new int[0], RoyalRankExp = growth.RoyalRankExp,
 				RewardAkkad = new ClientUpdaterMoney(),
 			};
+			if (key.MissionType == MissionType.MISSION_TYPE_GROWTH_PACKAGE)
+			{
+				return GrowthPackageReward(account, key, reply);
+			}
 			MissionSyncData mission = Missions(account).Find(m => m.RootKey.Equals(key));
 			string table = Array.Find(MissionTables, t => t.Key == key.MissionType).Value;
 			Dictionary<string, string> row = table == null ? null : DataTables.Find(table, "ID", key.ID.RawValue.ToString());
@@ -519,6 +548,42 @@ namespace GameServerStandIn
 			reply.Gold = account.Gold;
 			reply.Gem = account.Gem;
 			reply.RoyalRankExp = growth.RoyalRankExp;
+			reply.UpdatedMissions = Missions(account).ToArray();
+			return reply;
+		}
+
+		/// <summary>
+		/// A growth package row's reward, when it is its chain's current row and done: the
+		/// PackageCommonTable rewards of its Reward_0 (gold and gems).
+		/// </summary>
+		private MissionRewardConfirmPacket GrowthPackageReward(Account account, MissionInfoKey key, MissionRewardConfirmPacket reply)
+		{
+			Dictionary<string, string> row = DataTables.Find("GrowthPackageMissionTable", "ID", key.ID.RawValue.ToString());
+			Dictionary<string, string> package = row == null ? null : DataTables.Find("PackageCommonTable", "ID", row["Reward_0"]);
+			if (package == null || Missions(account).Exists(m => m.CurrentID.Equals(key.ID) && m.RootKey.MissionType == key.MissionType
+				&& m.MissionStatus == MissionStatusType.MISSION_STATUS_TYPE_REPEAT_COMPLETE) == false)
+			{
+				return reply;
+			}
+			for (int i = 0; i < DataTables.Int(package, "Count"); ++i)
+			{
+				int value = DataTables.Int(package, "Value_" + i);
+				switch (package["Product_Type_" + i])
+				{
+					case "Gold":
+						account.Gold = new Gold(account.Gold.m_value + value);
+						reply.RewardGold = new Gold(reply.RewardGold.m_value + value);
+						break;
+					case "Gem":
+						account.Gem = new Gem(account.Gem.m_value + value);
+						reply.RewardGem = new Gem(reply.RewardGem.m_value + value);
+						break;
+				}
+			}
+			account.SelectedGrowth.Rewarded.Add(key);
+			reply.Result = MissionRewardConfirmPacket.ResultType.SUCCESS;
+			reply.Gold = account.Gold;
+			reply.Gem = account.Gem;
 			reply.UpdatedMissions = Missions(account).ToArray();
 			return reply;
 		}
