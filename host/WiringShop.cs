@@ -92,11 +92,12 @@ namespace GameHost
             placement.m_multipleBtnInfoList = new System.Collections.Generic.List<MultipleCRMBtnPlacementData.MultipleDicInfo> { layout };
         });
 
-        // The marble board's buttons: the throw (OnDiceThrow) and the close (OnClose).
+        // The marble board's buttons: the throw (OnDiceThrow) and the close (OnClose); its 16 blocks (the code indexes % 16).
         static readonly bool s_marbleDialog = For("MarbleEventDialog", dialog =>
         {
             Click(dialog, "m_throwButton", "OnDiceThrow");
             Click(dialog, "m_closeButton", "OnClose");
+            Elements(dialog, "m_blockRenderers", 16);
         });
 
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).

@@ -188,6 +188,7 @@ namespace GameHost
             Elements(dialog, "m_openDescLabel1s", 3);
             Elements(dialog, "m_openDescLabel2s", 3);
             Elements(dialog, "m_descObjects", 3);
+            Click(dialog, "m_closeButton", "OnClickClose");
         });
 
         // The combat HUD's pause button (no field names it; its On Click opens the system dialog, whose leave button gives

@@ -589,6 +589,21 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// The marble event's points for a stage clear or co-op play: the current board's
+		/// MarblePointTable rows whose TextCode names that event.
+		/// </summary>
+		private static void GiveMarblePoints(Account account, string textCode)
+		{
+			foreach (Dictionary<string, string> row in DataTables.Rows("MarblePointTable"))
+			{
+				if (DataTables.Int(row, "BoardID") == MarbleBoardID() && row["TextCode"] == textCode)
+				{
+					account.MarblePoint += DataTables.Int(row, "Point");
+				}
+			}
+		}
+
+		/// <summary>
 		/// Wears an earned title (TitleTable ID), or none with -1; the result is 0 when it is worn.
 		/// </summary>
 		private TitleEquipConfirmPacket TitleEquip(Account account, int titleID)

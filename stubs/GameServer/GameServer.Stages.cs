@@ -112,6 +112,7 @@ namespace GameServerStandIn
 					account.MapClears[account.StageMapID] = reply.MapClearLevel;
 				}
 				GiveStageRewards(account, reply.WinExp, reply.RewardGold);
+				GiveMarblePoints(account, "EventMarbleStage" + (MapLevel)DataTables.Int(map, "Map_Level") + "Clear");
 				// The tutorial stage cleared: the character is no longer asked to play it.
 				if (map["CombatType"] == "Tutorial")
 				{

@@ -419,6 +419,7 @@ namespace GameServerStandIn
 				{
 					MultiBattleCoopEndPacket end = room.CombatType == CombatType.EliteRaid ? new MultiBattleEliteCoopEndPacket { ScoreList = new long[0], ContributionList = new int[0] } : new MultiBattleCoopEndPacket();
 					end.Result = result;
+					GiveMarblePoints(member, "EventMarbleCoopPlay");
 					end.Level = creature.Level;
 					end.Exp = creature.Exp;
 					end.TicketCount = TicketCount(member, TicketType.COOP);
