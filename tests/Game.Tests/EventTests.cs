@@ -43,6 +43,27 @@ public class EventTests
 	}
 
 	[Fact]
+	public void AnEasyStageClearGivesTheMarblePointsOfOneThrow()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Mab");
+			session.Request<BattleStartConfirmPacket>(game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+			// Not cleared: no points.
+			session.Request<BattleEndConfirmPacket>(game, new BattleEndRequestPacket(false, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new Assets.Script.Engine.BattleResult()));
+			Assert.Equal(0, session.Request<MarbleInfoConfirmPacket>(game, new MarbleInfoRequestPacket()).MarblePoint);
+			session.Request<BattleStartConfirmPacket>(game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+			session.Request<BattleEndConfirmPacket>(game, new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new Assets.Script.Engine.BattleResult()));
+			// Stage 1-1 is Easy (Map_Level 0): MarblePointTable's EventMarbleStageEasyClear point, one throw's price.
+			Assert.Equal(1, session.Request<MarbleInfoConfirmPacket>(game, new MarbleInfoRequestPacket()).MarblePoint);
+			MarbleThrowConfirmPacket thrown = session.Request<MarbleThrowConfirmPacket>(game, new MarbleThrowRequestPacket());
+			Assert.True(thrown.IsSuccess);
+			Assert.Equal(0, thrown.MarblePoint);
+			Assert.False(session.Request<MarbleThrowConfirmPacket>(game, new MarbleThrowRequestPacket()).IsSuccess);
+		}
+	}
+
+	[Fact]
 	public void TheAttendDialogsFindEachDaysRewardOfTheirTable()
 	{
 		AttendTable.Clear();

@@ -249,6 +249,45 @@ public class GrowthTests : IDisposable
 	}
 
 	[Fact]
+	public void TheGrowthPackagesLevelOneRewardIsTakenOnceAndTheChainMovesToLevelTenWhichWaitsForTheLevel()
+	{
+		MissionTable.Clear();
+		LoadTable("GrowthPackageMissionTable", MissionTable.LoadGrowthPackageTable);
+		MissionSyncData[] missions = new MissionSyncData[0];
+		try
+		{
+			SelectCreatureConfirmPacket selected;
+			Engine.Instance.SetPlayerInfo(LogIn(out selected));
+			MissionTable.MissionSyncDataRefresh();
+			// Only the growth package's (the other missions' tables are not loaded here).
+			Predicate<MissionSyncData> growth = m => m.RootKey.MissionType == MissionType.MISSION_TYPE_GROWTH_PACKAGE;
+			missions = Array.FindAll(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions, growth);
+			MissionTable.AppendOrRefreshSyncData(missions);
+			Assert.True(Engine.Instance.ShopDataManager.HasGrowthPackageSomethingToReceive(GrowthPackageType.Base));
+			MissionInfoKey[] rows = Array.ConvertAll(MissionTable.GetMissionGrowthPackage(GrowthPackageType.Base),
+				row => new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_GROWTH_PACKAGE, ID = new MissionTableID(row.ID) });
+
+			// Level 10's row is refused at level 1; level 1's gives PackageCommonTable's gold and gems, once.
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(rows[1])).IsSuccess);
+			MissionRewardConfirmPacket first = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(rows[0]));
+			Assert.True(first.IsSuccess);
+			Assert.Equal(m_gold.RawValue + 5000, first.Gold.RawValue);
+			Assert.Equal(m_gem.RawValue + 20, first.Gem.RawValue);
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(rows[0])).IsSuccess);
+			MissionTable.AppendOrRefreshSyncData(Array.FindAll(first.UpdatedMissions, growth));
+			MissionSyncData chain;
+			Assert.True(MissionTable.GetMissionGrowthPackage(GrowthPackageType.Base)[0].GetSyncData(out chain));
+			Assert.Equal(rows[1].ID, chain.CurrentID);
+			Assert.False(Engine.Instance.ShopDataManager.HasGrowthPackageSomethingToReceive(GrowthPackageType.Base));
+		}
+		finally
+		{
+			MissionTable.DeleteSyncData(Array.ConvertAll(missions, m => m.RootKey));
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
 	public void AQuestBookChaptersRewardWaitsForTheRewardOfItsQuest()
 	{
 		MissionTable.Clear();
