@@ -165,6 +165,9 @@ namespace GameHost
         });
 
         // A growth package row's receive button (its level's reward: MissionReward).
+        // The world map's star reward steps (one label a StoryModeMissionTable row of the category; three here).
+        static readonly bool s_starRewardSteps = For("WorldMapDialog", dialog => Elements(dialog, "m_starRewardsStepLabels", 3));
+
         static readonly bool s_growthPackageReceive = For("GrowthPackageItemRenderer", row => Click(row, "m_receiveButton", "OnButtonClick"));
     }
 }

@@ -411,16 +411,34 @@ namespace GameServerStandIn
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_TIME_LIMIT, "TimeLimitMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_GUARDIAN, "GuardianMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_QUEST_BOOK, "QuestBookMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_STORY_MODE, "StoryModeMissionTable"),
 		};
 
 		/// <summary>
 		/// How far a mission is, from what the stand-in knows of the character: Creature_Level
 		/// counts once the character reaches the level, Mission_Clear once that mission's reward is
-		/// taken; a condition of play the stand-in does not see stays at 0.
+		/// taken, a story mission's category key the stars of its cleared maps; a condition of play
+		/// the stand-in does not see stays at 0.
 		/// </summary>
 		private static int Progress(Account account, MissionType type, Dictionary<string, string> row)
 		{
 			int condition = DataTables.Int(row, "Condition", -1);
+			// A world map category's stars (StoryModeConditionTable's Value is the category): each
+			// cleared map of MapTable's CategoryIndex counts its clear level + 1.
+			Dictionary<string, string> category = row.ContainsKey("Condition_Type") ? DataTables.Find("StoryModeConditionTable", "Type", row["Condition_Type"]) : null;
+			if (category != null && DataTables.Int(category, "Value") != 0)
+			{
+				int stars = 0;
+				MapClearLevel clear;
+				foreach (Dictionary<string, string> map in DataTables.Rows("MapTable"))
+				{
+					if (map["CategoryIndex"] == category["Value"] && account.MapClears.TryGetValue(new MapID(DataTables.Int(map, "ID")), out clear))
+					{
+						stars += clear.m_value + 1;
+					}
+				}
+				return Math.Min(stars, DataTables.Int(row, "Repeat_Count", -1));
+			}
 			bool met;
 			switch (row.ContainsKey("Condition_Type") ? row["Condition_Type"] : string.Empty)
 			{
