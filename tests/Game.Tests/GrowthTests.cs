@@ -288,6 +288,37 @@ public class GrowthTests : IDisposable
 	}
 
 	[Fact]
+	public void AThreeStarClearOfStageOneOneOpensTheWorldMapsThreeStarRewardButNotTheSixStarOne()
+	{
+		MissionTable.Clear();
+		MissionTable.LoadStroyModeCondition(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeConditionTable.csv"))));
+		MissionTable.LoadStoryMode(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeMissionTable.csv"))));
+		MissionSyncData[] missions = new MissionSyncData[0];
+		try
+		{
+			SelectCreatureConfirmPacket selected;
+			Engine.Instance.SetPlayerInfo(LogIn(out selected));
+			MissionTable.MissionSyncDataRefresh();
+			Ask<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+			Ask<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new BattleResult()));
+			missions = Array.FindAll(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions, m => m.RootKey.MissionType == MissionType.MISSION_TYPE_STORY_MODE);
+			MissionTable.AppendOrRefreshSyncData(missions);
+
+			// WorldMapDialog's steps of category 3001: three stars reached, six not.
+			MissionStoryModeInfo[] steps = MissionTable.GetSyncedMissionStoryModes(MissionTable.GetStoryModeConditionInfo(3001).Key);
+			Assert.Equal(new[] { 1, 0 }, Array.ConvertAll(steps, step => step.QuestState));
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(steps[1].GenerateMissionInfoKey())).IsSuccess);
+			MissionRewardConfirmPacket reward = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(steps[0].GenerateMissionInfoKey()));
+			Assert.Equal(m_gem.RawValue + steps[0].Reward, reward.Gem.RawValue);
+		}
+		finally
+		{
+			MissionTable.DeleteSyncData(Array.ConvertAll(missions, m => m.RootKey));
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
 	public void AQuestBookChaptersRewardWaitsForTheRewardOfItsQuest()
 	{
 		MissionTable.Clear();
