@@ -249,6 +249,76 @@ public class GrowthTests : IDisposable
 	}
 
 	[Fact]
+	public void TheGrowthPackagesLevelOneRewardIsTakenOnceAndTheChainMovesToLevelTenWhichWaitsForTheLevel()
+	{
+		MissionTable.Clear();
+		LoadTable("GrowthPackageMissionTable", MissionTable.LoadGrowthPackageTable);
+		MissionSyncData[] missions = new MissionSyncData[0];
+		try
+		{
+			SelectCreatureConfirmPacket selected;
+			Engine.Instance.SetPlayerInfo(LogIn(out selected));
+			MissionTable.MissionSyncDataRefresh();
+			// Only the growth package's (the other missions' tables are not loaded here).
+			Predicate<MissionSyncData> growth = m => m.RootKey.MissionType == MissionType.MISSION_TYPE_GROWTH_PACKAGE;
+			missions = Array.FindAll(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions, growth);
+			MissionTable.AppendOrRefreshSyncData(missions);
+			Assert.True(Engine.Instance.ShopDataManager.HasGrowthPackageSomethingToReceive(GrowthPackageType.Base));
+			MissionInfoKey[] rows = Array.ConvertAll(MissionTable.GetMissionGrowthPackage(GrowthPackageType.Base),
+				row => new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_GROWTH_PACKAGE, ID = new MissionTableID(row.ID) });
+
+			// Level 10's row is refused at level 1; level 1's gives PackageCommonTable's gold and gems, once.
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(rows[1])).IsSuccess);
+			MissionRewardConfirmPacket first = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(rows[0]));
+			Assert.True(first.IsSuccess);
+			Assert.Equal(m_gold.RawValue + 5000, first.Gold.RawValue);
+			Assert.Equal(m_gem.RawValue + 20, first.Gem.RawValue);
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(rows[0])).IsSuccess);
+			MissionTable.AppendOrRefreshSyncData(Array.FindAll(first.UpdatedMissions, growth));
+			MissionSyncData chain;
+			Assert.True(MissionTable.GetMissionGrowthPackage(GrowthPackageType.Base)[0].GetSyncData(out chain));
+			Assert.Equal(rows[1].ID, chain.CurrentID);
+			Assert.False(Engine.Instance.ShopDataManager.HasGrowthPackageSomethingToReceive(GrowthPackageType.Base));
+		}
+		finally
+		{
+			MissionTable.DeleteSyncData(Array.ConvertAll(missions, m => m.RootKey));
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
+	public void AThreeStarClearOfStageOneOneOpensTheWorldMapsThreeStarRewardButNotTheSixStarOne()
+	{
+		MissionTable.Clear();
+		MissionTable.LoadStroyModeCondition(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeConditionTable.csv"))));
+		MissionTable.LoadStoryMode(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeMissionTable.csv"))));
+		MissionSyncData[] missions = new MissionSyncData[0];
+		try
+		{
+			SelectCreatureConfirmPacket selected;
+			Engine.Instance.SetPlayerInfo(LogIn(out selected));
+			MissionTable.MissionSyncDataRefresh();
+			Ask<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+			Ask<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new BattleResult()));
+			missions = Array.FindAll(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions, m => m.RootKey.MissionType == MissionType.MISSION_TYPE_STORY_MODE);
+			MissionTable.AppendOrRefreshSyncData(missions);
+
+			// WorldMapDialog's steps of category 3001: three stars reached, six not.
+			MissionStoryModeInfo[] steps = MissionTable.GetSyncedMissionStoryModes(MissionTable.GetStoryModeConditionInfo(3001).Key);
+			Assert.Equal(new[] { 1, 0 }, Array.ConvertAll(steps, step => step.QuestState));
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(steps[1].GenerateMissionInfoKey())).IsSuccess);
+			MissionRewardConfirmPacket reward = Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(steps[0].GenerateMissionInfoKey()));
+			Assert.Equal(m_gem.RawValue + steps[0].Reward, reward.Gem.RawValue);
+		}
+		finally
+		{
+			MissionTable.DeleteSyncData(Array.ConvertAll(missions, m => m.RootKey));
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
 	public void AQuestBookChaptersRewardWaitsForTheRewardOfItsQuest()
 	{
 		MissionTable.Clear();
