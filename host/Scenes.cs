@@ -167,6 +167,10 @@ namespace GameHost
                 var creatures = new GameObject[(int)ClassType.ClassMax];
                 for (int i = 0; i < creatures.Length; i++)
                     creatures[i] = Resources.Load<GameObject>(field.Substring(2) + i);
+                // A mockup only lends its values (no animation, InitInstances skipped): its script is saved disabled, no Update.
+                if (field == "m_mockupCreatures")
+                    foreach (GameObject mockup in creatures)
+                        mockup.GetComponent<Assets.Script.Engine.CreatureScript>().enabled = false;
                 SceneKit.Set(dataManager, field, creatures);
             }
             BestParts(dataManager);
