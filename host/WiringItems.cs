@@ -107,14 +107,20 @@ namespace GameHost
         static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
         static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
-        // The rune dialog: four sockets, each with its labels, remove button (calls OnButtonClick) and toggle's place.
+        // The rune dialog: four sockets, each with its labels, remove button (calls EquipedRuneDestroy) and toggle's place.
         static readonly bool s_itemSocket = For("ItemSocketDialog", dialog =>
         {
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_removeButtons", "m_descSockets", "m_upperSprites", "m_underSprites", "m_equipSlotPosition");
             foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_removeButtons"))
-                SceneKit.OnClick(button, dialog, "OnButtonClick");
+                SceneKit.OnClick(button, dialog, "EquipedRuneDestroy");
             OwnPrefab(dialog, "m_runeSocketTogglePrefeb");
+            OwnPrefab(dialog, "_materialRenderer");
         });
+        // A rune socket's toggle calls its OnButtonClick (an empty socket: the dialog's RuneSocketClick).
+        static readonly bool s_runeSocket = For("RuneSocketToggle", toggle => Click(toggle, "m_uiButton", "OnButtonClick"));
+        // A material list's stack item (the rune dialog's runes) is touched as a whole: OnClickEvent.
+        static readonly bool s_materialItem = For("MaterialItemRenderer", row =>
+            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent"));
         static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
 
