@@ -179,4 +179,39 @@ public class ItemCampTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// A crafted rune goes into the bag's weapon from the rune dialog (its list, a free socket, the notice:
+	/// SocketItemAppend) and comes out for gold (SocketItemRemove); the inventory opens with no error logged (its
+	/// stat panel's mockup creature).
+	/// </summary>
+	[Fact]
+	public void ACraftedRuneGoesIntoTheWeaponsSocketAndOutAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			StackItemTableID rune = new StackItemTableID(31001);
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(rune) != null, "the rune");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_runeEquipButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Tap("MaterialItemRenderer000"), "the rune dialog");
+			StartTests.RunUntil(() => Commands.Tap("m_uiButton"), "the free socket");
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the install notice");
+			InventoryItem weapon = engine.InventoryManager.GetBagItem(new ItemTableID(10001));
+			StartTests.RunUntil(() => engine.InventoryManager.GetBagItem(weapon.ID).SocketInfos[0] == rune, "the rune in the socket");
+			Assert.Null(engine.InventoryManager.GetStackInventoryItem(rune));
+			Assert.True(Commands.Tap("m_removeButtons0"));
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the removal's cost");
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(rune) != null, "the rune back");
+			Assert.Equal(StackItemTableID.Invalid, engine.InventoryManager.GetBagItem(weapon.ID).SocketInfos[0]);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
