@@ -31,6 +31,8 @@ namespace GameHost
                     return 0f;
                 case "move":
                     return Move(parts.Length > 1 ? line.Trim().Substring(4) : "");
+                case "touch":
+                    return Touch(parts.Length > 1 ? line.Trim().Substring(5).Trim() : "");
                 case "wait":
                     float seconds;
                     return parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float,
@@ -39,7 +41,7 @@ namespace GameHost
                     UnityEngine.Host.Quit();
                     return 0f;
                 default:
-                    Console.WriteLine("Commands: look | tap <button> | type <input> <text> | move <dx> <dy> <seconds> | wait <seconds> | quit");
+                    Console.WriteLine("Commands: look | tap <button> | type <input> <text> | move <dx> <dy> <seconds> | touch <x> <y> | touch <object> | wait <seconds> | quit");
                     return 0f;
             }
         }
@@ -62,6 +64,60 @@ namespace GameHost
             var from = new Vector2(Screen.width * 0.25f, Screen.height * 0.5f);
             UnityEngine.Host.Drag(from, from + new Vector2(numbers[0], numbers[1]), numbers[2]);
             return numbers[2];
+        }
+
+        /// <summary>
+        /// A finger put down and lifted at a point of the screen (x, y pixels from its bottom left), or on the 3D object of
+        /// that name (its object's name, or a creature's name): at the middle of its collider as the main camera shows it.
+        /// The next command waits for the finger to be lifted.
+        /// </summary>
+        static float Touch(string args)
+        {
+            string[] values = args.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            float x, y;
+            Vector3 point;
+            if (values.Length == 2 && float.TryParse(values[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+                && float.TryParse(values[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+                point = new Vector3(x, y, 0f);
+            else if (!OnScreen(args, out point))
+                return 0f;
+            UnityEngine.Host.Drag(point, point, 0f);
+            return 0.1f;
+        }
+
+        static bool OnScreen(string name, out Vector3 point)
+        {
+            point = Vector3.zero;
+            Camera camera = Camera.main;
+            foreach (GameObject go in UnityEngine.Host.AllObjects())
+            {
+                if (!go.activeInHierarchy || (go.name != name && !IsCreature(go, name)))
+                    continue;
+                foreach (Collider collider in go.GetComponents<Collider>())
+                {
+                    if (!collider.enabled || collider.isTrigger || camera == null)
+                        continue;
+                    Vector3 view = camera.WorldToViewportPoint(collider.bounds.center);
+                    if (view.z <= 0f || view.x < 0f || view.x > 1f || view.y < 0f || view.y > 1f)
+                    {
+                        Console.WriteLine("It is not on the screen.");
+                        return false;
+                    }
+                    point = camera.ViewportToScreenPoint(view);
+                    Console.WriteLine("Touched at " + (int)point.x + " " + (int)point.y + ".");
+                    return true;
+                }
+            }
+            Console.WriteLine("No such object in the world.");
+            return false;
+        }
+
+        static bool IsCreature(GameObject go, string name)
+        {
+            foreach (Assets.Script.Engine.CreatureScript creature in go.GetComponents<Assets.Script.Engine.CreatureScript>())
+                if (creature.Name == name)
+                    return true;
+            return false;
         }
 
         /// <summary>

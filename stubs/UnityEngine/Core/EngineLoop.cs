@@ -341,6 +341,7 @@ namespace UnityEngine
             {
                 s_fixedAccum -= Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
+                Physics.Step();
                 RunCoroutines(Phase.Fixed);
             }
             if (s_fixedAccum >= Time.fixedDeltaTime)

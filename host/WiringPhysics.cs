@@ -1,0 +1,60 @@
+// The colliders the game's 3D prefabs and scenes carry, which touches pick (rays on the "Creature" layer) and trigger
+// zones meet: each creature's body, the camp's halidom, the village's and the training ground's gates.
+using Assets.Script;
+using Assets.Script.Engine;
+using UnityEngine;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        // A creature's prefab is tagged and layered "Creature" with a capsule around its body, its pivot at its feet
+        // (the code reads the tag on a touched or zone-entering collider and the CreatureScript on the same object);
+        // the size is a guess: 1 across, 2 high.
+        static readonly bool s_creatureBody = For("CreatureScript", creature =>
+        {
+            creature.gameObject.tag = "Creature";
+            creature.gameObject.layer = LayerMask.NameToLayer("Creature");
+            creature.gameObject.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+        });
+
+        /// <summary>
+        /// What a level's scene holds to be touched or walked into: the camp's halidom (a village NPC with its
+        /// HalidomScript), the village's gate to the training ground and the training ground's gate back. The places are
+        /// guesses: a few steps in front of where the player stands at the start.
+        /// </summary>
+        public static void Touchables(string logicScript)
+        {
+            switch (logicScript)
+            {
+                case "CampFireLogicScript":
+                    var halidom = SceneKit.Prefab("Assets.Script.Engine.CreatureScript", "Halidom") as CreatureScript;
+                    if (halidom == null)
+                        return;
+                    halidom.m_creatureType = CreatureType.VillageNPC;
+                    if (halidom.GetComponents<HalidomScript>().Length == 0)
+                        UnityEngine.Host.AddFilled(halidom.gameObject, typeof(HalidomScript));
+                    Object.Instantiate(halidom.gameObject, new Vector3(2f, 0f, 4f), Quaternion.identity).name = "Halidom";
+                    break;
+                case "VillageLogicScript":
+                    Gate("BattleZone", VillageTriggerType.BattleZone);
+                    break;
+                case "VillageBattleZoneLogicScript":
+                    Gate("VillageGate", VillageTriggerType.Village);
+                    break;
+            }
+        }
+
+        // A zone the player walks into: a trigger box on the "Trigger" layer, 6 wide, 6 ahead.
+        static void Gate(string name, VillageTriggerType type)
+        {
+            var gate = new GameObject(name);
+            gate.layer = LayerMask.NameToLayer("Trigger");
+            gate.transform.position = new Vector3(0f, 1f, 6f);
+            var zone = gate.AddComponent<BoxCollider>();
+            zone.isTrigger = true;
+            zone.size = new Vector3(6f, 2f, 2f);
+            gate.AddComponent<VillageTriggerScript>().m_triggetType = type;
+        }
+    }
+}
