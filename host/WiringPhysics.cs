@@ -18,6 +18,13 @@ namespace GameHost
             creature.gameObject.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
         });
 
+        // The halidom's blessing choice: its buttons' On Click is OnClickButton (not the general OnButtonClick).
+        static readonly bool s_blessSelect = For("BlessSelectDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_bless1Button", "m_bless2Button", "m_closseButton" })
+                Click(dialog, button, "OnClickButton");
+        });
+
         /// <summary>
         /// What a level's scene holds to be touched or walked into: the camp's halidom (a village NPC with its
         /// HalidomScript), the village's gate to the training ground and the training ground's gate back. The places are

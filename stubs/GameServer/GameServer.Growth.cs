@@ -68,6 +68,15 @@ namespace GameServerStandIn
 				case PacketID.HallOfFameSpeechBubbleRequest:
 					reply = HallOfFameSpeechBubble(account, ((HallOfFameSpeechBubbleRequestPacket)request).Message);
 					return true;
+				case PacketID.HalidomAskActivateRequest:
+					reply = HalidomAskActivate(account);
+					return true;
+				case PacketID.HallOfFameActivateHalidomRequest:
+					reply = HallOfFameActivateHalidom(account, (HallOfFameActivateHalidomRequestPacket)request);
+					return true;
+				case PacketID.HallOfFameTouchHalidomRequest:
+					reply = HallOfFameTouchHalidom();
+					return true;
 				case PacketID.SkillMasteryTypeChangeRequest:
 					reply = SkillMasteryTypeChange(account, ((SkillMasteryTypeChangeRequestPacket)request).SkillMasteryType);
 					return true;
@@ -349,6 +358,57 @@ namespace GameServerStandIn
 				ranked[i] = info;
 			}
 			return ranked;
+		}
+
+		// The halidom as a ranker activated it (Ranking 0: not activated) and the message the ranker left.
+		private LastWeekTotalRankerInfo m_halidomRanker;
+		private string m_halidomMessage = string.Empty;
+
+		/// <summary>
+		/// The selected character's hall of fame rank: one of the first three (HallOfFameTable's ranks) may activate
+		/// the halidom while it is not active; anyone else is refused.
+		/// </summary>
+		private HalidomAskActivateConfirmPacket HalidomAskActivate(Account account)
+		{
+			LastWeekTotalRankerInfo mine = HallOfFame().Find(r => r.UserID == account.UserID && r.ClassID.RawValue == account.SelectedClassID);
+			if (mine.Ranking < 1 || mine.Ranking > 3 || m_halidomRanker.Ranking != 0)
+			{
+				return new HalidomAskActivateConfirmPacket { Result = (HalidomAskActivateConfirmPacket.ResultType)Refused };
+			}
+			return new HalidomAskActivateConfirmPacket { Result = HalidomAskActivateConfirmPacket.ResultType.Success, Rank = mine.Ranking };
+		}
+
+		/// <summary>
+		/// The ranker's choice of blessing (a HallOfFameTable row of its rank) and message: the halidom is active from
+		/// then on. The stand-in keeps no timed options, so none come back.
+		/// </summary>
+		private HallOfFameActivateHalidomConfirmPacket HallOfFameActivateHalidom(Account account, HallOfFameActivateHalidomRequestPacket request)
+		{
+			LastWeekTotalRankerInfo mine = HallOfFame().Find(r => r.UserID == account.UserID && r.ClassID.RawValue == account.SelectedClassID);
+			bool chosen = DataTables.Rows("HallOfFameTable").Exists(row => DataTables.Int(row, "Rank") == mine.Ranking && DataTables.Int(row, "Select_ID") == request.SelectedBuff);
+			if (mine.Ranking < 1 || !chosen || m_halidomRanker.Ranking != 0)
+			{
+				return new HallOfFameActivateHalidomConfirmPacket { Result = (HallOfFameActivateHalidomConfirmPacket.ResultType)Refused };
+			}
+			m_halidomRanker = mine;
+			m_halidomMessage = request.Message ?? string.Empty;
+			return new HallOfFameActivateHalidomConfirmPacket { Result = HallOfFameActivateHalidomConfirmPacket.ResultType.Success, Options = new TimeOptionInfo[0] };
+		}
+
+		/// <summary>
+		/// A touch on the active halidom shows who activated it and their message; refused while it is not active.
+		/// </summary>
+		private HallOfFameTouchHalidomConfirmPacket HallOfFameTouchHalidom()
+		{
+			if (m_halidomRanker.Ranking == 0)
+			{
+				return new HallOfFameTouchHalidomConfirmPacket { Result = (HallOfFameTouchHalidomConfirmPacket.ResultType)Refused };
+			}
+			return new HallOfFameTouchHalidomConfirmPacket
+			{
+				Result = HallOfFameTouchHalidomConfirmPacket.ResultType.Success, Options = new TimeOptionInfo[0],
+				Rank = m_halidomRanker.Ranking, Name = m_halidomRanker.CreatureName, Message = m_halidomMessage,
+			};
 		}
 
 		private LastWeekRankConfirmPacket LastWeekRank(Account account, RankType type)
