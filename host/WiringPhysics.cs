@@ -10,9 +10,11 @@ namespace GameHost
     {
         // A creature's prefab is tagged and layered "Creature" with a capsule around its body, its pivot at its feet
         // (the code reads the tag on a touched or zone-entering collider and the CreatureScript on the same object);
-        // the size is a guess: 1 across, 2 high.
+        // the size is a guess: 1 across, 2 high. A blank creature filled into another's field (under it) is no body.
         static readonly bool s_creatureBody = For("CreatureScript", creature =>
         {
+            if (creature.transform.parent != null)
+                return;
             creature.gameObject.tag = "Creature";
             creature.gameObject.layer = LayerMask.NameToLayer("Creature");
             creature.gameObject.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
@@ -52,15 +54,15 @@ namespace GameHost
             }
         }
 
-        // A zone the player walks into: a trigger box on the "Trigger" layer, 6 wide, 6 ahead.
+        // A zone the player walks into: a trigger box on the "Trigger" layer, 40 wide, 10 ahead of the start as the camera looks (-z).
         static void Gate(string name, VillageTriggerType type)
         {
             var gate = new GameObject(name);
             gate.layer = LayerMask.NameToLayer("Trigger");
-            gate.transform.position = new Vector3(0f, 1f, 6f);
+            gate.transform.position = new Vector3(0f, 1f, -10f);
             var zone = gate.AddComponent<BoxCollider>();
             zone.isTrigger = true;
-            zone.size = new Vector3(6f, 2f, 2f);
+            zone.size = new Vector3(40f, 4f, 4f);
             gate.AddComponent<VillageTriggerScript>().m_triggetType = type;
         }
     }
