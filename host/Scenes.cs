@@ -309,19 +309,7 @@ namespace GameHost
                 Wiring.TowerFloors();
             Wiring.Touchables(logicScript);
             if (logicScript != null)
-                Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(LogicObjectName(logicScript), logicScript)));
-        }
-
-        // The logic's object is named as the code finds it (SystemSettingDialog: GameObject.Find("GameLogic") for the camp).
-        static string LogicObjectName(string logicScript)
-        {
-            switch (logicScript)
-            {
-                case "CampFireLogicScript": return "GameLogic";
-                case "VillageLogicScript": return "VillageGameObject";
-                case "GuildAgitLogicScript": return "GuildAgitGameObject";
-                default: return logicScript;
-            }
+                Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));
         }
 
         static Camera MainCamera()
