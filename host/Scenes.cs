@@ -311,6 +311,7 @@ namespace GameHost
                     new GameObject(tag).tag = tag;
             if (logicScript == "InfinityTowerLogicScript")
                 Wiring.TowerFloors();
+            Wiring.Touchables(logicScript);
             if (logicScript != null)
                 Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));
         }
