@@ -208,6 +208,17 @@ namespace GameHost
             }
         });
 
+        // The exploration's scene: the camera prefab its waiting room and result show through, a spawn point per member
+        // (four, as a room holds at most) and the two corners its mini map spans (the map's art is missing: no name).
+        static readonly bool s_exploration = For("ExplorationLogicScript", logic =>
+        {
+            SceneKit.Set(logic, "m_showWindowCameraPrefab", Resources.Load<GameObject>("ShowWindowCamera"));
+            Elements(logic, "m_spawnPositions", 4);
+            SceneKit.Set(logic, "m_miniMapLeftTopPosition", new GameObject("MiniMapLeftTop").transform);
+            SceneKit.Set(logic, "m_miniMapRightBottomPosition", new GameObject("MiniMapRightBottom").transform);
+            SceneKit.Set(logic, "m_mapTextureName", "");
+        });
+
         // The day dungeon's and a proof tower floor's scene hold their combat timer set to count down, as a normal stage's
         // (WiringStages).
         static readonly bool s_dayDungeonTimer = DayDungeonTimer();

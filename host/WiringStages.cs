@@ -182,12 +182,14 @@ namespace GameHost
             return go;
         }
 
-        // The level-up notice a stage's exp brings: its three description blocks (the code shows one of 0 to 2).
+        // The level-up notice a stage's exp brings: its three description blocks (the code shows one of 0 to 2); its close
+        // button closes it (OnClickClose).
         static readonly bool s_levelup = For("LevelupNoticeDialog", dialog =>
         {
             Elements(dialog, "m_openDescLabel1s", 3);
             Elements(dialog, "m_openDescLabel2s", 3);
             Elements(dialog, "m_descObjects", 3);
+            Click(dialog, "m_closeButton", "OnClickClose");
         });
 
         // The combat HUD's pause button (no field names it; its On Click opens the system dialog, whose leave button gives
