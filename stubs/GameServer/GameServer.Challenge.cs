@@ -53,6 +53,31 @@ namespace GameServerStandIn
 					}
 					reply = new LoadingCompleteConfirmPacket { Success = true };
 					return true;
+				case PacketID.MatchMakePublicRequest:
+					// An exploration (no battle room: its start is answered here) is played alone: once public, the
+					// player is its only member, at the first spawn point, told after the match's wait (as a room's, which
+					// the waiting room locks itself for on the confirm).
+					if (account.Room != null || ModeMaps("Exploration").Exists(r => r["ID"] == account.ChallengeMapID.RawValue.ToString()) == false)
+					{
+						return false;
+					}
+					reply = new MatchMakePublicConfirmPacket { Result = MatchMakePublicConfirmPacket.ResultType.Success };
+					Later(MatchWaitMilliseconds, () => Notify(account, new MultiBattleExplorationMemberInfoPacket
+					{
+						IsHost = true, MyNetID = Creature(account).NetID, Members = new[] { Creature(account) }, MemberSpawnIndexs = new[] { 0 },
+						Positions = new UnityEngine.Vector3[1], IsStart = true, TriggerCondition = new ExplorationConditionData[0], TriggerEventIDs = new int[0],
+						TicketCount = account.NormalTickets, Gold = account.Gold, Gem = account.Gem, TimeOptionInfos = new TimeOptionInfo[0],
+					}));
+					return true;
+				case PacketID.ReadyToStartRequest:
+					if (account.Room != null || account.ChallengeMapID == MapID.Invalid)
+					{
+						return false;
+					}
+					reply = new ReadyToStartConfirmPacket { Result = ReadyToStartConfirmPacket.ResultType.SUCCESS };
+					Notify(account, new MultiBattleExplorationModeStartPacket());
+					Later(ExplorationSeconds * 1000, () => EndExploration(account));
+					return true;
 				case PacketID.InfinityTowerInfoRequest:
 					reply = InfinityTowerInfo(account);
 					return true;
@@ -103,6 +128,44 @@ namespace GameServerStandIn
 				account.ExplorationTickets = DataTables.Formula("Max_Exploration_Revive_Count");
 			}
 		}
+
+		/// <summary>
+		/// The stand-in spawns no monsters and sets no zone conditions, so an exploration ends when its time is
+		/// over (ExplorationSeconds, guessed): a win with nothing more given (the account's level, exp and goods
+		/// as they are).
+		/// </summary>
+		private static void EndExploration(Account account)
+		{
+			CreatureInfo creature = Creature(account);
+			account.ChallengeMapID = MapID.Invalid;
+			Notify(account, new MultiBattleExplorationModeEndPacket
+			{
+				Result = Assets.Script.Common.MultiBattleResult.Win, Level = creature.Level, Exp = creature.Exp,
+				SkillPoint = account.SelectedInventory != null ? account.SelectedInventory.SP : 0,
+				PotionStackItem = new StackInventoryItem(), PotionStackItem2 = new StackInventoryItem(), TotalGold = account.Gold, TotalGem = account.Gem,
+				RewardGachaResults = new GachaResult[0], InventoryItems = new InventoryItem[0], StackInventoryItems = new StackInventoryItem[0],
+				GachaInventoryItems = new InventoryItem[0], GachaStackItems = new StackInventoryItem[0], GachaResult = new GachaResult[0],
+				PickUpItems = new StackInventoryItem[0], MailBoxInfos = new MailBoxInfo[0], ExplorationRankingInfos = new ExplorationRanking[0],
+				ExplorationConditions = new ExplorationConditionData[0], ExplorationEventTriggerIDs = new int[0], ExplorationKillMonsters = new ExplorationMonsterKilledData[0],
+			});
+		}
+
+		/// <summary>
+		/// A notice to be made after a while, sent once made.
+		/// </summary>
+		private void Later(int milliseconds, Action notify)
+		{
+			System.Threading.Tasks.Task.Delay(milliseconds).ContinueWith(_ =>
+			{
+				lock (m_accounts)
+				{
+					notify();
+				}
+				SendNotices();
+			});
+		}
+
+		private const int ExplorationSeconds = 30;
 
 		/// <summary>
 		/// An Exploration map spends a day ticket, or with none left (UseGem) the map's entry gems.
