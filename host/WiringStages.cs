@@ -182,7 +182,8 @@ namespace GameHost
             return go;
         }
 
-        // The level-up notice a stage's exp brings: its three description blocks (the code shows one of 0 to 2).
+        // The level-up notice a stage's exp brings: its three description blocks (the code shows one of 0 to 2); its close
+        // button closes it (OnClickClose).
         static readonly bool s_levelup = For("LevelupNoticeDialog", dialog =>
         {
             Elements(dialog, "m_openDescLabel1s", 3);
