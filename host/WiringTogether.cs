@@ -30,6 +30,10 @@ namespace GameHost
             // a raid is lost, the abyss is held (the stages have no monsters, so nothing else ends them).
             if (logic is PvPLeagueLogicScript || logic is AbstractCoopLogicScript)
                 logic.gameObject.AddComponent<CombatTimer>().m_gameTime = BattleSeconds;
+            // The abyss's map holds its protect mode beside the logic script; its core creature is not built (the map's
+            // creatures are not served), so m_core stays empty and no core is defended.
+            if (logic is DefenceLogicScript)
+                logic.gameObject.AddComponent<ProtectModeScript>();
         }
 
         const float BattleSeconds = 90f;
