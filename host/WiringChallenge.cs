@@ -218,25 +218,5 @@ namespace GameHost
             SceneKit.Set(logic, "m_miniMapRightBottomPosition", new GameObject("MiniMapRightBottom").transform);
             SceneKit.Set(logic, "m_mapTextureName", "");
         });
-
-        // The day dungeon's and a proof tower floor's scene hold their combat timer set to count down, as a normal stage's
-        // (WiringStages).
-        static readonly bool s_dayDungeonTimer = DayDungeonTimer();
-
-        static bool DayDungeonTimer()
-        {
-            SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                SingleBattleLogicScript logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
-                if (logic == null)
-                    logic = Object.FindObjectOfType<ProofTowerLogicScript>();
-                CombatTimer timer = logic == null ? null : logic.GetComponent<CombatTimer>();
-                if (timer == null)
-                    return;
-                timer.m_gameTime = StageSeconds;
-                timer.CheckTimerType();
-            };
-            return true;
-        }
     }
 }

@@ -213,8 +213,8 @@ namespace GameHost
                 glow.gameObject.AddComponent<TweenAlpha>();
         }
 
-        // A normal stage's (and the tutorial's) scene holds its combat timer set to count down: the battle logic's own timer, set once the
-        // scene is awake and before it starts.
+        // A normal stage's (and the tutorial's, the day dungeon's and a proof tower floor's) scene holds its combat timer set to count
+        // down: the battle logic's own timer, set once the scene is awake and before it starts.
         static readonly bool s_stageTimer = StageTimer();
 
         static bool StageTimer()
@@ -224,6 +224,10 @@ namespace GameHost
                 SingleBattleLogicScript logic = Object.FindObjectOfType<NormalLogicScript>();
                 if (logic == null)
                     logic = Object.FindObjectOfType<TutorialLogicScript>();
+                if (logic == null)
+                    logic = Object.FindObjectOfType<WeekdayDungeonLogicScript>();
+                if (logic == null)
+                    logic = Object.FindObjectOfType<ProofTowerLogicScript>();
                 CombatTimer timer = logic == null ? null : logic.GetComponent<CombatTimer>();
                 if (timer == null)
                     return;
