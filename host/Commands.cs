@@ -134,7 +134,8 @@ namespace GameHost
             {
                 if (!go.activeInHierarchy || !Opaque(go))
                     continue;
-                var button = Own<UIButton>(go);
+                // NGUI's isEnabled turns a button without a collider (all of the stand-in's) off as a component: still drawn.
+                var button = Own<UIButton>(go) ?? System.Linq.Enumerable.FirstOrDefault(go.GetComponents<UIButton>());
                 if (button != null)
                 {
                     text.Append("<").Append(go.name).Append(">");
