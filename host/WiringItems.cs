@@ -114,13 +114,39 @@ namespace GameHost
             foreach (UIButton button in SceneKit.Get<UIButton[]>(dialog, "m_removeButtons"))
                 SceneKit.OnClick(button, dialog, "EquipedRuneDestroy");
             OwnPrefab(dialog, "m_runeSocketTogglePrefeb");
-            OwnPrefab(dialog, "_materialRenderer");
+        });
+        // A material list's renderer prefab is the dialog's own, not a part shown (the rune, upgrade and rune change dialogs).
+        static readonly bool s_materialList = For("MaterialScrollView", dialog => OwnPrefab(dialog, "_materialRenderer"));
+        // The upgrade dialog: its upgrade button shows the cost on its label.
+        static readonly bool s_itemUpgrade = For("ItemUpgradeDialog", dialog =>
+        {
+            // Its materials' renderer counts with its slider (ItemUpgradeDialog sets the slider's range; a guess: the prefab of
+            // its own, IsUseSliderBar set, so each touch adds one through the slider as the code's own path does).
+            var blank = SceneKit.Get<MaterialItemRenderer>(dialog, "_materialRenderer");
+            if (blank != null && blank.transform.parent != null)
+                Object.DestroyImmediate(blank.gameObject);
+            var renderer = (MaterialItemRenderer)SceneKit.Prefab("MaterialItemRenderer", "UpgradeMaterialRenderer");
+            renderer.IsUseSliderBar = true;
+            SceneKit.Set(dialog, "_materialRenderer", renderer);
+            // The proxy sits on its button's object (whose On Click the general rule gives OnButtonClick).
+            var upgrade = SceneKit.Get<UIContainerProxy>(dialog, "m_upgradeButton");
+            Elements(upgrade, "labels", 1);
+            Object.DestroyImmediate(upgrade.button.gameObject);
+            upgrade.button = upgrade.GetComponent<UIButton>();
         });
         // A rune socket's toggle calls its OnButtonClick (an empty socket: the dialog's RuneSocketClick).
         static readonly bool s_runeSocket = For("RuneSocketToggle", toggle => Click(toggle, "m_uiButton", "OnButtonClick"));
-        // A material list's stack item (the rune dialog's runes) is touched as a whole: OnClickEvent.
+        // A material list's stack item (the rune dialog's runes) is touched as a whole: OnClickEvent; its stepper's plus and
+        // minus call OnMaterialButtonClick, its slider OnSliderValueChange.
         static readonly bool s_materialItem = For("MaterialItemRenderer", row =>
-            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent"));
+        {
+            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent");
+            Click(row, "m_plusButton", "OnMaterialButtonClick");
+            Click(row, "m_minusButton", "OnMaterialButtonClick");
+            var slider = SceneKit.Get<UIProgressBar>(row, "m_sliderBar");
+            if (slider != null)
+                EventDelegate.Add(slider.onChange, new EventDelegate((MonoBehaviour)row, "OnSliderValueChange"));
+        });
         static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
 

@@ -105,6 +105,9 @@ namespace GameServerStandIn
 				case PacketID.ItemLevelupRequest:
 					reply = LevelUp(account, inventory, (ItemLevelupRequestPacket)request);
 					return true;
+				case PacketID.ItemUpgradeRequest:
+					reply = Upgrade(account, inventory, (ItemUpgradeRequestPacket)request);
+					return true;
 				case PacketID.ItemProducedRequest:
 					reply = Produce(account, inventory, (ItemProducedRequestPacket)request);
 					return true;
@@ -430,6 +433,71 @@ namespace GameServerStandIn
 			reply.CurrentGold = account.Gold;
 			reply.MaterialStackItems = left.ToArray();
 			return reply;
+		}
+
+		/// <summary>
+		/// The materials' exp (StackItemTable ItemUpgrade_Exp a unit) goes to the item for their
+		/// ItemUpgrade_Gold a unit: each time it holds its grade's NeedUpgradeExp (ItemGradeTable,
+		/// W_ for weapons) it becomes its Upgrade_ItemID item and keeps the rest; at its last grade
+		/// the exp stops at the grade's need. Refused without the materials or the gold.
+		/// </summary>
+		private static ItemUpgradeConfirmPacket Upgrade(Account account, CreatureInventory inventory, ItemUpgradeRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.TargetItemID);
+			StackInventoryItem[] materials = request.MaterialStackItems ?? new StackInventoryItem[0];
+			ItemUpgradeConfirmPacket reply = new ItemUpgradeConfirmPacket { Result = (ItemUpgradeConfirmPacket.ResultType)Refused, TargetItemID = request.TargetItemID, MaterialStackItems = new StackInventoryItem[0], CurrentGold = account.Gold, NewInventoryItem = new InventoryItem() };
+			int exp = 0;
+			long gold = 0;
+			foreach (StackInventoryItem material in materials)
+			{
+				StackInventoryItem held = inventory.FindStackItem(material.StackItemTableID);
+				int unitExp = RowInt("StackItemTable", "Id", material.StackItemTableID.RawValue, "ItemUpgrade_Exp");
+				if (held == null || material.Count <= 0 || held.Count < material.Count || unitExp <= 0)
+				{
+					return reply;
+				}
+				exp += unitExp * material.Count;
+				gold += (long)RowInt("StackItemTable", "Id", material.StackItemTableID.RawValue, "ItemUpgrade_Gold") * material.Count;
+			}
+			if (item == null || materials.Length == 0 || account.Gold.m_value < gold)
+			{
+				return reply;
+			}
+			foreach (StackInventoryItem material in materials)
+			{
+				TakeStackItem(inventory, material.StackItemTableID, material.Count);
+			}
+			account.Gold = new Gold(account.Gold.m_value - gold);
+			ItemTableID before = item.ItemTableID;
+			item.Exp += exp;
+			for (int need = GradeExp(item.ItemTableID); need > 0 && item.Exp >= need; need = GradeExp(item.ItemTableID))
+			{
+				int next = RowInt("ItemTable", "Id", item.ItemTableID.RawValue, "Upgrade_ItemID");
+				if (DataTables.Find("ItemTable", "Id", next.ToString()) == null)
+				{
+					item.Exp = need;
+					break;
+				}
+				item.Exp -= need;
+				item.ItemTableID = new ItemTableID(next);
+				item.Value = RowInt("ItemTable", "Id", next, "MinValue");
+			}
+			reply.Result = ItemUpgradeConfirmPacket.ResultType.SUCCESS;
+			reply.MaterialStackItems = materials;
+			reply.CurrentGold = account.Gold;
+			reply.ItemExp = new ItemExp(item.Exp);
+			reply.NewInventoryItem = item.ItemTableID != before ? item : new InventoryItem();
+			return reply;
+		}
+
+		/// <summary>
+		/// The exp the item's grade needs to go up (ItemGradeTable of its region and grade).
+		/// </summary>
+		private static int GradeExp(ItemTableID id)
+		{
+			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
+			Dictionary<string, string> grade = info == null ? null : DataTables.Rows("ItemGradeTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Grade"] == info["Grade"]);
+			return grade == null ? 0 : DataTables.Int(grade, info["ItemType"] == "Weapon" ? "W_NeedUpgradeExp" : "NeedUpgradeExp");
 		}
 
 		/// <summary>

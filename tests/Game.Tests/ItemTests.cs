@@ -214,4 +214,36 @@ public class ItemCampTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// The weapon's upgrade (its information's upgrade button): off without materials; two crafted upgrade materials
+	/// (50 exp each, StackItemTable) fill the D grade's 100 and it becomes its Upgrade_ItemID item for their gold (ItemUpgrade).
+	/// </summary>
+	[Fact]
+	public void TwoUpgradeMaterialsMakeTheWeaponItsNextGradeAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer4"), "the upgrade material's recipe");
+			Assert.True(Commands.Tap("m_plusButton"));
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32004)) != null, "the materials");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_itemUpgradeButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_upgradeButton> 0 (disabled)"), "the upgrade dialog");
+			ItemID weapon = engine.InventoryManager.GetBagItem(new ItemTableID(10001)).ID;
+			Assert.True(Commands.Tap("MaterialItemRenderer000"));
+			Assert.True(Commands.Tap("MaterialItemRenderer000"));
+			Assert.True(Commands.Tap("m_upgradeButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetBagItem(weapon).ItemTableID == new ItemTableID(11001), "the next grade");
+			Assert.Null(engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32004)));
+			Assert.Equal(10000 - 200 - 200, engine.InventoryManager.CurrentGold.m_value);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
