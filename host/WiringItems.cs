@@ -105,8 +105,13 @@ namespace GameHost
         // Four sockets at most (InventoryEquipSlot writes the fourth): each part a socket of the item shown.
         static readonly bool s_equipSlot = For("InventoryEquipSlot", slot => Sockets(slot, "m_sockets", "m_socketChecks"));
         static readonly bool s_itemRenderer = For("InventoryRenderer", renderer => Sockets(renderer, "m_sockets", "m_runeSlot"));
+        // Its exit button calls OnButtonClick, which closes the dialog for a button it does not name (the rune button leaves it
+        // open under the rune dialog: unwired, its exit closed nothing after the rune dialog's).
         static readonly bool s_itemInformation = For("ItemInformationDialog", dialog =>
-            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets"));
+        {
+            Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_socketPlusSprites", "m_descSockets", "m_descRuneSockets");
+            Click(dialog, "m_exitButton", "OnButtonClick");
+        });
         // The rune dialog: four sockets, each with its labels, remove button (calls EquipedRuneDestroy) and toggle's place.
         static readonly bool s_itemSocket = For("ItemSocketDialog", dialog =>
         {

@@ -182,7 +182,7 @@ public class ItemCampTests
 	/// <summary>
 	/// A crafted rune goes into the bag's weapon from the rune dialog (its list, a free socket, the notice:
 	/// SocketItemAppend) and comes out for gold (SocketItemRemove); the inventory opens with no error logged (its
-	/// stat panel's mockup creature).
+	/// stat panel's mockup creature); the rune dialog's and the information's exits close them.
 	/// </summary>
 	[Fact]
 	public void ACraftedRuneGoesIntoTheWeaponsSocketAndOutAsTappedInTheCamp()
@@ -210,6 +210,11 @@ public class ItemCampTests
 			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the removal's cost");
 			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(rune) != null, "the rune back");
 			Assert.Equal(StackItemTableID.Invalid, engine.InventoryManager.GetBagItem(weapon.ID).SocketInfos[0]);
+			// The rune dialog's exit, then the information's under it, close both.
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemSocketDialog>() == null, "the rune dialog closed");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemInformationDialog>() == null, "the information closed");
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
