@@ -108,6 +108,9 @@ namespace GameServerStandIn
 				case PacketID.ItemUpgradeRequest:
 					reply = Upgrade(account, inventory, (ItemUpgradeRequestPacket)request);
 					return true;
+				case PacketID.ItemValueChangeRequest:
+					reply = ChangeValue(account, inventory, (ItemValueChangeRequestPacket)request);
+					return true;
 				case PacketID.ItemProducedRequest:
 					reply = Produce(account, inventory, (ItemProducedRequestPacket)request);
 					return true;
@@ -491,13 +494,56 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The exp the item's grade needs to go up (ItemGradeTable of its region and grade).
+		/// The exp the item's grade needs to go up (W_ for weapons).
 		/// </summary>
 		private static int GradeExp(ItemTableID id)
 		{
 			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
-			Dictionary<string, string> grade = info == null ? null : DataTables.Rows("ItemGradeTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Grade"] == info["Grade"]);
-			return grade == null ? 0 : DataTables.Int(grade, info["ItemType"] == "Weapon" ? "W_NeedUpgradeExp" : "NeedUpgradeExp");
+			return DataTables.Int(GradeRow(id), info != null && info["ItemType"] == "Weapon" ? "W_NeedUpgradeExp" : "NeedUpgradeExp");
+		}
+
+		/// <summary>
+		/// The ItemGradeTable row of the item's region and grade; null without one.
+		/// </summary>
+		private static Dictionary<string, string> GradeRow(ItemTableID id)
+		{
+			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
+			return info == null ? null : DataTables.Rows("ItemGradeTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Grade"] == info["Grade"]);
+		}
+
+		/// <summary>
+		/// The item's value is drawn again between its ItemTable MinValue and MaxValue, for its
+		/// grade's Need_ValueChangeGem (ItemGradeTable) or one value change material; refused
+		/// without them.
+		/// </summary>
+		private ItemValueChangeConfirmPacket ChangeValue(Account account, CreatureInventory inventory, ItemValueChangeRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.ItemID);
+			ItemValueChangeConfirmPacket reply = new ItemValueChangeConfirmPacket { Result = (ItemValueChangeConfirmPacket.ResultType)Refused, ItemID = request.ItemID, StackInventoryItem = new StackInventoryItem(), Gem = account.Gem };
+			Dictionary<string, string> info = item == null ? null : DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString());
+			long gem = item == null ? 0 : DataTables.Int(GradeRow(item.ItemTableID), "Need_ValueChangeGem");
+			string materialType = DataTables.Find("StackItemTable", "Id", request.StackItemTableID.RawValue.ToString())?["StackItemType"];
+			bool paid = request.UseGem ? account.Gem.m_value >= gem : materialType != null && materialType.EndsWith("ValueChangeMaterial") && inventory.FindStackItem(request.StackItemTableID) != null;
+			if (info == null || paid == false)
+			{
+				return reply;
+			}
+			if (request.UseGem)
+			{
+				account.Gem = new Gem(account.Gem.m_value - gem);
+			}
+			else
+			{
+				reply.StackInventoryItem = TakeStackItem(inventory, request.StackItemTableID, 1);
+			}
+			lock (m_random)
+			{
+				item.Value = m_random.Next(DataTables.Int(info, "MinValue"), DataTables.Int(info, "MaxValue") + 1);
+			}
+			reply.Result = ItemValueChangeConfirmPacket.ResultType.SUCCESS;
+			reply.ItemValue = item.Value;
+			reply.Gem = account.Gem;
+			return reply;
 		}
 
 		/// <summary>

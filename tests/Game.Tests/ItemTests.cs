@@ -251,4 +251,28 @@ public class ItemCampTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// The weapon's value change (its information's value change button) paid in gems: the confirm notice, then its
+	/// value is drawn again within ItemTable's MinValue..MaxValue for ItemGradeTable's Need_ValueChangeGem (ItemValueChange).
+	/// </summary>
+	[Fact]
+	public void TheWeaponsValueIsDrawnAgainForGemsAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_valueChangeButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Tap("m_confirmUseGemButton"), "the value change dialog");
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the gem notice");
+			StartTests.RunUntil(() => engine.InventoryManager.CurrentGem.m_value == 100 - 10, "the gems paid");
+			Assert.InRange(engine.InventoryManager.GetBagItem(new ItemTableID(10001)).Value, 10, 12);
+			lock (log)
+				Assert.Contains("[game] ItemValueChangeRequest -> ItemValueChangeConfirm", log);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
