@@ -111,6 +111,9 @@ namespace GameServerStandIn
 				case PacketID.ItemValueChangeRequest:
 					reply = ChangeValue(account, inventory, (ItemValueChangeRequestPacket)request);
 					return true;
+				case PacketID.RuneChangeRequest:
+					reply = ChangeRune(account, inventory, (RuneChangeRequestPacket)request);
+					return true;
 				case PacketID.ItemProducedRequest:
 					reply = Produce(account, inventory, (ItemProducedRequestPacket)request);
 					return true;
@@ -543,6 +546,39 @@ namespace GameServerStandIn
 			reply.Result = ItemValueChangeConfirmPacket.ResultType.SUCCESS;
 			reply.ItemValue = item.Value;
 			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
+		/// A rune and a rune of its grade as material become one rune drawn from the first's
+		/// StackItemTable GachaID, for its ChangeGold; refused without both, another grade, no
+		/// gacha or the gold.
+		/// </summary>
+		private RuneChangeConfirmPacket ChangeRune(Account account, CreatureInventory inventory, RuneChangeRequestPacket request)
+		{
+			Dictionary<string, string> rune = DataTables.Find("StackItemTable", "Id", request.StackItemTableID.RawValue.ToString());
+			Dictionary<string, string> target = DataTables.Find("StackItemTable", "Id", request.TargetStackItemTableID.RawValue.ToString());
+			StackInventoryItem held = inventory.FindStackItem(request.StackItemTableID);
+			StackInventoryItem material = inventory.FindStackItem(request.TargetStackItemTableID);
+			long gold = DataTables.Int(rune, "ChangeGold");
+			RuneChangeConfirmPacket reply = new RuneChangeConfirmPacket { Result = (RuneChangeConfirmPacket.ResultType)Refused, StackItemTableID = request.StackItemTableID, TargetStackItemTableID = request.TargetStackItemTableID, Gold = account.Gold };
+			if (rune == null || target == null || held == null || material == null || (held == material && held.Count < 2)
+				|| rune["Grade"] != target["Grade"] || DataTables.Int(rune, "GachaID", -1) == -1 || account.Gold.m_value < gold)
+			{
+				return reply;
+			}
+			int drawn = DrawGacha(DataTables.Int(rune, "GachaID"));
+			if (DataTables.Find("StackItemTable", "Id", drawn.ToString()) == null)
+			{
+				return reply;
+			}
+			TakeStackItem(inventory, request.StackItemTableID, 1);
+			TakeStackItem(inventory, request.TargetStackItemTableID, 1);
+			account.Gold = new Gold(account.Gold.m_value - gold);
+			reply.Result = RuneChangeConfirmPacket.ResultType.SUCCESS;
+			reply.ChangeStackItemTableID = new StackItemTableID(drawn);
+			reply.ChangeStackItemCount = GiveStackItem(inventory, reply.ChangeStackItemTableID, 1).Count;
+			reply.Gold = account.Gold;
 			return reply;
 		}
 

@@ -275,4 +275,34 @@ public class ItemCampTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// A rune's compose (its information's rune change button, StackItemChangeDialog): two crafted runes, the second
+	/// chosen as material, become the rune its GachaID draws for its ChangeGold (RuneChange).
+	/// </summary>
+	[Fact]
+	public void TwoCraftedRunesComposeIntoTheDrawnRuneAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_plusButton"));
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the runes");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			StartTests.RunUntil(() => Commands.Tap("tabbuttonPrefab(Clone)@Material") && Commands.Tap("item0@AttackRune"), "the runes in the bag");
+			StartTests.RunUntil(() => Commands.Tap("m_runeChangeButton"), "the rune's information");
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_changeButton> (disabled)"), "the compose dialog");
+			Assert.True(Commands.Tap("MaterialItemRenderer000"));
+			Assert.True(Commands.Tap("m_changeButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31002)) != null, "the drawn rune");
+			Assert.Null(engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)));
+			Assert.Equal(10000 - 400 - 100, engine.InventoryManager.CurrentGold.m_value);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
