@@ -105,6 +105,15 @@ namespace GameServerStandIn
 				case PacketID.ItemLevelupRequest:
 					reply = LevelUp(account, inventory, (ItemLevelupRequestPacket)request);
 					return true;
+				case PacketID.ItemUpgradeRequest:
+					reply = Upgrade(account, inventory, (ItemUpgradeRequestPacket)request);
+					return true;
+				case PacketID.ItemValueChangeRequest:
+					reply = ChangeValue(account, inventory, (ItemValueChangeRequestPacket)request);
+					return true;
+				case PacketID.RuneChangeRequest:
+					reply = ChangeRune(account, inventory, (RuneChangeRequestPacket)request);
+					return true;
 				case PacketID.ItemProducedRequest:
 					reply = Produce(account, inventory, (ItemProducedRequestPacket)request);
 					return true;
@@ -429,6 +438,147 @@ namespace GameServerStandIn
 			reply.TradePossibleCount = item.TradePossibleCount;
 			reply.CurrentGold = account.Gold;
 			reply.MaterialStackItems = left.ToArray();
+			return reply;
+		}
+
+		/// <summary>
+		/// The materials' exp (StackItemTable ItemUpgrade_Exp a unit) goes to the item for their
+		/// ItemUpgrade_Gold a unit: each time it holds its grade's NeedUpgradeExp (ItemGradeTable,
+		/// W_ for weapons) it becomes its Upgrade_ItemID item and keeps the rest; at its last grade
+		/// the exp stops at the grade's need. Refused without the materials or the gold.
+		/// </summary>
+		private static ItemUpgradeConfirmPacket Upgrade(Account account, CreatureInventory inventory, ItemUpgradeRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.TargetItemID);
+			StackInventoryItem[] materials = request.MaterialStackItems ?? new StackInventoryItem[0];
+			ItemUpgradeConfirmPacket reply = new ItemUpgradeConfirmPacket { Result = (ItemUpgradeConfirmPacket.ResultType)Refused, TargetItemID = request.TargetItemID, MaterialStackItems = new StackInventoryItem[0], CurrentGold = account.Gold, NewInventoryItem = new InventoryItem() };
+			int exp = 0;
+			long gold = 0;
+			foreach (StackInventoryItem material in materials)
+			{
+				StackInventoryItem held = inventory.FindStackItem(material.StackItemTableID);
+				int unitExp = RowInt("StackItemTable", "Id", material.StackItemTableID.RawValue, "ItemUpgrade_Exp");
+				if (held == null || material.Count <= 0 || held.Count < material.Count || unitExp <= 0)
+				{
+					return reply;
+				}
+				exp += unitExp * material.Count;
+				gold += (long)RowInt("StackItemTable", "Id", material.StackItemTableID.RawValue, "ItemUpgrade_Gold") * material.Count;
+			}
+			if (item == null || materials.Length == 0 || account.Gold.m_value < gold)
+			{
+				return reply;
+			}
+			foreach (StackInventoryItem material in materials)
+			{
+				TakeStackItem(inventory, material.StackItemTableID, material.Count);
+			}
+			account.Gold = new Gold(account.Gold.m_value - gold);
+			ItemTableID before = item.ItemTableID;
+			item.Exp += exp;
+			for (int need = GradeExp(item.ItemTableID); need > 0 && item.Exp >= need; need = GradeExp(item.ItemTableID))
+			{
+				int next = RowInt("ItemTable", "Id", item.ItemTableID.RawValue, "Upgrade_ItemID");
+				if (DataTables.Find("ItemTable", "Id", next.ToString()) == null)
+				{
+					item.Exp = need;
+					break;
+				}
+				item.Exp -= need;
+				item.ItemTableID = new ItemTableID(next);
+				item.Value = RowInt("ItemTable", "Id", next, "MinValue");
+			}
+			reply.Result = ItemUpgradeConfirmPacket.ResultType.SUCCESS;
+			reply.MaterialStackItems = materials;
+			reply.CurrentGold = account.Gold;
+			reply.ItemExp = new ItemExp(item.Exp);
+			reply.NewInventoryItem = item.ItemTableID != before ? item : new InventoryItem();
+			return reply;
+		}
+
+		/// <summary>
+		/// The exp the item's grade needs to go up (W_ for weapons).
+		/// </summary>
+		private static int GradeExp(ItemTableID id)
+		{
+			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
+			return DataTables.Int(GradeRow(id), info != null && info["ItemType"] == "Weapon" ? "W_NeedUpgradeExp" : "NeedUpgradeExp");
+		}
+
+		/// <summary>
+		/// The ItemGradeTable row of the item's region and grade; null without one.
+		/// </summary>
+		private static Dictionary<string, string> GradeRow(ItemTableID id)
+		{
+			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
+			return info == null ? null : DataTables.Rows("ItemGradeTable").Find(r => r["Region_ID"] == info["Region_ID"] && r["Grade"] == info["Grade"]);
+		}
+
+		/// <summary>
+		/// The item's value is drawn again between its ItemTable MinValue and MaxValue, for its
+		/// grade's Need_ValueChangeGem (ItemGradeTable) or one value change material; refused
+		/// without them.
+		/// </summary>
+		private ItemValueChangeConfirmPacket ChangeValue(Account account, CreatureInventory inventory, ItemValueChangeRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.ItemID);
+			ItemValueChangeConfirmPacket reply = new ItemValueChangeConfirmPacket { Result = (ItemValueChangeConfirmPacket.ResultType)Refused, ItemID = request.ItemID, StackInventoryItem = new StackInventoryItem(), Gem = account.Gem };
+			Dictionary<string, string> info = item == null ? null : DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString());
+			long gem = item == null ? 0 : DataTables.Int(GradeRow(item.ItemTableID), "Need_ValueChangeGem");
+			string materialType = DataTables.Find("StackItemTable", "Id", request.StackItemTableID.RawValue.ToString())?["StackItemType"];
+			bool paid = request.UseGem ? account.Gem.m_value >= gem : materialType != null && materialType.EndsWith("ValueChangeMaterial") && inventory.FindStackItem(request.StackItemTableID) != null;
+			if (info == null || paid == false)
+			{
+				return reply;
+			}
+			if (request.UseGem)
+			{
+				account.Gem = new Gem(account.Gem.m_value - gem);
+			}
+			else
+			{
+				reply.StackInventoryItem = TakeStackItem(inventory, request.StackItemTableID, 1);
+			}
+			lock (m_random)
+			{
+				item.Value = m_random.Next(DataTables.Int(info, "MinValue"), DataTables.Int(info, "MaxValue") + 1);
+			}
+			reply.Result = ItemValueChangeConfirmPacket.ResultType.SUCCESS;
+			reply.ItemValue = item.Value;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
+		/// A rune and a rune of its grade as material become one rune drawn from the first's
+		/// StackItemTable GachaID, for its ChangeGold; refused without both, another grade, no
+		/// gacha or the gold.
+		/// </summary>
+		private RuneChangeConfirmPacket ChangeRune(Account account, CreatureInventory inventory, RuneChangeRequestPacket request)
+		{
+			Dictionary<string, string> rune = DataTables.Find("StackItemTable", "Id", request.StackItemTableID.RawValue.ToString());
+			Dictionary<string, string> target = DataTables.Find("StackItemTable", "Id", request.TargetStackItemTableID.RawValue.ToString());
+			StackInventoryItem held = inventory.FindStackItem(request.StackItemTableID);
+			StackInventoryItem material = inventory.FindStackItem(request.TargetStackItemTableID);
+			long gold = DataTables.Int(rune, "ChangeGold");
+			RuneChangeConfirmPacket reply = new RuneChangeConfirmPacket { Result = (RuneChangeConfirmPacket.ResultType)Refused, StackItemTableID = request.StackItemTableID, TargetStackItemTableID = request.TargetStackItemTableID, Gold = account.Gold };
+			if (rune == null || target == null || held == null || material == null || (held == material && held.Count < 2)
+				|| rune["Grade"] != target["Grade"] || DataTables.Int(rune, "GachaID", -1) == -1 || account.Gold.m_value < gold)
+			{
+				return reply;
+			}
+			int drawn = DrawGacha(DataTables.Int(rune, "GachaID"));
+			if (DataTables.Find("StackItemTable", "Id", drawn.ToString()) == null)
+			{
+				return reply;
+			}
+			TakeStackItem(inventory, request.StackItemTableID, 1);
+			TakeStackItem(inventory, request.TargetStackItemTableID, 1);
+			account.Gold = new Gold(account.Gold.m_value - gold);
+			reply.Result = RuneChangeConfirmPacket.ResultType.SUCCESS;
+			reply.ChangeStackItemTableID = new StackItemTableID(drawn);
+			reply.ChangeStackItemCount = GiveStackItem(inventory, reply.ChangeStackItemTableID, 1).Count;
+			reply.Gold = account.Gold;
 			return reply;
 		}
 

@@ -182,7 +182,7 @@ public class ItemCampTests
 	/// <summary>
 	/// A crafted rune goes into the bag's weapon from the rune dialog (its list, a free socket, the notice:
 	/// SocketItemAppend) and comes out for gold (SocketItemRemove); the inventory opens with no error logged (its
-	/// stat panel's mockup creature).
+	/// stat panel's mockup creature); the rune dialog's and the information's exits close them.
 	/// </summary>
 	[Fact]
 	public void ACraftedRuneGoesIntoTheWeaponsSocketAndOutAsTappedInTheCamp()
@@ -210,6 +210,97 @@ public class ItemCampTests
 			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the removal's cost");
 			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(rune) != null, "the rune back");
 			Assert.Equal(StackItemTableID.Invalid, engine.InventoryManager.GetBagItem(weapon.ID).SocketInfos[0]);
+			// The rune dialog's exit, then the information's under it, close both.
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemSocketDialog>() == null, "the rune dialog closed");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemInformationDialog>() == null, "the information closed");
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+	/// <summary>
+	/// The weapon's upgrade (its information's upgrade button): off without materials; two crafted upgrade materials
+	/// (50 exp each, StackItemTable) fill the D grade's 100 and it becomes its Upgrade_ItemID item for their gold (ItemUpgrade).
+	/// </summary>
+	[Fact]
+	public void TwoUpgradeMaterialsMakeTheWeaponItsNextGradeAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer4"), "the upgrade material's recipe");
+			Assert.True(Commands.Tap("m_plusButton"));
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32004)) != null, "the materials");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_itemUpgradeButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_upgradeButton> 0 (disabled)"), "the upgrade dialog");
+			ItemID weapon = engine.InventoryManager.GetBagItem(new ItemTableID(10001)).ID;
+			Assert.True(Commands.Tap("MaterialItemRenderer000"));
+			Assert.True(Commands.Tap("MaterialItemRenderer000"));
+			Assert.True(Commands.Tap("m_upgradeButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetBagItem(weapon).ItemTableID == new ItemTableID(11001), "the next grade");
+			Assert.Null(engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32004)));
+			Assert.Equal(10000 - 200 - 200, engine.InventoryManager.CurrentGold.m_value);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+	/// <summary>
+	/// The weapon's value change (its information's value change button) paid in gems: the confirm notice, then its
+	/// value is drawn again within ItemTable's MinValue..MaxValue for ItemGradeTable's Need_ValueChangeGem (ItemValueChange).
+	/// </summary>
+	[Fact]
+	public void TheWeaponsValueIsDrawnAgainForGemsAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_valueChangeButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Tap("m_confirmUseGemButton"), "the value change dialog");
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the gem notice");
+			StartTests.RunUntil(() => engine.InventoryManager.CurrentGem.m_value == 100 - 10, "the gems paid");
+			Assert.InRange(engine.InventoryManager.GetBagItem(new ItemTableID(10001)).Value, 10, 12);
+			lock (log)
+				Assert.Contains("[game] ItemValueChangeRequest -> ItemValueChangeConfirm", log);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+	/// <summary>
+	/// A rune's compose (its information's rune change button, StackItemChangeDialog): two crafted runes, the second
+	/// chosen as material, become the rune its GachaID draws for its ChangeGold (RuneChange).
+	/// </summary>
+	[Fact]
+	public void TwoCraftedRunesComposeIntoTheDrawnRuneAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_plusButton"));
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the runes");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			StartTests.RunUntil(() => Commands.Tap("tabbuttonPrefab(Clone)@Material") && Commands.Tap("item0@AttackRune"), "the runes in the bag");
+			StartTests.RunUntil(() => Commands.Tap("m_runeChangeButton"), "the rune's information");
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_changeButton> (disabled)"), "the compose dialog");
+			Assert.True(Commands.Tap("MaterialItemRenderer000"));
+			Assert.True(Commands.Tap("m_changeButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31002)) != null, "the drawn rune");
+			Assert.Null(engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)));
+			Assert.Equal(10000 - 400 - 100, engine.InventoryManager.CurrentGold.m_value);
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
