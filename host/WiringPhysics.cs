@@ -11,13 +11,35 @@ namespace GameHost
         // A creature's prefab is tagged and layered "Creature" with a capsule around its body, its pivot at its feet
         // (the code reads the tag on a touched or zone-entering collider and the CreatureScript on the same object);
         // the size is a guess: 1 across, 2 high. A blank creature filled into another's field (under it) is no body.
-        static readonly bool s_creatureBody = For("CreatureScript", creature =>
+        // It also carries the CharacterController the creature's push logic reads (GetComponent in its init) and
+        // trigger zones skip; carried so, the body meets trigger zones. The classes' characters (DataManager's
+        // m_creatures) walk by push at a guessed speed, 2 walking and 5 running a second: the engine stand-in plays
+        // no animation's root motion, by which they would otherwise move.
+        static readonly bool s_creatureBody = For("CreatureScript", c =>
         {
+            var creature = (CreatureScript)c;
             if (creature.transform.parent != null)
                 return;
             creature.gameObject.tag = "Creature";
             creature.gameObject.layer = LayerMask.NameToLayer("Creature");
             creature.gameObject.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+            creature.gameObject.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+            if (creature.name.StartsWith("creatures"))
+            {
+                creature.m_moveByPush = true;
+                creature.m_walkSpeed = 2f;
+                creature.m_runSpeed = 5f;
+            }
+        });
+
+        // The training ground's scene: where the player enters it and the village's point it leaves to (back there
+        // after its gate; both guessed: the ground's middle, and 4 short of the village's gate facing away from it).
+        static readonly bool s_trainingGround = For("VillageBattleZoneLogicScript", logic =>
+        {
+            SceneKit.Set(logic, "m_enterTransform", new GameObject("EnterPoint").transform);
+            var exit = new GameObject("ExitPoint").transform;
+            exit.position = new Vector3(0f, 0f, -4f);
+            SceneKit.Set(logic, "m_exitTransform", exit);
         });
 
         // The halidom's blessing choice: its buttons' On Click is OnClickButton (not the general OnButtonClick).

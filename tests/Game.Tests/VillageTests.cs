@@ -4,6 +4,7 @@ using Assets.Script.Common;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.LoginServer;
+using GameHost;
 using UnityEngine;
 using Xunit;
 
@@ -187,5 +188,27 @@ public class VillageTests
 			Assert.False(left.UpdateInventory || left.UpdateStackInventory || left.UpdateGem);
 			Assert.False(session.Request<LeaveAuctionConfirmPacket>(ann.Game, new LeaveAuctionRequestPacket()).IsSuccess);
 		}
+	}
+
+	/// <summary>
+	/// As the user plays it: the town entry, a walk up into the training ground's gate (its scene loads and the stand-in
+	/// sees the player in the battle zone), a walk up into its gate back to the village, with no error logged.
+	/// </summary>
+	[Fact]
+	public void AWalkIntoTheGateEntersTheTrainingGroundAndItsGateLeadsBackToTheVillage()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Func<string, int> seen = text => { lock (log) return log.FindAll(line => line.Contains(text)).Count; };
+			Assert.True(Commands.Tap("m_button@TownBtnLabel"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_exitButton>") && seen("enters zone 1 of channel 1") == 1, "the village");
+			Assert.True(Commands.Tap("m_exitButton"));
+			Commands.Run("move 0 100 4");
+			StartTests.RunUntil(() => seen("enters zone 2 of channel 1 (VILLAGE_BATTLE)") == 1 && Commands.Look().Contains("<pauseButton>"), "the training ground");
+			Commands.Run("move 0 100 4");
+			StartTests.RunUntil(() => seen("leaves zone 2") == 1 && seen("enters zone 1 of channel 1") == 2, "the village again");
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }
