@@ -201,7 +201,8 @@ namespace GameServerStandIn
 				|| AnswerTogether(account, request, out reply)
 				|| AnswerChallenge(account, request, out reply)
 				|| AnswerStages(account, request, out reply)
-				|| AnswerItems(account, request, out reply))
+				|| AnswerItems(account, request, out reply)
+				|| AnswerItems2(account, request, out reply))
 			{
 				return reply;
 			}

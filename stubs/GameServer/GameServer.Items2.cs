@@ -1,0 +1,139 @@
+// Stands in for the game's servers: the kingdom stone, sealed book, elemental, pet and costume jobs.
+using System.Collections.Generic;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.InfinityTower;
+using ServerLibrary.Packets.KingdomStone;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		/// <summary>
+		/// The selected character's kingdom stones: made from a set's five items (the items go),
+		/// raised with kingdom materials (the materials go), each by KingdomStoneTable's exp steps.
+		/// </summary>
+		private bool AnswerItems2(Account account, IPacket request, out IPacket reply)
+		{
+			reply = null;
+			CreatureInventory inventory = account.SelectedInventory;
+			if (inventory == null)
+			{
+				return false;
+			}
+			switch (request.ID)
+			{
+				case PacketID.KingdomStoneInfoRequest:
+					reply = new KingdomStoneInfoConfirmPacket { KingdomStoneInfos = account.SelectedKingdomStones.ToArray() };
+					return true;
+				case PacketID.KingdomStoneConversionRequest:
+					reply = ConvertKingdomStone(account, inventory, (KingdomStoneConversionRequestPacket)request);
+					return true;
+				case PacketID.KingdomStoneLevelupRequest:
+					reply = LevelUpKingdomStone(account, inventory, (KingdomStoneLevelupRequestPacket)request);
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Five items of the stone's set (ItemTable KingdomStoneID), held and not worn, become the
+		/// stone at level 0 with their ItemLevelTable KingdomStoneExp, raised as the exp covers
+		/// each step; refused for a stone already made.
+		/// </summary>
+		private static KingdomStoneConversionConfirmPacket ConvertKingdomStone(Account account, CreatureInventory inventory, KingdomStoneConversionRequestPacket request)
+		{
+			KingdomStoneConversionConfirmPacket reply = new KingdomStoneConversionConfirmPacket { Result = (KingdomStoneConversionConfirmPacket.ResultType)Refused, ItemIDs = request.ItemIDs };
+			Dictionary<string, string> stone = DataTables.Find("KingdomStoneTable", "KingdomStoneID", request.KingdomStoneID.ToString());
+			ItemID[] ids = request.ItemIDs ?? new ItemID[0];
+			List<InventoryItem> items = new List<InventoryItem>();
+			foreach (ItemID id in ids)
+			{
+				InventoryItem item = inventory.FindItem(id);
+				Dictionary<string, string> row = item == null ? null : DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString());
+				if (item == null || item.IsEquip || items.Contains(item) || DataTables.Int(row, "KingdomStoneID") != request.KingdomStoneID)
+				{
+					return reply;
+				}
+				items.Add(item);
+			}
+			if (stone == null || items.Count != 5 || account.SelectedKingdomStones.Exists(s => s.KingdomStoneID == request.KingdomStoneID))
+			{
+				return reply;
+			}
+			int exp = 0;
+			foreach (InventoryItem item in items)
+			{
+				string region = DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString())["Region_ID"];
+				exp += DataTables.Int(DataTables.Rows("ItemLevelTable").Find(r => r["Region_ID"] == region && DataTables.Int(r, "Item_Level") == item.Level), "KingdomStoneExp");
+				inventory.Items.Remove(item);
+			}
+			KingdomStoneInfo made = new KingdomStoneInfo { KingdomStoneID = request.KingdomStoneID, ItemLevel = new ItemLevel(0), ItemExp = new ItemExp(0) };
+			account.SelectedKingdomStones.Add(made);
+			AddKingdomStoneExp(account, stone, made, exp);
+			reply.Result = KingdomStoneConversionConfirmPacket.ResultType.SUCCESS;
+			reply.ItemLevel = made.ItemLevel;
+			reply.ItemExp = made.ItemExp;
+			return reply;
+		}
+
+		/// <summary>
+		/// A made stone takes the materials' StackItemTable KingdomStoneExp (each times its count);
+		/// refused without the stone, with a material not held in that count or giving no exp.
+		/// </summary>
+		private static KingdomStoneLevelupConfirmPacket LevelUpKingdomStone(Account account, CreatureInventory inventory, KingdomStoneLevelupRequestPacket request)
+		{
+			KingdomStoneLevelupConfirmPacket reply = new KingdomStoneLevelupConfirmPacket { Result = (KingdomStoneLevelupConfirmPacket.ResultType)Refused };
+			KingdomStoneInfo made = account.SelectedKingdomStones.Find(s => s.KingdomStoneID == request.KingdomStoneID);
+			StackInventoryItem[] materials = request.Materials ?? new StackInventoryItem[0];
+			int exp = 0;
+			foreach (StackInventoryItem material in materials)
+			{
+				StackInventoryItem held = inventory.FindStackItem(material.StackItemTableID);
+				int each = RowInt("StackItemTable", "Id", material.StackItemTableID.RawValue, "KingdomStoneExp");
+				if (held == null || material.Count <= 0 || held.Count < material.Count || each <= 0)
+				{
+					return reply;
+				}
+				exp += each * material.Count;
+			}
+			if (made == null || made.ItemLevel.m_value <= 0 || exp == 0)
+			{
+				return reply;
+			}
+			foreach (StackInventoryItem material in materials)
+			{
+				TakeStackItem(inventory, material.StackItemTableID, material.Count);
+			}
+			AddKingdomStoneExp(account, DataTables.Find("KingdomStoneTable", "KingdomStoneID", request.KingdomStoneID.ToString()), made, exp);
+			reply.Result = KingdomStoneLevelupConfirmPacket.ResultType.SUCCESS;
+			reply.ItemLevel = made.ItemLevel;
+			reply.ItemExp = made.ItemExp;
+			return reply;
+		}
+
+		/// <summary>
+		/// The exp climbs the stone's NextExp_LvN steps (a step of -1 ends them) up to FormulaTable's
+		/// Max_KingdomStone_Level, as the client's dialog reckons it; the character's level
+		/// record (CreatureInfo.KingdomStoneLevelInfos) follows.
+		/// </summary>
+		private static void AddKingdomStoneExp(Account account, Dictionary<string, string> stone, KingdomStoneInfo made, int exp)
+		{
+			int level = made.ItemLevel.m_value;
+			exp += made.ItemExp.RawValue;
+			int max = DataTables.Formula("Max_KingdomStone_Level");
+			for (int step = DataTables.Int(stone, "NextExp_Lv" + level); level < max && step != -1 && exp >= step; step = DataTables.Int(stone, "NextExp_Lv" + level))
+			{
+				exp -= step;
+				++level;
+			}
+			made.ItemLevel = new ItemLevel((sbyte)level);
+			made.ItemExp = new ItemExp(exp);
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			List<KingdomStoneLevelInfo> levels = new List<KingdomStoneLevelInfo>(creature.KingdomStoneLevelInfos ?? new KingdomStoneLevelInfo[0]);
+			levels.RemoveAll(l => l.KingdomStoneID == made.KingdomStoneID);
+			levels.Add(new KingdomStoneLevelInfo { KingdomStoneID = made.KingdomStoneID, Level = made.ItemLevel });
+			creature.KingdomStoneLevelInfos = levels.ToArray();
+		}
+	}
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GameServerStandIn;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.InfinityTower;
+using ServerLibrary.Packets.KingdomStone;
+using Xunit;
+
+/// <summary>
+/// The kingdom stone, sealed book, elemental, pet and costume jobs against the game-server stand-in,
+/// sent through the client's ClientNetwork as their dialogs send them.
+/// </summary>
+[Collection("Engine")]
+public class Items2Tests
+{
+	static Account FirstAccount(StandInSession session)
+	{
+		return ((List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session.Server))[0];
+	}
+
+	/// <summary>
+	/// KingdomStoneCreateDialog's requests: the iron set's five pieces (as crafting makes them) become
+	/// the stone at level 1; four are refused; a kingdom material adds its exp and goes.
+	/// </summary>
+	[Fact]
+	public void TheIronSetBecomesTheKingdomStoneAndAMaterialRaisesIt()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("stone-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			List<ItemID> set = new List<ItemID>();
+			for (int id = 15001; id <= 15005; ++id)
+			{
+				InventoryItem piece = Account.NewItem(new ItemTableID(id));
+				inventory.Items.Add(piece);
+				set.Add(piece.ID);
+			}
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(33001), 2, 0));
+
+			KingdomStoneConversionRequestPacket four = new KingdomStoneConversionRequestPacket(1) { ItemIDs = set.GetRange(0, 4).ToArray() };
+			Assert.False(session.Request<KingdomStoneConversionConfirmPacket>(game, four).IsSuccess);
+			KingdomStoneConversionConfirmPacket made = session.Request<KingdomStoneConversionConfirmPacket>(game, new KingdomStoneConversionRequestPacket(1) { ItemIDs = set.ToArray() });
+			Assert.True(made.IsSuccess);
+			Assert.Equal(1, made.ItemLevel.m_value);
+			Assert.DoesNotContain(inventory.Items, i => set.Contains(i.ID));
+
+			KingdomStoneLevelupConfirmPacket raised = session.Request<KingdomStoneLevelupConfirmPacket>(game,
+				new KingdomStoneLevelupRequestPacket(1, new[] { new StackInventoryItem(new StackItemTableID(33001), 1, 0) }));
+			Assert.Equal(50, raised.ItemExp.RawValue);
+			Assert.Equal(1, inventory.FindStackItem(new StackItemTableID(33001)).Count);
+			KingdomStoneInfo held = Assert.Single(session.Request<KingdomStoneInfoConfirmPacket>(game, new KingdomStoneInfoRequestPacket()).KingdomStoneInfos);
+			Assert.Equal(1, held.ItemLevel.m_value);
+		}
+	}
+}
