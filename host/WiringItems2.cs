@@ -25,11 +25,7 @@ namespace GameHost
             SceneKit.Set(dialog, "m_createEquipSlots", slots);
             ItemCells(SceneKit.Get<UIWrapContentEx>(dialog, "m_uiWrapContentExForCreate"), 5);
             // The kingdom materials held: a row of its own with a count slider, whose change calls OnSliderValueChange.
-            var owned = (MaterialItemRenderer)SceneKit.Prefab("MaterialItemRenderer", "KingdomStoneOwnedMaterial");
-            if (!owned.IsUseSliderBar)
-                EventDelegate.Add(owned.m_sliderBar.onChange, new EventDelegate(owned, "OnSliderValueChange"));
-            owned.IsUseSliderBar = true;
-            SceneKit.Set(dialog, "m_ownedMaterialItemRendererPrefab", owned);
+            SceneKit.Set(dialog, "m_ownedMaterialItemRendererPrefab", SliderRow("KingdomStoneOwnedMaterial"));
         });
 
         // Its confirmation: the five items in their places; both buttons call OnClickButton.
@@ -39,5 +35,37 @@ namespace GameHost
             Click(dialog, "m_confirmButton", "OnClickButton");
             Click(dialog, "m_closeButton", "OnClickButton");
         });
+    
+        // The elemental dialog (the inventory's elemental button): a toggle an element (fire, water, wood), each calling
+        // OnToggle with its object when it changes, with its active mark; six outer sockets; the activate button; its
+        // material list's rows with a count slider (OnSliderValueChange), a prefab of its own.
+        static readonly bool s_elemental = For("ElementalUpgradeDialog", dialog =>
+        {
+            Elements(dialog, "m_toggleList", 3);
+            Elements(dialog, "m_selectElementalObject", 3);
+            Elements(dialog, "m_outerElementalInfo", 6);
+            foreach (UIToggle toggle in SceneKit.Get<UIToggle[]>(dialog, "m_toggleList"))
+            {
+                var call = new EventDelegate((MonoBehaviour)dialog, "OnToggle");
+                call.parameters[0].obj = toggle.gameObject;
+                EventDelegate.Add(toggle.onChange, call);
+            }
+            Click(dialog, "m_activateElementalButton", "OnElementActivate");
+            var list = SceneKit.Get<MaterialScrollView>(dialog, "m_materialList");
+            Empty(list, "_materialRenderer");
+            list._materialRenderer = SliderRow("ElementalMaterial");
+        });
+
+        /// <summary>
+        /// A material row of its own prefab (name) whose count slider calls OnSliderValueChange.
+        /// </summary>
+        static MaterialItemRenderer SliderRow(string name)
+        {
+            var row = (MaterialItemRenderer)SceneKit.Prefab("MaterialItemRenderer", name);
+            if (!row.IsUseSliderBar)
+                EventDelegate.Add(row.m_sliderBar.onChange, new EventDelegate(row, "OnSliderValueChange"));
+            row.IsUseSliderBar = true;
+            return row;
+        }
     }
 }

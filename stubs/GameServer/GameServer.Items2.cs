@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.Elemental;
 using ServerLibrary.Packets.InfinityTower;
 using ServerLibrary.Packets.KingdomStone;
 
@@ -31,6 +32,12 @@ namespace GameServerStandIn
 					return true;
 				case PacketID.KingdomStoneLevelupRequest:
 					reply = LevelUpKingdomStone(account, inventory, (KingdomStoneLevelupRequestPacket)request);
+					return true;
+				case PacketID.ElementalChangeRequest:
+					reply = ChangeElemental(account, (ElementalChangeRequestPacket)request);
+					return true;
+				case PacketID.ElementalLevelupRequest:
+					reply = LevelUpElemental(account, inventory, (ElementalLevelupRequestPacket)request);
 					return true;
 			}
 			return false;
@@ -134,6 +141,101 @@ namespace GameServerStandIn
 			levels.RemoveAll(l => l.KingdomStoneID == made.KingdomStoneID);
 			levels.Add(new KingdomStoneLevelInfo { KingdomStoneID = made.KingdomStoneID, Level = made.ItemLevel });
 			creature.KingdomStoneLevelInfos = levels.ToArray();
+		}
+
+		/// <summary>
+		/// The character's element becomes the one asked for, once one of that element's six
+		/// sockets is above level 0 (refused otherwise, as the dialog's notice says).
+		/// </summary>
+		private static ElementalChangeConfirmPacket ChangeElemental(Account account, ElementalChangeRequestPacket request)
+		{
+			CreatureInfo creature = account.FindCreature(request.ClassID.RawValue);
+			ElementalLevelInfo[] sockets = creature == null ? null : ElementalSockets(creature, request.ElementalType);
+			if (sockets == null || System.Array.TrueForAll(sockets, s => s.Level <= 0))
+			{
+				return new ElementalChangeConfirmPacket { _Result = Refused, ElementalType = ElementalType.None };
+			}
+			creature.ElementalType = request.ElementalType;
+			return new ElementalChangeConfirmPacket { ElementalType = creature.ElementalType };
+		}
+
+		/// <summary>
+		/// The element's materials (StackItemTable Elemental_&lt;element&gt; or Elemental_Elder) give
+		/// their ElementalUpgrade_Exp to the socket at Position for their ElementalUpgrade_Gold, each
+		/// times its count; the exp climbs ElementalTable's Outer NeedExp steps up to FormulaTable's
+		/// Max_Elelemtal_Level. Refused for a material not held or not the element's, or short of gold.
+		/// </summary>
+		private static ElementalLevelupConfirmPacket LevelUpElemental(Account account, CreatureInventory inventory, ElementalLevelupRequestPacket request)
+		{
+			ElementalLevelupConfirmPacket reply = new ElementalLevelupConfirmPacket { _Result = Refused, ElementalInfos = new ElementalInfo[0], StackInventoryItems = new StackInventoryItem[0], Gold = account.Gold, Position = request.Position };
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			ElementalLevelInfo[] sockets = ElementalSockets(creature, request.ElementalType);
+			StackInventoryItem[] materials = request.StackInventoryItems ?? new StackInventoryItem[0];
+			string own = "Elemental_" + request.ElementalType.ToString().Replace("Elemental", string.Empty);
+			long exp = 0;
+			long gold = 0;
+			foreach (StackInventoryItem material in materials)
+			{
+				StackInventoryItem held = inventory.FindStackItem(material.StackItemTableID);
+				Dictionary<string, string> row = DataTables.Find("StackItemTable", "Id", material.StackItemTableID.RawValue.ToString());
+				if (held == null || material.Count < 0 || held.Count < material.Count || (row["StackItemType"] != own && row["StackItemType"] != "Elemental_Elder"))
+				{
+					return reply;
+				}
+				exp += (long)DataTables.Int(row, "ElementalUpgrade_Exp") * material.Count;
+				gold += (long)DataTables.Int(row, "ElementalUpgrade_Gold") * material.Count;
+			}
+			if (sockets == null || request.Position >= sockets.Length || exp == 0 || account.Gold.m_value < gold)
+			{
+				return reply;
+			}
+			List<StackInventoryItem> left = new List<StackInventoryItem>();
+			foreach (StackInventoryItem material in materials)
+			{
+				TakeStackItem(inventory, material.StackItemTableID, material.Count);
+				left.Add(inventory.FindStackItem(material.StackItemTableID) ?? new StackInventoryItem(material.StackItemTableID, 0, 0));
+			}
+			account.Gold = new Gold(account.Gold.m_value - gold);
+			ElementalLevelInfo socket = sockets[request.Position];
+			socket.Exp += exp;
+			int max = DataTables.Formula("Max_Elelemtal_Level");
+			for (Dictionary<string, string> step = ElementalRow(request.ElementalType, socket.Level); socket.Level < max && step != null && socket.Exp >= DataTables.Int(step, "NeedExp"); step = ElementalRow(request.ElementalType, socket.Level))
+			{
+				socket.Exp -= DataTables.Int(step, "NeedExp");
+				++socket.Level;
+			}
+			sockets[request.Position] = socket;
+			reply._Result = 0;
+			reply.ElementalInfos = creature.ElementalInfos;
+			reply.StackInventoryItems = left.ToArray();
+			reply.Gold = account.Gold;
+			return reply;
+		}
+
+		private static Dictionary<string, string> ElementalRow(ElementalType type, int level)
+		{
+			return DataTables.Rows("ElementalTable").Find(r => r["ElementalType"] == type.ToString() && r["SocketType"] == "Outer" && DataTables.Int(r, "Level") == level);
+		}
+
+		/// <summary>
+		/// The six sockets the character keeps for a real element (made at level 0 the first time);
+		/// null for another value.
+		/// </summary>
+		private static ElementalLevelInfo[] ElementalSockets(CreatureInfo creature, ElementalType type)
+		{
+			if (type < ElementalType.FireElemental || type > ElementalType.WoodElemental)
+			{
+				return null;
+			}
+			List<ElementalInfo> infos = new List<ElementalInfo>(creature.ElementalInfos ?? new ElementalInfo[0]);
+			int index = infos.FindIndex(i => i.ElementalType == type);
+			if (index < 0)
+			{
+				infos.Add(new ElementalInfo { ElementalType = type, ElementalLevelInfos = new ElementalLevelInfo[6] });
+				creature.ElementalInfos = infos.ToArray();
+				index = infos.Count - 1;
+			}
+			return creature.ElementalInfos[index].ElementalLevelInfos;
 		}
 	}
 }

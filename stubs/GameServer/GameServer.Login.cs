@@ -262,6 +262,8 @@ namespace GameServerStandIn
 				Exp = new Exp(0),
 				// The first royal rank (ranks count from 1: MissionDiaryDialog shows rank r in slot r - 1).
 				RoyalRank = 1,
+				// No element chosen yet (ElementalUpgradeDialog: one of its sockets above level 0 first).
+				ElementalType = ElementalType.None,
 				GuildID = GuildID.Invalid,
 				// No guild: no emblem (CharacterMark hides it at -1).
 				GuildEmblemMiniInfo = new ServerLibrary.Packets.Guild.GuildEmblemMiniInfo { MainIndex = -1 },

@@ -3,6 +3,7 @@ using System.Reflection;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.Elemental;
 using ServerLibrary.Packets.InfinityTower;
 using ServerLibrary.Packets.KingdomStone;
 using Xunit;
@@ -52,6 +53,36 @@ public class Items2Tests
 			Assert.Equal(1, inventory.FindStackItem(new StackItemTableID(33001)).Count);
 			KingdomStoneInfo held = Assert.Single(session.Request<KingdomStoneInfoConfirmPacket>(game, new KingdomStoneInfoRequestPacket()).KingdomStoneInfos);
 			Assert.Equal(1, held.ItemLevel.m_value);
+		}
+	}
+
+	/// <summary>
+	/// ElementalUpgradeDialog's requests: two fire stones (100 gold each, as crafted) raise the
+	/// first fire socket to level 1; a kingdom material is not the element's and is refused; only
+	/// then fire can be made the character's element, water (all sockets at 0) cannot.
+	/// </summary>
+	[Fact]
+	public void FireStonesRaiseAFireSocketWhichThenLetsFireBeChosen()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("element-tester");
+			Account account = FirstAccount(session);
+			account.GetInventory(1).StackItems.Add(new StackInventoryItem(new StackItemTableID(34001), 2, 0));
+			account.GetInventory(1).StackItems.Add(new StackInventoryItem(new StackItemTableID(33001), 1, 0));
+			ElementalChangeRequestPacket fire = new ElementalChangeRequestPacket { ClassID = new ClassID(1), ElementalType = ElementalType.FireElemental };
+			Assert.False(session.Request<ElementalChangeConfirmPacket>(game, fire).IsSuccess);
+
+			ElementalLevelupRequestPacket wrong = new ElementalLevelupRequestPacket { ElementalType = ElementalType.FireElemental, StackInventoryItems = new[] { new StackInventoryItem(new StackItemTableID(33001), 1, 0) } };
+			Assert.False(session.Request<ElementalLevelupConfirmPacket>(game, wrong).IsSuccess);
+			ElementalLevelupConfirmPacket raised = session.Request<ElementalLevelupConfirmPacket>(game,
+				new ElementalLevelupRequestPacket { ElementalType = ElementalType.FireElemental, StackInventoryItems = new[] { new StackInventoryItem(new StackItemTableID(34001), 2, 0) } });
+			Assert.Equal(1, Assert.Single(raised.ElementalInfos).ElementalLevelInfos[0].Level);
+			Assert.Equal(session.Authorized.Gold.m_value - 200, raised.Gold.m_value);
+			Assert.Equal(0, Assert.Single(raised.StackInventoryItems).Count);
+
+			Assert.False(session.Request<ElementalChangeConfirmPacket>(game, new ElementalChangeRequestPacket { ClassID = new ClassID(1), ElementalType = ElementalType.WaterElemental }).IsSuccess);
+			Assert.Equal(ElementalType.FireElemental, session.Request<ElementalChangeConfirmPacket>(game, fire).ElementalType);
 		}
 	}
 }
