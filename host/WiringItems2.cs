@@ -56,6 +56,28 @@ namespace GameHost
             list._materialRenderer = SliderRow("ElementalMaterial");
         });
 
+        // The pet inventory (the inventory's pet button): its pets touched as the bag's items are (item0, item1, ...).
+        static readonly bool s_petInventoryPets = For("PetInventoryDialog", dialog =>
+            ItemCells(SceneKit.Get<UIWrapContentEx>(dialog, "m_wrappedContentsEx"), 5));
+
+        // A pet's information: four rune slots (a struct each: its labels, sprites and icon, as InitSocket writes them).
+        static readonly bool s_petInformation = For("PetInformationDialog", dialog =>
+        {
+            var slots = new PetInformationDialog.RuneSlot[4];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                object slot = slots[i];
+                foreach (var field in typeof(PetInformationDialog.RuneSlot).GetFields())
+                {
+                    var go = new GameObject("m_runeSlot" + i + field.Name);
+                    go.transform.SetParent(dialog.transform, false);
+                    field.SetValue(slot, UnityEngine.Host.AddFilled(go, field.FieldType));
+                }
+                slots[i] = (PetInformationDialog.RuneSlot)slot;
+            }
+            SceneKit.Set(dialog, "m_runeSlots", slots);
+        });
+
         /// <summary>
         /// A material row of its own prefab (name) whose count slider calls OnSliderValueChange.
         /// </summary>

@@ -33,6 +33,9 @@ namespace GameServerStandIn
 				case PacketID.KingdomStoneLevelupRequest:
 					reply = LevelUpKingdomStone(account, inventory, (KingdomStoneLevelupRequestPacket)request);
 					return true;
+				case PacketID.PetEvolveRequest:
+					reply = EvolvePet(inventory, (PetEvolveRequestPacket)request);
+					return true;
 				case PacketID.ElementalChangeRequest:
 					reply = ChangeElemental(account, (ElementalChangeRequestPacket)request);
 					return true;
@@ -236,6 +239,37 @@ namespace GameServerStandIn
 				index = infos.Count - 1;
 			}
 			return creature.ElementalInfos[index].ElementalLevelInfos;
+		}
+	
+		/// <summary>
+		/// Two pets held (the second, the material, not worn) of one ItemTable grade and Pet_Kind, each with its grade's
+		/// PetGradeTable Need_UpgradeExp (a grade whose need is 0 is the last), become one pet of
+		/// the first's Upgrade_ItemID (a guess: no gacha of pets is in data/); refused otherwise.
+		/// </summary>
+		private static PetEvolveConfirmPacket EvolvePet(CreatureInventory inventory, PetEvolveRequestPacket request)
+		{
+			PetEvolveConfirmPacket reply = new PetEvolveConfirmPacket { Result = (PetEvolveConfirmPacket.ResultType)Refused, _ClientUpdater = new ClientUpdaterNotifyPacket() };
+			InventoryItem first = inventory.FindItem(request.PetID1);
+			InventoryItem second = inventory.FindItem(request.PetID2);
+			Dictionary<string, string> row = first == null ? null : DataTables.Find("ItemTable", "Id", first.ItemTableID.RawValue.ToString());
+			Dictionary<string, string> other = second == null ? null : DataTables.Find("ItemTable", "Id", second.ItemTableID.RawValue.ToString());
+			if (row == null || other == null || first == second || second.IsEquip || row["Grade"] != other["Grade"] || row["Pet_Kind"] != other["Pet_Kind"])
+			{
+				return reply;
+			}
+			int need = DataTables.Int(DataTables.Find("PetGradeTable", "Pet_Grade", row["Grade"]), "Need_UpgradeExp");
+			int next = DataTables.Int(row, "Upgrade_ItemID", -1);
+			if (need == 0 || first.Exp < need || second.Exp < need || next == -1)
+			{
+				return reply;
+			}
+			InventoryItem evolved = Account.NewItem(new ItemTableID(next));
+			inventory.Items.Remove(first);
+			inventory.Items.Remove(second);
+			inventory.Items.Add(evolved);
+			reply.Result = PetEvolveConfirmPacket.ResultType.SUCCESS;
+			reply._ClientUpdater._Items = new[] { new ClientUpdaterItem { _AddItem = new[] { evolved }, _DeleteItem = new[] { first, second }, _UpdateItem = new InventoryItem[0] } };
+			return reply;
 		}
 	}
 }

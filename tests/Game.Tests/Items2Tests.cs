@@ -85,4 +85,30 @@ public class Items2Tests
 			Assert.Equal(ElementalType.FireElemental, session.Request<ElementalChangeConfirmPacket>(game, fire).ElementalType);
 		}
 	}
+
+	/// <summary>
+	/// PetEvolveDialog's request (InventoryManager.ReqPetEvolve): two puppies (as crafted) at their
+	/// grade's full exp become a hound; below it they are refused.
+	/// </summary>
+	[Fact]
+	public void TwoPuppiesAtFullExpEvolveIntoAHound()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("pet-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			InventoryItem puppy = Account.NewItem(new ItemTableID(16001));
+			InventoryItem other = Account.NewItem(new ItemTableID(16001));
+			inventory.Items.Add(puppy);
+			inventory.Items.Add(other);
+			PetEvolveRequestPacket evolve = new PetEvolveRequestPacket { PetID1 = puppy.ID, PetID2 = other.ID };
+			Assert.Equal(PetEvolveConfirmPacket.ResultType.SUCCESS + 1, session.Request<PetEvolveConfirmPacket>(game, evolve).Result);
+
+			puppy.Exp = other.Exp = 100;
+			ClientUpdaterItem evolved = Assert.Single(session.Request<PetEvolveConfirmPacket>(game, evolve)._ClientUpdater._Items);
+			Assert.Equal(16002, Assert.Single(evolved._AddItem).ItemTableID.RawValue);
+			Assert.Equal(2, evolved._DeleteItem.Length);
+			Assert.Equal(16002, Assert.Single(inventory.Items, i => i.ItemTableID.RawValue / 1000 == 16).ItemTableID.RawValue);
+		}
+	}
 }
