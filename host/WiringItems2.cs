@@ -78,6 +78,13 @@ namespace GameHost
             SceneKit.Set(dialog, "m_runeSlots", slots);
         });
 
+        // The two-choice dialog (a costume's value or look slot): each button calls OnClickButton with its object.
+        static readonly bool s_twoButtons = For("NormalTwoButtonDialog", dialog =>
+        {
+            foreach (string button in new[] { "button1", "button2", "cancelButton" })
+                Click(dialog, button, "OnClickButton");
+        });
+
         /// <summary>
         /// A material row of its own prefab (name) whose count slider calls OnSliderValueChange.
         /// </summary>
