@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GameServerStandIn;
+using ServerLibrary;
+using ServerLibrary.Packets;
+using ServerLibrary.Packets.Elemental;
+using ServerLibrary.Packets.InfinityTower;
+using ServerLibrary.Packets.KingdomStone;
+using Xunit;
+
+/// <summary>
+/// The kingdom stone, sealed book, elemental, pet and costume jobs against the game-server stand-in,
+/// sent through the client's ClientNetwork as their dialogs send them.
+/// </summary>
+[Collection("Engine")]
+public class Items2Tests
+{
+	static Account FirstAccount(StandInSession session)
+	{
+		return ((List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session.Server))[0];
+	}
+
+	/// <summary>
+	/// KingdomStoneCreateDialog's requests: the iron set's five pieces (as crafting makes them) become
+	/// the stone at level 1; four are refused; a kingdom material adds its exp and goes.
+	/// </summary>
+	[Fact]
+	public void TheIronSetBecomesTheKingdomStoneAndAMaterialRaisesIt()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("stone-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			List<ItemID> set = new List<ItemID>();
+			for (int id = 15001; id <= 15005; ++id)
+			{
+				InventoryItem piece = Account.NewItem(new ItemTableID(id));
+				inventory.Items.Add(piece);
+				set.Add(piece.ID);
+			}
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(33001), 2, 0));
+
+			KingdomStoneConversionRequestPacket four = new KingdomStoneConversionRequestPacket(1) { ItemIDs = set.GetRange(0, 4).ToArray() };
+			Assert.False(session.Request<KingdomStoneConversionConfirmPacket>(game, four).IsSuccess);
+			KingdomStoneConversionConfirmPacket made = session.Request<KingdomStoneConversionConfirmPacket>(game, new KingdomStoneConversionRequestPacket(1) { ItemIDs = set.ToArray() });
+			Assert.True(made.IsSuccess);
+			Assert.Equal(1, made.ItemLevel.m_value);
+			Assert.DoesNotContain(inventory.Items, i => set.Contains(i.ID));
+
+			KingdomStoneLevelupConfirmPacket raised = session.Request<KingdomStoneLevelupConfirmPacket>(game,
+				new KingdomStoneLevelupRequestPacket(1, new[] { new StackInventoryItem(new StackItemTableID(33001), 1, 0) }));
+			Assert.Equal(50, raised.ItemExp.RawValue);
+			Assert.Equal(1, inventory.FindStackItem(new StackItemTableID(33001)).Count);
+			KingdomStoneInfo held = Assert.Single(session.Request<KingdomStoneInfoConfirmPacket>(game, new KingdomStoneInfoRequestPacket()).KingdomStoneInfos);
+			Assert.Equal(1, held.ItemLevel.m_value);
+		}
+	}
+
+	/// <summary>
+	/// ElementalUpgradeDialog's requests: two fire stones (100 gold each, as crafted) raise the
+	/// first fire socket to level 1; a kingdom material is not the element's and is refused; only
+	/// then fire can be made the character's element, water (all sockets at 0) cannot.
+	/// </summary>
+	[Fact]
+	public void FireStonesRaiseAFireSocketWhichThenLetsFireBeChosen()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("element-tester");
+			Account account = FirstAccount(session);
+			account.GetInventory(1).StackItems.Add(new StackInventoryItem(new StackItemTableID(34001), 2, 0));
+			account.GetInventory(1).StackItems.Add(new StackInventoryItem(new StackItemTableID(33001), 1, 0));
+			ElementalChangeRequestPacket fire = new ElementalChangeRequestPacket { ClassID = new ClassID(1), ElementalType = ElementalType.FireElemental };
+			Assert.False(session.Request<ElementalChangeConfirmPacket>(game, fire).IsSuccess);
+
+			ElementalLevelupRequestPacket wrong = new ElementalLevelupRequestPacket { ElementalType = ElementalType.FireElemental, StackInventoryItems = new[] { new StackInventoryItem(new StackItemTableID(33001), 1, 0) } };
+			Assert.False(session.Request<ElementalLevelupConfirmPacket>(game, wrong).IsSuccess);
+			ElementalLevelupConfirmPacket raised = session.Request<ElementalLevelupConfirmPacket>(game,
+				new ElementalLevelupRequestPacket { ElementalType = ElementalType.FireElemental, StackInventoryItems = new[] { new StackInventoryItem(new StackItemTableID(34001), 2, 0) } });
+			Assert.Equal(1, Assert.Single(raised.ElementalInfos).ElementalLevelInfos[0].Level);
+			Assert.Equal(session.Authorized.Gold.m_value - 200, raised.Gold.m_value);
+			Assert.Equal(0, Assert.Single(raised.StackInventoryItems).Count);
+
+			Assert.False(session.Request<ElementalChangeConfirmPacket>(game, new ElementalChangeRequestPacket { ClassID = new ClassID(1), ElementalType = ElementalType.WaterElemental }).IsSuccess);
+			Assert.Equal(ElementalType.FireElemental, session.Request<ElementalChangeConfirmPacket>(game, fire).ElementalType);
+		}
+	}
+
+	/// <summary>
+	/// PetEvolveDialog's request (InventoryManager.ReqPetEvolve): two puppies (as crafted) at their
+	/// grade's full exp become a hound; below it they are refused.
+	/// </summary>
+	[Fact]
+	public void TwoPuppiesAtFullExpEvolveIntoAHound()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("pet-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			InventoryItem puppy = Account.NewItem(new ItemTableID(16001));
+			InventoryItem other = Account.NewItem(new ItemTableID(16001));
+			inventory.Items.Add(puppy);
+			inventory.Items.Add(other);
+			PetEvolveRequestPacket evolve = new PetEvolveRequestPacket { PetID1 = puppy.ID, PetID2 = other.ID };
+			Assert.Equal(PetEvolveConfirmPacket.ResultType.SUCCESS + 1, session.Request<PetEvolveConfirmPacket>(game, evolve).Result);
+
+			puppy.Exp = other.Exp = 100;
+			ClientUpdaterItem evolved = Assert.Single(session.Request<PetEvolveConfirmPacket>(game, evolve)._ClientUpdater._Items);
+			Assert.Equal(16002, Assert.Single(evolved._AddItem).ItemTableID.RawValue);
+			Assert.Equal(2, evolved._DeleteItem.Length);
+			Assert.Equal(16002, Assert.Single(inventory.Items, i => i.ItemTableID.RawValue / 1000 == 16).ItemTableID.RawValue);
+		}
+	}
+}
