@@ -168,6 +168,10 @@ namespace GameHost
         // The world map's star reward steps (one label a StoryModeMissionTable row of the category; three here).
         static readonly bool s_starRewardSteps = For("WorldMapDialog", dialog => Elements(dialog, "m_starRewardsStepLabels", 3));
 
+        // The reborn completion screen closes on a touch anywhere (`tap RebornDialog`, its label TouchScreen).
+        static readonly bool s_rebornDone = For("RebornDialog", dialog =>
+            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "CloseDialog"));
+
         static readonly bool s_growthPackageReceive = For("GrowthPackageItemRenderer", row => Click(row, "m_receiveButton", "OnButtonClick"));
     }
 }

@@ -32,6 +32,9 @@ namespace GameServerStandIn
 				case PacketID.GuardianRebornRequest:
 					reply = GuardianReborn(account);
 					return true;
+				case PacketID.UserLevelChangePotionRequest:
+					reply = LevelChangePotion(account, ((UserLevelChangePotionRequestPacket)request).StackItemTableID);
+					return true;
 				case PacketID.RoyalRankSkillChangeRequest:
 					reply = RoyalRankSkillChange(account, ((RoyalRankSkillChangeRequestPacket)request).RoyalRankSkillIndex);
 					return true;
@@ -747,6 +750,28 @@ namespace GameServerStandIn
 			creature.Level = new Level(max + 1);
 			creature.Exp = new Exp(0);
 			return new GuardianRebornConfirmPacket { _ClientUpdater = new ClientUpdaterNotifyPacket { _Levels = new[] { creature.Level }, _Exps = new[] { creature.Exp } } };
+		}
+
+		/// <summary>
+		/// A level-change potion (StackItemTable type LevelChangePotion) is used up and takes the
+		/// character to Max_Class_Level with no exp (no table names its level: the cap the use
+		/// button stops at, a guess) and an SP a level gained, as the level-up notice tells; refused at or past that level or without the potion.
+		/// </summary>
+		private UserLevelChangePotionConfirmPacket LevelChangePotion(Account account, StackItemTableID id)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			CreatureInventory inventory = account.SelectedInventory;
+			int max = DataTables.Formula("Max_Class_Level");
+			Dictionary<string, string> row = DataTables.Find("StackItemTable", "Id", id.m_value.ToString());
+			StackInventoryItem used = row != null && row["StackItemType"] == "LevelChangePotion" && creature.Level.RawValue < max ? TakeStackItem(inventory, id, 1) : null;
+			if (used == null)
+			{
+				return new UserLevelChangePotionConfirmPacket { ResultCode = (UserLevelChangePotionConfirmPacket.ResultType)Refused, StackInventoryItem = new StackInventoryItem() };
+			}
+			inventory.SP += max - creature.Level.RawValue;
+			creature.Level = new Level(max);
+			creature.Exp = new Exp(0);
+			return new UserLevelChangePotionConfirmPacket { StackInventoryItem = used, Level = creature.Level, Exp = creature.Exp, SkillPoint = inventory.SP, NormalTicketCount = account.NormalTickets };
 		}
 
 		/// <summary>

@@ -377,4 +377,27 @@ public class GrowthTests : IDisposable
 			first.Close();
 		}
 	}
+
+	[Fact]
+	public void TheLevelChangePotionTakesANewCharacterToTheClassCapWhereItIsRebornAsAGuardianOnce()
+	{
+		SelectCreatureConfirmPacket selected;
+		LogIn(out selected);
+		StackItemTableID potion = new StackItemTableID(30003);
+		int max = DataTables.Formula("Max_Class_Level");
+		Assert.NotEqual(GuardianRebornConfirmPacket.ResultType.SUCCESS, Ask<GuardianRebornConfirmPacket>(new GuardianRebornRequestPacket()).Result);
+
+		UserLevelChangePotionConfirmPacket used = Ask<UserLevelChangePotionConfirmPacket>(new UserLevelChangePotionRequestPacket { StackItemTableID = potion });
+		Assert.True(used.IsSuccess);
+		Assert.Equal(max, used.Level.RawValue);
+		Assert.Equal(max - 1, used.SkillPoint);
+		Assert.Equal(0, used.StackInventoryItem.Count);
+		// None left (and at the cap): refused.
+		Assert.False(Ask<UserLevelChangePotionConfirmPacket>(new UserLevelChangePotionRequestPacket { StackItemTableID = potion }).IsSuccess);
+
+		GuardianRebornConfirmPacket reborn = Ask<GuardianRebornConfirmPacket>(new GuardianRebornRequestPacket());
+		Assert.Equal(GuardianRebornConfirmPacket.ResultType.SUCCESS, reborn.Result);
+		Assert.Equal(new[] { new Level(max + 1) }, reborn._ClientUpdater._Levels);
+		Assert.NotEqual(GuardianRebornConfirmPacket.ResultType.SUCCESS, Ask<GuardianRebornConfirmPacket>(new GuardianRebornRequestPacket()).Result);
+	}
 }
