@@ -475,12 +475,14 @@ namespace GameServerStandIn
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_GUARDIAN, "GuardianMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_QUEST_BOOK, "QuestBookMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_STORY_MODE, "StoryModeMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_HIDDEN, "HiddenMissionTable"),
 		};
 
 		/// <summary>
 		/// How far a mission is, from what the stand-in knows of the character: Creature_Level
 		/// counts once the character reaches the level, Mission_Clear once that mission's reward is
-		/// taken, a story mission's category key the stars of its cleared maps; a condition of play
+		/// taken, a story mission's category key the stars of its cleared maps,
+		/// ClearStoryInCategoryHistory the category's maps cleared; a condition of play
 		/// the stand-in does not see stays at 0.
 		/// </summary>
 		private static int Progress(Account account, MissionType type, Dictionary<string, string> row)
@@ -501,6 +503,12 @@ namespace GameServerStandIn
 					}
 				}
 				return Math.Min(stars, DataTables.Int(row, "Repeat_Count", -1));
+			}
+			// The maps of a world map category (the Condition: MapTable's CategoryIndex) cleared.
+			if (row.ContainsKey("Condition_Type") && row["Condition_Type"] == MissionStoryModeConditionInfo.KEY_CLEAR_STORY_IN_CATEGORY_HISTORY)
+			{
+				int cleared = DataTables.Rows("MapTable").FindAll(map => DataTables.Int(map, "CategoryIndex") == condition && account.MapClears.ContainsKey(new MapID(DataTables.Int(map, "ID")))).Count;
+				return Math.Min(cleared, DataTables.Int(row, "Repeat_Count", -1));
 			}
 			bool met;
 			switch (row.ContainsKey("Condition_Type") ? row["Condition_Type"] : string.Empty)

@@ -288,21 +288,28 @@ public class GrowthTests : IDisposable
 	}
 
 	[Fact]
-	public void AThreeStarClearOfStageOneOneOpensTheWorldMapsThreeStarRewardButNotTheSixStarOne()
+	public void AThreeStarClearOfStageOneOneOpensTheWorldMapsThreeStarRewardButNotTheSixStarOneAndTheHiddenMissionOfItsChapter()
 	{
 		MissionTable.Clear();
 		MissionTable.LoadStroyModeCondition(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeConditionTable.csv"))));
 		MissionTable.LoadStoryMode(new MemoryStream(File.ReadAllBytes(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", "StoryModeMissionTable.csv"))));
+		LoadTable("HiddenMissionTable", MissionTable.LoadHiddenMission);
 		MissionSyncData[] missions = new MissionSyncData[0];
 		try
 		{
 			SelectCreatureConfirmPacket selected;
 			Engine.Instance.SetPlayerInfo(LogIn(out selected));
 			MissionTable.MissionSyncDataRefresh();
+			MissionInfoKey hidden = new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_HIDDEN, ID = new MissionTableID(9201) };
+			Assert.False(Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(hidden)).IsSuccess);
 			Ask<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
 			Ask<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new BattleResult()));
-			missions = Array.FindAll(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions, m => m.RootKey.MissionType == MissionType.MISSION_TYPE_STORY_MODE);
+			missions = Array.FindAll(Ask<MissionStatusUpdateConfirmPacket>(new MissionStatusUpdateRequestPacket()).UpdatedMissions, m => m.RootKey.MissionType == MissionType.MISSION_TYPE_STORY_MODE || m.RootKey.MissionType == MissionType.MISSION_TYPE_HIDDEN);
 			MissionTable.AppendOrRefreshSyncData(missions);
+			// HiddenMissionState's offer on the way back to the camp: a chapter 1 map cleared.
+			Assert.Equal(hidden, MissionTable.GetHiddenMissionSyncData().GenerateMissionInfoKey());
+			Assert.Equal(m_gem.RawValue + 20, Ask<MissionRewardConfirmPacket>(new MissionRewardRequestPacket(hidden)).Gem.RawValue);
+			m_gem = new Gem(m_gem.RawValue + 20);
 
 			// WorldMapDialog's steps of category 3001: three stars reached, six not.
 			MissionStoryModeInfo[] steps = MissionTable.GetSyncedMissionStoryModes(MissionTable.GetStoryModeConditionInfo(3001).Key);
