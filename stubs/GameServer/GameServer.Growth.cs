@@ -366,6 +366,7 @@ namespace GameServerStandIn
 		// The halidom as a ranker activated it (Ranking 0: not activated) and the message the ranker left.
 		private LastWeekTotalRankerInfo m_halidomRanker;
 		private string m_halidomMessage = string.Empty;
+		private int m_halidomBlessing;
 
 		/// <summary>
 		/// The selected character's hall of fame rank: one of the first three (HallOfFameTable's ranks) may activate
@@ -395,7 +396,41 @@ namespace GameServerStandIn
 			}
 			m_halidomRanker = mine;
 			m_halidomMessage = request.Message ?? string.Empty;
+			m_halidomBlessing = request.SelectedBuff;
+			foreach (Account other in m_accounts)
+			{
+				Notify(other, new EventNotifyPacket { EventInfo = HalidomEvent() });
+			}
 			return new HallOfFameActivateHalidomConfirmPacket { Result = HallOfFameActivateHalidomConfirmPacket.ResultType.Success, Options = new TimeOptionInfo[0] };
+		}
+
+		/// <summary>
+		/// The Ranker event of the active halidom (its rank and blessing, HallOfFameTable's Rank and Select_ID), open
+		/// to the end of the day (UTC; a guess, as the trade events' day), which lets a touch ask HallOfFameTouchHalidom.
+		/// </summary>
+		private EventInfo HalidomEvent()
+		{
+			DateTime today = DateTime.UtcNow.Date;
+			return new EventInfo
+			{
+				ServerEventType = ServerEventType.Ranker, EventTypeIndex = m_halidomBlessing, Value = m_halidomRanker.Ranking, Notify = string.Empty,
+				RemainSec = (int)(today.AddDays(1) - DateTime.UtcNow).TotalSeconds, EndTime = new DateTimeOffset(today.AddDays(1)).ToUnixTimeSeconds(),
+				StartDate = today.ToString("yyyy,M,d,H,m"), EndDate = today.AddDays(1).ToString("yyyy,M,d,H,m"),
+			};
+		}
+
+		/// <summary>
+		/// The running events a login is told of, with the halidom's once it is active.
+		/// </summary>
+		private EventInfo[] WithHalidom(EventInfo[] events)
+		{
+			if (m_halidomRanker.Ranking == 0)
+			{
+				return events;
+			}
+			List<EventInfo> all = new List<EventInfo>(events);
+			all.Add(HalidomEvent());
+			return all.ToArray();
 		}
 
 		/// <summary>

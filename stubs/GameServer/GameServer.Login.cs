@@ -178,7 +178,7 @@ namespace GameServerStandIn
 				ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				UserTicketInfos = account.UserTicketInfos,
 				AccrueInfo = new AccrueInfo(),
-				EventInfos = RunningEvents(),
+				EventInfos = WithHalidom(RunningEvents()),
 				_DispatchMapInfos = Dispatches(account),
 			};
 			AuthorizeShop(account, reply);
@@ -226,7 +226,7 @@ namespace GameServerStandIn
 					TutorialSequence = request.TutorialSequence,
 					ActivatedEquipmentSlotGroup = EquipmentSlotGroup.EQUIPMENT_SLOT_A,
 					AccrueInfo = new AccrueInfo { _AccrueSec = account.SecondsConnected },
-					EventInfos = RunningEvents(),
+					EventInfos = WithHalidom(RunningEvents()),
 				},
 			};
 		}

@@ -1,13 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
-using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
 /// <summary>
@@ -18,7 +15,7 @@ using Xunit;
 [Collection("Engine")]
 public class GrowthTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer(0);
+	readonly StandInSession m_session = new StandInSession();
 	ClientNetwork m_game;
 	Gem m_gem;
 	Gold m_gold;
@@ -26,8 +23,6 @@ public class GrowthTests : IDisposable
 
 	public GrowthTests()
 	{
-		m_server.OnLog += line => { };
-		m_server.Start();
 		Engine.Instance = new Engine(null);
 		SkillGrownTable.Clear();
 		SkillGrownLockTable.Clear();
@@ -37,8 +32,7 @@ public class GrowthTests : IDisposable
 
 	public void Dispose()
 	{
-		if (m_game != null) m_game.Close();
-		m_server.Stop();
+		m_session.Dispose();
 		// The table set loads them again when the program starts.
 		SkillGrownTable.Clear();
 		SkillGrownLockTable.Clear();
@@ -52,34 +46,9 @@ public class GrowthTests : IDisposable
 		}
 	}
 
-	static ClientNetwork Connect(ushort port)
-	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		Stopwatch watch = Stopwatch.StartNew();
-		while ((network.Alive && network.Cipher.IsReady()) == false)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "no cipher within 5 s");
-			Thread.Sleep(10);
-		}
-		return network;
-	}
-
-	static T Request<T>(ClientNetwork network, IPacket request) where T : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<T>(request);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (handle.Packet == null)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "no answer to " + request.ID + " within 5 s");
-			Thread.Sleep(10);
-		}
-		return Assert.IsType<T>(handle.Packet);
-	}
-
 	T Ask<T>(IPacket request) where T : class, IPacket
 	{
-		return Request<T>(m_game, request);
+		return m_session.Request<T>(m_game, request);
 	}
 
 	/// <summary>
@@ -88,18 +57,12 @@ public class GrowthTests : IDisposable
 	/// </summary>
 	CreatureInfo LogIn(out SelectCreatureConfirmPacket selected)
 	{
-		ClientNetwork login = Connect(m_server.LoginPort);
-		AccountInfo account = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
-		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights" + ++m_logins, "pc-" + Guid.NewGuid().ToString("N"), account, new ServerLibrary.Packets.Version(1)));
-		login.Close();
-		m_game = Connect(confirm.GameServerPort);
-		AuthorizeConfirmPacket authorized = Ask<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
-		m_gem = authorized.Gem;
-		m_gold = authorized.Gold;
-		CreatureInfo creature = Ask<CreateCreatureConfirmPacket>(new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Ann" + m_logins }).CreatureInfo;
-		selected = Ask<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0)));
+		m_game = m_session.Enter("Knights" + ++m_logins, 0);
+		m_gem = m_session.Authorized.Gem;
+		m_gold = m_session.Authorized.Gold;
+		selected = m_session.Selected;
 		Engine.Instance.SkillGrownLockManager.Init(selected.SkillGrownLockIDs);
-		return creature;
+		return m_session.Created;
 	}
 
 	[Fact]
@@ -357,32 +320,24 @@ public class GrowthTests : IDisposable
 	{
 		SelectCreatureConfirmPacket selected;
 		CreatureInfo other = LogIn(out selected);
-		ClientNetwork first = m_game;
-		try
-		{
-			CreatureInfo mine = LogIn(out selected);
-			LastWeekRankConfirmPacket fame = Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME });
-			Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(fame.RankerInfoList, r => r.Ranking));
-			Assert.Equal(mine.CreatureName, fame.MyRankInfo.CreatureName);
-			Assert.True(fame.EnableCheer);
-			// No play mode keeps scores: its ranking is empty, which the client tells as no ranking.
-			Assert.Empty(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.LEAGUE_BATTLE }).RankerInfoList);
+		CreatureInfo mine = LogIn(out selected);
+		LastWeekRankConfirmPacket fame = Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME });
+		Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(fame.RankerInfoList, r => r.Ranking));
+		Assert.Equal(mine.CreatureName, fame.MyRankInfo.CreatureName);
+		Assert.True(fame.EnableCheer);
+		// No play mode keeps scores: its ranking is empty, which the client tells as no ranking.
+		Assert.Empty(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.LEAGUE_BATTLE }).RankerInfoList);
 
-			UserCreatureInfoConfirmPacket details = Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(other.ClassID) });
-			Assert.Equal(other.CreatureName, details.CreatureInfo.CreatureName);
-			Assert.False(Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(1) }).Success);
+		UserCreatureInfoConfirmPacket details = Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(other.ClassID) });
+		Assert.Equal(other.CreatureName, details.CreatureInfo.CreatureName);
+		Assert.False(Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(1) }).Success);
 
-			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = mine.UserID, ClassID = new ClassID(0) }).IsSuccess);
-			HallOfFameCheerConfirmPacket cheer = Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) });
-			Assert.True(cheer.IsSuccess);
-			Assert.Equal(1, cheer.CheerCount);
-			Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) }).IsSuccess);
-			Assert.False(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME }).EnableCheer);
-		}
-		finally
-		{
-			first.Close();
-		}
+		Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = mine.UserID, ClassID = new ClassID(0) }).IsSuccess);
+		HallOfFameCheerConfirmPacket cheer = Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) });
+		Assert.True(cheer.IsSuccess);
+		Assert.Equal(1, cheer.CheerCount);
+		Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = other.UserID, ClassID = new ClassID(0) }).IsSuccess);
+		Assert.False(Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME }).EnableCheer);
 	}
 
 	[Fact]
@@ -406,5 +361,28 @@ public class GrowthTests : IDisposable
 		Assert.Equal(GuardianRebornConfirmPacket.ResultType.SUCCESS, reborn.Result);
 		Assert.Equal(new[] { new Level(max + 1) }, reborn._ClientUpdater._Levels);
 		Assert.NotEqual(GuardianRebornConfirmPacket.ResultType.SUCCESS, Ask<GuardianRebornConfirmPacket>(new GuardianRebornRequestPacket()).Result);
+	}
+
+	[Fact]
+	public void AnActivatedHalidomIsARankerEventThatALaterLoginKnowsAndTouchesToSeeWhoActivatedItAndTheMessage()
+	{
+		HallOfFameTable.Clear();
+		LoadTable("HallOfFameTable", HallOfFameTable.Load);
+		SelectCreatureConfirmPacket selected;
+		CreatureInfo ranker = LogIn(out selected);
+		ClientNetwork first = m_game;
+		Ask<HallOfFameActivateHalidomConfirmPacket>(new HallOfFameActivateHalidomRequestPacket { SelectedBuff = 2, Message = "Good luck" });
+		Assert.Equal(ServerEventType.Ranker, m_session.Notice<EventNotifyPacket>(first).EventInfo.ServerEventType);
+
+		// Another account's login carries the event; CampFireLogicScript then touches instead of asking to activate.
+		LogIn(out selected);
+		Engine.Instance.EventInfoManager.ReplaceAll(m_session.Authorized.EventInfos);
+		HallOfFameInfo blessing = Engine.Instance.EventInfoManager.GetActivatedHallOfFameInfo();
+		Assert.Equal(new[] { 1, 2 }, new[] { blessing.Rank, blessing.Select_ID });
+		HallOfFameTouchHalidomConfirmPacket touch = Ask<HallOfFameTouchHalidomConfirmPacket>(new HallOfFameTouchHalidomRequestPacket());
+		Assert.Equal(1, touch.Rank);
+		Assert.Equal(ranker.CreatureName, touch.Name);
+		Assert.Equal("Good luck", touch.Message);
+		HallOfFameTable.Clear();
 	}
 }

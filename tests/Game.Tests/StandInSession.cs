@@ -16,9 +16,11 @@ using Xunit;
 sealed class StandInSession : IDisposable
 {
 	public readonly GameServer Server = new GameServer(0);
-	// The authorize confirm and the user id of the last Enter.
+	// The authorize confirm, the user id, the character created and its selection of the last Enter.
 	public AuthorizeConfirmPacket Authorized;
 	public UserID UserID;
+	public CreatureInfo Created;
+	public SelectCreatureConfirmPacket Selected;
 	readonly List<ClientNetwork> m_networks = new List<ClientNetwork>();
 
 	public StandInSession()
@@ -64,9 +66,9 @@ sealed class StandInSession : IDisposable
 	}
 
 	/// <summary>
-	/// A new account of that name with a class 1 character of the same name, selected.
+	/// A new account of that name with a character of the same name (class 1 unless given), selected.
 	/// </summary>
-	public ClientNetwork Enter(string name)
+	public ClientNetwork Enter(string name, int classID = 1)
 	{
 		AccountInfo accountInfo = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
 		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect(Server.LoginPort),
@@ -75,8 +77,9 @@ sealed class StandInSession : IDisposable
 		UserID = login.UserID;
 		Authorized = Request<AuthorizeConfirmPacket>(game, new AuthorizeRequestPacket { UserID = login.UserID, InstanceKey = login.InstantKey, XignCodeCookie = string.Empty });
 		Assert.True(Authorized.IsSuccess);
-		Request<CreateCreatureConfirmPacket>(game, new CreateCreatureRequestPacket { ClassID = new ClassID(1), CreatureName = name });
-		Assert.True(Request<SelectCreatureConfirmPacket>(game, new SelectCreatureRequestPacket(new ClassID(1))).Success);
+		Created = Request<CreateCreatureConfirmPacket>(game, new CreateCreatureRequestPacket { ClassID = new ClassID(classID), CreatureName = name }).CreatureInfo;
+		Selected = Request<SelectCreatureConfirmPacket>(game, new SelectCreatureRequestPacket(new ClassID(classID)));
+		Assert.True(Selected.Success);
 		return game;
 	}
 
