@@ -164,7 +164,6 @@ namespace GameHost
             Click(window, "m_equipButton", "OnButtonClick");
         });
 
-        // A growth package row's receive button (its level's reward: MissionReward).
         // The world map's star reward steps (one label a StoryModeMissionTable row of the category; three here).
         static readonly bool s_starRewardSteps = For("WorldMapDialog", dialog => Elements(dialog, "m_starRewardsStepLabels", 3));
 
@@ -172,6 +171,18 @@ namespace GameHost
         static readonly bool s_rebornDone = For("RebornDialog", dialog =>
             SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "CloseDialog"));
 
-        static readonly bool s_growthPackageReceive = For("GrowthPackageItemRenderer", row => Click(row, "m_receiveButton", "OnButtonClick"));
+        // The marble board's throw cost ("-" and FormulaTable's Using_Marble_Point) is the throw button's label: alone it
+        // read as a stray "-1".
+        static readonly bool s_marbleThrowCost = For("MarbleEventDialog", dialog =>
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_throwButton"), SceneKit.Get<UILabel>(dialog, "m_throwPointLabel")));
+
+        // A growth package row's receive button (its level's reward: MissionReward) and its label, with its collider: NGUI disables a
+        // button with none when it turns it off, and so hid level 10's button instead of showing it disabled.
+        static readonly bool s_growthPackageReceive = For("GrowthPackageItemRenderer", row =>
+        {
+            Click(row, "m_receiveButton", "OnButtonClick");
+            SceneKit.Get<UIButton>(row, "m_receiveButton")?.gameObject.AddComponent<BoxCollider>();
+            SceneKit.Label(SceneKit.Get<UIButton>(row, "m_receiveButton"), SceneKit.Get<UILabel>(row, "m_receiveButtonLabel"));
+        });
     }
 }
