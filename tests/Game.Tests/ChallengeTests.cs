@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using Assets.Script.Common;
-using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.InfinityTower;
@@ -16,58 +13,24 @@ using Xunit;
 [Collection("Engine")]
 public class ChallengeTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer(0);
+	readonly StandInSession m_session = new StandInSession();
 	ClientNetwork m_game;
 	SelectCreatureConfirmPacket m_select;
 
 	public ChallengeTests()
 	{
-		m_server.Start();
-		ClientNetwork login = Connect(m_server.LoginPort);
-		AccountInfo accountInfo = new AccountInfo();
-		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
-		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-challenge", accountInfo, new ServerLibrary.Packets.Version(1)));
-		login.Close();
-		m_game = Connect(confirm.GameServerPort);
-		Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
-		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knights1" });
-		m_select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+		m_game = m_session.Enter("Knights", 0);
+		m_select = m_session.Selected;
 	}
 
 	public void Dispose()
 	{
-		m_game.Close();
-		m_server.Stop();
-	}
-
-	static ClientNetwork Connect(ushort port)
-	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (network.Alive == false || network.Cipher.IsReady() == false)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "not connected within 5 s");
-			Thread.Sleep(10);
-		}
-		return network;
+		m_session.Dispose();
 	}
 
 	TConfirm Request<TConfirm>(IPacket request) where TConfirm : class, IPacket
 	{
-		return Request<TConfirm>(m_game, request);
-	}
-
-	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (handle.Packet == null)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, request.ID + " not answered within 5 s");
-			Thread.Sleep(10);
-		}
-		return Assert.IsType<TConfirm>(handle.Packet);
+		return m_session.Request<TConfirm>(m_game, request);
 	}
 
 	[Fact]
@@ -217,13 +180,10 @@ public class ChallengeTests : IDisposable
 		Assert.True(Request<SecessionConfirmPacket>(new SecessionRequestPacket()).IsSuccess);
 		m_game.Close();
 
-		ClientNetwork login = Connect(m_server.LoginPort);
-		AccountInfo accountInfo = new AccountInfo();
-		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
-		LoginConfirmPacket again = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-challenge", accountInfo, new ServerLibrary.Packets.Version(1)));
-		login.Close();
+		AccountInfo accountInfo = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
+		LoginConfirmPacket again = m_session.Request<LoginConfirmPacket>(m_session.Connect(m_session.Server.LoginPort), new LoginRequestPacket("Knights", "token-Knights", accountInfo, new ServerLibrary.Packets.Version(1)));
 		Assert.True(again.IsSuccess);
-		m_game = Connect(again.GameServerPort);
+		m_game = m_session.Connect(again.GameServerPort);
 		AuthorizeConfirmPacket authorize = Request<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = again.UserID, InstanceKey = again.InstantKey, XignCodeCookie = string.Empty });
 		Assert.Empty(authorize.CreatureInfos);
 	}

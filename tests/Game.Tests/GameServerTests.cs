@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
 using Assets.Script.Common;
 using GameServerStandIn;
 using ServerLibrary;
@@ -16,32 +14,6 @@ using Xunit;
 /// </summary>
 public class GameServerTests
 {
-	static void WaitFor(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (done() == false)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "no answer within 5 s");
-			Thread.Sleep(10);
-		}
-	}
-
-	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
-		IPacket reply = null;
-		WaitFor(() => (reply = handle.Packet) != null);
-		return Assert.IsType<TConfirm>(reply);
-	}
-
-	static ClientNetwork Connect(ushort port)
-	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		WaitFor(() => network.Alive && network.Cipher.IsReady());
-		return network;
-	}
-
 	static LoginRequestPacket MakeLogin(string name, string accessToken)
 	{
 		AccountInfo accountInfo = new AccountInfo();
@@ -53,28 +25,24 @@ public class GameServerTests
 	public void NewAccountIsAskedForANameThenLogsInAndIsAuthorizedOnTheGameServer()
 	{
 		List<string> log = new List<string>();
-		GameServer server = new GameServer(0);
-		server.OnLog += line => { lock (log) log.Add(line); };
-		server.Start();
-		ClientNetwork login = null;
-		ClientNetwork game = null;
-		try
+		using (StandInSession session = new StandInSession())
 		{
-			login = Connect(server.LoginPort);
+			session.Server.OnLog += line => { lock (log) log.Add(line); };
+			ClientNetwork login = session.Connect(session.Server.LoginPort);
 
-			LoginConfirmPacket noName = Request<LoginConfirmPacket>(login, MakeLogin(string.Empty, "pc-user"));
+			LoginConfirmPacket noName = session.Request<LoginConfirmPacket>(login, MakeLogin(string.Empty, "pc-user"));
 			Assert.Equal(LoginConfirmPacket.ResultType.NameTooShort, noName.Result);
 
-			LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, MakeLogin("Knights", "pc-user"));
+			LoginConfirmPacket confirm = session.Request<LoginConfirmPacket>(login, MakeLogin("Knights", "pc-user"));
 			Assert.Equal(LoginConfirmPacket.ResultType.Success, confirm.Result);
 			Assert.Equal("Knights", confirm.UserName);
 			Assert.Equal(GameServer.Address, confirm.GameServerIP);
-			Assert.Equal(server.GamePort, confirm.GameServerPort);
+			Assert.Equal(session.Server.GamePort, confirm.GameServerPort);
 			Assert.Equal(new[] { ServerLibrary.Packets.PlatformID.PC }, confirm.PlatformTypeList);
 
-			game = Connect(confirm.GameServerPort);
+			ClientNetwork game = session.Connect(confirm.GameServerPort);
 			AuthorizeRequestPacket authorize = new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty };
-			AuthorizeConfirmPacket authorized = Request<AuthorizeConfirmPacket>(game, authorize);
+			AuthorizeConfirmPacket authorized = session.Request<AuthorizeConfirmPacket>(game, authorize);
 			Assert.True(authorized.IsSuccess);
 			Assert.Equal("Knights", authorized.UserName);
 			Assert.Empty(authorized.CreatureInfos);
@@ -84,12 +52,6 @@ public class GameServerTests
 				Assert.Contains("[login] LoginRequest -> LoginConfirm", log);
 				Assert.Contains("[game] AuthorizeRequest -> AuthorizeConfirm", log);
 			}
-		}
-		finally
-		{
-			if (login != null) login.Close();
-			if (game != null) game.Close();
-			server.Stop();
 		}
 	}
 }
