@@ -798,7 +798,8 @@ namespace GameServerStandIn
 		/// <summary>
 		/// A level-change potion (StackItemTable type LevelChangePotion) is used up and takes the
 		/// character to Max_Class_Level with no exp (no table names its level: the cap the use
-		/// button stops at, a guess) and an SP a level gained, as the level-up notice tells; refused at or past that level or without the potion.
+		/// button stops at, a guess) and an SP a level gained, as the level-up notice tells;
+		/// refused at or past that level or without the potion.
 		/// </summary>
 		private UserLevelChangePotionConfirmPacket LevelChangePotion(Account account, StackItemTableID id)
 		{
