@@ -32,6 +32,9 @@ namespace GameServerStandIn
 				case PacketID.GuardianRebornRequest:
 					reply = GuardianReborn(account);
 					return true;
+				case PacketID.UserLevelChangePotionRequest:
+					reply = LevelChangePotion(account, ((UserLevelChangePotionRequestPacket)request).StackItemTableID);
+					return true;
 				case PacketID.RoyalRankSkillChangeRequest:
 					reply = RoyalRankSkillChange(account, ((RoyalRankSkillChangeRequestPacket)request).RoyalRankSkillIndex);
 					return true;
@@ -363,6 +366,7 @@ namespace GameServerStandIn
 		// The halidom as a ranker activated it (Ranking 0: not activated) and the message the ranker left.
 		private LastWeekTotalRankerInfo m_halidomRanker;
 		private string m_halidomMessage = string.Empty;
+		private int m_halidomBlessing;
 
 		/// <summary>
 		/// The selected character's hall of fame rank: one of the first three (HallOfFameTable's ranks) may activate
@@ -392,7 +396,41 @@ namespace GameServerStandIn
 			}
 			m_halidomRanker = mine;
 			m_halidomMessage = request.Message ?? string.Empty;
+			m_halidomBlessing = request.SelectedBuff;
+			foreach (Account other in m_accounts)
+			{
+				Notify(other, new EventNotifyPacket { EventInfo = HalidomEvent() });
+			}
 			return new HallOfFameActivateHalidomConfirmPacket { Result = HallOfFameActivateHalidomConfirmPacket.ResultType.Success, Options = new TimeOptionInfo[0] };
+		}
+
+		/// <summary>
+		/// The Ranker event of the active halidom (its rank and blessing, HallOfFameTable's Rank and Select_ID), open
+		/// to the end of the day (UTC; a guess, as the trade events' day), which lets a touch ask HallOfFameTouchHalidom.
+		/// </summary>
+		private EventInfo HalidomEvent()
+		{
+			DateTime today = DateTime.UtcNow.Date;
+			return new EventInfo
+			{
+				ServerEventType = ServerEventType.Ranker, EventTypeIndex = m_halidomBlessing, Value = m_halidomRanker.Ranking, Notify = string.Empty,
+				RemainSec = (int)(today.AddDays(1) - DateTime.UtcNow).TotalSeconds, EndTime = new DateTimeOffset(today.AddDays(1)).ToUnixTimeSeconds(),
+				StartDate = today.ToString("yyyy,M,d,H,m"), EndDate = today.AddDays(1).ToString("yyyy,M,d,H,m"),
+			};
+		}
+
+		/// <summary>
+		/// The running events a login is told of, with the halidom's once it is active.
+		/// </summary>
+		private EventInfo[] WithHalidom(EventInfo[] events)
+		{
+			if (m_halidomRanker.Ranking == 0)
+			{
+				return events;
+			}
+			List<EventInfo> all = new List<EventInfo>(events);
+			all.Add(HalidomEvent());
+			return all.ToArray();
 		}
 
 		/// <summary>
@@ -472,12 +510,14 @@ namespace GameServerStandIn
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_GUARDIAN, "GuardianMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_QUEST_BOOK, "QuestBookMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_STORY_MODE, "StoryModeMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_HIDDEN, "HiddenMissionTable"),
 		};
 
 		/// <summary>
 		/// How far a mission is, from what the stand-in knows of the character: Creature_Level
 		/// counts once the character reaches the level, Mission_Clear once that mission's reward is
-		/// taken, a story mission's category key the stars of its cleared maps; a condition of play
+		/// taken, a story mission's category key the stars of its cleared maps,
+		/// ClearStoryInCategoryHistory the category's maps cleared; a condition of play
 		/// the stand-in does not see stays at 0.
 		/// </summary>
 		private static int Progress(Account account, MissionType type, Dictionary<string, string> row)
@@ -498,6 +538,12 @@ namespace GameServerStandIn
 					}
 				}
 				return Math.Min(stars, DataTables.Int(row, "Repeat_Count", -1));
+			}
+			// The maps of a world map category (the Condition: MapTable's CategoryIndex) cleared.
+			if (row.ContainsKey("Condition_Type") && row["Condition_Type"] == MissionStoryModeConditionInfo.KEY_CLEAR_STORY_IN_CATEGORY_HISTORY)
+			{
+				int cleared = DataTables.Rows("MapTable").FindAll(map => DataTables.Int(map, "CategoryIndex") == condition && account.MapClears.ContainsKey(new MapID(DataTables.Int(map, "ID")))).Count;
+				return Math.Min(cleared, DataTables.Int(row, "Repeat_Count", -1));
 			}
 			bool met;
 			switch (row.ContainsKey("Condition_Type") ? row["Condition_Type"] : string.Empty)
@@ -747,6 +793,29 @@ namespace GameServerStandIn
 			creature.Level = new Level(max + 1);
 			creature.Exp = new Exp(0);
 			return new GuardianRebornConfirmPacket { _ClientUpdater = new ClientUpdaterNotifyPacket { _Levels = new[] { creature.Level }, _Exps = new[] { creature.Exp } } };
+		}
+
+		/// <summary>
+		/// A level-change potion (StackItemTable type LevelChangePotion) is used up and takes the
+		/// character to Max_Class_Level with no exp (no table names its level: the cap the use
+		/// button stops at, a guess) and an SP a level gained, as the level-up notice tells;
+		/// refused at or past that level or without the potion.
+		/// </summary>
+		private UserLevelChangePotionConfirmPacket LevelChangePotion(Account account, StackItemTableID id)
+		{
+			CreatureInfo creature = account.FindCreature(account.SelectedClassID);
+			CreatureInventory inventory = account.SelectedInventory;
+			int max = DataTables.Formula("Max_Class_Level");
+			Dictionary<string, string> row = DataTables.Find("StackItemTable", "Id", id.m_value.ToString());
+			StackInventoryItem used = row != null && row["StackItemType"] == "LevelChangePotion" && creature.Level.RawValue < max ? TakeStackItem(inventory, id, 1) : null;
+			if (used == null)
+			{
+				return new UserLevelChangePotionConfirmPacket { ResultCode = (UserLevelChangePotionConfirmPacket.ResultType)Refused, StackInventoryItem = new StackInventoryItem() };
+			}
+			inventory.SP += max - creature.Level.RawValue;
+			creature.Level = new Level(max);
+			creature.Exp = new Exp(0);
+			return new UserLevelChangePotionConfirmPacket { StackInventoryItem = used, Level = creature.Level, Exp = creature.Exp, SkillPoint = inventory.SP, NormalTicketCount = account.NormalTickets };
 		}
 
 		/// <summary>
