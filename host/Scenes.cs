@@ -314,6 +314,8 @@ namespace GameHost
             Wiring.Touchables(logicScript);
             if (logicScript != null)
                 Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));
+            if (logicScript == "DefenceLogicScript")
+                Wiring.AbyssMap();
         }
 
         static Camera MainCamera()

@@ -2,6 +2,7 @@
 using System;
 using System.Reflection;
 using Assets.Script;
+using Assets.Script.Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -49,6 +50,31 @@ namespace GameHost
             }
             Empty(UnityEngine.Host.AddFilled(manager, typeof(MonsterSpawnManagerScript)), "m_revisionTableFile");
         }
+
+        // The abyss's map: its spawn manager as the tower's (one empty group a wave, three waves guessed: no monster prefabs),
+        // and its core, a statue (HP guessed) that the map's stage object holds and the protect mode beside the logic script
+        // defends (m_core). EventStageScript starts its child creatures in its Awake, so the core is placed once the scene
+        // is loaded, awake before its stage (the stand-in wakes a scene's objects parent first).
+        public static void AbyssMap()
+        {
+            TowerFloors();
+            SceneManager.sceneLoaded += PlaceCore;
+        }
+
+        static void PlaceCore(Scene scene, LoadSceneMode mode)
+        {
+            SceneManager.sceneLoaded -= PlaceCore;
+            var core = (CreatureScript)SceneKit.Prefab("Assets.Script.Engine.CreatureScript", "Core");
+            core.m_creatureType = CreatureType.Statue;
+            core.Stat.m_maxHp = 10000;
+            var stage = new GameObject("CoreStage");
+            var placed = Object.Instantiate(core.gameObject, new Vector3(0f, 0f, 4f), Quaternion.identity, stage.transform);
+            UnityEngine.Host.AddFilled(stage, typeof(EventStageScript));
+            Object.FindObjectOfType<ProtectModeScript>().m_core = placed.GetComponent<CreatureScript>();
+        }
+
+        // A mode result's ranking: a row a member (four, as a room holds at most).
+        static readonly bool s_resultRanks = For("PvpSceneRank", rank => Elements(rank, "m_playerInfos", 4));
 
         // The combat HUD's mission rows (four, guessed), each a label with its check and effect.
         static readonly bool s_missionRows = For("CombatHUDLeftBlockMission", block =>

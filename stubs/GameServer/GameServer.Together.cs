@@ -221,7 +221,7 @@ namespace GameServerStandIn
 					return true;
 				case PacketID.CoopLevelClear:
 				case PacketID.DefenceModeClear:
-					EndRoom(room, MultiBattleResult.Win);
+					EndRoom(room, MultiBattleResult.Win, (request as DefenceModeClearPacket)?.RemainStoneHP ?? 0);
 					return true;
 				case PacketID.CoopTimeoutNotify:
 					EndRoom(room, MultiBattleResult.Fail);
@@ -438,7 +438,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The battle is over for all: a win gives each member the map's gold and experience.
 		/// </summary>
-		private void EndRoom(BattleRoom room, MultiBattleResult result)
+		private void EndRoom(BattleRoom room, MultiBattleResult result, byte stoneHP = 0)
 		{
 			Dictionary<string, string> map = MapRow(room.MapID);
 			Gold gold = new Gold(result == MultiBattleResult.Win ? long.Parse(map["RewardGold"]) : 0);
@@ -457,6 +457,10 @@ namespace GameServerStandIn
 						Result = result, Gold = member.Gold, StrategyPoint = member.StrategyPoint,
 						DefenceModeRankings = new MultiBattleDefenceEndPacket.DefenceModeRanking[0],
 						RankerDefenceModeInfos = new RankerDefenceModeInfo[0],
+						StoneHP = stoneHP, EndTime = DateTime.UtcNow.Ticks,
+						PotionStackItem = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid },
+						PotionStackItem2 = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid },
+						RewardStackInventoryItem = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid },
 					});
 				}
 				else

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using Assets.Script.Common;
+using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -246,5 +247,54 @@ public class ChallengeTests : IDisposable
 		Request<ExplorationPickUpItemConfirmPacket>(new ExplorationPickUpItemRequestPacket(new StackItemTableID(30001), 2, 7));
 		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
 		Assert.Equal(10 + 2, potions.Count);
+	}
+	/// <summary>
+	/// As the user taps it: stage 1-1 cleared (the abyss's PreviousMap), then the challenge menu's abyss, its lowest map
+	/// started alone from the waiting room; its waves (empty: no monster prefabs) run out with the core standing, so the
+	/// host's DefenceModeClear ends it and the result shows the core's HP left.
+	/// </summary>
+	[Fact]
+	public void AnAbyssPlayedAloneClearsItsWavesAndShowsTheCoresHpOnItsResult()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Assert.True(Commands.Tap("m_combatButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("Stage 1-1"), "the world map");
+			Assert.True(Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<startButton>"), "the room dialog");
+			Wiring.StageSeconds = 3;
+			try
+			{
+				Assert.True(Commands.Tap("startButton"));
+				StartTests.RunUntil(() => Commands.Look().Contains("ResultRewardGold 50"), "the stage's result");
+			}
+			finally
+			{
+				Wiring.StageSeconds = 30;
+			}
+			UnityEngine.Host.RunFrames(150);
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("PlayerLevelUp"), "the level-up notice");
+			UnityEngine.Host.RunFrames(150);
+			Assert.True(Commands.Tap("m_closeButton"));
+			UnityEngine.Host.RunFrames(60);
+			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event missions");
+			Commands.Run("move 100 0 0.5");
+			StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons after a move");
+			foreach (string button in new[] { "m_challengeModeButton", "m_challengeModeRenderers0", "m_joinButton", "startButton", "_startButton" })
+			{
+				StartTests.RunUntil(() => Commands.Tap(button), button);
+				UnityEngine.Host.RunFrames(60);
+			}
+			StartTests.RunUntil(() => Commands.Look().Contains("DefenceReasultStonHP"), "the abyss's result");
+			Assert.Contains("100%", Commands.Look());
+			lock (log)
+			{
+				Assert.Equal(3, log.FindAll(line => line == "[game] DefenceStartWave").Count);
+				Assert.Contains("[game] DefenceModeClear", log);
+			}
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }
