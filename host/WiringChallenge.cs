@@ -214,6 +214,13 @@ namespace GameHost
             }
         });
 
+        // The customer inquiry: its send button, and a cancel button the prefab has (no field names it; name guessed).
+        static readonly bool s_inquiry = For("CustomerInquiryDialog", dialog =>
+        {
+            Click(dialog, "m_sendButton", "OnClickSend");
+            NewButton(dialog, null, "cancelButton", "OnClickCancel");
+        });
+
         static readonly bool s_settingsToggle = For("ToggleButtonRenderer", toggle =>
         {
             Empty(toggle, "m_button");

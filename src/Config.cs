@@ -29,6 +29,8 @@ public static class Config
     private const string FrameStateString = "FrameState";
     private const string CanSkipLogoString = "CanSkipLogo";
     private const string IOSReviewServerSetting = "IOSReviewSetting";
+    private const string MailServerURLString = "MailServerURL";
+    private const string MailServerPortString = "MailServerPort";
     //lang 관련 상수
     public const int SSN = 48; //주민번호
     public const int Zone = 1; //1:서버, 2:클라이언트 편의성을 위해 사용 안함.
@@ -46,6 +48,12 @@ public static class Config
     private static int m_loginServerPort = 8898;
 
     public static string PatchServerURL { get { return m_patchServerUrl; } }
+
+    public static string MailServerURL { get { return m_mailServerUrl; } }
+    private static string m_mailServerUrl = "smtp.gmail.com";
+
+    public static int MailServerPort { get { return m_mailServerPort; } }
+    private static int m_mailServerPort = 587;
 
     public static Result.UdwData UdwData { get { return m_udwData; } }
     private static Result.UdwData m_udwData;
@@ -176,6 +184,12 @@ public static class Config
                 // Setting the field directly skips the IOSReviewSetting setter, so loading true
                 // from the file leaves Engine.ServerType unchanged.
                 m_iosReviewSetting = bool.Parse(args[1]);
+                break;
+            case MailServerURLString:
+                m_mailServerUrl = args[1];
+                break;
+            case MailServerPortString:
+                m_mailServerPort = int.Parse(args[1]);
                 break;
             // Unknown keys are ignored without error.
             default:

@@ -63,8 +63,8 @@ public class CustomerInquiryDialog : DialogComponent
 		string ID = LocalFormulaTable.Get(LocalFormulaDataTitle.CustomerInquiryAddress).Described;
 		string Pasword = LocalFormulaTable.Get(LocalFormulaDataTitle.CustomerInquiryPassword).Described;
 
-		m_smtpClient.Host = "smtp.gmail.com";
-		m_smtpClient.Port = 587;
+		m_smtpClient.Host = Config.MailServerURL;
+		m_smtpClient.Port = Config.MailServerPort;
 		m_smtpClient.EnableSsl = true;
 		m_smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
 		m_smtpClient.Credentials = new NetworkCredential(ID, Pasword);

@@ -297,4 +297,42 @@ public class ChallengeTests : IDisposable
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// As the user taps it: settings, the customer centre, an inquiry typed and sent. Config.dat's MailServerURL and
+	/// MailServerPort point the dialog's SMTP client at the mail stand-in; the dialog asks for STARTTLS (EnableSsl), which
+	/// the stand-in does not offer, so nothing arrives and the dialog's failure notice shows.
+	/// </summary>
+	[Fact]
+	public void AnInquiryGoesToTheMailServerConfiguredAndWithoutStartTlsEndsOnTheFailureNotice()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		var mails = new System.Collections.Generic.List<string>();
+		using (MailServerStandIn.MailServer.Start(port, mails.Add))
+		{
+			StartTests.ToTheCamp((errors, log) =>
+			{
+				System.IO.File.AppendAllText(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "Config.dat"), "MailServerPort=" + port + "\n");
+				Config.LoadFromData();
+				foreach (string button in new[] { "m_settingButton", "_Button1", "m_customerCenterButton" })
+				{
+					StartTests.RunUntil(() => Commands.Tap(button), button);
+					UnityEngine.Host.RunFrames(30);
+				}
+				Assert.True(Commands.Type("m_ReceiveAddress", "player@localhost"));
+				Assert.True(Commands.Type("m_Subject", "Hello"));
+				Assert.True(Commands.Type("m_Body", "My sword is gone"));
+				var smtp = (System.Net.Mail.SmtpClient)typeof(CustomerInquiryDialog).GetField("m_smtpClient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.GetValue(UnityEngine.Object.FindObjectOfType<CustomerInquiryDialog>());
+				Assert.Equal("127.0.0.1:" + port, smtp.Host + ":" + smtp.Port);
+				Assert.True(Commands.Tap("m_sendButton"));
+				StartTests.RunUntil(() => Commands.Look().Contains("CSUIMailFailed"), "the failure notice");
+				Assert.Empty(mails);
+				lock (errors)
+					Assert.True(errors.Count == 0, string.Join("\n", errors));
+			});
+		}
+	}
 }
