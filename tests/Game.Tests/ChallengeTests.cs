@@ -1,74 +1,37 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using Assets.Script.Common;
 using GameHost;
-using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.InfinityTower;
-using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
 /// <summary>
 /// The challenge menu's modes, dispatch, treasure chests and the settings against the game-server
-/// stand-in through the client's own ClientNetwork, with the map table's challenge rows.
+/// stand-in through the client's own ClientNetwork (StandInSession), with the map table's challenge rows; the abyss and
+/// the customer inquiry as the host taps them.
 /// </summary>
 [Collection("Engine")]
 public class ChallengeTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer(0);
+	readonly StandInSession m_session = new StandInSession();
 	ClientNetwork m_game;
 	SelectCreatureConfirmPacket m_select;
 
 	public ChallengeTests()
 	{
-		m_server.Start();
-		ClientNetwork login = Connect(m_server.LoginPort);
-		AccountInfo accountInfo = new AccountInfo();
-		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
-		LoginConfirmPacket confirm = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-challenge", accountInfo, new ServerLibrary.Packets.Version(1)));
-		login.Close();
-		m_game = Connect(confirm.GameServerPort);
-		Request<AuthorizeConfirmPacket>(m_game, new AuthorizeRequestPacket { UserID = confirm.UserID, InstanceKey = confirm.InstantKey, XignCodeCookie = string.Empty });
-		Request<CreateCreatureConfirmPacket>(m_game, new CreateCreatureRequestPacket { ClassID = new ClassID(0), CreatureName = "Knights1" });
-		m_select = Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(0)));
+		m_game = m_session.Enter("Knights");
+		m_select = Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(1)));
 	}
 
 	public void Dispose()
 	{
-		m_game.Close();
-		m_server.Stop();
-	}
-
-	static ClientNetwork Connect(ushort port)
-	{
-		ClientNetwork network = new ClientNetwork(new PacketPopLocker());
-		network.Connect(GameServer.Address, port);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (network.Alive == false || network.Cipher.IsReady() == false)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "not connected within 5 s");
-			Thread.Sleep(10);
-		}
-		return network;
+		m_session.Dispose();
 	}
 
 	TConfirm Request<TConfirm>(IPacket request) where TConfirm : class, IPacket
 	{
-		return Request<TConfirm>(m_game, request);
-	}
-
-	static TConfirm Request<TConfirm>(ClientNetwork network, IPacket request) where TConfirm : class, IPacket
-	{
-		IReserveHandle handle = network.SendAndReserveReceive<TConfirm>(request);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (handle.Packet == null)
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, request.ID + " not answered within 5 s");
-			Thread.Sleep(10);
-		}
-		return Assert.IsType<TConfirm>(handle.Packet);
+		return m_session.Request<TConfirm>(m_game, request);
 	}
 
 	[Fact]
@@ -153,16 +116,16 @@ public class ChallengeTests : IDisposable
 	public void ADispatchNeedsItsRequiredClearAndFinishedEarlyForGemsGivesItsRewardsOnce()
 	{
 		// Map 1 needs stage 1010 cleared.
-		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 0 } }).IsSuccess);
+		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 1 } }).IsSuccess);
 		Request<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
 		Request<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new Assets.Script.Engine.BattleResult()));
 
-		DispatchStartConfirmPacket start = Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 0 } });
+		DispatchStartConfirmPacket start = Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 1 } });
 		Assert.True(start.IsSuccess);
 		DispatchMapInfo away = start._ClientUpdater._DispatchMapInfos[0]._UpsertItem[0];
 		Assert.InRange(away._RemainTime, 599, 600);
 		// One dispatch at a time, and it is not over yet.
-		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 2, _ClassType = new[] { 0 } }).IsSuccess);
+		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 2, _ClassType = new[] { 1 } }).IsSuccess);
 		Assert.False(Request<DispatchEndConfirmPacket>(new DispatchEndRequestPacket { _TableMapID = 1, _OPCode = DispatchEndRequestPacket.OPCodeType.COMPLETE }).IsSuccess);
 		Assert.Equal(1, Request<DispatchInfoConfirmPacket>(new DispatchInfoRequestPacket())._DispatchMapInfos[0]._TableMapID);
 
@@ -217,16 +180,8 @@ public class ChallengeTests : IDisposable
 	{
 		Assert.True(Request<SecessionConfirmPacket>(new SecessionRequestPacket()).IsSuccess);
 		m_game.Close();
-
-		ClientNetwork login = Connect(m_server.LoginPort);
-		AccountInfo accountInfo = new AccountInfo();
-		accountInfo.PlatformID = ServerLibrary.Packets.PlatformID.PC;
-		LoginConfirmPacket again = Request<LoginConfirmPacket>(login, new LoginRequestPacket("Knights", "pc-challenge", accountInfo, new ServerLibrary.Packets.Version(1)));
-		login.Close();
-		Assert.True(again.IsSuccess);
-		m_game = Connect(again.GameServerPort);
-		AuthorizeConfirmPacket authorize = Request<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = again.UserID, InstanceKey = again.InstantKey, XignCodeCookie = string.Empty });
-		Assert.Empty(authorize.CreatureInfos);
+		m_game = m_session.Enter("Knights");
+		Assert.Empty(m_session.Authorized.CreatureInfos);
 	}
 
 	[Fact]
@@ -245,7 +200,7 @@ public class ChallengeTests : IDisposable
 
 		Assert.True(Request<ZoneEnterConfirmPacket>(new ZoneEnterRequestPacket(2)).IsHost);
 		Request<ExplorationPickUpItemConfirmPacket>(new ExplorationPickUpItemRequestPacket(new StackItemTableID(30001), 2, 7));
-		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
+		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(1))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
 		Assert.Equal(10 + 2, potions.Count);
 	}
 	/// <summary>
