@@ -1,14 +1,15 @@
 using System;
 using Assets.Script.Common;
+using GameHost;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using ServerLibrary.Packets.InfinityTower;
-using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
 /// <summary>
 /// The challenge menu's modes, dispatch, treasure chests and the settings against the game-server
-/// stand-in through the client's own ClientNetwork, with the map table's challenge rows.
+/// stand-in through the client's own ClientNetwork (StandInSession), with the map table's challenge rows; the abyss and
+/// the customer inquiry as the host taps them.
 /// </summary>
 [Collection("Engine")]
 public class ChallengeTests : IDisposable
@@ -115,16 +116,16 @@ public class ChallengeTests : IDisposable
 	public void ADispatchNeedsItsRequiredClearAndFinishedEarlyForGemsGivesItsRewardsOnce()
 	{
 		// Map 1 needs stage 1010 cleared.
-		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 0 } }).IsSuccess);
+		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 1 } }).IsSuccess);
 		Request<BattleStartConfirmPacket>(new BattleStartRequestPacket(new MapID(1010), new bool[4]));
 		Request<BattleEndConfirmPacket>(new BattleEndRequestPacket(true, new Exp(0), new Gold(0), new BattleEndRequestPacket.CatchMonster[0], false, 30, new Assets.Script.Engine.BattleResult()));
 
-		DispatchStartConfirmPacket start = Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 0 } });
+		DispatchStartConfirmPacket start = Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 1, _ClassType = new[] { 1 } });
 		Assert.True(start.IsSuccess);
 		DispatchMapInfo away = start._ClientUpdater._DispatchMapInfos[0]._UpsertItem[0];
 		Assert.InRange(away._RemainTime, 599, 600);
 		// One dispatch at a time, and it is not over yet.
-		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 2, _ClassType = new[] { 0 } }).IsSuccess);
+		Assert.False(Request<DispatchStartConfirmPacket>(new DispatchStartRequestPacket { _TableMapID = 2, _ClassType = new[] { 1 } }).IsSuccess);
 		Assert.False(Request<DispatchEndConfirmPacket>(new DispatchEndRequestPacket { _TableMapID = 1, _OPCode = DispatchEndRequestPacket.OPCodeType.COMPLETE }).IsSuccess);
 		Assert.Equal(1, Request<DispatchInfoConfirmPacket>(new DispatchInfoRequestPacket())._DispatchMapInfos[0]._TableMapID);
 
@@ -179,13 +180,8 @@ public class ChallengeTests : IDisposable
 	{
 		Assert.True(Request<SecessionConfirmPacket>(new SecessionRequestPacket()).IsSuccess);
 		m_game.Close();
-
-		AccountInfo accountInfo = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
-		LoginConfirmPacket again = m_session.Request<LoginConfirmPacket>(m_session.Connect(m_session.Server.LoginPort), new LoginRequestPacket("Knights", "token-Knights", accountInfo, new ServerLibrary.Packets.Version(1)));
-		Assert.True(again.IsSuccess);
-		m_game = m_session.Connect(again.GameServerPort);
-		AuthorizeConfirmPacket authorize = Request<AuthorizeConfirmPacket>(new AuthorizeRequestPacket { UserID = again.UserID, InstanceKey = again.InstantKey, XignCodeCookie = string.Empty });
-		Assert.Empty(authorize.CreatureInfos);
+		m_game = m_session.Enter("Knights");
+		Assert.Empty(m_session.Authorized.CreatureInfos);
 	}
 
 	[Fact]
@@ -206,5 +202,92 @@ public class ChallengeTests : IDisposable
 		Request<ExplorationPickUpItemConfirmPacket>(new ExplorationPickUpItemRequestPacket(new StackItemTableID(30001), 2, 7));
 		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
 		Assert.Equal(10 + 2, potions.Count);
+	}
+	/// <summary>
+	/// As the user taps it: stage 1-1 cleared (the abyss's PreviousMap), then the challenge menu's abyss, its lowest map
+	/// started alone from the waiting room; its waves (empty: no monster prefabs) run out with the core standing, so the
+	/// host's DefenceModeClear ends it and the result shows the core's HP left.
+	/// </summary>
+	[Fact]
+	public void AnAbyssPlayedAloneClearsItsWavesAndShowsTheCoresHpOnItsResult()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Assert.True(Commands.Tap("m_combatButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("Stage 1-1"), "the world map");
+			Assert.True(Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<startButton>"), "the room dialog");
+			Wiring.StageSeconds = 3;
+			try
+			{
+				Assert.True(Commands.Tap("startButton"));
+				StartTests.RunUntil(() => Commands.Look().Contains("ResultRewardGold 50"), "the stage's result");
+			}
+			finally
+			{
+				Wiring.StageSeconds = 30;
+			}
+			UnityEngine.Host.RunFrames(150);
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("PlayerLevelUp"), "the level-up notice");
+			UnityEngine.Host.RunFrames(150);
+			Assert.True(Commands.Tap("m_closeButton"));
+			UnityEngine.Host.RunFrames(60);
+			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event missions");
+			Commands.Run("move 100 0 0.5");
+			StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons after a move");
+			foreach (string button in new[] { "m_challengeModeButton", "m_challengeModeRenderers0", "m_joinButton", "startButton", "_startButton" })
+			{
+				StartTests.RunUntil(() => Commands.Tap(button), button);
+				UnityEngine.Host.RunFrames(60);
+			}
+			StartTests.RunUntil(() => Commands.Look().Contains("DefenceReasultStonHP"), "the abyss's result");
+			Assert.Contains("100%", Commands.Look());
+			lock (log)
+			{
+				Assert.Equal(3, log.FindAll(line => line == "[game] DefenceStartWave").Count);
+				Assert.Contains("[game] DefenceModeClear", log);
+			}
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+	/// <summary>
+	/// As the user taps it: settings, the customer centre, an inquiry typed and sent. Config.dat's MailServerURL and
+	/// MailServerPort point the dialog's SMTP client at the mail stand-in; the dialog asks for STARTTLS (EnableSsl), which
+	/// the stand-in does not offer, so nothing arrives and the dialog's failure notice shows.
+	/// </summary>
+	[Fact]
+	public void AnInquiryGoesToTheMailServerConfiguredAndWithoutStartTlsEndsOnTheFailureNotice()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		var mails = new System.Collections.Generic.List<string>();
+		using (MailServerStandIn.MailServer.Start(port, mails.Add))
+		{
+			StartTests.ToTheCamp((errors, log) =>
+			{
+				System.IO.File.AppendAllText(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "Config.dat"), "MailServerPort=" + port + "\n");
+				Config.LoadFromData();
+				foreach (string button in new[] { "m_settingButton", "_Button1", "m_customerCenterButton" })
+				{
+					StartTests.RunUntil(() => Commands.Tap(button), button);
+					UnityEngine.Host.RunFrames(30);
+				}
+				Assert.True(Commands.Type("m_ReceiveAddress", "player@localhost"));
+				Assert.True(Commands.Type("m_Subject", "Hello"));
+				Assert.True(Commands.Type("m_Body", "My sword is gone"));
+				var smtp = (System.Net.Mail.SmtpClient)typeof(CustomerInquiryDialog).GetField("m_smtpClient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.GetValue(UnityEngine.Object.FindObjectOfType<CustomerInquiryDialog>());
+				Assert.Equal("127.0.0.1:" + port, smtp.Host + ":" + smtp.Port);
+				Assert.True(Commands.Tap("m_sendButton"));
+				StartTests.RunUntil(() => Commands.Look().Contains("CSUIMailFailed"), "the failure notice");
+				Assert.Empty(mails);
+				lock (errors)
+					Assert.True(errors.Count == 0, string.Join("\n", errors));
+			});
+		}
 	}
 }
