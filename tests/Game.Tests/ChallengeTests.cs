@@ -20,8 +20,8 @@ public class ChallengeTests : IDisposable
 
 	public ChallengeTests()
 	{
-		m_game = m_session.Enter("Knights", 0);
-		m_select = m_session.Selected;
+		m_game = m_session.Enter("Knights");
+		m_select = Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(1)));
 	}
 
 	public void Dispose()
@@ -200,7 +200,7 @@ public class ChallengeTests : IDisposable
 
 		Assert.True(Request<ZoneEnterConfirmPacket>(new ZoneEnterRequestPacket(2)).IsHost);
 		Request<ExplorationPickUpItemConfirmPacket>(new ExplorationPickUpItemRequestPacket(new StackItemTableID(30001), 2, 7));
-		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(0))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
+		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(1))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
 		Assert.Equal(10 + 2, potions.Count);
 	}
 	/// <summary>
@@ -233,6 +233,7 @@ public class ChallengeTests : IDisposable
 			UnityEngine.Host.RunFrames(150);
 			Assert.True(Commands.Tap("m_closeButton"));
 			UnityEngine.Host.RunFrames(60);
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the hidden mission's notice");
 			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event missions");
 			Commands.Run("move 100 0 0.5");
 			StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons after a move");

@@ -230,7 +230,7 @@ public class ItemCampTests
 		{
 			IEngine engine = Engine.Instance;
 			Assert.True(Commands.Tap("m_button@BuildUpItem"));
-			StartTests.RunUntil(() => Commands.Tap("Renderer12"), "the upgrade material's recipe");
+			StartTests.RunUntil(() => Commands.Tap("Renderer14"), "the upgrade material's recipe");
 			Assert.True(Commands.Tap("m_plusButton"));
 			Assert.True(Commands.Tap("m_makingButton"));
 			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32004)) != null, "the materials");
