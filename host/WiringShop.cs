@@ -194,6 +194,20 @@ namespace GameHost
             SceneKit.Set(tab, "button", tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>());
         });
 
+        // The survey (the league dialog's, SurveyManager): confirm and exit; each choice's toggle shows its text
+        // (`tap m_toggleButton@<choice>`).
+        static readonly bool s_surveyDialog = For("SurveyDialog", dialog =>
+        {
+            Click(dialog, "m_confirmButton", "OnClickConfirm");
+            Click(dialog, "m_exitButton", "OnClickExit");
+        });
+
+        static readonly bool s_surveyChoice = For("SurveyElemetalRenderer", choice =>
+        {
+            Click(choice, "m_toggleButton", "OnClickToggle");
+            SceneKit.Label(SceneKit.Get<UIButton>(choice, "m_toggleButton"), SceneKit.Get<UILabel>(choice, "m_titleLabel"));
+        });
+
         // The input dialog (the friends' search): its confirm buttons are proxies' buttons (`tap confirmButton/button`).
         static readonly bool s_inputDialog = For("NormalInputDialog", dialog =>
         {

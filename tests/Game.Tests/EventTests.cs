@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Text;
 using Assets.Script;
 using Assets.Script.Common;
+using GameHost;
 using ServerLibrary.Packets;
 using Xunit;
 using GameEngine = Assets.Script.Engine.Engine;
@@ -61,6 +62,34 @@ public class EventTests
 			Assert.Equal(0, thrown.MarblePoint);
 			Assert.False(session.Request<MarbleThrowConfirmPacket>(game, new MarbleThrowRequestPacket()).IsSuccess);
 		}
+	}
+
+	[Fact]
+	public void TheSurveyGivenAtLoginIsAnsweredOnceForItsMailedRewardAndNotShownAgainThatDay()
+	{
+		SurveyTable.Clear();
+		using (FileStream table = File.OpenRead(Path.Combine(StartUp.FindData(), "AssetBundles/asset/table.ab/SurveyTable.csv")))
+			SurveyTable.Load(table);
+		LocalDataContainer.LastPollCheckDay = 0;
+		using (StandInSession session = new StandInSession())
+		{
+			var game = session.Enter("Polly");
+			SurveyManager survey = new SurveyManager();
+			survey.Set(session.Authorized.SurveyID);
+			Assert.True(survey.IsValidate);
+			SurveyAnswerRequestPacket answer = new SurveyAnswerRequestPacket { SurveyID = session.Authorized.SurveyID, AnwserCount = 2,
+				Answers = new[] { new SurveyAnswerInfo { SelectCount = 1, Answers = new[] { 0 } }, new SurveyAnswerInfo { SelectCount = 1, Answers = new[] { 3 } } } };
+			SurveyAnswerConfirmPacket answered = session.Request<SurveyAnswerConfirmPacket>(game, answer);
+			Assert.True(answered.IsSuccess);
+			Assert.Equal(MailType.Gem, Assert.Single(answered.MailBoxInfos).MailType);
+			Assert.False(session.Request<SurveyAnswerConfirmPacket>(game, answer).IsSuccess);
+			// Answered (OnComplete's own step): the same day's survey stays closed.
+			survey.OnUpdateDateInformation();
+			survey.Set(session.Authorized.SurveyID);
+			Assert.False(survey.IsValidate);
+		}
+		LocalDataContainer.LastPollCheckDay = 0;
+		SurveyTable.Clear();
 	}
 
 	[Fact]

@@ -79,7 +79,8 @@ namespace UnityEngine
 
         // Points the copy's references into the copied hierarchy; arrays and lists get their own copies, and
         // serializable plain objects (an NGUI EventDelegate and its parameters) are copied by value, as the engine does.
-        // A readonly field is never serialized: the copy holds what its own constructor gives it, as the engine's does.
+        // A readonly field and a dictionary are never serialized: the copy holds what its own constructor gives it, as the
+        // engine's does.
         static void Remap(Component c, Dictionary<Object, Object> map)
         {
             RemapFields(c, c.GetType(), map, 0, c is MonoBehaviour ? Activator.CreateInstance(c.GetType(), true) : null);
@@ -90,9 +91,10 @@ namespace UnityEngine
             for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly && fresh != null)
+                    bool neverSerialized = f.IsInitOnly || typeof(IDictionary).IsAssignableFrom(f.FieldType);
+                    if (neverSerialized && fresh != null)
                         f.SetValue(target, f.GetValue(fresh));
-                    if (f.IsInitOnly || f.IsLiteral)
+                    if (neverSerialized || f.IsLiteral)
                         continue;
                     object value = f.GetValue(target);
                     object mapped = RemapValue(value, map, depth);
