@@ -100,6 +100,9 @@ namespace GameHost
             Elements(dialog, "m_blockRenderers", 16);
         });
 
+        // The accrue time dialog's exit: OnButtonClick closes it for any button but the reward and help ones.
+        static readonly bool s_accrueDialog = For("AccrueTimeEventDialog", dialog => Click(dialog, "m_exitButton", "OnButtonClick"));
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {
