@@ -9,6 +9,7 @@ using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
+using ServerLibrary.Packets.InfinityTower;
 using ServerLibrary.Packets.LoginServer;
 using Xunit;
 
@@ -20,16 +21,23 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
-	[Fact]
-	public void TheShopSellsItsTableRowsTakesThePriceAndTheMileageRewardComesByMail()
+	// The shared start: a new engine with the shop table of data/ the test names.
+	static Engine Start(string table, Action<Stream> load)
 	{
 		Engine engine = new Engine(null);
 		Engine.Instance = engine;
 		ShopTable.Clear();
-		using (FileStream table = File.OpenRead(Path.Combine(StartUp.FindData(), "AssetBundles/asset/table.ab/ShopTable.csv")))
+		using (FileStream stream = File.OpenRead(Path.Combine(StartUp.FindData(), "AssetBundles/asset/table.ab/" + table + ".csv")))
 		{
-			ShopTable.Load(table);
+			load(stream);
 		}
+		return engine;
+	}
+
+	[Fact]
+	public void TheShopSellsItsTableRowsTakesThePriceAndTheMileageRewardComesByMail()
+	{
+		Engine engine = Start("ShopTable", ShopTable.Load);
 		using (StandInSession session = new StandInSession())
 		{
 			ClientNetwork game = session.Enter("Shopper");
@@ -66,6 +74,31 @@ public class ShopTests
 			while (reward.IsSuccess)
 				reward = session.Request<MileageRewardConfirmPacket>(game, new MileageRewardRequestPacket());
 			Assert.Empty(reward.MailBoxInfos);
+		}
+		ShopTable.Clear();
+	}
+
+	[Fact]
+	public void TheBlackMarketSellsItsHonorRowOnlyForHonorTheAccountHasEarned()
+	{
+		Engine engine = Start("BlackMarketShopTable", ShopTable.LoadBlackMarket);
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("Marketeer");
+			session.Request<ShopOpenConfirmPacket>(game, new ShopOpenRequestPacket());
+			ShopItemInfo honorGold = engine.ShopDataManager.GetShopItem(ShopType.BlackMarket, 101).Info;
+			// No honor yet: the code's own check (NotEnoughHonorPoint) and the server refuse it.
+			Assert.False(engine.InventoryManager.CanBuy(honorGold));
+			Assert.False(session.Request<ShopPurchaseConfirmPacket>(game, new ShopPurchaseRequestPacket(101)).IsSuccess);
+			// Five infinity tower floors at 10 honor each pay its 50.
+			session.Request<InfinityTowerStartConfirmPacket>(game, new InfinityTowerStartRequestPacket(1, new bool[4]));
+			session.Request<LoadingCompleteConfirmPacket>(game, new LoadingCompleteRequestPacket());
+			session.Request<InfinityTowerEnd_2_ConfirmPacket>(game, new InfinityTowerEnd_2_RequestPacket(5, 95000, false, new BattleResult()));
+			ShopPurchaseConfirmPacket bought = session.Request<ShopPurchaseConfirmPacket>(game, new ShopPurchaseRequestPacket(101));
+			Assert.True(bought.IsSuccess);
+			ShopDataManager.ProcessShopResultProduct(bought.ResultProduct, ShopType.BlackMarket);
+			Assert.Equal(15000, engine.InventoryManager.CurrentGold.RawValue);
+			Assert.False(engine.InventoryManager.CanBuy(honorGold));
 		}
 		ShopTable.Clear();
 	}
