@@ -100,6 +100,9 @@ namespace GameHost
             Elements(dialog, "m_blockRenderers", 16);
         });
 
+        // The accrue time dialog's exit: OnButtonClick closes it for any button but the reward and help ones.
+        static readonly bool s_accrueDialog = For("AccrueTimeEventDialog", dialog => Click(dialog, "m_exitButton", "OnButtonClick"));
+
         // The coupon dialog's buttons call OnClickEvent (confirm sends, any other closes).
         static readonly bool s_couponDialog = For("CouponInputDialog", dialog =>
         {
@@ -192,6 +195,20 @@ namespace GameHost
             Empty(tab, "button");
             SceneKit.Set(tab, "toggle", tab.GetComponent<UIToggle>() ?? tab.gameObject.AddComponent<UIToggle>());
             SceneKit.Set(tab, "button", tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>());
+        });
+
+        // The survey (the league dialog's, SurveyManager): confirm and exit; each choice's toggle shows its text
+        // (`tap m_toggleButton@<choice>`).
+        static readonly bool s_surveyDialog = For("SurveyDialog", dialog =>
+        {
+            Click(dialog, "m_confirmButton", "OnClickConfirm");
+            Click(dialog, "m_exitButton", "OnClickExit");
+        });
+
+        static readonly bool s_surveyChoice = For("SurveyElemetalRenderer", choice =>
+        {
+            Click(choice, "m_toggleButton", "OnClickToggle");
+            SceneKit.Label(SceneKit.Get<UIButton>(choice, "m_toggleButton"), SceneKit.Get<UILabel>(choice, "m_titleLabel"));
         });
 
         // The input dialog (the friends' search): its confirm buttons are proxies' buttons (`tap confirmButton/button`).
