@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Reflection;
+using Assets.Script.Common;
+using Assets.Script.Engine;
+using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -110,5 +113,35 @@ public class Items2Tests
 			Assert.Equal(2, evolved._DeleteItem.Length);
 			Assert.Equal(16002, Assert.Single(inventory.Items, i => i.ItemTableID.RawValue / 1000 == 16).ItemTableID.RawValue);
 		}
+	}
+
+	/// <summary>
+	/// As the README taps it in the camp: a crafted costume in the inventory's costume tab is worn in
+	/// the value slot the two-choice dialog offers (ItemEquip).
+	/// </summary>
+	[Fact]
+	public void ACraftedCostumeIsWornInTheValueSlotAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer12"), "the costume's recipe");
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetBagItem(new ItemTableID(17001)) != null, "the costume");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			// The bag's tabs take a touch once its loading is over (the README's wait 3).
+			for (int frame = 0; frame < 90; ++frame)
+				UnityEngine.Host.Step(1f / 30f);
+			Assert.True(Commands.Tap("tabbuttonPrefab(Clone)@Costume"));
+			StartTests.RunUntil(() => Commands.Tap("item0@CampCostume"), "the costume tab");
+			StartTests.RunUntil(() => Commands.Tap("m_equipButton"), "the costume's information");
+			StartTests.RunUntil(() => Commands.Tap("button1"), "the slot choice");
+			StartTests.RunUntil(() => engine.InventoryManager.GetBagItem(new ItemTableID(17001)).IsEquip, "the costume worn");
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }
