@@ -34,6 +34,14 @@ namespace GameHost
         static readonly bool s_otherCampHud = For("CampFireHUDScene", hud =>
             SceneKit.Child<UISprite>(SceneKit.Get<UIButton>(hud, "m_gotoVillageButton2").gameObject, "Sprite"));
 
+        // A row of the community menu a touch on another player's character opens: its button calls OnButtonClick and
+        // shows its title (`tap m_button@SendWhisper`).
+        static readonly bool s_communityRow = For("CommunityButtonRenderer", row =>
+        {
+            Click(row, "m_button", "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(row, "m_button"), SceneKit.Get<UILabel>(row, "m_titleLabel"));
+        });
+
         // A trade row is touched as a whole (`tap TradeRenderer_000`); the amount pop-up's buttons.
         static readonly bool s_tradeRow = For("TradeRenderer", row =>
             SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClick"));

@@ -114,6 +114,11 @@ namespace GameServerStandIn
 				account.VillagePosition = ((StandPacket)request).Position;
 				account.VillageRotationY = ((StandPacket)request).RotationY;
 			}
+			else if (request is ActiviconPacket)
+			{
+				// The client sends its emote unnamed (NetID.Invalid); the others are told whose it is.
+				((ActiviconPacket)request).NetID = account.ShownNetID;
+			}
 			foreach (Account other in SharingPlace(account))
 			{
 				other.VillageConnection.Send(request);

@@ -15,15 +15,26 @@ using Xunit;
 /// </summary>
 sealed class StandInSession : IDisposable
 {
-	public readonly GameServer Server = new GameServer(0);
+	public readonly GameServer Server;
 	// The authorize confirm and the user id of the last Enter.
 	public AuthorizeConfirmPacket Authorized;
 	public UserID UserID;
 	readonly List<ClientNetwork> m_networks = new List<ClientNetwork>();
+	readonly int m_loginPort;
 
 	public StandInSession()
 	{
+		Server = new GameServer(0);
 		Server.Start();
+		m_loginPort = Server.LoginPort;
+	}
+
+	/// <summary>
+	/// Clients of a stand-in started elsewhere (the one a started host plays against), at its login port.
+	/// </summary>
+	public StandInSession(int loginPort)
+	{
+		m_loginPort = loginPort;
 	}
 
 	public static void WaitFor(Func<bool> done)
@@ -69,7 +80,7 @@ sealed class StandInSession : IDisposable
 	public ClientNetwork Enter(string name)
 	{
 		AccountInfo accountInfo = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
-		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect(Server.LoginPort),
+		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect((ushort)m_loginPort),
 			new LoginRequestPacket(name, "token-" + name, accountInfo, new ServerLibrary.Packets.Version(1)));
 		ClientNetwork game = Connect(login.GameServerPort);
 		UserID = login.UserID;
@@ -84,6 +95,6 @@ sealed class StandInSession : IDisposable
 	{
 		foreach (ClientNetwork network in m_networks)
 			network.Close();
-		Server.Stop();
+		Server?.Stop();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Assets.Script.Common;
 using ServerLibrary;
@@ -31,13 +32,13 @@ public class VillageTests
 		network.FlushSend();
 	}
 
-	static User Enter(StandInSession session, string name)
+	static User Enter(StandInSession session, string name, Vector3 position = default(Vector3))
 	{
 		User user = new User { Game = session.Enter(name), UserID = session.UserID };
 		VillageConfirmPacket village = session.Request<VillageConfirmPacket>(user.Game, new VillageRequestPacket());
 		user.Village = session.Connect(village.VillagePort);
 		AuthorizeVillageConfirmPacket authorized = session.Request<AuthorizeVillageConfirmPacket>(user.Village,
-			new AuthorizeVillageRequestPacket(user.UserID, village.InstantKey, village.VillageID, Vector3.zero, 0f));
+			new AuthorizeVillageRequestPacket(user.UserID, village.InstantKey, village.VillageID, position, 0f));
 		Assert.True(authorized.IsSuccess);
 		user.NetID = authorized.NetID;
 		return user;
@@ -199,14 +200,104 @@ public class VillageTests
 	{
 		StartTests.ToTheCamp((errors, log) =>
 		{
-			Func<string, int> seen = text => { lock (log) return log.FindAll(line => line.Contains(text)).Count; };
-			Assert.True(Commands.Tap("m_button@TownBtnLabel"));
-			StartTests.RunUntil(() => Commands.Look().Contains("<m_exitButton>") && seen("enters zone 1 of channel 1") == 1, "the village");
-			Assert.True(Commands.Tap("m_exitButton"));
+			Func<string, int> seen = ToTheVillage(log);
 			Commands.Run("move 0 100 4");
 			StartTests.RunUntil(() => seen("enters zone 2 of channel 1 (VILLAGE_BATTLE)") == 1 && Commands.Look().Contains("<pauseButton>"), "the training ground");
 			Commands.Run("move 0 100 4");
 			StartTests.RunUntil(() => seen("leaves zone 2") == 1 && seen("enters zone 1 of channel 1") == 2, "the village again");
+			BackToTheCamp();
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+
+	// From the camp into the village, its event missions closed; what counts the stand-in's log lines that hold a text.
+	static Func<string, int> ToTheVillage(List<string> log)
+	{
+		Func<string, int> seen = text => { lock (log) return log.FindAll(line => line.Contains(text)).Count; };
+		Assert.True(Commands.Tap("m_button@TownBtnLabel"));
+		StartTests.RunUntil(() => Commands.Look().Contains("<m_exitButton>") && seen("enters zone 1 of channel 1") == 1, "the village");
+		Assert.True(Commands.Tap("m_exitButton"));
+		return seen;
+	}
+
+	// Back to the camp by the menu bar (after a move: the village's menu shows once the player has stopped), where the
+	// next start comes back to.
+	static void BackToTheCamp()
+	{
+		Commands.Run("move 100 0 0.5");
+		StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the village's menu");
+		Assert.True(Commands.Tap("m_button@Camp"));
+		StartTests.RunUntil(() => Commands.Look().Contains("<ConfirmButton>"), "the camp's question");
+		Assert.True(Commands.Tap("ConfirmButton"));
+		StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<Assets.Script.CampFireLogicScript>() != null, "the camp");
+	}
+
+	// The host runs until the other user's socket has had a packet of that type (others before it are passed over).
+	static T Heard<T>(ClientNetwork network, string what) where T : class, IPacket
+	{
+		T heard = null;
+		StartTests.RunUntil(() =>
+		{
+			for (IPacket packet; heard == null && (packet = network.PopSinglePacket()) != null;)
+				heard = packet as T;
+			return heard != null;
+		}, what);
+		return heard;
+	}
+
+	/// <summary>
+	/// The host's player and another user (the test's own client) in one village: the other's emote plays on their
+	/// character; one's own, from the emotion dialog a touch on one's character opens, reaches them with one's NetID; a
+	/// touch on their character opens its community menu, whose whisper reaches them and whose block lists them.
+	/// </summary>
+	[Fact]
+	public void EmotesGoBothWaysAndATouchOnAnotherCharacterWhispersToThemAndBlocksThem()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			ToTheVillage(log);
+			Assets.Script.Engine.CreatureScript me = Assets.Script.Engine.Engine.Instance.Player;
+			using (StandInSession session = new StandInSession(Config.LoginServerPort))
+			{
+				// Beside the player, nearer the camera (which looks down -z): a touch reaches each of them.
+				User bob = Enter(session, "Bob", me.Position + new Vector3(-2f, 0f, 2f));
+				Send(bob.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
+				Assets.Script.Engine.CreatureScript bobSeen = null;
+				StartTests.RunUntil(() => (bobSeen = Assets.Script.Engine.Engine.Instance.CreatureRepository.Get(bob.NetID)) != null, "Bob's character");
+
+				Send(bob.Village, new ActiviconPacket(ActiviconState.nonbattle_smile));
+				StartTests.RunUntil(() => bobSeen.CurrentStateType == Assets.Script.Engine.CreatureStateType.Acting, "Bob's smile played");
+				Commands.Run("touch Knights1");
+				StartTests.RunUntil(() => Commands.Look().Contains("<m_smileButton>"), "the emotion dialog");
+				Assert.True(Commands.Tap("m_smileButton"));
+				ActiviconPacket smile = Heard<ActiviconPacket>(bob.Village, "the player's smile");
+				Assert.Equal(me.NetID, smile.NetID);
+				Assert.Equal(ActiviconState.nonbattle_smile, smile.State);
+
+				Commands.Run("touch Bob");
+				StartTests.RunUntil(() => Commands.Look().Contains("SendWhisper"), "Bob's community menu");
+				Assert.True(Commands.Tap("m_button@SendWhisper"));
+				UnityEngine.Host.RunFrames(10);
+				// The whisper tab of the engine's chat dialog, its field filled with the name; the line is submitted as Enter
+				// does (the host's `type` reaches an older chat dialog left under the same container: see the README).
+				ChatDialog chat = Assets.Script.Engine.Engine.Instance.UIContainer.GetChatDialog;
+				UIInput field = Array.Find(chat.GetComponentsInChildren<UIInput>(), input => input.name == "m_chatInputField");
+				Assert.Equal("Bob ", field.value);
+				field.value += "psst";
+				chat.OnSubmitChatInput();
+				Assert.Equal("psst", Heard<WhisperNotifyPacket>(bob.Village, "the whisper").Message);
+
+				Commands.Run("touch Bob");
+				StartTests.RunUntil(() => Commands.Look().Contains("BlockUserBlock"), "Bob's community menu again");
+				Assert.True(Commands.Tap("m_button@BlockUserBlock"));
+				StartTests.RunUntil(() => Commands.Look().Contains("<ConfirmButton>"), "the block's question");
+				Assert.True(Commands.Tap("ConfirmButton"));
+				Assert.True(BlockUsers.IsBlockUser(bob.UserID.RawValue));
+				// The list is the process's (a later test's user may have the same id).
+				BlockUsers.Remove(bob.UserID.RawValue);
+			}
+			BackToTheCamp();
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
