@@ -15,17 +15,28 @@ using Xunit;
 /// </summary>
 sealed class StandInSession : IDisposable
 {
-	public readonly GameServer Server = new GameServer(0);
+	public readonly GameServer Server;
 	// The authorize confirm, the user id, the character created and its selection of the last Enter.
 	public AuthorizeConfirmPacket Authorized;
 	public UserID UserID;
 	public CreatureInfo Created;
 	public SelectCreatureConfirmPacket Selected;
 	readonly List<ClientNetwork> m_networks = new List<ClientNetwork>();
+	readonly int m_loginPort;
 
 	public StandInSession()
 	{
+		Server = new GameServer(0);
 		Server.Start();
+		m_loginPort = Server.LoginPort;
+	}
+
+	/// <summary>
+	/// Clients of a stand-in started elsewhere (the one a started host plays against), at its login port.
+	/// </summary>
+	public StandInSession(int loginPort)
+	{
+		m_loginPort = loginPort;
 	}
 
 	public static void WaitFor(Func<bool> done)
@@ -71,7 +82,7 @@ sealed class StandInSession : IDisposable
 	public ClientNetwork Enter(string name, int classID = 1)
 	{
 		AccountInfo accountInfo = new AccountInfo { PlatformID = ServerLibrary.Packets.PlatformID.PC };
-		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect(Server.LoginPort),
+		LoginConfirmPacket login = Request<LoginConfirmPacket>(Connect((ushort)m_loginPort),
 			new LoginRequestPacket(name, "token-" + name, accountInfo, new ServerLibrary.Packets.Version(1)));
 		ClientNetwork game = Connect(login.GameServerPort);
 		UserID = login.UserID;
@@ -87,6 +98,6 @@ sealed class StandInSession : IDisposable
 	{
 		foreach (ClientNetwork network in m_networks)
 			network.Close();
-		Server.Stop();
+		Server?.Stop();
 	}
 }
