@@ -311,6 +311,8 @@ namespace GameHost
                     new GameObject(tag).tag = tag;
             if (logicScript == "InfinityTowerLogicScript")
                 Wiring.TowerFloors();
+            if (logicScript == "NormalLogicScript")
+                Wiring.StageMonsters();
             Wiring.Touchables(logicScript);
             if (logicScript != null)
                 Wiring.BattleOfSeveral(Wiring.SceneScript(SceneKit.Root(logicScript, logicScript)));

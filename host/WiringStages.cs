@@ -5,6 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets.Script;
+using Assets.Script.Engine;
+using Assets.Script.Engine.AI;
+using Assets.Script.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -192,6 +195,45 @@ namespace GameHost
             Click(dialog, "m_closeButton", "OnClickClose");
         });
 
+        // The combat HUD's buttons (its CombatButton parts): each its own object named as its field, with its labels and sprites
+        // under it (the cool-time sprite in a container of its own, which the code hides outside PvP for the guard); On Press
+        // and On Release call OnActionButtonPress and OnActionButtonRelease with the button. The auto-play toggle's On Value
+        // Change calls OnAutoPlayButtonStatus.
+        static readonly bool s_combatButtons = For("CombatHUDButtonScript", component =>
+        {
+            var script = (CombatHUDButtonScript)component;
+            foreach (FieldInfo field in typeof(CombatHUDButtonScript).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType != typeof(CombatHUDButtonScript.CombatButton))
+                    continue;
+                var old = (CombatHUDButtonScript.CombatButton)field.GetValue(script);
+                foreach (Component part in new Component[] { old.Button, old.RemainTimeLabel, old.CountLabel, old.IconSprite, old.CooltimeSprite })
+                    if (part != null && part.transform.parent == script.transform)
+                        Object.DestroyImmediate(part.gameObject);
+                if (old.CooltimeHighlight != null && old.CooltimeHighlight.transform.parent == script.transform)
+                    Object.DestroyImmediate(old.CooltimeHighlight);
+                var go = Part(script.gameObject, field.Name);
+                var button = new CombatHUDButtonScript.CombatButton
+                {
+                    Button = go.AddComponent<UIButton>(),
+                    RemainTimeLabel = SceneKit.Child<UILabel>(go, "RemainTimeLabel"),
+                    CountLabel = SceneKit.Child<UILabel>(go, "CountLabel"),
+                    IconSprite = SceneKit.Child<UISprite>(go, "IconSprite"),
+                    CooltimeSprite = SceneKit.Child<UISprite>(Part(go, "Cooltime"), "CooltimeSprite"),
+                    CooltimeHighlight = Part(go, "CooltimeHighlight"),
+                };
+                field.SetValue(script, button);
+                var trigger = go.AddComponent<UIEventTrigger>();
+                foreach (var (list, method) in new[] { (trigger.onPress, "OnActionButtonPress"), (trigger.onRelease, "OnActionButtonRelease") })
+                {
+                    var call = new EventDelegate(script, method);
+                    call.parameters[0].obj = go;
+                    EventDelegate.Add(list, call);
+                }
+            }
+            SceneKit.OnChange(script.autoCombatButtonToggle, script, "OnAutoPlayButtonStatus");
+        });
+
         // The combat HUD's pause button (no field names it; its On Click opens the system dialog, whose leave button gives
         // the stage up).
         static readonly bool s_pause = For("CombatHUDScene", hud => NewButton(hud, null, "pauseButton", "OnPauseButtonClick"));
@@ -213,6 +255,112 @@ namespace GameHost
                 glow.gameObject.AddComponent<TweenAlpha>();
         }
 
+        // A normal stage's monsters by map (LevelTable ids: each one monster of that row), as the stage's level scene holds
+        // them: stage 1-1 two plain ones, stage 1-2 one strong enough to beat a level-1 player. A stage not listed has none
+        // and ends by its countdown. (Guessed: the stages' scenes are not known.)
+        static readonly Dictionary<int, int[]> s_stageMonsters = new Dictionary<int, int[]> { { 1010, new[] { 100, 100 } }, { 1020, new[] { 101 } } };
+
+        /// <summary>
+        /// A normal stage's spawn manager (tagged "SpawnManager", as MonsterSpawnManagers finds it): a spawn point for each
+        /// of the map's monsters a few steps ahead of the player's spawn, and one group that spawns them, all at once.
+        /// </summary>
+        public static void StageMonsters()
+        {
+            int[] monsters;
+            if (!s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
+                return;
+            var manager = new GameObject("SpawnManager") { tag = "SpawnManager" };
+            manager.SetActive(false);
+            var points = new Transform[monsters.Length];
+            var infos = new MonsterSpawnGroup.MonsterPrefabInfo[monsters.Length];
+            for (int i = 0; i < monsters.Length; i++)
+            {
+                points[i] = Part(manager, "SpawnPoint" + i).transform;
+                points[i].position = new Vector3(1.5f * i, 0f, 2.5f);
+                points[i].rotation = Quaternion.Euler(0f, 180f, 0f);
+                infos[i] = new MonsterSpawnGroup.MonsterPrefabInfo { MonsterPrefab = Monster(monsters[i]), Count = 1,
+                    LocationIndexType = LocationIndexType.Index, LocationIndex = i };
+            }
+            var group = (MonsterSpawnGroup)UnityEngine.Host.AddFilled(Part(manager, "Group0"), typeof(MonsterSpawnGroup));
+            group.Monsters = infos;
+            group.MaxMonsterInScene = monsters.Length;
+            var script = (MonsterSpawnManagerScript)UnityEngine.Host.AddFilled(manager, typeof(MonsterSpawnManagerScript));
+            Empty(script, "m_revisionTableFile");
+            script.SpawnPositions = points;
+            manager.SetActive(true);
+        }
+
+        // A monster's prefab: its creature of that LevelTable row (its stats and reward exp at the map's creature level), the
+        // plain monster AI (AI table row 1) and the attacks every creature's skill script has (below).
+        static GameObject Monster(int levelTableID)
+        {
+            var monster = (CreatureScript)SceneKit.Prefab("Assets.Script.Engine.CreatureScript", "Monster" + levelTableID);
+            monster.m_creatureType = CreatureType.Monster;
+            monster.m_combatAIType = NormalCombatAIType.SimpleMonster;
+            monster.m_aiTableID = 1;
+            monster.m_levelTableID = levelTableID;
+            return monster.gameObject;
+        }
+
+        // The AI table (the data manager's AIInfoScript): row 1, a monster that attacks every 2 s (guessed) with its normal
+        // attack.
+        static readonly bool s_aiTable = For("AIInfoScript", component =>
+        {
+            var info = new AIInfo { ID = 1, Name = "Monster", Description = string.Empty };
+            Saved(info, new List<Type>());
+            info.m_defaultLevelByHp.m_upToPercentOfHP = 100;
+            info.m_defaultLevelByHp.m_aiAttackInterval = 2f;
+            ((AIInfoScript)component).m_aiInfos = new[] { info };
+        });
+
+        // A damage number: its seven label styles (enemy, player, critical, heal, miss ...: the code picks one of 0 to 6).
+        static readonly bool s_damageMark = For("DamageMark", mark => Elements(mark, "m_labels", 7));
+
+        // A death's blood on the ground (the data manager's decal maker): one blank decal to copy. A decal (the blood, a
+        // creature's shadow) has its material.
+        static readonly bool s_bloodDecals = For("BloodDecalMakerScript", maker => Elements(maker, "m_decals", 1));
+        static readonly bool s_decalMaterial = For("DecalMeshScript", decal => SceneKit.Set(decal, "m_materials", new[] { new Material((Shader)null) }));
+        static readonly bool s_shadowDecal = For("CreatureDecalScript", decal => decal.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null) });
+
+        // A creature's attacks (its skill script) in their plainest form: the normal attack and the two skills, each one hit
+        // that strikes at once within 3 m ahead (a MeleeArea deal); the skills wait 5 and 10 s (guessed) before the next use.
+        static readonly bool s_attacks = For("CreatureSkillScript", component =>
+        {
+            var skills = (CreatureSkillScript)component;
+            skills.m_normalAttack = Attack("NormalAttack", AttackTable.AttackPriority.Normal);
+            skills.m_skills = new[] { Attack("Skill1", AttackTable.AttackPriority.Skill), Attack("Skill2", AttackTable.AttackPriority.Skill) };
+            skills.m_buttonMapping.Skill1 = 0;
+            skills.m_buttonMapping.Skill2 = 1;
+            skills.m_coolTime.Skill1.Cooltime = 5f;
+            skills.m_coolTime.Skill2.Cooltime = 10f;
+        });
+
+        static AttackTable.Attack Attack(string name, AttackTable.AttackPriority priority)
+        {
+            var deal = new AttackTable.Deal { Name = name, Comment = string.Empty, DealType = Resources.Load<GameObject>("MeleeAreaDeal") };
+            var hit = new AttackTable.Hit { Name = name, AnimationName = name, ReturnAnimation = string.Empty, Deals = new[] { deal } };
+            return new AttackTable.Attack { Name = name, Priority = priority, Range = 3f, AnglePossible = 360, Hits = new[] { hit } };
+        }
+
+        // The deal those attacks fire: a trigger sphere of 1.5 m a metre ahead of the attacker that hits each enemy in it once.
+        static readonly bool s_meleeAreaDeal = MeleeAreaDeal();
+
+        static bool MeleeAreaDeal()
+        {
+            UnityEngine.Host.RegisterAsset("MeleeAreaDeal", () =>
+            {
+                var go = new GameObject("MeleeAreaDeal");
+                var deal = (DealDefineScript)SceneScript(go.AddComponent<DealDefineScript>());
+                deal.m_dealType = DealDefineScript.DealType.MeleeArea;
+                deal.m_offset = new Vector3(0f, 1f, 1f);
+                var sphere = go.AddComponent<SphereCollider>();
+                sphere.isTrigger = true;
+                sphere.radius = 1.5f;
+                return go;
+            });
+            return true;
+        }
+
         // A normal stage's (and the tutorial's, the day dungeon's and a proof tower floor's) scene holds its combat timer set to count
         // down: the battle logic's own timer, set once the scene is awake and before it starts.
         static readonly bool s_stageTimer = StageTimer();
@@ -221,7 +369,7 @@ namespace GameHost
         {
             SceneManager.sceneLoaded += (scene, mode) =>
             {
-                SingleBattleLogicScript logic = Object.FindObjectOfType<NormalLogicScript>();
+                SingleBattleLogicScript logic = GameObject.FindWithTag("SpawnManager") != null ? null : Object.FindObjectOfType<NormalLogicScript>();
                 if (logic == null)
                     logic = Object.FindObjectOfType<TutorialLogicScript>();
                 if (logic == null)
