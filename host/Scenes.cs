@@ -171,6 +171,9 @@ namespace GameHost
                 if (field == "m_mockupCreatures")
                     foreach (GameObject mockup in creatures)
                         mockup.GetComponent<Assets.Script.Engine.CreatureScript>().enabled = false;
+                // A class's creature keeps its body when it dies, to be revived.
+                foreach (GameObject creature in creatures)
+                    creature.GetComponent<Assets.Script.Engine.CreatureScript>().m_remainDeadBody = true;
                 SceneKit.Set(dataManager, field, creatures);
             }
             BestParts(dataManager);

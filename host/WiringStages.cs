@@ -238,6 +238,16 @@ namespace GameHost
         // the stage up).
         static readonly bool s_pause = For("CombatHUDScene", hud => NewButton(hud, null, "pauseButton", "OnPauseButtonClick"));
 
+        // The revive dialog a death in a stage opens: one gauge (its revive and cancel buttons, its labels) for every combat
+        // type, saved hidden until SetData shows it.
+        static readonly bool s_respawn = For("RespawnDialog", dialog =>
+        {
+            var gauge = UnityEngine.Host.AddFilled(Part(dialog.gameObject, "RespawnGaugeComponent"), typeof(RespawnGaugeComponent));
+            gauge.gameObject.SetActive(false);
+            SceneKit.Set(dialog, "respawnComponents", new[] { new RespawnDialog.RespawnComponent {
+                combatTypes = (CombatType[])Enum.GetValues(typeof(CombatType)), component = (RespawnGaugeComponent)gauge } });
+        });
+
         // The result dialog: a star sprite for each clear grade (three) and the exp gauge's glow, which fades by its tween.
         static readonly bool s_result = For("ResultDialog", dialog =>
         {

@@ -109,40 +109,68 @@ public class StageTests : IDisposable
 	}
 
 	/// <summary>
-	/// As the user taps it: the world map's first stage from the camp, its clear condition's end (BattleEnd), the result
-	/// dialog with the map's gold, and back to the camp with the gold the stand-in gave.
+	/// As the user taps it, from one camp start: stage 1-1 from the world map won by auto-play (its two monsters killed:
+	/// the clear and BattleEnd), the result with the map's gold and the monsters', back to the camp; then stage 1-2, whose
+	/// monster beats the player: the revive dialog, a revive for the formula's 10 gems (BattleRevive), and giving up ends it
+	/// not cleared.
 	/// </summary>
 	[Fact]
-	public void AStageFromTheWorldMapEndsOnItsResultAndTheCampHasItsGold()
+	public void AStageIsWonByItsFightAndADefeatIsRevivedForGems()
 	{
 		StartTests.ToTheCamp((errors, log) =>
 		{
-			Assert.True(Commands.Tap("m_combatButton"));
-			StartTests.RunUntil(() => Commands.Look().Contains("Stage 1-1"), "the world map");
-			Assert.True(Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"));
-			StartTests.RunUntil(() => Commands.Look().Contains("<startButton>"), "the room dialog");
-			// The stage's clear condition (its countdown, host/WiringStages.cs) in 3 s of the clock instead of 30.
-			Wiring.StageSeconds = 3;
-			try
-			{
-				Assert.True(Commands.Tap("startButton"));
-				StartTests.RunUntil(() => Commands.Look().Contains("ResultRewardGold 50"), "the result dialog");
-			}
-			finally
-			{
-				Wiring.StageSeconds = 30;
-			}
 			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
-			Assert.Equal(10050, engine.InventoryManager.CurrentGold.m_value);
+			Start("Stage 1-1");
+			Assert.True(Commands.Tap("autoCombatButtonToggle"));
+			Fight(() => Commands.Look().Contains("ResultRewardGold 60"), "the result dialog");
+			Assert.Equal(10060, engine.InventoryManager.CurrentGold.m_value); // 50 the map's, 5 each monster's
 			Assert.True(engine.IsClearedMap(new MapID(1010)));
 			UnityEngine.Host.RunFrames(150);
+			Assert.True(Commands.Tap("m_closeButton")); // the level-up notice
+			UnityEngine.Host.RunFrames(30);
 			Assert.True(Commands.Tap("m_exitButton"));
 			StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
+			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event dialog");
+			Commands.Run("move 100 0 0.5");
+			StartTests.RunUntil(() => engine.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons");
+
+			Start("Stage 1-2");
+			Fight(() => Commands.Look().Contains("<revivalButton>"), "the revive dialog");
+			Assert.True(Commands.Tap("revivalButton"));
+			StartTests.RunUntil(() => !engine.Player.IsDead, "the revive");
+			Assert.Equal(90, engine.InventoryManager.CurrentGem.RawValue);
+			Assert.True(Commands.Tap("pauseButton"));
+			UnityEngine.Host.RunFrames(30);
+			Assert.True(Commands.Tap("_Button0"));
+			UnityEngine.Host.RunFrames(30);
+			Assert.True(Commands.Tap("ConfirmButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
+			Assert.False(engine.IsClearedMap(new MapID(1020)));
 			lock (log)
-				Assert.Contains("[game] BattleEndRequest -> BattleEndConfirm", log);
+				Assert.Contains("[game] BattleReviveRequest -> BattleReviveConfirm", log);
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
+	}
+
+	// A fight's end within a minute of the game's clock.
+	static void Fight(Func<bool> done, string what)
+	{
+		for (int frame = 0; !done(); frame++)
+		{
+			Assert.True(frame < 120, what + " within 60 s; the screen shows:\n" + Commands.Look());
+			UnityEngine.Host.RunFrames(15);
+		}
+	}
+
+	static void Start(string stage)
+	{
+		Assert.True(Commands.Tap("m_combatButton"));
+		StartTests.RunUntil(() => Commands.Look().Contains(stage), "the world map");
+		Assert.True(Commands.Tap("_WorldMapRenderer(Clone)@" + stage));
+		StartTests.RunUntil(() => Commands.Look().Contains("<startButton>"), "the room dialog");
+		Assert.True(Commands.Tap("startButton"));
+		StartTests.RunUntil(() => Commands.Look().Contains("<normalAttackCombatButton>"), "the stage");
 	}
 
 	[Fact]
