@@ -232,6 +232,9 @@ namespace GameHost
                 }
             }
             SceneKit.OnChange(script.autoCombatButtonToggle, script, "OnAutoPlayButtonStatus");
+            // Saved hidden: the exploration's auto-move button and the tag strike (the code shows each in its own mode).
+            SceneKit.Hide(script, "autoMoveButton");
+            script.tagTagStrikeButton.Button.gameObject.SetActive(false);
         });
 
         // The combat HUD's pause button (no field names it; its On Click opens the system dialog, whose leave button gives
