@@ -213,27 +213,14 @@ public class ChallengeTests : IDisposable
 	{
 		StartTests.ToTheCamp((errors, log) =>
 		{
-			Assert.True(Commands.Tap("m_combatButton"));
-			StartTests.RunUntil(() => Commands.Look().Contains("Stage 1-1"), "the world map");
-			Assert.True(Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"));
-			StartTests.RunUntil(() => Commands.Look().Contains("<startButton>"), "the room dialog");
-			Wiring.StageSeconds = 3;
-			try
-			{
-				Assert.True(Commands.Tap("startButton"));
-				StartTests.RunUntil(() => Commands.Look().Contains("ResultRewardGold 50"), "the stage's result");
-			}
-			finally
-			{
-				Wiring.StageSeconds = 30;
-			}
+			StageTests.Start("Stage 1-1");
+			Assert.True(Commands.Tap("autoCombatButtonToggle"));
+			StageTests.Fight(() => Commands.Look().Contains("ResultRewardGold 60"), "the stage's result");
 			UnityEngine.Host.RunFrames(150);
+			Assert.True(Commands.Tap("m_closeButton")); // the level-up notice
+			UnityEngine.Host.RunFrames(30);
 			Assert.True(Commands.Tap("m_exitButton"));
-			StartTests.RunUntil(() => Commands.Look().Contains("PlayerLevelUp"), "the level-up notice");
-			UnityEngine.Host.RunFrames(150);
-			Assert.True(Commands.Tap("m_closeButton"));
-			UnityEngine.Host.RunFrames(60);
-			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the hidden mission's notice");
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
 			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event missions");
 			Commands.Run("move 100 0 0.5");
 			StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons after a move");

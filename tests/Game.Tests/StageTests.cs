@@ -154,7 +154,7 @@ public class StageTests : IDisposable
 	}
 
 	// A fight's end within a minute of the game's clock.
-	static void Fight(Func<bool> done, string what)
+	internal static void Fight(Func<bool> done, string what)
 	{
 		for (int frame = 0; !done(); frame++)
 		{
@@ -163,7 +163,7 @@ public class StageTests : IDisposable
 		}
 	}
 
-	static void Start(string stage)
+	internal static void Start(string stage)
 	{
 		Assert.True(Commands.Tap("m_combatButton"));
 		StartTests.RunUntil(() => Commands.Look().Contains(stage), "the world map");
