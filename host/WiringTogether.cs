@@ -38,8 +38,19 @@ namespace GameHost
 
         const float BattleSeconds = 90f;
 
-        // The waiting room of a battle of several players: a member's place each (four, the player's first).
-        static readonly bool s_multiPlay = For("MultiPlayDialog", dialog => Elements(dialog, "m_renderers", 4));
+        // The waiting room of a battle of several players: a member's place each (four, the player's first; the guild
+        // warfare's own dialog five, as its code holds that many); the start button's label is its child "Label", which
+        // the guild modes find by name, as the matching panel's title and modal.
+        static readonly bool s_multiPlay = For("MultiPlayDialog", dialog =>
+        {
+            Elements(dialog, "m_renderers", dialog.name == "_GuildWarFareMultiPlayDialog" ? 5 : 4);
+            UILabel label = SceneKit.Get<UILabel>(dialog, "_startButtonLabel");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "_startButton"), label);
+            label.name = "Label";
+            GameObject waiting = SceneKit.Get<GameObject>(dialog, "m_waitingDialog");
+            SceneKit.Child<UILabel>(waiting, "TitleLabel");
+            SceneKit.Child<BoxCollider>(waiting, "Modal");
+        });
 
         // The co-op indicator each creature wears (CoopIndicatorType: self, ally, enemy): no art, so an empty path each.
         static readonly bool s_coopIndicators = For("DataManager", manager => SceneKit.Set(manager, "m_coopIndicators", new[] { "", "", "" }));

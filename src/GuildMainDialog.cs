@@ -732,6 +732,7 @@ public class GuildMainDialog : DialogComponent
         if (isResult == false)
         {
             m_currentWarFareType = GuildMethod.Battle;
+            isResult = Engine.Instance.GuildManager.IsAvailableBattleTime(out nextBattleDateTime, CombatType.GuildWarFare, GuildMethod.Battle);
         }
 
         return isResult;

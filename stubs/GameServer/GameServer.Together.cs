@@ -688,15 +688,15 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Whether now (local time, as the client shows it) is in GuildBattleTimeTable's warfare registration
-		/// window; outside it a registered guild may enter its territory's battle.
+		/// Whether now (local time, as the client checks it: after the start, to the end's minute) is in GuildBattleTimeTable's
+		/// warfare registration window; outside it a registered guild may enter its territory's battle.
 		/// </summary>
 		private static bool WarfareRegistTime()
 		{
 			Dictionary<string, string> row = DataTables.Rows("GuildBattleTimeTable").Find(r => r["CombatType"] == "GuildWarFare" && r["GuildMethod"] == "Regist");
 			DateTime now = DateTime.Now;
 			return row != null && row[now.DayOfWeek.ToString().Substring(0, 3)] == "1"
-				&& TimeSpan.Parse(row["StartTime_1"]) <= now.TimeOfDay && now.TimeOfDay < TimeSpan.Parse(row["EndTime_1"]).Add(TimeSpan.FromMinutes(1));
+				&& TimeSpan.Parse(row["StartTime_1"]) < now.TimeOfDay && now.TimeOfDay <= TimeSpan.Parse(row["EndTime_1"]);
 		}
 
 		private static WarFareApplicationGuildInfo Application(GuildState guild)
@@ -795,7 +795,7 @@ namespace GameServerStandIn
 				case PacketID.GuildWarfareInfoRequest:
 				{
 					// Registration is open all week (guessed); the guilds registered for the territory are its applicants; no warfare
-					// has been played, so the tickets are at their cap.
+					// has been played, so the tickets are at their cap. The members that start it are the guild's, five at most (guessed).
 					int territory = ((GuildWarfareInfoRequestPacket)request).TerritoryID;
 					WarFareApplicationGuildInfo[] applicants = m_guilds.Where(g => g.WarfareTerritory == territory).Select(Application).ToArray();
 					reply = new GuildWarfareInfoConfirmPacket
@@ -804,7 +804,7 @@ namespace GameServerStandIn
 						WarfareProcessType = WarfareRegistTime() == false ? (guild.WarfareTerritory == territory ? ProcessType.ENTER_POSSIBLE : ProcessType.ENTER_IMPOSSIBLE)
 							: guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
 						TicketCount = DataTables.Formula("Max_Guild_Warfare_Ticket_Count"), ApplicationGuildCount = applicants.Length, ApplicationInfos = applicants,
-						OccupationInfo = new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = GuildID.Invalid, GuildName = string.Empty }, MaxPlayUserCount = 5,
+						OccupationInfo = new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = GuildID.Invalid, GuildName = string.Empty }, MaxPlayUserCount = Math.Min(guild.Members.Count, 5),
 					};
 					return true;
 				}
