@@ -34,6 +34,13 @@ namespace GameHost
             // creatures are not served), so m_core stays empty and no core is defended.
             if (logic is DefenceLogicScript)
                 logic.gameObject.AddComponent<ProtectModeScript>();
+            // The warfare's mini map spans two corners of its map (no art: no texture name).
+            if (logic is GuildWarFareLogicScript)
+            {
+                SceneKit.Set(logic, "m_miniMapLeftTopPosition", new GameObject("MiniMapLeftTop").transform);
+                SceneKit.Set(logic, "m_miniMapRightBottomPosition", new GameObject("MiniMapRightBottom").transform);
+                SceneKit.Set(logic, "m_mapTextureName", "");
+            }
         }
 
         const float BattleSeconds = 90f;

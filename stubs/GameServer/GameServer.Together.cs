@@ -561,6 +561,8 @@ namespace GameServerStandIn
 			}
 			Func<Account, int> kills = member => { int count; room.Kills.TryGetValue(Creature(member).NetID, out count); return count; };
 			FreeForAllScore[] scores = room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = kills(m), RankScore = kills(m) * 10 }).ToArray();
+			// The warfare's territory goes to the side with more kills (on a tie, the host's side) and from any guild that held it.
+			GuildState holder = room.Members.GroupBy(m => m.Guild).OrderByDescending(side => side.Sum(kills)).ThenBy(side => side.Key != room.Members[0].Guild).First().Key;
 			foreach (Account member in room.Members)
 			{
 				int mine = room.Members.FindAll(m => m.Guild == member.Guild).Sum(kills), theirs = room.Members.FindAll(m => m.Guild != member.Guild).Sum(kills);
@@ -568,6 +570,12 @@ namespace GameServerStandIn
 				MultiBattleResult result = mine >= theirs ? MultiBattleResult.Win : MultiBattleResult.Lose;
 				if (room.CombatType == CombatType.GuildWarFare)
 				{
+					result = member.Guild == holder ? MultiBattleResult.Win : MultiBattleResult.Lose;
+					if (result == MultiBattleResult.Win && holder.WarfareTerritory != 0)
+					{
+						m_guilds.ForEach(g => { if (g.HeldTerritory == holder.WarfareTerritory) g.HeldTerritory = 0; });
+						holder.HeldTerritory = holder.WarfareTerritory;
+					}
 					Notify(member, new MultiGuildWarfareEndPacket { Result = result, Score = mine * 10, AllScores = scores });
 					continue;
 				}
@@ -699,6 +707,12 @@ namespace GameServerStandIn
 				&& TimeSpan.Parse(row["StartTime_1"]) < now.TimeOfDay && now.TimeOfDay <= TimeSpan.Parse(row["EndTime_1"]);
 		}
 
+		private TerritoryOccupationGuildInfo Occupation(int territory)
+		{
+			GuildState holder = m_guilds.Find(g => g.HeldTerritory == territory);
+			return new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = holder == null ? GuildID.Invalid : holder.Info.GuildID, GuildName = holder == null ? string.Empty : holder.Info.GuildName };
+		}
+
 		private static WarFareApplicationGuildInfo Application(GuildState guild)
 		{
 			return new WarFareApplicationGuildInfo { GuildID = guild.Info.GuildID, GuildName = guild.Info.GuildName, GuildLevel = guild.Info.GuildLevel, Ranking = 1 };
@@ -804,7 +818,7 @@ namespace GameServerStandIn
 						WarfareProcessType = WarfareRegistTime() == false ? (guild.WarfareTerritory == territory ? ProcessType.ENTER_POSSIBLE : ProcessType.ENTER_IMPOSSIBLE)
 							: guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
 						TicketCount = DataTables.Formula("Max_Guild_Warfare_Ticket_Count"), ApplicationGuildCount = applicants.Length, ApplicationInfos = applicants,
-						OccupationInfo = new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = GuildID.Invalid, GuildName = string.Empty }, MaxPlayUserCount = Math.Min(guild.Members.Count, 5),
+						OccupationInfo = Occupation(territory), MaxPlayUserCount = Math.Min(guild.Members.Count, 5),
 					};
 					return true;
 				}
@@ -825,11 +839,11 @@ namespace GameServerStandIn
 					return true;
 				}
 				case PacketID.GuildWarfareBaseInfosRequest:
-					// No guild holds any of the ten territories (TerritoryType 1..10), so none has an agit.
+					// The ten territories (TerritoryType 1..10), each with the guild that won it in warfare, if any.
 					reply = new GuildWarfareBaseInfosConfirmPacket
 					{
 						Result = GuildWarfareBaseInfosConfirmPacket.ResultType.Success, GuildID = ((GuildWarfareBaseInfosRequestPacket)request).GuildID,
-						Infos = Enumerable.Range(1, 10).Select(t => new TerritoryOccupationGuildInfo { TerritoryID = t, GuildID = GuildID.Invalid, GuildName = string.Empty }).ToArray(),
+						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(),
 					};
 					return true;
 				case PacketID.GuildAcceptRequest:

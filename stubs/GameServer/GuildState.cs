@@ -18,6 +18,8 @@ namespace GameServerStandIn
 		public readonly List<GuildNoticeBoardInfo> NoticeBoard = new List<GuildNoticeBoardInfo>();
 		// The territory the guild has registered for warfare (0: none).
 		public int WarfareTerritory;
+		// The territory the guild holds, won in its warfare (0: none).
+		public int HeldTerritory;
 
 		public Account Find(UserID userID)
 		{
