@@ -839,11 +839,11 @@ namespace GameServerStandIn
 					return true;
 				}
 				case PacketID.GuildWarfareBaseInfosRequest:
-					// The ten territories (TerritoryType 1..10), each with the guild that won it in warfare, if any.
+					// The ten territories (TerritoryType 1..10), each with the guild that won it in warfare, if any; a guild that holds one has an agit.
 					reply = new GuildWarfareBaseInfosConfirmPacket
 					{
 						Result = GuildWarfareBaseInfosConfirmPacket.ResultType.Success, GuildID = ((GuildWarfareBaseInfosRequestPacket)request).GuildID,
-						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(),
+						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(), HasAGIT = guild.HeldTerritory != 0,
 					};
 					return true;
 				case PacketID.GuildAcceptRequest:
