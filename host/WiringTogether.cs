@@ -84,6 +84,21 @@ namespace GameHost
             }
         });
 
+        // The agit's channel dialog: three channels (button, lock, title, label and member count each); the first two
+        // buttons call their channel's handler (the code has two), each with the collider a full channel turns off.
+        static readonly bool s_agitChannel = For("GuildAgitChannelDialog", dialog =>
+        {
+            foreach (string field in new[] { "m_channelButton", "m_ChannelButtonLock", "m_titleChannelLael", "m_channelLael", "m_channelCountLael" })
+                Elements(dialog, field, 3);
+            UIButton[] channels = SceneKit.Get<UIButton[]>(dialog, "m_channelButton");
+            foreach (UIButton channel in channels)
+                if (channel.GetComponent<BoxCollider>() == null)
+                    channel.gameObject.AddComponent<BoxCollider>();
+            SceneKit.OnClick(channels[0], dialog, "OnChannelButton1");
+            SceneKit.OnClick(channels[1], dialog, "OnChannelButton2");
+            SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, "m_exitButton"), dialog, "OnExitButtonClick");
+        });
+
         // The guild battle's dialog finds labels by name: the anchored member row's six, and each button's label.
         static readonly bool s_guildVersus = For("GuildVersusDialog", dialog =>
         {

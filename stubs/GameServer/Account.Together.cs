@@ -26,5 +26,7 @@ namespace GameServerStandIn
 		public BattleRoom Room;
 		// What the abyss defence's wins have given (MapTable StrategyPoint).
 		public int StrategyPoint;
+		// The channel of its guild's agit it moved to (-1: none).
+		public int AgitChannel = -1;
 	}
 }

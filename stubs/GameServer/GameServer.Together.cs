@@ -707,6 +707,23 @@ namespace GameServerStandIn
 				&& TimeSpan.Parse(row["StartTime_1"]) < now.TimeOfDay && now.TimeOfDay <= TimeSpan.Parse(row["EndTime_1"]);
 		}
 
+		// An agit's channels (the channel dialog's two) and the members each takes (guessed).
+		private const int AgitChannels = 2, AgitChannelMembers = 50;
+
+		// The agit's village: one of its own for its territory, apart from the village's channels (numbered from 1; guessed).
+		private static int AgitVillage(GuildState guild)
+		{
+			return 1000 + guild.HeldTerritory;
+		}
+
+		private static AgitRoomInfo[] AgitRooms(GuildState guild)
+		{
+			return Enumerable.Range(0, AgitChannels).Select(i => new AgitRoomInfo
+			{
+				Index = i, MaxCount = AgitChannelMembers, UserCount = guild.Members.Count(m => m.VillageID == AgitVillage(guild) && m.AgitChannel == i),
+			}).ToArray();
+		}
+
 		private TerritoryOccupationGuildInfo Occupation(int territory)
 		{
 			GuildState holder = m_guilds.Find(g => g.HeldTerritory == territory);
@@ -835,6 +852,29 @@ namespace GameServerStandIn
 					{
 						Result = registered ? GuildWarfareRegistConfirmPacket.ResultType.Success : (GuildWarfareRegistConfirmPacket.ResultType)Refused,
 						GuildID = guild.Info.GuildID, TerritoryID = territory, WarfareProcessType = registered ? ProcessType.REGIST_COMPLETE : ProcessType.REGIST_IMPOSSIBLE,
+					};
+					return true;
+				}
+				case PacketID.AgitInfoRequest:
+					// The agit of a guild that holds a territory: its own village and its channels.
+					reply = new AgitInfoConfirmPacket { Success = guild.HeldTerritory != 0, VillageID = AgitVillage(guild), VillageServerID = 1, RoomInfos = AgitRooms(guild) };
+					return true;
+				case PacketID.AgitMoveRequest:
+				{
+					// The channel asked (the client sends its index as the key) and a new key to authorize on the village
+					// server with, as a village move.
+					AgitMoveRequestPacket move = (AgitMoveRequestPacket)request;
+					bool moved = guild.HeldTerritory != 0 && move.InstantKey >= 0 && move.InstantKey < AgitChannels;
+					if (moved)
+					{
+						account.VillageKey = NewKey();
+						account.VillageID = AgitVillage(guild);
+						account.AgitChannel = (int)move.InstantKey;
+					}
+					reply = new AgitMoveConfirmPacket
+					{
+						Result = moved ? AgitMoveConfirmPacket.ResultType.Success : (AgitMoveConfirmPacket.ResultType)Refused,
+						VillageIP = Address, VillagePort = VillagePort, VillageID = AgitVillage(guild), InstantKey = moved ? account.VillageKey : 0, RoomInfos = AgitRooms(guild),
 					};
 					return true;
 				}
