@@ -34,12 +34,30 @@ namespace GameHost
             // creatures are not served), so m_core stays empty and no core is defended.
             if (logic is DefenceLogicScript)
                 logic.gameObject.AddComponent<ProtectModeScript>();
+            // The warfare's mini map spans two corners of its map (no art: no texture name).
+            if (logic is GuildWarFareLogicScript)
+            {
+                SceneKit.Set(logic, "m_miniMapLeftTopPosition", new GameObject("MiniMapLeftTop").transform);
+                SceneKit.Set(logic, "m_miniMapRightBottomPosition", new GameObject("MiniMapRightBottom").transform);
+                SceneKit.Set(logic, "m_mapTextureName", "");
+            }
         }
 
         const float BattleSeconds = 90f;
 
-        // The waiting room of a battle of several players: a member's place each (four, the player's first).
-        static readonly bool s_multiPlay = For("MultiPlayDialog", dialog => Elements(dialog, "m_renderers", 4));
+        // The waiting room of a battle of several players: a member's place each (four, the player's first; the guild
+        // warfare's own dialog five, as its code holds that many); the start button's label is its child "Label", which
+        // the guild modes find by name, as the matching panel's title and modal.
+        static readonly bool s_multiPlay = For("MultiPlayDialog", dialog =>
+        {
+            Elements(dialog, "m_renderers", dialog.name == "_GuildWarFareMultiPlayDialog" ? 5 : 4);
+            UILabel label = SceneKit.Get<UILabel>(dialog, "_startButtonLabel");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "_startButton"), label);
+            label.name = "Label";
+            GameObject waiting = SceneKit.Get<GameObject>(dialog, "m_waitingDialog");
+            SceneKit.Child<UILabel>(waiting, "TitleLabel");
+            SceneKit.Child<BoxCollider>(waiting, "Modal");
+        });
 
         // The co-op indicator each creature wears (CoopIndicatorType: self, ally, enemy): no art, so an empty path each.
         static readonly bool s_coopIndicators = For("DataManager", manager => SceneKit.Set(manager, "m_coopIndicators", new[] { "", "", "" }));
@@ -64,6 +82,21 @@ namespace GameHost
                 // The glow at the end of the exp gauge fades with a tween of its own.
                 SceneKit.Get<UISprite>(area, "_expGuageEff").gameObject.AddComponent<TweenAlpha>();
             }
+        });
+
+        // The agit's channel dialog: three channels (button, lock, title, label and member count each); the first two
+        // buttons call their channel's handler (the code has two), each with the collider a full channel turns off.
+        static readonly bool s_agitChannel = For("GuildAgitChannelDialog", dialog =>
+        {
+            foreach (string field in new[] { "m_channelButton", "m_ChannelButtonLock", "m_titleChannelLael", "m_channelLael", "m_channelCountLael" })
+                Elements(dialog, field, 3);
+            UIButton[] channels = SceneKit.Get<UIButton[]>(dialog, "m_channelButton");
+            foreach (UIButton channel in channels)
+                if (channel.GetComponent<BoxCollider>() == null)
+                    channel.gameObject.AddComponent<BoxCollider>();
+            SceneKit.OnClick(channels[0], dialog, "OnChannelButton1");
+            SceneKit.OnClick(channels[1], dialog, "OnChannelButton2");
+            SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, "m_exitButton"), dialog, "OnExitButtonClick");
         });
 
         // The guild battle's dialog finds labels by name: the anchored member row's six, and each button's label.

@@ -565,6 +565,8 @@ namespace GameServerStandIn
 			}
 			Func<Account, int> kills = member => { int count; room.Kills.TryGetValue(Creature(member).NetID, out count); return count; };
 			FreeForAllScore[] scores = room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = kills(m), RankScore = kills(m) * 10 }).ToArray();
+			// The warfare's territory goes to the side with more kills (on a tie, the host's side) and from any guild that held it.
+			GuildState holder = room.Members.GroupBy(m => m.Guild).OrderByDescending(side => side.Sum(kills)).ThenBy(side => side.Key != room.Members[0].Guild).First().Key;
 			foreach (Account member in room.Members)
 			{
 				int mine = room.Members.FindAll(m => m.Guild == member.Guild).Sum(kills), theirs = room.Members.FindAll(m => m.Guild != member.Guild).Sum(kills);
@@ -572,6 +574,12 @@ namespace GameServerStandIn
 				MultiBattleResult result = mine >= theirs ? MultiBattleResult.Win : MultiBattleResult.Lose;
 				if (room.CombatType == CombatType.GuildWarFare)
 				{
+					result = member.Guild == holder ? MultiBattleResult.Win : MultiBattleResult.Lose;
+					if (result == MultiBattleResult.Win && holder.WarfareTerritory != 0)
+					{
+						m_guilds.ForEach(g => { if (g.HeldTerritory == holder.WarfareTerritory) g.HeldTerritory = 0; });
+						holder.HeldTerritory = holder.WarfareTerritory;
+					}
 					Notify(member, new MultiGuildWarfareEndPacket { Result = result, Score = mine * 10, AllScores = scores });
 					continue;
 				}
@@ -692,15 +700,38 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Whether now (local time, as the client shows it) is in GuildBattleTimeTable's warfare registration
-		/// window; outside it a registered guild may enter its territory's battle.
+		/// Whether now (local time, as the client checks it: after the start, to the end's minute) is in GuildBattleTimeTable's
+		/// warfare registration window; outside it a registered guild may enter its territory's battle.
 		/// </summary>
 		private static bool WarfareRegistTime()
 		{
 			Dictionary<string, string> row = DataTables.Rows("GuildBattleTimeTable").Find(r => r["CombatType"] == "GuildWarFare" && r["GuildMethod"] == "Regist");
 			DateTime now = DateTime.Now;
 			return row != null && row[now.DayOfWeek.ToString().Substring(0, 3)] == "1"
-				&& TimeSpan.Parse(row["StartTime_1"]) <= now.TimeOfDay && now.TimeOfDay < TimeSpan.Parse(row["EndTime_1"]).Add(TimeSpan.FromMinutes(1));
+				&& TimeSpan.Parse(row["StartTime_1"]) < now.TimeOfDay && now.TimeOfDay <= TimeSpan.Parse(row["EndTime_1"]);
+		}
+
+		// An agit's channels (the channel dialog's two) and the members each takes (guessed).
+		private const int AgitChannels = 2, AgitChannelMembers = 50;
+
+		// The agit's village: one of its own for its territory, apart from the village's channels (numbered from 1; guessed).
+		private static int AgitVillage(GuildState guild)
+		{
+			return 1000 + guild.HeldTerritory;
+		}
+
+		private static AgitRoomInfo[] AgitRooms(GuildState guild)
+		{
+			return Enumerable.Range(0, AgitChannels).Select(i => new AgitRoomInfo
+			{
+				Index = i, MaxCount = AgitChannelMembers, UserCount = guild.Members.Count(m => m.VillageID == AgitVillage(guild) && m.AgitChannel == i),
+			}).ToArray();
+		}
+
+		private TerritoryOccupationGuildInfo Occupation(int territory)
+		{
+			GuildState holder = m_guilds.Find(g => g.HeldTerritory == territory);
+			return new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = holder == null ? GuildID.Invalid : holder.Info.GuildID, GuildName = holder == null ? string.Empty : holder.Info.GuildName };
 		}
 
 		private static WarFareApplicationGuildInfo Application(GuildState guild)
@@ -799,7 +830,7 @@ namespace GameServerStandIn
 				case PacketID.GuildWarfareInfoRequest:
 				{
 					// Registration is open all week (guessed); the guilds registered for the territory are its applicants; no warfare
-					// has been played, so the tickets are at their cap.
+					// has been played, so the tickets are at their cap. The members that start it are the guild's, five at most (guessed).
 					int territory = ((GuildWarfareInfoRequestPacket)request).TerritoryID;
 					WarFareApplicationGuildInfo[] applicants = m_guilds.Where(g => g.WarfareTerritory == territory).Select(Application).ToArray();
 					reply = new GuildWarfareInfoConfirmPacket
@@ -808,7 +839,7 @@ namespace GameServerStandIn
 						WarfareProcessType = WarfareRegistTime() == false ? (guild.WarfareTerritory == territory ? ProcessType.ENTER_POSSIBLE : ProcessType.ENTER_IMPOSSIBLE)
 							: guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
 						TicketCount = DataTables.Formula("Max_Guild_Warfare_Ticket_Count"), ApplicationGuildCount = applicants.Length, ApplicationInfos = applicants,
-						OccupationInfo = new TerritoryOccupationGuildInfo { TerritoryID = territory, GuildID = GuildID.Invalid, GuildName = string.Empty }, MaxPlayUserCount = 5,
+						OccupationInfo = Occupation(territory), MaxPlayUserCount = Math.Min(guild.Members.Count, 5),
 					};
 					return true;
 				}
@@ -828,12 +859,35 @@ namespace GameServerStandIn
 					};
 					return true;
 				}
+				case PacketID.AgitInfoRequest:
+					// The agit of a guild that holds a territory: its own village and its channels.
+					reply = new AgitInfoConfirmPacket { Success = guild.HeldTerritory != 0, VillageID = AgitVillage(guild), VillageServerID = 1, RoomInfos = AgitRooms(guild) };
+					return true;
+				case PacketID.AgitMoveRequest:
+				{
+					// The channel asked (the client sends its index as the key) and a new key to authorize on the village
+					// server with, as a village move.
+					AgitMoveRequestPacket move = (AgitMoveRequestPacket)request;
+					bool moved = guild.HeldTerritory != 0 && move.InstantKey >= 0 && move.InstantKey < AgitChannels;
+					if (moved)
+					{
+						account.VillageKey = NewKey();
+						account.VillageID = AgitVillage(guild);
+						account.AgitChannel = (int)move.InstantKey;
+					}
+					reply = new AgitMoveConfirmPacket
+					{
+						Result = moved ? AgitMoveConfirmPacket.ResultType.Success : (AgitMoveConfirmPacket.ResultType)Refused,
+						VillageIP = Address, VillagePort = VillagePort, VillageID = AgitVillage(guild), InstantKey = moved ? account.VillageKey : 0, RoomInfos = AgitRooms(guild),
+					};
+					return true;
+				}
 				case PacketID.GuildWarfareBaseInfosRequest:
-					// No guild holds any of the ten territories (TerritoryType 1..10), so none has an agit.
+					// The ten territories (TerritoryType 1..10), each with the guild that won it in warfare, if any; a guild that holds one has an agit.
 					reply = new GuildWarfareBaseInfosConfirmPacket
 					{
 						Result = GuildWarfareBaseInfosConfirmPacket.ResultType.Success, GuildID = ((GuildWarfareBaseInfosRequestPacket)request).GuildID,
-						Infos = Enumerable.Range(1, 10).Select(t => new TerritoryOccupationGuildInfo { TerritoryID = t, GuildID = GuildID.Invalid, GuildName = string.Empty }).ToArray(),
+						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(), HasAGIT = guild.HeldTerritory != 0,
 					};
 					return true;
 				case PacketID.GuildAcceptRequest:
