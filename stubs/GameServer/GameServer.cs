@@ -199,6 +199,7 @@ namespace GameServerStandIn
 				|| AnswerGrowth(account, request, out reply)
 				|| AnswerShop(account, request, out reply)
 				|| AnswerTogether(account, request, out reply)
+				|| AnswerGuildRewards(account, request, out reply)
 				|| AnswerChallenge(account, request, out reply)
 				|| AnswerStages(account, request, out reply)
 				|| AnswerItems(account, request, out reply)
