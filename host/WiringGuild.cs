@@ -15,5 +15,23 @@ namespace GameHost
             flag.transform.SetParent(tab.transform, false);
             new GameObject("Anchor").transform.SetParent(flag.transform, false);
         });
+
+        // The admin tab's join method toggles (0 by hand, 1 all at once): a radio pair on the proxies' own objects, whose
+        // change calls OnToggleSelected with the toggle's object (the code compares the proxy's object and reads its toggle).
+        static readonly bool s_guildAdmin = For("GuildInfoAdminDialog", dialog =>
+        {
+            var toggles = new UIContainerProxy[2];
+            for (int i = 0; i < toggles.Length; i++)
+            {
+                var go = new GameObject("m_JoiningMethodToggles" + i);
+                go.transform.SetParent(dialog.transform, false);
+                toggles[i] = (UIContainerProxy)UnityEngine.Host.AddFilled(go, typeof(UIContainerProxy));
+                toggles[i].toggle = go.AddComponent<UIToggle>();
+                toggles[i].toggle.group = 1;
+                toggles[i].button = go.AddComponent<UIButton>();
+                SceneKit.OnChange(toggles[i].toggle, dialog, "OnToggleSelected");
+            }
+            SceneKit.Set(dialog, "m_JoiningMethodToggles", toggles);
+        });
     }
 }
