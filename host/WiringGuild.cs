@@ -32,6 +32,8 @@ namespace GameHost
                 SceneKit.OnChange(toggles[i].toggle, dialog, "OnToggleSelected");
             }
             SceneKit.Set(dialog, "m_JoiningMethodToggles", toggles);
+            // Its member list: a row each (kick: `tap m_MemberList1/button2`).
+            ListItems(dialog, "m_MemberList", "GuildMemberItemRenderer", 5);
         });
     }
 }
