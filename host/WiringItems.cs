@@ -39,6 +39,13 @@ namespace GameHost
             SceneKit.Get<ObjectInstantiator>(dialog, "targetItemRendererInstantiator").source = ((Component)Resources.Load("InventoryRenderer", typeof(InventoryRenderer))).gameObject;
         });
 
+        // The option change of gear (ExistingOptionChagneDialog): a new mark, title and value label for each of its four options.
+        static readonly bool s_existingOptionChange = For("ExistingOptionChagneDialog", dialog =>
+        {
+            foreach (string field in new[] { "m_newLabelObject", "m_toggleTitleLabels", "m_toggleDataLabels" })
+                Elements(dialog, field, 4);
+        });
+
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
         {
             ItemCells(SceneKit.Get<UIWrapContentEx>(view, "wrapContent"), 10);

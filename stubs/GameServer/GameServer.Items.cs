@@ -111,6 +111,9 @@ namespace GameServerStandIn
 				case PacketID.ItemValueChangeRequest:
 					reply = ChangeValue(account, inventory, (ItemValueChangeRequestPacket)request);
 					return true;
+				case PacketID.ItemOptionChangeRequest:
+					reply = ChangeOptions(account, inventory, (ItemOptionChangeRequestPacket)request);
+					return true;
 				case PacketID.RuneChangeRequest:
 					reply = ChangeRune(account, inventory, (RuneChangeRequestPacket)request);
 					return true;
@@ -550,6 +553,90 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// Draws the item's dynamic options: an OptionDescriptionTable row of its type, grade and
+		/// region (of the prefix kept, else any), its group the DynamicOptionGroupTable row of that
+		/// prefix, and for each of the row's value ids a position among ItemDynamicValueTable's rows;
+		/// with positions only those options are drawn again. An item no row names gets none.
+		/// </summary>
+		private void RollOptions(InventoryItem item, string keep, byte[] positions)
+		{
+			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString());
+			List<Dictionary<string, string>> rows = DataTables.Rows("OptionDescriptionTable").FindAll(r => r["ItemType"] == info["ItemType"] && r["Grade"] == info["Grade"] && r["Region_ID"] == info["Region_ID"] && (keep == null || r["MagicOption_Type"] == keep));
+			lock (m_random)
+			{
+				if (rows.Count == 0)
+				{
+					return;
+				}
+				Dictionary<string, string> row = rows[m_random.Next(rows.Count)];
+				int prefix = (int)(DynamicOptionPrefixType)System.Enum.Parse(typeof(DynamicOptionPrefixType), row["MagicOption_Type"]);
+				item.DynamicOptionGroupID = DataTables.Int(DataTables.Rows("DynamicOptionGroupTable").Find(r => DataTables.Int(r, "Prefix_Index") == prefix), "DynamicOption_Gorup_ID");
+				List<DynamicOption> options = new List<DynamicOption>();
+				for (int i = 0; i < 8; ++i)
+				{
+					int id = DataTables.Int(row, "DynamicValueID" + i);
+					int count = DataTables.Rows("ItemDynamicValueTable").FindAll(r => DataTables.Int(r, "ID") == id).Count;
+					if (id != -1 && count > 0)
+					{
+						options.Add(new DynamicOption { DynamicOptionValueID = new ItemDynamicOptionID(id), OptionValuePosition = (byte)m_random.Next(count) });
+					}
+				}
+				if (positions == null)
+				{
+					item.DynamicOptions = options.ToArray();
+				}
+				foreach (byte position in positions ?? new byte[0])
+				{
+					item.DynamicOptions[position] = options[m_random.Next(options.Count)];
+				}
+			}
+		}
+
+		/// <summary>
+		/// Option change of gear: Select draws the options at the positions sent again (their
+		/// group kept) for one OptionSelectMaterial or ItemGradeTable's Need_SelectOptionChangeGem
+		/// and FormulaTable's Option_Change_Select_Add_Gem an option not chosen (as the dialog
+		/// prices it); Group draws the group and all options again for one OptionGroupMaterial or
+		/// Need_GroupOptionChangeGem. Refused without them, or for an item with no options or a
+		/// position it has not.
+		/// </summary>
+		private ItemOptionChangeConfirmPacket ChangeOptions(Account account, CreatureInventory inventory, ItemOptionChangeRequestPacket request)
+		{
+			InventoryItem item = inventory.FindItem(request.ItemID);
+			ItemOptionChangeConfirmPacket reply = new ItemOptionChangeConfirmPacket { Result = (ItemOptionChangeConfirmPacket.ResultType)Refused, ItemID = request.ItemID, dynamicOptions = new DynamicOption[0], StackInventoryItem = new StackInventoryItem(), Gem = account.Gem };
+			bool select = request.ChangeType == ItemOptionChangeRequestPacket.OptionChangeType.Select;
+			byte[] positions = request.OptionPositions ?? new byte[0];
+			int count = item == null || item.DynamicOptions == null ? 0 : item.DynamicOptions.Length;
+			if (count == 0 || (select ? positions.Length == 0 || System.Array.Exists(positions, p => p >= count) : request.ChangeType != ItemOptionChangeRequestPacket.OptionChangeType.Group))
+			{
+				return reply;
+			}
+			Dictionary<string, string> grade = GradeRow(item.ItemTableID);
+			long gem = select ? DataTables.Int(grade, "Need_SelectOptionChangeGem") + (count - positions.Length) * DataTables.Formula("Option_Change_Select_Add_Gem") : DataTables.Int(grade, "Need_GroupOptionChangeGem");
+			string materialType = DataTables.Find("StackItemTable", "Id", request.StackItemTableID.RawValue.ToString())?["StackItemType"];
+			bool paid = request.UseGem ? account.Gem.m_value >= gem : materialType == (select ? "OptionSelectMaterial" : "OptionGroupMaterial") && inventory.FindStackItem(request.StackItemTableID) != null;
+			if (paid == false)
+			{
+				return reply;
+			}
+			if (request.UseGem)
+			{
+				account.Gem = new Gem(account.Gem.m_value - gem);
+			}
+			else
+			{
+				reply.StackInventoryItem = TakeStackItem(inventory, request.StackItemTableID, 1);
+			}
+			int prefix = DataTables.Int(DataTables.Find("DynamicOptionGroupTable", "DynamicOption_Gorup_ID", item.DynamicOptionGroupID.ToString()), "Prefix_Index");
+			RollOptions(item, select ? ((DynamicOptionPrefixType)prefix).ToString() : null, select ? positions : null);
+			reply.Result = ItemOptionChangeConfirmPacket.ResultType.SUCCESS;
+			reply.DynamicOptionGroupID = item.DynamicOptionGroupID;
+			reply.dynamicOptions = item.DynamicOptions;
+			reply.Gem = account.Gem;
+			return reply;
+		}
+
+		/// <summary>
 		/// A rune and a rune of its grade as material become one rune drawn from the first's
 		/// StackItemTable GachaID, for its ChangeGold; refused without both, another grade, no
 		/// gacha or the gold.
@@ -587,7 +674,7 @@ namespace GameServerStandIn
 		/// item each time) from its stack materials ("id x count" each time), the items named as
 		/// its item materials and its gold or gem cost each time; refused when one is short.
 		/// </summary>
-		private static ItemProducedConfirmPacket Produce(Account account, CreatureInventory inventory, ItemProducedRequestPacket request)
+		private ItemProducedConfirmPacket Produce(Account account, CreatureInventory inventory, ItemProducedRequestPacket request)
 		{
 			Dictionary<string, string> row = DataTables.Find("ItemProducedTable", "ItemProducedID", request.ItemProducedID.ToString());
 			ItemID[] itemIDs = request.ItemMaterialIDs ?? new ItemID[0];
@@ -636,6 +723,7 @@ namespace GameServerStandIn
 				for (int i = 0; i < times; ++i)
 				{
 					InventoryItem item = Account.NewItem(new ItemTableID(rewardID));
+					RollOptions(item, null, null);
 					inventory.Items.Add(item);
 					items.Add(item);
 				}

@@ -305,4 +305,44 @@ public class ItemCampTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// A crafted iron weapon comes with dynamic options (OptionDescriptionTable's row of its type, grade and region); its
+	/// option change (ExistingOptionChagneDialog) draws the chosen options again for a crafted OptionSelectMaterial, and
+	/// the group and options for Need_GroupOptionChangeGem (20) until the gems run short, when nothing is sent.
+	/// </summary>
+	[Fact]
+	public void ACraftedWeaponsOptionsChangeForAMaterialAndGemsAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer0"), "the stone's recipe");
+			Assert.True(Commands.Tap("m_plusButton") && Commands.Tap("m_plusButton") && Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32001)) != null, "the stones");
+			Assert.True(Commands.Tap("Renderer2") && Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetBagItem(new ItemTableID(11001)) != null, "the iron weapon");
+			Assert.True(Commands.Tap("Renderer15@MakeOptionSelectMaterial") && Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32008)) != null, "the option material");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Tap("item0@IronWeapon"), "the bag");
+			StartTests.RunUntil(() => Commands.Tap("m_optionChangeButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Tap("MaterialItemRenderer000"), "the option change dialog");
+			Assert.True(Commands.Tap("m_selectChangeConfirmButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(32008)) == null, "the material spent");
+			for (int i = 0; i < 6; ++i)
+			{
+				StartTests.RunUntil(() => Commands.Tap("m_groupChangeUseGemConfirmButton"), "the group change");
+				StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the gem notice");
+				StartTests.RunUntil(() => engine.InventoryManager.CurrentGem.m_value == System.Math.Max(0, 100 - 20 * (i + 1)), "the gems paid");
+			}
+			Assert.Equal(2, engine.InventoryManager.GetBagItem(new ItemTableID(11001)).DynamicOptions.Length);
+			lock (log)
+				Assert.Equal(6, log.FindAll(line => line.Contains("ItemOptionChangeRequest -> ItemOptionChangeConfirm")).Count);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
+
