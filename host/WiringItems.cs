@@ -46,6 +46,26 @@ namespace GameHost
                 Elements(dialog, field, 4);
         });
 
+        // The sale/disassembly dialog: DisassembleTable's four result slots (a struct each, its parts on one slot object).
+        static readonly bool s_disassemble = For("ItemDisassembleDialog", dialog =>
+        {
+            var slots = new ItemDisassembleDialog.ResultSlotInfo[DisassembleTable.ResultCount];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                object slot = slots[i];
+                var go = new GameObject("m_resultInfos" + i);
+                go.transform.SetParent(dialog.transform, false);
+                foreach (var field in typeof(ItemDisassembleDialog.ResultSlotInfo).GetFields())
+                {
+                    var part = new GameObject(field.Name);
+                    part.transform.SetParent(go.transform, false);
+                    field.SetValue(slot, field.FieldType == typeof(GameObject) ? go : (object)UnityEngine.Host.AddFilled(part, field.FieldType));
+                }
+                slots[i] = (ItemDisassembleDialog.ResultSlotInfo)slot;
+            }
+            SceneKit.Set(dialog, "m_resultInfos", slots);
+        });
+
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
         {
             ItemCells(SceneKit.Get<UIWrapContentEx>(view, "wrapContent"), 10);
