@@ -39,6 +39,33 @@ namespace GameHost
             SceneKit.Get<ObjectInstantiator>(dialog, "targetItemRendererInstantiator").source = ((Component)Resources.Load("InventoryRenderer", typeof(InventoryRenderer))).gameObject;
         });
 
+        // The option change of gear (ExistingOptionChagneDialog): a new mark, title and value label for each of its four options.
+        static readonly bool s_existingOptionChange = For("ExistingOptionChagneDialog", dialog =>
+        {
+            foreach (string field in new[] { "m_newLabelObject", "m_toggleTitleLabels", "m_toggleDataLabels" })
+                Elements(dialog, field, 4);
+        });
+
+        // The sale/disassembly dialog: DisassembleTable's four result slots (a struct each, its parts on one slot object).
+        static readonly bool s_disassemble = For("ItemDisassembleDialog", dialog =>
+        {
+            var slots = new ItemDisassembleDialog.ResultSlotInfo[DisassembleTable.ResultCount];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                object slot = slots[i];
+                var go = new GameObject("m_resultInfos" + i);
+                go.transform.SetParent(dialog.transform, false);
+                foreach (var field in typeof(ItemDisassembleDialog.ResultSlotInfo).GetFields())
+                {
+                    var part = new GameObject(field.Name);
+                    part.transform.SetParent(go.transform, false);
+                    field.SetValue(slot, field.FieldType == typeof(GameObject) ? go : (object)UnityEngine.Host.AddFilled(part, field.FieldType));
+                }
+                slots[i] = (ItemDisassembleDialog.ResultSlotInfo)slot;
+            }
+            SceneKit.Set(dialog, "m_resultInfos", slots);
+        });
+
         static readonly bool s_inventoryScrollView = For("InventoryScrollView", view =>
         {
             ItemCells(SceneKit.Get<UIWrapContentEx>(view, "wrapContent"), 10);
