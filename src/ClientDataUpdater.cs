@@ -127,6 +127,11 @@ public static class ClientDataUpdater
             {
                 engine.PlayerInfo.Level = packet._Levels[packet._Levels.Length - 1];
             }
+            // The player's stat row follows (the top bar reads its NextLevelExp), as each level-up path sets it.
+            if (engine.Player != null && (packet._Exps != null && packet._Exps.Length > 0 || packet._Levels != null && packet._Levels.Length > 0))
+            {
+                engine.Player.Stat.DecideLevelAndExp(engine.PlayerInfo.Level, engine.PlayerInfo.Exp);
+            }
         }
 
         if (packet._CombatInfos != null)
