@@ -315,6 +315,11 @@ namespace GameHost
             return monster.gameObject;
         }
 
+        // A creature's target set by its stage (TheTargetScript, which the AI looks up on every creature) is saved empty: a
+        // blank one held a blank creature at the creature's own feet, which a monster took for its target (it turned away
+        // and struck the air, so after a revive it never hit the player again).
+        static readonly bool s_theTarget = For("TheTargetScript", target => Empty(target, "m_target"));
+
         // The AI table (the data manager's AIInfoScript): row 1, a monster that attacks every 2 s (guessed) with its normal
         // attack.
         static readonly bool s_aiTable = For("AIInfoScript", component =>

@@ -139,6 +139,7 @@ public class StageTests : IDisposable
 			Assert.True(Commands.Tap("revivalButton"));
 			StartTests.RunUntil(() => !engine.Player.IsDead, "the revive");
 			Assert.Equal(90, engine.InventoryManager.CurrentGem.RawValue);
+			Fight(() => engine.Player.IsDead, "the monster's hit on the revived player");
 			Assert.True(Commands.Tap("pauseButton"));
 			UnityEngine.Host.RunFrames(30);
 			Assert.True(Commands.Tap("_Button0"));
