@@ -231,6 +231,9 @@ namespace GameHost
                 // Each screen it shows is a prefab with its HUD script (_VillageHUDScene has VillageHUDScene).
                 foreach (KeyValuePair<string, string> screen in s_screens)
                     SceneKit.Set(container, screen.Key, SceneKit.PrefabObject(screen.Value, screen.Key));
+                // The chat's container is a widget of the root's own: each level's copy has its own, and the chat window
+                // InitChat makes under it goes with its level (as a prefab of its own it outlived them all).
+                SceneKit.Set(container, "m_chatObjContainer", SceneKit.Child<UIWidget>(container.gameObject, "m_chatObjContainer"));
                 SceneKit.Prefabs(container);
                 Dialogs(container);
                 return root;

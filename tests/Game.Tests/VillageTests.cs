@@ -279,13 +279,11 @@ public class VillageTests
 				StartTests.RunUntil(() => Commands.Look().Contains("SendWhisper"), "Bob's community menu");
 				Assert.True(Commands.Tap("m_button@SendWhisper"));
 				UnityEngine.Host.RunFrames(10);
-				// The whisper tab of the engine's chat dialog, its field filled with the name; the line is submitted as Enter
-				// does (the host's `type` reaches an older chat dialog left under the same container: see the README).
+				// The whisper tab of the chat dialog, its field filled with the name; the line typed after it.
 				ChatDialog chat = Assets.Script.Engine.Engine.Instance.UIContainer.GetChatDialog;
 				UIInput field = Array.Find(chat.GetComponentsInChildren<UIInput>(), input => input.name == "m_chatInputField");
 				Assert.Equal("Bob ", field.value);
-				field.value += "psst";
-				chat.OnSubmitChatInput();
+				Assert.True(Commands.Type("m_chatInputField", "Bob psst"));
 				Assert.Equal("psst", Heard<WhisperNotifyPacket>(bob.Village, "the whisper").Message);
 
 				Commands.Run("touch Bob");
