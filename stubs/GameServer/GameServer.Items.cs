@@ -389,11 +389,17 @@ namespace GameServerStandIn
 			{
 				return reply;
 			}
+			// A costume's counts and rate are its CostumeLevelTable row's, as the client's dialog reads them (the gold stays ItemLevelTable's)
+			Dictionary<string, string> costume = info["ItemCategory"] == "Costume" ? DataTables.Find("CostumeLevelTable", "Item_Level", item.Level.ToString()) : level;
+			if (costume == null)
+			{
+				return reply;
+			}
 			Dictionary<StackItemTableID, int> materials = new Dictionary<StackItemTableID, int>();
-			materials[request.MaterialID_0] = int.Parse(level["Need_Material_1_Count"]);
+			materials[request.MaterialID_0] = int.Parse(costume["Need_Material_1_Count"]);
 			if (request.MaterialID_1 != StackItemTableID.Invalid)
 			{
-				materials[request.MaterialID_1] = int.Parse(level["Need_Material_2_Count"]);
+				materials[request.MaterialID_1] = int.Parse(costume["Need_Material_2_Count"]);
 			}
 			if (request.PreventStackID != StackItemTableID.Invalid)
 			{
@@ -420,7 +426,7 @@ namespace GameServerStandIn
 				left.Add(new MaterialStackItem { TargetItemTableID = material.Key, Count = stack.Count });
 			}
 			account.Gold = new Gold(account.Gold.m_value - gold);
-			int rate = int.Parse(level[info["ItemType"] == "Weapon" ? "W_Success_Rate" : "Success_Rate"]) + item.AddLevelupRate;
+			int rate = int.Parse(costume[info["ItemType"] == "Weapon" ? "W_Success_Rate" : "Success_Rate"]) + item.AddLevelupRate;
 			bool success;
 			lock (m_random)
 			{

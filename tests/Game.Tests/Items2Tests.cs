@@ -144,4 +144,25 @@ public class Items2Tests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	/// <summary>
+	/// ItemLevelUpDialog's request for a costume: the stand-in asks CostumeLevelTable's counts, as the
+	/// dialog shows them (two level-up stones at level 1, where ItemLevelTable's row asks three).
+	/// </summary>
+	[Fact]
+	public void ACostumeLevelsUpOnCostumeLevelTablesCounts()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("costume-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			InventoryItem costume = Account.NewItem(new ItemTableID(17001));
+			inventory.Items.Add(costume);
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(32001), 2, 0));
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(35001), 1, 0));
+			ItemLevelupConfirmPacket reply = session.Request<ItemLevelupConfirmPacket>(game,
+				new ItemLevelupRequestPacket(costume.ID, new StackItemTableID(32001), new StackItemTableID(35001), StackItemTableID.Invalid));
+			Assert.Equal(ItemLevelupConfirmPacket.ResultType.SUCCESS, reply.Result);
+			Assert.All(reply.MaterialStackItems, m => Assert.Equal(0, m.Count));
+		}
+	}
 }
