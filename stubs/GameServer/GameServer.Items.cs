@@ -485,7 +485,8 @@ namespace GameServerStandIn
 			for (int need = GradeExp(item.ItemTableID); need > 0 && item.Exp >= need; need = GradeExp(item.ItemTableID))
 			{
 				int next = RowInt("ItemTable", "Id", item.ItemTableID.RawValue, "Upgrade_ItemID");
-				if (DataTables.Find("ItemTable", "Id", next.ToString()) == null)
+				// A pet stops at its grade's exp: PetEvolve, not the upgrade, makes it its Upgrade_ItemID
+				if (DataTables.Find("ItemTable", "Id", next.ToString()) == null || DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString())["ItemType"] == "Pet")
 				{
 					item.Exp = need;
 					break;
@@ -503,11 +504,15 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The exp the item's grade needs to go up (W_ for weapons).
+		/// The exp the item's grade needs to go up (W_ for weapons; a pet's is PetGradeTable's).
 		/// </summary>
 		private static int GradeExp(ItemTableID id)
 		{
 			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
+			if (info != null && info["ItemType"] == "Pet")
+			{
+				return DataTables.Int(DataTables.Find("PetGradeTable", "Pet_Grade", info["Grade"]), "Need_UpgradeExp");
+			}
 			return DataTables.Int(GradeRow(id), info != null && info["ItemType"] == "Weapon" ? "W_NeedUpgradeExp" : "NeedUpgradeExp");
 		}
 

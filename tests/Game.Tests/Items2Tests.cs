@@ -91,7 +91,7 @@ public class Items2Tests
 
 	/// <summary>
 	/// PetEvolveDialog's request (InventoryManager.ReqPetEvolve): two puppies (as crafted) at their
-	/// grade's full exp become a hound; below it they are refused.
+	/// grade's full exp, fed by their level-up, become a hound; below it they are refused.
 	/// </summary>
 	[Fact]
 	public void TwoPuppiesAtFullExpEvolveIntoAHound()
@@ -107,7 +107,14 @@ public class Items2Tests
 			PetEvolveRequestPacket evolve = new PetEvolveRequestPacket { PetID1 = puppy.ID, PetID2 = other.ID };
 			Assert.Equal(PetEvolveConfirmPacket.ResultType.SUCCESS + 1, session.Request<PetEvolveConfirmPacket>(game, evolve).Result);
 
-			puppy.Exp = other.Exp = 100;
+			// Their level-up (ItemUpgradeDialog's ItemUpgrade): two pet foods reach PetGradeTable's 100 and stay puppies
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(36001), 4, 0));
+			foreach (InventoryItem pet in new[] { puppy, other })
+			{
+				ItemUpgradeConfirmPacket fed = session.Request<ItemUpgradeConfirmPacket>(game, new ItemUpgradeRequestPacket { TargetItemID = pet.ID, MaterialStackItems = new[] { new StackInventoryItem(new StackItemTableID(36001), 2, 0) } });
+				Assert.Equal(100, fed.ItemExp.m_value);
+				Assert.Equal(16001, pet.ItemTableID.RawValue);
+			}
 			ClientUpdaterItem evolved = Assert.Single(session.Request<PetEvolveConfirmPacket>(game, evolve)._ClientUpdater._Items);
 			Assert.Equal(16002, Assert.Single(evolved._AddItem).ItemTableID.RawValue);
 			Assert.Equal(2, evolved._DeleteItem.Length);
