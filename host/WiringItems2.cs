@@ -1,5 +1,7 @@
 // The wiring of the kingdom stone, sealed book, elemental, pet and costume dialogs (see Wiring.cs): what their prefabs hold
 // beside the general rules.
+using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace GameHost
@@ -60,6 +62,13 @@ namespace GameHost
         static readonly bool s_petInventoryPets = For("PetInventoryDialog", dialog =>
             ItemCells(SceneKit.Get<UIWrapContentEx>(dialog, "m_wrappedContentsEx"), 5));
 
+        // The exp-up result of an upgrade (a pet's level-up): its confirm button's On Click closes it (back to the upgrade).
+        static readonly bool s_itemExpUp = For("ItemExpUpDialog", dialog => Click(dialog, "m_confirmButton", "CloseDialog"));
+
+        // The pet evolution's list of material pets, touched as the bag's items are.
+        static readonly bool s_petEvolvePets = For("PetEvolveDialog", dialog =>
+            ItemCells(SceneKit.Get<UIWrapContentEx>(dialog, "m_wrappedContentsEx"), 5));
+
         // A pet's information: four rune slots (a struct each: its labels, sprites and icon, as InitSocket writes them).
         static readonly bool s_petInformation = For("PetInformationDialog", dialog =>
         {
@@ -76,6 +85,23 @@ namespace GameHost
                 slots[i] = (PetInformationDialog.RuneSlot)slot;
             }
             SceneKit.Set(dialog, "m_runeSlots", slots);
+        });
+
+        // The pet evolution's result: two option rows (a struct each: a label and its new badge; the first shows the sockets).
+        static readonly bool s_petEvolveResult = For("PetEvolveResultDialog", dialog =>
+        {
+            Type row = dialog.GetType().GetNestedType("OptionInfo", BindingFlags.NonPublic);
+            Array rows = Array.CreateInstance(row, 2);
+            for (int i = 0; i < rows.Length; i++)
+            {
+                object info = Activator.CreateInstance(row);
+                var label = new GameObject("m_optionInfos" + i);
+                label.transform.SetParent(dialog.transform, false);
+                row.GetField("optionLabel").SetValue(info, UnityEngine.Host.AddFilled(label, typeof(UILabel)));
+                row.GetField("newBadge").SetValue(info, new GameObject("newBadge") { transform = { parent = label.transform } });
+                rows.SetValue(info, i);
+            }
+            SceneKit.Set(dialog, "m_optionInfos", rows);
         });
 
         // The two-choice dialog (a costume's value or look slot): each button calls OnClickButton with its object.
