@@ -392,11 +392,17 @@ namespace GameServerStandIn
 			{
 				return reply;
 			}
+			// A costume's counts and rate are its CostumeLevelTable row's, as the client's dialog reads them (the gold stays ItemLevelTable's)
+			Dictionary<string, string> costume = info["ItemCategory"] == "Costume" ? DataTables.Find("CostumeLevelTable", "Item_Level", item.Level.ToString()) : level;
+			if (costume == null)
+			{
+				return reply;
+			}
 			Dictionary<StackItemTableID, int> materials = new Dictionary<StackItemTableID, int>();
-			materials[request.MaterialID_0] = int.Parse(level["Need_Material_1_Count"]);
+			materials[request.MaterialID_0] = int.Parse(costume["Need_Material_1_Count"]);
 			if (request.MaterialID_1 != StackItemTableID.Invalid)
 			{
-				materials[request.MaterialID_1] = int.Parse(level["Need_Material_2_Count"]);
+				materials[request.MaterialID_1] = int.Parse(costume["Need_Material_2_Count"]);
 			}
 			if (request.PreventStackID != StackItemTableID.Invalid)
 			{
@@ -423,7 +429,7 @@ namespace GameServerStandIn
 				left.Add(new MaterialStackItem { TargetItemTableID = material.Key, Count = stack.Count });
 			}
 			account.Gold = new Gold(account.Gold.m_value - gold);
-			int rate = int.Parse(level[info["ItemType"] == "Weapon" ? "W_Success_Rate" : "Success_Rate"]) + item.AddLevelupRate;
+			int rate = int.Parse(costume[info["ItemType"] == "Weapon" ? "W_Success_Rate" : "Success_Rate"]) + item.AddLevelupRate;
 			bool success;
 			lock (m_random)
 			{
@@ -482,7 +488,8 @@ namespace GameServerStandIn
 			for (int need = GradeExp(item.ItemTableID); need > 0 && item.Exp >= need; need = GradeExp(item.ItemTableID))
 			{
 				int next = RowInt("ItemTable", "Id", item.ItemTableID.RawValue, "Upgrade_ItemID");
-				if (DataTables.Find("ItemTable", "Id", next.ToString()) == null)
+				// A pet stops at its grade's exp: PetEvolve, not the upgrade, makes it its Upgrade_ItemID
+				if (DataTables.Find("ItemTable", "Id", next.ToString()) == null || DataTables.Find("ItemTable", "Id", item.ItemTableID.RawValue.ToString())["ItemType"] == "Pet")
 				{
 					item.Exp = need;
 					break;
@@ -500,11 +507,15 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The exp the item's grade needs to go up (W_ for weapons).
+		/// The exp the item's grade needs to go up (W_ for weapons; a pet's is PetGradeTable's).
 		/// </summary>
 		private static int GradeExp(ItemTableID id)
 		{
 			Dictionary<string, string> info = DataTables.Find("ItemTable", "Id", id.RawValue.ToString());
+			if (info != null && info["ItemType"] == "Pet")
+			{
+				return DataTables.Int(DataTables.Find("PetGradeTable", "Pet_Grade", info["Grade"]), "Need_UpgradeExp");
+			}
 			return DataTables.Int(GradeRow(id), info != null && info["ItemType"] == "Weapon" ? "W_NeedUpgradeExp" : "NeedUpgradeExp");
 		}
 

@@ -91,7 +91,7 @@ public class Items2Tests
 
 	/// <summary>
 	/// PetEvolveDialog's request (InventoryManager.ReqPetEvolve): two puppies (as crafted) at their
-	/// grade's full exp become a hound; below it they are refused.
+	/// grade's full exp, fed by their level-up, become a hound; below it they are refused.
 	/// </summary>
 	[Fact]
 	public void TwoPuppiesAtFullExpEvolveIntoAHound()
@@ -107,7 +107,14 @@ public class Items2Tests
 			PetEvolveRequestPacket evolve = new PetEvolveRequestPacket { PetID1 = puppy.ID, PetID2 = other.ID };
 			Assert.Equal(PetEvolveConfirmPacket.ResultType.SUCCESS + 1, session.Request<PetEvolveConfirmPacket>(game, evolve).Result);
 
-			puppy.Exp = other.Exp = 100;
+			// Their level-up (ItemUpgradeDialog's ItemUpgrade): two pet foods reach PetGradeTable's 100 and stay puppies
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(36001), 4, 0));
+			foreach (InventoryItem pet in new[] { puppy, other })
+			{
+				ItemUpgradeConfirmPacket fed = session.Request<ItemUpgradeConfirmPacket>(game, new ItemUpgradeRequestPacket { TargetItemID = pet.ID, MaterialStackItems = new[] { new StackInventoryItem(new StackItemTableID(36001), 2, 0) } });
+				Assert.Equal(100, fed.ItemExp.m_value);
+				Assert.Equal(16001, pet.ItemTableID.RawValue);
+			}
 			ClientUpdaterItem evolved = Assert.Single(session.Request<PetEvolveConfirmPacket>(game, evolve)._ClientUpdater._Items);
 			Assert.Equal(16002, Assert.Single(evolved._AddItem).ItemTableID.RawValue);
 			Assert.Equal(2, evolved._DeleteItem.Length);
@@ -143,5 +150,26 @@ public class Items2Tests
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
+	}
+	/// <summary>
+	/// ItemLevelUpDialog's request for a costume: the stand-in asks CostumeLevelTable's counts, as the
+	/// dialog shows them (two level-up stones at level 1, where ItemLevelTable's row asks three).
+	/// </summary>
+	[Fact]
+	public void ACostumeLevelsUpOnCostumeLevelTablesCounts()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("costume-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			InventoryItem costume = Account.NewItem(new ItemTableID(17001));
+			inventory.Items.Add(costume);
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(32001), 2, 0));
+			inventory.StackItems.Add(new StackInventoryItem(new StackItemTableID(35001), 1, 0));
+			ItemLevelupConfirmPacket reply = session.Request<ItemLevelupConfirmPacket>(game,
+				new ItemLevelupRequestPacket(costume.ID, new StackItemTableID(32001), new StackItemTableID(35001), StackItemTableID.Invalid));
+			Assert.Equal(ItemLevelupConfirmPacket.ResultType.SUCCESS, reply.Result);
+			Assert.All(reply.MaterialStackItems, m => Assert.Equal(0, m.Count));
+		}
 	}
 }
