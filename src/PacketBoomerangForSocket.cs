@@ -92,6 +92,12 @@ public class PacketBoomerangForSocket<TSend, TReceive>
             yield break;
         }
 
+        // A just opened socket's request also waits for the server's cipher table, as the connector's WaitCipherReady
+        // does: ClientNetwork.FlushSend holds a packet back until then and only a later flush would send it.
+        var clientNetwork = m_network as ClientNetwork;
+        for (int i = 0; i < 25 && clientNetwork != null && clientNetwork.Cipher.IsReady() == false; ++i)
+            yield return new WaitForSeconds(0.2f);
+
         var receiveHandle = m_network.SendAndReserveReceive<TReceive>(m_sendPacket);
 
         var startTime = Time.realtimeSinceStartup;
