@@ -39,8 +39,9 @@ namespace GameHost
         static readonly bool s_goodsBar = For("VillageTypeTopGoodsBar", bar =>
         {
             Click(bar, "m_guildAgitExitButton", "OnExtiButton");
-            // Saved hidden: only the guild agit shows them.
+            // Saved hidden: only the guild agit shows them (SetData shows the four once it finds the title hidden).
             SceneKit.Hide(bar, "m_guildAgitExitButton");
+            SceneKit.Hide(bar, "m_guildAgitTitleLabel");
             SceneKit.Hide(bar, "m_guildPoint");
             SceneKit.Hide(bar, "m_guildGold");
             // The buff tooltip's prefab, copied on a buff icon's touch.
