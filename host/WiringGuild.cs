@@ -35,5 +35,56 @@ namespace GameHost
             // Its member list: a row each (kick: `tap m_MemberList1/button2`).
             ListItems(dialog, "m_MemberList", "GuildMemberItemRenderer", 5);
         });
+
+        // The emblem change: the cost label's CostIcon, the preview's GuildFlagObject (Anchor, ClipSprite), the zoom
+        // button's Background, a row each for the flag and mark lists (tap `m_wrapContentFlag0`) and the confirm
+        // (`tap m_flagChangeButton`, the prefab's name for it guessed) that calls OnButtonClick.
+        static readonly bool s_guildFlag = For("GuildFlagDialog", dialog =>
+        {
+            var cost = SceneKit.Get<UILabel>(dialog, "m_costLabel").transform.parent.gameObject;
+            new GameObject("CostIcon").AddComponent<UISprite>().transform.SetParent(cost.transform, false);
+            var flag = new GameObject("GuildFlagObject");
+            flag.transform.SetParent(dialog.transform, false);
+            new GameObject("Anchor").transform.SetParent(flag.transform, false);
+            new GameObject("ClipSprite").AddComponent<UIWidget>().transform.SetParent(flag.transform, false);
+            var plus = SceneKit.Get<UIButton>(dialog, "m_viewPlusButton");
+            new GameObject("Background").AddComponent<UISprite>().transform.SetParent(plus.transform, false);
+            Click(dialog, "m_viewPlusButton", "OnViewPlusButton");
+            ListItems(dialog, "m_wrapContentFlag", "GuildFlagSelectRenderer", 3);
+            ListItems(dialog, "m_wrapContentMark", "GuildFlagSelectRenderer", 3);
+            NewButton(dialog, null, "m_flagChangeButton", "OnButtonClick");
+        });
+
+        // Its colour picker: a palette per colour slot (FLAG_INSIDE..SUB_MARK) with three colours each (`tap
+        // m_colorSettingType10/Color1`, a colour calls OnSelectBasicColor), the RGB bars, labels and buttons (R, G, B,
+        // alpha), the two colour slot buttons and the basic/detail switch.
+        static readonly bool s_flagColor = For("FlagColorSetting", setting =>
+        {
+            Elements(setting, "m_colorSettingType1", 4);
+            Color[] colors = { Color.red, Color.green, Color.blue };
+            foreach (GameObject palette in SceneKit.Get<GameObject[]>(setting, "m_colorSettingType1"))
+                for (int i = 0; i < colors.Length; i++)
+                {
+                    var go = new GameObject("Color" + i);
+                    go.transform.SetParent(palette.transform, false);
+                    go.AddComponent<UISprite>().color = colors[i];
+                    SceneKit.OnClick(go.AddComponent<UIButton>(), setting, "OnSelectBasicColor");
+                }
+            foreach (string field in new[] { "m_RGBbar", "m_RGBlabel", "m_RGBPlusButton", "m_RGBMinusButton" })
+                Elements(setting, field, 4);
+            Elements(setting, "m_leftRGB", 3);
+            Elements(setting, "m_rightRGB", 3);
+            Click(setting, "m_subTitleButton1", "OnButtonClick");
+            Click(setting, "m_subTitleButton2", "OnButtonClick");
+            Click(setting, "m_basicColorButton", "OnColorSettingButton");
+            Click(setting, "m_detailColorButton", "OnColorSettingButton");
+        });
+
+        // The object loading spinner (the flag preview's) places its parts by name.
+        static readonly bool s_loadingWaiting = For("LoadingWaitingDialog", dialog =>
+        {
+            foreach (string part in new[] { "Modal", "LoadingCircle", "LoadingCircleType2", "TitleLabel", "sprite_back" })
+                new GameObject(part).transform.SetParent(dialog.transform, false);
+        });
     }
 }
