@@ -179,6 +179,25 @@ namespace GameHost
             if (slider != null)
                 EventDelegate.Add(slider.onChange, new EventDelegate((MonoBehaviour)row, "OnSliderValueChange"));
         });
+        // The rune upgrade (StackItemChangeDialog): FormulaTable's five material places (a slot, its minus and grade line each),
+        // an icon of each on the success effect, which the prefab keeps off until the reply turns it on.
+        static readonly bool s_stackItemChange = For("StackItemChangeDialog", dialog =>
+        {
+            var places = new StackItemChangeDialog.MaterialGameObject[FormulaTable.Get(FormulaDataTitle.Rune_Upgrade_Material_Item_Count).Value];
+            for (int i = 0; i < places.Length; i++)
+            {
+                var go = new GameObject("m_upgradeMaterialgs" + i);
+                go.transform.SetParent(dialog.transform, false);
+                places[i] = new StackItemChangeDialog.MaterialGameObject { pos = go.transform, minus = new GameObject("minus"), hightGradeLine = (UISprite)UnityEngine.Host.AddFilled(new GameObject("hightGradeLine"), typeof(UISprite)) };
+                places[i].minus.transform.SetParent(go.transform, false);
+                places[i].hightGradeLine.transform.SetParent(go.transform, false);
+            }
+            SceneKit.Set(dialog, "m_upgradeMaterialgs", places);
+            Elements(dialog, "m_successEffectIcons", places.Length);
+            SceneKit.Get<UIAnimationEventTrigger>(dialog, "m_upgradeSuccessEffect").gameObject.SetActive(false);
+        });
+        // The reward's confirm (the disassembly's and the rune upgrade's result) calls OnButtonClick, which closes it.
+        static readonly bool s_itemReward = For("ItemRewardCompleteDialog", dialog => Click(dialog, "m_confirmButton", "OnButtonClick"));
         static readonly bool s_storageMove = For("StorageItemMoveDialog", dialog =>
             Sockets(dialog, "m_runeDescLabel", "m_runeValueLabel", "m_descSockets", "m_descRuneSockets"));
 

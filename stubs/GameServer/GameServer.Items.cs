@@ -117,6 +117,9 @@ namespace GameServerStandIn
 				case PacketID.RuneChangeRequest:
 					reply = ChangeRune(account, inventory, (RuneChangeRequestPacket)request);
 					return true;
+				case PacketID.RuneUpgradeRequest:
+					reply = UpgradeRune(account, inventory, (RuneUpgradeRequestPacket)request);
+					return true;
 				case PacketID.ItemProducedRequest:
 					reply = Produce(account, inventory, (ItemProducedRequestPacket)request);
 					return true;
@@ -677,6 +680,43 @@ namespace GameServerStandIn
 			reply.ChangeStackItemTableID = new StackItemTableID(drawn);
 			reply.ChangeStackItemCount = GiveStackItem(inventory, reply.ChangeStackItemTableID, 1).Count;
 			reply.Gold = account.Gold;
+			return reply;
+		}
+
+		/// <summary>
+		/// Turns the rune and FormulaTable's count of material runes of its grade into its
+		/// UpgradeStackItemTableID, for its UpgradeHonorPoint; refused when one is short.
+		/// </summary>
+		private RuneUpgradeConfirmPacket UpgradeRune(Account account, CreatureInventory inventory, RuneUpgradeRequestPacket request)
+		{
+			Dictionary<string, string> rune = DataTables.Find("StackItemTable", "Id", request.StackItemTableID.RawValue.ToString());
+			StackItemTableID[] materials = request.MaterialStackItemTableIDs ?? new StackItemTableID[0];
+			int honor = DataTables.Int(rune, "UpgradeHonorPoint");
+			RuneUpgradeConfirmPacket reply = new RuneUpgradeConfirmPacket { Result = (RuneUpgradeConfirmPacket.ResultType)Refused, StackItemTableID = request.StackItemTableID, MaterialStackItemTableIDs = materials, HonorPoint = account.HonorPoint, Gold = account.Gold };
+			Dictionary<string, string> target = DataTables.Find("StackItemTable", "Id", DataTables.Int(rune, "UpgradeStackItemTableID", -1).ToString());
+			if (rune == null || target == null || materials.Length != DataTables.Formula("Rune_Upgrade_Material_Item_Count") || account.HonorPoint < honor)
+			{
+				return reply;
+			}
+			List<StackItemTableID> spent = new List<StackItemTableID>(materials) { request.StackItemTableID };
+			foreach (StackItemTableID id in spent)
+			{
+				Dictionary<string, string> material = DataTables.Find("StackItemTable", "Id", id.RawValue.ToString());
+				StackInventoryItem held = inventory.FindStackItem(id);
+				if (material == null || material["Grade"] != rune["Grade"] || held == null || held.Count < spent.FindAll(other => other == id).Count)
+				{
+					return reply;
+				}
+			}
+			foreach (StackItemTableID id in spent)
+			{
+				TakeStackItem(inventory, id, 1);
+			}
+			account.HonorPoint -= honor;
+			reply.Result = RuneUpgradeConfirmPacket.ResultType.SUCCESS;
+			reply.NewUpgradeStackItemTableID = new StackItemTableID(DataTables.Int(target, "Id"));
+			reply.NewUpgradeStackItemCount = GiveStackItem(inventory, reply.NewUpgradeStackItemTableID, 1).Count;
+			reply.HonorPoint = account.HonorPoint;
 			return reply;
 		}
 
