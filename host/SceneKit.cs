@@ -177,6 +177,14 @@ namespace GameHost
         }
 
         /// <summary>
+        /// The object's own UIButton, added when it has none (a prefab whose object itself is the button).
+        /// </summary>
+        public static UIButton ButtonOf(GameObject go)
+        {
+            return go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+        }
+
+        /// <summary>
         /// The button's click calls method(button's object) on target, as an NGUI On Click entry set in the editor.
         /// </summary>
         public static void OnClick(UIButton button, Component target, string method)

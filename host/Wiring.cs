@@ -77,7 +77,7 @@ namespace GameHost
                     {
                         var go = one as GameObject ?? (one as Component)?.gameObject;
                         if (go != null)
-                            button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+                            button = SceneKit.ButtonOf(go);
                     }
                     if (button != null)
                         SceneKit.OnClick(button, c, "OnButtonClick");

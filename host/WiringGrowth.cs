@@ -28,7 +28,7 @@ namespace GameHost
 
         // A skill tree cell is a button itself (`tap SkillRenderer0000`: row 00, column 00).
         static readonly bool s_skillCell = For("SkillDialogRenderer", cell =>
-            SceneKit.OnClick(cell.gameObject.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnButtonClick"));
+            SceneKit.OnClick(SceneKit.ButtonOf(cell.gameObject), cell, "OnButtonClick"));
 
         static readonly bool s_skillPointBuy = For("SkillPointBuyDialog", dialog =>
         {
@@ -131,7 +131,7 @@ namespace GameHost
         static readonly bool s_rankingRow = For("RankingRenderer", row =>
         {
             Click(row, "m_showButton", "OnButtonClick");
-            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenerer");
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnClickRenerer");
         });
 
         // The quest book (the world map's quest button): its row is a prefab the dialog copies four times; a row's reward
@@ -143,7 +143,7 @@ namespace GameHost
             var reward = SceneKit.Get<UIButton>(row, "m_rewardButton");
             SceneKit.Get<UILabel>(row, "m_buttonLabel")?.transform.SetParent(reward?.transform, false);
             Click(row, "m_rewardButton", "RewardButtonClick");
-            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent");
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnClickEvent");
         });
 
         // The royal rank up and guardian reborn shows: a scene the level loads on top of itself, whose SceneEventScript
@@ -169,7 +169,7 @@ namespace GameHost
 
         // The reborn completion screen closes on a touch anywhere (`tap RebornDialog`, its label TouchScreen).
         static readonly bool s_rebornDone = For("RebornDialog", dialog =>
-            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "CloseDialog"));
+            SceneKit.OnClick(SceneKit.ButtonOf(dialog.gameObject), dialog, "CloseDialog"));
 
         // The marble board's throw cost ("-" and FormulaTable's Using_Marble_Point) is the throw button's label: alone it
         // read as a stray "-1".

@@ -102,11 +102,11 @@ namespace GameHost
         // Bundle dialogs' buttons that no field names or whose handler is not OnButtonClick(GameObject).
         // The attendance dialog steps on a touch anywhere on it (`tap AttendDialog`).
         static readonly bool s_attend = For("AttendDialog", dialog =>
-            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "OnClickStep"));
+            SceneKit.OnClick(SceneKit.ButtonOf(dialog.gameObject), dialog, "OnClickStep"));
 
         // The new-user event's attendance closes on a touch anywhere on it (`tap AttendNewUserEventDialog`).
         static readonly bool s_newUserAttend = For("AttendNewUserEventDialog", dialog =>
-            SceneKit.OnClick(dialog.gameObject.GetComponent<UIButton>() ?? dialog.gameObject.AddComponent<UIButton>(), dialog, "OnButtonClick"));
+            SceneKit.OnClick(SceneKit.ButtonOf(dialog.gameObject), dialog, "OnButtonClick"));
 
         static readonly bool s_trade = For("TradeDialog", dialog =>
         {
@@ -124,7 +124,7 @@ namespace GameHost
 
         // A challenge mode entry is a button itself (`tap m_challengeModeRenderers3`).
         static readonly bool s_challengeMode = For("ChallengeModeRenderer", entry =>
-            SceneKit.OnClick(entry.gameObject.GetComponent<UIButton>() ?? entry.gameObject.AddComponent<UIButton>(), entry, "OnButtonClick"));
+            SceneKit.OnClick(SceneKit.ButtonOf(entry.gameObject), entry, "OnButtonClick"));
 
         // The menu bar's entry: its name under its button, so `look` and `tap m_button@name` see it.
         // Its identifier stands on its button, its count label in the count icon that hides it at 0.

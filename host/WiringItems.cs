@@ -72,7 +72,7 @@ namespace GameHost
             // The slot group toggles (their parts made with the window's, before its base class): toggle 0 is group A,
             // toggle 1 group B (SetEquipmentSlotButton); each calls OnEquipmentSlotGroupButton with its object.
             foreach (UIToggle toggle in SceneKit.Get<UIToggle[]>(view, "m_equipmentSlotGroup") ?? new UIToggle[0])
-                SceneKit.OnClick(toggle.gameObject.GetComponent<UIButton>() ?? toggle.gameObject.AddComponent<UIButton>(), view, "OnEquipmentSlotGroupButton");
+                SceneKit.OnClick(SceneKit.ButtonOf(toggle.gameObject), view, "OnEquipmentSlotGroupButton");
         });
 
         static readonly bool s_storage = For("StorageDialog", dialog =>
@@ -96,7 +96,7 @@ namespace GameHost
         // Its owned count sits in a box of its own, which the row hides for a reward not held (CheckOwndCount).
         static readonly bool s_makingStackRow = For("MakingStackItemRenderer", row =>
         {
-            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickRenderer");
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnClickRenderer");
             var box = new GameObject("ownedCount");
             box.layer = row.gameObject.layer;
             box.transform.SetParent(row.transform, false);
@@ -172,7 +172,7 @@ namespace GameHost
         // minus call OnMaterialButtonClick, its slider OnSliderValueChange.
         static readonly bool s_materialItem = For("MaterialItemRenderer", row =>
         {
-            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClickEvent");
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnClickEvent");
             Click(row, "m_plusButton", "OnMaterialButtonClick");
             Click(row, "m_minusButton", "OnMaterialButtonClick");
             var slider = SceneKit.Get<UIProgressBar>(row, "m_sliderBar");

@@ -10,7 +10,7 @@ namespace GameHost
     {
         // The diary's kingdom stone list: a stone is touched as a whole (OnButtonClick opens its dialog).
         static readonly bool s_kingdomStoneRow = For("KingdomStoneRenderer", row =>
-            SceneKit.OnClick(row.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnButtonClick"));
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnButtonClick"));
 
         // The stone's dialog: five gear slots (helmet, armour, glove, boots, weapon: a place and a minus mark each) and the
         // set's items held, touched as the bag's are (item0, item1, ...).

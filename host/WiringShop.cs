@@ -57,7 +57,7 @@ namespace GameHost
             // Each choice is a copy of the item renderer, which a touch selects (`tap InventoryRenderer001`).
             var cell = SceneKit.Get<InventoryRenderer>(dialog, "m_InventoryRenderer");
             if (cell != null)
-                SceneKit.OnClick(cell.GetComponent<UIButton>() ?? cell.gameObject.AddComponent<UIButton>(), cell, "OnClickEvent");
+                SceneKit.OnClick(SceneKit.ButtonOf(cell.gameObject), cell, "OnClickEvent");
             Click(dialog, "m_ComfirmButton", "onButtonClick");
             Click(dialog, "m_CancelButton", "onButtonClick");
         });
@@ -151,7 +151,7 @@ namespace GameHost
         {
             if (tab.GetComponent<UIToggle>() == null)
                 tab.gameObject.AddComponent<UIToggle>();
-            SceneKit.OnClick(tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>(), tab, "OnButtonClick");
+            SceneKit.OnClick(SceneKit.ButtonOf(tab.gameObject), tab, "OnButtonClick");
         });
 
         static readonly bool s_shopRenderer = For("ShopRenderer", row =>
@@ -194,7 +194,7 @@ namespace GameHost
             Empty(tab, "toggle");
             Empty(tab, "button");
             SceneKit.Set(tab, "toggle", tab.GetComponent<UIToggle>() ?? tab.gameObject.AddComponent<UIToggle>());
-            SceneKit.Set(tab, "button", tab.GetComponent<UIButton>() ?? tab.gameObject.AddComponent<UIButton>());
+            SceneKit.Set(tab, "button", SceneKit.ButtonOf(tab.gameObject));
         });
 
         // The survey (the league dialog's, SurveyManager): confirm and exit; each choice's toggle shows its text

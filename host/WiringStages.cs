@@ -35,7 +35,7 @@ namespace GameHost
                 "WorldMapFlagBossData", "WorldMapRaidData", "WorldMapEliteNormalData" })
                 SceneKit.Set(node, field, new[] { new MapRendererDisplayData(), new MapRendererDisplayData(), new MapRendererDisplayData() });
             // A tap on the node selects its stage.
-            SceneKit.OnClick(node.GetComponent<UIButton>() ?? node.gameObject.AddComponent<UIButton>(), node, "OnButtonClick");
+            SceneKit.OnClick(SceneKit.ButtonOf(node.gameObject), node, "OnButtonClick");
         });
 
         // The world map's grade toggle: a slot each for normal and hard.

@@ -19,7 +19,7 @@ namespace GameHost
         {
             var label = SceneKit.Get<UITextList>(dialog, "m_chatTextList")?.textLabel;
             if (label != null)
-                SceneKit.OnClick(label.gameObject.GetComponent<UIButton>() ?? label.gameObject.AddComponent<UIButton>(), dialog, "OnClickChatTextList");
+                SceneKit.OnClick(SceneKit.ButtonOf(label.gameObject), dialog, "OnClickChatTextList");
         });
 
         // The community menu of a chat line (SelectionDialog): its first button, which the code copies for each entry, goes
@@ -44,7 +44,7 @@ namespace GameHost
 
         // A trade row is touched as a whole (`tap TradeRenderer_000`); the amount pop-up's buttons.
         static readonly bool s_tradeRow = For("TradeRenderer", row =>
-            SceneKit.OnClick(row.gameObject.GetComponent<UIButton>() ?? row.gameObject.AddComponent<UIButton>(), row, "OnClick"));
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnClick"));
 
         static readonly bool s_tradePopup = For("TradePopupDialog", dialog =>
         {
