@@ -139,8 +139,10 @@ public class StartTests
 			foreach (UnityEngine.GameObject go in UnityEngine.Host.AllObjects().ToArray())
 				UnityEngine.Object.Destroy(go);
 			UnityEngine.Host.Step(1f / 30f);
-			// The time-limit missions the camp synced outlive it, as the client keeps them: none is left to the next test.
-			MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
+			// The time-limit missions the camp synced outlive it, as the client keeps them: none is left to the next test
+			// (their clean-up reads the player, which a start stopped before character select never had).
+			if (Assets.Script.Engine.Engine.Instance != null && Assets.Script.Engine.Engine.Instance.PlayerInfo != null)
+				MissionTable.DeleteSyncData(Array.ConvertAll(MissionTable.GetMissionTimeLimitInfos(), info => new MissionInfoKey
 				{ MissionType = MissionType.MISSION_TYPE_TIME_LIMIT, ID = new MissionTableID(info.ID) }));
 			// The tables, the engine and the bundles go as the game lets them go before a patch (BootingScript.Cleanup):
 			// the next start loads them anew, as after a restart.
