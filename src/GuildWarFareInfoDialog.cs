@@ -14,9 +14,9 @@ public class GuildWarFareInfoDialog : MonoBehaviour
     public UILabel openTimeLabel;
 
     /// <summary>
-    /// WarfareSkillType 순서의 스킬 칸: 아이콘과 레벨.
+    /// WarfareSkillType 순서의 스킬 줄: 아이콘, 레벨, 설명과 기부 버튼.
     /// </summary>
-    public GuildWarfareTeamRenderer.SkillInfo[] skillInfos;
+    public GuildWarfareSkillListRenderer[] skillRenderers;
 
     public void SetData()
     {
@@ -35,18 +35,11 @@ public class GuildWarFareInfoDialog : MonoBehaviour
 
         List<WarfareSkillInfo> skills;
         int skillCount = guildManager.GetGuildWarFareSkillInfos(out skills);
-        for (int i = 0; i < skillInfos.Length; i++)
+        for (int i = 0; i < skillRenderers.Length; i++)
         {
-            if (i >= skillCount)
-            {
-                skillInfos[i].Icon.SetTextureName(string.Empty);
-                skillInfos[i].Level.text = string.Empty;
-                continue;
-            }
-
-            GuildWarFareSkillInfo table = GuildWarFareSkillTable.Get(skills[i].WarfareSkillType);
-            skillInfos[i].Icon.SetTextureName(table != null ? table.m_iconURL : string.Empty);
-            skillInfos[i].Level.text = "Lv." + skills[i].Level;
+            skillRenderers[i].gameObject.SetActive(i < skillCount);
+            if (i < skillCount)
+                skillRenderers[i].SetData(skills[i]);
         }
     }
 }

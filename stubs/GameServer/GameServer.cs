@@ -193,6 +193,7 @@ namespace GameServerStandIn
 				return null;
 			}
 
+			NotifyGuildSkills(account, request);
 			if (AnswerCharacters(account, request, out reply)
 				|| AnswerVillage(account, request, out reply)
 				|| RelayVillage(connection, request, out reply)
@@ -203,7 +204,8 @@ namespace GameServerStandIn
 				|| AnswerChallenge(account, request, out reply)
 				|| AnswerStages(account, request, out reply)
 				|| AnswerItems(account, request, out reply)
-				|| AnswerItems2(account, request, out reply))
+				|| AnswerItems2(account, request, out reply)
+				|| AnswerGuildSkill(account, request, out reply))
 			{
 				return reply;
 			}
