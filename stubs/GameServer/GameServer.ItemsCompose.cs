@@ -75,10 +75,11 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		// Of one compose kind: gear (weapon or defence) or accessories other than cloaks, of one grade.
+		// Of one compose kind: gear (weapon or defence; X gear's category is Gear, as the dialog's gold check reads it) or
+		// accessories other than cloaks, of one grade.
 		private static bool SameKind(Dictionary<string, string> row, Dictionary<string, string> first)
 		{
-			bool gear = row["ItemCategory"] == "WeaponGear" || row["ItemCategory"] == "DefenceGear";
+			bool gear = row["ItemCategory"] == "Gear" || row["ItemCategory"] == "WeaponGear" || row["ItemCategory"] == "DefenceGear";
 			bool accessory = row["ItemCategory"] == "Accessory" && row["ItemType"] != "Cloak";
 			return (gear || accessory) && (row["ItemCategory"] == "Accessory") == (first["ItemCategory"] == "Accessory") && row["Grade"] == first["Grade"];
 		}
