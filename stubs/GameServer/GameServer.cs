@@ -205,7 +205,8 @@ namespace GameServerStandIn
 				|| AnswerStages(account, request, out reply)
 				|| AnswerItems(account, request, out reply)
 				|| AnswerItems2(account, request, out reply)
-				|| AnswerGuildSkill(account, request, out reply))
+				|| AnswerGuildSkill(account, request, out reply)
+				|| AnswerItemsCompose(account, request, out reply))
 			{
 				return reply;
 			}
