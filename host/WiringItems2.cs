@@ -111,6 +111,24 @@ namespace GameHost
                 Click(dialog, button, "OnClickButton");
         });
 
+        // The sealed book list's row: a book is touched as a whole (OnClickRenderer: its lock notice, its reward, its sockets).
+        static readonly bool s_sealedBookRow = For("SealedBookRenderer", row =>
+            SceneKit.OnClick(SceneKit.ButtonOf(row.gameObject), row, "OnClickRenderer"));
+
+        // A book's socket: its stone place and its remove-or-change button call OnClickButton with their object.
+        static readonly bool s_sealedBookSocket = For("SealedBookSocketRenderer", socket =>
+        {
+            Click(socket, "m_equipButton", "OnClickButton");
+            Click(socket, "m_removeOfChnageButton", "OnClickButton");
+        });
+
+        // The socket dialog's close, help and remove-all buttons call OnClickButton with their object.
+        static readonly bool s_sealedBookSockets = For("SealedBookSocketDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_closeButton", "m_helpButton", "m_removeAllButton" })
+                Click(dialog, button, "OnClickButton");
+        });
+
         /// <summary>
         /// A material row of its own prefab (name) whose count slider calls OnSliderValueChange.
         /// </summary>

@@ -511,6 +511,7 @@ namespace GameServerStandIn
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_QUEST_BOOK, "QuestBookMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_STORY_MODE, "StoryModeMissionTable"),
 			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_HIDDEN, "HiddenMissionTable"),
+			new KeyValuePair<MissionType, string>(MissionType.MISSION_TYPE_SEALEDBOOK, "SealedBookTable"),
 		};
 
 		/// <summary>
@@ -667,6 +668,7 @@ namespace GameServerStandIn
 			reply.RewardRoyalRankExp = Math.Max(0, DataTables.Int(row, "RewardRoyalRankExp", -1));
 			growth.RoyalRankExp += reply.RewardRoyalRankExp;
 			growth.Rewarded.Add(key);
+			reply.NewlyEarnedSealedBooks = OpenSealedBook(account, key);
 
 			reply.Result = MissionRewardConfirmPacket.ResultType.SUCCESS;
 			reply.Gold = account.Gold;
