@@ -172,4 +172,38 @@ public class Items2Tests
 			Assert.All(reply.MaterialStackItems, m => Assert.Equal(0, m.Count));
 		}
 	}
+
+	/// <summary>
+	/// SealedBookSocketDialog's requests on the first book: refused till its mission (done at level 1)
+	/// is rewarded, which opens it; two seal stones (as crafted) go into its two sockets, a taken one
+	/// is refused; one comes back for its RemoveGold; the empty socket's type is drawn again for gems.
+	/// </summary>
+	[Fact]
+	public void ARewardedSealedBookTakesSealStonesAndGivesThemBack()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("book-tester");
+			CreatureInventory inventory = FirstAccount(session).GetInventory(1);
+			StackItemTableID stone = new StackItemTableID(37001);
+			inventory.StackItems.Add(new StackInventoryItem(stone, 2, 0));
+			SealedBookStoneAppendRequestPacket first = new SealedBookStoneAppendRequestPacket { TargetBookID = 1, AppendPos = 0, StackItemTableID = stone };
+			Assert.False(session.Request<SealedBookStoneAppendConfirmPacket>(game, first).IsSuccess);
+			MissionInfoKey book = new MissionInfoKey { MissionType = MissionType.MISSION_TYPE_SEALEDBOOK, ID = new MissionTableID(1) };
+			Assert.Equal(new[] { 1 }, session.Request<MissionRewardConfirmPacket>(game, new MissionRewardRequestPacket(book)).NewlyEarnedSealedBooks);
+
+			Assert.True(session.Request<SealedBookStoneAppendConfirmPacket>(game, first).IsSuccess);
+			Assert.False(session.Request<SealedBookStoneAppendConfirmPacket>(game, first).IsSuccess);
+			first.AppendPos = 1;
+			Assert.True(session.Request<SealedBookStoneAppendConfirmPacket>(game, first).IsSuccess);
+			Assert.Null(inventory.FindStackItem(stone));
+
+			SealedBookStoneRemoveConfirmPacket removed = session.Request<SealedBookStoneRemoveConfirmPacket>(game, new SealedBookStoneRemoveRequestPacket { TargetBookID = 1, RemovePoss = new byte[] { 0 } });
+			Assert.Equal(session.Authorized.Gold.m_value - 100, removed._ClientUpdater._Golds[0]._TotalGold.m_value);
+			Assert.Equal(1, inventory.FindStackItem(stone).Count);
+			SealedBookSocketChangeConfirmPacket changed = session.Request<SealedBookSocketChangeConfirmPacket>(game, new SealedBookSocketChangeRequestPacket { TargetBookID = 1, TargetPos = 0 });
+			Assert.NotEqual(1, changed.ResultSocketType);
+			Assert.Equal(session.Authorized.Gem.m_value - 10, changed._ClientUpdater._Gems[0]._TotalGem.m_value);
+		}
+	}
 }
