@@ -206,7 +206,8 @@ namespace GameServerStandIn
 				|| AnswerItems(account, request, out reply)
 				|| AnswerItems2(account, request, out reply)
 				|| AnswerGuildSkill(account, request, out reply)
-				|| AnswerItemsCompose(account, request, out reply))
+				|| AnswerItemsCompose(account, request, out reply)
+				|| AnswerSealedBook(account, request, out reply))
 			{
 				return reply;
 			}
