@@ -46,6 +46,27 @@ namespace GameHost
                 Elements(dialog, field, 4);
         });
 
+        // The prefix choice (a choice material's magic change): confirm and close call OnClickButton with their button.
+        static readonly bool s_selectOption = For("SelectOptionDialog", dialog =>
+        {
+            foreach (string name in new[] { "m_confirmButton", "m_closeButton" })
+            {
+                var call = new EventDelegate((MonoBehaviour)dialog, "OnClickButton");
+                call.parameters[0].obj = SceneKit.Get<UIButton>(dialog, name);
+                EventDelegate.Add(SceneKit.Get<UIButton>(dialog, name).onClick, call);
+            }
+        });
+        // A prefix row's select button is a toggle; its click calls OnClickSelectButton with the toggle before the toggle
+        // turns (a value of false selects), its info button OnClickShowOptionInfoButton.
+        static readonly bool s_selectOptionRow = For("SelectOptionRenderer", row =>
+        {
+            var select = SceneKit.Get<UIButton>(row, "m_selectButton");
+            var call = new EventDelegate((MonoBehaviour)row, "OnClickSelectButton");
+            call.parameters[0].obj = select.gameObject.AddComponent<UIToggle>();
+            EventDelegate.Add(select.onClick, call);
+            Click(row, "m_infoButton", "OnClickShowOptionInfoButton");
+        });
+
         // The sale/disassembly dialog: DisassembleTable's four result slots (a struct each, its parts on one slot object).
         static readonly bool s_disassemble = For("ItemDisassembleDialog", dialog =>
         {

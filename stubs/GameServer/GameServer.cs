@@ -202,6 +202,7 @@ namespace GameServerStandIn
 				|| AnswerGuildRewards(account, request, out reply)
 				|| AnswerChallenge(account, request, out reply)
 				|| AnswerStages(account, request, out reply)
+				|| AnswerItemsMagic(account, request, out reply)
 				|| AnswerItems(account, request, out reply)
 				|| AnswerItems2(account, request, out reply))
 			{

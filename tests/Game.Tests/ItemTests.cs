@@ -180,6 +180,39 @@ public class ItemCampTests
 		});
 	}
 	/// <summary>
+	/// The magic change of a crafted guardian weapon (its information's magic change button, MagicChangeDialog): a
+	/// guardian group material draws its set again (Guardian_Group), a choice material takes the set chosen in
+	/// SelectOptionDialog (Guardian_Choice: Protection); with no material left its button stays off.
+	/// </summary>
+	[Fact]
+	public void AGuardianWeaponsMagicChangesForItsMaterialsAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			InventoryManager inventory = Engine.Instance.InventoryManager;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			foreach (string recipe in new[] { "Renderer18", "Renderer19", "Renderer20" })
+				StartTests.RunUntil(() => Commands.Tap(recipe) && Commands.Tap("m_makingButton"), recipe);
+			StartTests.RunUntil(() => inventory.GetStackInventoryItem(new StackItemTableID(32021)) != null, "the materials");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Tap("item0@GuardianWeapon"), "the bag");
+			StartTests.RunUntil(() => Commands.Tap("m_magicChagneButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Tap("MaterialItemRenderer000"), "the magic change dialog");
+			Assert.True(Commands.Tap("magicChangeButton"));
+			StartTests.RunUntil(() => inventory.GetStackInventoryItem(new StackItemTableID(32020)) == null, "the group material spent");
+			StartTests.RunUntil(() => Commands.Tap("MaterialItemRenderer001") && Commands.Tap("magicChangeButton"), "the choice material");
+			StartTests.RunUntil(() => Commands.Tap("Renderer1/m_selectButton"), "the set choice");
+			Assert.True(Commands.Tap("m_confirmButton"));
+			StartTests.RunUntil(() => inventory.GetStackInventoryItem(new StackItemTableID(32021)) == null, "the choice material spent");
+			StartTests.RunUntil(() => Commands.Look().Contains("<magicChangeButton> (disabled)"), "the refreshed dialog");
+			Assert.Equal(2, inventory.GetBagItem(new ItemTableID(18001)).DynamicOptionGroupID);
+			Assert.Equal(10000 - 300, inventory.CurrentGold.m_value);
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+	/// <summary>
 	/// A crafted rune goes into the bag's weapon from the rune dialog (its list, a free socket, the notice:
 	/// SocketItemAppend) and comes out for gold (SocketItemRemove); the inventory opens with no error logged (its
 	/// stat panel's mockup creature); the rune dialog's and the information's exits close them.
