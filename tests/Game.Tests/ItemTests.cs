@@ -191,7 +191,7 @@ public class ItemCampTests
 		{
 			InventoryManager inventory = Engine.Instance.InventoryManager;
 			Assert.True(Commands.Tap("m_button@BuildUpItem"));
-			foreach (string recipe in new[] { "Renderer18", "Renderer19", "Renderer20" })
+			foreach (string recipe in new[] { "Renderer20", "Renderer21", "Renderer22" })
 				StartTests.RunUntil(() => Commands.Tap(recipe) && Commands.Tap("m_makingButton"), recipe);
 			StartTests.RunUntil(() => inventory.GetStackInventoryItem(new StackItemTableID(32021)) != null, "the materials");
 			Assert.True(Commands.Tap("m_exitButton"));
@@ -206,7 +206,7 @@ public class ItemCampTests
 			Assert.True(Commands.Tap("m_confirmButton"));
 			StartTests.RunUntil(() => inventory.GetStackInventoryItem(new StackItemTableID(32021)) == null, "the choice material spent");
 			StartTests.RunUntil(() => Commands.Look().Contains("<magicChangeButton> (disabled)"), "the refreshed dialog");
-			Assert.Equal(2, inventory.GetBagItem(new ItemTableID(18001)).DynamicOptionGroupID);
+			Assert.Equal(2, inventory.GetBagItem(new ItemTableID(18002)).DynamicOptionGroupID);
 			Assert.Equal(10000 - 300, inventory.CurrentGold.m_value);
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
