@@ -1,5 +1,8 @@
 // The wiring of the guild's dialogs for its rewards and management (see Wiring.cs).
+using Assets.Script;
+using Assets.Script.Engine;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace GameHost
 {
@@ -79,6 +82,29 @@ namespace GameHost
             Click(setting, "m_basicColorButton", "OnColorSettingButton");
             Click(setting, "m_detailColorButton", "OnColorSettingButton");
         });
+
+        // The agit's map creatures (T03_GuildAgit_001): its shop manager and tax manager, village NPCs whose
+        // CreatureActionScript the map sets to call the logic's OnShopNPC / OnTaxRewardNPC when touched (`touch
+        // ShopManager`, `touch TaxManager`). Their places are guesses: a few steps ahead of the respawn, either side.
+        static readonly bool s_agitNpcs = For("GuildAgitLogicScript", c =>
+        {
+            var logic = (GuildAgitLogicScript)c;
+            logic.m_shopManagerNpc = AgitNpc("ShopManager", new Vector3(2f, 0f, -4f), logic.OnShopNPC);
+            logic.m_taxManagerNpc = AgitNpc("TaxManager", new Vector3(-2f, 0f, -4f), logic.OnTaxRewardNPC);
+        });
+
+        static CreatureScript AgitNpc(string name, Vector3 place, UnityAction<CreatureScript> onClick)
+        {
+            var prefab = (CreatureScript)SceneKit.Prefab("Assets.Script.Engine.CreatureScript", name);
+            prefab.m_creatureType = CreatureType.VillageNPC;
+            var npc = Object.Instantiate(prefab.gameObject, place, Quaternion.identity);
+            npc.name = name;
+            ((CreatureActionScript)UnityEngine.Host.AddFilled(npc, typeof(CreatureActionScript))).onClick.AddListener(onClick);
+            return npc.GetComponent<CreatureScript>();
+        }
+
+        // The agit shop's list: a row each of its products (tap `m_scrollViewWrap0/buyButton`).
+        static readonly bool s_agitShop = For("GuildAgitShopDialog", dialog => ListItems(dialog, "m_scrollViewWrap", "GuildAgitShopRenderer", 4));
 
         // The object loading spinner (the flag preview's) places its parts by name.
         static readonly bool s_loadingWaiting = For("LoadingWaitingDialog", dialog =>
