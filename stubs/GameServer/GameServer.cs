@@ -208,7 +208,8 @@ namespace GameServerStandIn
 				|| AnswerItems2(account, request, out reply)
 				|| AnswerGuildSkill(account, request, out reply)
 				|| AnswerItemsCompose(account, request, out reply)
-				|| AnswerSealedBook(account, request, out reply))
+				|| AnswerSealedBook(account, request, out reply)
+				|| AnswerAgit(account, request, out reply))
 			{
 				return reply;
 			}
