@@ -575,6 +575,7 @@ namespace GameServerStandIn
 				if (room.CombatType == CombatType.GuildWarFare)
 				{
 					result = member.Guild == holder ? MultiBattleResult.Win : MultiBattleResult.Lose;
+					member.Guild.PlayedWarfare(result == MultiBattleResult.Win);
 					if (result == MultiBattleResult.Win && holder.WarfareTerritory != 0)
 					{
 						m_guilds.ForEach(g => { if (g.HeldTerritory == holder.WarfareTerritory) g.HeldTerritory = 0; });
@@ -839,7 +840,7 @@ namespace GameServerStandIn
 						WarfareProcessType = WarfareRegistTime() == false ? (guild.WarfareTerritory == territory ? ProcessType.ENTER_POSSIBLE : ProcessType.ENTER_IMPOSSIBLE)
 							: guild.WarfareTerritory == territory ? ProcessType.REGIST_COMPLETE : guild.WarfareTerritory == 0 ? ProcessType.REGIST_POSSIBLE : ProcessType.REGIST_IMPOSSIBLE,
 						TicketCount = DataTables.Formula("Max_Guild_Warfare_Ticket_Count"), ApplicationGuildCount = applicants.Length, ApplicationInfos = applicants,
-						OccupationInfo = Occupation(territory), MaxPlayUserCount = Math.Min(guild.Members.Count, 5),
+						OccupationInfo = Occupation(territory), MaxPlayUserCount = Math.Min(guild.Members.Count, 5), IsWeekReward = WeekRewardDue(account, territory),
 					};
 					return true;
 				}
@@ -887,7 +888,7 @@ namespace GameServerStandIn
 					reply = new GuildWarfareBaseInfosConfirmPacket
 					{
 						Result = GuildWarfareBaseInfosConfirmPacket.ResultType.Success, GuildID = ((GuildWarfareBaseInfosRequestPacket)request).GuildID,
-						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(), HasAGIT = guild.HeldTerritory != 0,
+						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(), HasAGIT = guild.HeldTerritory != 0, IsAgitReward = TaxDue(account),
 					};
 					return true;
 				case PacketID.GuildAcceptRequest:

@@ -203,7 +203,8 @@ namespace GameServerStandIn
 				|| AnswerChallenge(account, request, out reply)
 				|| AnswerStages(account, request, out reply)
 				|| AnswerItems(account, request, out reply)
-				|| AnswerItems2(account, request, out reply))
+				|| AnswerItems2(account, request, out reply)
+				|| AnswerGuildWeek(account, request, out reply))
 			{
 				return reply;
 			}

@@ -9,7 +9,7 @@ namespace GameServerStandIn
 	/// A guild: the GuildInfo the client is shown, each member's grade and points, the accounts
 	/// that asked to join (a guild that approves by hand), and the notice board's messages.
 	/// </summary>
-	public class GuildState
+	public partial class GuildState
 	{
 		public GuildInfo Info;
 		public readonly List<Account> Members = new List<Account>();
