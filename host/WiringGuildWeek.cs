@@ -12,6 +12,13 @@ namespace GameHost
                 SceneKit.OnClick(SceneKit.Get<UIButton>(dialog, button), dialog, "OnWeeklyRewardButtonClick");
         });
 
+        // A reward list's row (RewardsListDialog: the warfare's weekly rewards) has three grade badges with their labels.
+        static readonly bool s_rewardRow = For("RewardDescRenderer", row =>
+        {
+            Elements(row, "gradeGameOjects", 3);
+            Elements(row, "gradeLabels", 3);
+        });
+
         // The agit HUD's tax button (its label GuildAgitNPC1 and badge the HUD sets) calls OnTaxRewardNpcButton.
         static readonly bool s_agitTax = For("GuildAgitHUDScene", hud =>
         {
