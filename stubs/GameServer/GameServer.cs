@@ -209,7 +209,8 @@ namespace GameServerStandIn
 				|| AnswerGuildSkill(account, request, out reply)
 				|| AnswerItemsCompose(account, request, out reply)
 				|| AnswerSealedBook(account, request, out reply)
-				|| AnswerAgit(account, request, out reply))
+				|| AnswerAgit(account, request, out reply)
+				|| AnswerGuildWeek(account, request, out reply))
 			{
 				return reply;
 			}
