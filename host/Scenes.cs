@@ -228,6 +228,8 @@ namespace GameHost
                 // Its camera (Engine.UIHeight reads it) and the container on a child (a dimmer goes beside it).
                 var root = SceneKit.UIRoot("UI Root");
                 var container = SceneKit.Child(root, "UIContainer", "UIContainerGameScene");
+                // Its sprite (UIContainer.alpha: CharacterInfoDialog dims the screens behind it).
+                container.gameObject.AddComponent<UISprite>();
                 // Each screen it shows is a prefab with its HUD script (_VillageHUDScene has VillageHUDScene).
                 foreach (KeyValuePair<string, string> screen in s_screens)
                     SceneKit.Set(container, screen.Key, SceneKit.PrefabObject(screen.Value, screen.Key));

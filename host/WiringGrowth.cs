@@ -184,5 +184,29 @@ namespace GameHost
             SceneKit.Get<UIButton>(row, "m_receiveButton")?.gameObject.AddComponent<BoxCollider>();
             SceneKit.Label(SceneKit.Get<UIButton>(row, "m_receiveButton"), SceneKit.Get<UILabel>(row, "m_receiveButtonLabel"));
         });
+
+        // Another player's character info (the ranking row's show button, the community menu's info): the four texts of
+        // each of its rows it indexes, its kingdom stone and sealed book rows (prefabs it copies), each tab's empty notice
+        // in that tab's list (a guess), its close, the equipment/costume switch (the button its label names), the pet and
+        // friend buttons.
+        static readonly bool s_characterInfo = For("CharacterInfoDialog", dialog =>
+        {
+            OwnPrefab(dialog, "_KingdomStoneRenender");
+            OwnPrefab(dialog, "_sealedBookRenderer");
+            SceneKit.Get<UILabel>(dialog, "m_emptyKingdomStoneLabel")?.transform.SetParent(SceneKit.Get<GameObject>(dialog, "m_kingdomstoneListObject")?.transform, false);
+            SceneKit.Get<UILabel>(dialog, "m_emptySealedBookLabel")?.transform.SetParent(SceneKit.Get<GameObject>(dialog, "m_sealedBookListObject")?.transform, false);
+            foreach (string labels in new[] { "m_basicTitleLabels", "m_basicDataLabels", "m_challangeTitleLabels", "m_challangeDataLabels" })
+                Elements(dialog, labels, 4);
+            NewButton(dialog, null, "m_exitButton", "OnExitButtonClick");
+            var costume = SceneKit.Get<UILabel>(dialog, "showEquipTypeButtonLabel");
+            if (costume != null)
+                SceneKit.OnClick(SceneKit.ButtonOf(costume.gameObject), dialog, "OnShowEquipSlotTypeClick");
+            Click(dialog, "m_showPetButton", "OnClickPetInfoButton");
+            Click(dialog, "m_BtnFriend", "OnInviteFriendClick");
+            // The equipment's slots in the equipment container, the costumes' (EquipIndex 10-15) in the costume one.
+            var slots = SceneKit.Get<ObjectInstantiator[]>(SceneKit.Get<Component>(dialog, "equipedItemDisplayer"), "_equipedSlotInstantiators");
+            for (int i = 0; slots != null && i < slots.Length; i++)
+                slots[i].transform.SetParent(SceneKit.Get<GameObject>(dialog, i >= 10 && i <= 15 ? "equipCostumeContainer" : "equipItemContainer").transform, false);
+        });
     }
 }

@@ -468,7 +468,7 @@ namespace GameServerStandIn
 		private UserCreatureInfoConfirmPacket UserCreatureInfo(UserCreatureInfoRequestPacket request)
 		{
 			Account other = m_accounts.Find(a => a.UserID == request.UserID);
-			CreatureInfo creature = other == null ? null : other.FindCreature(request.ClassID.RawValue);
+			CreatureInfo creature = other == null ? null : other.ShownCreature(request.ClassID.RawValue);
 			return new UserCreatureInfoConfirmPacket { Success = creature != null, CreatureInfo = creature ?? new CreatureInfo() };
 		}
 

@@ -69,7 +69,7 @@ namespace GameServerStandIn
 					// chat line); no ranking has been played.
 					UserCreatureInfoRequestPacket asked = (UserCreatureInfoRequestPacket)request;
 					Account owner = m_accounts.Find(a => a.UserID == asked.UserID);
-					CreatureInfo info = owner == null ? null : owner.FindCreature(asked.ClassID.RawValue);
+					CreatureInfo info = owner == null ? null : owner.ShownCreature(asked.ClassID.RawValue);
 					reply = new UserCreatureInfoConfirmPacket { Success = info != null, CreatureInfo = info ?? new CreatureInfo() };
 					return true;
 				case PacketID.EnterAuctionRequest:

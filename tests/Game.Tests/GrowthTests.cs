@@ -320,6 +320,9 @@ public class GrowthTests : IDisposable
 	{
 		SelectCreatureConfirmPacket selected;
 		CreatureInfo other = LogIn(out selected);
+		// The other's item worn is in its details (its character info's equipment).
+		InventoryItem worn = selected.InventoryItems[0];
+		Assert.True(Ask<ItemEquipConfirmPacket>(new ItemEquipRequestPacket(worn.ID) { EquipIndex = EquipIndex.Weapon }).Success);
 		CreatureInfo mine = LogIn(out selected);
 		LastWeekRankConfirmPacket fame = Ask<LastWeekRankConfirmPacket>(new LastWeekRankRequestPacket { RankType = RankType.HALL_OF_FAME });
 		Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(fame.RankerInfoList, r => r.Ranking));
@@ -330,6 +333,7 @@ public class GrowthTests : IDisposable
 
 		UserCreatureInfoConfirmPacket details = Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(other.ClassID) });
 		Assert.Equal(other.CreatureName, details.CreatureInfo.CreatureName);
+		Assert.Equal(worn.ID, Assert.Single(details.CreatureInfo.EquipItems).ID);
 		Assert.False(Ask<UserCreatureInfoConfirmPacket>(new UserCreatureInfoRequestPacket(other.UserID) { ClassID = new ClassID(1) }).Success);
 
 		Assert.False(Ask<HallOfFameCheerConfirmPacket>(new HallOfFameCheerRequestPacket { UserID = mine.UserID, ClassID = new ClassID(0) }).IsSuccess);
