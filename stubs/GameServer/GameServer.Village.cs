@@ -64,14 +64,6 @@ namespace GameServerStandIn
 						CreatureInfos = host == null ? new CreatureInfo[0] : host.Creatures.ToArray(),
 					};
 					return true;
-				case PacketID.UserCreatureInfoRequest:
-					// Another user's character of the class asked for (the community menu of a
-					// chat line); no ranking has been played.
-					UserCreatureInfoRequestPacket asked = (UserCreatureInfoRequestPacket)request;
-					Account owner = m_accounts.Find(a => a.UserID == asked.UserID);
-					CreatureInfo info = owner == null ? null : owner.ShownCreature(asked.ClassID.RawValue);
-					reply = new UserCreatureInfoConfirmPacket { Success = info != null, CreatureInfo = info ?? new CreatureInfo() };
-					return true;
 				case PacketID.EnterAuctionRequest:
 					account.AuctionKey = NewKey();
 					reply = new EnterAuctionConfirmPacket { Result = EnterAuctionConfirmPacket.ResultType.SUCCESS, AuthKey = account.AuctionKey };
