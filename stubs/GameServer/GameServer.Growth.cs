@@ -617,7 +617,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The reward of a done mission, once: its Reward_Type_0 (gold, gems, SP or a title) and its
+		/// The reward of a done mission, once: its Reward_Type_0 (gold, gems, SP, a title or a guild package) and its
 		/// royal rank exp.
 		/// </summary>
 		private MissionRewardConfirmPacket MissionReward(Account account, MissionInfoKey key)
@@ -663,6 +663,9 @@ namespace GameServerStandIn
 				case "Title":
 					growth.EarnedTitles.Add(reward);
 					reply.NewlyEarnedTitles = new[] { reward };
+					break;
+				case "PackageCommon":
+					GiveGuildContribution(account, reward, reply);
 					break;
 			}
 			reply.RewardRoyalRankExp = Math.Max(0, DataTables.Int(row, "RewardRoyalRankExp", -1));

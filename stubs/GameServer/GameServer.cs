@@ -194,6 +194,7 @@ namespace GameServerStandIn
 			}
 
 			NotifyGuildSkills(account, request);
+			RollContribution(account);
 			if (AnswerCharacters(account, request, out reply)
 				|| AnswerVillage(account, request, out reply)
 				|| RelayVillage(connection, request, out reply)
