@@ -84,6 +84,18 @@ namespace GameHost
             }
         });
 
+        // A stack item's slot (a recipe's material: MakingMaterialRenderer's slot) is touched as a whole: its own button
+        // calls OnClickEvent, which calls the callback its SetData was given (the material's "where to get it" dialog).
+        static readonly bool s_equipSlotClick = For("InventoryEquipSlot", slot => SceneKit.OnClick(SceneKit.ButtonOf(slot.gameObject), slot, "OnClickEvent"));
+
+        // A button with one label (the material's dungeon buttons): its button is its own object's, as SetData's fallback and
+        // MakingMaterialInfoDialog's GetComponent<UIButton> of the renderer take it.
+        static readonly bool s_buttonRenderer = For("UIButtonRenderer", renderer =>
+        {
+            Empty(renderer, "button");
+            SceneKit.ButtonOf(renderer.gameObject);
+        });
+
         // The agit's channel dialog: three channels (button, lock, title, label and member count each); the first two
         // buttons call their channel's handler (the code has two), each with the collider a full channel turns off.
         static readonly bool s_agitChannel = For("GuildAgitChannelDialog", dialog =>

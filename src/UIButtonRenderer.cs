@@ -27,11 +27,11 @@ public class UIButtonRenderer : MonoBehaviour
 
         if (button != null)
         {
-            EventDelegate.Set(button.onClick, OnClick);
+            EventDelegate.Set(button.onClick, OnClickButton);
         }
     }
 
-    private void OnClick()
+    private void OnClickButton()
     {
         if (m_onClick != null)
         {
