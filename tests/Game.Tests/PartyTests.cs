@@ -4,6 +4,7 @@ using System.Threading;
 using Assets.Script;
 using Assets.Script.Common;
 using Assets.Script.Engine;
+using GameHost;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using Xunit;
@@ -150,5 +151,26 @@ public class PartyTests
 				Assert.Equal(tickets, end.TicketCount);
 			}
 		}
+	}
+
+	/// <summary>
+	/// As the user taps it: a recipe's material names the co-op raid as its source; its dungeon button is the raid's
+	/// entry from the camp, locked (one notice) until stage 1-1 is cleared.
+	/// </summary>
+	[Fact]
+	public void ARaidMaterialsDungeonButtonIsTheRaidsEntryLockedUntilItsPreviousMap()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer18@MakeSpecialPotion"), "the raid material's recipe");
+			StartTests.RunUntil(() => Commands.Tap("MaterialRenderer0/InventoryEquipSlot(Clone)"), "the material");
+			StartTests.RunUntil(() => Commands.Tap("renderer0@Raid"), "the material's dungeon button");
+			StartTests.RunUntil(() => Commands.Look().Contains("CanNotOpenDungeonByUnlockPreviousMap"), "the lock notice");
+			Assert.True(Commands.Tap("ConfirmButton"));
+			StartTests.RunUntil(() => !Commands.Look().Contains("CanNotOpenDungeonByUnlockPreviousMap"), "one notice only");
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }
