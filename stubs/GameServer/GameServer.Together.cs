@@ -163,7 +163,9 @@ namespace GameServerStandIn
 
 			if (room == null)
 			{
-				return false;
+				// Each member's own timer tells the time-out; the first one's ended the room, the later ones have nothing
+				// left to end.
+				return request.ID == PacketID.CoopTimeoutNotify;
 			}
 			switch (request.ID)
 			{
