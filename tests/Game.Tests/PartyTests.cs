@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Assets.Script;
 using Assets.Script.Common;
@@ -163,7 +164,8 @@ public class PartyTests
 		StartTests.ToTheCamp((errors, log) =>
 		{
 			Assert.True(Commands.Tap("m_button@BuildUpItem"));
-			StartTests.RunUntil(() => Commands.Tap("Renderer18@MakeSpecialPotion"), "the raid material's recipe");
+			// Its row is the table's last (Renderer18 here; rows other parts append come before it once merged).
+			StartTests.RunUntil(() => Enumerable.Range(0, 40).Any(i => Commands.Tap("Renderer" + i + "@MakeSpecialPotion")), "the raid material's recipe");
 			StartTests.RunUntil(() => Commands.Tap("MaterialRenderer0/InventoryEquipSlot(Clone)"), "the material");
 			StartTests.RunUntil(() => Commands.Tap("renderer0@Raid"), "the material's dungeon button");
 			StartTests.RunUntil(() => Commands.Look().Contains("CanNotOpenDungeonByUnlockPreviousMap"), "the lock notice");
