@@ -14,7 +14,8 @@ namespace GameHost
             Click(dialog, "m_syntheticButton", "OnClickSyntheic");
             NewButton(dialog, null, "m_closeButton", "OnClickClose");
         });
-        // An equip slot's own button calls its OnClickEvent (the compose's material slot: a touch takes the item out).
+        // An equip slot's own button calls its OnClickEvent, which calls the callback its SetData was given (the compose's
+        // material slot: a touch takes the item out; a recipe's material slot: the material's "where to get it" dialog).
         static readonly bool s_equipSlotClick = For("InventoryEquipSlot", slot =>
             SceneKit.OnClick(SceneKit.ButtonOf(slot.gameObject), slot, "OnClickEvent"));
     }

@@ -84,10 +84,6 @@ namespace GameHost
             }
         });
 
-        // A stack item's slot (a recipe's material: MakingMaterialRenderer's slot) is touched as a whole: its own button
-        // calls OnClickEvent, which calls the callback its SetData was given (the material's "where to get it" dialog).
-        static readonly bool s_equipSlotClick = For("InventoryEquipSlot", slot => SceneKit.OnClick(SceneKit.ButtonOf(slot.gameObject), slot, "OnClickEvent"));
-
         // A button with one label (the material's dungeon buttons): its button is its own object's, as SetData's fallback and
         // MakingMaterialInfoDialog's GetComponent<UIButton> of the renderer take it.
         static readonly bool s_buttonRenderer = For("UIButtonRenderer", renderer =>
