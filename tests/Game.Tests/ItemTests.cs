@@ -215,6 +215,12 @@ public class ItemCampTests
 			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemSocketDialog>() == null, "the rune dialog closed");
 			Assert.True(Commands.Tap("m_exitButton"));
 			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemInformationDialog>() == null, "the information closed");
+			// Worn, its information is the equipped layout: no sell (InventoryWindow gives that one no sell callback).
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_equipButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Look().Contains("EquipmetSlotA") && Commands.Tap("item0"), "the weapon worn");
+			StartTests.RunUntil(() => Commands.Look().Contains("CurrentEquipedItem"), "the worn weapon's information");
+			Assert.DoesNotContain("<m_sellButton>", Commands.Look());
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
