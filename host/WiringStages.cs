@@ -45,6 +45,13 @@ namespace GameHost
             SceneKit.Set(toggle, "m_imageURLs", new[] { string.Empty, string.Empty });
         });
 
+        // The sweep's first-time notice: its buttons call OnClickButton (the confirm runs the sweep).
+        static readonly bool s_passTicketNotice = For("PassTicketNoticeDialog", dialog =>
+        {
+            Click(dialog, "m_confrimButton", "OnClickButton");
+            Click(dialog, "m_closeButton", "OnClickButton");
+        });
+
         // The room dialog's four stage blessings (StageBlessTable's Element1..4).
         static readonly bool s_blessings = For("StageBlessSelector", selector =>
         {

@@ -147,6 +147,15 @@ public class StageTests : IDisposable
 			Assert.True(Commands.Tap("ConfirmButton"));
 			StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
 			Assert.False(engine.IsClearedMap(new MapID(1020)));
+			// Stage 1-1's sweep from its room (three stars): the first-time notice's confirm sends ExtinctStage.
+			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event dialog");
+			Commands.Run("move 100 0 0.5");
+			StartTests.RunUntil(() => engine.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons");
+			Assert.True(Commands.Tap("m_combatButton"));
+			StartTests.RunUntil(() => Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"), "the world map");
+			StartTests.RunUntil(() => Commands.Tap("m_extinct1StageButton"), "the room dialog");
+			StartTests.RunUntil(() => Commands.Tap("m_confrimButton"), "the sweep's notice");
+			StartTests.RunUntil(() => Commands.Look().Contains("PassRewardDialogTitle"), "the sweep's reward");
 			lock (log)
 				Assert.Contains("[game] BattleReviveRequest -> BattleReviveConfirm", log);
 			lock (errors)
