@@ -152,7 +152,8 @@ namespace GameHost
         }
 
         // The guild's main screen: a menu button and badge per MenuButtonType (INFO..AGIT), a button per territory
-        // (1..10) with its occupation info, the two notices (GuildWarFare, GuildBattle) and their three places (CENTER is 2).
+        // (1..10) with its occupation info, the two notices (GuildWarFare, GuildBattle: saved hidden, each with the label of
+        // its text on itself, as the time check reads it, and its time label inside) and their three places (CENTER is 2).
         static readonly bool s_guildMain = For("GuildMainDialog", dialog =>
         {
             Elements(dialog, "m_guildMenuButton", 7);
@@ -168,6 +169,13 @@ namespace GameHost
             Elements(dialog, "m_guildMainNoticeDialog", 2);
             Elements(dialog, "m_guildMainNoticeTitleLabel", 2);
             Elements(dialog, "m_guildMainNoticeLabel", 2);
+            GameObject[] notices = SceneKit.Get<GameObject[]>(dialog, "m_guildMainNoticeDialog");
+            for (int i = 0; i < notices.Length; i++)
+            {
+                notices[i].AddComponent<UILabel>();
+                SceneKit.Get<UILabel[]>(dialog, "m_guildMainNoticeLabel")[i].transform.SetParent(notices[i].transform, false);
+                notices[i].SetActive(false);
+            }
             Elements(dialog, "m_noticePosition", 3);
         });
     }
