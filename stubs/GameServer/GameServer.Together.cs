@@ -885,10 +885,12 @@ namespace GameServerStandIn
 				}
 				case PacketID.GuildWarfareBaseInfosRequest:
 					// The ten territories (TerritoryType 1..10), each with the guild that won it in warfare, if any; a guild that holds one has an agit.
+					// The territory the guild registered for (the client starts its warfare there) and its agit shop's buff bought.
 					reply = new GuildWarfareBaseInfosConfirmPacket
 					{
 						Result = GuildWarfareBaseInfosConfirmPacket.ResultType.Success, GuildID = ((GuildWarfareBaseInfosRequestPacket)request).GuildID,
 						Infos = Enumerable.Range(1, 10).Select(Occupation).ToArray(), HasAGIT = guild.HeldTerritory != 0, IsAgitReward = TaxDue(account),
+						TerritoryID = guild.WarfareTerritory, ActiveBuff = guild.Info.ShopActiveRemainSec > 0,
 					};
 					return true;
 				case PacketID.GuildAcceptRequest:
