@@ -30,6 +30,8 @@ namespace GameHost
             // a raid is lost, the abyss is held (the stages have no monsters, so nothing else ends them).
             if (logic is PvPLeagueLogicScript || logic is AbstractCoopLogicScript)
                 logic.gameObject.AddComponent<CombatTimer>().m_gameTime = BattleSeconds;
+            if (logic.GetType() == typeof(CoopLogicScript))
+                CoopStage((CoopLogicScript)logic);
             // The abyss's map holds its protect mode beside the logic script; its core creature is not built (the map's
             // creatures are not served), so m_core stays empty and no core is defended.
             if (logic is DefenceLogicScript)
@@ -44,6 +46,35 @@ namespace GameHost
         }
 
         const float BattleSeconds = 90f;
+
+        /// <summary>
+        /// The co-op raid's stage as CoopLogicScript clears it (its StartStageManager, then StageClearScript.IsCleared): the
+        /// "Stage"-tagged stage manager with one stage and one sub-stage holding two monsters (LevelTable row 100, the
+        /// stages' Monster prefab) a few steps ahead; the battle's start event activates the stage, the sub-stage's monsters
+        /// spawn, and with both dead the stage manager clears the level. The stage's and the monsters' net ids are the scene's
+        /// own, the same for every member (guessed: the raid's scene is not known).
+        /// </summary>
+        static void CoopStage(CoopLogicScript logic)
+        {
+            var root = new GameObject("StageManager") { tag = "Stage" };
+            root.SetActive(false);
+            root.AddComponent<Assets.Script.Logic.Stage.StageManagerScript>();
+            var stage = Part(root, "Stage0").AddComponent<Assets.Script.Logic.Stage.StageScript>();
+            stage.m_netID = 1000;
+            GameObject sub = Part(stage.gameObject, "SubStage0");
+            sub.AddComponent<Assets.Script.Logic.Stage.SubStageScript>();
+            for (int i = 0; i < 2; i++)
+            {
+                var monster = Object.Instantiate(Monster(100)).GetComponent<Assets.Script.Engine.CreatureScript>();
+                monster.name = "Monster" + i;
+                monster.m_netID = 1001 + i;
+                monster.transform.SetParent(sub.transform, false);
+                monster.transform.position = new Vector3(1.5f * i, 0f, 2.5f);
+                monster.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            }
+            root.SetActive(true);
+            logic.m_multiBattleStartEvents = new[] { new EventReceiveSocket(stage.NetID) };
+        }
 
         // The waiting room of a battle of several players: a member's place each (four, the player's first; the guild
         // warfare's own dialog five, as its code holds that many); the start button's label is its child "Label", which
