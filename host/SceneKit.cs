@@ -192,8 +192,9 @@ namespace GameHost
             if (button == null || !(target is MonoBehaviour))
                 return;
             var call = new EventDelegate((MonoBehaviour)target, method);
+            // The handler's one parameter: the button itself where it takes a component (OnClickButton(UIButton)), else its object.
             if (call.parameters.Length == 1)
-                call.parameters[0].obj = button.gameObject;
+                call.parameters[0].obj = typeof(Component).IsAssignableFrom(call.parameters[0].expectedType) ? (Object)button : button.gameObject;
             EventDelegate.Add(button.onClick, call);
         }
 

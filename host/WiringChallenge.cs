@@ -26,14 +26,7 @@ namespace GameHost
         static readonly bool s_dayDungeonDialog = For("DayDungeonDialog", dialog =>
         {
             foreach (string name in new[] { "startButton", "helpButton", "rewardListButton" })
-            {
-                UIButton button = SceneKit.Get<UIButton>(dialog, name);
-                if (button == null)
-                    continue;
-                var call = new EventDelegate((MonoBehaviour)dialog, "OnClickButton");
-                call.parameters[0].obj = button;
-                EventDelegate.Add(button.onClick, call);
-            }
+                Click(dialog, name, "OnClickButton");
         });
 
         // The infinity tower's floors: its scene's spawn manager (tag SpawnManager) holds one spawn group a floor, in name

@@ -50,11 +50,7 @@ namespace GameHost
         static readonly bool s_selectOption = For("SelectOptionDialog", dialog =>
         {
             foreach (string name in new[] { "m_confirmButton", "m_closeButton" })
-            {
-                var call = new EventDelegate((MonoBehaviour)dialog, "OnClickButton");
-                call.parameters[0].obj = SceneKit.Get<UIButton>(dialog, name);
-                EventDelegate.Add(SceneKit.Get<UIButton>(dialog, name).onClick, call);
-            }
+                Click(dialog, name, "OnClickButton");
         });
         // A prefix row's select button is a toggle; its click calls OnClickSelectButton with the toggle before the toggle
         // turns (a value of false selects), its info button OnClickShowOptionInfoButton.
