@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the guild's warfare skill donation and the member's contribution reward.
+// Stands in for the game's servers: the guild's warfare skill donation.
 using System.Collections.Generic;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -11,8 +11,7 @@ namespace GameServerStandIn
 	public partial class GameServer
 	{
 		/// <summary>
-		/// The donation and the contribution reward: each request's own effect on the member's account
-		/// and guild (a failure changes nothing).
+		/// The donation: its own effect on the member's account and guild (a failure changes nothing).
 		/// </summary>
 		private bool AnswerGuildSkill(Account account, IPacket request, out IPacket reply)
 		{
@@ -22,27 +21,6 @@ namespace GameServerStandIn
 				case PacketID.WarfareSkillDonationRequest:
 					reply = Donate(account, (WarfareSkillDonationRequestPacket)request);
 					return true;
-				case PacketID.GuildContributionRewardRequest:
-				{
-					// Last week's contribution reaching a GuildContributionRewardTable tier (the client's
-					// GuildRankingReward asset), once a week: the reply names the tier's box; the table
-					// names no goods, so nothing is mailed.
-					GuildState guild = account.Guild;
-					GuildMemberInfo member = guild != null ? guild.Grades[account] : default(GuildMemberInfo);
-					Dictionary<string, string> tier = DataTables.Rows("GuildRankingRewardTable").FindLast(r => DataTables.Int(r, "Min") <= member.LastWeekContribution);
-					bool rewarded = guild != null && tier != null && !member.IsContributionReward;
-					if (rewarded)
-					{
-						member.IsContributionReward = true;
-						guild.Grades[account] = member;
-					}
-					reply = new GuildContributionRewardConfirmPacket
-					{
-						Result = rewarded ? GuildContributionRewardConfirmPacket.ResultType.SUCCESS : (GuildContributionRewardConfirmPacket.ResultType)Refused,
-						RewardID = rewarded ? DataTables.Int(tier, "ID") : 0, MailBoxInfos = new MailBoxInfo[0],
-					};
-					return true;
-				}
 			}
 			return false;
 		}

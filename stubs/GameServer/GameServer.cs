@@ -208,6 +208,7 @@ namespace GameServerStandIn
 				|| AnswerItems(account, request, out reply)
 				|| AnswerItems2(account, request, out reply)
 				|| AnswerGuildSkill(account, request, out reply)
+				|| AnswerGuildContribution(account, request, out reply)
 				|| AnswerItemsCompose(account, request, out reply)
 				|| AnswerSealedBook(account, request, out reply)
 				|| AnswerAgit(account, request, out reply)
