@@ -214,6 +214,10 @@ namespace GameHost
             NewButton(dialog, null, "cancelButton", "OnClickCancel");
         });
 
+        // A drop-down's item (the inquiry's categories) is a button itself: `tap m_renderer(Clone)@CSUICatalog03`.
+        static readonly bool s_dropDownItem = For("SimpleDropDownMenuRenderer", item =>
+            SceneKit.OnClick(SceneKit.ButtonOf(item.gameObject), item, "OnButtonClick"));
+
         static readonly bool s_settingsToggle = For("ToggleButtonRenderer", toggle =>
         {
             Empty(toggle, "m_button");

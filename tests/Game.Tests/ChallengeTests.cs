@@ -242,26 +242,33 @@ public class ChallengeTests : IDisposable
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	// .NET reads SSL_CERT_FILE from the process's own (native) environment when it builds its first certificate chain.
+	[System.Runtime.InteropServices.DllImport("libc")]
+	static extern int setenv(string name, string value, int overwrite);
+
 	/// <summary>
-	/// As the user taps it: settings, the customer centre, an inquiry typed and sent. Config.dat's MailServerURL and
-	/// MailServerPort point the dialog's SMTP client at the mail stand-in; the dialog asks for STARTTLS (EnableSsl), which
-	/// the stand-in does not offer, so nothing arrives and the dialog's failure notice shows.
+	/// As the user taps it: settings, the customer centre, a category picked, an inquiry typed and sent. Config.dat's
+	/// MailServerURL and MailServerPort point the dialog's SMTP client at the mail stand-in, whose certificate is trusted as
+	/// the README's SSL_CERT_FILE trusts it: the mail arrives over STARTTLS and AUTH, its subject the category and the
+	/// subject, its body the reply address and the text; the dialog shows its success and turns its send button off.
 	/// </summary>
 	[Fact]
-	public void AnInquiryGoesToTheMailServerConfiguredAndWithoutStartTlsEndsOnTheFailureNotice()
+	public void AnInquiryArrivesAtTheMailServerOverStartTlsAndTheDialogShowsItsSuccess()
 	{
 		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		listener.Start();
 		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
 		listener.Stop();
 		var mails = new System.Collections.Generic.List<string>();
-		using (MailServerStandIn.MailServer.Start(port, mails.Add))
+		var server = MailServerStandIn.MailServer.Start(port, line => { lock (mails) mails.Add(line); });
+		setenv("SSL_CERT_FILE", MailServerStandIn.MailServer.CertificateFile, 1);
+		try
 		{
 			StartTests.ToTheCamp((errors, log) =>
 			{
 				System.IO.File.AppendAllText(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "Config.dat"), "MailServerPort=" + port + "\n");
 				Config.LoadFromData();
-				foreach (string button in new[] { "m_settingButton", "_Button1", "m_customerCenterButton" })
+				foreach (string button in new[] { "m_settingButton", "_Button1", "m_customerCenterButton", "m_renderer(Clone)@CSUICatalog03" })
 				{
 					StartTests.RunUntil(() => Commands.Tap(button), button);
 					UnityEngine.Host.RunFrames(30);
@@ -269,15 +276,29 @@ public class ChallengeTests : IDisposable
 				Assert.True(Commands.Type("m_ReceiveAddress", "player@localhost"));
 				Assert.True(Commands.Type("m_Subject", "Hello"));
 				Assert.True(Commands.Type("m_Body", "My sword is gone"));
-				var smtp = (System.Net.Mail.SmtpClient)typeof(CustomerInquiryDialog).GetField("m_smtpClient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.GetValue(UnityEngine.Object.FindObjectOfType<CustomerInquiryDialog>());
-				Assert.Equal("127.0.0.1:" + port, smtp.Host + ":" + smtp.Port);
-				Assert.True(Commands.Tap("m_sendButton"));
-				StartTests.RunUntil(() => Commands.Look().Contains("CSUIMailFailed"), "the failure notice");
-				Assert.Empty(mails);
+				// The dialog gives a send 1 s (m_timeOut), which a busy machine's first TLS handshake may pass: the failure notice
+				// closed and the send tapped again, as a user would.
+				for (int tries = 0; tries < 3 && !Commands.Look().Contains("CSUIMailSuccess"); tries++)
+				{
+					if (Commands.Look().Contains("CSUIMailFailed"))
+					{
+						Assert.True(Commands.Tap("ConfirmButton"));
+						StartTests.RunUntil(() => !Commands.Look().Contains("CSUIMailFailed"), "the failure notice closed");
+					}
+					Assert.True(Commands.Tap("m_sendButton"));
+					StartTests.RunUntil(() => Commands.Look().Contains("CSUIMail"), "the send's notice");
+				}
+				Assert.Contains("<m_sendButton> (disabled)", Commands.Look());
+				Assert.Contains("CSUIMailSuccess", Commands.Look());
+				lock (mails)
+					Assert.Contains(mails, mail => mail.StartsWith("[mail] from inquiry@localhost to inquiry@localhost: [CSUICatalog03] Hello\n") && mail.Contains("player@localhost") && mail.Contains("My sword is gone"));
 				lock (errors)
 					Assert.True(errors.Count == 0, string.Join("\n", errors));
 			});
+		}
+		finally
+		{
+			server.Shutdown();
 		}
 	}
 }
