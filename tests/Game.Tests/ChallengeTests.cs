@@ -229,8 +229,6 @@ public class ChallengeTests : IDisposable
 				StartTests.RunUntil(() => Commands.Tap(button), button);
 				UnityEngine.Host.RunFrames(60);
 			}
-			// The three waves run out in about 10 s of play: those frames first, so a slow machine does not spend its wall-clock wait on them.
-			UnityEngine.Host.RunFrames(330);
 			StartTests.RunUntil(() => Commands.Look().Contains("DefenceReasultStonHP"), "the abyss's result");
 			Assert.Contains("100%", Commands.Look());
 			lock (log)

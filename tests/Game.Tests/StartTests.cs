@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Assets.Script.Common;
@@ -19,12 +18,14 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
+	// A wait is bounded by the game's frames, not the wall clock, so that a busy machine's slower frames do not fail it:
+	// 3,000 frames (100 s of game time; the longest wait, the abyss's three waves, takes about 1,100), the 2 ms slept
+	// after each leaving the stand-in's answers at least 6 s.
 	internal static void RunUntil(Func<bool> done, string what)
 	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (done() == false)
+		for (int frame = 0; done() == false; frame++)
 		{
-			Assert.True(watch.ElapsedMilliseconds < 20000, what + " within 20 s; the screen shows:\n" + Commands.Look());
+			Assert.True(frame < 3000, what + " within 3,000 frames; the screen shows:\n" + Commands.Look());
 			UnityEngine.Host.Step(1f / 30f);
 			Thread.Sleep(2);
 		}
