@@ -236,7 +236,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private CreateCreatureConfirmPacket CreateCreature(Account account, CreateCreatureRequestPacket request)
 		{
-			CreateCreatureConfirmPacket reply = new CreateCreatureConfirmPacket { RemainGold = account.Gold };
+			CreateCreatureConfirmPacket reply = new CreateCreatureConfirmPacket { RemainGold = account.Gold, CreatureInfo = new CreatureInfo() };
 			int classID = request.ClassID.RawValue;
 			if (string.IsNullOrEmpty(request.CreatureName))
 			{

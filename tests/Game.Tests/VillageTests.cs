@@ -160,7 +160,7 @@ public class VillageTests
 	}
 
 	[Fact]
-	public void AfterReturningToCharacterSelectTheOthersSeeTheNextCharacterSelected()
+	public void AfterReturningToCharacterSelectANameTakenIsRefusedAndTheOthersSeeTheNextCharacterSelected()
 	{
 		using (StandInSession session = new StandInSession())
 		{
@@ -168,6 +168,8 @@ public class VillageTests
 			User bob = Enter(session, "Bob");
 
 			Assert.True(session.Request<ReturnToCreatreSelectConfirmPacket>(bob.Game, new ReturnToCreatureSelectRequestPacket()).Success);
+			Assert.Equal((CreateCreatureConfirmPacket.ResultType)LoginConfirmPacket.ResultType.NameDuplicated,
+				session.Request<CreateCreatureConfirmPacket>(bob.Game, new CreateCreatureRequestPacket { ClassID = new ClassID(2), CreatureName = "Ann" }).Result);
 			session.Request<CreateCreatureConfirmPacket>(bob.Game, new CreateCreatureRequestPacket { ClassID = new ClassID(2), CreatureName = "Bobby" });
 			Assert.True(session.Request<SelectCreatureConfirmPacket>(bob.Game, new SelectCreatureRequestPacket(new ClassID(2))).Success);
 			Send(ann.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
