@@ -277,7 +277,8 @@ namespace GameHost
 
         // A normal stage's monsters by map (LevelTable ids: each one monster of that row), as the stage's level scene holds
         // them: stage 1-1 two plain ones, stage 1-2 one strong enough to beat a level-1 player. A stage not listed has none
-        // and ends by its countdown. (Guessed: the stages' scenes are not known.)
+        // and ends by its countdown, as does the offline start's, loaded before any engine names its map. (Guessed: the
+        // stages' scenes are not known.)
         static readonly Dictionary<int, int[]> s_stageMonsters = new Dictionary<int, int[]> { { 1010, new[] { 100, 100 } }, { 1020, new[] { 101 } } };
 
         /// <summary>
@@ -287,7 +288,7 @@ namespace GameHost
         public static void StageMonsters()
         {
             int[] monsters;
-            if (!s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
+            if (Assets.Script.Engine.Engine.Instance == null || !s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
                 return;
             var manager = new GameObject("SpawnManager") { tag = "SpawnManager" };
             manager.SetActive(false);

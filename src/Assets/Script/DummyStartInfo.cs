@@ -164,6 +164,7 @@ namespace Assets.Script
                     new SkillGrownID[0],
                     new TimeOptionInfo[0], ElementalType.None, new ElementalInfo[0]);
                 creatureInfos[ i ].RoyalRank = m_royalRank;
+                creatureInfos[ i ].SealedBookInfos = new SealedBookInfo[0];
             }
             Engine.Engine.Instance.SetPlayerInfos(creatureInfos);
         }
