@@ -52,6 +52,14 @@ namespace GameHost
             Click(dialog, "m_closeButton", "OnClickButton");
         });
 
+        // The sweep tickets' purchase (the room dialog's ticket extension): its buttons call OnClickButton too (the confirm
+        // buys the count shown).
+        static readonly bool s_passTicketBuy = For("PassTicketBuyDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_closeButton", "m_confirmButton", "m_plusButton", "m_minusButton", "m_maxButton" })
+                Click(dialog, button, "OnClickButton");
+        });
+
         // The room dialog's four stage blessings (StageBlessTable's Element1..4).
         static readonly bool s_blessings = For("StageBlessSelector", selector =>
         {

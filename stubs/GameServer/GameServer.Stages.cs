@@ -1,6 +1,7 @@
 // Stands in for the game's servers: the stages: a normal stage's start, revive and end, and the sweep (extinct) of a cleared stage.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary;
@@ -223,23 +224,27 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The expansion row (its ID) takes the sweep tickets from its CurrentNum to its NextNum for
-		/// its price; the tickets added are ready to use.
+		/// The tickets bought take the sweep tickets' cap from its number to that number plus the count through the
+		/// expansion rows between (the first's CurrentNum the cap, the last's NextNum the new cap), for their prices
+		/// summed as the purchase dialog sums them; the tickets added are ready to use.
 		/// </summary>
-		private ExtinctTicketAddConfirmPacket ExtinctTicketAdd(Account account, int id)
+		private ExtinctTicketAddConfirmPacket ExtinctTicketAdd(Account account, int count)
 		{
 			FillExtinctTickets(account);
-			Dictionary<string, string> row = DataTables.Find("ExpandExtinctTicketTable", "ID", id.ToString());
+			List<Dictionary<string, string>> rows = DataTables.Rows("ExpandExtinctTicketTable").FindAll(r => DataTables.Int(r, "CurrentNum") >= account.ExtinctMaxTickets
+				&& DataTables.Int(r, "NextNum") <= account.ExtinctMaxTickets + count);
+			int price = rows.Sum(r => DataTables.Int(r, "Value"));
 			ExtinctTicketAddConfirmPacket reply = new ExtinctTicketAddConfirmPacket();
-			if (row == null || DataTables.Int(row, "CurrentNum") != account.ExtinctMaxTickets || CanPay(account, row["PurchaseType"], DataTables.Int(row, "Value")) == false)
+			if (rows.Count == 0 || DataTables.Int(rows[0], "CurrentNum") != account.ExtinctMaxTickets || DataTables.Int(rows[rows.Count - 1], "NextNum") != account.ExtinctMaxTickets + count
+				|| CanPay(account, rows[0]["PurchaseType"], price) == false)
 			{
 				reply.Result = (ExtinctTicketAddConfirmPacket.ResultType)StageFailed;
 			}
 			else
 			{
-				Pay(account, row["PurchaseType"], DataTables.Int(row, "Value"));
-				account.ExtinctTickets += DataTables.Int(row, "NextNum") - account.ExtinctMaxTickets;
-				account.ExtinctMaxTickets = DataTables.Int(row, "NextNum");
+				Pay(account, rows[0]["PurchaseType"], price);
+				account.ExtinctTickets += count;
+				account.ExtinctMaxTickets += count;
 			}
 			reply.RemainTicketCount = account.ExtinctTickets;
 			reply.MaxTicketCount = account.ExtinctMaxTickets;

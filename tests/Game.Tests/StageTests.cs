@@ -106,6 +106,13 @@ public class StageTests : IDisposable
 		Assert.True(swept.IsSuccess);
 		Assert.Equal(100 - 10, swept.Gem.RawValue);
 		Assert.Equal(1, swept.AccumulatedGemUseCount);
+
+		// Two tickets bought (the count sent): the expansion table's row from the cap 3 to 5, for its 50 gems.
+		ExtinctTicketAddConfirmPacket added = Request<ExtinctTicketAddConfirmPacket>(m_game, new ExtinctTicketAddRequestPacket(2));
+		Assert.True(added.IsSuccess);
+		Assert.Equal(2, added.RemainTicketCount);
+		Assert.Equal(5, added.MaxTicketCount);
+		Assert.Equal(100 - 10 - 50, added.RemainGem.RawValue);
 	}
 
 	/// <summary>
