@@ -94,10 +94,14 @@ namespace GameServerStandIn
 			List<UserTicketInfo> infos = new List<UserTicketInfo>();
 			foreach (UserTicketType type in DistinctValues<UserTicketType>())
 			{
-				int count = type == UserTicketType.PVE ? StoryTicketCap() : type == UserTicketType.GUILD_WARFARE ? 1 : 0;
-				infos.Add(new UserTicketInfo { UserTicketType = type, TicketFormula = TicketFormula.TIME, TicketCount = count });
+				infos.Add(new UserTicketInfo { UserTicketType = type, TicketFormula = TicketFormula.TIME, TicketCount = UserTicketCap(type) });
 			}
 			UserTicketInfos = infos.ToArray();
+		}
+
+		private int UserTicketCap(UserTicketType type)
+		{
+			return type == UserTicketType.PVE ? StoryTicketCap() : type == UserTicketType.GUILD_WARFARE ? 1 : 0;
 		}
 
 		/// <summary>

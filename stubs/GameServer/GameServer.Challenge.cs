@@ -66,7 +66,7 @@ namespace GameServerStandIn
 					{
 						IsHost = true, MyNetID = Creature(account).NetID, Members = new[] { Creature(account) }, MemberSpawnIndexs = new[] { 0 },
 						Positions = new UnityEngine.Vector3[1], IsStart = true, TriggerCondition = new ExplorationConditionData[0], TriggerEventIDs = new int[0],
-						TicketCount = account.NormalTickets, Gold = account.Gold, Gem = account.Gem, TimeOptionInfos = new TimeOptionInfo[0],
+						TicketCount = account.NormalTickets, TicketRemainTime = account.NormalTicketRemainSec, Gold = account.Gold, Gem = account.Gem, TimeOptionInfos = new TimeOptionInfo[0],
 					}));
 					return true;
 				case PacketID.ReadyToStartRequest:
@@ -414,6 +414,7 @@ namespace GameServerStandIn
 				account.ChallengeMapID = mapID;
 			}
 			reply.TicketCount = account.NormalTickets;
+			reply.RemainSec = account.NormalTicketRemainSec;
 			reply.Gold = account.Gold;
 			reply.Gem = account.Gem;
 			return reply;

@@ -820,7 +820,8 @@ namespace GameServerStandIn
 			inventory.SP += max - creature.Level.RawValue;
 			creature.Level = new Level(max);
 			creature.Exp = new Exp(0);
-			return new UserLevelChangePotionConfirmPacket { StackInventoryItem = used, Level = creature.Level, Exp = creature.Exp, SkillPoint = inventory.SP, NormalTicketCount = account.NormalTickets };
+			return new UserLevelChangePotionConfirmPacket { StackInventoryItem = used, Level = creature.Level, Exp = creature.Exp, SkillPoint = inventory.SP, NormalTicketCount = account.NormalTickets,
+				NormalTicketRemainSec = account.NormalTicketRemainSec };
 		}
 
 		/// <summary>

@@ -163,6 +163,7 @@ namespace GameServerStandIn
 
 			connection.Account = account;
 			account.AuthorizedAt = DateTime.UtcNow;
+			account.RechargeTickets();
 			// The clears are the account's: each character's info carries them (the dispatch dialog reads another's).
 			account.Creatures.ForEach(creature => creature.MapClearInfos = account.MapClearInfos());
 			AuthorizeConfirmPacket reply = new AuthorizeConfirmPacket
@@ -197,6 +198,7 @@ namespace GameServerStandIn
 			}
 
 			connection.Account = account;
+			account.RechargeTickets();
 			if (account.SelectedClassID != -1)
 			{
 				account.TutorialSequences[account.SelectedClassID] = request.TutorialSequence;

@@ -69,6 +69,7 @@ namespace GameServerStandIn
 				account.StageMapID = mapID;
 			}
 			reply.TicketCount = account.NormalTickets;
+			reply.RemainSec = account.NormalTicketRemainSec;
 			reply.Gold = account.Gold;
 			reply.Gem = account.Gem;
 			return reply;
@@ -128,6 +129,7 @@ namespace GameServerStandIn
 			reply.Gold = account.Gold;
 			reply.Gem = account.Gem;
 			reply.NormalTicketCount = account.NormalTickets;
+			reply.NormalTicketRemainSec = account.NormalTicketRemainSec;
 			reply.Items = new InventoryItem[0];
 			reply.StackItems = new StackInventoryItem[0];
 			reply.RewardItems = new ItemTableID[0];
@@ -214,6 +216,7 @@ namespace GameServerStandIn
 			reply.ExtinctMaxTicketCount = account.ExtinctMaxTickets;
 			reply.AccumulatedGemUseCount = account.ExtinctGemUseCount;
 			reply.NormalTicketCount = account.NormalTickets;
+			reply.NormalTicketRemainSec = account.NormalTicketRemainSec;
 			reply.Items = new InventoryItem[0];
 			reply.StackItems = new StackInventoryItem[0];
 			reply.RewardItems = new ItemTableID[0];

@@ -365,6 +365,7 @@ namespace GameServerStandIn
 					{
 						SpawnIndex = i, Members = members, Position = new UnityEngine.Vector3[members.Length], HealthPoint = Array.ConvertAll(members, m => -1),
 						IsStart = true, TicketCount = TicketCount(member, TicketType.FREE_FOR_ALL), TotalGem = member.Gem,
+						RemainSec = Ticket(member, TicketType.FREE_FOR_ALL).RemainSec,
 					});
 					continue;
 				}
@@ -399,6 +400,7 @@ namespace GameServerStandIn
 					{
 						PvpSide = (PvpSide)i, MyInfo = members[i], EnemyInfo = alone ? RecordedOpponent(member) : members[1 - i],
 						AIPlay = alone, TicketCount = TicketCount(member, TicketType.PVP), Gem = member.Gem,
+						RemainSec = Ticket(member, TicketType.PVP).RemainSec,
 					});
 					continue;
 				}

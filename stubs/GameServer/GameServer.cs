@@ -195,6 +195,7 @@ namespace GameServerStandIn
 
 			NotifyGuildSkills(account, request);
 			RollContribution(account);
+			account.RechargeTickets();
 			if (AnswerCharacters(account, request, out reply)
 				|| AnswerVillage(account, request, out reply)
 				|| RelayVillage(connection, request, out reply)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using GameHost;
@@ -65,6 +67,22 @@ public class StageTests : IDisposable
 		MapClearInfo clear = Assert.Single(select.MapClearInfos);
 		Assert.Equal(new MapID(1010), clear.MapID);
 		Assert.Equal(1, clear.Level.RawValue);
+	}
+
+	[Fact]
+	public void ASpentTicketComesBackOnlyAfterItsInterval()
+	{
+		// The next ticket comes FormulaTable's Normal_Refresh_Sec later (TicketManager's interval for it), not at once.
+		BattleStartConfirmPacket start = Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+		Assert.Equal(29, start.TicketCount);
+		Assert.Equal(600, start.RemainSec);
+		// The stand-in's clock moved on, as no test waits 600 s: the running interval began 599 s ago, then 600 s ago.
+		Account account = ((List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_session.Server))[0];
+		BattleStartRequestPacket refused = new BattleStartRequestPacket(new MapID(999), new bool[4]);
+		account.UserTicketInfos[(int)UserTicketType.PVE].UpdateTime -= 599 * TimeSpan.TicksPerSecond;
+		Assert.Equal(29, Request<BattleStartConfirmPacket>(m_game, refused).TicketCount);
+		account.UserTicketInfos[(int)UserTicketType.PVE].UpdateTime -= TimeSpan.TicksPerSecond;
+		Assert.Equal(30, Request<BattleStartConfirmPacket>(m_game, refused).TicketCount);
 	}
 
 	[Fact]
