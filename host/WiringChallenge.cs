@@ -86,6 +86,16 @@ namespace GameHost
             rows.SetValue(block, parts);
         });
 
+        // The infinity tower's scene starts its combat timer by the logic's start event (the code begins it nowhere, and the
+        // floors' time it sends in InfinityTowerEnd_2 and shows as the result's PlayTime is that timer's): the timer holds
+        // the scene's own net id (guessed), the start event activates its Start.
+        static readonly bool s_towerTimer = For("InfinityTowerLogicScript", logic =>
+        {
+            var timer = logic.gameObject.AddComponent<CombatTimer>();
+            timer.m_netID = 1000;
+            ((BattleLogicScript)logic).m_startEvents = new[] { new EventReceiveSocket(timer.NetID) };
+        });
+
         // The proof tower dialog: the player's and the support character's infos, the support slot's empty and chosen
         // states, and its buttons' labels.
         static readonly bool s_proofTower = For("ProofTowerDialog", dialog =>

@@ -293,8 +293,7 @@ namespace Assets.Script
 
             pResultScene.OnExit = OnExit;
 
-            // 단위를 컨버팅 해야한다.
-            int elapsedTime = GetLevelElapsedTime();
+            int elapsedTime = GetLevelElapsedTime(10000);
             string convertedTime = UIUnitConverter.ConvertMilliseconds(elapsedTime);
 
             // Gold gained is the server total minus the local total. It must be read before the
