@@ -474,7 +474,9 @@ namespace GameServerStandIn
 					GiveMarblePoints(member, "EventMarbleCoopPlay");
 					end.Level = creature.Level;
 					end.Exp = creature.Exp;
-					end.TicketCount = TicketCount(member, TicketType.COOP);
+					// The normal tickets: CoopLogicScript's end sets the PVE ticket from them.
+					end.TicketCount = member.NormalTickets;
+					end.RemainSec = member.NormalTicketRemainSec;
 					end.TotalGold = member.Gold;
 					end.TotalGem = member.Gem;
 					end.PotionStackItem = new StackInventoryItem { StackItemTableID = StackItemTableID.Invalid };

@@ -131,7 +131,6 @@ public class PartyTests
 			Assert.True(hostInfo.IsHost);
 			Assert.Equal(1, guestInfo.spawnIndex);
 			Assert.Equal(2, guestInfo.Members.Length);
-			int tickets = hostInfo.TicketCount;
 			session.Request<ReadyToStartConfirmPacket>(host, new ReadyToStartRequestPacket());
 			session.Request<ReadyToStartConfirmPacket>(guest, new ReadyToStartRequestPacket());
 			Next<MultiBattleCoopStartPacket>(host);
@@ -149,7 +148,7 @@ public class PartyTests
 				Assert.Equal(MultiBattleResult.Win, end.Result);
 				Assert.Equal(100, end.TotalGold.RawValue - (player == host ? hostInfo : guestInfo).Gold.RawValue);
 				Assert.Equal(100, end.Exp.RawValue);
-				Assert.Equal(tickets, end.TicketCount);
+				Assert.Equal(30, end.TicketCount); // the normal tickets, which the client's end sets
 			}
 		}
 	}
