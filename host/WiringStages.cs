@@ -52,6 +52,14 @@ namespace GameHost
             Click(dialog, "m_closeButton", "OnClickButton");
         });
 
+        // The sweep tickets' purchase (the room dialog's ticket extension): its buttons call OnClickButton too (the confirm
+        // buys the count shown).
+        static readonly bool s_passTicketBuy = For("PassTicketBuyDialog", dialog =>
+        {
+            foreach (string button in new[] { "m_closeButton", "m_confirmButton", "m_plusButton", "m_minusButton", "m_maxButton" })
+                Click(dialog, button, "OnClickButton");
+        });
+
         // The room dialog's four stage blessings (StageBlessTable's Element1..4).
         static readonly bool s_blessings = For("StageBlessSelector", selector =>
         {
@@ -277,7 +285,8 @@ namespace GameHost
 
         // A normal stage's monsters by map (LevelTable ids: each one monster of that row), as the stage's level scene holds
         // them: stage 1-1 two plain ones, stage 1-2 one strong enough to beat a level-1 player. A stage not listed has none
-        // and ends by its countdown. (Guessed: the stages' scenes are not known.)
+        // and ends by its countdown, as does the offline start's, loaded before any engine names its map. (Guessed: the
+        // stages' scenes are not known.)
         static readonly Dictionary<int, int[]> s_stageMonsters = new Dictionary<int, int[]> { { 1010, new[] { 100, 100 } }, { 1020, new[] { 101 } } };
 
         /// <summary>
@@ -287,7 +296,7 @@ namespace GameHost
         public static void StageMonsters()
         {
             int[] monsters;
-            if (!s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
+            if (Assets.Script.Engine.Engine.Instance == null || !s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
                 return;
             var manager = new GameObject("SpawnManager") { tag = "SpawnManager" };
             manager.SetActive(false);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using GameHost;
@@ -68,6 +70,22 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void ASpentTicketComesBackOnlyAfterItsInterval()
+	{
+		// The next ticket comes FormulaTable's Normal_Refresh_Sec later (TicketManager's interval for it), not at once.
+		BattleStartConfirmPacket start = Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(1010), new bool[4]));
+		Assert.Equal(29, start.TicketCount);
+		Assert.Equal(600, start.RemainSec);
+		// The stand-in's clock moved on, as no test waits 600 s: the running interval began 599 s ago, then 600 s ago.
+		Account account = ((List<Account>)typeof(GameServer).GetField("m_accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_session.Server))[0];
+		BattleStartRequestPacket refused = new BattleStartRequestPacket(new MapID(999), new bool[4]);
+		account.UserTicketInfos[(int)UserTicketType.PVE].UpdateTime -= 599 * TimeSpan.TicksPerSecond;
+		Assert.Equal(29, Request<BattleStartConfirmPacket>(m_game, refused).TicketCount);
+		account.UserTicketInfos[(int)UserTicketType.PVE].UpdateTime -= TimeSpan.TicksPerSecond;
+		Assert.Equal(30, Request<BattleStartConfirmPacket>(m_game, refused).TicketCount);
+	}
+
+	[Fact]
 	public void ARevivePaysItsGemsInAStageOnlyAndAMapNotInTheTableIsRefused()
 	{
 		Assert.False(Request<BattleStartConfirmPacket>(m_game, new BattleStartRequestPacket(new MapID(999), new bool[4])).IsSuccess);
@@ -106,6 +124,13 @@ public class StageTests : IDisposable
 		Assert.True(swept.IsSuccess);
 		Assert.Equal(100 - 10, swept.Gem.RawValue);
 		Assert.Equal(1, swept.AccumulatedGemUseCount);
+
+		// Two tickets bought (the count sent): the expansion table's row from the cap 3 to 5, for its 50 gems.
+		ExtinctTicketAddConfirmPacket added = Request<ExtinctTicketAddConfirmPacket>(m_game, new ExtinctTicketAddRequestPacket(2));
+		Assert.True(added.IsSuccess);
+		Assert.Equal(2, added.RemainTicketCount);
+		Assert.Equal(5, added.MaxTicketCount);
+		Assert.Equal(100 - 10 - 50, added.RemainGem.RawValue);
 	}
 
 	/// <summary>
