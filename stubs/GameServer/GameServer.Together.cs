@@ -140,7 +140,15 @@ namespace GameServerStandIn
 				case PacketID.GuildBattleStartRequest:
 				{
 					GuildBattleStartRequestPacket start = (GuildBattleStartRequestPacket)request;
-					bool entered = account.Guild != null && EnterRoom(account, CombatType.GuildBattle, start.MapID, start.UseGem, TicketType.GUILD_BATTLE);
+					// An invited member (OpponentID: the inviter) starts in the inviter's room while it waits.
+					BattleRoom inviter = m_rooms.Find(r => r.ID == start.RoomID && r.Started == false && r.CombatType == CombatType.GuildBattle && r.Members[0].Guild == account.Guild);
+					bool entered = account.Guild != null && (start.OpponentID == UserID.Invalid || inviter != null) && EnterRoom(account, CombatType.GuildBattle, start.MapID, start.UseGem, TicketType.GUILD_BATTLE);
+					if (entered && inviter != null)
+					{
+						m_rooms.Remove(account.Room);
+						inviter.Members.Add(account);
+						account.Room = inviter;
+					}
 					reply = new GuildBattleStartConfirmPacket { Result = entered ? GuildBattleStartConfirmPacket.ResultType.Success : (GuildBattleStartConfirmPacket.ResultType)Refused, MatchRoomID = entered ? account.Room.ID : 0 };
 					return true;
 				}
@@ -176,6 +184,11 @@ namespace GameServerStandIn
 					if (room.CombatType == CombatType.FreeForAll || room.CombatType == CombatType.PvPLeague)
 					{
 						MakePublic(account, room);
+					}
+					// A guild battle's invited member, loaded, and the room's others see each other in the waiting room.
+					if (room.CombatType == CombatType.GuildBattle)
+					{
+						room.Members.ForEach(member => { if (member != account) { Notify(member, MemberJoin(account)); Notify(account, MemberJoin(member)); } });
 					}
 					return true;
 				case PacketID.MultiBattleTotalOffenseRequest:
@@ -309,8 +322,11 @@ namespace GameServerStandIn
 		private void MakePublic(Account account, BattleRoom room)
 		{
 			room.Matched.Add(account);
+			// A guild battle meets another guild's room; its waiting room shows its own side only (no joins).
+			bool guildBattle = room.CombatType == CombatType.GuildBattle;
 			BattleRoom other = m_rooms.Find(r => r != room && r.Started == false && r.Matched.Count > 0
-				&& r.CombatType == room.CombatType && r.MapID == room.MapID && r.Members.Count + room.Members.Count <= r.Capacity);
+				&& r.CombatType == room.CombatType && r.MapID == room.MapID && r.Members.Count + room.Members.Count <= r.Capacity
+				&& (guildBattle == false || r.Members[0].Guild != room.Members[0].Guild));
 			if (other == null)
 			{
 				room.Members.ForEach(member => { if (member != account) Notify(member, new MatchMakePublicNotifyPacket { NetID = Creature(account).NetID }); });
@@ -327,7 +343,7 @@ namespace GameServerStandIn
 
 			foreach (Account joining in room.Members)
 			{
-				foreach (Account member in other.Members)
+				foreach (Account member in guildBattle ? new List<Account>() : other.Members)
 				{
 					Notify(member, MemberJoin(joining));
 					Notify(joining, MemberJoin(member));
@@ -370,12 +386,13 @@ namespace GameServerStandIn
 				}
 				if (room.CombatType == CombatType.GuildBattle)
 				{
-					// Two sides: the members of this one's guild, and the others.
+					// Two sides: the members of this one's guild, and the others; each member's spawn index is its place in
+					// the room, the same on every side (the client keeps all creatures by it).
 					List<Account> mine = room.Members.FindAll(m => m.Guild == member.Guild), theirs = room.Members.FindAll(m => m.Guild != member.Guild);
 					Notify(member, new GuildBattleMemberInfoPacket
 					{
 						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),
-						MyTeamSpawnIndexs = Enumerable.Range(0, mine.Count).ToArray(), TargetTeamSpawnIndexs = Enumerable.Range(0, theirs.Count).ToArray(),
+						MyTeamSpawnIndexs = mine.ConvertAll(room.Members.IndexOf).ToArray(), TargetTeamSpawnIndexs = theirs.ConvertAll(room.Members.IndexOf).ToArray(),
 						MyTeamType = TeamType.Blue, TargetTeamType = TeamType.Red, TicketCount = TicketCount(member, TicketType.GUILD_BATTLE), Gold = member.Gold, Gem = member.Gem,
 					});
 					continue;

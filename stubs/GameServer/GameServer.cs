@@ -212,7 +212,8 @@ namespace GameServerStandIn
 				|| AnswerItemsCompose(account, request, out reply)
 				|| AnswerSealedBook(account, request, out reply)
 				|| AnswerAgit(account, request, out reply)
-				|| AnswerGuildWeek(account, request, out reply))
+				|| AnswerGuildWeek(account, request, out reply)
+				|| AnswerGuildBattle(account, request, out reply))
 			{
 				return reply;
 			}

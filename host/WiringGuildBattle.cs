@@ -1,0 +1,39 @@
+// The wiring of the guild battle (see Wiring.cs): the waiting room's invite list, the invited member's notice, the sides'
+// member rows.
+using UnityEngine;
+
+namespace GameHost
+{
+    public static partial class Wiring
+    {
+        // The guild members online to invite (`tap InviteMemberRenderer0/m_inviteButton`), and its close button.
+        static readonly bool s_inviteMembers = For("InviteMemberDialog", dialog =>
+        {
+            Rows(dialog, "m_wrapContentEx", "InviteMemberRenderer", 4);
+            NewButton(dialog, null, "m_closeButton", "OnButtonClick");
+        });
+
+        // A row's invite button, with its label (GameInvite).
+        static readonly bool s_inviteMember = For("InviteMemberRenderer", row =>
+        {
+            Click(row, "m_inviteButton", "OnButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(row, "m_inviteButton"), SceneKit.Get<UILabel>(row, "m_inviteButtonLabel"));
+        });
+
+        // The invited member's notice: its accept and refuse buttons, each holding its label
+        // (`tap m_confirmButton@ParticipationPartyInvite`, `tap m_denyButton`).
+        static readonly bool s_partyEntrance = For("PartyEntraceNoticeDialog", dialog =>
+        {
+            SceneKit.Label(NewButton(dialog, null, "m_confirmButton", "OnClickConfirm"), SceneKit.Get<UILabel>(dialog, "m_confirmButtonLabel"));
+            SceneKit.Label(NewButton(dialog, null, "m_denyButton", "OnClickDeny"), SceneKit.Get<UILabel>(dialog, "m_denyButtonLabel"));
+        });
+
+        // The intro's and the result's two sides: a row for each member (four a side, as the waiting room holds), with its
+        // kills on the result.
+        static readonly bool s_guildBattleSides = For("GuildBattleInGameDialog", dialog =>
+        {
+            foreach (string side in new[] { "m_redTeam", "m_blueTeam" })
+                Elements(SceneKit.Get<Component>(dialog, side), "m_playerRenderers", 4);
+        });
+    }
+}
