@@ -29,11 +29,26 @@ namespace GameHost
         });
 
         // The intro's and the result's two sides: a row for each member (four a side, as the waiting room holds), with its
-        // kills on the result.
+        // kills on the result (a guild battle's row has no relic or tank label).
         static readonly bool s_guildBattleSides = For("GuildBattleInGameDialog", dialog =>
         {
             foreach (string side in new[] { "m_redTeam", "m_blueTeam" })
-                Elements(SceneKit.Get<Component>(dialog, side), "m_playerRenderers", 4);
+            {
+                Component team = SceneKit.Get<Component>(dialog, side);
+                Elements(team, "m_playerRenderers", 4);
+                foreach (GuildBattlePlayerRanderer row in SceneKit.Get<GuildBattlePlayerRanderer[]>(team, "m_playerRenderers"))
+                {
+                    Empty(row, "m_relicLabel");
+                    Empty(row, "m_tankLabel");
+                }
+            }
+        });
+
+        // A member row's score labels are under its score root, which the intro hides.
+        static readonly bool s_guildBattleRow = For("GuildBattlePlayerRanderer", row =>
+        {
+            foreach (string label in new[] { "m_killLabel", "m_relicLabel", "m_tankLabel" })
+                SceneKit.Get<UILabel>(row, label).transform.SetParent(SceneKit.Get<GameObject>(row, "m_scoreRoot").transform, false);
         });
     }
 }

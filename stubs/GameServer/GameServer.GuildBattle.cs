@@ -10,8 +10,8 @@ namespace GameServerStandIn
 	public partial class GameServer
 	{
 		/// <summary>
-		/// The guild battle's invites: the members of the guild online to invite, and an invite told to the invited
-		/// member, who then starts the battle in the inviter's room (GuildBattleStart with its RoomID).
+		/// The guild battle's invites: the members of the guild online to invite, an invite told to the invited member,
+		/// who then starts the battle in the inviter's room (GuildBattleStart with its RoomID) or refuses it.
 		/// </summary>
 		private bool AnswerGuildBattle(Account account, IPacket request, out IPacket reply)
 		{
@@ -46,6 +46,16 @@ namespace GameServerStandIn
 						});
 					}
 					reply = new BattleFriendInviteConfirmPacket { Result = sent ? BattleFriendInviteConfirmPacket.ResultType.SUCCESS : (BattleFriendInviteConfirmPacket.ResultType)Refused };
+					return true;
+				}
+				case PacketID.BattleFriendInviteCancel:
+				{
+					// The invited member refused (or let the invite run out): the inviter hears who.
+					Account inviter = guild?.Find(((BattleFriendInviteCancelPacket)request).UserID);
+					if (inviter != null)
+					{
+						Notify(inviter, new BattleFriendInviteCancelPacket { UserID = account.UserID, UserName = account.UserName, CreatureName = Creature(account).CreatureName, VillageServerID = account.VillageID });
+					}
 					return true;
 				}
 			}
