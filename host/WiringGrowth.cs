@@ -70,14 +70,24 @@ namespace GameHost
             }
         });
 
-        // A gauge label, mark and icon for each of the first three star rewards, which the code indexes; the exit button.
-
+        // A gauge label, mark and icon for each of the first three star rewards, which the code indexes; the exit button;
+        // the mission rows (TimeLimitMissionTable's three Jermi_Event missions), each taking its reward from its button;
+        // the star reward's button, labelled.
         static readonly bool s_eventMission = For("EventMissionDialog", dialog =>
         {
+            Rows(dialog, "m_wrapContent", "EventMissionRenderer", 3);
             Elements(dialog, "m_gaugeLabel", 3);
             Elements(dialog, "m_gaugeMark", 3);
             Elements(dialog, "m_gaugeRewardIcon", 3);
             Click(dialog, "m_exitButton", "OnExitButtonClick");
+            Click(dialog, "m_rewardMileageButton", "OnRewardButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(dialog, "m_rewardMileageButton"), SceneKit.Get<UILabel>(dialog, "m_rewardMileageButtonLabel"));
+        });
+
+        static readonly bool s_eventMissionRow = For("EventMissionRenderer", row =>
+        {
+            Click(row, "m_rewardButton", "RewardButtonClick");
+            SceneKit.Label(SceneKit.Get<UIButton>(row, "m_rewardButton"), SceneKit.Get<UILabel>(row, "m_rewardButtonLabel"));
         });
 
         // A mission row's reward button (`tap m_receiveButton@ReceiveReward`); its second reward (the royal rank exp)
