@@ -34,7 +34,7 @@ namespace GameHost
         });
 
         // The offer pop-up's layouts, one for each product SequentialShopProductTable offers (the monthly
-        // passes); its buy button is a proxy's button.
+        // passes); its buy button is a proxy's button, the proxy's label (the price) on it.
         static readonly bool s_noticeShopDialog = For("NoticeShopDialog", dialog =>
         {
             var layouts = dialog.GetType().GetField("noticeShopDatas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -47,7 +47,9 @@ namespace GameHost
                 array.SetValue(layout, i);
             }
             layouts.SetValue(dialog, array);
-            SceneKit.OnClick(SceneKit.Get<UIContainerProxy>(dialog, "m_buyButton")?.button, dialog, "OnButtonClick");
+            var buy = SceneKit.Get<UIContainerProxy>(dialog, "m_buyButton");
+            SceneKit.OnClick(buy.button, dialog, "OnButtonClick");
+            Elements(buy, "labels", 1);
         });
 
         // The choice of a rune (a mail's): its buttons call onButtonClick; its item information is saved hidden.
