@@ -36,11 +36,14 @@ namespace GameServerStandIn
 		// When a ticket was last sent to each friend.
 		public readonly Dictionary<UserID, System.DateTime> TicketSentAt = new Dictionary<UserID, System.DateTime>();
 
-		public MailBoxInfo AddMail(MailType type, int value, int stackCount)
+		// A mail whose title is DialogTable's text of that id (a purchase's, received as Purchase: its ShopTableID).
+		public MailBoxInfo AddMail(MailType type, int value, int stackCount, int title, RecieveType received = RecieveType.Present)
 		{
 			MailBoxInfo mail = new MailBoxInfo
 			{
 				MailNO = ++LastMailNO,
+				StringIndex = title,
+				RecieveType = received,
 				SenderName = string.Empty,
 				Msg = string.Empty,
 				MailType = type,

@@ -8,6 +8,9 @@ namespace GameServerStandIn
 {
 	public partial class GameServer
 	{
+		// The guild's reward mails' title, DialogTable's text that takes the guild's name.
+		private const int GuildMailTitle = 3028;
+
 		/// <summary>
 		/// The guild's rewards and management: each request's own effect on the member's account
 		/// and guild (a failure changes nothing).
@@ -29,8 +32,9 @@ namespace GameServerStandIn
 					{
 						for (int n = 1; tier.ContainsKey("RewardType_" + n) && tier["RewardType_" + n] != string.Empty; n++)
 						{
-							mails.Add(account.AddMail(AttendMailType(tier["RewardType_" + n]), DataTables.Int(tier, "RewardValue_" + n), 1));
+							mails.Add(account.AddMail(AttendMailType(tier["RewardType_" + n]), DataTables.Int(tier, "RewardValue_" + n), 1, GuildMailTitle));
 						}
+						mails.ForEach(mail => mail.SenderName = guild.Info.GuildName);
 						member.IsAttendReward = false;
 						guild.Grades[account] = member;
 					}

@@ -47,8 +47,9 @@ namespace GameServerStandIn
 						Dictionary<string, string> territory = DataTables.Find("GuildTerritoryTable", "ID", guild.HeldTerritory.ToString());
 						for (int i = 0; i < DataTables.Int(territory, "RewardCount"); i++)
 						{
-							mails.Add(account.AddMail(Enum(territory, "RewardType_" + i, MailType.Gold), DataTables.Int(territory, "RewardValue_" + i), 1));
+							mails.Add(account.AddMail(Enum(territory, "RewardType_" + i, MailType.Gold), DataTables.Int(territory, "RewardValue_" + i), 1, GuildMailTitle));
 						}
+						mails.ForEach(mail => mail.SenderName = guild.Info.GuildName);
 						guild.TaxTaken[account] = LastWarfareOver();
 					}
 					reply = new TerritoryRewardConfirmPacket

@@ -27,6 +27,9 @@ namespace GameServerStandIn
 
 		// A ticket can be sent to the same friend once a day (FriendsListActions.REMAIN_SECOND).
 		private const int TicketSendCoolSeconds = 3600 * 24;
+		// The mails' titles, DialogTable's texts of each kind (the friend's ticket's takes the sender's name).
+		private const int AttendMailTitle = 3001, NewUserAttendMailTitle = 3002, AccrueMailTitle = 3003, MileageMailTitle = 3004,
+			MarbleMailTitle = 3005, SurveyMailTitle = 3006, TicketMailTitle = 3011;
 
 		/// <summary>
 		/// The shop, mail, friends, attendance and events.
@@ -172,7 +175,7 @@ namespace GameServerStandIn
 					Dictionary<string, string> today = days.Find(d => DataTables.Int(d, "Day") == account.AttendCount);
 					if (today != null && RewardMailType(RewardOf(Enum(today, "RewardType", (ProductType)(-1))), out type))
 					{
-						account.AddMail(type, DataTables.Int(today, "Count"), 1);
+						account.AddMail(type, DataTables.Int(today, "Count"), 1, AttendMailTitle);
 					}
 					reply.AttendReward = true;
 				}
@@ -211,7 +214,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> today = days[account.NewUserAttendCount++];
 			if (RewardMailType(RewardOf(Enum(today, "ProductType", (ProductType)(-1))), out type))
 			{
-				account.AddMail(type, DataTables.Int(today, "RewardValue"), 1);
+				account.AddMail(type, DataTables.Int(today, "RewardValue"), 1, NewUserAttendMailTitle);
 			}
 			return new[] { new AuthorizeConfirmPacket.AttendInfo { EventType = AuthorizeConfirmPacket.EventType.NewUser, AttendCount = (sbyte)account.NewUserAttendCount, EventRewardTableID = NewUserEventTableID } };
 		}
@@ -327,6 +330,7 @@ namespace GameServerStandIn
 		private ShopResultProduct GiveProduct(Account account, Dictionary<string, string> row)
 		{
 			int value = DataTables.Int(row, "Value_0");
+			int shopTableID = DataTables.Int(row, "ShopTableID");
 			ShopResultProduct result;
 			MailBoxInfo mail;
 			switch (Enum(row, "Product_Type_0", (ProductType)(-1)))
@@ -354,17 +358,17 @@ namespace GameServerStandIn
 					return result;
 				case ProductType.SelectedRune:
 					// A choice of SelectedRuneTable's runes, made in the mail box (SelectedRune).
-					mail = account.AddMail(MailType.SelectedRune, value, 1);
+					mail = account.AddMail(MailType.SelectedRune, value, 1, shopTableID, RecieveType.Purchase);
 					result = ResultProduct(account);
 					result.MailBoxInfos = new[] { mail };
 					return result;
 				case ProductType.Gacha:
-					mail = account.AddMail(MailType.StackItem, DrawGacha(value), 1);
+					mail = account.AddMail(MailType.StackItem, DrawGacha(value), 1, shopTableID, RecieveType.Purchase);
 					result = ResultProduct(account);
 					result.MailBoxInfos = new[] { mail };
 					return result;
 				default:
-					mail = account.AddMail(Enum(row, "Product_Type_0", (ProductType)(-1)) == ProductType.NickNameChangeTicket ? MailType.NickNameChange : MailType.ItemPackage, value, 1);
+					mail = account.AddMail(Enum(row, "Product_Type_0", (ProductType)(-1)) == ProductType.NickNameChangeTicket ? MailType.NickNameChange : MailType.ItemPackage, value, 1, shopTableID, RecieveType.Purchase);
 					result = ResultProduct(account);
 					result.MailBoxInfos = new[] { mail };
 					return result;
@@ -425,7 +429,7 @@ namespace GameServerStandIn
 					MailType type;
 					if (RewardMailType(Enum(row, "MailType_" + i, RewardType.None), out type))
 					{
-						mails.Add(account.AddMail(type, DataTables.Int(row, "Value_" + i), 1));
+						mails.Add(account.AddMail(type, DataTables.Int(row, "Value_" + i), 1, MileageMailTitle));
 					}
 				}
 				account.MileageRewardStep++;
@@ -462,7 +466,7 @@ namespace GameServerStandIn
 				if (id > account.AccrueRewardStep && DataTables.Int(row, "Time") <= minutes
 					&& RewardMailType(Enum(row, "Type", RewardType.None), out type))
 				{
-					mails.Add(account.AddMail(type, DataTables.Int(row, "Value"), 1));
+					mails.Add(account.AddMail(type, DataTables.Int(row, "Value"), 1, AccrueMailTitle));
 					account.AccrueRewardStep = Math.Max(account.AccrueRewardStep, id);
 				}
 			}
@@ -510,7 +514,7 @@ namespace GameServerStandIn
 					MailType type;
 					if (DataTables.Int(row, "BoardID") == board && DataTables.Int(row, "Block") == block && RewardMailType(Enum(row, "Type", RewardType.None), out type))
 					{
-						reply.MailBoxInfos = new[] { account.AddMail(type, DataTables.Int(row, "Value"), 1) };
+						reply.MailBoxInfos = new[] { account.AddMail(type, DataTables.Int(row, "Value"), 1, MarbleMailTitle) };
 					}
 				}
 			}
@@ -544,7 +548,7 @@ namespace GameServerStandIn
 			}
 			else
 			{
-				reply.MailBoxInfos = new[] { account.AddMail(type, DataTables.Int(finishes[account.MarbleRewardCount], "Value"), 1) };
+				reply.MailBoxInfos = new[] { account.AddMail(type, DataTables.Int(finishes[account.MarbleRewardCount], "Value"), 1, MarbleMailTitle) };
 				account.MarbleRewardCount++;
 			}
 			reply.RewardCount = account.MarbleRewardCount;
@@ -608,7 +612,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> reward = DataTables.Find("SurveyRewardTable", "SurveyID", surveyID.ToString());
 			if (reward != null)
 			{
-				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, DataTables.Int(reward, "Value"), 1) };
+				reply.MailBoxInfos = new[] { account.AddMail(MailType.Gem, DataTables.Int(reward, "Value"), 1, SurveyMailTitle) };
 			}
 			return reply;
 		}
@@ -933,7 +937,7 @@ namespace GameServerStandIn
 				return ErrorFriendRefused;
 			}
 			account.TicketSentAt[userID] = DateTime.UtcNow;
-			MailBoxInfo mail = friend.AddMail(MailType.PVE_TICKET, 1, 1);
+			MailBoxInfo mail = friend.AddMail(MailType.PVE_TICKET, 1, 1, TicketMailTitle);
 			friend.UnsentMails.Add(mail);
 			mail.SenderUserID = account.UserID;
 			mail.SenderName = account.UserName;

@@ -38,7 +38,7 @@ public class GrowthTests : IDisposable
 		SkillGrownLockTable.Clear();
 	}
 
-	static void LoadTable(string name, Action<Stream> load)
+	internal static void LoadTable(string name, Action<Stream> load)
 	{
 		using (Stream stream = File.OpenRead(Path.Combine(DataTables.DataFolder, "AssetBundles", "asset", "table.ab", name + ".csv")))
 		{

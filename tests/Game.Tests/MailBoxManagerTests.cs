@@ -27,6 +27,9 @@ public class MailBoxManagerTests
 			Assert.Empty(session.Request<NewMailConfirmPacket>(game, new NewMailRequestPacket()).MailBoxInfos);
 			int presents = engine.MailBoxManager.GetMailTypeCount(MailBoxCategory.Presents);
 			Assert.True(presents > 1);
+			// Each is titled by its kind's DialogTable text (the attendances', the accrue time's), as its row reads it.
+			GrowthTests.LoadTable("DialogTable", DialogTable.Load);
+			Assert.All(engine.MailBoxManager.Get(MailBoxCategory.Presents), m => Assert.Matches("^Dialog300[1-3]$", UIUnitConverter.StringIndexToString(m.StringIndex, m.SenderName)));
 			MailBoxInfo gold = engine.MailBoxManager.Get(MailBoxCategory.Presents).Find(m => m.MailType == MailType.Gold);
 
 			MailItemReceiveConfirmPacket taken = session.Request<MailItemReceiveConfirmPacket>(game, new MailItemReceiveRequestPacket { MailNO = gold.MailNO });
