@@ -104,6 +104,20 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheGuildShopsProductIsSoldForItsOwnPrice()
+	{
+		Engine.Instance = new Engine(null);
+		Dictionary<string, string> product = DataTables.Rows("GuildShopTable")[0];
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork game = session.Enter("GuildShopper");
+			ShopResultProduct bought = session.Request<ShopPurchaseConfirmPacket>(game, new ShopPurchaseRequestPacket(DataTables.Int(product, "ShopTableID"))).ResultProduct;
+			Assert.Equal(10000 - DataTables.Int(product, "Price"), bought.Gold.RawValue);
+			Assert.Equal(100, bought.Gem.RawValue);
+		}
+	}
+
+	[Fact]
 	public void AGachaDrawsAStackItemOfItsPoolsByMailAndTakingTheMailPutsItInTheBag()
 	{
 		Engine.Instance = new Engine(null);
