@@ -150,10 +150,12 @@ namespace GameHost
             SceneKit.Child<UILabel>(SceneKit.Get<UIButton>(dialog, "m_disableButton").gameObject, "Label_TextTime");
         });
 
-        // The guild's contribution ranking: three titles, three ranking titles and values, two reward labels, and the
-        // reward button's glow.
+        // The guild's contribution ranking: three titles, three ranking titles and values, two reward labels, the
+        // reward button's glow, and the members' rows, which its first tab lists as it opens (as a later open reselects it).
         static readonly bool s_guildRanking = For("GuildRankingDialog", dialog =>
         {
+            Rows(dialog, "scrollViewWrap", "GuildRankingRenderer", 5);
+            SceneKit.Set(SceneKit.Get<TabContainer>(dialog, "tabContainer"), "initSelectIndex", 0);
             Elements(dialog, "TitleLabel", 3);
             Elements(dialog, "RankingTitleLabel", 3);
             Elements(dialog, "RankingValueLabel", 3);
