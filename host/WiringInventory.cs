@@ -1,4 +1,5 @@
-// The wiring of the inventory's equipped-item information (see Wiring.cs; the rest of the item dialogs: WiringItems.cs).
+// The wiring of the inventory's equipped-item information and its rows' slot tags (see Wiring.cs; the rest of the item
+// dialogs: WiringItems.cs).
 using UnityEngine;
 
 namespace GameHost
@@ -15,6 +16,14 @@ namespace GameHost
             Empty(equipped, "m_sellButton");
             Empty(equipped, "m_disassembleButton");
             SceneKit.Set(window, "m_equipItemInformationDialog", equipped);
+        });
+
+        // A bag row's slot tags: each label inside the object the renderer shows and hides (SetTag), so a worn item taken
+        // off loses its tag.
+        static readonly bool s_slotTags = For("InventoryRenderer", renderer =>
+        {
+            SceneKit.Group(renderer, "m_setTagObject", "m_setTagLabel");
+            SceneKit.Group(renderer, "m_setTagAllObject", "m_setTagAllLabel");
         });
     }
 }
