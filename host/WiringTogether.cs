@@ -155,7 +155,7 @@ namespace GameHost
         static readonly bool s_guildRanking = For("GuildRankingDialog", dialog =>
         {
             Rows(dialog, "scrollViewWrap", "GuildRankingRenderer", 5);
-            SceneKit.Set(SceneKit.Get<TabContainer>(dialog, "tabContainer"), "initSelectIndex", 0);
+            SceneKit.Get<TabContainer>(dialog, "tabContainer").initSelectIndex = 0;
             Elements(dialog, "TitleLabel", 3);
             Elements(dialog, "RankingTitleLabel", 3);
             Elements(dialog, "RankingValueLabel", 3);
