@@ -119,7 +119,8 @@ namespace GameServerStandIn
 				case PacketID.CoopEliteBattleStartRequest:
 				{
 					CoopEliteBattleStartRequestPacket start = (CoopEliteBattleStartRequestPacket)request;
-					bool entered = EnterRoom(account, CombatType.EliteRaid, start.MapID, start.UseNormalTicket, TicketType.COOP);
+					// EliteRaidDialog asks to spend a ticket (UseNormalTicket); a start that does not pays the map's gems.
+					bool entered = EnterRoom(account, CombatType.EliteRaid, start.MapID, !start.UseNormalTicket, TicketType.COOP);
 					reply = new CoopEliteBattleStartConfirmPacket(entered ? CoopEliteBattleStartConfirmPacket.ResultType.SUCCESS : (CoopEliteBattleStartConfirmPacket.ResultType)Refused, entered ? account.Room.ID : 0, 0);
 					return true;
 				}

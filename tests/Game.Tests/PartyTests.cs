@@ -154,6 +154,23 @@ public class PartyTests
 		}
 	}
 
+	[Fact]
+	public void AnEliteRaidsStartSpendsACoopTicketAndIsRefusedWithNoneLeft()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork player = session.Enter("Eli");
+			// As EliteRaidDialog starts it: a normal ticket asked for.
+			CoopEliteBattleStartRequestPacket start = new CoopEliteBattleStartRequestPacket(new MapID(1000070), UserID.Invalid, -1, new bool[4], 0) { UseNormalTicket = true };
+			int tickets = session.Request<CoopEliteBattleInfoConfirmPacket>(player, new CoopEliteBattleInfoRequestPacket()).TicketCount;
+			Assert.True(tickets > 0);
+			for (int i = 0; i < tickets; i++)
+				Assert.True(session.Request<CoopEliteBattleStartConfirmPacket>(player, start).IsSuccess);
+			Assert.Equal(0, session.Request<CoopEliteBattleInfoConfirmPacket>(player, new CoopEliteBattleInfoRequestPacket()).TicketCount);
+			Assert.False(session.Request<CoopEliteBattleStartConfirmPacket>(player, start).IsSuccess);
+		}
+	}
+
 	/// <summary>
 	/// As the user taps it: a recipe's material names the co-op raid as its source; its dungeon button is the raid's
 	/// entry from the camp, locked (one notice) until stage 1-1 is cleared.
