@@ -30,7 +30,7 @@ namespace GameHost
             // a raid is lost, the abyss is held (the stages have no monsters, so nothing else ends them).
             if (logic is PvPLeagueLogicScript || logic is AbstractCoopLogicScript)
                 logic.gameObject.AddComponent<CombatTimer>().m_gameTime = BattleSeconds;
-            if (logic.GetType() == typeof(CoopLogicScript))
+            if (logic is CoopLogicScript)
                 CoopStage((CoopLogicScript)logic);
             // The abyss's map holds its protect mode beside the logic script; its core creature is not built (the map's
             // creatures are not served), so m_core stays empty and no core is defended.
@@ -52,7 +52,8 @@ namespace GameHost
         /// "Stage"-tagged stage manager with one stage and one sub-stage holding two monsters (LevelTable row 100, the
         /// stages' Monster prefab) a few steps ahead; the battle's start event activates the stage, the sub-stage's monsters
         /// spawn, and with both dead the stage manager clears the level. The stage's and the monsters' net ids are the scene's
-        /// own, the same for every member (guessed: the raid's scene is not known).
+        /// own, the same for every member (guessed: the raid's scene is not known). The elite raid's stage is the same
+        /// (EliteRaidLogicScript is a CoopLogicScript).
         /// </summary>
         static void CoopStage(CoopLogicScript logic)
         {
