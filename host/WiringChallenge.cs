@@ -44,13 +44,16 @@ namespace GameHost
             Empty(UnityEngine.Host.AddFilled(manager, typeof(MonsterSpawnManagerScript)), "m_revisionTableFile");
         }
 
-        // The abyss's map: its spawn manager as the tower's (one empty group a wave, three waves guessed: no monster prefabs),
-        // and its core, a statue (HP guessed) that the map's stage object holds and the protect mode beside the logic script
+        // The abyss's map: its spawn manager, a group a wave (three waves of stage 1-1's two monsters, guessed), and its core,
+        // a statue (HP guessed) that the map's stage object holds and the protect mode beside the logic script
         // defends (m_core). EventStageScript starts its child creatures in its Awake, so the core is placed once the scene
-        // is loaded, awake before its stage (the stand-in wakes a scene's objects parent first).
+        // is loaded, awake before its stage (the stand-in wakes a scene's objects parent first). Its nav mesh has no monster
+        // way (area 3, mask 8: no lane is built), so the waves' monsters are off it and fight at once (on it a defence monster
+        // is untargetable and only walks to the core).
         public static void AbyssMap()
         {
-            TowerFloors();
+            UnityEngine.Host.NavMeshAreas = NavMesh.AllAreas & ~8;
+            SpawnManager(s_stageMonsters[1010], s_stageMonsters[1010], s_stageMonsters[1010]);
             SceneManager.sceneLoaded += PlaceCore;
         }
 

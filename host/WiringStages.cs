@@ -281,29 +281,42 @@ namespace GameHost
         static readonly Dictionary<int, int[]> s_stageMonsters = new Dictionary<int, int[]> { { 1010, new[] { 100, 100 } }, { 1020, new[] { 101 } } };
 
         /// <summary>
-        /// A normal stage's spawn manager (tagged "SpawnManager", as MonsterSpawnManagers finds it): a spawn point for each
-        /// of the map's monsters a few steps ahead of the player's spawn, and one group that spawns them, all at once.
+        /// A normal stage's spawn manager: the map's monsters in one group.
         /// </summary>
         public static void StageMonsters()
         {
             int[] monsters;
             if (!s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
                 return;
+            SpawnManager(monsters);
+        }
+
+        /// <summary>
+        /// A spawn manager (tagged "SpawnManager", as MonsterSpawnManagers finds it): a spawn point for each monster of a
+        /// wave a few steps ahead of the player's spawn, and a group a wave (in order) that spawns its monsters all at once.
+        /// </summary>
+        static void SpawnManager(params int[][] waves)
+        {
             var manager = new GameObject("SpawnManager") { tag = "SpawnManager" };
             manager.SetActive(false);
-            var points = new Transform[monsters.Length];
-            var infos = new MonsterSpawnGroup.MonsterPrefabInfo[monsters.Length];
-            for (int i = 0; i < monsters.Length; i++)
+            var points = new Transform[waves[0].Length];
+            for (int i = 0; i < points.Length; i++)
             {
                 points[i] = Part(manager, "SpawnPoint" + i).transform;
                 points[i].position = new Vector3(1.5f * i, 0f, 2.5f);
                 points[i].rotation = Quaternion.Euler(0f, 180f, 0f);
-                infos[i] = new MonsterSpawnGroup.MonsterPrefabInfo { MonsterPrefab = Monster(monsters[i]), Count = 1,
-                    LocationIndexType = LocationIndexType.Index, LocationIndex = i };
             }
-            var group = (MonsterSpawnGroup)UnityEngine.Host.AddFilled(Part(manager, "Group0"), typeof(MonsterSpawnGroup));
-            group.Monsters = infos;
-            group.MaxMonsterInScene = monsters.Length;
+            for (int wave = 0; wave < waves.Length; wave++)
+            {
+                int[] monsters = waves[wave];
+                var infos = new MonsterSpawnGroup.MonsterPrefabInfo[monsters.Length];
+                for (int i = 0; i < monsters.Length; i++)
+                    infos[i] = new MonsterSpawnGroup.MonsterPrefabInfo { MonsterPrefab = Monster(monsters[i]), Count = 1,
+                        LocationIndexType = LocationIndexType.Index, LocationIndex = i };
+                var group = (MonsterSpawnGroup)UnityEngine.Host.AddFilled(Part(manager, "Group" + wave), typeof(MonsterSpawnGroup));
+                group.Monsters = infos;
+                group.MaxMonsterInScene = monsters.Length;
+            }
             var script = (MonsterSpawnManagerScript)UnityEngine.Host.AddFilled(manager, typeof(MonsterSpawnManagerScript));
             Empty(script, "m_revisionTableFile");
             script.SpawnPositions = points;

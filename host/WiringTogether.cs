@@ -27,13 +27,12 @@ namespace GameHost
             Elements(logic, "m_spawnPositions", 4);
             Elements(logic, "m_playerSpawns", 4);
             // The league's fight and the raids have a time limit (90 s, a guess): at its end the league's fighters' HP decide,
-            // a raid is lost, the abyss is held (the stages have no monsters, so nothing else ends them).
+            // a raid not cleared is lost (the abyss's clock only runs: its last wave beaten ends it).
             if (logic is PvPLeagueLogicScript || logic is AbstractCoopLogicScript)
                 logic.gameObject.AddComponent<CombatTimer>().m_gameTime = BattleSeconds;
             if (logic is CoopLogicScript)
                 CoopStage((CoopLogicScript)logic);
-            // The abyss's map holds its protect mode beside the logic script; its core creature is not built (the map's
-            // creatures are not served), so m_core stays empty and no core is defended.
+            // The abyss's map holds its protect mode beside the logic script (its core: AbyssMap).
             if (logic is DefenceLogicScript)
                 logic.gameObject.AddComponent<ProtectModeScript>();
             // The warfare's mini map spans two corners of its map (no art: no texture name).

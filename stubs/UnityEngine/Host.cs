@@ -52,6 +52,10 @@ namespace UnityEngine
         // Gives a blank object the component with its fields filled as a blank prefab's are.
         public static Component AddFilled(GameObject go, Type type) { return Placeholders.AddFilled(go, type); }
 
+        // The areas the nav mesh of the scene being built has (a scene loaded alone starts with every area): a level
+        // whose art would hold fewer leaves the others out.
+        public static int NavMeshAreas { get { return NavMesh.s_areas; } set { NavMesh.s_areas = value; } }
+
         public static void LoadScene(string name)
         {
             int index = SceneManager.GetBuildIndex(name);

@@ -205,8 +205,8 @@ public class ChallengeTests : IDisposable
 	}
 	/// <summary>
 	/// As the user taps it: stage 1-1 cleared (the abyss's PreviousMap), then the challenge menu's abyss, its lowest map
-	/// started alone from the waiting room; its waves (empty: no monster prefabs) run out with the core standing, so the
-	/// host's DefenceModeClear ends it and the result shows the core's HP left.
+	/// started alone from the waiting room; its three waves' monsters fought (they strike the core too), the host's
+	/// DefenceModeClear ends it and the result shows the core's HP left.
 	/// </summary>
 	[Fact]
 	public void AnAbyssPlayedAloneClearsItsWavesAndShowsTheCoresHpOnItsResult()
@@ -229,15 +229,13 @@ public class ChallengeTests : IDisposable
 				StartTests.RunUntil(() => Commands.Tap(button), button);
 				UnityEngine.Host.RunFrames(60);
 			}
-			// The three waves run out in about 10 s of play: those frames first, so a slow machine does not spend its wall-clock wait on them.
-			UnityEngine.Host.RunFrames(330);
+			// The three waves' two monsters each, fought by the player; they strike the core too.
+			StartTests.RunUntil(() => { lock (log) return log.FindAll(line => line == "[game] DefenceStartWave").Count == 3; }, "the third wave");
+			StartTests.RunUntil(() => { lock (log) return log.Contains("[game] DefenceModeClear"); }, "the last wave beaten");
+			int coreHp = (int)(Assets.Script.Engine.Engine.Instance.Core.HpRate * 100);
+			Assert.True(coreHp < 100);
 			StartTests.RunUntil(() => Commands.Look().Contains("DefenceReasultStonHP"), "the abyss's result");
-			Assert.Contains("100%", Commands.Look());
-			lock (log)
-			{
-				Assert.Equal(3, log.FindAll(line => line == "[game] DefenceStartWave").Count);
-				Assert.Contains("[game] DefenceModeClear", log);
-			}
+			Assert.Contains(coreHp + "%", Commands.Look());
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});

@@ -130,6 +130,7 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
             {
+                NavMesh.s_areas = NavMesh.AllAreas;
                 foreach (GameObject go in EngineLoop.LiveGameObjects())
                     if (go.transform.parent == null && go.m_scene != DontDestroyHandle)
                         EngineLoop.DestroyNow(go);
