@@ -248,11 +248,13 @@ namespace GameHost
         // the stage up).
         static readonly bool s_pause = For("CombatHUDScene", hud => NewButton(hud, null, "pauseButton", "OnPauseButtonClick"));
 
-        // The revive dialog a death in a stage opens: one gauge (its revive and cancel buttons, its labels) for every combat
-        // type, saved hidden until SetData shows it.
+        // The revive dialog a death in a stage opens: one gauge (its revive and cancel buttons, its labels, the information
+        // label the player-against-player modes write who fell to whom in) for every combat type, saved hidden until SetData
+        // shows it.
         static readonly bool s_respawn = For("RespawnDialog", dialog =>
         {
             var gauge = UnityEngine.Host.AddFilled(Part(dialog.gameObject, "RespawnGaugeComponent"), typeof(RespawnGaugeComponent));
+            Elements(gauge, "informationLabels", 1);
             gauge.gameObject.SetActive(false);
             SceneKit.Set(dialog, "respawnComponents", new[] { new RespawnDialog.RespawnComponent {
                 combatTypes = (CombatType[])Enum.GetValues(typeof(CombatType)), component = (RespawnGaugeComponent)gauge } });
