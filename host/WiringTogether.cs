@@ -90,6 +90,10 @@ namespace GameHost
             SceneKit.Child<BoxCollider>(waiting, "Modal");
         });
 
+        // A creature's prefab holds no mount script (CreatureRidableScript, a mount's only; no mount is built): the blank one
+        // a blank creature's GetComponent gave made a player at 0 HP a riderless mount, groggy and then dead with no killer.
+        static readonly bool s_noMount = For("CreatureRidableScript", ridable => Object.DestroyImmediate(ridable));
+
         // The co-op indicator each creature wears (CoopIndicatorType: self, ally, enemy): no art, so an empty path each.
         static readonly bool s_coopIndicators = For("DataManager", manager => SceneKit.Set(manager, "m_coopIndicators", new[] { "", "", "" }));
 

@@ -136,6 +136,8 @@ public class StageTests : IDisposable
 
 			Start("Stage 1-2");
 			Fight(() => Commands.Look().Contains("<revivalButton>"), "the revive dialog");
+			// The death names its killer (a player is no mount that goes groggy at 0 HP and dies with none).
+			Assert.Equal(CreatureType.Monster, engine.CreatureRepository.Get(engine.Player.AttackerNetID).CreatureType);
 			Assert.True(Commands.Tap("revivalButton"));
 			StartTests.RunUntil(() => !engine.Player.IsDead, "the revive");
 			Assert.Equal(90, engine.InventoryManager.CurrentGem.RawValue);
