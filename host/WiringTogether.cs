@@ -27,13 +27,12 @@ namespace GameHost
             Elements(logic, "m_spawnPositions", logic is GuildBattleLogicScript ? 8 : 4);
             Elements(logic, "m_playerSpawns", 4);
             // The league's fight and the raids have a time limit (90 s, a guess): at its end the league's fighters' HP decide,
-            // a raid is lost, the abyss is held (the stages have no monsters, so nothing else ends them).
+            // a raid not cleared is lost (the abyss's clock only runs: its last wave beaten ends it).
             if (logic is PvPLeagueLogicScript || logic is AbstractCoopLogicScript)
                 logic.gameObject.AddComponent<CombatTimer>().m_gameTime = BattleSeconds;
-            if (logic.GetType() == typeof(CoopLogicScript))
+            if (logic is CoopLogicScript)
                 CoopStage((CoopLogicScript)logic);
-            // The abyss's map holds its protect mode beside the logic script; its core creature is not built (the map's
-            // creatures are not served), so m_core stays empty and no core is defended.
+            // The abyss's map holds its protect mode beside the logic script (its core: AbyssMap).
             if (logic is DefenceLogicScript)
                 logic.gameObject.AddComponent<ProtectModeScript>();
             // The warfare's mini map spans two corners of its map (no art: no texture name).
@@ -52,7 +51,8 @@ namespace GameHost
         /// "Stage"-tagged stage manager with one stage and one sub-stage holding two monsters (LevelTable row 100, the
         /// stages' Monster prefab) a few steps ahead; the battle's start event activates the stage, the sub-stage's monsters
         /// spawn, and with both dead the stage manager clears the level. The stage's and the monsters' net ids are the scene's
-        /// own, the same for every member (guessed: the raid's scene is not known).
+        /// own, the same for every member (guessed: the raid's scene is not known). The elite raid's stage is the same
+        /// (EliteRaidLogicScript is a CoopLogicScript).
         /// </summary>
         static void CoopStage(CoopLogicScript logic)
         {
@@ -89,6 +89,10 @@ namespace GameHost
             SceneKit.Child<UILabel>(waiting, "TitleLabel");
             SceneKit.Child<BoxCollider>(waiting, "Modal");
         });
+
+        // A creature's prefab holds no mount script (CreatureRidableScript, a mount's only; no mount is built): the blank one
+        // a blank creature's GetComponent gave made a player at 0 HP a riderless mount, groggy and then dead with no killer.
+        static readonly bool s_noMount = For("CreatureRidableScript", ridable => Object.DestroyImmediate(ridable));
 
         // The co-op indicator each creature wears (CoopIndicatorType: self, ally, enemy): no art, so an empty path each.
         static readonly bool s_coopIndicators = For("DataManager", manager => SceneKit.Set(manager, "m_coopIndicators", new[] { "", "", "" }));
