@@ -119,6 +119,14 @@ namespace GameHost
             }
         });
 
+        // A result row of another member draws its name and share in the row's own colours (IsNotMySelf): white, a guess; the
+        // blank prefab's clear ones hid them.
+        static readonly bool s_resultRow = For("ResultCharacterInfoRenderer", row =>
+        {
+            SceneKit.Set(row, "otherNameLabelColor", Color.white);
+            SceneKit.Set(row, "otherContributeLabelColor", Color.white);
+        });
+
         // A button with one label (the material's dungeon buttons): its button is its own object's, as SetData's fallback and
         // MakingMaterialInfoDialog's GetComponent<UIButton> of the renderer take it.
         static readonly bool s_buttonRenderer = For("UIButtonRenderer", renderer =>
