@@ -571,7 +571,7 @@ namespace GameServerStandIn
 				member.Room = null;
 				Notify(member, new MultiBattleFreeForAllEndPacket
 				{
-					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, RankScore = member.FreeForAllScore, AllScores = scores,
+					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, RankScore = member.FreeForAllScore, AllScores = scores.OrderByDescending(score => score.KillCount).ToArray(),
 					BaseHonorPoint = 5, BonusHonorPoint = scores[i].KillCount * 2, HonorPoint = member.HonorPoint,
 					TotalUser = m_accounts.Count, TotalRanking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > member.FreeForAllScore).Count,
 				});

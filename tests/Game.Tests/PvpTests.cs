@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Reflection;
 using Assets.Script.Common;
+using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
 using Xunit;
@@ -81,6 +84,34 @@ public class PvpTests
 			MultiBattleFreeForAllStartPacket start = PartyTests.Next<MultiBattleFreeForAllStartPacket>(player);
 			Assert.Equal(70, start.TotalDamage);
 			Assert.Equal(1, start.UserCount);
+		}
+	}
+
+	[Fact]
+	public void AFreeForAllsResultRanksTheMostKillsFirst()
+	{
+		using (StandInSession session = new StandInSession())
+		{
+			ClientNetwork first = session.Enter("Fay"), killer = session.Enter("Gus");
+			foreach (ClientNetwork player in new[] { first, killer })
+			{
+				session.Request<FreeForAllStartConfirmPacket>(player, new FreeForAllStartRequestPacket(Assets.Script.Engine.Engine.freeForAllMapID, false));
+				session.Request<LoadingCompleteConfirmPacket>(player, new LoadingCompleteRequestPacket());
+			}
+			CreatureInfo[] members = PartyTests.Next<MultiBattleFreeForAllMemberInfoPacket>(first).Members;
+			foreach (ClientNetwork player in new[] { first, killer })
+				session.Request<ReadyToStartConfirmPacket>(player, new ReadyToStartRequestPacket());
+			PartyTests.Next<MultiBattleFreeForAllStartPacket>(first);
+			// The one who came second kills the first; its time is up (the stand-in's 180 s clock, ended here).
+			first.Send(new DeadPacket { NetID = members[0].NetID, AttackerNetID = members[1].NetID });
+			first.FlushSend();
+			PartyTests.Next<DeadPacket>(killer);
+			object room = ((List<BattleRoom>)typeof(GameServer).GetField("m_rooms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session.Server))[0];
+			typeof(GameServer).GetMethod("EndFreeForAll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session.Server, new[] { room });
+			typeof(GameServer).GetMethod("SendNotices", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session.Server, null);
+			FreeForAllScore best = PartyTests.Next<MultiBattleFreeForAllEndPacket>(first).AllScores[0];
+			Assert.Equal(members[1].NetID, best.NetID);
+			Assert.Equal(1, best.KillCount);
 		}
 	}
 }
