@@ -18,13 +18,14 @@ namespace GameHost
         });
 
         // A battle of several players as its scene holds its logic script: the camera prefab its waiting room and result
-        // show through, and a spawn point per member (four, as a room holds at most; a guild battle's two sides of four).
+        // show through, and a spawn point per member (four, as a room holds at most; a guild battle's two sides of four, the
+        // warfare's of five).
         public static void BattleOfSeveral(Component logic)
         {
             if (!(logic is MultiBattleLogicScript) || logic is Assets.Script.Logic.Exploration.ExplorationLogicScript)
                 return;
             SceneKit.Set(logic, "m_showWindowCameraPrefab", Resources.Load<GameObject>("ShowWindowCamera"));
-            Elements(logic, "m_spawnPositions", logic is GuildBattleLogicScript ? 8 : 4);
+            Elements(logic, "m_spawnPositions", logic is GuildBattleLogicScript ? 8 : logic is GuildWarFareLogicScript ? 10 : 4);
             Elements(logic, "m_playerSpawns", 4);
             // The league's fight and the raids have a time limit (90 s, a guess): at its end the league's fighters' HP decide,
             // a raid not cleared is lost (the abyss's clock only runs: its last wave beaten ends it).

@@ -405,7 +405,7 @@ namespace GameServerStandIn
 					Notify(member, new GuildWarfareMemberInfoPacket
 					{
 						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),
-						MyTeamSpawnIndexs = Enumerable.Range(0, mine.Count).ToArray(), TargetTeamSpawnIndexs = Enumerable.Range(0, theirs.Count).ToArray(),
+						MyTeamSpawnIndexs = mine.ConvertAll(room.Members.IndexOf).ToArray(), TargetTeamSpawnIndexs = theirs.ConvertAll(room.Members.IndexOf).ToArray(),
 						MyTeamType = TeamType.Blue, TargetTeamType = TeamType.Red, Gold = member.Gold, Gem = member.Gem,
 					});
 					continue;
