@@ -143,13 +143,7 @@ namespace GameServerStandIn
 					GuildBattleStartRequestPacket start = (GuildBattleStartRequestPacket)request;
 					// An invited member (OpponentID: the inviter) starts in the inviter's room while it waits.
 					BattleRoom inviter = m_rooms.Find(r => r.ID == start.RoomID && r.Started == false && r.CombatType == CombatType.GuildBattle && r.Members[0].Guild == account.Guild);
-					bool entered = account.Guild != null && (start.OpponentID == UserID.Invalid || inviter != null) && EnterRoom(account, CombatType.GuildBattle, start.MapID, start.UseGem, TicketType.GUILD_BATTLE);
-					if (entered && inviter != null)
-					{
-						m_rooms.Remove(account.Room);
-						inviter.Members.Add(account);
-						account.Room = inviter;
-					}
+					bool entered = account.Guild != null && (start.OpponentID == UserID.Invalid || inviter != null) && EnterRoom(account, CombatType.GuildBattle, start.MapID, start.UseGem, TicketType.GUILD_BATTLE, inviter);
 					reply = new GuildBattleStartConfirmPacket { Result = entered ? GuildBattleStartConfirmPacket.ResultType.Success : (GuildBattleStartConfirmPacket.ResultType)Refused, MatchRoomID = entered ? account.Room.ID : 0 };
 					return true;
 				}
@@ -279,9 +273,9 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Pays the entry (a ticket of the mode, or the map's gems when the client asks to pay with
-		/// gems) and puts the player alone in a new room of the map.
+		/// gems) and puts the player alone in a new room of the map, or in the room given (an invite's).
 		/// </summary>
-		private bool EnterRoom(Account account, CombatType combatType, MapID mapID, bool payWithGem, TicketType ticketType)
+		private bool EnterRoom(Account account, CombatType combatType, MapID mapID, bool payWithGem, TicketType ticketType, BattleRoom join = null)
 		{
 			if (account.Room != null)
 			{
@@ -306,9 +300,12 @@ namespace GameServerStandIn
 				return false;
 			}
 
-			BattleRoom room = new BattleRoom { ID = ++m_lastRoomID, CombatType = combatType, MapID = mapID };
+			BattleRoom room = join ?? new BattleRoom { ID = ++m_lastRoomID, CombatType = combatType, MapID = mapID };
+			if (join == null)
+			{
+				m_rooms.Add(room);
+			}
 			room.Members.Add(account);
-			m_rooms.Add(room);
 			account.Room = room;
 			account.FindCreature(account.SelectedClassID).NetID = new NetID(++m_lastNetID);
 			// The stand-in keeps no play hours (the elite raid's start asks whether the server checks them).
