@@ -94,7 +94,8 @@ public class StartTests
 
 			Assert.True(Commands.Type("m_inputLabel", "Knights"));
 			RunUntil(() => { lock (log) return log.Contains("[login] NewUserNameCheckRequest -> NewUserNameCheckConfirm"); }, "the name check");
-			UnityEngine.Host.RunFrames(30);
+			// The dialog enables its confirm once its own copy of the answer is read (the stand-in's log line may come first).
+			RunUntil(() => Commands.Look().Contains("<m_confirmButton> Create" + Environment.NewLine), "the name check's answer");
 			Assert.True(Commands.Tap("m_confirmButton"));
 			RunUntil(() => Commands.Look().Contains("<_startButton>"), "character select");
 			Assert.True(Commands.Tap("_startButton"));
