@@ -12,6 +12,9 @@ namespace GameHost
         // The asset path the table set prefab is saved under, in the table bundle.
         public const string TableSetPath = "Assets/Resources/Tables/TableSet.prefab|asset/table.ab";
 
+        // Each stage scene's first map in the map table (S01_Stage: stage 1-1's 1010), the map of an offline start there.
+        public static readonly Dictionary<string, int> FirstMaps = new Dictionary<string, int>();
+
         // The levels and the logic script each has; the stage scenes come from the map table.
         static readonly Dictionary<string, string> s_levels = new Dictionary<string, string>
         {
@@ -355,6 +358,8 @@ namespace GameHost
                 string logic = row.SafeGetString("CombatType", string.Empty) + "LogicScript";
                 if (scene.Length > 0 && !s_levels.ContainsKey(scene) && !stages.ContainsKey(scene))
                     stages.Add(scene, SceneKit.Script(logic) == null ? null : logic);
+                if (scene.Length > 0 && !FirstMaps.ContainsKey(scene))
+                    FirstMaps.Add(scene, row.SafeGetInt("ID"));
             }
             return stages;
         }

@@ -275,6 +275,9 @@ namespace GameHost
             Glow(dialog, "_expGuageEff");
         });
 
+        // The sweep's result dialog: its close button (shown once the rows have played) closes it (OnClickCloseButton).
+        static readonly bool s_sweepClose = For("PassRewardDialog", dialog => Click(dialog, "m_closeButton", "OnClickCloseButton"));
+
         // A sweep's result row (one a sweep): its exp gauge's glow, which fades by its tween.
         static readonly bool s_sweepResult = For("PassRewardResultRenderer", row => Glow(row, "m_progressBarEffect"));
 
@@ -287,8 +290,8 @@ namespace GameHost
 
         // A normal stage's monsters by map (LevelTable ids: each one monster of that row), as the stage's level scene holds
         // them: stage 1-1 two plain ones, stage 1-2 one strong enough to beat a level-1 player. A stage not listed has none
-        // and ends by its countdown, as does the offline start's, loaded before any engine names its map. (Guessed: the
-        // stages' scenes are not known.)
+        // and ends by its countdown. The offline start's stage, loaded before any engine names its map, is its scene's first
+        // map (S01_Stage: stage 1-1). (Guessed: the stages' scenes are not known.)
         static readonly Dictionary<int, int[]> s_stageMonsters = new Dictionary<int, int[]> { { 1010, new[] { 100, 100 } }, { 1020, new[] { 101 } } };
 
         /// <summary>
@@ -297,7 +300,12 @@ namespace GameHost
         public static void StageMonsters()
         {
             int[] monsters;
-            if (Assets.Script.Engine.Engine.Instance == null || !s_stageMonsters.TryGetValue(Assets.Script.Engine.Engine.Instance.MapID.RawValue, out monsters))
+            int map;
+            if (Assets.Script.Engine.Engine.Instance != null)
+                map = Assets.Script.Engine.Engine.Instance.MapID.RawValue;
+            else
+                Scenes.FirstMaps.TryGetValue(SceneManager.GetActiveScene().name, out map);
+            if (!s_stageMonsters.TryGetValue(map, out monsters))
                 return;
             SpawnManager(monsters);
         }

@@ -151,6 +151,8 @@ public class StageTests : IDisposable
 			Assert.Equal(10060, engine.InventoryManager.CurrentGold.m_value); // 50 the map's, 5 each monster's
 			Assert.True(engine.IsClearedMap(new MapID(1010)));
 			UnityEngine.Host.RunFrames(150);
+			// The notice's level is its title labels'; PlayerLevelUp holds no {0} (its guardian form reads it unformatted).
+			Assert.Contains(Environment.NewLine + "PlayerLevelUp" + Environment.NewLine, Commands.Look());
 			Assert.True(Commands.Tap("m_closeButton")); // the level-up notice
 			UnityEngine.Host.RunFrames(30);
 			Assert.True(Commands.Tap("m_exitButton"));
@@ -183,11 +185,27 @@ public class StageTests : IDisposable
 			StartTests.RunUntil(() => Commands.Tap("m_extinct1StageButton"), "the room dialog");
 			StartTests.RunUntil(() => Commands.Tap("m_confrimButton"), "the sweep's notice");
 			StartTests.RunUntil(() => Commands.Look().Contains("PassRewardDialogTitle"), "the sweep's reward");
+			StartTests.RunUntil(() => Commands.Tap("_PassRewardDialog(Clone)/m_closeButton"), "the sweep's close button");
+			StartTests.RunUntil(() => !Commands.Look().Contains("PassRewardDialogTitle"), "the sweep's reward closed");
 			lock (log)
 				Assert.Contains("[game] BattleReviveRequest -> BattleReviveConfirm", log);
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
+	}
+
+	/// <summary>
+	/// The offline start (README's line): S01_Stage loaded first has stage 1-1's two monsters; auto-play kills them and
+	/// DummyNetwork's BattleEnd gives the result with their exp.
+	/// </summary>
+	[Fact]
+	public void TheOfflineStartsStageIsWonByItsFight()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			StartTests.RunUntil(() => Commands.Tap("autoCombatButtonToggle"), "the stage");
+			Fight(() => Commands.Look().Contains("ResultRewardExp 40"), "the result dialog");
+		}, "S01_Stage");
 	}
 
 	// A fight's end within a minute of the game's clock.

@@ -53,9 +53,10 @@ public class StartTests
 	/// <summary>
 	/// The README's start to the camp: login, knightage name, a character made and selected (with the new account's
 	/// goods), the tutorial skipped, the camp's arrival dialogs closed and a move made; then inCamp runs in the camp with the
-	/// game's errors logged so far and the stand-in's log.
+	/// game's errors logged so far and the stand-in's log. Given a scene, the offline start at that scene instead: inCamp
+	/// runs once it is asked to load.
 	/// </summary>
-	internal static void ToTheCamp(Action<List<string>, List<string>> inCamp)
+	internal static void ToTheCamp(Action<List<string>, List<string>> inCamp, string offlineScene = null)
 	{
 		List<string> log = new List<string>();
 		List<string> errors = new List<string>();
@@ -73,6 +74,12 @@ public class StartTests
 		{
 			// Other tests leave an engine of their own behind; the start creates its engine only when none exists.
 			Assets.Script.Engine.Engine.Instance = null;
+			if (offlineScene != null)
+			{
+				OfflineStart.Begin(data, offlineScene);
+				inCamp(errors, log);
+				return;
+			}
 			StartUp.Begin(data, data);
 			// The logo plays for a while, then the patch check finds nothing and the login asks for a name.
 			UnityEngine.Host.RunFrames(90);
