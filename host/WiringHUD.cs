@@ -1,4 +1,6 @@
 // The wiring of the HUD screens and the dialogs every screen opens (see Wiring.cs).
+using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace GameHost
@@ -159,5 +161,35 @@ namespace GameHost
         static readonly bool s_combatHud = For("CombatHUDScene", hud => Parts(hud, "_CombatHudLeftBlocks", "CombatHUDLeftBlockMission",
             "CombatHUDLeftBlockRaid", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockExploration",
             "CombatHUDLeftBlockMultiBattle"));
+
+        // The kill notice fades in and out by the alpha tween on its label (where SetDeadInfo looks for it), over half a
+        // second as the HUD's notice labels fade; saved off (Start makes the label clear).
+        static readonly bool s_multiBattleBlock = For("CombatHUDLeftBlockMultiBattle", block =>
+        {
+            var label = SceneKit.Get<UILabel>(block, "stageInfoLabel");
+            if (label == null)
+                return;
+            Empty(block, "KillInfoUITween");
+            var fade = label.gameObject.AddComponent<TweenAlpha>();
+            fade.from = 0f;
+            fade.to = 1f;
+            fade.duration = 0.5f;
+            fade.enabled = false;
+            SceneKit.Set(block, "KillInfoUITween", fade);
+        });
+
+        // The multi-kill banner (DataManager's m_multiKillEffect): an effect for each of its levels, one to six kills in a row.
+        static readonly bool s_multiKill = For("MultiKillComponent", banner =>
+        {
+            FieldInfo datas = banner.GetType().GetField("effectDatas", BindingFlags.Instance | BindingFlags.NonPublic);
+            Array levels = Array.CreateInstance(datas.FieldType.GetElementType(), MultiKillComponent.MULTI_KILL_MAX);
+            for (int i = 0; i < levels.Length; i++)
+            {
+                object level = Activator.CreateInstance(levels.GetType().GetElementType());
+                level.GetType().GetField("effect").SetValue(level, new GameObject("effect" + (i + 1)) { transform = { parent = banner.transform } });
+                levels.SetValue(level, i);
+            }
+            datas.SetValue(banner, levels);
+        });
     }
 }

@@ -259,13 +259,25 @@ namespace GameServerStandIn
 			if (room.Started && name.EndsWith("Request") == false)
 			{
 				DeadPacket dead = request as DeadPacket;
+				Account killer = null;
 				if (dead != null && dead.AttackerNetID != dead.NetID)
 				{
-					int kills;
+					int kills, serial;
 					room.Kills.TryGetValue(dead.AttackerNetID, out kills);
 					room.Kills[dead.AttackerNetID] = kills + 1;
+					room.SerialKills.TryGetValue(dead.AttackerNetID, out serial);
+					room.SerialKills[dead.AttackerNetID] = serial + 1;
+					killer = room.Members.Find(m => Creature(m).NetID == dead.AttackerNetID);
+				}
+				if (dead != null)
+				{
+					room.SerialKills.Remove(dead.NetID);
 				}
 				room.Members.ForEach(member => { if (member != account) Notify(member, request); });
+				if (killer != null && (room.CombatType == CombatType.FreeForAll || room.CombatType == CombatType.GuildBattle || room.CombatType == CombatType.GuildWarFare))
+				{
+					NotifyScores(room, killer);
+				}
 				return true;
 			}
 			return false;
@@ -611,6 +623,20 @@ namespace GameServerStandIn
 					AllScores = scores, GuildScores = new GuildScore[0], Gold = member.Gold, UseTicket = true, TicketCount = TicketCount(member, TicketType.GUILD_BATTLE),
 				});
 			}
+		}
+
+		/// <summary>
+		/// A kill has counted: the room hears its scores as its end gives them (the free-for-all's, or the guild battle's and
+		/// warfare's with each side's), the killer its kills in a row.
+		/// </summary>
+		private void NotifyScores(BattleRoom room, Account killer)
+		{
+			Func<Account, int> kills = member => { int count; room.Kills.TryGetValue(Creature(member).NetID, out count); return count; };
+			FreeForAllScore[] scores = room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = kills(m), RankScore = kills(m) * 10 }).OrderByDescending(score => score.KillCount).ToArray();
+			IPacket notice = room.CombatType == CombatType.FreeForAll ? new MultiBattleFreeForAllScoreNotifyPacket { Scores = scores }
+				: (IPacket)new MultiBattleGuildBattleScoreNotifyPacket { Scores = scores, GuildScores = room.Members.GroupBy(m => m.Guild).Select(side => new GuildScore { GuildID = side.Key.Info.GuildID, RankScore = side.Sum(kills) * 10 }).ToArray() };
+			room.Members.ForEach(member => Notify(member, notice));
+			Notify(killer, new MultiBattleFreeForAllSerialKillNotifyPacket { SerialKillCount = room.SerialKills[Creature(killer).NetID] });
 		}
 
 		private MultiBattleMemberJoinPacket MemberJoin(Account account)

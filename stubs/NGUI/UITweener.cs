@@ -61,6 +61,9 @@ public abstract class UITweener : MonoBehaviour
         Update();
     }
 
+    // Marked as not started once off (finished), so that the next play waits for its delay again.
+    void OnDisable() { mStarted = false; }
+
     protected virtual void Update()
     {
         float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;

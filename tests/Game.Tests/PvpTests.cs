@@ -106,6 +106,9 @@ public class PvpTests
 			first.Send(new DeadPacket { NetID = members[0].NetID, AttackerNetID = members[1].NetID });
 			first.FlushSend();
 			PartyTests.Next<DeadPacket>(killer);
+			// Both hear the scores at once, the killer its kills in a row.
+			Assert.Equal(1, PartyTests.Next<MultiBattleFreeForAllScoreNotifyPacket>(first).Scores[0].KillCount);
+			Assert.Equal(1, PartyTests.Next<MultiBattleFreeForAllSerialKillNotifyPacket>(killer).SerialKillCount);
 			object room = ((List<BattleRoom>)typeof(GameServer).GetField("m_rooms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session.Server))[0];
 			typeof(GameServer).GetMethod("EndFreeForAll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session.Server, new[] { room });
 			typeof(GameServer).GetMethod("SendNotices", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session.Server, null);
