@@ -1,5 +1,5 @@
 // The wiring of the guild battle (see Wiring.cs): the waiting room's invite list, the invited member's notice, the sides'
-// member rows.
+// member rows (and the warfare's sides, with their skill slots).
 using UnityEngine;
 
 namespace GameHost
@@ -28,14 +28,34 @@ namespace GameHost
             SceneKit.Label(NewButton(dialog, null, "m_denyButton", "OnClickDeny"), SceneKit.Get<UILabel>(dialog, "m_denyButtonLabel"));
         });
 
-        // The intro's and the result's two sides: a row for each member (four a side, as the waiting room holds), with its
-        // kills on the result (a guild battle's row has no relic or tank label).
+        // The warfare's two sides are its own renderer (made before the rows below), each with three territory-skill slots
+        // (an icon and its level, as many as a side chooses).
+        static readonly bool s_warfareSides = For("GuildWarfareInGameDialog", dialog =>
+        {
+            foreach (string side in new[] { "m_redTeam", "m_blueTeam" })
+            {
+                Empty(dialog, side);
+                Component team = UnityEngine.Host.AddFilled(Part(dialog.gameObject, side), typeof(GuildWarfareTeamRenderer));
+                var slots = new GuildWarfareTeamRenderer.SkillInfo[3];
+                for (int i = 0; i < slots.Length; i++)
+                {
+                    GameObject slot = Part(team.gameObject, "m_skillInfos" + i);
+                    slots[i].Icon = (UITextureLoaderFromAssetBundle)UnityEngine.Host.AddFilled(Part(slot, "Icon"), typeof(UITextureLoaderFromAssetBundle));
+                    slots[i].Level = (UILabel)UnityEngine.Host.AddFilled(Part(slot, "Level"), typeof(UILabel));
+                }
+                SceneKit.Set(team, "m_skillInfos", slots);
+                SceneKit.Set(dialog, side, team);
+            }
+        });
+
+        // The intro's and the result's two sides: a row for each member (four a side, five in the warfare, as the waiting
+        // rooms hold), with its kills on the result (a guild battle's row has no relic or tank label).
         static readonly bool s_guildBattleSides = For("GuildBattleInGameDialog", dialog =>
         {
             foreach (string side in new[] { "m_redTeam", "m_blueTeam" })
             {
                 Component team = SceneKit.Get<Component>(dialog, side);
-                Elements(team, "m_playerRenderers", 4);
+                Elements(team, "m_playerRenderers", dialog is GuildWarfareInGameDialog ? 5 : 4);
                 foreach (GuildBattlePlayerRanderer row in SceneKit.Get<GuildBattlePlayerRanderer[]>(team, "m_playerRenderers"))
                 {
                     Empty(row, "m_relicLabel");

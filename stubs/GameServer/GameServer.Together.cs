@@ -152,6 +152,8 @@ namespace GameServerStandIn
 					// Only a guild registered for the territory; no warfare ticket is kept, so the map's entry gems (none) are paid.
 					GuildWarfareStartRequestPacket start = (GuildWarfareStartRequestPacket)request;
 					bool entered = account.Guild != null && account.Guild.WarfareTerritory == start.TerritoryID && EnterRoom(account, CombatType.GuildWarFare, start.MapID, true, TicketType.GUILD_BATTLE);
+					if (entered)
+						account.Guild.WarfareChosenSkills = start.WarfareSkillInfos;
 					reply = new GuildWarfareStartConfirmPacket { Result = entered ? GuildWarfareStartConfirmPacket.ResultType.Success : (GuildWarfareStartConfirmPacket.ResultType)Refused, MatchRoomID = entered ? account.Room.ID : 0 };
 					return true;
 				}
@@ -399,6 +401,12 @@ namespace GameServerStandIn
 				if (room.CombatType == CombatType.GuildWarFare)
 				{
 					List<Account> mine = room.Members.FindAll(m => m.Guild == member.Guild), theirs = room.Members.FindAll(m => m.Guild != member.Guild);
+					// The two guilds (their emblems, the skills each side chose at its start; no ranking kept) come first.
+					Notify(member, new GuildWarfareJoinNotifyPacket
+					{
+						MyGuildEmblemInfo = member.Guild.Info.GuildEmblem, MyTeamWarfareSkillInfos = member.Guild.WarfareChosenSkills,
+						TargetGuildEmblemInfo = theirs.Count > 0 ? theirs[0].Guild.Info.GuildEmblem : default(GuildEmblemInfo), TargetTeamWarfareSkillInfos = theirs.Count > 0 ? theirs[0].Guild.WarfareChosenSkills : null,
+					});
 					Notify(member, new GuildWarfareMemberInfoPacket
 					{
 						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),

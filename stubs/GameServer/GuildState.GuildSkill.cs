@@ -10,5 +10,7 @@ namespace GameServerStandIn
 		// Each warfare skill in WarfareSkillType order (the client indexes its list by the type): a new guild's at level 1.
 		public readonly WarfareSkillInfo[] WarfareSkills = Enumerable.Range(0, (int)WarfareSkillType.Count)
 			.Select(i => new WarfareSkillInfo { WarfareSkillType = (WarfareSkillType)i, Level = 1 }).ToArray();
+		// The (up to three) skills its member's warfare start chose, with their levels (None for a slot left empty).
+		public WarfareSkillInfo[] WarfareChosenSkills;
 	}
 }

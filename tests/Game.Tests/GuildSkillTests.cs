@@ -32,6 +32,9 @@ public class GuildSkillTests
 				Assert.True(Commands.Tap("m_plusButton0"));
 			Assert.True(Commands.Tap("m_levelUpButton"));
 			StartTests.RunUntil(() => GameEngine.Instance.GuildManager.GetGuildWarFareSkillInfo(WarfareSkillType.TankHP).Level == 2, "the skill's level 2");
+			// The warfare intro's skill slot shows it (its sides are the warfare's team renderer).
+			GameEngine.Instance.UIContainer.GuildBattleWarfareDialog.SetSkillDatas(new[] { GameEngine.Instance.GuildManager.GetGuildWarFareSkillInfo(WarfareSkillType.TankHP) }, null);
+			Assert.Contains("Lv.2", Commands.Look());
 			Assert.Equal(gold - 500, GameEngine.Instance.InventoryManager.CurrentGold.RawValue);
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
