@@ -95,6 +95,10 @@ namespace GameHost
         // a blank creature's GetComponent gave made a player at 0 HP a riderless mount, groggy and then dead with no killer.
         static readonly bool s_noMount = For("CreatureRidableScript", ridable => Object.DestroyImmediate(ridable));
 
+        // Nor a breakable's script (CrashScript; no breakable is built): the blank one a hit's GetComponent gave made each
+        // hit on a creature in a battle of several players a TriggerRequest, which no server answers.
+        static readonly bool s_noCrash = For("CrashScript", crash => Object.DestroyImmediate(crash));
+
         // The co-op indicator each creature wears (CoopIndicatorType: self, ally, enemy): no art, so an empty path each.
         static readonly bool s_coopIndicators = For("DataManager", manager => SceneKit.Set(manager, "m_coopIndicators", new[] { "", "", "" }));
 
