@@ -17,7 +17,7 @@ namespace GameHost
     public static partial class Wiring
     {
         // How long a normal stage's countdown runs; its time-over is the timer's default result, a victory (a guess: the
-        // stages have no monsters, whose prefabs and tables are not in data/).
+        // stages' times are not in data/; a stage without monsters ends so).
         public static float StageSeconds = 30f;
 
         // The one chapter of normal stages (category 3001 in MapTable and LocalFormulaTable): its title is NameTable's
