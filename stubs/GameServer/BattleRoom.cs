@@ -18,10 +18,11 @@ namespace GameServerStandIn
 		public readonly HashSet<Account> Matched = new HashSet<Account>();
 		public readonly HashSet<Account> Ready = new HashSet<Account>();
 		public bool Started;
-		// Free-for-all: each member's total offence as it told it, and the kills its play counted (and those in a row since its last death).
+		// Free-for-all: each member's total offence as it told it, and the kills its play counted (and those in a row since its last death, and the most in a row).
 		public readonly Dictionary<Account, long> Offence = new Dictionary<Account, long>();
 		public readonly Dictionary<NetID, int> Kills = new Dictionary<NetID, int>();
 		public readonly Dictionary<NetID, int> SerialKills = new Dictionary<NetID, int>();
+		public readonly Dictionary<NetID, int> MaxSerialKills = new Dictionary<NetID, int>();
 
 		public int Capacity
 		{

@@ -264,11 +264,13 @@ namespace GameServerStandIn
 				Account killer = null;
 				if (dead != null && dead.AttackerNetID != dead.NetID)
 				{
-					int kills, serial;
+					int kills, serial, most;
 					room.Kills.TryGetValue(dead.AttackerNetID, out kills);
 					room.Kills[dead.AttackerNetID] = kills + 1;
 					room.SerialKills.TryGetValue(dead.AttackerNetID, out serial);
 					room.SerialKills[dead.AttackerNetID] = serial + 1;
+					room.MaxSerialKills.TryGetValue(dead.AttackerNetID, out most);
+					room.MaxSerialKills[dead.AttackerNetID] = Math.Max(most, serial + 1);
 					killer = room.Members.Find(m => Creature(m).NetID == dead.AttackerNetID);
 				}
 				if (dead != null)
@@ -583,12 +585,14 @@ namespace GameServerStandIn
 			for (int i = 0; i < room.Members.Count; ++i)
 			{
 				Account member = room.Members[i];
+				int most;
+				room.MaxSerialKills.TryGetValue(scores[i].NetID, out most);
 				member.FreeForAllScore += scores[i].RankScore;
 				member.HonorPoint += 5 + scores[i].KillCount * 2;
 				member.Room = null;
 				Notify(member, new MultiBattleFreeForAllEndPacket
 				{
-					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, RankScore = member.FreeForAllScore, AllScores = scores.OrderByDescending(score => score.KillCount).ToArray(),
+					Result = MultiBattleResult.Win, KillCount = scores[i].KillCount, MaxSerialKillCount = most, RankScore = member.FreeForAllScore, AllScores = scores.OrderByDescending(score => score.KillCount).ToArray(),
 					BaseHonorPoint = 5, BonusHonorPoint = scores[i].KillCount * 2, HonorPoint = member.HonorPoint,
 					TotalUser = m_accounts.Count, TotalRanking = 1 + m_accounts.FindAll(a => a.FreeForAllScore > member.FreeForAllScore).Count,
 				});

@@ -115,6 +115,7 @@ public class PvpTests
 			FreeForAllScore best = PartyTests.Next<MultiBattleFreeForAllEndPacket>(first).AllScores[0];
 			Assert.Equal(members[1].NetID, best.NetID);
 			Assert.Equal(1, best.KillCount);
+			Assert.Equal(1, PartyTests.Next<MultiBattleFreeForAllEndPacket>(killer).MaxSerialKillCount);
 		}
 	}
 }
