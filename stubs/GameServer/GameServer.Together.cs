@@ -576,12 +576,7 @@ namespace GameServerStandIn
 			{
 				return;
 			}
-			FreeForAllScore[] scores = room.Members.ConvertAll(member =>
-			{
-				int kills;
-				room.Kills.TryGetValue(Creature(member).NetID, out kills);
-				return new FreeForAllScore { NetID = Creature(member).NetID, KillCount = kills, RankScore = kills * 10 };
-			}).ToArray();
+			FreeForAllScore[] scores = Scores(room);
 			for (int i = 0; i < room.Members.Count; ++i)
 			{
 				Account member = room.Members[i];
@@ -608,8 +603,8 @@ namespace GameServerStandIn
 			{
 				return;
 			}
-			Func<Account, int> kills = member => { int count; room.Kills.TryGetValue(Creature(member).NetID, out count); return count; };
-			FreeForAllScore[] scores = room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = kills(m), RankScore = kills(m) * 10 }).ToArray();
+			Func<Account, int> kills = member => KillCount(room, member);
+			FreeForAllScore[] scores = Scores(room);
 			// The warfare's territory goes to the side with more kills (on a tie, the host's side) and from any guild that held it.
 			GuildState holder = room.Members.GroupBy(m => m.Guild).OrderByDescending(side => side.Sum(kills)).ThenBy(side => side.Key != room.Members[0].Guild).First().Key;
 			foreach (Account member in room.Members)
@@ -638,15 +633,32 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// The kills a member's play counted in its room.
+		/// </summary>
+		private int KillCount(BattleRoom room, Account member)
+		{
+			int kills;
+			room.Kills.TryGetValue(Creature(member).NetID, out kills);
+			return kills;
+		}
+
+		/// <summary>
+		/// Each member's kills and score (10 a kill) in the room's member order, as its end and its score notices give them.
+		/// </summary>
+		private FreeForAllScore[] Scores(BattleRoom room)
+		{
+			return room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = KillCount(room, m), RankScore = KillCount(room, m) * 10 }).ToArray();
+		}
+
+		/// <summary>
 		/// A kill has counted: the room hears its scores as its end gives them (the free-for-all's, or the guild battle's and
 		/// warfare's with each side's), the killer its kills in a row.
 		/// </summary>
 		private void NotifyScores(BattleRoom room, Account killer)
 		{
-			Func<Account, int> kills = member => { int count; room.Kills.TryGetValue(Creature(member).NetID, out count); return count; };
-			FreeForAllScore[] scores = room.Members.ConvertAll(m => new FreeForAllScore { NetID = Creature(m).NetID, KillCount = kills(m), RankScore = kills(m) * 10 }).OrderByDescending(score => score.KillCount).ToArray();
+			FreeForAllScore[] scores = Scores(room).OrderByDescending(score => score.KillCount).ToArray();
 			IPacket notice = room.CombatType == CombatType.FreeForAll ? new MultiBattleFreeForAllScoreNotifyPacket { Scores = scores }
-				: (IPacket)new MultiBattleGuildBattleScoreNotifyPacket { Scores = scores, GuildScores = room.Members.GroupBy(m => m.Guild).Select(side => new GuildScore { GuildID = side.Key.Info.GuildID, RankScore = side.Sum(kills) * 10 }).ToArray() };
+				: (IPacket)new MultiBattleGuildBattleScoreNotifyPacket { Scores = scores, GuildScores = room.Members.GroupBy(m => m.Guild).Select(side => new GuildScore { GuildID = side.Key.Info.GuildID, RankScore = side.Sum(m => KillCount(room, m)) * 10 }).ToArray() };
 			room.Members.ForEach(member => Notify(member, notice));
 			Notify(killer, new MultiBattleFreeForAllSerialKillNotifyPacket { SerialKillCount = room.SerialKills[Creature(killer).NetID] });
 		}
