@@ -157,10 +157,11 @@ namespace GameHost
 
         static readonly bool s_petInventory = For("PetInventoryDialog", dialog => Elements(dialog, "m_eventBadges", 3));
 
-        // A block for each LeftBlockType but None, in its order (a guess: the multi-battle block for the versus modes).
+        // A block for each LeftBlockType but None, in its order (the guild battle and the warfare have their own; the other
+        // versus modes the multi-battle block, a guess).
         static readonly bool s_combatHud = For("CombatHUDScene", hud => Parts(hud, "_CombatHudLeftBlocks", "CombatHUDLeftBlockMission",
-            "CombatHUDLeftBlockRaid", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockExploration",
-            "CombatHUDLeftBlockMultiBattle"));
+            "CombatHUDLeftBlockRaid", "CombatHUDLeftBlockMultiBattle", "CombatHUDLeftBlockGuildBattle", "CombatHUDLeftBlockExploration",
+            "CombatHUDLeftBlockGuildWarFare"));
 
         // The kill notice fades in and out by the alpha tween on its label (where SetDeadInfo looks for it), over half a
         // second as the HUD's notice labels fade; saved off (Start makes the label clear).
