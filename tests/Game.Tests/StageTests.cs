@@ -146,6 +146,8 @@ public class StageTests : IDisposable
 		{
 			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
 			Start("Stage 1-1");
+			// The combat HUD's warfare block is its own (GuildWarFareLogicScript casts to it for its guilds' names and gauges).
+			Assert.IsType<CombatHUDLeftBlockGuildWarFare>(engine.UIContainer.CombatHUDScene._CombatHudLeftBlocks[5]);
 			Assert.True(Commands.Tap("autoCombatButtonToggle"));
 			Fight(() => Commands.Look().Contains("ResultRewardGold 60"), "the result dialog");
 			Assert.Equal(10060, engine.InventoryManager.CurrentGold.m_value); // 50 the map's, 5 each monster's
