@@ -1041,6 +1041,7 @@ namespace GameServerStandIn
 					{
 						guild.Info.GuildGold -= cost;
 						guild.Info.GuildEmblem = ((GuildEmblemChangeRequestPacket)request).GuildEmblemInfo;
+						guild.Members.ForEach(m => m.Creatures.ForEach(c => c.GuildEmblemMiniInfo = guild.EmblemMiniInfo()));
 					}
 					reply = new GuildEmblemChangeConfirmPacket { Result = changed ? GuildEmblemChangeConfirmPacket.ResultType.SUCCESS : (GuildEmblemChangeConfirmPacket.ResultType)Refused, GuildGold = guild.Info.GuildGold };
 					return true;
@@ -1137,7 +1138,7 @@ namespace GameServerStandIn
 			guild.Members.Add(account);
 			guild.Grades[account] = new GuildMemberInfo { GuildMemberGrade = grade, RegTime = DateTime.UtcNow.Ticks, IsOnline = true };
 			account.Guild = guild;
-			account.Creatures.ForEach(c => { c.GuildID = guild.Info.GuildID; c.GuildName = guild.Info.GuildName; });
+			account.Creatures.ForEach(c => { c.GuildID = guild.Info.GuildID; c.GuildName = guild.Info.GuildName; c.GuildEmblemMiniInfo = guild.EmblemMiniInfo(); });
 		}
 
 		private void RemoveMember(GuildState guild, Account account)
@@ -1145,7 +1146,7 @@ namespace GameServerStandIn
 			guild.Members.Remove(account);
 			guild.Grades.Remove(account);
 			account.Guild = null;
-			account.Creatures.ForEach(c => { c.GuildID = GuildID.Invalid; c.GuildName = string.Empty; });
+			account.Creatures.ForEach(c => { c.GuildID = GuildID.Invalid; c.GuildName = string.Empty; c.GuildEmblemMiniInfo = new GuildEmblemMiniInfo { MainIndex = -1 }; });
 			if (guild.Members.Count == 0)
 			{
 				m_guilds.Remove(guild);

@@ -70,6 +70,15 @@ namespace GameServerStandIn
 			};
 		}
 
+		/// <summary>
+		/// The emblem as a member's character carries it.
+		/// </summary>
+		public GuildEmblemMiniInfo EmblemMiniInfo()
+		{
+			GuildEmblemInfo emblem = Info.GuildEmblem;
+			return new GuildEmblemMiniInfo { BaseInnerColor = emblem.BaseInnerColor, BaseOutterColor = emblem.BaseOutterColor, MainIndex = emblem.MainIndex, MainColor = emblem.MainColor };
+		}
+
 		public GuildJoinInfo JoinInfo()
 		{
 			GuildRandomInfo info = RandomInfo();
