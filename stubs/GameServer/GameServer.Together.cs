@@ -404,6 +404,12 @@ namespace GameServerStandIn
 					// Two sides: the members of this one's guild, and the others; each member's spawn index is its place in
 					// the room, the same on every side (the client keeps all creatures by it).
 					List<Account> mine = room.Members.FindAll(m => m.Guild == member.Guild), theirs = room.Members.FindAll(m => m.Guild != member.Guild);
+					// The two guilds (their emblems, their rankings as GuildRankingInfo answers) come first.
+					Notify(member, new GuildBattleJoinNotifyPacket
+					{
+						MyGuildEmblemInfo = member.Guild.Info.GuildEmblem, MyTeamRanking = member.Guild.Ranking(),
+						TargetGuildEmblemInfo = theirs.Count > 0 ? theirs[0].Guild.Info.GuildEmblem : default(GuildEmblemInfo), TargetTeamRanking = theirs.Count > 0 ? theirs[0].Guild.Ranking() : default(GuildRankingInfo),
+					});
 					Notify(member, new GuildBattleMemberInfoPacket
 					{
 						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),

@@ -79,6 +79,14 @@ namespace GameServerStandIn
 			return new GuildEmblemMiniInfo { BaseInnerColor = emblem.BaseInnerColor, BaseOutterColor = emblem.BaseOutterColor, MainIndex = emblem.MainIndex, MainColor = emblem.MainColor };
 		}
 
+		/// <summary>
+		/// The guild's guild battle ranking as GuildRankingInfoRequest answers it: no battle played, first with no score.
+		/// </summary>
+		public GuildRankingInfo Ranking()
+		{
+			return new GuildRankingInfo { GuildID = Info.GuildID, GuildName = Info.GuildName, GuildEmblemMiniInfo = EmblemMiniInfo(), GuildLevel = Info.GuildLevel, Ranking = 1 };
+		}
+
 		public GuildJoinInfo JoinInfo()
 		{
 			GuildRandomInfo info = RandomInfo();
