@@ -404,6 +404,12 @@ namespace GameServerStandIn
 					// Two sides: the members of this one's guild, and the others; each member's spawn index is its place in
 					// the room, the same on every side (the client keeps all creatures by it).
 					List<Account> mine = room.Members.FindAll(m => m.Guild == member.Guild), theirs = room.Members.FindAll(m => m.Guild != member.Guild);
+					// The two guilds (their emblems, their rankings as GuildRankingInfo answers) come first.
+					Notify(member, new GuildBattleJoinNotifyPacket
+					{
+						MyGuildEmblemInfo = member.Guild.Info.GuildEmblem, MyTeamRanking = member.Guild.Ranking(),
+						TargetGuildEmblemInfo = theirs.Count > 0 ? theirs[0].Guild.Info.GuildEmblem : default(GuildEmblemInfo), TargetTeamRanking = theirs.Count > 0 ? theirs[0].Guild.Ranking() : default(GuildRankingInfo),
+					});
 					Notify(member, new GuildBattleMemberInfoPacket
 					{
 						IsHost = i == 0, MyCreaturePos = mine.IndexOf(member), MyCreatureInfos = mine.ConvertAll(Creature).ToArray(), TargetCreatureInfos = theirs.ConvertAll(Creature).ToArray(),
@@ -1041,6 +1047,7 @@ namespace GameServerStandIn
 					{
 						guild.Info.GuildGold -= cost;
 						guild.Info.GuildEmblem = ((GuildEmblemChangeRequestPacket)request).GuildEmblemInfo;
+						guild.Members.ForEach(m => m.Creatures.ForEach(c => c.GuildEmblemMiniInfo = guild.EmblemMiniInfo()));
 					}
 					reply = new GuildEmblemChangeConfirmPacket { Result = changed ? GuildEmblemChangeConfirmPacket.ResultType.SUCCESS : (GuildEmblemChangeConfirmPacket.ResultType)Refused, GuildGold = guild.Info.GuildGold };
 					return true;
@@ -1137,7 +1144,7 @@ namespace GameServerStandIn
 			guild.Members.Add(account);
 			guild.Grades[account] = new GuildMemberInfo { GuildMemberGrade = grade, RegTime = DateTime.UtcNow.Ticks, IsOnline = true };
 			account.Guild = guild;
-			account.Creatures.ForEach(c => { c.GuildID = guild.Info.GuildID; c.GuildName = guild.Info.GuildName; });
+			account.Creatures.ForEach(c => { c.GuildID = guild.Info.GuildID; c.GuildName = guild.Info.GuildName; c.GuildEmblemMiniInfo = guild.EmblemMiniInfo(); });
 		}
 
 		private void RemoveMember(GuildState guild, Account account)
@@ -1145,7 +1152,7 @@ namespace GameServerStandIn
 			guild.Members.Remove(account);
 			guild.Grades.Remove(account);
 			account.Guild = null;
-			account.Creatures.ForEach(c => { c.GuildID = GuildID.Invalid; c.GuildName = string.Empty; });
+			account.Creatures.ForEach(c => { c.GuildID = GuildID.Invalid; c.GuildName = string.Empty; c.GuildEmblemMiniInfo = new GuildEmblemMiniInfo { MainIndex = -1 }; });
 			if (guild.Members.Count == 0)
 			{
 				m_guilds.Remove(guild);

@@ -70,6 +70,23 @@ namespace GameServerStandIn
 			};
 		}
 
+		/// <summary>
+		/// The emblem as a member's character carries it.
+		/// </summary>
+		public GuildEmblemMiniInfo EmblemMiniInfo()
+		{
+			GuildEmblemInfo emblem = Info.GuildEmblem;
+			return new GuildEmblemMiniInfo { BaseInnerColor = emblem.BaseInnerColor, BaseOutterColor = emblem.BaseOutterColor, MainIndex = emblem.MainIndex, MainColor = emblem.MainColor };
+		}
+
+		/// <summary>
+		/// The guild's guild battle ranking as GuildRankingInfoRequest answers it: no battle played, first with no score.
+		/// </summary>
+		public GuildRankingInfo Ranking()
+		{
+			return new GuildRankingInfo { GuildID = Info.GuildID, GuildName = Info.GuildName, GuildEmblemMiniInfo = EmblemMiniInfo(), GuildLevel = Info.GuildLevel, Ranking = 1 };
+		}
+
 		public GuildJoinInfo JoinInfo()
 		{
 			GuildRandomInfo info = RandomInfo();
