@@ -146,7 +146,9 @@ public class StageTests : IDisposable
 		{
 			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
 			Start("Stage 1-1");
-			// The combat HUD's warfare block is its own (GuildWarFareLogicScript casts to it for its guilds' names and gauges).
+			// The combat HUD's guild battle and warfare blocks are their own (their logic scripts cast to them for the guilds'
+			// names, scores and gauges).
+			Assert.IsType<CombatHUDLeftBlockGuildBattle>(engine.UIContainer.CombatHUDScene._CombatHudLeftBlocks[3]);
 			Assert.IsType<CombatHUDLeftBlockGuildWarFare>(engine.UIContainer.CombatHUDScene._CombatHudLeftBlocks[5]);
 			Assert.True(Commands.Tap("autoCombatButtonToggle"));
 			Fight(() => Commands.Look().Contains("ResultRewardGold 60"), "the result dialog");
