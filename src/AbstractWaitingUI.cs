@@ -86,10 +86,10 @@ public class AbstractWaitingUI
             m_showWindowMembers[netID].DestroyNow(true);
             m_showWindowMembers.Remove(netID);
 
-            int order = 0;
+            int order = 1;
             foreach (var pair in m_showWindowMembers)
             {
-                // The remaining members are repacked from order 0 in dictionary enumeration order.
+                // The remaining members are repacked from order 1 in dictionary enumeration order.
                 pair.Value.Position = GetPosition(order);
                 ++order;
             }
