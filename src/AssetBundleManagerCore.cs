@@ -483,7 +483,7 @@ public class AssetBundleManagerCore : SingletonMonoBehaviour<AssetBundleManagerC
     #region info
     /// <summary>
     /// Returns the bundle only when it and every cached dependency have loaded without error;
-    /// otherwise returns null. error is set from the last bundle checked, so it may be overwritten
+    /// otherwise returns null. error holds the last error found, so it may be overwritten
     /// by a later dependency's error.
     /// </summary>
     public AssetBundleRef GetLoadedAssetBundle(string assetBundleName, out string error)
@@ -508,7 +508,12 @@ public class AssetBundleManagerCore : SingletonMonoBehaviour<AssetBundleManagerC
         {
             AssetBundleRef childRef;
             m_assetBundleRefs.TryGetValue(dependency, out childRef);
-            childRef = GetLoadedAssetBundleIfNoError(childRef, ref error);
+            string childError = null;
+            childRef = GetLoadedAssetBundleIfNoError(childRef, ref childError);
+            if (childError != null)
+            {
+                error = childError;
+            }
 
             if (childRef == null)
             {
