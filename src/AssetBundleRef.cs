@@ -91,6 +91,7 @@ public class AssetBundleRef
 			m_download = null;
 		}
 		if( m_request != null ) {
+			m_AssetBundle = m_request.assetBundle;
 			m_request = null;
 		}
 		if( m_AssetBundle != null ) {
