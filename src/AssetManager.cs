@@ -133,6 +133,7 @@ public class AssetManager
         m_assetHandles.Clear();
         m_loadingAssetRefs.Clear();
         m_deleteRequests.Clear();
+        m_holdAssetHandles.Clear();
     }
 
     public void Update(bool flushAssetHeap)
