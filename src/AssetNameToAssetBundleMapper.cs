@@ -40,8 +40,12 @@ public class AssetNameToAssetBundleMapper : MonoBehaviour
 
     public int AssetsTotalLength()
     {
-        // Throws NullReferenceException if GetAssetPath has not yet been called, because the
-        // dictionary is created there.
+        // The dictionary is created by GetAssetPath, so it is built here if not yet present.
+        if (m_textureAssetsDic == null)
+        {
+            string unusedPath;
+            GetAssetPath(string.Empty, out unusedPath);
+        }
         return m_textureAssetsDic.Values.Count;
     }
 }
