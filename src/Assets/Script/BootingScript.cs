@@ -442,6 +442,7 @@ namespace Assets.Script
                 if (!string.IsNullOrEmpty(m_patchCheckOperation.Error))
                 {
                     m_state = State.Error;
+                    return;
                 }
 
                 if (m_patchCheckOperation.IsDone())
