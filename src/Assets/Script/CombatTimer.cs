@@ -159,9 +159,9 @@ namespace Assets.Script
         private void CheckTimerEvent(long value)
         {
             TryCheckTimerEvent(value);
-            // Time-over fires again on every Process while the timer stays enabled at zero. Only
-            // the HUD update is skipped after the first time.
-            if (IsAscending == false && value <= 0)
+            // Time-over fires once, on the first Process that reaches zero. The HUD update is
+            // skipped after that.
+            if (IsAscending == false && value <= 0 && IsTimeOver == false)
             {
                 IsTimeOver = true;
                 if (OnTimeOver != null)
@@ -243,9 +243,9 @@ namespace Assets.Script
             value /= System.TimeSpan.TicksPerMillisecond;
             if (IsAscending == false)
             {
-                // This subtracts milliseconds from m_gameTime, which is in seconds, so only the
-                // ascending result is a true millisecond count.
-                value = (long)(m_gameTime - value);
+                // m_gameTime is in seconds, so it is converted to milliseconds before the
+                // elapsed milliseconds are taken off.
+                value = (long)(m_gameTime * 1000.0f - value);
             }
 
             return Mathf.CeilToInt(Mathf.Max(value, 0));
