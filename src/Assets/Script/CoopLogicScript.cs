@@ -521,9 +521,9 @@ namespace Assets.Script
             // argument 10000000.
             string returnStage = UIUnitConverter.SecondsToTime(GetLevelElapsedTime(10000000));
 
-            // PlayerInfo.Exp already holds the packet's exp after OnMultiBattleEnd, so this
-            // difference may be zero.
-            Exp expUp = m_multibattleCoopEndPacket.Exp - Engine.Engine.Instance.PlayerInfo.Exp;
+            // PlayerInfo.Exp already holds the packet's exp after OnMultiBattleEnd, so the exp
+            // saved before that update is used.
+            Exp expUp = m_multibattleCoopEndPacket.Exp - Engine.Engine.Instance.PlayerOldExp;
             scene.SetData(brt == BattleResultType.Win,
                 (int)brt == 0? UIStringDatas.GetStringData(UIStringDatas.StringData.ResultWin) : UIStringDatas.GetStringData(UIStringDatas.StringData.ResultLose),
                 returnStage,
