@@ -212,6 +212,22 @@ public class StageTests : IDisposable
 		}, "S01_Stage");
 	}
 
+	/// <summary>
+	/// A stage's clock counts its time in a secure value left at its default (CombatTimer's elapsed ticks): its first count
+	/// is no memory hack, and no abuse alarm goes to the server.
+	/// </summary>
+	[Fact]
+	public void AStagesClockRaisesNoHackAlarm()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Start("Stage 1-1");
+			UnityEngine.Host.RunFrames(60);
+			lock (log)
+				Assert.DoesNotContain(log, line => line.Contains("AbusingAlarm"));
+		});
+	}
+
 	// A fight's end within a minute of the game's clock.
 	internal static void Fight(Func<bool> done, string what)
 	{

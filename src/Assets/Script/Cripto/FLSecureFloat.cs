@@ -74,6 +74,10 @@ namespace Assets.Script.Cripto
 
 		private bool isHacked( )
 		{
+			// A default-initialised value has never been hashed
+			if( m_timeStamp == 0 && m_hash == 0 && m_verifyKey == 0 && m_verifyValue == 0 && m_value2 == 0 && m_value == 0 )
+				return false;
+
 			uint value = (uint)m_value.GetHashCode( );
 
 			// Check hash1
