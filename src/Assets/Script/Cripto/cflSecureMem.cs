@@ -15,9 +15,19 @@ namespace Assets.Script.Cripto
 		// Sec special members
 		public static FLRandom StaticRandom = new FLRandom( );
 		/// <summary>
-		/// Filled from StaticRandom when the singleton is constructed.
+		/// Filled from StaticRandom when the class is initialized.
 		/// </summary>
-		private static uint[] randPool = new uint[ 256 ];
+		private static uint[] randPool = FillRandPool( );
+
+		private static uint[] FillRandPool( )
+		{
+			uint[] pool = new uint[ 256 ];
+			for( int i = 0 ; i < pool.Length ; ++i )
+			{
+				pool[ i ] = StaticRandom.Next( );
+			}
+			return pool;
+		}
 
 		public static uint PickRandAtPool( byte v ) { return randPool[ (int)v ]; }
 
@@ -45,10 +55,6 @@ namespace Assets.Script.Cripto
 			// Init members
 			HackDetected = false;
 			Notified = false;
-			for( int i = 0 ; i < randPool.Length ; ++i )
-			{
-				randPool[ i ] = StaticRandom.Next( );
-			}
 
 			// Init members
 			m_rand = new FLRandom( );
