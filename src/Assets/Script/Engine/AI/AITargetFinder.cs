@@ -169,7 +169,7 @@ namespace Assets.Script.Engine.AI
             // kept.
             if (searchRange > 0)
             {
-                Target = TargetFinder.GetEnemy(m_creature, origin, m_creature.PCEogeuroRange, new HashSet<NetID>());
+                Target = TargetFinder.GetEnemy(m_creature, origin, searchRange, new HashSet<NetID>());
             }
 
             return this.Target;
