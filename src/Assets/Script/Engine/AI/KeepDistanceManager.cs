@@ -79,7 +79,7 @@ namespace Assets.Script.Engine.AI
             else if (distance < m_distanceRunAway)
             {
                 // A creature that was approaching turns into retreat at once with no delay.
-                if (m_phase == KeepDistancePhase.Approach)
+                if (m_phase == KeepDistancePhase.Approach || m_phase == KeepDistancePhase.RunAway)
                 {
                     RunAway(master, distance, elapsedTime);
                 }
