@@ -96,6 +96,7 @@ namespace Assets.Script.Engine
                 if (effectScript != null)
                 {
                     effectScript.Disappear();
+                    this.m_effectInstance = null;
                 }
             }
         }
