@@ -196,6 +196,7 @@ namespace Assets.Script.Engine
 			m_hideCharacterMarkHandle = null;
 			m_hideCharacterSpeechBubbleHandle = null;
 			m_stopQuakeHandle = null;
+			m_indicatorHideHandle = null;
 			if (stopUserControl)
 			{
 				m_userControlHaltHandle = Engine.Instance.UserControlHalt.LockHalt();
@@ -296,6 +297,7 @@ namespace Assets.Script.Engine
 			if (m_indicatorHideHandle != null)
 			{
 				Engine.Instance.UIContainer.CombatHUDScene.MoveIndicatorInstance.UnlockHide(m_indicatorHideHandle);
+				m_indicatorHideHandle = null;
 			}
 			
 			//ハンドル類が格納されていれば解除 (解除タイミングはカメラアニメが終了するタイミングで行われる)
