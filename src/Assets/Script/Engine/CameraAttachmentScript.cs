@@ -583,12 +583,15 @@ namespace Assets.Script.Engine
                 m_leadingActor.ChangeLimitLightQuality(CreatureShaderUtil.LightQuality.OnePixelLight);
             }
 
-            // This reaches m_leadingActor without the null check used just above, so it relies on
-            // the actor still being alive.
+            // The saved transform is applied only if the actor is still alive, and the flag is
+            // cleared either way.
             if (m_restoreTransform)
             {
-                m_leadingActor.Warp(m_restorePos);
-                m_leadingActor.RotationY = m_restoreRotY;
+                if (!Util.IsNull(m_leadingActor))
+                {
+                    m_leadingActor.Warp(m_restorePos);
+                    m_leadingActor.RotationY = m_restoreRotY;
+                }
                 m_restoreTransform = false;
             }
 
@@ -621,7 +624,10 @@ namespace Assets.Script.Engine
                 return;
             }
 
-            m_leadingActor.Transform.localScale = m_scaleBackup;
+            if (!Util.IsNull(m_leadingActor))
+            {
+                m_leadingActor.Transform.localScale = m_scaleBackup;
+            }
             m_scaleChanged = false;
         }
 
