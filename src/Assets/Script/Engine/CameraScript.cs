@@ -634,21 +634,20 @@ namespace Assets.Script.Engine
             // Signed shortest turn from the sprung yaw to the target yaw, in -180..180, so
             // crossing 0/360 never spins the long way round.
             float residualDif = Mathf.DeltaAngle(m_previousSpringTargetRotY, targetRotationY);
-            // The step is proportional to the remaining gap with a floor of 0.1 degrees per
-            // second; for a negative gap the floor wins, so a leftward turn only creeps at 0.1 per
-            // second.
-            float vel = Mathf.Max((residualDif * 1.0f), 0.1f);
+            // The step is proportional to the size of the remaining gap with a floor of 0.1
+            // degrees per second, and is taken in the direction of the gap.
+            float vel = Mathf.Max((Mathf.Abs(residualDif) * 1.0f), 0.1f);
             vel *= deltaTime;
 
             // Snaps to the target when this frame's step would reach or pass it, so the sprung yaw
             // settles exactly instead of drifting forever.
-            if (vel >= residualDif)
+            if (vel >= Mathf.Abs(residualDif))
             {
                 m_previousSpringTargetRotY = targetRotationY;
             }
             else
             {
-                m_previousSpringTargetRotY += vel;
+                m_previousSpringTargetRotY += Mathf.Sign(residualDif) * vel;
             }
 
             return m_previousSpringTargetRotY;
@@ -830,7 +829,7 @@ namespace Assets.Script.Engine
         {
             get
             {
-                return m_animationScript.OriginalRotationY;
+                return AnimationScript.OriginalRotationY;
             }
         }
         public Vector3 Position
@@ -941,7 +940,7 @@ namespace Assets.Script.Engine
         /// </summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
-            return (Camera.main.worldToCameraMatrix * Camera.main.projectionMatrix).MultiplyPoint(position);
+            return (Camera.main.projectionMatrix * Camera.main.worldToCameraMatrix).MultiplyPoint(position);
         }
 
         /// <summary>
@@ -1084,8 +1083,11 @@ namespace Assets.Script.Engine
 
             // A strong target passes the maximum int value; otherwise zero.
             int iswSetCameraTarget = (strongCameraTarget == true) ? int.MaxValue : 0;
-            // Called after the null check above, so a null target still reaches this call.
-            m_target.SetCameraTargetBone(targetBone, 0.0f, 0.0f, int.MaxValue, iswSetCameraTarget);
+            // Only a target that is not null is told its camera bone.
+            if (CameraTarget.IsNull(m_target) == false)
+            {
+                m_target.SetCameraTargetBone(targetBone, 0.0f, 0.0f, int.MaxValue, iswSetCameraTarget);
+            }
         }
 
         public ICameraTarget GetCurrentTarget()
