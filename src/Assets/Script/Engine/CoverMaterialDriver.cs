@@ -179,6 +179,10 @@ namespace Assets.Script.Engine
             GameObject.Destroy(m_coverEffectGameObject);
             m_coverEffectGameObject = null;
             m_highestPriorityHandle = Handle.Invalid;
+            for (int i = 0; i < m_materials.Count; i++)
+            {
+                GameObject.Destroy(m_materials[i]);
+            }
             m_materials.Clear();
         }
 
