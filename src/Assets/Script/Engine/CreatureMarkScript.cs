@@ -50,10 +50,19 @@ namespace Assets.Script.Engine
 			if (CreateMark() == false) { return; }
 
 			var speechPrefab = m_creature.IsMyTeam ? Engine.Instance.DataManager.m_speechBubbleContainer : Engine.Instance.DataManager.m_enemySpeechBubbleContainer;
+			if (m_speechBubbleContainer != null)
+			{
+				Destroy(m_speechBubbleContainer.gameObject);
+			}
 			m_speechBubbleContainer = Instantiate(speechPrefab);
 			m_speechBubbleContainer.transform.parent = Engine.Instance.UIContainer.GetSpeechBubbleContainers().transform;
 			m_speechBubbleContainer.transform.localScale = Vector3.one;
 
+			if (m_lockMark != null)
+			{
+				GameObjectPool.Destroy(m_lockMark, true);
+				m_lockMark = null;
+			}
 			if (m_creature.ShowLockMark && Engine.Instance.DataManager.m_characterLockPrefab != null)
 			{
 				m_lockMark = GameObjectPool.Instantiate(Engine.Instance.DataManager.m_characterLockPrefab, true);
@@ -345,6 +354,24 @@ namespace Assets.Script.Engine
 		void OnDestroy()
 		{
 			DestroyCharacterMark();
+
+			if (m_speechBubbleContainer != null)
+			{
+				Destroy(m_speechBubbleContainer.gameObject);
+				m_speechBubbleContainer = null;
+			}
+
+			if (m_lockMark != null)
+			{
+				GameObjectPool.Destroy(m_lockMark, true);
+				m_lockMark = null;
+			}
+
+			if (m_dispatchMark != null)
+			{
+				GameObjectPool.Destroy(m_dispatchMark, true);
+				m_dispatchMark = null;
+			}
 		}
 
 		public void DestroyCharacterMark()
