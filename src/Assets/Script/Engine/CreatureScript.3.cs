@@ -309,9 +309,9 @@ namespace Assets.Script.Engine {
 
 
             // If no turn animation is chosen because the angle is within 55 degrees, RaidTurn
-            // returns false and the creature does not stand here at all.
+            // returns false and the creature stands directly instead.
             if (checkShouldTurn && HasTurn) {
-                RaidTurn(rotationY);
+                if (!RaidTurn(rotationY)) m_stateManager.Stand(rotationY);
             }
             else {
                 m_stateManager.Stand(rotationY);
@@ -560,8 +560,8 @@ namespace Assets.Script.Engine {
         {
             // While riding, every attack and skill input is redirected to the mount, so the
             // creature's own skill checks and cooldowns are skipped.
-            if (AttackOnRiding(CombatButtonType.NormalAttack))
-                return true;
+            if (IsRiding && m_ridable != null)
+                return AttackOnRiding(CombatButtonType.NormalAttack);
             
                         
             return m_stateManager.Attack(GetAttack(), comboCount, hitIndex, target, dashForAttack, dashTimeForAttack);
@@ -569,7 +569,7 @@ namespace Assets.Script.Engine {
 
         /// <summary>
         /// Skill1 and Skill2 map to the mount's first two skill indices. Every other button, even
-        /// other skills, becomes a plain mount attack. Returns false only when not riding.
+        /// other skills, becomes a plain mount attack. Returns the mount's result, or false when not riding.
         /// </summary>
         bool AttackOnRiding(CombatButtonType buttonType)
         {
@@ -594,8 +594,8 @@ namespace Assets.Script.Engine {
 
         public bool Skill(int skillIndex, CombatButtonType buttonType, int hitIndex = -1, ITarget target = null, bool dashForAttack = false, float dashTimeForAttack = 0, int randomSeed = -1) {
 
-            if (AttackOnRiding(buttonType))
-                return true;
+            if (IsRiding && m_ridable != null)
+                return AttackOnRiding(buttonType);
                         
             AttackTable.Attack attack = GetSkill(skillIndex);
             if (attack == null) {
