@@ -171,9 +171,8 @@ namespace Assets.Script.Engine
 
 		    set
             {
-                // The death count goes up on each switch out of the not-dead state, even when the
-                // value assigned is false.
-                if( IsMySelf && !m_isDead)
+                // The death count goes up on each switch from the not-dead state to dead.
+                if( IsMySelf && !m_isDead && value)
                 {
                     Engine.Instance.CombatRecorder.IncPlayerDeadCount();
                 }
@@ -817,6 +816,11 @@ namespace Assets.Script.Engine
 
 		private void ReflectDamageToAttacker(CreatureScript attacker, int damage, bool isLongRange)
 		{
+			if (Util.IsNull(attacker))
+			{
+				return;
+			}
+
 			var reflectDamage = Judge.GetReflectDamage(attacker, this, damage, isLongRange);
 
 			// 자식은 레이드에서 죽일 수 없다. 원래의 Philia_5 몬스터로 돌아가야한다.
@@ -1005,6 +1009,10 @@ namespace Assets.Script.Engine
 		{
 			if (Engine.Instance.CombatType == CombatType.GuildWarFare)
 			{
+				if (Util.IsNull(attacker))
+				{
+					return IsMySelf;
+				}
 				if (attacker.CreatureType == CreatureType.Tank)
 				{
 					return true;
