@@ -672,7 +672,7 @@ namespace Assets.Script.Engine
             //보스는 밀지않는다.
             //플레이어가 보스를 미는것은 허용한다.
 
-            if (IsMySelf)
+            if (IsMySelf && otherCreature != null)
             {
                 //플레이어는 보스를 민다.
                 if (IsMySelf && otherCreature.CreatureType == CreatureType.BossMonster)
@@ -725,7 +725,7 @@ namespace Assets.Script.Engine
                 return;
 
             // Can be null when the controller belongs to an object without a CreatureScript;
-            // CanPush reads otherCreature.CreatureType only while IsMySelf is true.
+            // CanPush then skips the player's rules that read otherCreature.CreatureType.
             var otherCreature = otherController.gameObject.GetComponent<CreatureScript>();
 
             // 밀림 규칙들을 산정한다.
