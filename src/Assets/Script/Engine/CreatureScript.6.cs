@@ -283,11 +283,14 @@ namespace Assets.Script.Engine
                 m_skillScriptInstance = null;
             }
 
-            m_skillScriptInstance = (CreatureSkillScript)UnityEngine.Object.Instantiate(skillScriptPrefab);
-            m_skillScriptInstance.transform.parent = transform;
-            m_skillScriptInstance.transform.localPosition = Vector3.zero;
-            m_skillScriptInstance.transform.localRotation = Quaternion.identity;
-            m_skillScriptInstance.transform.localScale = Vector3.one;
+            if (skillScriptPrefab != null)
+            {
+                m_skillScriptInstance = (CreatureSkillScript)UnityEngine.Object.Instantiate(skillScriptPrefab);
+                m_skillScriptInstance.transform.parent = transform;
+                m_skillScriptInstance.transform.localPosition = Vector3.zero;
+                m_skillScriptInstance.transform.localRotation = Quaternion.identity;
+                m_skillScriptInstance.transform.localScale = Vector3.one;
+            }
 
             // VillageNPC and Statue are exempt from this log because they may legitimately run
             // without skills.
