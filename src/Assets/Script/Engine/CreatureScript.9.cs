@@ -869,8 +869,10 @@ namespace Assets.Script.Engine
             if (AutoCounterTime < 8.0f)
                 return;
 
-            // Looks for an enemy within 20 units. The result is then used without a null check.
+            // Looks for an enemy within 20 units; nothing happens when none is found.
             ITarget target = TargetFinder.GetEnemy(this, 20.0f, null);
+            if (target == null)
+                return;
             CreatureScript creatureTarget = Engine.Instance.CreatureRepository.Get(target.NetID);
             GuardCounter(RotationY, creatureTarget);
             AutoCounterTime = 0;
