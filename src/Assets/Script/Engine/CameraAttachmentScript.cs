@@ -181,7 +181,7 @@ namespace Assets.Script.Engine
 
         private void Awake()
         {
-            if (g_originalParent == null)
+            if (g_originalParent == null && CameraAttachmentLockChecker.Locker == null)
             {
                 g_originalParent = Camera.main.transform.parent;
             }

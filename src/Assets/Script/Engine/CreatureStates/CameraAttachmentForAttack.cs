@@ -51,9 +51,8 @@ public class CameraAttachmentForAttack : Assets.Script.Engine.ICameraAttachmentL
 
 	public CameraAttachmentForAttack(Assets.Script.Engine.CreatureScript owner) {
 		m_owner = owner;
-		// The parent is taken only at the first construction, before any attachment has moved the
-		// camera.
-		if(g_originalParent == null) {
+		// The parent is taken only while no attachment has moved the camera.
+		if(g_originalParent == null && Assets.Script.Engine.CameraAttachmentLockChecker.Locker == null) {
 			g_originalParent = Camera.main.transform.parent;
 		}
 	}
