@@ -452,11 +452,13 @@ namespace Assets.Script.Engine
 				int exploTargetCount = m_explosionTargets.Count;
 				if ( exploTargetCount > 0 )
 				{
-					m_offence = m_offence / exploTargetCount;
+					int baseOffence = m_offence;
+					m_offence = baseOffence / exploTargetCount;
 					foreach ( CreatureScript target in m_explosionTargets )
 					{
 						ProcessHit( target );
 					}
+					m_offence = baseOffence;
 					m_explosionTargets.Clear();
 				}
 			}
