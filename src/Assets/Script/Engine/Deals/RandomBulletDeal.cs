@@ -39,16 +39,17 @@ namespace Assets.Script.Engine.Deals {
       m_speed = speed;
       m_maxHitCount = maxHitCount;
       m_multiHit = multiHit;
+      m_multiHitManager = new MultiHitManager(multiHit, dealInterval);
 
       m_script.transform.position = m_script.Attacker.Position;
 
-      // These reads dereference PatternBulletScript before the null check below, so that script
-      // must be present.
-      Vector3[] singleOffsets = script.Attacker.PatternBulletScript.m_randomSingleBulletOffsets;
-      RandomBulletPattern[] singlePatterns = script.Attacker.PatternBulletScript.m_randomSingleBulletPatterns;
+      // These reads yield null when PatternBulletScript is absent, which the table checks below
+      // treat as missing.
+      Vector3[] singleOffsets = script.Attacker.PatternBulletScript != null ? script.Attacker.PatternBulletScript.m_randomSingleBulletOffsets : null;
+      RandomBulletPattern[] singlePatterns = script.Attacker.PatternBulletScript != null ? script.Attacker.PatternBulletScript.m_randomSingleBulletPatterns : null;
 
-      RandomBulletOffset[] doubleOffsets = script.Attacker.PatternBulletScript.m_randomDoubleBulletOffsets;
-      RandomBulletPattern[] doublePatterns = script.Attacker.PatternBulletScript.m_randomDoubleBulletPatterns;
+      RandomBulletOffset[] doubleOffsets = script.Attacker.PatternBulletScript != null ? script.Attacker.PatternBulletScript.m_randomDoubleBulletOffsets : null;
+      RandomBulletPattern[] doublePatterns = script.Attacker.PatternBulletScript != null ? script.Attacker.PatternBulletScript.m_randomDoubleBulletPatterns : null;
 
 
       int currentBulletIndex = 0;
@@ -56,7 +57,7 @@ namespace Assets.Script.Engine.Deals {
         currentBulletIndex = script.Attacker.PatternBulletScript.CurrentBulletIndex;
       }
 
-      // Returning early on missing tables leaves the effect and multi-hit manager unset, and the
+      // Returning early on missing tables leaves the effect unset, and the
       // bullet index is not advanced.
       if (randomBulletType == RandomBulletType.Single) {
 
@@ -103,7 +104,6 @@ namespace Assets.Script.Engine.Deals {
       }
 
       CreateEffect(bulletEffect);
-      m_multiHitManager = new MultiHitManager(multiHit, dealInterval);
     }
 
     /// <summary>
