@@ -242,9 +242,12 @@ namespace Assets.Script.Engine.Deals
         public void OnHit(CreatureScript target, out DealResultOnHitWithDistance dealResultOnHit)
         {
             dealResultOnHit = null;
-            // A bullet that touches a boss ends the deal, but this method still runs on below.
+            // A bullet that touches a boss ends the deal, and nothing more is done for this hit.
             if (m_doExplodeToBoss && m_stickDealType == StickDealType.Bullet && CreatureTypeHelper.IsBoss(target.CreatureType))
+            {
                 ProcessDestroyBefore();
+                return;
+            }
             // If the attacker has changed animation, non-explosion deals stop hitting for good.
             if (m_animationID != m_script.Attacker.AnimationID && !m_explosionStick)
             {
