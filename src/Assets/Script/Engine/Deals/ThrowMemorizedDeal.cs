@@ -115,9 +115,9 @@ namespace Assets.Script.Engine.Deals
                 m_shadowHandle.Position = shadowPos;
             }
 
-            // Landing requires dropping below destination Y, and the position is then snapped
-            // exactly onto it. A path that stays flat or climbs never triggers this.
-            if (m_script.transform.position.y < m_destination.y)
+            // Landing happens on dropping below destination Y or once the flight time has elapsed,
+            // and the position is then snapped exactly onto it.
+            if (m_script.transform.position.y < m_destination.y || m_elapsedTime >= m_expiredTime)
             {
                 m_script.transform.position = m_destination;
                 Explode();
