@@ -524,13 +524,12 @@ namespace Assets.Script.Engine
 		}
 
 		/// <summary>
-		/// Uses the cached array for pooled instances; any other object is destroyed by
-		/// GetRentalStatus and then searched directly.
+		/// Uses the cached array for pooled instances; any other object is searched directly.
 		/// </summary>
 		public static ParticleSystem[] GetParticlesInChildren(GameObject gameObject)
 		{
 			GameObjectPool.RentalStatus rentalStatus;
-			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.GetRentalStatus(gameObject, out rentalStatus))
+			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.m_rentalStatusTable.TryGetValue(gameObject.GetInstanceID(), out rentalStatus))
 			{
 				return gameObject.GetComponentsInChildren<ParticleSystem>(true);
 			}
@@ -540,7 +539,7 @@ namespace Assets.Script.Engine
 		public static Renderer[] GetRenderersInChildren(GameObject gameObject)
 		{
 			GameObjectPool.RentalStatus rentalStatus;
-			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.GetRentalStatus(gameObject, out rentalStatus))
+			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.m_rentalStatusTable.TryGetValue(gameObject.GetInstanceID(), out rentalStatus))
 			{
 				return gameObject.GetComponentsInChildren<Renderer>(true);
 			}
@@ -550,7 +549,7 @@ namespace Assets.Script.Engine
 		public static TimerDestruct[] GetTimerDestructsInChildren(GameObject gameObject)
 		{
 			GameObjectPool.RentalStatus rentalStatus;
-			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.GetRentalStatus(gameObject, out rentalStatus))
+			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.m_rentalStatusTable.TryGetValue(gameObject.GetInstanceID(), out rentalStatus))
 			{
 				return gameObject.GetComponentsInChildren<TimerDestruct>(true);
 			}
@@ -560,7 +559,7 @@ namespace Assets.Script.Engine
 		public static EffectAnimatorSpeedControl[] GetEffectAnimatorsInChildren(GameObject gameObject)
 		{
 			GameObjectPool.RentalStatus rentalStatus;
-			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.GetRentalStatus(gameObject, out rentalStatus))
+			if (GameObjectPool.Pool == null || !GameObjectPool.Pool.m_rentalStatusTable.TryGetValue(gameObject.GetInstanceID(), out rentalStatus))
 			{
 				return gameObject.GetComponentsInChildren<EffectAnimatorSpeedControl>(true);
 			}
