@@ -243,8 +243,13 @@ namespace Assets.Script.Engine
                 new PacketBoomerangForGameServer<InfinityTowerStartRequestPacket, InfinityTowerStartConfirmPacket>(packet, "ConnectionFail", "NoResponse", "Fail");
 
             // No failure callback is given here, so a transport failure does not reset auto mode.
-            // Result is then set only if the boomerang still invokes the confirm handler.
+            // Result is set by the confirm handler, or to Fail if no confirm arrives.
             yield return mono.StartCoroutine(boumBoomerang.Go(mono, OnRecieveInfinityTowerStartPacket));
+
+            if (Result == ResultType.Processing)
+            {
+                Result = ResultType.Fail;
+            }
         }
 
         private IEnumerator DoProofTowerStartLogin(MonoBehaviour mono, MapID mapID)
@@ -256,6 +261,11 @@ namespace Assets.Script.Engine
 
             // Like the infinity tower, this request has no failure callback.
             yield return mono.StartCoroutine(boumBoomerang.Go(mono, OnRecieveProofTowerStartPacket));
+
+            if (Result == ResultType.Processing)
+            {
+                Result = ResultType.Fail;
+            }
         }
 
         private IEnumerator DoBattleStartLogin(MonoBehaviour mono)
@@ -274,6 +284,11 @@ namespace Assets.Script.Engine
 
             // The request carries no map or ticket data, and no failure callback is given.
             yield return mono.StartCoroutine(boumBoomerang.Go(mono, OnRecieveAsyncBattleStartPacket));
+
+            if (Result == ResultType.Processing)
+            {
+                Result = ResultType.Fail;
+            }
         }
 
         private void OnRecieveWeekdayDungeonStartPacket(WeekdayDungeonStartConfirmPacket packet)
