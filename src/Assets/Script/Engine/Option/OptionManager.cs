@@ -891,7 +891,9 @@ namespace Assets.Script.Engine.Option
             if (nextLine && !isLast)
                 builder.Append("\n");
             builder.Append(desc);
-            nextLine = false;
+            // A slot's text ends its own line, or runs on into its value; only the extra
+            // description needs a break after it.
+            nextLine = desc == ExtraDesc;
         }
 
         /// <summary>
