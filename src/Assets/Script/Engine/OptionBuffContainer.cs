@@ -267,7 +267,15 @@ namespace Assets.Script.Engine
 
                 // Runs after removal so only the remaining Start options of this type are
                 // reapplied.
-                ApplyStartConditionBuffs(buffOption);
+                foreach (var remaining in m_buffOptions.Values)
+                {
+                    if (remaining.Condition == OptionBuff.ApplyCondition.Start
+                        && remaining.TypeID == buffOption.TypeID)
+                    {
+                        ApplyStartConditionBuffs(remaining);
+                        break;
+                    }
+                }
             }
         }
 
