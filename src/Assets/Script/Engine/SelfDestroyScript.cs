@@ -37,8 +37,10 @@ namespace Assets.Script.Engine
 		IEnumerator DestoryByTime(float duration)
 		{
 			yield return new WaitForSeconds(duration);
-			// The creature is hidden before the null check, so it must still exist when the timer
+			// The creature is hidden and destroyed only if it still exists when the timer
 			// ends.
+			if (Util.IsNull(m_creature))
+				yield break;
 			m_creature.Hide(CreatureHide.None, CreatureHidePriority.BySelfDestroy);
 			if (!Util.IsNull(m_creature))
 				m_creature.DestroyNow(true);
