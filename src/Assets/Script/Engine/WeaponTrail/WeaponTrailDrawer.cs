@@ -27,6 +27,7 @@ namespace Assets.Script.Engine.WeaponTrail
 
         public void Disable()
         {
+			EndTrail();
 			m_trailEmitters.Clear();
         }
 
