@@ -21,6 +21,11 @@ namespace UnityEngine
             }
         }
 
+        public Material sharedMaterial
+        {
+            get { return m_sharedMaterials.Length == 0 ? null : m_sharedMaterials[0]; }
+        }
+
         // As in the engine, reading material(s) gives this renderer its own copies of the shared ones.
         public Material material
         {

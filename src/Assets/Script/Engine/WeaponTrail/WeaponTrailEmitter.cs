@@ -166,9 +166,8 @@ namespace Assets.Script.Engine.WeaponTrail
                 m_divideY = 1f / (float)m_ySplitCount;
             }
 
-            // This writes to the shared material asset, not the instance, so every user of that
-            // material gets the same scale.
-            _material.mainTextureScale = new Vector2(m_divideX, m_divideY);
+            // This writes to the material the renderer draws with, which is this emitter's copy.
+            m_meshRender.sharedMaterial.mainTextureScale = new Vector2(m_divideX, m_divideY);
         }
 
         void OnDestroy() {
@@ -321,7 +320,7 @@ namespace Assets.Script.Engine.WeaponTrail
             int xIndex = paternIndex % m_xSplitCount;
             int yIndex = paternIndex / m_xSplitCount;
 
-            _material.mainTextureOffset = new Vector2(xIndex * m_divideX, yIndex * m_divideY);
+            m_meshRender.sharedMaterial.mainTextureOffset = new Vector2(xIndex * m_divideX, yIndex * m_divideY);
         }
 
         Vector3[] GetControlPoints() {
