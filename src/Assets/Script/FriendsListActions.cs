@@ -349,7 +349,7 @@ namespace Assets.Script
             // The screen stays blocked while the chain runs. DisableDimmer is called when the walk
             // ends or a reply fails.
             Engine.Engine.Instance.UIContainer.BlockScreen(false, 2.0f);
-            if (!CheckFriendInfoSendStatus())
+            if (m_friendsListIdx < m_friendsList.Length && !CheckFriendInfoSendStatus())
             {
                 LockFriendInfo(m_friendsList[m_friendsListIdx]);
                 FriendSendTicketRequestPacket sendPacket = new FriendSendTicketRequestPacket();
