@@ -272,7 +272,10 @@ namespace Assets.Script
         /// <returns></returns>
         public WarppedFriendInfo[] GetList(FriendListType type)
         {
-            return m_friendInfos[type].ToArray();
+            List<WarppedFriendInfo> list;
+            if (!m_friendInfos.TryGetValue(type, out list))
+                return new WarppedFriendInfo[0];
+            return list.ToArray();
         }
 
         /// <summary>
