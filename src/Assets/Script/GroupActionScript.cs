@@ -364,6 +364,10 @@ namespace Assets.Script
             {
                 if (!m_monsterInfos.ContainsKey(monster.NetID))
                 {
+                    if (monster.Equals(groupEvent.m_monsters.Last()))
+                    {
+                        groupEvent.TogetherSkillFlag = true;
+                    }
                     continue;
                 }
 
@@ -472,6 +476,7 @@ namespace Assets.Script
 
         public void OnDie(ServerLibrary.Packets.NetID netID)
         {
+            bool act = false;
             foreach (GroupAction groupAction in m_groupActions)
             {
                 if (groupAction.m_condition.m_conditionType != ConditionType.Dead && 
@@ -489,8 +494,8 @@ namespace Assets.Script
                     continue;
                 }
 
-                // Dead fires once every watched monster has died. The break stops later actions
-                // from also handling this death.
+                // Dead fires once every watched monster has died. Later actions still record this
+                // death; the actions act once for it, below.
                 if (groupAction.m_monsterDictionary.All(x => x.Value))
                 {
                     if (groupAction.m_condition.m_conditionType != ConditionType.Dead)
@@ -498,8 +503,8 @@ namespace Assets.Script
                         continue;
                     }
 
-                    TryAct();
-                    break;
+                    act = true;
+                    continue;
                 }
 
                 // Count fires when exactly m_count watched monsters are still alive, so it fires
@@ -511,9 +516,16 @@ namespace Assets.Script
                         continue;
                     }
 
-                    TryAct();
-                    break;
+                    act = true;
+                    continue;
                 }
+            }
+
+            // TryAct runs every enabled action, so one death runs them once however many
+            // conditions it meets.
+            if (act)
+            {
+                TryAct();
             }
         }
 
@@ -670,11 +682,10 @@ namespace Assets.Script
                             }
                         }
 
-                        // Each Act adds a new MonsterInfo per monster with Dictionary.Add, which
-                        // throws when the NetID is already there. The same monster cannot be
-                        // registered twice across events or across repeated Acts.
+                        // Each Act stores a new MonsterInfo per monster, replacing any entry
+                        // already there for that NetID.
                         MonsterInfo monsterInfo = new MonsterInfo(false, groupEvent.m_maintainTime, false, groupEvent.m_skillCount, groupEvent.m_animationCount, groupEvent.m_animationName);
-                        m_monsterInfos.Add(monster.NetID, monsterInfo);
+                        m_monsterInfos[monster.NetID] = monsterInfo;
 
                         switch (groupEvent.m_eventType)
                         {
@@ -704,12 +715,9 @@ namespace Assets.Script
                                     SubStageScript subStage = transform.parent.GetComponent<SubStageScript>();
                                     if (subStage != null)
                                     {
-                                        // Indexed by the event's monster index i, but into
-                                        // m_monsters, the children found in Awake, not into
-                                        // groupEvent.m_monsters. The two lists do not need to be
-                                        // in the same order.
-                                        subStage.InitMonster(m_monsters[i]);
-                                        subStage.ActivateMonster(m_monsters[i]);
+                                        // Uses the event's own monster at index i.
+                                        subStage.InitMonster(monster);
+                                        subStage.ActivateMonster(monster);
                                     }
                                 }
                                 break;
