@@ -215,7 +215,7 @@ namespace Assets.Script
 
             // m_creatures and m_elapsedDeadTimes are indexed by spawn index, not by list position,
             // so every spawn index in both teams must lie below the total member count; a gap
-            // leaves a null slot that later loops dereference.
+            // leaves a null slot, which later loops skip.
             m_creatures = new Engine.CreatureScript[packet.MyCreatureInfos.Length + packet.TargetCreatureInfos.Length];
 
             m_elapsedDeadTimes = new float[packet.MyCreatureInfos.Length + packet.TargetCreatureInfos.Length];
@@ -271,9 +271,10 @@ namespace Assets.Script
 
             // HP is equalized across all fighters first, then offence and defence are revised per
             // creature, using the guild-battle factors from the data manager.
-            EqualizeHp(m_creatures, Engine.Engine.Instance.DataManager.m_guildBattleHpOffenceFactor);
+            Engine.CreatureScript[] creatures = Array.FindAll(m_creatures, creature => creature != null);
+            EqualizeHp(creatures, Engine.Engine.Instance.DataManager.m_guildBattleHpOffenceFactor);
 
-            foreach (Engine.CreatureScript creature in m_creatures)
+            foreach (Engine.CreatureScript creature in creatures)
             {
                 ReviseOffence(creature, Engine.Engine.Instance.DataManager.m_guildBattleOffenceFactor);
                 ReviseDefence(creature, Engine.Engine.Instance.DataManager.m_guildBattleDefenceFactor);
@@ -446,7 +447,7 @@ namespace Assets.Script
             //Reset ElapsedDeadTimes
             for (int i = 0; i < m_creatures.Length; ++i)
             {
-                if (m_creatures[i].IsDead)
+                if (m_creatures[i] == null || m_creatures[i].IsDead)
                 {
                     continue;
                 }
@@ -727,11 +728,10 @@ namespace Assets.Script
 
             if (m_creatures != null)
             {
-                // Every creature other than the local player is moved to the enemy result target;
-                // a null slot in m_creatures would fail here.
+                // Every creature other than the local player is moved to the enemy result target.
                 foreach (Engine.CreatureScript creatureScript in m_creatures)
                 {
-                    if (creatureScript.IsMySelf)
+                    if (creatureScript == null || creatureScript.IsMySelf)
                     {
                         continue;
                     }
@@ -827,7 +827,7 @@ namespace Assets.Script
 
             foreach (Engine.CreatureScript creature in m_creatures)
             {
-                if (!isRandomMatchMode && !creature.IsMyTeam)
+                if (creature == null || (!isRandomMatchMode && !creature.IsMyTeam))
                 {
                     continue;
                 }
