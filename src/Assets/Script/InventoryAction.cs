@@ -58,12 +58,13 @@ namespace Assets.Script
         }
 
         /// <summary>
-        /// A request is treated as pending while a single item or a stack item is locked. Each
-        /// request handler returns early here, so only one such request is in flight at a time.
+        /// A request is treated as pending while a single item, a stack item or a batch is
+        /// locked. Each request handler returns early here, so only one such request is in flight
+        /// at a time.
         /// </summary>
         bool InventoryIsLocked()
         {
-            return ( m_lockedItemID != ItemID.Invalid || m_lockedStackItem != StackItemTableID.Invalid );
+            return ( m_lockedItemID != ItemID.Invalid || m_lockedStackItem != StackItemTableID.Invalid || m_lockedItemIDs != null );
         }
 
         void LockInventory(ItemID itemID)
@@ -182,6 +183,7 @@ namespace Assets.Script
                 m_inventoryManager.CurrentGold = packet.Gold;
             }
 
+            m_lockedItemIDs = null;
             UnlockInventory();
         }
 
@@ -257,6 +259,7 @@ namespace Assets.Script
                 m_uiInventoryWindow.SetTabNewBadges();
             }
 
+            m_lockedItemIDs = null;
             UnlockInventory();
         }
 
@@ -307,9 +310,9 @@ namespace Assets.Script
                     m_inventoryManager.RefreshStackItem(m_lockedStackItem, packet.StackCount);
                 }
                 m_inventoryManager.CurrentGold = packet.Gold;
-                // Here the lock is released only on success.
-                UnlockInventory();
             }
+            // Here the lock is released whether the sale succeeded or failed.
+            UnlockInventory();
         }
 
         public void OnEquipStackItem(StackInventoryItem item)
@@ -347,6 +350,10 @@ namespace Assets.Script
                     RefreshBagUI();
                 }
             }
+            else
+            {
+                UnlockInventory();
+            }
         }
 
         public void OnUnEquipStackItem(StackInventoryItem item)
@@ -383,6 +390,10 @@ namespace Assets.Script
                     RefreshBagUI();
                 }
             }
+            else
+            {
+                UnlockInventory();
+            }
         }
 
         void OnUseStackItem(StackInventoryItem item)
@@ -416,6 +427,10 @@ namespace Assets.Script
                 m_loginScript.TimeOptionManagerWrap.ApplyAll(Engine.Engine.Instance.Player);
 
                 Engine.Engine.Instance.UIContainer.CreateNotice(false, message, null, string.Empty, NoticeWindow.CloseType.Timer, 1.5f);
+            }
+            else
+            {
+                UnlockInventory();
             }
         }
 
