@@ -215,9 +215,18 @@ namespace Assets.Script.Logic
                 case CombatButtonType.Skill2: return m_coolTime.Skill2;
                 case CombatButtonType.Command: return m_coolTime.CommandSkill;
                 case CombatButtonType.SupportSkill: return m_coolTime.SupportSkill;
-                // Guard always uses the PvP rolling cooldown data, whatever the combat type. Only
-                // the streak count above differs by mode.
-                case CombatButtonType.Guard: return Engine.Engine.Instance.DataManager.m_rollingCoolTimePvp;
+                // Guard uses the same mode's rolling cooldown data as its streak count. Other
+                // combat types use the PvP data.
+                case CombatButtonType.Guard:
+                    if (CombatTypeHelper.IsPvpType(Engine.Engine.Instance.CombatType))
+                        return Engine.Engine.Instance.DataManager.m_rollingCoolTimePvp;
+                    if (Engine.Engine.Instance.CombatType == CombatType.FreeForAll)
+                        return Engine.Engine.Instance.DataManager.m_rollingCoolTimeFreeForAll;
+                    if (Engine.Engine.Instance.CombatType == CombatType.GuildBattle)
+                        return Engine.Engine.Instance.DataManager.m_rollingCoolTimeGuildBattle;
+                    if (Engine.Engine.Instance.CombatType == CombatType.GuildWarFare)
+                        return Engine.Engine.Instance.DataManager.m_rollingCoolTimeGuildWarFare;
+                    return Engine.Engine.Instance.DataManager.m_rollingCoolTimePvp;
             }
 
             return null;
