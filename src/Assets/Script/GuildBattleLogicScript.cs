@@ -104,7 +104,12 @@ namespace Assets.Script
                     m_waitingUI.OnReceiveActiviconPacket((MultiBattleActiviconPacket)packet);
                     return true;
                 case PacketID.MatchLobbyDestroyed:
-                    m_waitingUI.Dispose();
+                    // After the member info the waiting UI is already gone.
+                    if (m_waitingUI != null)
+                    {
+                        m_waitingUI.Dispose();
+                        m_waitingUI = null;
+                    }
                     OnExit();
                     return true;
                 case PacketID.MultiBattleNoOpponent:

@@ -279,7 +279,7 @@ namespace Assets.Script
             {
                 case PacketID.MultiBattleActivicon: m_waitingUI.OnReceiveActiviconPacket((MultiBattleActiviconPacket)packet); return true;
                 // The lobby is gone, so the waiting UI is torn down before leaving.
-                case PacketID.MatchLobbyDestroyed: m_waitingUI.Dispose(); OnExit(); return true;
+                case PacketID.MatchLobbyDestroyed: if (m_waitingUI != null) { m_waitingUI.Dispose(); m_waitingUI = null; } OnExit(); return true;
                 case PacketID.MultiBattleNoOpponent: m_waitingUI.MultiBattleNoOpponent(); return true;
 
                 // Runs as a coroutine because the start sequence waits on timed intro dialogs.

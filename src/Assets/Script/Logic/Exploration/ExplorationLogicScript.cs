@@ -193,7 +193,11 @@ namespace Assets.Script.Logic.Exploration
                 // The lobby is gone, so the waiting UI is torn down before leaving. If this packet
                 // arrives after the battle has started, m_waitingUI is already null.
                 case PacketID.MatchLobbyDestroyed:
-                    m_waitingUI.Dispose();
+                    if (m_waitingUI != null)
+                    {
+                        m_waitingUI.Dispose();
+                        m_waitingUI = null;
+                    }
                     OnExit();
                     break;
 
@@ -717,7 +721,7 @@ namespace Assets.Script.Logic.Exploration
         /// </summary>
         protected override void OnMemberLeave(MultiBattleMemberLeavePacket packet)
         {
-            if (State == BattleLogicScript.ProgressState.Waiting)
+            if (State == BattleLogicScript.ProgressState.Waiting && m_waitingUI != null)
             {
                 m_waitingUI.OnMemberLeave(packet.NetID);
             }
@@ -741,7 +745,7 @@ namespace Assets.Script.Logic.Exploration
             {
                 m_miniMapUI.RemovePlayer(packet.NetID);
             }
-            if (State == BattleLogicScript.ProgressState.Waiting)
+            if (State == BattleLogicScript.ProgressState.Waiting && m_waitingUI != null)
             {
                 m_waitingUI.OnMemberLeave(packet.NetID);
             }
