@@ -653,7 +653,7 @@ namespace Assets.Script.Logic.Exploration
 
             // A reused instance is returned as is. The position and rotation passed in are applied
             // only when a new object is created.
-            var inactivateMonster = pool.Find(it => { return !it.Activate; });
+            var inactivateMonster = pool.Find(it => { return it != null && !it.Activate; });
             if (inactivateMonster != null)
             {
                 return inactivateMonster;
@@ -683,6 +683,10 @@ namespace Assets.Script.Logic.Exploration
                 for (var i = 0; i < list.Count; ++i)
                 {
                     var item = list[i];
+                    if (item == null)
+                    {
+                        continue;
+                    }
                     // Respawn is disabled first, so that DestroyNow or Invalidate do not queue a
                     // respawn.
                     item.Respawn = false;
