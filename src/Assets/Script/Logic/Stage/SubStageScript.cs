@@ -234,11 +234,12 @@ namespace Assets.Script.Logic.Stage
 				{
 					foreach(var action in m_groupActionScript.m_groupActions)
 					{
-						// One coroutine starts per group action that does not exclude the monster,
-						// so several actions can start several for the same monster.
+						// One coroutine starts for the monster at the first group action that
+						// does not exclude it.
 						if(action.DoNotSpawnList.Contains(monster.NetID)) continue;
 						
 						StartCoroutine(ActivateMonsterCoroutine(monster));
+						break;
 					}
 				}
 				else
