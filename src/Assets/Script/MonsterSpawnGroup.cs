@@ -599,10 +599,9 @@ namespace Assets.Script
 			}
 			else
 			{
-				info = infinityTowerRankerInfos[(int)rankerType].CreatureInfo;
+				info = infinityTowerRankerInfos[(int)rankerType].CreatureInfo.CloneInvalidNetID();
 			}
-			// NetID and Level are written onto the object taken from the ranker array itself, so
-			// later spawns of the same rank overwrite them.
+			// NetID and Level are written onto a copy, so the ranker array keeps its own values.
 			info.NetID = netID;
 			info.Level = m_creatureLevel;
 
