@@ -228,11 +228,10 @@ namespace Assets.Script
 		private void SpawnCreature()
 		{
 			// A finished group spends this call advancing to the next group instead of spawning.
-			// Past the last group CurrentMonsterGroup is null and Update would fail, but
-			// ProcessSpawnMonsters stops before that point on the last group.
+			// The last group stays current, so this call never moves past the end.
 			if (CurrentMonsterGroup.IsDone())
 			{
-				if (m_moveToNextGroupAutomatically)
+				if (m_moveToNextGroupAutomatically && !IsLastGroup)
 				{
 					m_currentMonsterGroupIndex++;
 					ActivateCurrentMonsterGroup();
