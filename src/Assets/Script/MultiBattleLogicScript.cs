@@ -120,9 +120,9 @@ namespace Assets.Script
         protected void ReviseMoveSpeed(Engine.CreatureScript creature, float factor)
         {
             float oldMoveSpeed = creature.Stat.MoveSpeed.Float;
-            float newMoveSpeed = (int)(oldMoveSpeed * factor);
-            creature.Stat.TotalDefence.Clear();
-            creature.Stat.TotalDefence.StackFloatBase(newMoveSpeed);
+            float newMoveSpeed = oldMoveSpeed * factor;
+            creature.Stat.MoveSpeed.Clear();
+            creature.Stat.MoveSpeed.StackFloatBase(newMoveSpeed);
         }
 
         protected abstract void OnMemberJoin(MultiBattleMemberJoinPacket packet);
