@@ -56,6 +56,7 @@ namespace Assets.Script
         /// </summary>
         private void OnDisable()
         {
+            m_reservedToActivated.Clear();
             Inactivate();
         }
 
