@@ -244,6 +244,8 @@ namespace Assets.Script
             }
 
             Variation variation = SelectedVariation;
+            if (variation == null)
+                return;
 
             if (variation.Root != null)
                 variation.Root.SetActive(true);
