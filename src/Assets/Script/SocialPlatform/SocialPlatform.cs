@@ -161,15 +161,15 @@ namespace Assets.Script.SocialPlatform
             }
 
             // Cleared before the callback runs so the callback can start another Authenticate
-            // call. The saved callback is then dropped so it fires once.
+            // call. The saved callback is dropped before it runs so it fires once.
             authenticating = false;
 
-            if (authCallback != null)
-            {
-                authCallback(success);
-            }
-
+            var callback = authCallback;
             authCallback = null;
+            if (callback != null)
+            {
+                callback(success);
+            }
         }
 
         public delegate void AuthCallback(bool success);
