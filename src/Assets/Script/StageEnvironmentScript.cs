@@ -45,7 +45,14 @@ namespace Assets.Script
             {
                 // The weather object is created in Awake but destroyed on every disable, so
                 // re-enabling does not bring it back. The skybox is not destroyed here.
-                Destroy(m_weather);
+                if (Util.IsEditMode == true)
+                {
+                    DestroyImmediate(m_weather);
+                }
+                else
+                {
+                    Destroy(m_weather);
+                }
                 m_weather = null;
             }
         }
