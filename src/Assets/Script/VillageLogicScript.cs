@@ -264,6 +264,8 @@ namespace Assets.Script
 
           protected override void OnDestoryInherit()
           {
+               ContextMenuAction action = Assets.Script.Engine.Engine.Instance.ContentsLogicManager.Get<ContextMenuAction>();
+               action.LoadCampFireScene = (Action)Delegate.Remove(action.LoadCampFireScene, new Action(this.LoadCampFireScene));
           }
 
           /// <summary>
