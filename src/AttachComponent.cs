@@ -369,6 +369,7 @@ public partial class AttachComponent : MonoBehaviour
 	private void createNarrativeDialog(NarrativeContents contents)
 	{
 		var dialog = Instantiate(_narrativeDialog);
+		m_narrativeDialog = dialog;
 
 		dialog.transform.parent = gameObject.transform;
 		dialog.transform.localScale = Vector3.one;
