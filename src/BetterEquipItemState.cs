@@ -100,13 +100,12 @@ public class BetterEquipItemState : InnerState
         // always goes into its first one.
         itemEquipRequestPacket.EquipIndex = ItemTypeHelper.ToEquipIndex(lockedItem.Info.Type)[0];
         PacketBoomerangForGameServer<ItemEquipRequestPacket, ItemEquipConfirmPacket> packetEquipBoom = new PacketBoomerangForGameServer<ItemEquipRequestPacket, ItemEquipConfirmPacket>(itemEquipRequestPacket);
-        m_owner.StartCoroutine(packetEquipBoom.Go(m_owner, OnItemEquipConfirmReceived, true, null));
+        m_owner.StartCoroutine(packetEquipBoom.Go(m_owner, OnItemEquipConfirmReceived, true, OnItemEquipFail));
     }
 
     private void OnItemEquipConfirmReceived(ItemEquipConfirmPacket packet)
     {
-        // Without success no change dialog opens and no further callback fires, so the remaining
-        // items are not offered.
+        // Only a success reaches here; a failure goes to OnItemEquipFail.
         if (packet.Success)
         {
             var lockedItem = Assets.Script.Engine.Engine.Instance.InventoryManager.GetBagItem(m_lockedItemID);
@@ -121,6 +120,15 @@ public class BetterEquipItemState : InnerState
             win.OnConfirmation += OnConfirmation;
             win.SetData(m_curHp, m_curOffence, m_curDefense, Assets.Script.Engine.Engine.Instance.Player.Stat.TotalMaxHp.Int, Assets.Script.Engine.Engine.Instance.Player.Stat.TotalOffence.Int, Assets.Script.Engine.Engine.Instance.Player.Stat.TotalDefence.Int);
         }
+    }
+
+    /// <summary>
+    /// A refused or unanswered equip opens no change dialog, so the next queued item is offered
+    /// instead.
+    /// </summary>
+    private void OnItemEquipFail(PacketBoomerangResult result)
+    {
+        GetBetterEquipedItem();
     }
 
     private void OnConfirmation()
