@@ -614,10 +614,14 @@ public class Buff
 
         foreach (var toggleAction in CurrentLevelData.ToggleActions)
         {
-            // Immune toggles are skipped and push no handle, so the handle queue then lines up
-            // only with the toggles that were applied.
+            // Immune toggles are skipped; handle-based ones push an empty slot so the handle queue
+            // still lines up with the toggle list.
             if (CheckImmune(toggleAction))
             {
+                if (UsesToggleHandle(toggleAction.Type))
+                {
+                    m_toggleHandles.Add(null);
+                }
                 continue;
             }
 
@@ -753,10 +757,7 @@ public class Buff
                     break;
                 case BuffToggleActionType.IgnoreFalling:
                     {
-                        if (m_creature.IsUnderMyControl)
-                        {
-                            m_creature.UnlockIgnoreFalling(PopToggleHandle());
-                        }
+                        m_creature.UnlockIgnoreFalling(PopToggleHandle());
                     }
                     break;
                 case BuffToggleActionType.NoSkillInvincible:
@@ -777,8 +778,25 @@ public class Buff
             }
         }
     }
+    private static bool UsesToggleHandle(BuffToggleActionType type)
+    {
+        switch (type)
+        {
+            case BuffToggleActionType.Invincible:
+            case BuffToggleActionType.Debuff_Immunity:
+            case BuffToggleActionType.Confusion:
+            case BuffToggleActionType.IgnoreFalling:
+            case BuffToggleActionType.NoSkillInvincible:
+            case BuffToggleActionType.Immortal:
+            case BuffToggleActionType.AbsoluteInvincible:
+                return true;
+            default:
+                return false;
+        }
+    }
     /// <summary>
-    /// Returns null when the queue is empty, for example when that toggle was skipped as immune.
+    /// Returns null when the queue is empty or the slot is empty, for example when that toggle was
+    /// skipped as immune.
     /// </summary>
     private Handle PopToggleHandle()
     {
