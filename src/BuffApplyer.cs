@@ -136,6 +136,13 @@ public static class BuffApplyer
     /// </summary>
     public static void CombinateEnd()
     {
+        // Levels past the last list queued nothing, so only the pop is needed.
+        if (m_currentStack >= m_combinatedBuffsStack.Length)
+        {
+            m_currentStack--;
+            return;
+        }
+
         var combinatedBuffs = m_combinatedBuffsStack[m_currentStack];
 
         // 버프 적용
