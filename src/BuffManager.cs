@@ -522,9 +522,8 @@ public class BuffManager : IBuffManager
     }
 
     /// <summary>
-    /// Passes when either side is None. It also passes when both are ice attributes or both are
-    /// not, so the equality test is reached only when exactly one side is ice, and then it is
-    /// false.
+    /// Passes when either side is None. It also passes when both are ice attributes; otherwise
+    /// the two attributes must be equal.
     /// </summary>
     private bool CheckBuffAttributeMask(BuffAttribute buffAttributeMask, BuffAttribute buffAttribute)
     {
@@ -533,7 +532,7 @@ public class BuffManager : IBuffManager
             return true;
 
         // Ice 속성은 같은 어트리뷰트로 본다.
-        if (BuffAttributeHelper.IsIceAttribute(buffAttributeMask) == BuffAttributeHelper.IsIceAttribute(buffAttribute))
+        if (BuffAttributeHelper.IsIceAttribute(buffAttributeMask) && BuffAttributeHelper.IsIceAttribute(buffAttribute))
             return true;
 
         return buffAttributeMask == buffAttribute;
