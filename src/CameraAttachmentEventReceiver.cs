@@ -91,7 +91,7 @@ public class CameraAttachmentEventReceiver : AbstractTriggerEventReceiver, ICame
 
         // The camera's parent at the first Awake is what every restore re-parents to, so later
         // instances never overwrite it.
-        if (g_originalParent == null)
+        if (g_originalParent == null && CameraAttachmentLockChecker.Locker == null)
         {
             g_originalParent = Camera.main.transform.parent;
         }
@@ -206,9 +206,17 @@ public class CameraAttachmentEventReceiver : AbstractTriggerEventReceiver, ICame
         {
             if (CameraAttachmentLockChecker.Locker != null)
             {
-                // Stops the current holder before taking its place; with a nonzero return time the
-                // old holder only starts its return blend here.
-                CameraAttachmentLockChecker.Locker.StopAnimation();
+                // Stops the current holder before taking its place; a receiver holder is restored
+                // at once so its halts are released before this shot takes them.
+                CameraAttachmentEventReceiver receiver = CameraAttachmentLockChecker.Locker as CameraAttachmentEventReceiver;
+                if (receiver != null)
+                {
+                    receiver.StopAnimationAtOnce();
+                }
+                else
+                {
+                    CameraAttachmentLockChecker.Locker.StopAnimation();
+                }
             }
 
             AttachCameraParent(info, leadingActor);
@@ -274,6 +282,17 @@ public class CameraAttachmentEventReceiver : AbstractTriggerEventReceiver, ICame
         }
     }
 
+
+    /// <summary>
+    /// Restores without the return blend, for a shot that takes the camera over.
+    /// </summary>
+    public void StopAnimationAtOnce()
+    {
+        m_state = AnimationState.Stop;
+
+        RestoreCameraParentWhenThisIsLock();
+        StopAnimationImplement();
+    }
 
     protected virtual void StopAnimationImplement()
     {
@@ -364,11 +383,14 @@ public class CameraAttachmentEventReceiver : AbstractTriggerEventReceiver, ICame
             g_hideCharacterSpeechBubbleHandle = null;
         }
 
-        // The indicator handle is not cleared when no combat HUD exists, so it keeps any earlier
-        // value.
+        // The indicator handle is cleared when no combat HUD exists, so no earlier value is kept.
         if (Engine.Engine.Instance.UIContainer.CombatHUDScene != null)
         {
             g_indicatorHideHandle = Engine.Engine.Instance.UIContainer.CombatHUDScene.MoveIndicatorInstance.LockHide();
+        }
+        else
+        {
+            g_indicatorHideHandle = null;
         }
         
         if (!Util.IsNull(leadingActor))

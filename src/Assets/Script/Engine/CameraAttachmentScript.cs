@@ -125,7 +125,7 @@ namespace Assets.Script.Engine
         }
        
         /// <summary>
-        /// This is captured only once, by the first instance to wake, so later instances never
+        /// This is captured only while no attachment holds the camera, so later instances never
         /// overwrite the parent with a camera that is already attached somewhere.
         /// </summary>
         private static Transform g_originalParent;
@@ -242,8 +242,16 @@ namespace Assets.Script.Engine
                 {
                     // The current holder has to stop before this instance takes over, because the
                     // stop restores the shared static state that AttachCameraParent is about to
-                    // back up again.
-                    CameraAttachmentLockChecker.Locker.StopAnimation();
+                    // back up again. A receiver restores at once instead of blending back.
+                    CameraAttachmentEventReceiver receiver = CameraAttachmentLockChecker.Locker as CameraAttachmentEventReceiver;
+                    if (receiver != null)
+                    {
+                        receiver.StopAnimationAtOnce();
+                    }
+                    else
+                    {
+                        CameraAttachmentLockChecker.Locker.StopAnimation();
+                    }
                 }
 
                 AttachCameraParent(info, leadingActor);

@@ -133,7 +133,14 @@ public class CameraAttachmentForAttack : Assets.Script.Engine.ICameraAttachmentL
 		// priority.
 		if(Assets.Script.Engine.CameraAttachmentLockChecker.LockedPriority <= m_attachmentInfo.Priority) {
 			if(Assets.Script.Engine.CameraAttachmentLockChecker.Locker != null) {
-				Assets.Script.Engine.CameraAttachmentLockChecker.Locker.StopAnimation();
+				// A receiver restores at once instead of blending back, so its halts are released.
+				CameraAttachmentEventReceiver receiver = Assets.Script.Engine.CameraAttachmentLockChecker.Locker as CameraAttachmentEventReceiver;
+				if(receiver != null) {
+					receiver.StopAnimationAtOnce();
+				}
+				else {
+					Assets.Script.Engine.CameraAttachmentLockChecker.Locker.StopAnimation();
+				}
 			}
 			AttachCameraParent();
 		}
