@@ -152,7 +152,13 @@ public class CameraCutSceneEventReceiver : AbstractTriggerEventReceiver
 			return false;
 		}
 
-		return (activator.Position - GetTarget().Position).magnitude < m_ignoreDistance;
+		var target = GetTarget();
+		if (Util.IsNull(target))
+		{
+			return false;
+		}
+
+		return (activator.Position - target.Position).magnitude < m_ignoreDistance;
 	}
 
 	/// <summary>
