@@ -178,6 +178,7 @@ public class ChainLightningScript : AbstractEffectLinkScript
             otherTransformOwner = thisTransformOwner;
         }
 
+        m_otherTransform = null;
         if (!String.IsNullOrEmpty(m_otherBoneName))
         {
             m_otherTransform = Util.FindTransform(otherTransformOwner, m_otherBoneName);
