@@ -325,7 +325,7 @@ public class CharacterMark : MonoBehaviour
         {
             // Destroying the component alone leaves the instantiated indicator GameObject in the
             // scene.
-            Destroy(m_indicator);
+            Destroy(m_indicator.gameObject);
             m_indicator = null;
         }
     }
