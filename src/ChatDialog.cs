@@ -424,9 +424,8 @@ public class ChatDialog : DialogComponent
 
 	private void ChangeChatTab(ChatType chatType, string whisperName = null)
 	{
-		// Assigning -1 to the selected index is what this path uses to refresh the view; if it is
-		// already -1 the list is rebuilt directly.
-		int invalidTabIndex = -1;
+		// Assigning the tab's index to the selected index is what this path uses to refresh the
+		// view; if that tab is already selected the list is rebuilt directly.
 		for(int i=0;i<m_tabList.Length;++i)
 		{
 			if(m_tabList[i] == chatType)
@@ -439,14 +438,14 @@ public class ChatDialog : DialogComponent
 
 				// When the type is not in the tab list nothing changes, including the whisper
 				// name.
-				if(m_chatTabContainer.selectedTabbuttonIndex == invalidTabIndex)
+				if(m_chatTabContainer.selectedTabbuttonIndex == i)
 				{
 					
 					InvalidateChat();
 				}
 				else
 				{
-					m_chatTabContainer.selectedTabbuttonIndex = invalidTabIndex;
+					m_chatTabContainer.selectedTabbuttonIndex = i;
 					
 				}
 				break;

@@ -302,4 +302,38 @@ public class VillageTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+
+	/// <summary>
+	/// A touch on another user's character, the whisper of its community menu: the chat opens on its whisper tab, not
+	/// on the All tab it showed.
+	/// </summary>
+	[Fact]
+	public void TheCommunityMenusWhisperOpensTheChatOnItsWhisperTab()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			ToTheVillage(log);
+			Assets.Script.Engine.CreatureScript me = Assets.Script.Engine.Engine.Instance.Player;
+			using (StandInSession session = new StandInSession(Config.LoginServerPort))
+			{
+				User bob = Enter(session, "Bob", me.Position + new Vector3(-2f, 0f, 2f));
+				Send(bob.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
+				StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.CreatureRepository.Get(bob.NetID) != null, "Bob's character");
+				// Touched again until his menu opens (his character may not stand where he entered yet).
+				StartTests.RunUntil(() =>
+				{
+					Commands.Run("touch Bob");
+					UnityEngine.Host.RunFrames(6);
+					return Commands.Look().Contains("SendWhisper");
+				}, "Bob's community menu");
+				Assert.True(Commands.Tap("m_button@SendWhisper"));
+				UnityEngine.Host.RunFrames(10);
+				ChatDialog chat = Assets.Script.Engine.Engine.Instance.UIContainer.GetChatDialog;
+				Assert.Equal("ChatTargetWhisper", chat.GetComponentInChildren<TabContainer>().selectedTabbutton.label.text);
+			}
+			BackToTheCamp();
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
