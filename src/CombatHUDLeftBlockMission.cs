@@ -446,9 +446,9 @@ public class CombatHUDLeftBlockMission : CombatHUDLeftBlockBase
 
       current = target.CurrentGroupIndex;
 
-      // Uses a strict < because the group index is zero-based. Example: with a goal of 5, success
+      // Uses <= because the group index is zero-based. Example: with a goal of 5, success
       // comes at index 5, after groups 0 to 4.
-      if (goal < current)
+      if (goal <= current)
         state = State.Success;
     }
 
