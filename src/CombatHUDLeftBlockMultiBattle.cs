@@ -121,8 +121,6 @@ public class CombatHUDLeftBlockMultiBattle : CombatHUDLeftBlockBase
     {
       KillInfoUITween = (stageInfoLabel.GetComponent("TweenAlpha") as TweenAlpha);
     }
-
-    killInfoChk = true;
   }
 
   public string GetCreatureName(NetID id)
