@@ -103,8 +103,14 @@ public class ComboComponentV2 : MonoBehaviour
     // 컴포넌트가 보일때 - 실행완료
     void Show()
     {
-        // Returns while already visible so the show tweens don't restart on every combo update.
-        if (gameObject.activeSelf)
+        // Returns while already visible so the show tweens don't restart on every combo update,
+        // unless a pending hide is cancelled here.
+        if (activeCoroutine != null)
+        {
+            StopCoroutine(activeCoroutine);
+            activeCoroutine = null;
+        }
+        else if (gameObject.activeSelf)
         {
             return;
         }
@@ -148,7 +154,7 @@ public class ComboComponentV2 : MonoBehaviour
         }
 
         //일정시간후 꺼짐
-        StartCoroutine(DelayActivate(0.3f, false));
+        activeCoroutine = StartCoroutine(DelayActivate(0.3f, false));
     }
 
     //0.3초후 컨퍼넌트의 오브젝트를 꺼버림
