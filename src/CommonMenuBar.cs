@@ -229,9 +229,9 @@ public class CommonMenuBar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Button order decides each button's click index. Camp and town share slot 5 and at most one
-	/// of them is added. If neither delegate is set, every later button shifts down one slot and
-	/// its clicks map to a different case.
+	/// Button order decides each button's click index. Camp and town share slot 5 and exactly one
+	/// of them is added. If neither delegate is set, the town button is added disabled so every
+	/// later button keeps its slot.
 	/// </summary>
 	private void CreateCommonMenuButtons()
 	{
@@ -246,7 +246,7 @@ public class CommonMenuBar : MonoBehaviour
 		{
 			list.Add(new CommonMenuBarRendererDatas("town_camp", UIStringDatas.GetStringData(UIStringDatas.StringData.Camp), OnCampFireEnterDelegate != null, 100009));
 		}
-		else if (OnTownEnterDelegate != null)
+		else
 		{
 			list.Add(new CommonMenuBarRendererDatas("VillageIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.TownBtnLabel), OnTownEnterDelegate != null, 100009));
 		}
@@ -281,7 +281,7 @@ public class CommonMenuBar : MonoBehaviour
 	/// <summary>
 	/// The index is the position in the grid built above, not the label. For example, slot 2 (the
 	/// Mission label) opens the time-limit dialog and slot 7 (the Kingdom label) opens the mission
-	/// dialog. Cases 0 and 2 invoke their delegates without a null check.
+	/// dialog. Case 0 invokes its delegate without a null check.
 	/// </summary>
 	private void OnClickCommonMenuButton(int index)
 	{
@@ -302,7 +302,10 @@ public class CommonMenuBar : MonoBehaviour
 			uiContainer.CreateSkillDialog();
 			break;
 		case 2:
-			OnCreateTimeLimitDialog();
+			if (OnCreateTimeLimitDialog != null)
+			{
+				OnCreateTimeLimitDialog();
+			}
 			break;
 		case 3:
 			Engine.Instance.UIContainer.CreateMakingDialog(0);
