@@ -55,8 +55,8 @@ public class CommunityMenuDialog : ModalComponent
 			}
 			string menuString = GetMenuString(arguments[i]);
 			communityButtonRenderer.setRendererData((int)arguments[i], menuString, buttonEvent);
-			// Inside a guild agit, the row callback is never assigned, so buttonEvent would invoke
-			// a null delegate. Outside the agit, it is assigned once per row.
+			// Inside a guild agit, camp visits and friendly matches are disabled; the row callback
+			// is assigned in every scene, once per row.
 			if (Engine.Instance.SceneLogicType == SceneLogicType.GuildAgit)
 			{
 				if (arguments[i] == E_COMMUNITYMENU.VisitCampFire || arguments[i] == E_COMMUNITYMENU.FriendlyMatch)
@@ -64,10 +64,7 @@ public class CommunityMenuDialog : ModalComponent
 					communityButtonRenderer.EnabledButton(false);
 				}
 			}
-			else
-			{
-				rendererClickEvent = eventReceiver;
-			}
+			rendererClickEvent = eventReceiver;
 		}
 		// For 5 rows this gives 64 × (RoundToInt(2.5) + 1) = 64 × 3 = 192. RoundToInt rounds
 		// halves to even, so 2.5 becomes 2. With 0 rows it is 64, and the background is 15 tall.
