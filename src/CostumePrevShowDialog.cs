@@ -103,6 +103,7 @@ public class CostumePrevShowDialog : DialogComponent
                 m_equipSlotContainer[i].SetActive(false);
                 continue;
             }
+            m_equipSlotContainer[i].SetActive(true);
             m_equipSlots[i].SetTextureName(itemList[i].Info.IconID);
             BoxCollider collider = m_equipSlots[i].GetComponent<BoxCollider>();
             if (collider != null)
