@@ -131,6 +131,7 @@ public class CoverEffectScript : AbstractEffectLinkScript
         if (m_elapsedTime >= m_delay && m_coverHandle == null)
         {
             m_coverHandle = m_creature.AttachCoverMaterial(m_coverMaterial, m_coverPriority, m_hasCoverTarget, m_coverTargetIndex);
+            m_prevAlpha = -1;
         }
 
         if (m_coverHandle != null)
