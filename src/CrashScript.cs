@@ -489,6 +489,11 @@ public class CrashScript : AbstractTriggerEventReceiver, ITransform, ITarget, IE
         {
             return;
         }
+        if (m_hitWaitTime > 0f)
+        {
+            return;
+        }
+        m_hitWaitTime = m_hitDelay;
         const float pauseTime = 0.15f;
         const bool pauseWhenHit = true;
         DoHit(attacker, pauseWhenHit, pauseTime, null, null);
@@ -881,8 +886,8 @@ public class CrashScript : AbstractTriggerEventReceiver, ITransform, ITarget, IE
 
     /// <summary>
     /// Breaks only on the final hit (durability 1 or less) when a creature in Knockdown, Knockback,
-    /// Dead or Falling state touches the trigger. This path bypasses both IsCrashAgent and the hit
-    /// cooldown.
+    /// Dead or Falling state touches the trigger. This path bypasses IsCrashAgent but respects the
+    /// hit cooldown.
     /// </summary>
     private void ProcessCrashByCollider(Collider other)
     {
@@ -962,8 +967,8 @@ public class CrashScript : AbstractTriggerEventReceiver, ITransform, ITarget, IE
             for (int i = 0; i < m_hitEvents.Length; ++i)
             {
                 var hitEvent = m_hitEvents[i];
-                // The cleaned result is not assigned back, unlike for the destroy sockets above.
-                EventReceiverSocketsCleaner.Cleaning(hitEvent.m_eventSockets);
+                // The cleaned result is assigned back, as for the destroy sockets above.
+                hitEvent.m_eventSockets = EventReceiverSocketsCleaner.Cleaning(hitEvent.m_eventSockets);
             }
         }
     }
