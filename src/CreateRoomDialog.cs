@@ -1537,9 +1537,9 @@ public class CreateRoomDialog : DialogComponent
 			}
 
 			InventoryEquipSlot inventoryEquipSlot = RendererInstantiate(i);
-			// itemInfo.gachaType is always Item or the default here, so this picks itemInfo for
-			// groups and compares the default otherwise.
-			inventoryEquipSlot.SetData((itemInfo.gachaType == GachaType.Item_Group) ? iter : itemInfo, UIStringDatas.StringData.EOF, CreateToolTip);
+			// Group entries use the resolved itemInfo, and all other rewards use their own
+			// data.
+			inventoryEquipSlot.SetData((iter.gachaType == GachaType.Item_Group) ? itemInfo : iter, UIStringDatas.StringData.EOF, CreateToolTip);
 			// RendererInstantiate has already added this slot to listRenderers, so this adds it a
 			// second time.
 			listRenderers.Add(inventoryEquipSlot);
