@@ -392,7 +392,8 @@ public class CreatureStateProgramScript : AbstractTriggerEventReceiver, IEventRe
 			case ProgramableState.RunToRotationTarget:
 				// Reaching the position sets the elapsed time to m_time, so the default timer
 				// check ends this step on its next frame.
-				m_creature.MoveToPosition(curElement.m_rotationTarget.position, true, () =>
+				Vector3 runTarget = (Util.IsNull(curElement.m_rotationTarget) && curElement.m_rotationTargetIsPC) ? Engine.Instance.Player.Position : curElement.m_rotationTarget.position;
+				m_creature.MoveToPosition(runTarget, true, () =>
 				                          {
 					m_elapsedTime = curElement.m_time;
 				});
