@@ -430,9 +430,9 @@ namespace CreatureStates {
 			m_creature.DisplayInvincible = true;
 			m_creature.UnLockAlwaysAnimation(m_alwaysAnimationHandle);
 
-			//회피 보류
+			//회피 복구
 			if (m_enableAvodiance == false)
-				m_creature.EnableAvoidance(false);
+				m_creature.EnableAvoidance(true);
 
 			if (m_restoreTransform)
 			{
