@@ -129,7 +129,7 @@ namespace CreatureStates
                 m_creature.Position,
                 m_creature.RotationY,
                 DefeatType.None,
-                GroggyType.Groggy,
+                m_groggyType,
                 m_isLongRange,
                 m_groggyTime,
                 false);
