@@ -65,7 +65,7 @@ namespace CreatureStates
                 // constructor.
                 m_standImmediate = Util.RandomSuccess((int)m_creature.Stat.KnockdownStandImmediatePercent.Raw);
                 if (m_attacker != null)
-                    m_groundTime = Mathf.Min(m_attacker.Stat.IncKnockdownTime.Float, 10f);
+                    m_groundTime += Mathf.Min(m_attacker.Stat.IncKnockdownTime.Float, 10f);
                 if (CreatureTypeHelper.IsEnemyType(m_creature.CreatureType))
                     m_groundTime += Engine.Engine.Instance.RandomRange(0f, 1f);
                 else if (m_creature.CreatureType == CreatureType.Friend)
