@@ -16,6 +16,7 @@ namespace CreatureStates
 		readonly CreatureScript m_ridable;
 		Phase m_phase;
 		Handle m_lockHandle;
+		bool m_riderRegistered;
 		
 		public RideState( CreatureScript creature, CreatureScript ridable )
 		{
@@ -52,6 +53,7 @@ namespace CreatureStates
 			m_creature.PlayAnimation("geton", true, 0.0f, true, 0.0f, false);
 			m_creature.EnableAvoidance(false);
 			m_ridable.OnRiderOnOff(true, m_creature);
+			m_riderRegistered = true;
 
 			// Invincible for as long as the rider is getting on; the lock is released when the
 			// rider attaches, or in End if it never does.
@@ -160,19 +162,23 @@ namespace CreatureStates
 		
 		private void DoUnride()
 		{
-			// Does nothing unless the rider is attached, so End after Unride, or End before
-			// attaching, does not detach twice.
-			if(!m_creature.IsRiding)
+			// Does nothing unless the rider is attached or registered, so End after Unride
+			// does not detach twice; detaching applies only once the rider has attached.
+			if(!m_creature.IsRiding && !m_riderRegistered)
 				return;
-			m_creature.DetachToTransform(m_creature.Position);
+			bool attached = m_creature.IsRiding;
+			m_riderRegistered = false;
+			if(attached)
+				m_creature.DetachToTransform(m_creature.Position);
 			if(!Util.IsNull(m_ridable))
 				m_ridable.OnRiderOnOff(false, null);
-			m_creature.PlayRootMotion();
+			if(attached)
+				m_creature.PlayRootMotion();
 			m_creature.IsRiding = false;
 			m_creature.EnableAvoidance(true);
 			m_creature.HideDecal( false );
 
-			if( m_creature.IsMySelf )
+			if( attached && m_creature.IsMySelf )
 				Engine.Engine.Instance.MoveController = new MoveController();
 		}
 		
