@@ -61,8 +61,7 @@ public class DialogOpener : MonoBehaviour
 
     /// <summary>
     /// Maps each dialog to the one that must already be open beneath it; None ends the chain. A
-    /// type missing here, such as ResultSecneToInventoryElite, throws KeyNotFoundException in
-    /// MakeDialogSequence.
+    /// type missing here throws KeyNotFoundException in MakeDialogSequence.
     /// </summary>
     readonly Dictionary<DialogOpenerType, DialogOpenerType> dialogDependency = new Dictionary<DialogOpenerType, DialogOpenerType>
     {
@@ -87,6 +86,7 @@ public class DialogOpener : MonoBehaviour
         { DialogOpenerType.GuildInfoDialog,              DialogOpenerType.GuildMainDialog},
         { DialogOpenerType.EliteRaid,                    DialogOpenerType.None},
         { DialogOpenerType.ResultSecneToSkillElite,      DialogOpenerType.EliteWorldMap},
+        { DialogOpenerType.ResultSecneToInventoryElite,  DialogOpenerType.EliteWorldMap},
         { DialogOpenerType.ResultSecneToShopElite,       DialogOpenerType.EliteWorldMap},
         { DialogOpenerType.GuildMapDialog,               DialogOpenerType.None},
         { DialogOpenerType.GuildVersusDialog,            DialogOpenerType.GuildMainDialog},

@@ -844,6 +844,7 @@ public class VillageHUDScene : HUDScene
 
             //전선 승급후 보여줄 인벤토리 창
             case DialogOpener.DialogOpenerType.ResultSecneToInventory:
+            case DialogOpener.DialogOpenerType.ResultSecneToInventoryElite:
                 this.showInventoryDialog();
                 break;
             //전선 승급후 보여줄 상점 창
