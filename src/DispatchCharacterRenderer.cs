@@ -32,9 +32,9 @@ public class DispatchCharacterRenderer : MonoBehaviour
             m_button.isEnabled = false;
         }
 
-        // The portrait texture loads only on the first call; later calls with another classID keep
-        // the old image while clicks report the new id.
-        if (m_classID == -1)
+        // The portrait texture loads only when classID changes; later calls with the same classID keep
+        // the loaded image.
+        if (m_classID != classID)
         {
             m_textureLoader.SetTextureName(GetPCJobTextureName(classID));
         }
