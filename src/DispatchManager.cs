@@ -79,7 +79,11 @@ public class DispatchManager
 		List<int> dispatchList = new List<int>();
 		foreach (var item in m_dispatchMapInfoDic.Values)
 		{
-			// _ClassType is not null-checked here, unlike in IsDispatchChar.
+			// Entries without a class type list are skipped, as in IsDispatchChar.
+			if (item.m_info._ClassType == null)
+			{
+				continue;
+			}
 			dispatchList.AddRange(item.m_info._ClassType);
 		}
 		return dispatchList;
@@ -196,7 +200,7 @@ public class DispatchManager
 
     public void RequestDispatchInfo(MonoBehaviour mono, System.Action onConfirm = null)
     {
-        OnConfirm = onConfirm;
+        if (false == m_isSignalling) OnConfirm = onConfirm;
         DispatchInfoRequestPacket send = new DispatchInfoRequestPacket();
         RunBoomerang<DispatchInfoRequestPacket, DispatchInfoConfirmPacket>(mono, send);
     }
@@ -212,7 +216,7 @@ public class DispatchManager
 
 	public void RequestDispatchOpenEnd(MonoBehaviour mono, MapID mapId, DispatchEndRequestPacket.OPCodeType opCode, Action onConfirm = null)
 	{
-		OnConfirm = onConfirm;
+		if (false == m_isSignalling) OnConfirm = onConfirm;
 		DispatchEndRequestPacket send = new DispatchEndRequestPacket();
 		send._TableMapID = mapId.RawValue;
 		send._OPCode = opCode;
@@ -245,7 +249,7 @@ public class DispatchManager
 
 	public void RequestDispatchStart(MonoBehaviour mono, MapID mapId, int[] classTypes, Action onConfirm = null)
 	{
-		OnConfirm = onConfirm;
+		if (false == m_isSignalling) OnConfirm = onConfirm;
 		DispatchStartRequestPacket send = new DispatchStartRequestPacket();
 		send._TableMapID = mapId.RawValue;
 		send._ClassType = classTypes;
