@@ -124,6 +124,11 @@ public class EffectHandle : IEffectHandle
 		for (int i = 0; i < m_particles.Length; ++i)
 		{
 			ParticleSystem particle = m_particles[i];
+			if (particle == null)
+			{
+				continue;
+			}
+
 			particle.Stop();
 
 			// Stop lets existing particles live out their lifetime, so a count above zero means
