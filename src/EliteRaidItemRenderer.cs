@@ -129,9 +129,8 @@ public class EliteRaidItemRenderer : MonoBehaviour {
 			
 			m_itemGradeLabel.text = gradeString;
 			
-			// The icon is looked up as PackageItem even though the name and count use
-			// LevelPackageItem.
-			m_rewardIconSprite.SetTextureName( UIUnitConverter.ProductTypeToIcon(ProductType.PackageItem, id));
+			// The icon is looked up as LevelPackageItem, the same as the name and count.
+			m_rewardIconSprite.SetTextureName( UIUnitConverter.ProductTypeToIcon(ProductType.LevelPackageItem, id));
 			
 			if(UIUnitConverter.ProductTypeToString(ProductType.LevelPackageItem, id).RewardGrade != string.Empty)
 			{
