@@ -88,6 +88,7 @@ public class EquipmentScript : MonoBehaviour
         m_partsBlockTowers[(int)PartsIndex.Boots].Add(nakedLegsBlock);
         m_partsBlockTowers[(int)PartsIndex.Cloak].Add(nakedShieldBlock);
         m_partsBlockTowers[(int)PartsIndex.Weapon].Add(nakedWeaponBlock);
+        m_weaponHitEffect = m_partsBlockTowers[(int)PartsIndex.Weapon].TopFloorWeaponHitEffect;
     }
 
     /// <summary>
@@ -160,10 +161,12 @@ public class EquipmentScript : MonoBehaviour
     /// </summary>
     private void StartLoad()
     {
-        // Each call replaces the handle without unlocking the previous one, so several loads
-        // started before completion hold only the latest handle.
+        // A load started while an earlier one is still pending keeps the existing handle, so only
+        // one lock is held until Update sees everything loaded.
         m_allLoadDone = false;
-        m_alwaysAnimationHandle = m_lockAlwaysAnimationActionFunc();
+        if (m_alwaysAnimationHandle == null) {
+            m_alwaysAnimationHandle = m_lockAlwaysAnimationActionFunc();
+        }
     }
 
     public void Init(bool isMySelf, Func<Handle> lockAlwaysAnimationActionFunc, Action<Handle, float> unLockAlwaysAnimationAction)
@@ -199,6 +202,7 @@ public class EquipmentScript : MonoBehaviour
         var partsInfo = Engine.Instance.DataManager.m_partsTable.GetPartsInfo(partsID);
         var equipBlock = new PartsBlock(floor, partsIndices, partsInfo);
         InsertBlock(equipBlock);
+        m_weaponHitEffect = m_partsBlockTowers[(int)PartsIndex.Weapon].TopFloorWeaponHitEffect;
 
         // With loadAsset false the block is only recorded; LoadPartsAssets must be called later to
         // build the models.
@@ -313,8 +317,8 @@ public class EquipmentScript : MonoBehaviour
             return Parts.Empty;
         }
 
-        // Each real part starts a new load and relocks the always-animation assets until Update
-        // sees everything loaded.
+        // Each real part starts a new load and keeps the always-animation assets locked until
+        // Update sees everything loaded.
         StartLoad();
         var parts = new Parts(partsInfo.Name, partsInfo.m_partsPrefabNames, m_limitLightQuality, this.UseLod, loadPolicy);
 
@@ -333,6 +337,7 @@ public class EquipmentScript : MonoBehaviour
         if (!RemovePartsBlock(floor, partsIndices)) {
             return;
         }
+        m_weaponHitEffect = m_partsBlockTowers[(int)PartsIndex.Weapon].TopFloorWeaponHitEffect;
         RefreshDrawPartsForUnEquip(floor, partsIndices);
     }
 
@@ -546,6 +551,15 @@ public class EquipmentScript : MonoBehaviour
         }
 
         public string[] TopFloorPartsPrefabNames { get { return TopFloorBlock.m_partsInfo.m_partsPrefabNames; } }
+
+        public GameObject TopFloorWeaponHitEffect
+        {
+            get
+            {
+                var block = TopFloorBlock;
+                return block == null ? null : block.m_partsInfo.m_weaponHitEffect;
+            }
+        }
 
         public bool IsNaked { get { return TopFloor == 0; } }
     }
