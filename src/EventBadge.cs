@@ -155,10 +155,12 @@ public class EventBadge : MonoBehaviour
         m_eventDesc[0].text = string.Empty;
         for (int i = 0; i < infos.Length; i++) {
             var timeOpIconData = TimeOptionIconTable.Get(infos[i].OptionType, infos[i].TimeOptionStamp, infos[i].OptionValue);
-            // With several labels each info gets its own label by index; with one label the
-            // descriptions are joined with " / ".
+            // With several labels each info up to the label count gets its own label by index;
+            // with one label the descriptions are joined with " / ".
             if (m_eventDesc.Length > 1) {
-                m_eventDesc[i].text = timeOpIconData.Desc;
+                if (i < m_eventDesc.Length) {
+                    m_eventDesc[i].text = timeOpIconData.Desc;
+                }
             } else {
                 if (i > 0) {
                     m_eventDesc[0].text += " / ";
