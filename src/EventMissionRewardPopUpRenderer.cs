@@ -34,6 +34,7 @@ public class EventMissionRewardPopUpRenderer : MonoBehaviour
 		m_gradeLabel.text = UIUnitConverter.GetPackageItemGradeName(rewardType, rewardValue);
 
 		string rewardCount = string.Empty;
+		m_iconTexture.gameObject.SetActive(true);
 		switch(rewardType)
 		{
 			case RewardType.Gold:
@@ -81,8 +82,12 @@ public class EventMissionRewardPopUpRenderer : MonoBehaviour
 				m_gradeLabel.text = UIDefines.ItemGradeToColorCode(GradeType.D, ItemCategory.Equip) + UIDefines.SystemGradeToDisplayGrade(GradeType.D);
 				m_HighGradeBGSprite.spriteName = UIDefines.SlotHighGradeBGSelect(GradeType.D);
 				break;
-			// Reward types with no case here, such as Exp, keep the earlier row's amount and icon
-			// text, because this renderer is reused.
+			// Reward types with no case here, such as Exp, clear the amount and hide the icon,
+			// because this renderer is reused.
+			default:
+				m_levelLabel.text = string.Empty;
+				m_iconTexture.gameObject.SetActive(false);
+				break;
 			case RewardType.Akkad:
 				m_levelLabel.text = "x " + UIUnitConverter.ProductTypeToString(ProductType.Akkad, rewardValue).RewardCount.ToString();
 				m_iconTexture.SetTextureName(UIUnitConverter.ProductTypeToIcon(ProductType.Akkad, rewardValue));
