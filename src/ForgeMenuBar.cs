@@ -67,8 +67,8 @@ public class ForgeMenuBar : MonoBehaviour
             m_menuList.Add(ForgeMenuDialogType.Upgrade);
             m_menuList.Add(ForgeMenuDialogType.LevelUp);
 
-            // This runs when m_targetItem may be null, and IsExistingItem reads it without a
-            // check, so an item must be set for types below 8.
+            // This runs when m_targetItem may be null, and IsExistingItem returns false in that
+            // case.
             if (IsExistingItem())
             {
                 if (m_targetItem.Info.Grade == GradeType.HE)
@@ -132,6 +132,9 @@ public class ForgeMenuBar : MonoBehaviour
     /// </summary>
     private bool IsExistingItem(bool checkGuardianGrade = false)
     {
+        if (m_targetItem == null)
+            return false;
+
         if (checkGuardianGrade == false)
         {
             return (ItemTypeHelper.IsInCategory(m_targetItem.Info.Category, ItemCategory.Gear) &&
@@ -153,13 +156,14 @@ public class ForgeMenuBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Only m_stackItem is set here. A previous m_targetItem stays, and later checks still look at
-    /// it.
+    /// m_stackItem is set here, and any previous m_targetItem is cleared so later checks do not
+    /// look at it.
     /// </summary>
     public void SetData(ForgeMenuDialogType type, ServerLibrary.Packets.StackInventoryItem targetItem, ForgeLinker linker)
     {
         m_nowDialogType = type;
         m_stackItem = targetItem;
+        m_targetItem = null;
         m_isStackItem = true;
         m_linker = linker;
         SetData();
