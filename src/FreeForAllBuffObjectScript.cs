@@ -37,12 +37,13 @@ public class FreeForAllBuffObjectScript : MonoBehaviour
 	{
 		// Always starts disabled, so enabling again re-runs the delay before pickup is possible.
 		m_enabled = false;
+		StopAllCoroutines();
 
 		if (value)
 		{
 			CreateHintEffet();
 
-			// The coroutine is not stopped on disable, so a pending one can still enable the
+			// Any pending coroutine is stopped above, so only the latest enable can enable the
 			// object later.
 			StartCoroutine(DelayEnableAndCreateEffect());
 		}
