@@ -211,12 +211,13 @@ public class FreeForAllWaiting : MonoBehaviour {
                           "Fail"
                           );
         yield return StartCoroutine(boumBoomerang.Go(this, null, true));
-        // Only a successful confirm goes on to the loading-complete notice; otherwise the screen
-        // stays as it is.
+        // Only a successful confirm goes on to the loading-complete notice; otherwise the buttons
+        // are unlocked again.
         if ((boumBoomerang.Result != PacketBoomerangResult.Success) ||
             (boumBoomerang.receivedPacket == null) ||
             (!boumBoomerang.receivedPacket.IsSuccess))
         {
+            SetMatchingFail();
         }
         else
         {
