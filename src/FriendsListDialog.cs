@@ -536,7 +536,8 @@ public class FriendsListDialog : DialogComponent
                 RendererDataChange(m_listType[selectedIndex], null);
                 // Return value is ignored; this only reads the flag, so the sorted array survives
                 // until the manager next marks data dirty.
-                m_friendsListManager.DirtyFlag();
+                if (m_friendsListManager != null)
+                    m_friendsListManager.DirtyFlag();
 
                 m_isSortLevel = !m_isSortLevel;
                 m_isSortConnectTime = true;
@@ -557,7 +558,8 @@ public class FriendsListDialog : DialogComponent
                 m_frienInfoList[selectedIndex] = sortedList.ToArray();
 
                 RendererDataChange(m_listType[selectedIndex], null);
-                m_friendsListManager.DirtyFlag();
+                if (m_friendsListManager != null)
+                    m_friendsListManager.DirtyFlag();
 
                 m_isSortConnectTime = !m_isSortConnectTime;
                 m_isSortLevel = true;
