@@ -62,6 +62,10 @@ public class FriendsListRenderer : MonoBehaviour
         bool isOnline = data.m_info.IsOnline;
         string classType = string.Empty;
 
+        if (m_selectedFriensInfo != null)
+        {
+            m_selectedFriensInfo.m_ticketButtonStateChange -= SetTicketTimeRefresh;
+        }
         m_selectedFriensInfo = data;
 
         classType = UIUnitConverter.ClassIDToClassIcon(data.m_info.ClassID);
@@ -84,8 +88,8 @@ public class FriendsListRenderer : MonoBehaviour
 
         m_connectLabel.text = isOnline ? UIStringDatas.GetStringData(UIStringDatas.StringData.Connected) : UIStringDatas.GetStringData(UIStringDatas.StringData.FinalConnectDay) + " : " + UIUnitConverter.SecondToDateConverter((int)data.m_info.ConnectTime);
         
-        // Subscribes on every call and never unsubscribes, so a reused row stays attached to
-        // earlier infos and refreshes when their ticket state changes.
+        // Subscribes to the shown info so the row refreshes when its ticket state changes; the
+        // previous info is released above and on destroy.
         m_selectedFriensInfo.m_ticketButtonStateChange += SetTicketTimeRefresh;
 
         m_event0 = event0;
@@ -211,6 +215,14 @@ public class FriendsListRenderer : MonoBehaviour
         else if (target == m_button4.gameObject)
         {
             m_event4(m_selectedFriensInfo);
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (m_selectedFriensInfo != null)
+        {
+            m_selectedFriensInfo.m_ticketButtonStateChange -= SetTicketTimeRefresh;
         }
     }
 
