@@ -191,10 +191,11 @@ public class GachaDialog : DialogComponent {
 			}
 			m_gachaComponents[indexTemp].SetAnimationState(true);
 
-			m_gachaComponents[indexTemp].SetData(indexTemp, ItemInfoToGachaRendererData(m_gachaDatas[i]), OnButtonClick);
+			if (i < m_gachaDatas.Length) {
+				m_gachaComponents[indexTemp].SetData(indexTemp, ItemInfoToGachaRendererData(m_gachaDatas[i]), OnButtonClick);
+			}
 
-			// This wrap-around assumes m_gachaDatas has at least as many entries as there are
-			// cards.
+			// Cards beyond the number of results keep the data they already had.
 			if (indexTemp == m_gachaComponents.Length - 1) {
 				indexTemp = 0;
 			} else {
@@ -212,8 +213,8 @@ public class GachaDialog : DialogComponent {
 
 	private void RestartOrExitEvent(bool retry) {
 
-		// With retries off, both buttons close the dialog; with retries on, only repeat does
-		// anything here.
+		// With retries off, both buttons close the dialog; with retries on, repeat resets the
+		// cards and exit closes the dialog.
 		if (m_noRetry) {
 			DialogDestroy();
 		} else {
@@ -224,6 +225,8 @@ public class GachaDialog : DialogComponent {
 				for (int i = 0; i < m_gachaComponents.Length; i++) {
 					m_gachaComponents[i].SetAnimationState(false);
 				}
+			} else {
+				DialogDestroy();
 			}
 		}
 	}
@@ -263,7 +266,7 @@ public class GachaDialog : DialogComponent {
 	}
 
 	/// <summary>
-	/// Invoked once when the dialog closes with retries off.
+	/// Invoked once when the dialog closes.
 	/// </summary>
 	private void GachaResults() {
 		m_onComplete(returnInfos);
