@@ -47,6 +47,7 @@ public class GameObjectSetActiveEventReceiver : AbstractTriggerEventReceiver
 		if (this.m_initActive)
 		{
 			this.m_state = GameObjectSetActiveEventReceiver.State.Activate;
+			this.m_remainTime = this.m_activateLifeTime;
 			return;
 		}
 		this.m_state = GameObjectSetActiveEventReceiver.State.DeActivate;
