@@ -218,7 +218,7 @@ public class GuildAgitShopDialog : DialogComponent
             m_tabContainer.AddTabbutton(m_tabList[i]);
             m_tabContainer.OnTabSelected += OnTabSelected;
             m_tabContainer.InvalidateTabbuttons();
-            m_tabContainer.selectedTabbuttonIndex = i;
+            m_tabContainer.selectedTabbuttonIndex = m_tabIndex;
         }
     }
 
@@ -227,6 +227,7 @@ public class GuildAgitShopDialog : DialogComponent
     public void OnTabSelected(int tabIndex)
     {
         m_tabIndex = tabIndex;
+        SetGuildAgitShopItem();
     }
 
     private void SetBanner()
