@@ -1218,9 +1218,8 @@ public class GuildManager
 			return false;
 		}
 
-		// The loop count comes from the GuildBattle/Battle table row even when another combat type
-		// or method was passed, so that row's count must not exceed this row's arrays.
-		int battleTimeCount = GuildBattleTimeTable.GetGuildBattleTimeInfo(CombatType.GuildBattle, GuildMethod.Battle).CheckTimeCount;
+		// The loop count comes from the table row for the combat type and method passed in.
+		int battleTimeCount = timeInfo.CheckTimeCount;
 		for (int i = 0; i < battleTimeCount; ++i)
 		{
 			m_dateTimeStart[dateTimeIndex] = DateTime.Parse(startTimes[i]);
