@@ -42,8 +42,8 @@ public class GuildMemberItemRenderer : MonoBehaviour
         button0.SetText(UIStringDatas.GetStringData(UIStringDatas.StringData.GuildDialogMemberRendererEnterCamp));
         // The camp visit is disabled on the player's own row.
         button0.button.isEnabled = info.UserID != Assets.Script.Engine.Engine.Instance.UserID;
-        // button1 and button2 may be absent on member rows, so only their labels are guarded;
-        // clicks still compare against them.
+        // button1 and button2 may be absent on member rows, so their labels are guarded;
+        // clicks check button1 before comparing against it.
         if (button1 != null)
         {
             button1.SetText(UIStringDatas.GetStringData(UIStringDatas.StringData.GuildDialogMemberRendererAppoint));
@@ -132,7 +132,7 @@ public class GuildMemberItemRenderer : MonoBehaviour
             if(ClickCamp!=null)
                 ClickCamp(userId, classId);
         }
-        else if (target == button1.gameObject)
+        else if (button1 != null && target == button1.gameObject)
         {
             if (isMember)
             {
