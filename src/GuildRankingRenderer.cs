@@ -203,10 +203,12 @@ public class GuildRankingRenderer : MonoBehaviour
         rankingValueLabel.text = info.GuildBattleScore.ToString();
         markPortrait.gameObject.SetActive(false);
         classPortrait.transform.parent.gameObject.SetActive(true);
+        m_levelObject.gameObject.SetActive(true);
         m_levelObject.SetData(info.Level);
         if (m_guildNameOnlyGuildVersusLabel != null)
         {
             m_guildNameOnlyGuildVersusLabel.gameObject.SetActive(false);
+            creatureNameLabel.gameObject.SetActive(true);
         }
         classPortrait.spriteName = UIUnitConverter.ClassIDToClassIcon(classId);
 
