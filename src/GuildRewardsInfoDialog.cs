@@ -93,6 +93,8 @@ public class GuildRewardsInfoDialog : DialogComponent
 				{
 					if(!string.IsNullOrEmpty(RewardList[i].iconName))
 						item.SetTextureName(RewardList[i].iconName);
+					else
+						item.SetTextureName(string.Empty);
 
 					string grade =  GetReadableRewardTGreadTxt(RewardList[i].rewardType, RewardList[i].rewardValue);
 					
@@ -105,6 +107,11 @@ public class GuildRewardsInfoDialog : DialogComponent
 					{
 						item.SetText(1, UIDefines.ItemGradeToColorCode(PackageItemTable.Get(RewardList[i].rewardValue).GradeType, ItemCategory.Equip) + grade);
 						item.SetSpriteName(0, Util.GetPackageItemLineSpriteName(PackageItemTable.Get(RewardList[i].rewardValue).GradeType));
+					}
+					else
+					{
+						item.SetText(1, string.Empty);
+						item.SetSpriteName(0, Util.GetPackageItemLineSpriteName(Assets.Script.Engine.GradeType.None));
 					}
 			
 				}

@@ -144,6 +144,10 @@ public class TreasureChestRewardDialog : DialogComponent
                     {
                     proxy.SetTextureName(rewardsInfoWrapper.Rewardinfos[i].Icon);
                     }
+                    else
+                    {
+                    proxy.SetTextureName(string.Empty);
+                    }
 
                     var rewardGreadTxt = GetReadableRewardTGreadTxt(rewardsInfoWrapper.Rewardinfos[i].Reward_Type, rewardsInfoWrapper.Rewardinfos[i].ID);
                     proxy.SetText(0, GetReadableRewardTxt(rewardsInfoWrapper.Rewardinfos[i].Reward_Type, rewardsInfoWrapper.Rewardinfos[i].ID));
