@@ -1493,8 +1493,11 @@ public class GuildManager
 		bool networkSuccess = boo.Result == PacketBoomerangResult.Success;
 
 		// Local state is updated before the caller's onReceive runs, so callbacks observe the
-		// already-applied reply.
-		this.ProcessBoomerangPacket(networkSuccess, send, boo.receivedPacket);
+		// already-applied reply. A failed request has no reply to apply.
+		if (networkSuccess)
+		{
+			this.ProcessBoomerangPacket(networkSuccess, send, boo.receivedPacket);
+		}
 
 		if (onReceive != null)
 		{

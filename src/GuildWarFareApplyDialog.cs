@@ -412,9 +412,9 @@ public class GuildWarFareApplyDialog : DialogComponent
 
     private void ReceiveGuildWarfareRegistConfirmPacke(bool succeeded, GuildWarfareRegistRequestPacket sent, GuildWarfareRegistConfirmPacket received)
     {
-        // Only the server's IsSuccess flag is checked here, so a failed request leaves the screen
-        // block from OnButtonClick to expire by its own two-second timeout.
-        if(!received.IsSuccess)
+        // The transport result and the server's IsSuccess flag are checked here; a failed request
+        // leaves the screen block from OnButtonClick to expire by its own two-second timeout.
+        if(!succeeded || received == null || !received.IsSuccess)
         {
             return;
         }
