@@ -45,6 +45,7 @@ public class HaltEventReceiver : AbstractTriggerEventReceiver
 	{
 		if (this.EventNames[eventIndex] == "start")
 		{
+			this.AbortCoroutine();
 			this.CreateHandles();
 			if (this.m_stopTime > 0f)
 			{
