@@ -57,6 +57,7 @@ public class ImageCutSceneEventReceiver : AbstractTriggerEventReceiver, IEventRe
 	public EventReceiveSocket[] m_endSockets = new EventReceiveSocket[0];
 
 	private float m_elapsedTime = 0f;
+	private bool m_breakTimeFired = false;
 	private IAssetHandle m_assetHandle;
 
 	private GameObject m_instance;
@@ -331,6 +332,7 @@ public class ImageCutSceneEventReceiver : AbstractTriggerEventReceiver, IEventRe
 
 		m_state = State.Play;
 		m_elapsedTime = 0f;
+		m_breakTimeFired = false;
 	}
 
 	private void TryBreak()
@@ -338,8 +340,9 @@ public class ImageCutSceneEventReceiver : AbstractTriggerEventReceiver, IEventRe
 		if (m_state != State.Play)
 			return;
 
-		if (0 < m_breakTime && m_breakTime <= m_elapsedTime)
+		if (m_breakTimeFired == false && 0 < m_breakTime && m_breakTime <= m_elapsedTime)
 		{
+			m_breakTimeFired = true;
 			Break();
 		}
 	}
