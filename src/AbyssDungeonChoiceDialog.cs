@@ -70,7 +70,12 @@ public class AbyssDungeonChoiceDialog : DialogComponent {
 
         m_AbyssDungeonIds = MapTable.GetCombatTypeToInfos(CombatType.Defence);
 
-        // Each call adds a new renderer for every map without removing the old ones.
+        // Each call removes the renderers already in the grid and adds a new one for every map.
+        for ( int i = m_scrollViewGrid.transform.childCount - 1; i >= 0; --i ) {
+            Transform child = m_scrollViewGrid.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
         for ( int i = 0; i < m_AbyssDungeonIds.Length; ++i ) {
 
             RaidRenderer temp = (Instantiate(m_raidRenderer) as RaidRenderer);

@@ -71,8 +71,13 @@ public class InfinityTowerChoiceDialog : DialogComponent
         m_topGoodsBar.ShowDailyMissionCount(remainCount, maxCount, true);
 
         m_infinityTowerIds = MapTable.GetCombatTypeToInfos(CombatType.InfinityTower);
-        // Each call adds a new set of floor renderers to the grid and keeps the ones already
-        // there.
+        // Each call removes the floor renderers already in the grid and adds a new set.
+        for (int i = m_scrollViewGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            Transform child = m_scrollViewGrid.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
         for (int i = 0; i < m_infinityTowerIds.Length; i++)
         {
             var go = Instantiate(m_raidRenderer);

@@ -57,6 +57,13 @@ public class RaidChoiceDialog : DialogComponent {
 		m_topGoodsBar.ShowTicketCount(TicketType.COOP);
 
 		m_raidDungeonIds = MapTable.GetCombatTypeToInfos(CombatType.Coop);
+		// Each call removes the raid renderers already in the grid and adds a new set.
+		for (int i = m_scrollViewGrid.transform.childCount - 1; i >= 0; i--)
+		{
+			Transform child = m_scrollViewGrid.transform.GetChild(i);
+			child.parent = null;
+			Destroy(child.gameObject);
+		}
 		for (int i = 0; i < m_raidDungeonIds.Length; i++)
 		{
 			RaidRenderer temp = (RaidRenderer)Instantiate(m_raidRenderer);
