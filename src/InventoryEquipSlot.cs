@@ -748,6 +748,9 @@ public class InventoryEquipSlot : UnityEngine.MonoBehaviour
         m_onClickRecieve = null;
         m_onStackReceive = null;
         m_stackItem = null;
+        m_onGachaReceive = null;
+        m_gachaData = null;
+        m_onReceiveFunc = null;
 
         SetSocket(0);
         SetSocketCheck();
