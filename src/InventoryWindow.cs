@@ -860,7 +860,7 @@ public class InventoryWindow : InventoryScrollView
         // The equip slot index picks this item's best-item entry. Renderer identifiers are offset
         // by m_rendererIdentifierNumber so they stay unique per list row.
         int type = (int)item.EquipTargetIndex;
-        renderer.ShowBestItem(m_bestItem[type] == item);
+        renderer.ShowBestItem(type < m_bestItem.Length && m_bestItem[type] == item);
         renderer.SetNewBadge(m_inventoryManager.IsNewArrivalItem(item.ID));
         renderer.m_identifier.m_identifier = m_rendererIdentifierNumber + realIndex;
     }
