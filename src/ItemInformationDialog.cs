@@ -550,12 +550,14 @@ public class ItemInformationDialog : DialogComponent
         if (m_expPercentLabel != null)
             m_expPercentLabel.text = percent > 0 ? percent.ToString("P1") : "0%";
 
-        // Grades 6 and above always show a full bar and the max text. This assumes both exp
-        // widgets exist, although the lines above null-check them.
+        // Grades 6 and above always show a full bar and the max text, on whichever exp widgets
+        // the layout has.
         if(((int)item.Info.Grade) >= 6)
         {
-            m_itemExpProgressBar.value = 1f;
-            m_expPercentLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.MaxText);
+            if (m_itemExpProgressBar != null)
+                m_itemExpProgressBar.value = 1f;
+            if (m_expPercentLabel != null)
+                m_expPercentLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.MaxText);
         }
 
         int socketCount = item.Info.SocketCount;
