@@ -87,12 +87,14 @@ public class ItemInformationNoInvenDialog : DialogComponent
 			m_expPercentLabel.text = (exp * 100).ToString("N") + "%";
 
 		// From grade XX up, the bar is forced full and the percent label shows the max text,
-		// overriding the ratio set just above. Unlike the earlier writes, these two lines do not
+		// overriding the ratio set just above. Like the earlier writes, these two lines
 		// check the bar or label for null.
 		if (item.Info.Grade >= GradeType.XX)	// XX 등급은 미달 경험치가 나타나지 않게 한다.
 		{
-			m_itemExpProgressBar.value = 1;
-			m_expPercentLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.MaxText);
+			if (m_itemExpProgressBar != null)
+				m_itemExpProgressBar.value = 1;
+			if (m_expPercentLabel != null)
+				m_expPercentLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.MaxText);
 		}
 
 		// 아이템의 등급&&Category별로 소켓 갯수를 구해서 활성화 비활성화 하도록
