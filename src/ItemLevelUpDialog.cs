@@ -557,7 +557,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		for (int i = 0; i < ownedMaterials.Count; i++)
 		{
 			// Renderers are created only when the list grows and are reused afterwards; extra
-			// renderers from a longer earlier list are not removed.
+			// renderers from a longer earlier list (before a level drop rebuilt it) are hidden below.
 			if (_ownedMaterialRenderers.Count <= i)
 			{
 				ItemLevelupMaterialRenderer component = NGUITools.AddChild(materialListView.gameObject, materialRendererPrefab.gameObject).GetComponent<ItemLevelupMaterialRenderer>();
@@ -575,6 +575,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			}
 			ItemLevelupMaterialRenderer itemLevelupMaterialRenderer = _ownedMaterialRenderers[i];
 			StackInventoryItem stackInventoryItem = ownedMaterials[i];
+			itemLevelupMaterialRenderer.gameObject.SetActive(true);
 			itemLevelupMaterialRenderer.SetData(stackInventoryItem, i);
 			StackInventoryItem stackInventoryItem2;
 			if (stackInventoryItem.Info.LimitID == -1)
@@ -628,6 +629,10 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 				itemLevelupMaterialRenderer.SetBottomLabel("x" + stackInventoryItem.Count);
 			}
 		}
+		for (int i = ownedMaterials.Count; i < _ownedMaterialRenderers.Count; i++)
+		{
+			_ownedMaterialRenderers[i].gameObject.SetActive(false);
+		}
 		_scrollViewPanel.ResetPosition();
 	}
 
@@ -663,9 +668,9 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 	{
 		if (_ownedMaterials == null)
 		{
-			// The list is built once from materialTypes and then reused, so its order (main stone,
+			// The list is built from materialTypes and then reused, so its order (main stone,
 			// bless stones, extra material, prevent, transcendence, philosopher stone) is fixed
-			// for the dialog's lifetime.
+			// until a level drop rebuilds it.
 			_ownedMaterials = MakeZeroCountMaterials(materialTypes, _targetItem);
 		}
 		for (int i = 0; i < _ownedMaterials.Count; i++)
@@ -1442,10 +1447,11 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		packet.PreventStackID = ((!isTryToInsertPreventStone) ? StackItemTableID.Invalid : _workingMaterials[2].StackItemTableID);
 		PacketBoomerangForGameServer<ItemLevelupRequestPacket, ItemLevelupConfirmPacket> boomerang = new PacketBoomerangForGameServer<ItemLevelupRequestPacket, ItemLevelupConfirmPacket>(packet, UIStringDatas.GetStringData(UIStringDatas.StringData.ServerConnectingFailed), UIStringDatas.GetStringData(UIStringDatas.StringData.ServerNotResponse), UIStringDatas.GetStringData(UIStringDatas.StringData.Failed));
 		yield return StartCoroutine(boomerang.Go(this));
-		// On a transport failure or a non-success error code the coroutine ends with the levelup
-		// button still disabled; nothing here re-enables it.
+		// On a transport failure or a non-success error code the levelup button is re-enabled
+		// before the coroutine ends.
 		if (boomerang.Result != PacketBoomerangResult.Success)
 		{
+			SetLevelupButtonState(true);
 			yield break;
 		}
 		ItemLevelupConfirmPacket receivedPacket = boomerang.receivedPacket;
@@ -1454,6 +1460,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		m_skip = false;
 		if (receivedPacket.Result != ItemLevelupConfirmPacket.ErrorCode.SUCCESS)
 		{
+			SetLevelupButtonState(true);
 			yield break;
 		}
 		PacketReceiveProcess(receivedPacket);
@@ -1644,6 +1651,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 				break;
 			}
 			m_uiContainer.CreateNoticeDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelUpFailTitle), UIStringDatas.GetStringData(UIStringDatas.StringData.Confirm), UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelUpFailLevelDown), null, -1f, string.Empty, true, false, false);
+			_ownedMaterials = null;
 			SetMaterialTypes(_targetItem);
 			ReadyForLevelup();
 			InvalidateTargetItem();
