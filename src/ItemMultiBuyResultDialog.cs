@@ -202,16 +202,16 @@ public class ItemMultiBuyResultDialog : DialogComponent
     {
         if (m_itemDatas != null)
         {
-            for (int i = 0; i < m_itemDatas.Length; i++)
+            for (int i = 0; i < m_itemDatas.Length && i < m_renderers.Count; i++)
             {
                 // Entries are indexed the same as m_targetContainer and m_renderers. With more
-                // items than containers, this index runs past the slots that were actually filled.
+                // items than containers, only the slots that were actually filled get an effect.
                 InstantiateEffect(i, AttachEffect(m_itemDatas[i].Info.Grade));
             }
         }
         else if (m_stackItemDatas != null)
         {
-            for (int i = 0; i < m_stackItemDatas.Length; i++)
+            for (int i = 0; i < m_stackItemDatas.Length && i < m_renderers.Count; i++)
             {
                 InstantiateEffect(i, AttachEffect(m_stackItemDatas[i].Info.Grade));
             }
