@@ -75,9 +75,16 @@ public class ItemRewardCompleteDialog : DialogComponent
 			m_inventoryRenderer.setData( data, null );
 		}
 
-		// The name is always looked up in the stack item table by item.Value, whatever the draw
-		// type.
-		m_itemRewardLabel.text = StackItemTable.GetInfo(new StackItemTableID( item.Value )).Name;
+		// The name is looked up in the stack item table by item.Value only for stack item draws;
+		// other draw types leave the name empty.
+		if( item.GachaType == GachaType.Stack_Item || item.GachaType == GachaType.Stack_Guaranteed_Item )
+		{
+			m_itemRewardLabel.text = StackItemTable.GetInfo(new StackItemTableID( item.Value )).Name;
+		}
+		else
+		{
+			m_itemRewardLabel.text = string.Empty;
+		}
 		// Clears any confirm action left by an earlier SetData call so it does not fire again.
 		m_onConfirm = null;
 	}
