@@ -75,9 +75,11 @@ public class ItemRewardCompleteTextureDialog : DialogComponent
 			m_inventoryRenderer.setData( data, null );
 		}
 
-		// The name is always looked up in the stack item table by item.Value, whatever the draw
-		// type.
-		m_itemRewardLabel.text = StackItemTable.GetInfo(new StackItemTableID( item.Value )).Name;
+		// The name is looked up in the stack item table by item.Value only for stack draws; other
+		// draw types leave the name empty.
+		m_itemRewardLabel.text = ( item.GachaType == GachaType.Stack_Item || item.GachaType == GachaType.Stack_Guaranteed_Item )
+			? StackItemTable.GetInfo(new StackItemTableID( item.Value )).Name
+			: string.Empty;
 		m_onConfirm = null;
 	}
 
