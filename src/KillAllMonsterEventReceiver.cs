@@ -30,8 +30,8 @@ public class KillAllMonsterEventReceiver : AbstractTriggerEventReceiver
 	{
 		if (EventNames[eventIndex] == KillAllEventName) 
         {
-			// Only an exact zero delay kills at once; any other value goes through the coroutine.
-			if (m_delay == 0.0f) 
+			// Only an exact zero delay with no maintain time kills at once; any other setting goes through the coroutine.
+			if (m_delay == 0.0f && m_maintainTime <= 0) 
             {
 				Engine.Instance.CreatureRepository.KillAllMonsters(m_killRecording);
 			} 
@@ -44,7 +44,8 @@ public class KillAllMonsterEventReceiver : AbstractTriggerEventReceiver
 
     private IEnumerator KillAllMonstersDelay()
     {
-        yield return new WaitForSeconds(m_delay);
+        if (m_delay != 0.0f)
+            yield return new WaitForSeconds(m_delay);
         Engine.Instance.CreatureRepository.KillAllMonsters(m_killRecording);
 
         if(m_maintainTime > 0 && m_interval > 0)
