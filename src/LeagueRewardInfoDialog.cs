@@ -23,9 +23,9 @@ public class LeagueRewardInfoDialog : DialogComponent
             toggleLabels[i].text = UIDefines.GetPVPLeagueRankShort(i);
         }
 
-        // The clamp upper bound equals the toggle count, so a league class at or above it still
-        // indexes one past the last toggle.
-        currentLeagueClass = Mathf.Clamp(Engine.Instance.ChallengeModeDataManager.AsyncPVPLeagueInfo.LeagueClass, 0, toggles.Length);
+        // The clamp upper bound is the last toggle index, so a league class at or above the toggle
+        // count selects the last toggle.
+        currentLeagueClass = Mathf.Clamp(Engine.Instance.ChallengeModeDataManager.AsyncPVPLeagueInfo.LeagueClass, 0, toggles.Length - 1);
 
         toggles[currentLeagueClass].startsActive = true;
         OnMyRank += OnSetMyRankChk;
