@@ -27,8 +27,7 @@ public class LoadingTipTable
     private static readonly Dictionary<int, LoadingTipWordInfo> m_useTips = new Dictionary<int, LoadingTipWordInfo>();
     private static readonly List<LoadingTipImageInfo> m_images = new List<LoadingTipImageInfo>();
     /// <summary>
-    /// Ids that GetTipRandomID draws from. SetLoadingTips fills it only in the level-filtered
-    /// branch.
+    /// Ids that GetTipRandomID draws from. SetLoadingTips fills it together with m_useTips.
     /// </summary>
     private static readonly List<int> m_loadingTipStrIndex = new List<int>();
 
@@ -138,7 +137,11 @@ public class LoadingTipTable
         {
             foreach (KeyValuePair<int, LoadingTipWordInfo> pair in m_elements)
             {
-                if (pair.Value.MinLevel == 0) m_useTips.Add(pair.Value.ID, pair.Value);
+                if (pair.Value.MinLevel == 0)
+                {
+                    m_loadingTipStrIndex.Add(pair.Value.ID);
+                    m_useTips.Add(pair.Value.ID, pair.Value);
+                }
             }
         }
         else
