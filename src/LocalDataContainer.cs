@@ -574,10 +574,9 @@ public static class LocalDataContainer
                 StreamReader sr = new StreamReader( stream );
                 while ( !sr.EndOfStream ) {
                     string msg = sr.ReadLine();
-                    // A value that itself contains '=' yields more than two parts, and
-                    // ReadArgument drops that line. Example: "NotiBoardCheckUrl=a=b" splits into
-                    // three parts and is ignored.
-                    var args = msg.Split( new char[] { '=' } );
+                    // The line is split at the first '=' only, so a value that itself contains
+                    // '=' is kept whole. Example: "NotiBoardCheckUrl=a=b" yields the key and "a=b".
+                    var args = msg.Split( new char[] { '=' }, 2 );
                     ReadArgument( args );
                 }
             }
@@ -817,6 +816,14 @@ public static class LocalDataContainer
 
         case Extremity3GradeItemSellRecoard:
             Extremity3GradeItemSellRecoardState = (HasSellRecoard)Enum.Parse( typeof(HasSellRecoard), args[1] );
+            break;
+
+        case PetMaxGradeItemSellRecoard:
+            m_petMaxGradeItemSellRecoard = (HasSellRecoard)Enum.Parse( typeof(HasSellRecoard), args[1] );
+            break;
+
+        case HeirEquipItemSellRecoardRecoard:
+            m_heirEquipItemSellRecoard = (HasSellRecoard)Enum.Parse( typeof(HasSellRecoard), args[1] );
             break;
 
         case GuestLoginToken:
