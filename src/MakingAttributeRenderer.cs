@@ -38,6 +38,8 @@ public class MakingAttributeRenderer : MonoBehaviour {
     private void SetMaterailRenderer()
     {
         var materialsData = m_itemProducedInfo.StackMaterials;
+        for (int i = materialsData.Length; i < m_materialRenderers.Count; ++i)
+            m_materialRenderers[i].gameObject.SetActive(false);
         for (int i = 0; i < materialsData.Length; ++i)
         {
             // Only indexes 0 to 5 are drawn; materials beyond the sixth are not shown.
@@ -52,7 +54,7 @@ public class MakingAttributeRenderer : MonoBehaviour {
             return;
 
         // Slots are created once and reused across SetData calls; slots left over from a longer
-        // recipe are not cleared.
+        // recipe are hidden.
         if (index >= m_materialRenderers.Count)
         {
             InventoryEquipSlot instance = Instantiate(m_inventoryEquipSlotPrefab) as InventoryEquipSlot;
@@ -62,6 +64,7 @@ public class MakingAttributeRenderer : MonoBehaviour {
             m_materialRenderers.Add(instance);
         }
 
+        m_materialRenderers[index].gameObject.SetActive(true);
         m_materialRenderers[index].SetData(data.StackItemId, true, data.NeedCount);
     }
 
