@@ -27,6 +27,7 @@ public class MakingDialog : DialogComponent {
     private int m_selectedProducedID;
 
     private readonly Dictionary<int, MakingStackItemDialog> m_makingItemDialogs = new Dictionary<int, MakingStackItemDialog>();
+    private bool m_makingDialogsCreated;
     
     public void SetData(int selectedTabIndex, int selectedProducedId)
     {
@@ -40,6 +41,14 @@ public class MakingDialog : DialogComponent {
         }
         
         m_selectedProducedID = selectedProducedId;
+        if (m_makingDialogsCreated)
+        {
+            m_selectedTabIndex = -1;
+            m_tabContainer.selectedTabbuttonIndex = selectedTabIndex;
+            OnClickTabButton(selectedTabIndex);
+            return;
+        }
+        m_makingDialogsCreated = true;
         CreateMakingDialogs(selectedTabIndex);
     }
 
@@ -93,7 +102,7 @@ public class MakingDialog : DialogComponent {
     private void SetTabButton(int selectedIndex, params string[] tabNameStrings)
     {
         m_tabContainer.SetTabbuttonText(tabNameStrings, false, true);
-        // The handler is attached on every call, so calling SetData more than once adds it again.
+        // The handler is attached here; the tabs are built only once, so it is attached once.
         m_tabContainer.OnTabSelected += OnClickTabButton;
         // Setting the index is expected to raise OnTabSelected, which shows the first panel, so
         // the handler must be attached first.

@@ -180,6 +180,26 @@ public class ItemCampTests
 		});
 	}
 	/// <summary>
+	/// Crafting opened again from the menu bar while it is open (CreateMakingDialog's SetData on the open dialog)
+	/// keeps its tabs and still crafts.
+	/// </summary>
+	[Fact]
+	public void CraftingOpenedAgainWhileOpenStillCraftsAsTappedInTheCamp()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<Renderer1>"), "the recipes");
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the rune");
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
+	/// <summary>
 	/// The magic change of a crafted guardian weapon (its information's magic change button, MagicChangeDialog): a
 	/// guardian group material draws its set again (Guardian_Group), a choice material takes the set chosen in
 	/// SelectOptionDialog (Guardian_Choice: Protection); with no material left its button stays off.
