@@ -390,6 +390,7 @@ public class MakingLegendItemDialog : MonoBehaviour
 		item.transform.parent = m_attributeUiGrid.transform;
 		item.transform.localPosition = Vector3.zero;
 		item.transform.localScale = Vector3.one;
+		item.gameObject.SetActive(false);
 		m_attrubuteRenderers.Add(item);
 	}
 
@@ -411,9 +412,9 @@ public class MakingLegendItemDialog : MonoBehaviour
 			}
 
 			// Renderers are matched to table positions by index, so a -1 slot skipped above still
-			// occupies its index and no renderer is created for it unless a later slot needs that
-			// index.
-			if( m_attrubuteRenderers.Count <= i )
+			// occupies its index; a renderer created for it when a later slot needs a higher index
+			// stays hidden.
+			while( m_attrubuteRenderers.Count <= i )
 			{
 				CreateAttributeRenderer();
 			}
@@ -511,6 +512,11 @@ public class MakingLegendItemDialog : MonoBehaviour
 		for( int i=0; i<stackMaterials.Length; ++i )
 		{
 			m_materialRenderers[i].SetData( stackMaterials[i], OnClickMaterialItem );
+		}
+
+		for( int i=stackMaterials.Length; i<m_materialRenderers.Count; ++i )
+		{
+			m_materialRenderers[i].SetEmptyMaterailData();
 		}
 
 		m_makingTypeIcon.spriteName = UIUnitConverter.PurchaseTypeToIconImageString(m_selectedItemProducedInfo.NeedType);
