@@ -58,9 +58,8 @@ public class MakingMaterialRenderer : MonoBehaviour
 		UIStringDatas.StringData countString = UIStringDatas.StringData.MakingMaterialCountNotEnoughFormat2;
 		ServerLibrary.Packets.StackInventoryItem item = Assets.Script.Engine.Engine.Instance.InventoryManager.GetStackInventoryItem(m_materialData.StackItemId);
 
-		// "Enough" compares the owned count with the need for one craft only, not with the
-		// multiplied total shown.
-		if (null != item && item.Count >= m_materialData.NeedCount)
+		// "Enough" compares the owned count with the multiplied total shown.
+		if (null != item && item.Count >= m_needCount * resultCnt)
 		{
 			countString = UIStringDatas.StringData.MakingMaterialCountFormat2;
 		}
