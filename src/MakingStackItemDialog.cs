@@ -116,9 +116,10 @@ public class MakingStackItemDialog : MonoBehaviour
 			m_resultUIScrollView.SetDragAmount(0, ScrollAmountY, false);
 		}
 
-		// Runs even when no renderer was created, and every path below indexes the dictionary by
+		// Runs only when a renderer was created, because every path below indexes the dictionary by
 		// m_selectedProducedID.
-		ResetResultData();
+		if (m_stackItemRendererList.Count > 0)
+			ResetResultData();
 	}
 
 	public void RefreshMakingItemDatas()
