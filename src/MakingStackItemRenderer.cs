@@ -52,10 +52,12 @@ public class MakingStackItemRenderer : MonoBehaviour
 		if (m_itemProducedInfo.RewardType == ProducedRewardType.StackItem)
 		{
 			m_stackItemTableId = new StackItemTableID(m_itemProducedInfo.RewardID);
+			m_itemTableId = ItemTableID.Invalid;
 		}
 		else
 		{
 			m_itemTableId = new ItemTableID(m_itemProducedInfo.RewardID);
+			m_stackItemTableId = StackItemTableID.Invalid;
 		}
 
 		ReFreshDatas();
