@@ -823,9 +823,9 @@ public static class MapTable
         bool checkPlayerLevel = false;
         // If no row matches, requireLevel stays at int.MaxValue and the level check fails.
         int requireLevel = int.MaxValue;
-        // Only the first row's PreviousMap is used, and it is not filtered by mapType. -1 means
-        // there is no prerequisite.
-        int prevMap = mapInfo.Length > 0 ? mapInfo[0].PreviousMap : -1;
+        // Only the first matching row's PreviousMap is used. -1 means there is no prerequisite.
+        int prevMap = mapInfo.Where(m => !((combatType == CombatType.WeekdayDungeon || combatType == CombatType.Normal) && m.MapType != mapType))
+                             .Select(m => m.PreviousMap).DefaultIfEmpty(-1).First();
 
         for (int i = 0; i < mapInfo.Length; i++)
         {
