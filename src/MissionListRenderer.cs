@@ -180,7 +180,8 @@ public class MissionListRenderer : MonoBehaviour
     {
         // The guild overload must look up IconImageBG2 before SetGuildDisplayDatas runs, because
         // that method fills the third reward slot from this field.
-        m_iconImageBG2 = transform.FindChild("IconImageBG2").gameObject;
+        Transform iconImageBG2 = transform.FindChild("IconImageBG2");
+        m_iconImageBG2 = iconImageBG2 != null ? iconImageBG2.gameObject : null;
 
         this.SetGuildDisplayDatas(data.ID, data.IconURL, data.RewardType, data.MissionName, data.MissionDesc, data.ConditionType, data.Condition, data.NowCount, data.RepeatCount, data.RewardValue, data.QuestState);
         // Only the guild overload sets a tooltip callback; the other overloads leave it as it was,
