@@ -591,7 +591,11 @@ public class MissionTimeLimitDialog : DialogComponent
                         Engine.Instance.UIContainer.CreateGameModeDialog(null);
                         break;
                     case AutoMoveType.ToMap:
-                        // Unlike ToBag, hud is not null-checked in this case.
+                        // As with ToBag, nothing opens when the HUD scene has no village HUD.
+                        if (hud == null)
+                        {
+                            break;
+                        }
                         if (hud.m_worldMapDialog != null)
                         {
                             hud.m_worldMapDialog.setWorldMapNumber(WorldMapCategorySelector.NowShowType.MapInfoKey.Category);
