@@ -172,11 +172,11 @@ public class MultiPlayDialog : DialogComponent
                 startButtonLabel.text = Engine.Instance.CombatType == CombatType.GuildBattle ? UIStringDatas.GetStringData(UIStringDatas.StringData.GuildBattleSeaching) : UIStringDatas.GetStringData(UIStringDatas.StringData.SearchGuildWarFare);
             }
 
-            // Guild battle holds 4 players and guild warfare holds 5. The array is created only
-            // once, so its size follows the mode used on the first guild call.
+            // Guild battle holds 4 players and guild warfare holds 5. The array is created again
+            // whenever its size does not match the current mode.
             int maxPlayerUserCount = Engine.Instance.CombatType == CombatType.GuildBattle ? 4 : 5;
             _timeLabel.text = string.Empty;
-            if (m_joinMember == null)
+            if (m_joinMember == null || m_joinMember.Length != maxPlayerUserCount)
                 m_joinMember = new string[maxPlayerUserCount];
             // Cleared before filling so members who left do not remain in the invite exclusion
             // list.
