@@ -23,8 +23,9 @@ public class MultipleCRMDatas : MonoBehaviour
         if (callBack != null)
             m_buyButtonClick = callBack;
 
-        // Unlike the buy callback, the preview callback is always replaced, so Refresh clears it.
-        m_prevButtonClick = prevCallBack;
+        // Like the buy callback, a null preview callback keeps the previous one.
+        if (prevCallBack != null)
+            m_prevButtonClick = prevCallBack;
 
         m_datas = datas;
 
