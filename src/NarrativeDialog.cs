@@ -102,7 +102,8 @@ public class NarrativeDialog : DialogComponent
 
         // The skip button shows at once only when there is no delay; otherwise Update shows it
         // once the delay has passed.
-        skipButton.gameObject.SetActive(m_buttonActiveTime == 0.0f && this.m_skipButtonEnabled);
+        if (skipButton != null)
+            skipButton.gameObject.SetActive(m_buttonActiveTime == 0.0f && this.m_skipButtonEnabled);
     }
 
     protected override void DisposeImplement()
@@ -132,7 +133,8 @@ public class NarrativeDialog : DialogComponent
             {
                 m_buttonEnableCheck = true;
                 m_buttonActiveTime = -1.0f;
-                skipButton.gameObject.SetActive(m_skipButtonEnabled);
+                if (skipButton != null)
+                    skipButton.gameObject.SetActive(m_skipButtonEnabled);
             }
         }
 
