@@ -14,10 +14,12 @@ public class NeedMaterialSlot : MonoBehaviour
 
     public void SetData(StackItemTableID id, bool isEmpty, System.Action removeMaterial)
     {
-        // stackItem.Name is read before the null checks below, so an id not in the table fails
-        // here first.
+        // An id not in the table leaves the name label as it was.
         StackItemInfo stackItem = StackItemTable.GetInfo(id);
-        m_needMaterialNameLabel.text = stackItem.Name;
+        if (stackItem != null)
+        {
+            m_needMaterialNameLabel.text = stackItem.Name;
+        }
 
         // isEmpty shows the placeholder icon of the needed material, and a click on the slot then
         // does nothing.
