@@ -48,7 +48,7 @@ public class NoticeDialogEventReceiver : AbstractTriggerEventReceiver, IEventRec
 
     public void EventReceiverSocketsCleaning()
     {
-        EventReceiverSocketsCleaner.Cleaning(m_eventReceiveSockets);
+        m_eventReceiveSockets = EventReceiverSocketsCleaner.Cleaning(m_eventReceiveSockets);
     }
 
     protected override void AwakeImpl()
