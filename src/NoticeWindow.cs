@@ -258,6 +258,14 @@ public class NoticeWindow : MonoBehaviour
             imageTextureCount = schedule.imageNoticeIconURL.Length;
         }
 
+        // Layouts that do not match this notice's icon count are hidden.
+        if (m_imageNoticeIconURL1 != null && m_imageNoticeIconURL1.Length > 0 && m_imageNoticeIconURL1[0] != null)
+            m_imageNoticeIconURL1[0].gameObject.SetActive(imageTextureCount == 1);
+        if (m_imageNoticeObj2 != null)
+            m_imageNoticeObj2.SetActive(imageTextureCount == 2);
+        if (m_imageNoticeObj3 != null)
+            m_imageNoticeObj3.SetActive(imageTextureCount == 3);
+
         // Each count selects its own sprite array and label index, e.g. two icons fill
         // m_imageNoticeIconURL2 and write the message into m_dataLabel[2].
         switch (imageTextureCount)
@@ -337,10 +345,8 @@ public class NoticeWindow : MonoBehaviour
 
     private void CreateSkipButton(CloseType closeType)
     {
-        // && binds tighter than ||, so this returns when there is no prefab, or when the type is
-        // not Button and a button already exists; with no existing button one is created for any
-        // close type.
-        if (skipButton == null || CloseBySkipButton(closeType) == false && m_skipButton != null)
+        // Returns when there is no prefab or when the type is not closed by the skip button.
+        if (skipButton == null || CloseBySkipButton(closeType) == false)
         {
             return;
         }
@@ -394,7 +400,8 @@ public class NoticeWindow : MonoBehaviour
     /// <returns></returns>
     private static bool CloseBySkipButton(CloseType closeType)
     {
-        return closeType == CloseType.Button;
+        // BOTH has no timer (CloseByTimer), so its skip button is what closes it.
+        return closeType == CloseType.Button || closeType == CloseType.BOTH;
     }
 
     #endregion
@@ -456,6 +463,11 @@ public class NoticeWindow : MonoBehaviour
     {
         if (m_dataLabel != null)
         {
+            for (int i = 0; i < m_dataLabel.Length; i++)
+            {
+                if (i != count && m_dataLabel[i] != null)
+                    m_dataLabel[i].gameObject.SetActive(false);
+            }
             // The label at index count is indexed directly, so m_dataLabel needs at least count +
             // 1 entries.
             if (false == m_dataLabel[count].gameObject.activeSelf)
