@@ -36,6 +36,8 @@ public class ObjectInstantiator : MonoBehaviour
     public EventDelegate onInstantiateDelegates;
     public System.Action<GameObject> OnInstantiateDelegate;
 
+    private void Awake() { OnAwake(); }
+
     private void OnAwake() {
         if (instantiateWhen == InstantiateWhen.OnAwake) {
             StartCoroutine(InstantiateCo());
@@ -50,6 +52,8 @@ public class ObjectInstantiator : MonoBehaviour
 		}
 	}
 
+
+    private void Start() { OnStart(); }
 
     private void OnStart()
     {
@@ -90,7 +94,7 @@ public class ObjectInstantiator : MonoBehaviour
         if (instantiateAsChild)
         {
             go.transform.parent = transform;
-            go.transform.localScale = Vector3.zero;
+            go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
         }
         else {
