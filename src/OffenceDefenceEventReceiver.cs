@@ -23,8 +23,16 @@ public class OffenceDefenceEventReceiver : AbstractTriggerEventReceiver
         switch (eventIndex)
         {
             case 0:
-                // Firing "Adjust value" twice overwrites the handles. Only the last pair can then
-                // be removed by "Nullify value".
+                // Firing "Adjust value" twice disposes the earlier handles before replacing them,
+                // so "Nullify value" removes every bonus.
+                if (m_addtionalOffenceHandle != null)
+                {
+                    m_addtionalOffenceHandle.Dispose();
+                }
+                if (m_addtionalDefenceHandle != null)
+                {
+                    m_addtionalDefenceHandle.Dispose();
+                }
                 m_addtionalOffenceHandle = Engine.Engine.Instance.Player.Stat.TotalOffence.AddIntAppend(m_addtionalOffence);
                 m_addtionalDefenceHandle = Engine.Engine.Instance.Player.Stat.TotalDefence.AddIntAppend(m_addtionalDefence);
                 break;
