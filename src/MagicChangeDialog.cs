@@ -45,6 +45,7 @@ public class MagicChangeDialog : DialogComponent, ForgeLinker
     private InventoryItem m_selectedItem;
     private InventoryRenderer m_selectedItemRenderer;
     private StackItemTableID m_selectMaterialItemID = StackItemTableID.Invalid;
+    private StackItemTableID m_requestedMaterialItemID = StackItemTableID.Invalid;
     private StackItemType m_selectedMaterialType;
     private NeedMaterialSlot m_needMaterialSlot;
 
@@ -400,6 +401,7 @@ public class MagicChangeDialog : DialogComponent, ForgeLinker
         packet.ItemID = m_selectedItem.ID;
         packet.ChangeType = GetChangeTypeByStackItemID();
         packet.StackItemTableID = m_selectMaterialItemID;
+        m_requestedMaterialItemID = m_selectMaterialItemID;
         // The magic option type is set only for an actual choice; None leaves the packet's
         // default.
         if(selectedType > DynamicOptionPrefixType.None)
@@ -408,7 +410,23 @@ public class MagicChangeDialog : DialogComponent, ForgeLinker
         }
 
         var transmitter = new PacketBoomerangForGameServer<ItemOptionChangeRequestPacket, ItemOptionChangeConfirmPacket>(packet);
-        StartCoroutine(transmitter.Go(this, ItemOptionChangePacketRecieved, true, (p) => { SetMagicChangeButtonState(); }));
+        StartCoroutine(transmitter.Go(this, ItemOptionChangePacketRecieved, true, (p) => { ReturnRequestedMaterial(); }));
+    }
+
+    void ReturnRequestedMaterial()
+    {
+        // A request that fails gives its material back to the list and, unless another one was
+        // picked since, the slot goes back to its placeholder.
+        if (m_requestedMaterialItemID != StackItemTableID.Invalid)
+        {
+            RendererCountChecker(m_requestedMaterialItemID, false);
+            if (m_selectMaterialItemID == StackItemTableID.Invalid)
+            {
+                m_needMaterialSlot.DataClear();
+            }
+            m_requestedMaterialItemID = StackItemTableID.Invalid;
+        }
+        SetMagicChangeButtonState();
     }
 
     private void ItemOptionChangePacketRecieved(ItemOptionChangeConfirmPacket packet)
@@ -416,7 +434,12 @@ public class MagicChangeDialog : DialogComponent, ForgeLinker
         if (packet.Result == PacketReturnCode.Success)
         {
             AudioController.Play("UI_Effect_conversion");
+            m_requestedMaterialItemID = StackItemTableID.Invalid;
             StartCoroutine(SetRefreshData(packet));
+        }
+        else
+        {
+            ReturnRequestedMaterial();
         }
     }
 

@@ -50,6 +50,7 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
 
     InventoryItem m_selectedItem;
     InventoryRenderer m_selectedItemRenderer ;
+    StackItemTableID m_requestedMaterialItemID = StackItemTableID.Invalid;
 
     StackItemType m_selectedMaterialType;
     NeedMaterialSlot m_needMaterialSlot;
@@ -133,9 +134,10 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
         sbyte index = m_selectedItem.ChangedDynamicOptionPosition;
         for (int i = 0; i < m_selectedItem.DynamicOptionValues.Length; i++)
         {
-            // Rows are reused by index. Extra rows from an earlier item with more options are not
-            // removed or hidden here.
+            // Rows are reused by index. Extra rows from an earlier item with more options are
+            // hidden after this loop.
             OptionChangeListRenderer renderer = i < m_optionRenderers.Count ? m_optionRenderers[i] : CreateOptionListRenderer(i);
+            renderer.gameObject.SetActive(true);
 
             OptionChangeListRenderer.state state = OptionChangeListRenderer.state.Lock;
 
@@ -151,6 +153,11 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
             // The button-state callback is passed in so that toggling a row re-evaluates whether
             // the change button can be enabled.
             renderer.SetData(state, m_selectedItem.DynamicOptionValues[i], SetOptionChangeButtonState);
+        }
+
+        for (int i = m_selectedItem.DynamicOptionValues.Length; i < m_optionRenderers.Count; i++)
+        {
+            m_optionRenderers[i].gameObject.SetActive(false);
         }
     }
 
@@ -307,9 +314,24 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
         }
 
         packet.OptionPositions = new byte[] { selectedOptionIndex };
+        m_requestedMaterialItemID = m_selectMaterialItemID;
 
         var boomerang = new PacketBoomerangForGameServer<ItemOptionChangeRequestPacket, ItemOptionChangeConfirmPacket>(packet);
-        StartCoroutine(boomerang.Go(this, ItemOptionChangePacketRecieved, true, p => SetOptionChangeButtonState()));
+        StartCoroutine(boomerang.Go(this, ItemOptionChangePacketRecieved, true, p => ReturnRequestedMaterial()));
+    }
+
+    private void ReturnRequestedMaterial()
+    {
+        if (m_requestedMaterialItemID != StackItemTableID.Invalid)
+        {
+            RendererCountChecker(m_requestedMaterialItemID, false);
+            if (m_selectMaterialItemID == StackItemTableID.Invalid)
+            {
+                m_needMaterialSlot.DataClear();
+            }
+            m_requestedMaterialItemID = StackItemTableID.Invalid;
+        }
+        SetOptionChangeButtonState();
     }
 
     private void ItemOptionChangePacketRecieved(ItemOptionChangeConfirmPacket packet)
@@ -317,7 +339,12 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
         if (packet.Result == PacketResult.Success)
         {
             AudioController.Play("UI_Effect_conversion");
+            m_requestedMaterialItemID = StackItemTableID.Invalid;
             SetRefreshData(packet);
+        }
+        else
+        {
+            ReturnRequestedMaterial();
         }
     }
 
@@ -419,7 +446,7 @@ public class OptionChangeDialog : DialogComponent, ForgeLinker
     {
         for (int i = 0; i < m_optionRenderers.Count; i++)
         {
-            if (m_optionRenderers[i].IsSelected)
+            if (m_optionRenderers[i].gameObject.activeSelf && m_optionRenderers[i].IsSelected)
             {
                 return i;
             }
