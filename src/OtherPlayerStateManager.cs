@@ -38,6 +38,7 @@ public class OtherPlayerStateManager : CreatureStateManager
                 // A queued move that was kept back by a higher-priority state runs as soon as that
                 // state finishes.
                 ForceSetNextState(m_normalMovePriorityState);
+                m_normalMovePriorityState = null;
             }
         }
         else
