@@ -68,7 +68,7 @@ public class PackageCommonTable
     private const string _RewardValue17 = "Value_17";
     private const string _RewardValue18 = "Value_18";
     private const string _RewardValue19 = "Value_19";
-    private const string _RewardValue20 = "Value_21";
+    private const string _RewardValue20 = "Value_20";
     private const string _RewardValue21 = "Value_21";
     private const string _RewardValue22 = "Value_22";
     private const string _RewardValue23 = "Value_23";
@@ -99,10 +99,15 @@ public class PackageCommonTable
         {
             return new[] { _ID, _IconURL, _RewardCount,
                 _ProductType0, _ProductType1, _ProductType2, _ProductType3, _ProductType4, _ProductType5, _ProductType6,
+                _ProductType7, _ProductType8, _ProductType9, _ProductType10, _ProductType11, _ProductType12, _ProductType13, _ProductType14,
+                _ProductType15, _ProductType16, _ProductType17, _ProductType18, _ProductType19, _ProductType20, _ProductType21, _ProductType22,
+                _ProductType23, _ProductType24, _ProductType25, _ProductType26, _ProductType27, _ProductType28, _ProductType29, _ProductType30,
+                _ProductType31, _ProductType32, _ProductType33, _ProductType34,
+                _RewardValue0, _RewardValue1, _RewardValue2, _RewardValue3, _RewardValue4, _RewardValue5, _RewardValue6,
                 _RewardValue7, _RewardValue8, _RewardValue9, _RewardValue10, _RewardValue11, _RewardValue12, _RewardValue13, _RewardValue14,
                 _RewardValue15, _RewardValue16, _RewardValue17, _RewardValue18, _RewardValue19, _RewardValue20, _RewardValue21, _RewardValue22,
                 _RewardValue23, _RewardValue24, _RewardValue25, _RewardValue26, _RewardValue27, _RewardValue28, _RewardValue29, _RewardValue30,
-                _RewardValue31, _RewardValue32, _RewardValue32, _RewardValue33, _RewardValue34
+                _RewardValue31, _RewardValue32, _RewardValue33, _RewardValue34
             };
         }
     }
