@@ -150,10 +150,11 @@ public class CombatHUDLeftBlockMultiBattle : CombatHUDLeftBlockBase
 
   public void AddCreatureInfo(CreatureInfo creatureInfo)
   {
-    // Dictionary.Add throws on a duplicate NetID.
-    m_creaturesInfo.Add(creatureInfo.NetID, creatureInfo);
+    // A member that joins again replaces its info and keeps its row.
+    bool isRejoin = m_creaturesInfo.ContainsKey(creatureInfo.NetID);
+    m_creaturesInfo[creatureInfo.NetID] = creatureInfo;
 
-    if (Engine.Instance.CombatType == CombatType.FreeForAll)
+    if (!isRejoin && Engine.Instance.CombatType == CombatType.FreeForAll)
       GetPartyScoreContainer.OnStartItemSetting(creatureInfo);
   }
 }

@@ -207,9 +207,9 @@ public class PartyScoreContainer : MonoBehaviour
         memberInfo.isDeed = false;
         memberInfo.NetID = creatureInfo.NetID;
 
-        // Dictionary.Add throws if this NetID is already present, e.g. when a score update already
-        // created it.
-        m_membersInfo.Add(creatureInfo.NetID, memberInfo);
+        // Replaces any entry already present for this NetID, e.g. one a score update already
+        // created.
+        m_membersInfo[creatureInfo.NetID] = memberInfo;
     }
 
     /// <summary>
@@ -250,7 +250,7 @@ public class PartyScoreContainer : MonoBehaviour
 
     public void OnClear()
     {
-        // Rows are only destroyed when more than one exists; the members are kept in that case
+        // Rows are only hidden when more than one exists; the members are kept in that case
         // too.
         if(m_itemList.Count <=  1)
         {
@@ -259,9 +259,8 @@ public class PartyScoreContainer : MonoBehaviour
 
         for(int i = 0; i < m_itemList.Count; i ++)
         {
-            // The destroyed rows stay in m_itemList, so any later use of these rows touches
-            // destroyed objects.
-            Destroy(m_itemList[i].GameObject);
+            // The hidden rows stay in m_itemList and are reused by later updates.
+            m_itemList[i].GameObject.SetActive(false);
         }
 
         m_membersInfo.Clear();
