@@ -9,7 +9,7 @@ public static class PathSimulator
     public static Vector3 Simulate(CreatureScript creature, Vector3 target, float simulateDistance, out float distance)
     {
         Vector3[] pathPoints = creature.CalculatePath(target, true);
-        if (pathPoints == null)
+        if (pathPoints == null || pathPoints.Length == 0)
         {
             distance = 0f;
             return creature.Position;
