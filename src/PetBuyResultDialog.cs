@@ -130,6 +130,7 @@ public class PetBuyResultDialog : DialogComponent
             m_effect.transform.localPosition = Vector3.zero;
         }
 
+        m_effect.gameObject.SetActive(true);
         m_effect.Play(item, OnEndOfEffect);
         m_container.SetActive(false);
 
