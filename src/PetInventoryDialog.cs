@@ -296,12 +296,12 @@ public class PetInventoryDialog : DialogComponent
             };
 
             // The pet menu is hidden while the equipped-pet dialog is open and restored when that
-            // dialog is disposed, so the two never overlap.
+            // dialog is disposed if a pet is still equipped, so the two never overlap.
             m_menuContainer.SetActive(false);
 
             m_equipedinformationDialog.OnDispose = () =>
             {
-                m_menuContainer.SetActive(true);
+                m_menuContainer.SetActive(Assets.Script.Engine.Engine.Instance.InventoryManager.GetEquippedItem(EquipIndex.Pet) != null);
             };
         }
     }
