@@ -382,7 +382,10 @@ public class ProofTowerDialog : DialogComponent
 			// Leaving auto mode during the countdown stops it, so no battle is started.
 			if(AutoGameMode.None == Engine.Instance.AutoGameMode)
 			{
-				m_autoPlayProgressDialog.OnDispose();
+				if(m_autoPlayProgressDialog != null)
+				{
+					m_autoPlayProgressDialog.OnDispose();
+				}
 				yield break;
 			}
 			
