@@ -258,14 +258,21 @@ public class RankingListDialog : DialogComponent
     private void SetMyRankInfo()
     {
         m_ownRankingBar.rankType = GetRankType(m_tabIndex);
-        // Throws KeyNotFoundException when no entry exists for the current tab. The Total entry is
+        // The own ranking bar is hidden when no entry exists for the current tab. The Total entry is
         // only added when SetData gets a valid own UserID, and other tabs only after a successful
         // ranking reply with a valid MyRankInfo.
-        m_ownRankingBar.SetData(m_myRankingInfo[(UIRankingType)m_tabIndex].charData, null, RankingRenderer.DisplayType.UnitedRanking);
+        MyRankingInfo myRankingInfo;
+        if (!m_myRankingInfo.TryGetValue((UIRankingType)m_tabIndex, out myRankingInfo))
+        {
+            m_ownRankingBar.gameObject.SetActive(false);
+            m_scoreObject.SetActive(false);
+            return;
+        }
+
+        m_ownRankingBar.gameObject.SetActive(true);
+        m_ownRankingBar.SetData(myRankingInfo.charData, null, RankingRenderer.DisplayType.UnitedRanking);
 
         bool isShowScore = true;
-
-        MyRankingInfo myRankingInfo = m_myRankingInfo[(UIRankingType)m_tabIndex];
 
         // Ranks above 100 show a percentile instead of a number. A rank of -1, or a point value of
         // "-1", means unranked: the label shows 100 and the score is hidden.
