@@ -252,7 +252,8 @@ internal class ReconnectAuthorizeState : IReconnectState
         engine.InfinityTowerInfos = reconnectInfo.InfinityTowerAdvancedStartAvailableInfos;
 
         //튜토리얼 정보
-        engine.TutorialGuideManager.Init(reconnectInfo.TutorialSequence);
+        if (engine.TutorialGuideManager != null)
+            engine.TutorialGuideManager.Init(reconnectInfo.TutorialSequence);
         
         // Accrued play time and the highest claimed reward step are restored together, so reward
         // progress stays consistent with the time.
