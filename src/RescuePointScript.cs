@@ -47,7 +47,7 @@ public class RescuePointScript : NetIDScript
 
         // When the player enters, the guide to this point is removed. Other non-monster creatures
         // are dismissed only if they were already rescued and dismissing is enabled.
-        if (creature.NetID == Engine.Engine.Instance.Player.NetID)
+        if (Engine.Engine.Instance.Player != null && creature.NetID == Engine.Engine.Instance.Player.NetID)
         {
             if (Engine.Engine.Instance.Player != null)
             {
