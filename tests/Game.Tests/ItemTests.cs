@@ -143,7 +143,7 @@ public class ItemCampTests
 	/// <summary>
 	/// In the camp as the README taps it: the storage (menu bar) takes the bag's first item and two
 	/// of the potions (StorageDialog sends PUT, which the client's manager moves on); crafting makes
-	/// a rune from two potions for gold.
+	/// a rune from two potions for gold, also when opened again while open.
 	/// </summary>
 	[Fact]
 	public void TheStorageTakesAnItemAndPotionsAndCraftingMakesARuneAsTappedInTheCamp()
@@ -169,32 +169,15 @@ public class ItemCampTests
 			Assert.Equal(2, engine.StorageManager.GetStackInventoryItem(potion).Count);
 			Assert.Equal(8, engine.InventoryManager.GetStackInventoryItem(potion).Count);
 
-			Assert.True(Commands.Tap("m_button@BuildUpItem"));
-			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
-			Assert.True(Commands.Tap("m_makingButton"));
-			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the rune");
-			Assert.Equal(6, engine.InventoryManager.GetStackInventoryItem(potion).Count);
-			Assert.Equal(10000 - 200, engine.InventoryManager.CurrentGold.m_value);
-			lock (errors)
-				Assert.True(errors.Count == 0, string.Join("\n", errors));
-		});
-	}
-	/// <summary>
-	/// Crafting opened again from the menu bar while it is open (CreateMakingDialog's SetData on the open dialog)
-	/// keeps its tabs and still crafts.
-	/// </summary>
-	[Fact]
-	public void CraftingOpenedAgainWhileOpenStillCraftsAsTappedInTheCamp()
-	{
-		StartTests.ToTheCamp((errors, log) =>
-		{
-			IEngine engine = Engine.Instance;
+			// Opened again from the menu bar while open (SetData on the open dialog), it keeps its tabs.
 			Assert.True(Commands.Tap("m_button@BuildUpItem"));
 			StartTests.RunUntil(() => Commands.Look().Contains("<Renderer1>"), "the recipes");
 			Assert.True(Commands.Tap("m_button@BuildUpItem"));
 			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
 			Assert.True(Commands.Tap("m_makingButton"));
 			StartTests.RunUntil(() => engine.InventoryManager.GetStackInventoryItem(new StackItemTableID(31001)) != null, "the rune");
+			Assert.Equal(6, engine.InventoryManager.GetStackInventoryItem(potion).Count);
+			Assert.Equal(10000 - 200, engine.InventoryManager.CurrentGold.m_value);
 			lock (errors)
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});

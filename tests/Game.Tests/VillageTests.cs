@@ -281,8 +281,9 @@ public class VillageTests
 				StartTests.RunUntil(() => Commands.Look().Contains("SendWhisper"), "Bob's community menu");
 				Assert.True(Commands.Tap("m_button@SendWhisper"));
 				UnityEngine.Host.RunFrames(10);
-				// The whisper tab of the chat dialog, its field filled with the name; the line typed after it.
+				// The chat dialog opens on its whisper tab, its field filled with the name; the line typed after it.
 				ChatDialog chat = Assets.Script.Engine.Engine.Instance.UIContainer.GetChatDialog;
+				Assert.Equal("ChatTargetWhisper", chat.GetComponentInChildren<TabContainer>().selectedTabbutton.label.text);
 				UIInput field = Array.Find(chat.GetComponentsInChildren<UIInput>(), input => input.name == "m_chatInputField");
 				Assert.Equal("Bob ", field.value);
 				Assert.True(Commands.Type("m_chatInputField", "Bob psst"));
@@ -296,40 +297,6 @@ public class VillageTests
 				Assert.True(BlockUsers.IsBlockUser(bob.UserID.RawValue));
 				// The list is the process's (a later test's user may have the same id).
 				BlockUsers.Remove(bob.UserID.RawValue);
-			}
-			BackToTheCamp();
-			lock (errors)
-				Assert.True(errors.Count == 0, string.Join("\n", errors));
-		});
-	}
-
-	/// <summary>
-	/// A touch on another user's character, the whisper of its community menu: the chat opens on its whisper tab, not
-	/// on the All tab it showed.
-	/// </summary>
-	[Fact]
-	public void TheCommunityMenusWhisperOpensTheChatOnItsWhisperTab()
-	{
-		StartTests.ToTheCamp((errors, log) =>
-		{
-			ToTheVillage(log);
-			Assets.Script.Engine.CreatureScript me = Assets.Script.Engine.Engine.Instance.Player;
-			using (StandInSession session = new StandInSession(Config.LoginServerPort))
-			{
-				User bob = Enter(session, "Bob", me.Position + new Vector3(-2f, 0f, 2f));
-				Send(bob.Village, new VillageChangeUserStatePacket(VillageUserState.VILLAGE_NORMAL));
-				StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.CreatureRepository.Get(bob.NetID) != null, "Bob's character");
-				// Touched again until his menu opens (his character may not stand where he entered yet).
-				StartTests.RunUntil(() =>
-				{
-					Commands.Run("touch Bob");
-					UnityEngine.Host.RunFrames(6);
-					return Commands.Look().Contains("SendWhisper");
-				}, "Bob's community menu");
-				Assert.True(Commands.Tap("m_button@SendWhisper"));
-				UnityEngine.Host.RunFrames(10);
-				ChatDialog chat = Assets.Script.Engine.Engine.Instance.UIContainer.GetChatDialog;
-				Assert.Equal("ChatTargetWhisper", chat.GetComponentInChildren<TabContainer>().selectedTabbutton.label.text);
 			}
 			BackToTheCamp();
 			lock (errors)
