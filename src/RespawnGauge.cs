@@ -68,6 +68,7 @@ public class RespawnGauge : MonoBehaviour
 			// Cleared after one call, so repeated confirms invoke it once.
 			OnNowRevival = null;
 		}
+		NoRevival = null;
 		fadeOutEffect();
 	}
 
@@ -96,7 +97,7 @@ public class RespawnGauge : MonoBehaviour
 	public void Dispose()
 	{
 		Engine.Instance.HideInteractiveUI = false;
-		// Dispose calls NoRevival if it is still set, which is also the case after a confirm.
+		// Dispose calls NoRevival if it is still set, which is not the case after a confirm.
 		if (NoRevival != null)
 			NoRevival();
 		NoRevival = null;
