@@ -414,7 +414,7 @@ public class ResultDialog : MonoBehaviour
             case AutoGameMode.ProcessNextLevel:
                 // ProcessNextLevel advances only when the next-stage button allows it. Otherwise
                 // auto play stays on this screen.
-                if (m_nextStageButton.isEnabled)
+                if (m_nextStageButton.gameObject.activeSelf && m_nextStageButton.isEnabled)
                 {
                     GoNextStage();
                 }
@@ -619,6 +619,10 @@ public class ResultDialog : MonoBehaviour
     {
         // Gold is shown in its own label and empty entries are skipped, so neither uses a slot.
         if (data.gachaType == GachaType.None || data.gachaType == GachaType.Gold)
+            return;
+
+        // Rewards beyond the available display slots are dropped.
+        if (m_rewardCount >= m_rendererList.Count)
             return;
 
         m_rendererList[m_rewardCount].SetData(data);
