@@ -47,7 +47,7 @@ public class RetryWWW : IDisposable
 			if( m_state == State.WaitRetry ) {
 				return 0.0f;
 			}
-			if( m_state == State.WaitQueryRetry ) {
+			if( m_state == State.WaitQueryRetry || m_state == State.WaitAllowCarrierData ) {
 				return 0.0f;
 			}
 			if( m_state == State.Done ) {
