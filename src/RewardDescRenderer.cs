@@ -111,6 +111,10 @@ public class RewardDescRenderer : MonoBehaviour
             // reused row keeps the shifted x.
             UiGrid.transform.localPosition = new Vector3(uiGridIsItem2X, UiGrid.transform.localPosition.y, UiGrid.transform.localPosition.z);
         }
+        else
+        {
+            item2Obj.SetActive(false);
+        }
 
         UiGrid.Reposition();
     }
