@@ -685,7 +685,7 @@ public class RuneUpgradeDialog : MaterialScrollView, ForgeLinker
             // 만약 기존에 변환된 아이템의 수가 있다면 갯수만 늘려준다.
             // 만약 변환된 아이템이 없다면 인벤토리에 넣어준다
             manager.RefreshStackItem(packet.ChangeStackItemTableID, packet.ChangeStackItemCount,
-                manager.GetStackInventoryItem(packet.ChangeStackItemTableID).Count);
+                manager.GetStackInventoryItem(packet.ChangeStackItemTableID).RemainSec);
 
             // 변환된 재화만큼 골드를 감소시킨다.
             manager.CurrentGold = packet.Gold;
