@@ -34,8 +34,8 @@ public class SceneEventScript : MonoBehaviour
 
 		if (Util.IsNullOrEmpty(sceneName))
 		{
-			// An empty scene name completes straight away, but this onComplete is not yet stored,
-			// so it is not the one called.
+			// An empty scene name completes straight away with this onComplete.
+			ms_onComplete = onComplete;
 			OnComplete();
 			return;
 		}
