@@ -358,6 +358,11 @@ public class GrowthTests : IDisposable
 		Assert.Equal(max, used.Level.RawValue);
 		Assert.Equal(max - 1, used.SkillPoint);
 		Assert.Equal(0, used.StackInventoryItem.Count);
+		// The cap's row asks no exp for a next level (0): the result's exp bar stands at the level itself.
+		LevelTable.Clear();
+		LoadTable("LevelTable", LevelTable.Load);
+		Assert.Equal((float)max, LevelTable.ExpToRealNumber(new ClassID(0), used.Level, used.Exp));
+		LevelTable.Clear();
 		// None left (and at the cap): refused.
 		Assert.False(Ask<UserLevelChangePotionConfirmPacket>(new UserLevelChangePotionRequestPacket { StackItemTableID = potion }).IsSuccess);
 

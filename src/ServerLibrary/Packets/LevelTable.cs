@@ -349,7 +349,7 @@ namespace ServerLibrary.Packets
 			var levelRelatedDataTable = m_table[classId.m_id];
 			
 			var realNumber = (float)level.m_value;
-			if (levelRelatedDataTable.ContainsKey(level.m_value) && levelRelatedDataTable[level.m_value].NextLevelExp != Exp.Invalid)
+			if (levelRelatedDataTable.ContainsKey(level.m_value) && levelRelatedDataTable[level.m_value].NextLevelExp != Exp.Invalid && levelRelatedDataTable[level.m_value].IsLastLevel == false)
 				realNumber+= ((float)exp.m_value / levelRelatedDataTable[level.m_value].NextLevelExp.m_value); 
 			
 			return realNumber;
@@ -377,6 +377,8 @@ namespace ServerLibrary.Packets
 			int levelDifference = levelA.m_value - levelB.m_value;
 			if (levelDifference == 0)
 				return (expA.m_value - expB.m_value);
+			if (levelDifference < 0)
+				return -DiffExp(classId, levelB, expB, levelA, expA);
 
 			var minLevel = Mathf.Min(levelA.m_value, levelB.m_value);
 			var maxValue = Mathf.Max(levelA.m_value, levelB.m_value);
