@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text;
 using ServerLibrary.Packets;
 using Xunit;
@@ -87,5 +88,23 @@ public class MissionTests
 		Assert.Equal(1, MissionTable.GetClearCountForTab(MissionType.MISSION_TYPE_TIME_LIMIT)[0]);
 		MissionTable.DeleteSyncData(new[] { TimeLimit(1, 0).RootKey });
 		MissionTable.Clear();
+	}
+
+	[Fact]
+	public void EveryRowOfTheDiaryTableIsKeptAlsoTheGroupZeroRowsAtItsEnd()
+	{
+		MissionTable.LoadDiary(new MemoryStream(Encoding.UTF8.GetBytes(
+			"ID,IconURL,Sub_Type,Mission_Name,Mission_Desc,Repeat_Count,Reward_Type_0,Reward_0,Require_Region_ID,Next_Mission_ID,Infinite_Repeat,Group_ID,RewardRoyalRankExp\n" +
+			"11,a,Diary,First,d,1,Gold,100,0,12,N,1,60\n" +
+			"12,a,Diary,Second,d,1,Gold,100,0,-1,N,1,60\n" +
+			"13,a,Title,Third,d,1,Title,1,0,-1,N,0,0\n")));
+		try
+		{
+			Assert.Equal(new[] { "First", "Second", "Third" }, new[] { 11, 12, 13 }.Select(id => MissionTable.GetMissionName(new MissionTableID(id))));
+		}
+		finally
+		{
+			MissionTable.Clear();
+		}
 	}
 }

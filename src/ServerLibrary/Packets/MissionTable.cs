@@ -226,10 +226,14 @@ namespace ServerLibrary.Packets
 				);
 				if (groubCheck != groupID)
 				{
-					list.Add(info);
-					m_diaryMission.Add(list.ToArray());
+					if (list.Count > 0)
+					{
+						m_diaryMission.Add(list.ToArray());
+					}
 					list.Clear();
 					list = new List<MissionDiaryInfo>();
+					list.Add(info);
+					groubCheck = groupID;
 				}
 				else
 				{
@@ -237,6 +241,10 @@ namespace ServerLibrary.Packets
 					groubCheck = groupID;
 				}
 
+			}
+			if (list.Count > 0)
+			{
+				m_diaryMission.Add(list.ToArray());
 			}
 		}
 
@@ -1902,6 +1910,9 @@ namespace ServerLibrary.Packets
 			m_growthPackageMissionInfos.Clear();
 			m_sealedBookTableInfos.Clear();
 			m_guardianMissionTableInfos.Clear();
+			m_explorationInfos.Clear();
+			m_guardianPreviousMissionTableInfos.Clear();
+			m_guardianPrevious2MissionTableInfos.Clear();
 		}
 
 		/// <summary>퀘스트 정보(클라이언트)</summary>
