@@ -54,8 +54,8 @@ namespace ServerLibrary.Packets
 
         public GachaResult IGachaResults
         {
-            // Returns a new empty result each time and ignores the GachaResult field.
-            get { return new GachaResult(); }
+            // Returns the gacha reward received in the GachaResult field.
+            get { return GachaResult; }
         }
 
         public Exp IExp
