@@ -135,6 +135,7 @@ public class DummyNetwork : INetwork
             this.m_receivedPackets.Add(new ZoneEnterConfirmPacket()
             {
                 Result = ZoneEnterConfirmPacket.ResultType.SUCCESS,
+                Success = true,
                 IsHost = true,
                 ZoneID = zoneReq.ZoneID,
             });
@@ -350,6 +351,7 @@ public class DummyNetwork : INetwork
             return new DummyReserveHandle(new ZoneEnterConfirmPacket()
             {
                 Result = ZoneEnterConfirmPacket.ResultType.SUCCESS,
+                Success = true,
                 IsHost = true,
                 ZoneID = zoneReq.ZoneID,
             });

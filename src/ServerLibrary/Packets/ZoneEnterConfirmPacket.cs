@@ -30,7 +30,7 @@ namespace ServerLibrary.Packets
 
         public bool IsSuccess
         {
-            get { return true; }
+            get { return Success; }
         }
 
         /// <summary>
