@@ -20,7 +20,7 @@ namespace ServerLibrary.Packets
 
         public bool IsSuccess
         {
-            get { return true; }
+            get { return Success; }
         }
 
         /// <summary>
