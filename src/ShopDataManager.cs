@@ -208,7 +208,7 @@ public class ShopDataManager
     /// <param name="info"></param>
     public void AddShopItemInfos(ShopType type, WrapShopItemInfo info)
     {
-        var list = GetCurrentShopTypeList(type);
+        var list = (type == ShopType.Guild || type == ShopType.BlackMarket) ? GetCurrentShopTypeList(type) : m_shopItemInfos;
         list.Add(info);
     }
 
