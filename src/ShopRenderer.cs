@@ -370,6 +370,9 @@ public class ShopRenderer : MonoBehaviour
             currentItemCountLabel.gameObject.SetActive(true);
         }
 
+        if (m_shopItemInfo == null)
+            return;
+
         InvalidateEventInfo();
 
         InvalidateBuyLimitTxt();
