@@ -196,10 +196,15 @@ public class SkillMasteryView:MonoBehaviour
         var cnt = 0;
         foreach (var alphaMastery in alphaList.Values)
         {
+            m_SkillMasteryEffects[cnt].gameObject.SetActive(true);
             m_SkillMasteryEffects[cnt].SetDataEffect(alphaMastery.Mastery_ID, alphaMastery, alphaMastery.Mastery_Name, OnSelectMasteryEffect);
             m_SkillMasteryEffects[cnt].ChangeToggleState(masteryID == alphaMastery.Mastery_ID);
             m_SkillMasteryEffects[cnt].SetOverSpriteColors(colors);
             ++cnt;
+        }
+        for (; cnt < m_SkillMasteryEffects.Length; cnt++)
+        {
+            m_SkillMasteryEffects[cnt].gameObject.SetActive(false);
         }
     }
     void CanBeToggleMasteryEffect(bool canbe)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Assets.Script.Common;
 using Assets.Script.Engine;
+using GameHost;
 using GameServerStandIn;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -393,5 +394,43 @@ public class GrowthTests : IDisposable
 		Assert.Equal(ranker.CreatureName, touch.Name);
 		Assert.Equal("Good luck", touch.Message);
 		HallOfFameTable.Clear();
+	}
+
+	/// <summary>
+	/// The skill dialog as tapped in the camp: SP bought for gems (SkillPointPurchase) learn Strike's two ranks, tab 1's
+	/// SP; the mastery view shows tab 1's slot with its two choices, and tab 2's with its one choice only.
+	/// </summary>
+	[Fact]
+	public void SkillPointsBoughtInTheSkillDialogLearnStrikeAndEachTabsMasteryShowsItsOwnChoicesAsTappedInTheCamp()
+	{
+		// The start's table set loads them itself.
+		SkillGrownTable.Clear();
+		SkillGrownLockTable.Clear();
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			IEngine engine = Engine.Instance;
+			Assert.True(Commands.Tap("m_button@Skill"));
+			StartTests.RunUntil(() => Commands.Tap("m_buySPButton"), "the skill dialog");
+			StartTests.RunUntil(() => Commands.Tap("countPlusButton"), "the SP purchase");
+			Assert.True(Commands.Tap("confirmButton"));
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the purchase's notice");
+			Assert.Equal(100 - 2 * 20, engine.InventoryManager.CurrentGem.m_value);
+			for (int rank = 1; rank <= 2; ++rank)
+			{
+				StartTests.RunUntil(() => Commands.Tap("SkillRenderer0000"), "Strike");
+				Assert.True(Commands.Tap("m_accquireButton"));
+				StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the learn notice");
+				StartTests.RunUntil(() => { lock (log) return log.FindAll(line => line.Contains("SkillGrownRequest -> SkillGrownConfirm")).Count == rank; }, "the rank learned");
+			}
+
+			Assert.True(Commands.Tap("m_masteryModeButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_SkillMasteryEffects1> Swift Edge"), "tab 1's mastery choices");
+			Assert.True(Commands.Tap("tabbuttonPrefab(Clone)@0"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_SkillMasteryEffects0> Iron Wall"), "tab 2's mastery choice");
+			// Tab 1's second choice does not stay behind on tab 2's slot.
+			Assert.DoesNotContain("Swift Edge", Commands.Look());
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
 	}
 }
