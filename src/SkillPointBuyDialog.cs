@@ -68,7 +68,7 @@ public class SkillPointBuyDialog : DialogComponent
         countValueLabel.color = (buyingSpCount > 0 && Engine.Instance.InventoryManager.CurrentGem.RawValue >= m_totalNeededGem) ? enoughSpColor : notEnoughSpColor;
         costValueLabel.text = Util.GetCurrencyFormat(m_totalNeededGem);
         confirmButton.isEnabled = buyingSpCount > 0;
-        countMaxButton.isEnabled = buyingSpCount > 0 && Engine.Instance.InventoryManager.CurrentGem.RawValue >= m_totalNeededGem;
+        countMaxButton.isEnabled = buyableMaxSpCount > 0;
     }
 
     public void OnClickButton(GameObject button)

@@ -397,8 +397,9 @@ public class GrowthTests : IDisposable
 	}
 
 	/// <summary>
-	/// The skill dialog as tapped in the camp: SP bought for gems (SkillPointPurchase) learn Strike's two ranks, tab 1's
-	/// SP; the mastery view shows tab 1's slot with its two choices, and tab 2's with its one choice only.
+	/// The skill dialog as tapped in the camp: SP bought for gems (SkillPointPurchase; a count past what the gems pay for
+	/// is set back to what they pay for by the max button) learn Strike's two ranks, tab 1's SP; the mastery view shows
+	/// tab 1's slot with its two choices, and tab 2's with its one choice only.
 	/// </summary>
 	[Fact]
 	public void SkillPointsBoughtInTheSkillDialogLearnStrikeAndEachTabsMasteryShowsItsOwnChoicesAsTappedInTheCamp()
@@ -412,9 +413,14 @@ public class GrowthTests : IDisposable
 			Assert.True(Commands.Tap("m_button@Skill"));
 			StartTests.RunUntil(() => Commands.Tap("m_buySPButton"), "the skill dialog");
 			StartTests.RunUntil(() => Commands.Tap("countPlusButton"), "the SP purchase");
+			// 6 SP would take 120 gems of the 100.
+			for (int i = 0; i < 4; ++i)
+				Assert.True(Commands.Tap("countPlusButton"));
+			Assert.DoesNotContain("<countMaxButton> (disabled)", Commands.Look());
+			Assert.True(Commands.Tap("countMaxButton"));
 			Assert.True(Commands.Tap("confirmButton"));
 			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the purchase's notice");
-			Assert.Equal(100 - 2 * 20, engine.InventoryManager.CurrentGem.m_value);
+			Assert.Equal(100 - 5 * 20, engine.InventoryManager.CurrentGem.m_value);
 			for (int rank = 1; rank <= 2; ++rank)
 			{
 				StartTests.RunUntil(() => Commands.Tap("SkillRenderer0000"), "Strike");
