@@ -193,8 +193,8 @@ public class SkillTreeLineCreater
     {
         for (int i = 0; i < m_lineSprites.Count; ++i)
         {
-            // Only the UISprite components are destroyed; their GameObjects are not.
-            UnityEngine.Object.Destroy(m_lineSprites[i]);
+            // The GameObjects of the UISprite components are destroyed.
+            UnityEngine.Object.Destroy(m_lineSprites[i].gameObject);
         }
         m_lineSprites.Clear();
     }
