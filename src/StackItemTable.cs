@@ -222,9 +222,9 @@ public static class StackItemTable
                 result.Add(itemInfos[i]);
             }
         }
-        // Ascending by grade. Equal grades give -1 both ways, so their relative order is not
-        // stable.
-        result.Sort((x, y) => x.Grade > y.Grade ? 1 : -1);
+        // Ascending by grade. Equal grades compare as equal, but the sort is unstable, so their
+        // relative order is not fixed.
+        result.Sort((x, y) => x.Grade > y.Grade ? 1 : (x.Grade < y.Grade ? -1 : 0));
 
         return result.ToArray();
     }
