@@ -66,8 +66,7 @@ public class StorytellingDialog : DialogComponent
     // 외부에서 처리
     public void SetData(string data, float interpolationTime,float delay, float buttonShowTime, string showInfo ,EventReceiveSocket[] targets = null)
     {
-        // The text appears after the delay in scaled time, while the close countdown uses unscaled
-        // time; with time scale zero the text never arrives.
+        // The text appears after the delay in unscaled time, like the close countdown.
         StartCoroutine(SetTextWithDelay(data, delay));
 
         m_interpolationTime = interpolationTime;
@@ -89,11 +88,14 @@ public class StorytellingDialog : DialogComponent
 
         BoxCollider buttonC = m_dialogButton.GetComponent<BoxCollider>();
         buttonC.enabled = false;
+
+        if (m_buttonShowDelayTime <= 0.0f)
+            ShowButtonEvent();
     }
 
     IEnumerator SetTextWithDelay(string dataText, float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return new WaitForSecondsRealtime(delay);
         m_storytellingLabel.text = dataText;
     }
 
