@@ -257,6 +257,8 @@ public class TableSet:MonoBehaviour
         LoadGuildFlagMainMarkTable();
         LoadGuildFlagSubMarkTable();
         LoadGuildRankingRewardTable();
+        LoadTreasureBox_OpenCostTable();
+        LoadTreasureBox_RewardTable();
         LoadCostumeLevelTable();
         LoadCostumeInfoTable();
         LoadGuildBattleTimeTable();

@@ -208,6 +208,9 @@ public class StageTests : IDisposable
 		StartTests.ToTheCamp((errors, log) =>
 		{
 			StartTests.RunUntil(() => Commands.Tap("autoCombatButtonToggle"), "the stage");
+			// The scene's blocking table load reads the tables the start's coroutine reads, the treasure boxes' too.
+			Assert.NotNull(TreasureBox_RewardTable.GetTreasureBoxRewardInfo(1));
+			Assert.NotNull(TreasureBox_OpenCostTable.GetOpenCostInfo(2));
 			Fight(() => Commands.Look().Contains("ResultRewardExp 40"), "the result dialog");
 		}, "S01_Stage");
 	}
