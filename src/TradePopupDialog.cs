@@ -72,7 +72,7 @@ public class TradePopupDialog : DialogComponent
             // 25 items at 10 per trade allow 2, and 700 coins at 300 per trade also allow 2, so
             // the maximum is 2.
             m_maxProductCount = m_productInvenStackItemInfo.Count / m_tradeInfo.m_productValue;
-            int costAccount = Engine.Instance.InventoryManager.MamonCoin / m_tradeInfo.m_cost;
+            int costAccount = m_tradeInfo.m_cost > 0 ? Engine.Instance.InventoryManager.MamonCoin / m_tradeInfo.m_cost : m_maxProductCount;
             m_maxProductCount = m_maxProductCount > costAccount ? costAccount : m_maxProductCount;
             SetConfirmButton();
             m_invenCount = m_productInvenStackItemInfo.Count;
