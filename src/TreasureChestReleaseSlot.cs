@@ -108,6 +108,11 @@ public class TreasureChestReleaseSlot : MonoBehaviour
         StopCoroutine(TimeCounter());
     }
 
+    private void OnDisable()
+    {
+        m_isTimer = false;
+    }
+
     public void OnClickEvent(GameObject target)
     {
         if (target == m_boxIconButton.gameObject)
