@@ -153,17 +153,19 @@ public class TreasureChestRewardDialog : DialogComponent
                     proxy.SetText(0, GetReadableRewardTxt(rewardsInfoWrapper.Rewardinfos[i].Reward_Type, rewardsInfoWrapper.Rewardinfos[i].ID));
 
                     // Currency and ticket rewards have no package item, so they get no grade text
-                    // and the no-grade line sprite.
+                    // and the no-grade line sprite. A level package reward's grade is in the level
+                    // package item table.
                     if (rewardsInfoWrapper.Rewardinfos[i].Reward_Type != RewardType.Gem &&
                         rewardsInfoWrapper.Rewardinfos[i].Reward_Type != RewardType.Gold &&
                         rewardsInfoWrapper.Rewardinfos[i].Reward_Type != RewardType.RewardTicketCount)
                     {
-                        proxy.SetText(1, UIDefines.ItemGradeToColorCode(
-                            PackageItemTable.Get(rewardsInfoWrapper.Rewardinfos[i].ID).GradeType,
-                            ItemCategory.Equip) + rewardGreadTxt);
+                        GradeType gradeType = rewardsInfoWrapper.Rewardinfos[i].Reward_Type == RewardType.LevelPackageItem
+                            ? LevelPackageItemTable.Get(rewardsInfoWrapper.Rewardinfos[i].ID).GradeType
+                            : PackageItemTable.Get(rewardsInfoWrapper.Rewardinfos[i].ID).GradeType;
 
-                        proxy.SetSpriteName(0, Util.GetPackageItemLineSpriteName(
-                            PackageItemTable.Get(rewardsInfoWrapper.Rewardinfos[i].ID).GradeType));
+                        proxy.SetText(1, UIDefines.ItemGradeToColorCode(gradeType, ItemCategory.Equip) + rewardGreadTxt);
+
+                        proxy.SetSpriteName(0, Util.GetPackageItemLineSpriteName(gradeType));
                     }
                     else
                     {
