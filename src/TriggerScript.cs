@@ -962,10 +962,10 @@ public class TriggerScript : NetIDScript, IEventReceiverContainer, ITriggerInter
 	/// <param name="pc">解除したオブジェクト</param>
 	private void ReceiveDeActivate(CreatureScript pc)
 	{
-		// Deactivation calls Activate on every socket, the same as ReceiveActivate does.
+		// Deactivation calls DeActivate on every socket.
 		foreach (EventReceiveSocket socket in m_receiveSockets)
 		{
-			socket.Activate(pc, gameObject);
+			socket.DeActivate(pc, gameObject);
 		}
 	}
 
