@@ -179,9 +179,8 @@ public class TutorialDialog : DialogComponent
     {
         if (m_skipDialogInstantiate != null)
         {
-            // Destroy is given the component, not its GameObject, so only the NormalDialog
-            // component is removed.
-            Destroy(m_skipDialogInstantiate);
+            // Destroy is given the dialog's GameObject, so the whole dialog is removed.
+            Destroy(m_skipDialogInstantiate.gameObject);
             m_skipDialogInstantiate = null;
         }
     }
@@ -614,9 +613,9 @@ public class TutorialDialog : DialogComponent
             return;
         }
 
-        // The tween's target comes from the old flag; state true fades to alpha 1 and state false
+        // The tween's target comes from the new state; state true fades to alpha 1 and state false
         // to 0.
-        TweenAlpha.Begin(gameObject, 0.3f, m_isHide ? 1 : 0);
+        TweenAlpha.Begin(gameObject, 0.3f, state ? 1 : 0);
         m_isHide = state;
     }
 
