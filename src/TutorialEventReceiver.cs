@@ -89,11 +89,11 @@ public class TutorialEventReceiver : AbstractTriggerEventReceiver, IEventReceive
     {
         MapID mapID = new MapID(this.JumpMapID);
 
-        // A valid jump map loads that level first; OnNextFlow then still runs and fires the next
-        // sockets.
+        // A valid jump map loads that level instead; OnNextFlow and the next sockets are skipped.
         if (mapID != MapID.Invalid)
         {
             OnJumpMap();
+            return;
         }
 
         OnNextFlow();
@@ -101,7 +101,7 @@ public class TutorialEventReceiver : AbstractTriggerEventReceiver, IEventReceive
 
     private bool OnNextFlow()
     {
-        // End is also called by OnJumpMap, so on the jump path it runs twice.
+        // End is also called by OnJumpMap; a button event runs only one of the two.
         End();
         Engine.Instance.IsPaused = false;
         Engine.Instance.UIContainer.DestroyTutorialDialog();
