@@ -86,7 +86,7 @@ public class TutorialGuideManager
     /// </summary>
     public bool CheckButtonIdentifier(int buttonIdentifier)
     {
-        if (m_currentInfo == null)
+        if (CurrentInfo == null)
             return true;
 
         return m_currentInfo.ActivateButtonIdentifiers.Contains(buttonIdentifier);
@@ -203,7 +203,10 @@ public class TutorialGuideManager
             return;
 
         if (m_tranjection.Count == 0)
+        {
             Debug.LogError("m_tranjection.Count is Zero. Called StartButtonHide() ");
+            return;
+        }
 
         ButtonHide();
     }
