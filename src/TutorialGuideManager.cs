@@ -315,7 +315,7 @@ public class TutorialGuideManager
             Assets.Script.Engine.Engine.Instance.UIContainer.CreateTutorialDialog(m_currentInfo, PlayNext, TryJumpMap, SkipAll);
         }
 
-        // Pause comes from the step. The table loader always passes false.
+        // Pause comes from the step (the table's Pause column).
         Assets.Script.Engine.Engine.Instance.IsPaused = m_currentInfo.Pause;
 
         switch(m_currentInfo.GuideStepTerminate)

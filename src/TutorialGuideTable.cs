@@ -309,7 +309,7 @@ public class TutorialGuideTable
 				bubbleDirection: (TutorialGuideInfo.BubbleDirectionType)row.SafeGetInt(_BubbleDirection, 0),
                 remainTime: row.GetInt(_Check_Remain_Time),
                 useOnlyRemainTime: row.SafeGetInt(_Use_Only_Remain_Time,0) == 1,
-                pause: false,
+                pause: row.SafeGetInt(_Pause, 0) == 1,
                 lockHalt: row.SafeGetInt(_LockHalt, 1) == 1,
                 jumpMapID: new MapID(row.SafeGetInt(_Jump_MapID, -1)),
 				activateButtonIdentifiers: ParseButtonIDs(row.GetString(_ActivateButtonIDs)),
