@@ -69,6 +69,7 @@ public class UDW {
                     m_error = www.error;
                     Debug.LogError("UDW error :" + www.error);
                     yield return null;
+                    continue;
                 } else {
                     m_error = string.Empty;
                 }
