@@ -98,7 +98,8 @@ public abstract class UIContainer : AttachComponent
             Engine.Instance.UIContainer = this;
         }
 
-        ClearScene();
+        if (_SceneType != SceneType.SceneLoading || _GameSceneStatus != SceneObject(_SceneType))
+            ClearScene();
 
 		// The loading scene uses the object as it is and does not clone it, so ClearScene would
 		// destroy that object itself.
@@ -117,26 +118,27 @@ public abstract class UIContainer : AttachComponent
     }
 
     /// <summary>
-    /// Only the village, guild agit and combat HUDs refresh m_hudScene; other scenes keep the old
-    /// and possibly destroyed reference, and only the combat scene reference is cleared.
+    /// m_hudScene is the HUD of the new scene object (none for a scene without one); only the combat
+    /// HUD keeps the combat scene reference.
     /// </summary>
     void CreateCache(SceneType _SceneType)
     {
         if (_SceneType == SceneType.SceneVillageHUD)
         {
-            m_hudScene = gameObject.GetComponentInChildren<HUDScene>();
+            m_hudScene = _GameSceneStatus.GetComponentInChildren<HUDScene>();
         }
         else if (_SceneType == SceneType.SceneGuildAgit)
         {
-            m_hudScene = gameObject.GetComponentInChildren<HUDScene>();
+            m_hudScene = _GameSceneStatus.GetComponentInChildren<HUDScene>();
         }
         else if (_SceneType == SceneType.SceneCombatHUD)
         {
-            m_hudScene = gameObject.GetComponentInChildren<HUDScene>();
-            m_combatHudScene = gameObject.GetComponentInChildren<CombatHUDScene>();
+            m_hudScene = _GameSceneStatus.GetComponentInChildren<HUDScene>();
+            m_combatHudScene = _GameSceneStatus.GetComponentInChildren<CombatHUDScene>();
         }
         else
         {            
+            m_hudScene = _GameSceneStatus.GetComponentInChildren<HUDScene>();
             m_combatHudScene = null;
         }
     }  
