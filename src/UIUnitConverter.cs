@@ -1184,9 +1184,9 @@ public static class UIUnitConverter
 			result = UIStringDatas.GetStringData(UIStringDatas.StringData.LeagueBattle);
 			break;
 		case CombatType.WeekdayDungeon:
-			// Weekday dungeons show the myth name only on the Everyday map type, and the gold name
+			// Weekday dungeons show the gold name only on the Everyday map type, and the myth name
 			// on every other.
-			result = UIStringDatas.GetStringData((mapType != MapType.Everyday) ? UIStringDatas.StringData.GoldDungeonName : UIStringDatas.StringData.MythDungeonName);
+			result = UIStringDatas.GetStringData((mapType == MapType.Everyday) ? UIStringDatas.StringData.GoldDungeonName : UIStringDatas.StringData.MythDungeonName);
 			break;
 		}
 		return result;
