@@ -49,8 +49,8 @@ public class UnusableWorldTable
 				targetTxt = firstTxt + substituteTxt + secondTxt;
 
 				txt = targetTxt.ToLower();
-				// Continues searching from the same position in the rewritten text.
-				index = txt.IndexOf(nonglishWord.ToLower(), index);
+				// Continues searching after the inserted substitute in the rewritten text.
+				index = txt.IndexOf(nonglishWord.ToLower(), index + substituteTxt.Length);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Threading;
 using Assets.Script.Common;
 using Assets.Script.Engine;
 using ServerLibrary.Packets;
@@ -100,6 +101,14 @@ public class ChatManagerTests
 			string text = "Bad BADWORD bad!";
 			UnusableWorldTable.ReplaceText(ref text, ChatManager.CHAT_SUBSTITUTION_TEXT);
 			Assert.Equal("*** *** ***!", text);
+
+			// A banned word that the substitute holds: replaced once, the search goes on after the substitute.
+			LoadBannedWords("**");
+			text = "a ** b";
+			Thread filter = new Thread(() => UnusableWorldTable.ReplaceText(ref text, ChatManager.CHAT_SUBSTITUTION_TEXT)) { IsBackground = true };
+			filter.Start();
+			Assert.True(filter.Join(5000), "the filter within 5 s");
+			Assert.Equal("a *** b", text);
 		}
 		finally
 		{
