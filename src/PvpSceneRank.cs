@@ -58,7 +58,7 @@ public class PvpSceneRank : MonoBehaviour
     /// </summary>
     public void SetAbyssRankList(DefenceBattleRewardData[] datas, System.Action<int, UserID> RequestFriendInvitePacket)
     {
-        List<Util.abyssPlayerRankingInfos> rank = Util.AbyssPlayersRankingList;
+        List<Util.abyssPlayerRankingInfos> rank = Util.AbyssPlayersRankingList ?? new List<Util.abyssPlayerRankingInfos>();
         for (int i = 0; i < datas.Length; ++i)
         {
             CreatureScript creature = Engine.Instance.CreatureRepository.Get(datas[i].NetID);

@@ -1036,7 +1036,8 @@ public static class Util
 
     public static void OnAbyssListClear()
     {
-        AbyssPlayersRankingList.Clear();
+        if (AbyssPlayersRankingList != null)
+            AbyssPlayersRankingList.Clear();
         AbyssPlayersRankingList = null;
     }
 
@@ -1158,7 +1159,7 @@ public static class Util
 
     public static string ColorToStirng(Color32 color)
     {
-        return string.Format("{0:X}{1:X}{2:X}", color.r, color.g, color.b);
+        return string.Format("{0:X2}{1:X2}{2:X2}", color.r, color.g, color.b);
     }
 
     public static string ColorToString(Color color)

@@ -185,6 +185,9 @@ public class StageTests : IDisposable
 			Commands.Run("move 100 0 0.5");
 			StartTests.RunUntil(() => engine.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons");
 			Assert.True(Commands.Tap("m_combatButton"));
+			// The chapter's stars name their colour as NGUI's six hex digits (the dialog's colour is black).
+			StartTests.RunUntil(() => Commands.Look().Contains("AcquisitionOfMedal"), "the world map's stars");
+			Assert.Contains("AcquisitionOfMedal 3 6 000000" + Environment.NewLine, Commands.Look());
 			StartTests.RunUntil(() => Commands.Tap("_WorldMapRenderer(Clone)@Stage 1-1"), "the world map");
 			StartTests.RunUntil(() => Commands.Tap("m_extinct1StageButton"), "the room dialog");
 			StartTests.RunUntil(() => Commands.Tap("m_confrimButton"), "the sweep's notice");
