@@ -282,19 +282,21 @@ public class ValueBlock
 
 	static public string ToFloatString( long val )
 	{
-		// For negatives, quotient and remainder are both negative, so the fraction digits can
-		// print with minus signs.
+		// For negatives, quotient and remainder are both negative, so the remainder is printed
+		// as its magnitude and the sign is kept on the whole part.
 		var q = val / g_IntToRaw;
 		var m = val % g_IntToRaw;
 
 		if( m == 0 ){ return q.ToString(); }
+		var head = ( val < 0 && q == 0 ) ? "-0" : q.ToString();
+		m = System.Math.Abs( m );
 
 		// 端数は小数第二位までのみ出力
 		var dec1 = m % 10;
 		var dec2 = m / 10;
 
-		if( dec1 == 0 ){ return string.Format( "{0}.{1}",q, dec2 ); }
-		return string.Format( "{0}.{1}{2}",q, dec2, dec1 );
+		if( dec1 == 0 ){ return string.Format( "{0}.{1}",head, dec2 ); }
+		return string.Format( "{0}.{1}{2}",head, dec2, dec1 );
 	}
 
 	public string OriginalIntString( long addRaw=0 ){ return ToIntString( OriginalRaw +addRaw ); }
@@ -416,8 +418,8 @@ public class ValueBlock
 	{
 		var handle = new Handle();
 		LazyStackedBases.Add( new KeyValuePair<Handle, long>( handle, rawBase ) );
-		// Raising Base also makes Raw recompute, since Raw checks every bit.
-		m_dirtyFlag |= DirtyBit.Base;
+		// Total is raised too, since reading BaseRaw clears the Base bit before Raw checks it.
+		m_dirtyFlag |= DirtyBit.Base | DirtyBit.Total;
 		return new AttachValueHandle( handle, this, AttachValueHandle.AddType.Base );
 	}
 	public IAttachValueHandle StackFloatBase( float floatBase ){ return StackRawBase( FloatToRaw( floatBase) ); }
@@ -453,7 +455,7 @@ public class ValueBlock
 		for( int i = 0; i < m_stackedBases.Count; ++i ) { if( m_stackedBases[i].Key == handle ) { index = i; break; } }
 		if( -1 != index ){ m_stackedBases.RemoveAt( index ); }
 		// Marked dirty even when nothing was found, which only costs a recompute.
-		m_dirtyFlag |= DirtyBit.Base;
+		m_dirtyFlag |= DirtyBit.Base | DirtyBit.Total;
 	}
 	private void RemoveOverlap( Handle handle )
 	{
