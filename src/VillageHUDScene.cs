@@ -452,6 +452,7 @@ public class VillageHUDScene : HUDScene
         }
         else
         {
+            m_eventMissionButton.isEnabled = true;
             m_eventMissionLabel.transform.gameObject.SetActive(false);
         }
     }
@@ -2401,7 +2402,13 @@ public class VillageHUDScene : HUDScene
                                                                                                                    UIStringDatas.GetStringData(UIStringDatas.StringData.Failed));
         // 일주일이 계속 넘어가고 보상 단계가 오르는 문제를 막기 위해 패킷 보낸 후(ack) 플래그를 잡도록 수정
         m_preventionAccruePacket = true;
-        StartCoroutine(Boomerang.Go(this, ReceiveAccrueRewardUpdateConfirmPacket));
+        StartCoroutine(SendAccrueRewardUpdateCo(Boomerang));
+    }
+
+    private IEnumerator SendAccrueRewardUpdateCo(PacketBoomerangForGameServer<AccrueRewardUpdateRequestPacket, AccrueRewardUpdateConfirmPacket> boomerang)
+    {
+        yield return StartCoroutine(boomerang.Go(this, ReceiveAccrueRewardUpdateConfirmPacket));
+        m_preventionAccruePacket = false;
     }
 
     public void ReceiveAccrueRewardUpdateConfirmPacket(AccrueRewardUpdateConfirmPacket packet)
