@@ -552,7 +552,7 @@ public class WorldMapDialog : DialogComponent
         {
             showIndex = m_worldmapData.EndIndex[levelIndex];
         }
-        if(showIndex >= m_worldmapData.StartIndex[levelIndex])
+        if(showIndex < m_worldmapData.StartIndex[levelIndex])
         {
             showIndex = m_worldmapData.MapInfoKey.Category;
         }
