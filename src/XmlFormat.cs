@@ -181,7 +181,7 @@ public class XmlFormat
 		var br = new BinaryReader( stream );
 		// Assumes a seekable stream whose length fits in int.
 		var bytes = br.ReadBytes( (int)stream.Length );
-		var text = Encoding.UTF8.GetString( bytes );
+		var text = Encoding.UTF8.GetString( bytes ).TrimStart( '\uFEFF' );
 		m_lines = text.Split( new char[]{ '\n','\r' }, StringSplitOptions.RemoveEmptyEntries );
 	}
 
