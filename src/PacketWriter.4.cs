@@ -3,7 +3,7 @@ using Assets.Script.Common;
 namespace ServerLibrary.Packets;
 
 /// <summary>
-/// Writers that mirror the readers of PacketReader.2.cs: each writes the same fields, in the same order
+/// Writers that mirror the readers of PacketReader.GuildValues.cs: each writes the same fields, in the same order
 /// and widths, as its ReadStream reads them. Packets get the header, the type number and
 /// WriteHeader around their fields; nested values and arrays are written bare.
 /// </summary>

@@ -4,7 +4,7 @@ using ServerLibrary.Packets.Guild;
 namespace ServerLibrary.Packets;
 
 /// <summary>
-/// Writers that mirror the readers of PacketReader.6.cs: each writes the same fields, in the same order
+/// Writers that mirror the readers of PacketReader.ExplorationFriend.cs: each writes the same fields, in the same order
 /// and widths, as its ReadStream reads them. Packets get the header, the type number and
 /// WriteHeader around their fields; nested values and arrays are written bare.
 /// </summary>

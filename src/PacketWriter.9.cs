@@ -6,7 +6,7 @@ using ServerLibrary.Packets.GuildWarfare;
 namespace ServerLibrary.Packets;
 
 /// <summary>
-/// Writers that mirror the readers of PacketReader.7.cs: each writes the same fields, in the same order
+/// Writers that mirror the readers of PacketReader.Guild.cs: each writes the same fields, in the same order
 /// and widths, as its ReadStream reads them. Packets get the header, the type number and
 /// WriteHeader around their fields; nested values and arrays are written bare.
 /// </summary>
