@@ -15,30 +15,30 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out AddLoginAccountConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (AddLoginAccountConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (AddLoginAccountConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out ProofTowerEndConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (ProofTowerEndConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (ProofTowerEndConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out ProofTowerInfoConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (ProofTowerInfoConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (ProofTowerInfoConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out ProofTowerStartConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (ProofTowerStartConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (ProofTowerStartConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -46,9 +46,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out PvpSide result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (PvpSide)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (PvpSide)readValue;
 	}
 
 	/// <summary>
@@ -57,9 +57,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out ShopProductOpenState result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (ShopProductOpenState)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (ShopProductOpenState)readValue;
 	}
 
 	/// <summary>
@@ -67,9 +67,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out ShopProductPurchaseState result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (ShopProductPurchaseState)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (ShopProductPurchaseState)readValue;
 	}
 
 	/// <summary>
@@ -94,9 +94,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out ShopProductStateInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new ShopProductStateInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new ShopProductStateInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -117,9 +117,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out SkillGrownLockID[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new SkillGrownLockID[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new SkillGrownLockID[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -127,9 +127,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out TicketInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new TicketInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new TicketInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -137,9 +137,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out InfinityTowerAdvancedStartAvailableInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new InfinityTowerAdvancedStartAvailableInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new InfinityTowerAdvancedStartAvailableInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -201,65 +201,65 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out RestRewardType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (RestRewardType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (RestRewardType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out RestRewardConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (RestRewardConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (RestRewardConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out RestRewardForMaxLevelConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (RestRewardForMaxLevelConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (RestRewardForMaxLevelConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out RoyalRankSkillChangeConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (RoyalRankSkillChangeConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (RoyalRankSkillChangeConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out RoyalRankUpConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (RoyalRankUpConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (RoyalRankUpConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SealedBookSocketChangeConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SealedBookSocketChangeConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SealedBookSocketChangeConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SealedBookStoneAppendConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SealedBookStoneAppendConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SealedBookStoneAppendConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SealedBookStoneRemoveConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SealedBookStoneRemoveConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SealedBookStoneRemoveConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SecessionConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SecessionConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SecessionConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -268,16 +268,16 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out GuardinRewardType result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (GuardinRewardType)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (GuardinRewardType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SharedStorageItemConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SharedStorageItemConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SharedStorageItemConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -285,16 +285,16 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out SharedStorageType result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (SharedStorageType)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (SharedStorageType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SharedStorageStackItemConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SharedStorageStackItemConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SharedStorageStackItemConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -309,9 +309,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out SequentialShopProduct[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new SequentialShopProduct[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new SequentialShopProduct[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -331,9 +331,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out ShopEventInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new ShopEventInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new ShopEventInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -341,16 +341,16 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out ShopPurchaseConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (ShopPurchaseConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (ShopPurchaseConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillInitConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillInitConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillInitConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -358,58 +358,58 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out SkillInitType result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (SkillInitType)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (SkillInitType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillLockRemoveConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillLockRemoveConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillLockRemoveConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillMasteryInitConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillMasteryInitConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillMasteryInitConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillMasteryOpenConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillMasteryOpenConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillMasteryOpenConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillMasteryRegistConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillMasteryRegistConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillMasteryRegistConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillMasteryTypeChangeConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillMasteryTypeChangeConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillMasteryTypeChangeConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillPointPurchaseConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillPointPurchaseConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillPointPurchaseConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out SkillGrownResult result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SkillGrownResult)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SkillGrownResult)readValue;
 	}
 
 	/// <summary>
@@ -417,9 +417,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out WeaponBoneType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (WeaponBoneType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (WeaponBoneType)readValue;
 	}
 
 	/// <summary>
@@ -434,9 +434,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out SurveyAnswerInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new SurveyAnswerInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new SurveyAnswerInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -444,9 +444,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out SurveyAnswerConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (SurveyAnswerConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (SurveyAnswerConfirmPacket.ResultType)readValue;
 	}
 	
 	/// <summary>
@@ -461,9 +461,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out TreasureBoxOpenEndRequestPacket.OPCodeType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (TreasureBoxOpenEndRequestPacket.OPCodeType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (TreasureBoxOpenEndRequestPacket.OPCodeType)readValue;
 	}
 
 	/// <summary>
@@ -471,9 +471,9 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out TurnType result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (TurnType)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (TurnType)readValue;
 	}
 
 	/// <summary>
@@ -489,9 +489,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out AgitRoomInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new AgitRoomInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new AgitRoomInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -499,9 +499,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out AgitMoveConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (AgitMoveConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (AgitMoveConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -509,16 +509,16 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out VillageUserState result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (VillageUserState)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (VillageUserState)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out VillageMoveConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (VillageMoveConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (VillageMoveConfirmPacket.ResultType)readValue;
 	}
 
 	/// <summary>
@@ -526,37 +526,37 @@ internal static partial class PacketReader
 	/// </summary>
 	private static void ReadStream(Reader reader, out ItemMessageType result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (ItemMessageType)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (ItemMessageType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out WeekRewardConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (WeekRewardConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (WeekRewardConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out WeekdayDungeonEndConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (WeekdayDungeonEndConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (WeekdayDungeonEndConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out WeekdayDungeonInfoConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (WeekdayDungeonInfoConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (WeekdayDungeonInfoConfirmPacket.ResultType)readValue;
 	}
 
 	private static void ReadStream(Reader reader, out WeekdayType result)
 	{
-		byte b;
-		reader.Read(out b);
-		result = (WeekdayType)b;
+		byte readValue;
+		reader.Read(out readValue);
+		result = (WeekdayType)readValue;
 	}
 
 	/// <summary>
@@ -570,9 +570,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out WeekdayDungeonInfo[] result)
 	{
-		ushort num = reader.ReadArraySize();
-		result = new WeekdayDungeonInfo[(int)num];
-		for (int i = 0; i < (int)num; i++)
+		ushort arrayLength = reader.ReadArraySize();
+		result = new WeekdayDungeonInfo[(int)arrayLength];
+		for (int i = 0; i < (int)arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -580,9 +580,9 @@ internal static partial class PacketReader
 
 	private static void ReadStream(Reader reader, out WeekdayDungeonStartConfirmPacket.ResultType result)
 	{
-		int num;
-		reader.Read(out num);
-		result = (WeekdayDungeonStartConfirmPacket.ResultType)num;
+		int readValue;
+		reader.Read(out readValue);
+		result = (WeekdayDungeonStartConfirmPacket.ResultType)readValue;
 	}
 	
 	/// <summary>
