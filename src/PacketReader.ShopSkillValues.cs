@@ -95,8 +95,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out ShopProductStateInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new ShopProductStateInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new ShopProductStateInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -118,8 +118,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out SkillGrownLockID[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new SkillGrownLockID[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new SkillGrownLockID[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -128,8 +128,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out TicketInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new TicketInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new TicketInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -138,8 +138,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out InfinityTowerAdvancedStartAvailableInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new InfinityTowerAdvancedStartAvailableInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new InfinityTowerAdvancedStartAvailableInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -310,8 +310,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out SequentialShopProduct[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new SequentialShopProduct[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new SequentialShopProduct[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -332,8 +332,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out ShopEventInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new ShopEventInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new ShopEventInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -435,8 +435,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out SurveyAnswerInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new SurveyAnswerInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new SurveyAnswerInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -490,8 +490,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out AgitRoomInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new AgitRoomInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new AgitRoomInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
@@ -571,8 +571,8 @@ internal static partial class PacketReader
 	private static void ReadStream(Reader reader, out WeekdayDungeonInfo[] result)
 	{
 		ushort arrayLength = reader.ReadArraySize();
-		result = new WeekdayDungeonInfo[(int)arrayLength];
-		for (int i = 0; i < (int)arrayLength; i++)
+		result = new WeekdayDungeonInfo[arrayLength];
+		for (int i = 0; i < arrayLength; i++)
 		{
 			PacketReader.ReadStream(reader, out result[i]);
 		}
