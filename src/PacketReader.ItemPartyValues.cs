@@ -53,9 +53,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	result = new ServerLibrary.Packets.LatWeekRankerInfo[size];
 	// The loop index is an int compared against a ushort, so the loop cannot wrap even when the
 	// count is at its maximum of 65535.
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -106,9 +106,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.Guild.GuildMemberInviteInfo[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -162,9 +162,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.MaterialStackItem[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -385,9 +385,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.PlatformID[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -587,9 +587,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.MissionSyncData[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -622,9 +622,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.MultiBattleDefenceEndPacket.DefenceModeRanking[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -651,9 +651,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.RankerDefenceModeInfo[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -679,9 +679,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.AsyncRankerInfo[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -786,9 +786,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.PartyBattleCancelInfo[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
@@ -877,9 +877,9 @@ private static void ReadStream(ServerLibrary.Packets.Reader reader, out ServerLi
 	ushort size = reader.ReadArraySize();
 
 	result = new ServerLibrary.Packets.PartyInfoWithMemberCount[size];
-	for (int u16_i = 0; u16_i < size;  u16_i++)
+	for (int i = 0; i < size;  i++)
 	{
-		ReadStream(reader, out result[u16_i]);
+		ReadStream(reader, out result[i]);
 	}
 }
 
