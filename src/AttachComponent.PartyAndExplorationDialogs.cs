@@ -576,12 +576,12 @@ public partial class AttachComponent : MonoBehaviour
         {
             return;
         }
-        int depth = sour.Depth;
-        int num2 = dest.Depth;
-        if (depth < num2)
+        int sourDepth = sour.Depth;
+        int destDepth = dest.Depth;
+        if (sourDepth < destDepth)
         {
-            sour.SetDepthPanel(num2);
-            dest.SetDepthPanel(depth);
+            sour.SetDepthPanel(destDepth);
+            dest.SetDepthPanel(sourDepth);
         }
     }
 
@@ -722,10 +722,10 @@ public partial class AttachComponent : MonoBehaviour
         // Loaded as a generic DialogComponent and then cast through GetComponent. If the bundle's
         // object lacks ItemUpgradeDialog, the target slot is silently not set.
         this.m_bundleLoader.OnLoadFromAssetBundle <DialogComponent>(UIBundleType.ItemUpgradeDialog, delegate (DialogComponent dialog) {
-            ItemUpgradeDialog component = dialog.GetComponent <ItemUpgradeDialog>();
-            if (component != null)
+            ItemUpgradeDialog upgradeDialog = dialog.GetComponent <ItemUpgradeDialog>();
+            if (upgradeDialog != null)
             {
-                component.SetTargetSlot(itemData, OnUpgrade);
+                upgradeDialog.SetTargetSlot(itemData, OnUpgrade);
             }
         });
     }
@@ -743,10 +743,10 @@ public partial class AttachComponent : MonoBehaviour
         // Same pattern: the socket data is applied only when an ItemSocketDialog component is
         // present.
         this.m_bundleLoader.OnLoadFromAssetBundle <DialogComponent>(UIBundleType.ItemSocketDialog, delegate (DialogComponent dialog) {
-            ItemSocketDialog component = dialog.GetComponent <ItemSocketDialog>();
-            if (component != null)
+            ItemSocketDialog socketDialog = dialog.GetComponent <ItemSocketDialog>();
+            if (socketDialog != null)
             {
-                component.SetData(item, bRefresh);
+                socketDialog.SetData(item, bRefresh);
             }
         });
     }
