@@ -630,8 +630,7 @@ namespace Assets.Script.Engine
 				// If the AI takes over the hit, processing stops here with no HP change, packet,
 				// damage number or reflect. The damage out value still holds the judged amount, so
 				// the caller receives it.
-				var dealDamage = m_ai.OnDamaged(attacker, damage, disableCounterAttack);
-				if (dealDamage)
+				if (m_ai.OnDamaged(attacker, damage, disableCounterAttack))
 				{
 					return false;
 				}
@@ -788,8 +787,7 @@ namespace Assets.Script.Engine
 
 		public bool CanAvoid(CreatureScript attacker)
 		{
-			var add = Judge.IsAvoid(this, attacker);
-			return add;
+			return Judge.IsAvoid(this, attacker);
 		}
 
 		public void ShowMiss(CreatureScript attacker)

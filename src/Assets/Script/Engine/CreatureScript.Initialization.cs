@@ -83,9 +83,7 @@ namespace Assets.Script.Engine
             {
                 return null;
             }
-            RuntimeAnimatorController animator = m_animatorAssetHandle.GetAsset<RuntimeAnimatorController>();
-
-            return animator;
+            return m_animatorAssetHandle.GetAsset<RuntimeAnimatorController>();
         }
 
         /// <summary>
