@@ -258,9 +258,7 @@ public class ShopItemInfo
 	public string GetBuyCountLimitInfoTxt()
 	{
 		string txt = GetCountLimitTxt();
-		string str = UIStringDatas.GetStringData(UIStringDatas.StringData.ShopOkBuyCount, txt);
-
-		return str;
+		return UIStringDatas.GetStringData(UIStringDatas.StringData.ShopOkBuyCount, txt);
 	}
 
 	public string GetCountLimitTxt()
@@ -269,9 +267,7 @@ public class ShopItemInfo
 		// Shows remaining over limit, e.g. limit 5 with 2 bought gives " 3/5 "; the surrounding
 		// spaces are part of the format and the remainder can go negative if the server count
 		// exceeds the limit.
-		string txt = string.Format(" {0}/{1} ", MaxPurchaseCount - buyCount, MaxPurchaseCount);
-		
-		return txt;
+		return string.Format(" {0}/{1} ", MaxPurchaseCount - buyCount, MaxPurchaseCount);
 	}
 
 	/// <summary>
