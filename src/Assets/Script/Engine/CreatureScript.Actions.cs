@@ -177,7 +177,7 @@ namespace Assets.Script.Engine {
         /// hpCoverageValue is read as a ManPercent (10000 = full) when the flag is set, and
         /// otherwise as a raw HP amount. Values of 10000 or more clamp to full max HP.
         /// </summary>
-        public void Validate(int hpCoverageValue = 10000, bool hpCoverageManPercent = true) {
+        public void Validate(int hpCoverageValue = CommonMath.MaxManPercentValue, bool hpCoverageManPercent = true) {
             MarkDisabled = false;
             HideIndicator = false;
             CanChangeRaidTarget = true;
@@ -197,7 +197,7 @@ namespace Assets.Script.Engine {
 
 			if (hpCoverageManPercent)
 			{
-				if (hpCoverageValue >= 10000)
+				if (hpCoverageValue >= CommonMath.MaxManPercentValue)
 				{
 					Hp = new Hp(Stat.TotalMaxHp.Int);
 				}

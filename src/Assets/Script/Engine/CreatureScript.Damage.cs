@@ -963,9 +963,9 @@ namespace Assets.Script.Engine
 
 		private void CheckGroggyMinMax(ref int groggyPercent)
 		{
-			if (groggyPercent > 10000)
+			if (groggyPercent > CommonMath.MaxManPercentValue)
 			{
-				groggyPercent = 10000;
+				groggyPercent = CommonMath.MaxManPercentValue;
 			}
 
 			if (groggyPercent < 0)

@@ -927,7 +927,7 @@ namespace Assets.Script.Engine
         public void Revive(
             Vector3 position,
             float rotationY,
-            int reviveRecoveryManPercent = 10000
+            int reviveRecoveryManPercent = CommonMath.MaxManPercentValue
         )
         {
             if (m_stateManager.Revive(
