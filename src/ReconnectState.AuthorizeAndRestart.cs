@@ -219,7 +219,7 @@ internal class ReconnectAuthorizeState : IReconnectState
 
         // Runs SetWorldMapCategory for display types 0, 1 and 2, after which the saved selection
         // is put back.
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < (int)WorldMapDisplayType.COUNT; ++i)
         {
             WorldMapCategorySelector.SetWorldMapCategory((WorldMapDisplayType) i);
         }
