@@ -212,7 +212,7 @@ internal class ReconnectAuthorizeState : IReconnectState
 
         // The current world map selection is saved first, because the loop below overwrites
         // NowShowType.
-        var sData = new WorldMapCategorySelector.WorldMapData(WorldMapCategorySelector.NowShowType.MapDisplayType,
+        var savedShowType = new WorldMapCategorySelector.WorldMapData(WorldMapCategorySelector.NowShowType.MapDisplayType,
             WorldMapCategorySelector.NowShowType.StartIndex, WorldMapCategorySelector.NowShowType.EndIndex,
             WorldMapCategorySelector.NowShowType.CategoryLevelLimit,
             WorldMapCategorySelector.NowShowType.MapInfoKey.Category, WorldMapCategorySelector.NowShowType.MapInfoKey.MapLevel);
@@ -223,7 +223,7 @@ internal class ReconnectAuthorizeState : IReconnectState
         {
             WorldMapCategorySelector.SetWorldMapCategory((WorldMapDisplayType) i);
         }
-        WorldMapCategorySelector.NowShowType = sData;
+        WorldMapCategorySelector.NowShowType = savedShowType;
 
         #endregion  // 월드맵 마지막 선택 상태를 처리하는 부분
         
