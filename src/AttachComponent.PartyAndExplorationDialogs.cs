@@ -149,11 +149,11 @@ public partial class AttachComponent : MonoBehaviour
             UIBundleType bundleType = (mapInfo.CombatType != CombatType.Defence) && (mapInfo.CombatType != CombatType.GuildWarFare) ? UIBundleType.PartyEntraceNoticeDialog : UIBundleType.PartyEntraceNoticeMiniDialog;
             this.m_bundleLoader.OnLoadFromAssetBundle <PartyEntraceNoticeDialog>(bundleType, delegate (PartyEntraceNoticeDialog dialog) {
                 dialog.SetData(mapInfo, invitorName, territoryId);
-                // Delegate.Combine appends to whatever is already attached. If the loader hands
+                // += appends to whatever is already attached. If the loader hands
                 // back a cached dialog, handlers from earlier invites stay attached and run as
                 // well.
-                dialog.OnConfirmCallback = (System.Action<CombatTicketType, bool[]>) System.Delegate.Combine(dialog.OnConfirmCallback, confirmCallback);
-                dialog.OnDeniedCallback = (System.Action) System.Delegate.Combine(dialog.OnDeniedCallback, deniedCallback);
+                dialog.OnConfirmCallback += confirmCallback;
+                dialog.OnDeniedCallback += deniedCallback;
             });
         }
     }
