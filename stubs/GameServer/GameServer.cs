@@ -207,7 +207,7 @@ namespace GameServerStandIn
 				|| AnswerStages(account, request, out reply)
 				|| AnswerItemsMagic(account, request, out reply)
 				|| AnswerItems(account, request, out reply)
-				|| AnswerItems2(account, request, out reply)
+				|| AnswerKingdomStoneElementalPet(account, request, out reply)
 				|| AnswerGuildSkill(account, request, out reply)
 				|| AnswerGuildContribution(account, request, out reply)
 				|| AnswerItemsCompose(account, request, out reply)

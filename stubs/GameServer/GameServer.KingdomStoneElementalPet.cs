@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the kingdom stone, sealed book, elemental, pet and costume jobs.
+// Stands in for the game's servers: the kingdom stone, elemental and pet evolution jobs.
 using System.Collections.Generic;
 using ServerLibrary;
 using ServerLibrary.Packets;
@@ -14,7 +14,7 @@ namespace GameServerStandIn
 		/// The selected character's kingdom stones: made from a set's five items (the items go),
 		/// raised with kingdom materials (the materials go), each by KingdomStoneTable's exp steps.
 		/// </summary>
-		private bool AnswerItems2(Account account, IPacket request, out IPacket reply)
+		private bool AnswerKingdomStoneElementalPet(Account account, IPacket request, out IPacket reply)
 		{
 			reply = null;
 			CreatureInventory inventory = account.SelectedInventory;

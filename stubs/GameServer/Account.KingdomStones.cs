@@ -1,4 +1,4 @@
-// Stands in for the game's servers: what the account keeps for the kingdom stone, sealed book, elemental, pet and costume jobs: each character's kingdom stones.
+// Stands in for the game's servers: what the account keeps for the kingdom stone job: each character's kingdom stones.
 using System.Collections.Generic;
 using ServerLibrary.Packets;
 
