@@ -16,7 +16,7 @@ using Xunit;
 /// sent through the client's ClientNetwork as their dialogs send them.
 /// </summary>
 [Collection("Engine")]
-public class Items2Tests
+public class StonesPetsCostumesTests
 {
 	static Account FirstAccount(StandInSession session)
 	{
