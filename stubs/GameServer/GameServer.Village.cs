@@ -176,7 +176,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private TradeConfirmPacket Trade(Account account, TradeRequestPacket request)
 		{
-			TradeConfirmPacket reply = new TradeConfirmPacket { Result = (TradeConfirmPacket.ResultType)1, StackInventoryItems = new StackInventoryItem[0] };
+			TradeConfirmPacket reply = new TradeConfirmPacket { Result = (TradeConfirmPacket.ResultType)Refused, StackInventoryItems = new StackInventoryItem[0] };
 			Dictionary<string, string> row = DataTables.Find("TradeTable", "ID", request.TradeID.ToString());
 			if (row == null || account.SelectedClassID == -1 || request.TradeCount < 1)
 			{
