@@ -44,8 +44,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	{
 		// Subscribing here and unsubscribing in OnDisable keeps a single handler across repeated
 		// enable and disable cycles.
-		bool flag = this.m_coreElementalLevelupEventTrigger != null;
-		if (flag)
+		if (this.m_coreElementalLevelupEventTrigger != null)
 		{
 			this.m_coreElementalLevelupEventTrigger.onFinishedEvent += this.OnFinishedAnimaion;
 		}
@@ -54,8 +53,7 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	protected override void OnDisable()
 	{
-		bool flag = this.m_coreElementalLevelupEventTrigger != null;
-		if (flag)
+		if (this.m_coreElementalLevelupEventTrigger != null)
 		{
 			this.m_coreElementalLevelupEventTrigger.onFinishedEvent -= this.OnFinishedAnimaion;
 		}
@@ -83,8 +81,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		this.m_playerInfo = Engine.Instance.GetPlayerInfo(this.m_classID);
 		this.m_callBack = callBack;
 		// With no active element, the previously viewed element type is kept.
-		bool flag = this.m_playerInfo.ElementalType != ElementalType.None;
-		if (flag)
+		if (this.m_playerInfo.ElementalType != ElementalType.None)
 		{
 			this.SetCurrentElementalType(this.m_playerInfo.ElementalType);
 		}
@@ -140,16 +137,14 @@ public class ElementalUpgradeDialog : DialogComponent
 		for (int i = 0; i < this.m_playerInfo.ElementalInfos.Length; i++)
 		{
 			ElementalInfo elementalInfo = this.m_playerInfo.ElementalInfos[i];
-			bool flag = this.m_currentElementalType == elementalInfo.ElementalType;
-			if (flag)
+			if (this.m_currentElementalType == elementalInfo.ElementalType)
 			{
 				array = elementalInfo.ElementalLevelInfos;
 			}
 		}
 		// Covers a matching entry whose ElementalLevelInfos is null. Later code indexes this array
 		// directly and assumes six slots.
-		bool flag2 = array == null;
-		if (flag2)
+		if (array == null)
 		{
 			ElementalLevelInfo[] array2 = new ElementalLevelInfo[6];
 			for (int j = 0; j < 6; j++)
@@ -174,8 +169,7 @@ public class ElementalUpgradeDialog : DialogComponent
 			this.m_outerElementalInfo[i].SetData(this.m_currentElementalType, this.m_currentInnerLevel, this.m_currentElementalLevelInfos[i].Level, this.m_currentElementalLevelInfos[i].Exp);
 			this.m_outerElementalInfo[i].SetSelect(false);
 			index = i - 1;
-			bool flag = index > -1 && this.m_currentElementalLevelInfos[index].Level > this.m_currentElementalLevelInfos[i].Level;
-			if (flag)
+			if (index > -1 && this.m_currentElementalLevelInfos[index].Level > this.m_currentElementalLevelInfos[i].Level)
 			{
 				this.m_currentOuterIndex = i;
 			}
@@ -202,8 +196,7 @@ public class ElementalUpgradeDialog : DialogComponent
 			this.m_currentTotalOuterValue += elementalTableInfo.ElementalValue;
 			// The core (inner) level is the lowest outer slot level. It starts at int.MaxValue so
 			// the first slot always lowers it. With an empty array it would stay at int.MaxValue.
-			bool flag = elementalLevelInfo.Level < this.m_currentInnerLevel;
-			if (flag)
+			if (elementalLevelInfo.Level < this.m_currentInnerLevel)
 			{
 				this.m_currentInnerLevel = elementalLevelInfo.Level;
 			}
@@ -218,11 +211,10 @@ public class ElementalUpgradeDialog : DialogComponent
 	private void SetTotalElementalInfo()
 	{
 		string iconURL = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, this.m_currentInnerLevel).IconURL;
-		bool coreElementalLevelupFlag = this.m_coreElementalLevelupFlag;
 		// The flag is raised by CheckOuterLevelup and cleared here, so the core level-up effect
 		// plays only once per refresh. The gain compares the core value at the current level with
 		// the value one level below. Max keeps level 0 from looking up -1, which shows "+0".
-		if (coreElementalLevelupFlag)
+		if (this.m_coreElementalLevelupFlag)
 		{
 			int num = Math.Max(this.m_currentInnerLevel - 1, 0);
 			int elementalValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, num).ElementalValue;
@@ -267,9 +259,8 @@ public class ElementalUpgradeDialog : DialogComponent
 		// array. The "all power" strings sit 3 places later. Any other value yields an empty
 		// string instead of an index error.
 		index = (int)((!isAll) ? useType : (useType + 3));
-		bool flag = index < 0 || index >= array.Length;
 		string result;
-		if (flag)
+		if (index < 0 || index >= array.Length)
 		{
 			result = string.Empty;
 		}
@@ -282,8 +273,7 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void SetCurrentElementalInfo(bool isCharacter = false)
 	{
-		bool flag = isCharacter;
-		if (!flag)
+		if (!isCharacter)
 		{
 			ElementalTableInfo elementalTableInfo = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level);
 			// Fill ratio is the slot's exp divided by the exp needed for its next level. For
@@ -301,8 +291,7 @@ public class ElementalUpgradeDialog : DialogComponent
 			this.m_newElementalProgressBar.value = this.m_selectElementalProgressBar.value;
 			// At or above the formula's maximum level, the percent text and both bars are
 			// overwritten with the maximum-exp label and full bars.
-			bool flag2 = this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level >= FormulaTable.Get(FormulaDataTitle.Max_Elelemtal_Level).Value;
-			if (flag2)
+			if (this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level >= FormulaTable.Get(FormulaDataTitle.Max_Elelemtal_Level).Value)
 			{
 				this.m_selectElementalExpLabel.text = UIStringDatas.GetString(UIStringDatas.StringData.ReadableLevelMaximumExp, new object[0]);
 				this.m_selectElementalProgressBar.value = 1f;
@@ -313,8 +302,7 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void SetCurrentElementalMaterial(bool isCharacter = false)
 	{
-		bool flag = isCharacter;
-		if (!flag)
+		if (!isCharacter)
 		{
 			this.SetScroll();
 			this.SetUpgradeButton();
@@ -352,8 +340,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		}
 		// When none of the element's material is owned, a zero-count entry is added so its slot
 		// still shows in the list. Elder material gets the same treatment below.
-		bool flag = array2.Length <= 0;
-		if (flag)
+		if (array2.Length <= 0)
 		{
 			StackItemInfo stackItemInfo = StackItemTable.GetStackItemInfo(array[num]);
 			StackInventoryItem item = new StackInventoryItem(stackItemInfo.ID, 0, 0);
@@ -363,8 +350,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		{
 			list.Add(array3[j]);
 		}
-		bool flag2 = array3.Length <= 0;
-		if (flag2)
+		if (array3.Length <= 0)
 		{
 			StackItemInfo stackItemInfo2 = StackItemTable.GetStackItemInfo(StackItemType.Elemental_Elder);
 			StackInventoryItem item2 = new StackInventoryItem(stackItemInfo2.ID, 0, 0);
@@ -379,8 +365,7 @@ public class ElementalUpgradeDialog : DialogComponent
 			this.m_materialList.materialRendererList[k].m_isElemental = true;
 			// Locked slots, or slots that need more, get their handlers cleared so pressing them
 			// cannot queue anything.
-			bool flag3 = !this.m_materialList.materialRendererList[k].IsElementalLock() && !this.m_materialList.materialRendererList[k].IsElementalNeedMore();
-			if (flag3)
+			if (!this.m_materialList.materialRendererList[k].IsElementalLock() && !this.m_materialList.materialRendererList[k].IsElementalNeedMore())
 			{
 				this.m_materialList.materialRendererList[k].OnPressRepeatDelegate = new Action<StackInventoryItem>(this.OnPressMaterial);
 				this.m_materialList.materialRendererList[k].RemoveMaterialEvent = new Action<StackInventoryItem>(this.OnRemoveMaterial);
@@ -400,29 +385,25 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	public void OnButtonClick(GameObject target)
 	{
-		bool flag = this.m_confirmButton != null && target == this.m_confirmButton.gameObject;
-		if (flag)
+		if (this.m_confirmButton != null && target == this.m_confirmButton.gameObject)
 		{
 			this.OnElementalLevelup();
 		}
 		else
 		{
-			bool flag2 = this.m_elementalDescButton != null && target == this.m_elementalDescButton.gameObject;
-			if (flag2)
+			if (this.m_elementalDescButton != null && target == this.m_elementalDescButton.gameObject)
 			{
 				this.OnElementalExplanation();
 			}
 			else
 			{
-				bool flag3 = this.m_helpButton != null && target == this.m_helpButton.gameObject;
-				if (flag3)
+				if (this.m_helpButton != null && target == this.m_helpButton.gameObject)
 				{
 					this.OnHelpButton();
 				}
 				else
 				{
-					bool flag4 = this.m_closeButton != null && target == this.m_closeButton.gameObject;
-					if (flag4)
+					if (this.m_closeButton != null && target == this.m_closeButton.gameObject)
 					{
 						this.OnCloseButton();
 					}
@@ -467,21 +448,18 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	public void OnElementActivate(GameObject target)
 	{
-		bool flag = target == this.m_activateElementalButton.gameObject;
-		if (flag)
+		if (target == this.m_activateElementalButton.gameObject)
 		{
 			bool flag2 = false;
 			for (int i = 0; i < this.m_currentElementalLevelInfos.Length; i++)
 			{
-				bool flag3 = this.m_currentElementalLevelInfos[i].Level > 0;
-				if (flag3)
+				if (this.m_currentElementalLevelInfos[i].Level > 0)
 				{
 					flag2 = true;
 					break;
 				}
 			}
-			bool flag4 = flag2;
-			if (flag4)
+			if (flag2)
 			{
 				this.SendElementalChangePacket();
 			}
@@ -509,15 +487,13 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private void ReceiveElementalChangePacket(ElementalChangeConfirmPacket packet)
 	{
-		bool flag = !packet.IsSuccess;
-		if (!flag)
+		if (packet.IsSuccess)
 		{
 			Engine.Instance.UIContainer.DisableDimmer();
 			this.m_playerInfo.ElementalType = packet.ElementalType;
 			this.SetActivateElementalButton();
 			this.SetToggleCheckBadge();
-			bool flag2 = this.m_callBack != null;
-			if (flag2)
+			if (this.m_callBack != null)
 			{
 				this.m_callBack(this.m_classID);
 			}
@@ -542,22 +518,19 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private void ReceiveElementalLevelupPacket(ElementalLevelupConfirmPacket packet)
 	{
-		bool flag = !packet.IsSuccess;
-		if (!flag)
+		if (packet.IsSuccess)
 		{
 			Engine.Instance.UIContainer.DisableDimmer();
 			ElementalLevelInfo[] array = null;
 			for (int i = 0; i < packet.ElementalInfos.Length; i++)
 			{
-				bool flag2 = packet.ElementalInfos[i].ElementalType == this.m_currentElementalType;
-				if (flag2)
+				if (packet.ElementalInfos[i].ElementalType == this.m_currentElementalType)
 				{
 					array = packet.ElementalInfos[i].ElementalLevelInfos;
 					break;
 				}
 			}
-			bool flag3 = array != null;
-			if (flag3)
+			if (array != null)
 			{
 				// Clearing resets cost and queue but not m_newElementalProgressBar. That bar still
 				// holds the preview value the animation below runs toward.
@@ -570,8 +543,7 @@ public class ElementalUpgradeDialog : DialogComponent
 				for (int j = 0; j < packet.StackInventoryItems.Length; j++)
 				{
 					StackInventoryItem stackInventoryItem = Engine.Instance.InventoryManager.GetStackInventoryItem(packet.StackInventoryItems[j].StackItemTableID);
-					bool flag4 = stackInventoryItem != null;
-					if (flag4)
+					if (stackInventoryItem != null)
 					{
 						Engine.Instance.InventoryManager.RefreshStackItem(packet.StackInventoryItems[j].StackItemTableID, packet.StackInventoryItems[j].Count, packet.StackInventoryItems[j].RemainSec, false);
 					}
@@ -581,8 +553,7 @@ public class ElementalUpgradeDialog : DialogComponent
 				// After the bar animation, OnComplteOuterProgress lifts the dimmer and rebuilds
 				// the whole dialog from the updated player info.
 				this.m_selectElementalProgressBar.PlayProgress(0.1f, this.m_selectElementalProgressBar.value, this.m_newElementalProgressBar.value, null, null, null, new Action(this.OnComplteOuterProgress));
-				bool flag5 = this.m_callBack != null;
-				if (flag5)
+				if (this.m_callBack != null)
 				{
 					this.m_callBack(this.m_classID);
 				}
@@ -596,8 +567,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		long exp = oldInfos[this.m_currentOuterIndex].Exp;
 		int level2 = newInfos[this.m_currentOuterIndex].Level;
 		long exp2 = newInfos[this.m_currentOuterIndex].Exp;
-		bool flag = level < level2;
-		if (flag)
+		if (level < level2)
 		{
 			TweenScale component = this.m_selectOuterElementalLevelupEffect.GetComponent<TweenScale>();
 			TweenAlpha component2 = this.m_selectOuterElementalLevelupEffect.GetComponent<TweenAlpha>();
@@ -615,8 +585,7 @@ public class ElementalUpgradeDialog : DialogComponent
 			this.m_outerElementalInfo[this.m_currentOuterIndex].SetLevelupAnimation();
 			// The core level is the minimum slot level. A level-up on the last slot marks the core
 			// level-up effect to play on the next SetTotalElementalInfo.
-			bool flag2 = this.m_currentOuterIndex == oldInfos.Length - 1;
-			if (flag2)
+			if (this.m_currentOuterIndex == oldInfos.Length - 1)
 			{
 				this.m_coreElementalLevelupFlag = true;
 			}
@@ -656,8 +625,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		UIToggle component = target.GetComponent<UIToggle>();
 		// Reacts only to a toggle turning on for a different element. The toggle index is used
 		// directly as the ElementalType value.
-		bool flag = component.value && this.m_currentElementalType != (ElementalType)toggleObjectIndex;
-		if (flag)
+		if (component.value && this.m_currentElementalType != (ElementalType)toggleObjectIndex)
 		{
 			// Queued materials belong to the previous element and are dropped before switching.
 			this.ClearMaterial(this.m_isCharacter);
@@ -690,8 +658,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	{
 		for (int i = 0; i < this.m_toggleList.Length; i++)
 		{
-			bool flag = target == this.m_toggleList[i].gameObject;
-			if (flag)
+			if (target == this.m_toggleList[i].gameObject)
 			{
 				return i;
 			}
@@ -708,8 +675,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		int num = 0;
 		for (int i = 0; i < this.m_currentElementalLevelInfos.Length; i++)
 		{
-			bool flag = this.m_currentElementalLevelInfos[i].Level >= FormulaTable.Get(FormulaDataTitle.Max_Elelemtal_Level).Value;
-			if (flag)
+			if (this.m_currentElementalLevelInfos[i].Level >= FormulaTable.Get(FormulaDataTitle.Max_Elelemtal_Level).Value)
 			{
 				num++;
 			}
@@ -724,8 +690,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private bool CanAddMaterial(StackInventoryItem material)
 	{
-		bool flag = !this.IsMaxLevel();
-		if (flag)
+		if (!this.IsMaxLevel())
 		{
 			return false;
 		}
@@ -755,16 +720,14 @@ public class ElementalUpgradeDialog : DialogComponent
 		int num2 = (int)this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
-			bool flag = this.m_workingMaterials[i].StackItemTableID == selectedMaterialItem.StackItemTableID;
-			if (!flag)
+			if (this.m_workingMaterials[i].StackItemTableID != selectedMaterialItem.StackItemTableID)
 			{
 				StackItemInfo info = StackItemTable.GetInfo(this.m_workingMaterials[i].StackItemTableID);
 				num2 += info.ElementalUpgradeExp * this.m_workingMaterials[i].Count;
 			}
 		}
 		int num3 = elementAlLexp - num2;
-		bool flag2 = num3 % selectedMaterialItem.Info.ElementalUpgradeExp > 0;
-		if (flag2)
+		if (num3 % selectedMaterialItem.Info.ElementalUpgradeExp > 0)
 		{
 			num = num3 / selectedMaterialItem.Info.ElementalUpgradeExp + 1;
 		}
@@ -772,8 +735,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		{
 			num = num3 / selectedMaterialItem.Info.ElementalUpgradeExp;
 		}
-		bool flag3 = selectedMaterialItem.Count < num;
-		if (flag3)
+		if (selectedMaterialItem.Count < num)
 		{
 			num = selectedMaterialItem.Count;
 		}
@@ -782,27 +744,23 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	protected void OnPressMaterial(StackInventoryItem material)
 	{
-		bool flag = !this.CanAddMaterial(material);
-		if (!flag)
+		if (this.CanAddMaterial(material))
 		{
 			for (int i = 0; i < this.m_materialList.materialRendererList.Count; i++)
 			{
-				bool flag2 = material.StackItemTableID == this.m_materialList.materialRendererList[i].m_stackTableID;
-				if (flag2)
+				if (material.StackItemTableID == this.m_materialList.materialRendererList[i].m_stackTableID)
 				{
 					this.m_materialList.materialRendererList[i].DecreaseCountWithBase();
 				}
 			}
 			// Selection visuals and the slider maximum are recomputed only when a different
 			// material becomes selected.
-			bool flag3 = this.m_selectedMaterialItem == null || this.m_selectedMaterialItem.StackItemTableID != material.StackItemTableID;
-			if (flag3)
+			if (this.m_selectedMaterialItem == null || this.m_selectedMaterialItem.StackItemTableID != material.StackItemTableID)
 			{
 				for (int j = 0; j < this.m_materialList.materialRendererList.Count; j++)
 				{
 					this.m_materialList.materialRendererList[j].SetSelected(this.m_materialList.materialRendererList[j].m_stackTableID == material.StackItemTableID, true);
-					bool flag4 = this.m_materialList.materialRendererList[j].m_stackTableID == material.StackItemTableID;
-					if (flag4)
+					if (this.m_materialList.materialRendererList[j].m_stackTableID == material.StackItemTableID)
 					{
 						this.m_materialList.materialRendererList[j].m_canUseMaxCount = this.GetMaxCountBySelectedMaterial(material);
 						this.m_materialList.materialRendererList[j].SetSliderValuePos();
@@ -815,13 +773,11 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void OnClickMaterial(StackItemTableID materialId)
 	{
-		bool flag = this.m_selectedMaterialItem == null || !this.CanAddMaterial(this.m_selectedMaterialItem);
-		if (!flag)
+		if (this.m_selectedMaterialItem != null && this.CanAddMaterial(this.m_selectedMaterialItem))
 		{
 			for (int i = 0; i < this.m_materialList.materialRendererList.Count; i++)
 			{
-				bool flag2 = this.m_materialList.materialRendererList[i].m_stackTableID == materialId;
-				if (flag2)
+				if (this.m_materialList.materialRendererList[i].m_stackTableID == materialId)
 				{
 					this.m_materialList.materialRendererList[i].DecreaseCountWithBase();
 					break;
@@ -837,8 +793,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	{
 		for (int i = 0; i < this.m_materialList.materialRendererList.Count; i++)
 		{
-			bool flag = this.m_materialList.materialRendererList[i].m_stackTableID == material.StackItemTableID;
-			if (flag)
+			if (this.m_materialList.materialRendererList[i].m_stackTableID == material.StackItemTableID)
 			{
 				this.m_materialList.materialRendererList[i].IncreaseCountWithBase();
 				break;
@@ -854,15 +809,13 @@ public class ElementalUpgradeDialog : DialogComponent
 		StackInventoryItem stackInventoryItem = null;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
-			bool flag = this.m_workingMaterials[i].StackItemTableID == ownedMaterial.StackItemTableID;
-			if (flag)
+			if (this.m_workingMaterials[i].StackItemTableID == ownedMaterial.StackItemTableID)
 			{
 				stackInventoryItem = this.m_workingMaterials[i];
 				break;
 			}
 		}
-		bool flag2 = stackInventoryItem == null || stackInventoryItem.Count < changedMaterialCount;
-		if (flag2)
+		if (stackInventoryItem == null || stackInventoryItem.Count < changedMaterialCount)
 		{
 			// The slider reports an absolute count. It is turned into a difference from the queued
 			// count, or into the full count when the material is not queued yet.
@@ -871,8 +824,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		}
 		else
 		{
-			bool flag3 = stackInventoryItem.Count > changedMaterialCount;
-			if (flag3)
+			if (stackInventoryItem.Count > changedMaterialCount)
 			{
 				this.RemoveToWorkingMaterail(ownedMaterial, stackInventoryItem.Count - changedMaterialCount);
 			}
@@ -885,15 +837,13 @@ public class ElementalUpgradeDialog : DialogComponent
 		StackInventoryItem stackInventoryItem = null;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
-			bool flag = this.m_workingMaterials[i].StackItemTableID == materialId;
-			if (flag)
+			if (this.m_workingMaterials[i].StackItemTableID == materialId)
 			{
 				stackInventoryItem = this.m_workingMaterials[i];
 				break;
 			}
 		}
-		bool flag2 = stackInventoryItem == null;
-		if (flag2)
+		if (stackInventoryItem == null)
 		{
 			stackInventoryItem = new StackInventoryItem(materialId, 0, 0);
 			this.m_workingMaterials.Add(stackInventoryItem);
@@ -916,8 +866,7 @@ public class ElementalUpgradeDialog : DialogComponent
 		StackInventoryItem stackInventoryItem = null;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
-			bool flag = this.m_workingMaterials[i].StackItemTableID == ownedMaterial.StackItemTableID;
-			if (flag)
+			if (this.m_workingMaterials[i].StackItemTableID == ownedMaterial.StackItemTableID)
 			{
 				stackInventoryItem = this.m_workingMaterials[i];
 				break;
@@ -940,18 +889,15 @@ public class ElementalUpgradeDialog : DialogComponent
 		this.m_elementalUpgradeCost = num;
 		// At most one event discount can apply, because each checks a different element type
 		// against the current one.
-		bool flag = Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Fire_Levelup) && this.m_currentElementalType == ElementalType.FireElemental;
-		if (flag)
+		if (Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Fire_Levelup) && this.m_currentElementalType == ElementalType.FireElemental)
 		{
 			this.m_elementalUpgradeCost = UIUnitConverter.GetCostWithCheckEvent(ServerEventType.Elemental_Fire_Levelup, this.m_elementalUpgradeCost);
 		}
-		bool flag2 = Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Water_Levelup) && this.m_currentElementalType == ElementalType.WaterElemental;
-		if (flag2)
+		if (Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Water_Levelup) && this.m_currentElementalType == ElementalType.WaterElemental)
 		{
 			this.m_elementalUpgradeCost = UIUnitConverter.GetCostWithCheckEvent(ServerEventType.Elemental_Water_Levelup, this.m_elementalUpgradeCost);
 		}
-		bool flag3 = Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Wood_Levelup) && this.m_currentElementalType == ElementalType.WoodElemental;
-		if (flag3)
+		if (Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Wood_Levelup) && this.m_currentElementalType == ElementalType.WoodElemental)
 		{
 			this.m_elementalUpgradeCost = UIUnitConverter.GetCostWithCheckEvent(ServerEventType.Elemental_Wood_Levelup, this.m_elementalUpgradeCost);
 		}
@@ -983,8 +929,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private void ClearMaterial(bool isCharacter = false)
 	{
-		bool flag = isCharacter;
-		if (!flag)
+		if (!isCharacter)
 		{
 			this.m_workingMaterials.Clear();
 			this.m_selectedMaterialItem = null;
@@ -1022,8 +967,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	public void OnEffectTweenFinish(GameObject target)
 	{
-		bool flag = target != null;
-		if (flag)
+		if (target != null)
 		{
 			target.SetActive(false);
 		}
