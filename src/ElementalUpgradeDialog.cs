@@ -133,43 +133,43 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private ElementalLevelInfo[] GetElementalLevelInfo()
 	{
-		ElementalLevelInfo[] array = new ElementalLevelInfo[6];
+		ElementalLevelInfo[] levelInfos = new ElementalLevelInfo[6];
 		for (int i = 0; i < this.m_playerInfo.ElementalInfos.Length; i++)
 		{
 			ElementalInfo elementalInfo = this.m_playerInfo.ElementalInfos[i];
 			if (this.m_currentElementalType == elementalInfo.ElementalType)
 			{
-				array = elementalInfo.ElementalLevelInfos;
+				levelInfos = elementalInfo.ElementalLevelInfos;
 			}
 		}
 		// Covers a matching entry whose ElementalLevelInfos is null. Later code indexes this array
 		// directly and assumes six slots.
-		if (array == null)
+		if (levelInfos == null)
 		{
-			ElementalLevelInfo[] array2 = new ElementalLevelInfo[6];
+			ElementalLevelInfo[] emptyLevelInfos = new ElementalLevelInfo[6];
 			for (int j = 0; j < 6; j++)
 			{
 				// Assigning through the array index works only because ElementalLevelInfo is a
 				// value type. Each element is a zeroed struct, not a null reference.
-				array2[j].Exp = 0L;
-				array2[j].Level = 0;
+				emptyLevelInfos[j].Exp = 0L;
+				emptyLevelInfos[j].Level = 0;
 			}
-			array = array2;
+			levelInfos = emptyLevelInfos;
 		}
-		return array;
+		return levelInfos;
 	}
 
 	private void SetOuterElementalInfo()
 	{
-		int index = 0;
+		int previousIndex = 0;
 		this.m_currentElementalLevelInfos = this.GetElementalLevelInfo();
 		this.m_currentOuterIndex = 0;
 		for (int i = 0; i < this.m_currentElementalLevelInfos.Length; i++)
 		{
 			this.m_outerElementalInfo[i].SetData(this.m_currentElementalType, this.m_currentInnerLevel, this.m_currentElementalLevelInfos[i].Level, this.m_currentElementalLevelInfos[i].Exp);
 			this.m_outerElementalInfo[i].SetSelect(false);
-			index = i - 1;
-			if (index > -1 && this.m_currentElementalLevelInfos[index].Level > this.m_currentElementalLevelInfos[i].Level)
+			previousIndex = i - 1;
+			if (previousIndex > -1 && this.m_currentElementalLevelInfos[previousIndex].Level > this.m_currentElementalLevelInfos[i].Level)
 			{
 				this.m_currentOuterIndex = i;
 			}
@@ -201,8 +201,8 @@ public class ElementalUpgradeDialog : DialogComponent
 				this.m_currentInnerLevel = elementalLevelInfo.Level;
 			}
 		}
-		ElementalTableInfo elementalTableInfo2 = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, this.m_currentInnerLevel);
-		this.m_currnetInnerValue = elementalTableInfo2.ElementalValue;
+		ElementalTableInfo innerTableInfo = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, this.m_currentInnerLevel);
+		this.m_currnetInnerValue = innerTableInfo.ElementalValue;
 		// Total power is the sum of all outer slot values plus the value of the core at its
 		// derived level.
 		this.m_currentTotalValue = this.m_currentTotalOuterValue + this.m_currnetInnerValue;
@@ -216,11 +216,11 @@ public class ElementalUpgradeDialog : DialogComponent
 		// the value one level below. Max keeps level 0 from looking up -1, which shows "+0".
 		if (this.m_coreElementalLevelupFlag)
 		{
-			int num = Math.Max(this.m_currentInnerLevel - 1, 0);
-			int elementalValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, num).ElementalValue;
-			int elementalValue2 = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, this.m_currentInnerLevel).ElementalValue;
+			int previousLevel = Math.Max(this.m_currentInnerLevel - 1, 0);
+			int previousLevelValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, previousLevel).ElementalValue;
+			int currentLevelValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Inner, this.m_currentInnerLevel).ElementalValue;
 			this.m_coreElementalLevelupFlag = false;
-			this.m_coreElementalLevelupLabel.text = this.GetStringElementalPower(this.m_currentElementalType, false) + " +" + (elementalValue2 - elementalValue).ToString();
+			this.m_coreElementalLevelupLabel.text = this.GetStringElementalPower(this.m_currentElementalType, false) + " +" + (currentLevelValue - previousLevelValue).ToString();
 			this.m_coreElementalLevelupEventTrigger.gameObject.SetActive(true);
 		}
 		this.m_coreElementalIcon.SetTextureName(iconURL);
@@ -246,7 +246,7 @@ public class ElementalUpgradeDialog : DialogComponent
 	private string GetStringElementalPower(ElementalType useType, bool isAll = false)
 	{
 		int index = 0;
-		UIStringDatas.StringData[] array = new UIStringDatas.StringData[]
+		UIStringDatas.StringData[] powerStrings = new UIStringDatas.StringData[]
 		{
 			UIStringDatas.StringData.ElementalPowerFire,
 			UIStringDatas.StringData.ElementalPowerWater,
@@ -260,13 +260,13 @@ public class ElementalUpgradeDialog : DialogComponent
 		// string instead of an index error.
 		index = (int)((!isAll) ? useType : (useType + 3));
 		string result;
-		if (index < 0 || index >= array.Length)
+		if (index < 0 || index >= powerStrings.Length)
 		{
 			result = string.Empty;
 		}
 		else
 		{
-			result = UIStringDatas.GetString(array[index], new object[0]);
+			result = UIStringDatas.GetString(powerStrings[index], new object[0]);
 		}
 		return result;
 	}
@@ -278,16 +278,16 @@ public class ElementalUpgradeDialog : DialogComponent
 			ElementalTableInfo elementalTableInfo = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level);
 			// Fill ratio is the slot's exp divided by the exp needed for its next level. For
 			// example, 45 of 60 gives 0.75, shown as "75.00".
-			float num = (float)this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp / (float)elementalTableInfo.NeedExp;
-			float num2 = num * 100f;
+			float expRatio = (float)this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp / (float)elementalTableInfo.NeedExp;
+			float expPercent = expRatio * 100f;
 			this.m_selectElementalIcon.SetTextureName(elementalTableInfo.IconURL);
 			this.m_selectElementalLevelLabel.text = UIStringDatas.GetString(UIStringDatas.StringData.ReadableLevel, new object[]
 			{
 				this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level.ToString("##,##0")
 			}) + " " + this.GetStringElementalPower(this.m_currentElementalType, false);
 			this.m_selectElementalValueLabel.text = elementalTableInfo.ElementalValue.ToString("##,##0");
-			this.m_selectElementalExpLabel.text = num2.ToString("#0.00") + UIStringDatas.GetString(UIStringDatas.StringData.PercentText, new object[0]);
-			this.m_selectElementalProgressBar.value = num;
+			this.m_selectElementalExpLabel.text = expPercent.ToString("#0.00") + UIStringDatas.GetString(UIStringDatas.StringData.PercentText, new object[0]);
+			this.m_selectElementalProgressBar.value = expRatio;
 			this.m_newElementalProgressBar.value = this.m_selectElementalProgressBar.value;
 			// At or above the formula's maximum level, the percent text and both bars are
 			// overwritten with the maximum-exp label and full bars.
@@ -322,44 +322,44 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private void SetScroll()
 	{
-		List<StackInventoryItem> list = new List<StackInventoryItem>();
-		int num = (int)this.m_currentElementalType;
-		num = (int)Mathf.Max((float)num, 0f);
-		num = (int)Mathf.Min((float)num, 2f);
-		StackItemType[] array = new StackItemType[]
+		List<StackInventoryItem> materials = new List<StackInventoryItem>();
+		int elementIndex = (int)this.m_currentElementalType;
+		elementIndex = (int)Mathf.Max((float)elementIndex, 0f);
+		elementIndex = (int)Mathf.Min((float)elementIndex, 2f);
+		StackItemType[] elementMaterialTypes = new StackItemType[]
 		{
 			StackItemType.Elemental_Fire,
 			StackItemType.Elemental_Water,
 			StackItemType.Elemental_Wood
 		};
-		StackInventoryItem[] array2 = Engine.Instance.InventoryManager.ExtractStackItems(array[num]);
-		StackInventoryItem[] array3 = Engine.Instance.InventoryManager.ExtractStackItems(StackItemType.Elemental_Elder);
-		for (int i = 0; i < array2.Length; i++)
+		StackInventoryItem[] elementMaterials = Engine.Instance.InventoryManager.ExtractStackItems(elementMaterialTypes[elementIndex]);
+		StackInventoryItem[] elderMaterials = Engine.Instance.InventoryManager.ExtractStackItems(StackItemType.Elemental_Elder);
+		for (int i = 0; i < elementMaterials.Length; i++)
 		{
-			list.Add(array2[i]);
+			materials.Add(elementMaterials[i]);
 		}
 		// When none of the element's material is owned, a zero-count entry is added so its slot
 		// still shows in the list. Elder material gets the same treatment below.
-		if (array2.Length <= 0)
+		if (elementMaterials.Length <= 0)
 		{
-			StackItemInfo stackItemInfo = StackItemTable.GetStackItemInfo(array[num]);
-			StackInventoryItem item = new StackInventoryItem(stackItemInfo.ID, 0, 0);
-			list.Add(item);
+			StackItemInfo elementMaterialInfo = StackItemTable.GetStackItemInfo(elementMaterialTypes[elementIndex]);
+			StackInventoryItem emptyElementMaterial = new StackInventoryItem(elementMaterialInfo.ID, 0, 0);
+			materials.Add(emptyElementMaterial);
 		}
-		for (int j = 0; j < array3.Length; j++)
+		for (int j = 0; j < elderMaterials.Length; j++)
 		{
-			list.Add(array3[j]);
+			materials.Add(elderMaterials[j]);
 		}
-		if (array3.Length <= 0)
+		if (elderMaterials.Length <= 0)
 		{
-			StackItemInfo stackItemInfo2 = StackItemTable.GetStackItemInfo(StackItemType.Elemental_Elder);
-			StackInventoryItem item2 = new StackInventoryItem(stackItemInfo2.ID, 0, 0);
-			list.Add(item2);
+			StackItemInfo elderMaterialInfo = StackItemTable.GetStackItemInfo(StackItemType.Elemental_Elder);
+			StackInventoryItem emptyElderMaterial = new StackInventoryItem(elderMaterialInfo.ID, 0, 0);
+			materials.Add(emptyElderMaterial);
 		}
 		// The material message is shown only when at least one real material stack is owned.
-		this.m_materialMSG.gameObject.SetActive(array2.Length > 0 || array3.Length > 0);
+		this.m_materialMSG.gameObject.SetActive(elementMaterials.Length > 0 || elderMaterials.Length > 0);
 		this.m_materialList.OnInventoryStackItemClick = new Action<StackItemTableID>(this.OnClickMaterial);
-		this.m_materialList.SetInventoryElementalData(list.ToArray(), true, false, 3);
+		this.m_materialList.SetInventoryElementalData(materials.ToArray(), true, false, 3);
 		for (int k = 0; k < this.m_materialList.materialRendererList.Count; k++)
 		{
 			this.m_materialList.materialRendererList[k].m_isElemental = true;
@@ -450,16 +450,16 @@ public class ElementalUpgradeDialog : DialogComponent
 	{
 		if (target == this.m_activateElementalButton.gameObject)
 		{
-			bool flag2 = false;
+			bool hasLeveledSlot = false;
 			for (int i = 0; i < this.m_currentElementalLevelInfos.Length; i++)
 			{
 				if (this.m_currentElementalLevelInfos[i].Level > 0)
 				{
-					flag2 = true;
+					hasLeveledSlot = true;
 					break;
 				}
 			}
-			if (flag2)
+			if (hasLeveledSlot)
 			{
 				this.SendElementalChangePacket();
 			}
@@ -521,21 +521,21 @@ public class ElementalUpgradeDialog : DialogComponent
 		if (packet.IsSuccess)
 		{
 			Engine.Instance.UIContainer.DisableDimmer();
-			ElementalLevelInfo[] array = null;
+			ElementalLevelInfo[] newLevelInfos = null;
 			for (int i = 0; i < packet.ElementalInfos.Length; i++)
 			{
 				if (packet.ElementalInfos[i].ElementalType == this.m_currentElementalType)
 				{
-					array = packet.ElementalInfos[i].ElementalLevelInfos;
+					newLevelInfos = packet.ElementalInfos[i].ElementalLevelInfos;
 					break;
 				}
 			}
-			if (array != null)
+			if (newLevelInfos != null)
 			{
 				// Clearing resets cost and queue but not m_newElementalProgressBar. That bar still
 				// holds the preview value the animation below runs toward.
 				this.ClearMaterial(false);
-				this.CheckOuterLevelup(this.m_currentElementalLevelInfos, array);
+				this.CheckOuterLevelup(this.m_currentElementalLevelInfos, newLevelInfos);
 				this.m_playerInfo.ElementalInfos = packet.ElementalInfos;
 				this.m_currentOuterIndex = (int)packet.Position;
 				// Only stacks the inventory already holds are refreshed with the server counts.
@@ -563,24 +563,24 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void CheckOuterLevelup(ElementalLevelInfo[] oldInfos, ElementalLevelInfo[] newInfos)
 	{
-		int level = oldInfos[this.m_currentOuterIndex].Level;
-		long exp = oldInfos[this.m_currentOuterIndex].Exp;
-		int level2 = newInfos[this.m_currentOuterIndex].Level;
-		long exp2 = newInfos[this.m_currentOuterIndex].Exp;
-		if (level < level2)
+		int oldLevel = oldInfos[this.m_currentOuterIndex].Level;
+		long oldExp = oldInfos[this.m_currentOuterIndex].Exp;
+		int newLevel = newInfos[this.m_currentOuterIndex].Level;
+		long newExp = newInfos[this.m_currentOuterIndex].Exp;
+		if (oldLevel < newLevel)
 		{
-			TweenScale component = this.m_selectOuterElementalLevelupEffect.GetComponent<TweenScale>();
-			TweenAlpha component2 = this.m_selectOuterElementalLevelupEffect.GetComponent<TweenAlpha>();
-			component.enabled = true;
-			component2.enabled = true;
-			component.ResetToBeginning();
-			component2.ResetToBeginning();
-			int elementalValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, level).ElementalValue;
-			int elementalValue2 = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, level2).ElementalValue;
+			TweenScale levelupScale = this.m_selectOuterElementalLevelupEffect.GetComponent<TweenScale>();
+			TweenAlpha levelupAlpha = this.m_selectOuterElementalLevelupEffect.GetComponent<TweenAlpha>();
+			levelupScale.enabled = true;
+			levelupAlpha.enabled = true;
+			levelupScale.ResetToBeginning();
+			levelupAlpha.ResetToBeginning();
+			int oldValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, oldLevel).ElementalValue;
+			int newValue = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, newLevel).ElementalValue;
 			// The shown power gain is floored at 0, so a table value that drops never shows a
 			// negative number.
-			int num3 = (elementalValue2 - elementalValue > 0) ? (elementalValue2 - elementalValue) : 0;
-			this.m_selectOuterElementalLevelupLabel.text = this.GetStringElementalPower(this.m_currentElementalType, false) + " +" + num3.ToString();
+			int valueGain = (newValue - oldValue > 0) ? (newValue - oldValue) : 0;
+			this.m_selectOuterElementalLevelupLabel.text = this.GetStringElementalPower(this.m_currentElementalType, false) + " +" + valueGain.ToString();
 			this.m_selectOuterElementalLevelupEffect.SetActive(true);
 			this.m_outerElementalInfo[this.m_currentOuterIndex].SetLevelupAnimation();
 			// The core level is the minimum slot level. A level-up on the last slot marks the core
@@ -592,23 +592,23 @@ public class ElementalUpgradeDialog : DialogComponent
 		}
 		else
 		{
-			TweenScale component3 = this.m_selectOuterElementalExpEffect.GetComponent<TweenScale>();
-			TweenAlpha component4 = this.m_selectOuterElementalExpEffect.GetComponent<TweenAlpha>();
-			float num4 = (float)exp / (float)ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, level).NeedExp;
-			float num5 = (float)exp2 / (float)ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, level2).NeedExp;
-			float num6 = num4 * 100f;
-			float num7 = num5 * 100f;
+			TweenScale expScale = this.m_selectOuterElementalExpEffect.GetComponent<TweenScale>();
+			TweenAlpha expAlpha = this.m_selectOuterElementalExpEffect.GetComponent<TweenAlpha>();
+			float oldRatio = (float)oldExp / (float)ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, oldLevel).NeedExp;
+			float newRatio = (float)newExp / (float)ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, newLevel).NeedExp;
+			float oldPercent = oldRatio * 100f;
+			float newPercent = newRatio * 100f;
 			// The displayed exp gain is the change in fill percent, never negative. For example,
 			// 20.00% becoming 55.00% shows "35.00".
-			float num8 = (num7 > num6) ? (num7 - num6) : 0f;
+			float percentGain = (newPercent > oldPercent) ? (newPercent - oldPercent) : 0f;
 			this.m_selectOuterElementalExpLabel.text = UIStringDatas.GetString(UIStringDatas.StringData.ElementalExpUp, new object[]
 			{
-				num8.ToString("#0.00")
+				percentGain.ToString("#0.00")
 			}) + UIStringDatas.GetString(UIStringDatas.StringData.PercentText, new object[0]);
-			component3.enabled = true;
-			component4.enabled = true;
-			component3.ResetToBeginning();
-			component4.ResetToBeginning();
+			expScale.enabled = true;
+			expAlpha.enabled = true;
+			expScale.ResetToBeginning();
+			expAlpha.ResetToBeginning();
 			this.m_selectOuterElementalExpEffect.SetActive(true);
 		}
 	}
@@ -622,10 +622,10 @@ public class ElementalUpgradeDialog : DialogComponent
 	public void OnToggle(GameObject target)
 	{
 		int toggleObjectIndex = this.GetToggleObjectIndex(target);
-		UIToggle component = target.GetComponent<UIToggle>();
+		UIToggle toggle = target.GetComponent<UIToggle>();
 		// Reacts only to a toggle turning on for a different element. The toggle index is used
 		// directly as the ElementalType value.
-		if (component.value && this.m_currentElementalType != (ElementalType)toggleObjectIndex)
+		if (toggle.value && this.m_currentElementalType != (ElementalType)toggleObjectIndex)
 		{
 			// Queued materials belong to the previous element and are dropped before switching.
 			this.ClearMaterial(this.m_isCharacter);
@@ -672,15 +672,15 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private bool IsMaxLevel()
 	{
-		int num = 0;
+		int maxLevelSlotCount = 0;
 		for (int i = 0; i < this.m_currentElementalLevelInfos.Length; i++)
 		{
 			if (this.m_currentElementalLevelInfos[i].Level >= FormulaTable.Get(FormulaDataTitle.Max_Elelemtal_Level).Value)
 			{
-				num++;
+				maxLevelSlotCount++;
 			}
 		}
-		return num < this.m_currentElementalLevelInfos.Length;
+		return maxLevelSlotCount < this.m_currentElementalLevelInfos.Length;
 	}
 
 	/// <summary>
@@ -696,15 +696,15 @@ public class ElementalUpgradeDialog : DialogComponent
 		}
 		long currentExp = this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp;
 		long elementAlLexp = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level).NeedExp;
-		long num = 0L;
-		long num2 = 0L;
+		long totalExp = 0L;
+		long queuedExp = 0L;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			StackItemInfo info = StackItemTable.GetInfo(this.m_workingMaterials[i].StackItemTableID);
-			num2 += (long)(info.ElementalUpgradeExp * this.m_workingMaterials[i].Count);
+			queuedExp += (long)(info.ElementalUpgradeExp * this.m_workingMaterials[i].Count);
 		}
-		num = currentExp + num2;
-		return elementAlLexp > num;
+		totalExp = currentExp + queuedExp;
+		return elementAlLexp > totalExp;
 	}
 
 	/// <summary>
@@ -715,31 +715,31 @@ public class ElementalUpgradeDialog : DialogComponent
 	/// </summary>
 	private int GetMaxCountBySelectedMaterial(StackInventoryItem selectedMaterialItem)
 	{
-		int num = -1;
+		int maxCount = -1;
 		int elementAlLexp = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level).NeedExp;
-		int num2 = (int)this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp;
+		int filledExp = (int)this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			if (this.m_workingMaterials[i].StackItemTableID != selectedMaterialItem.StackItemTableID)
 			{
 				StackItemInfo info = StackItemTable.GetInfo(this.m_workingMaterials[i].StackItemTableID);
-				num2 += info.ElementalUpgradeExp * this.m_workingMaterials[i].Count;
+				filledExp += info.ElementalUpgradeExp * this.m_workingMaterials[i].Count;
 			}
 		}
-		int num3 = elementAlLexp - num2;
-		if (num3 % selectedMaterialItem.Info.ElementalUpgradeExp > 0)
+		int remainingExp = elementAlLexp - filledExp;
+		if (remainingExp % selectedMaterialItem.Info.ElementalUpgradeExp > 0)
 		{
-			num = num3 / selectedMaterialItem.Info.ElementalUpgradeExp + 1;
+			maxCount = remainingExp / selectedMaterialItem.Info.ElementalUpgradeExp + 1;
 		}
 		else
 		{
-			num = num3 / selectedMaterialItem.Info.ElementalUpgradeExp;
+			maxCount = remainingExp / selectedMaterialItem.Info.ElementalUpgradeExp;
 		}
-		if (selectedMaterialItem.Count < num)
+		if (selectedMaterialItem.Count < maxCount)
 		{
-			num = selectedMaterialItem.Count;
+			maxCount = selectedMaterialItem.Count;
 		}
-		return num;
+		return maxCount;
 	}
 
 	protected void OnPressMaterial(StackInventoryItem material)
@@ -880,13 +880,13 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void CostMaterial()
 	{
-		int num = 0;
+		int totalGold = 0;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			StackItemInfo info = StackItemTable.GetInfo(this.m_workingMaterials[i].StackItemTableID);
-			num += info.ElementalUpgradeGold * this.m_workingMaterials[i].Count;
+			totalGold += info.ElementalUpgradeGold * this.m_workingMaterials[i].Count;
 		}
-		this.m_elementalUpgradeCost = num;
+		this.m_elementalUpgradeCost = totalGold;
 		// At most one event discount can apply, because each checks a different element type
 		// against the current one.
 		if (Engine.Instance.EventInfoManager.IsServerEventType(ServerEventType.Elemental_Fire_Levelup) && this.m_currentElementalType == ElementalType.FireElemental)
@@ -906,21 +906,21 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void ExpMaterial()
 	{
-		int num = 0;
-		long num2 = this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp;
-		long num3 = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level).NeedExp;
+		int queuedExp = 0;
+		long currentExp = this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Exp;
+		long needExp = ElementalTable.Get(this.m_currentElementalType, ElementalSocketType.Outer, this.m_currentElementalLevelInfos[this.m_currentOuterIndex].Level).NeedExp;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			StackItemInfo info = StackItemTable.GetInfo(this.m_workingMaterials[i].StackItemTableID);
-			num += info.ElementalUpgradeExp * this.m_workingMaterials[i].Count;
+			queuedExp += info.ElementalUpgradeExp * this.m_workingMaterials[i].Count;
 		}
-		this.m_elementalUpgradeExp = num;
+		this.m_elementalUpgradeExp = queuedExp;
 		// Preview fill is current exp plus queued exp over needed exp. For example, 30 + 45 over
 		// 60 gives 1.25. The label then shows whatever value the bar accepts.
-		float value = (float)(num2 + (long)num) / (float)num3;
+		float value = (float)(currentExp + (long)queuedExp) / (float)needExp;
 		this.m_newElementalProgressBar.value = value;
-		float num4 = this.m_newElementalProgressBar.value * 100f;
-		this.m_selectElementalExpLabel.text = num4.ToString("#0.00") + UIStringDatas.GetString(UIStringDatas.StringData.PercentText, new object[0]);
+		float expPercent = this.m_newElementalProgressBar.value * 100f;
+		this.m_selectElementalExpLabel.text = expPercent.ToString("#0.00") + UIStringDatas.GetString(UIStringDatas.StringData.PercentText, new object[0]);
 	}
 
 	/// <summary>
