@@ -75,28 +75,28 @@ public class ItemExpUpDialog : DialogComponent
 			m_itemSlot.transform.localPosition = Vector3.zero;
 		}
 		ItemInfo itemInfo = ItemTable.GetItemInfo(item.ItemTableID);
-		// num is the experience needed for the next grade; pets and other items read it from
+		// needExp is the experience needed for the next grade; pets and other items read it from
 		// different tables.
-		int num = 0;
+		int needExp = 0;
 		if (itemInfo.Type == ItemType.Pet)
 		{
-			num = PetGradeTable.GetExp(itemInfo.GetGradeKey().ItemGrade);
+			needExp = PetGradeTable.GetExp(itemInfo.GetGradeKey().ItemGrade);
 		}
 		else
 		{
 			ItemGradeInfo gradeInfo = ItemGradeTable.GetGradeInfo(itemInfo.GetGradeKey());
-			num = gradeInfo.NeedUpgradeExp(itemInfo.Type);
+			needExp = gradeInfo.NeedUpgradeExp(itemInfo.Type);
 		}
 		// Progress is a fraction of that need, e.g. 300 of 1000 is 0.3 and 450 of 1000 is 0.45, so
 		// the gain shows as "15.00%".
-		float num2 = (float)item.Exp / (float)num;
-		float num3 = (float)newExp.RawValue / (float)num;
+		float oldRatio = (float)item.Exp / (float)needExp;
+		float newRatio = (float)newExp.RawValue / (float)needExp;
 		m_selectedItem = item;
-		m_progressLabel.text = (num3 * 100f).ToString("F") + "%";
+		m_progressLabel.text = (newRatio * 100f).ToString("F") + "%";
 		m_itemSlot.setData(item, null);
-		m_upExpValueLabel.text = ((num3 - num2) * 100f).ToString("F") + "% " + UIStringDatas.GetStringData(UIStringDatas.StringData.IncreaseItemExp);
-		m_expProgressBar.value = (float)item.Exp / (float)num;
-		m_expProgressBar.PlayProgress(0.5f, num2, num3, "0% " + UIStringDatas.GetStringData(UIStringDatas.StringData.IncreaseItemExp));
+		m_upExpValueLabel.text = ((newRatio - oldRatio) * 100f).ToString("F") + "% " + UIStringDatas.GetStringData(UIStringDatas.StringData.IncreaseItemExp);
+		m_expProgressBar.value = (float)item.Exp / (float)needExp;
+		m_expProgressBar.PlayProgress(0.5f, oldRatio, newRatio, "0% " + UIStringDatas.GetStringData(UIStringDatas.StringData.IncreaseItemExp));
 	}
 
 	/// <summary>
