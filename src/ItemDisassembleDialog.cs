@@ -74,11 +74,11 @@ public class ItemDisassembleDialog : DialogComponent
 		m_ItemData.setData(item, null);
 		// Sell price is the base price plus the level bonus; at 0 the icon and label keep their
 		// previous contents.
-		int num = item.Info.Price + ItemLevelTable.GetItemLevelInfo(item.GetLevelKey()).AddItemPrice;
-		if (num != 0)
+		int sellPrice = item.Info.Price + ItemLevelTable.GetItemLevelInfo(item.GetLevelKey()).AddItemPrice;
+		if (sellPrice != 0)
 		{
 			m_PriceIconSprite.spriteName = "GoldIcon";
-			m_sellCostLabel.text = num.ToString("#,#");
+			m_sellCostLabel.text = sellPrice.ToString("#,#");
 		}
 		if (item.Info.Type == ItemType.Pet)
 		{
