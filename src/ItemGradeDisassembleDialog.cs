@@ -93,7 +93,7 @@ public class ItemGradeDisassembleDialog : DialogComponent
 	public void SetData(ItemTab type)
 	{
 		m_itemTab = type;
-		string text = UIDefines.TabNameToString(type);
+		string tabName = UIDefines.TabNameToString(type);
 		m_dropDownMenuDisableSprite.gameObject.SetActive(false);
 		// Category 4 locks the level drop-down and hides the notice label.
 		if (type.Category == 4)
@@ -111,7 +111,7 @@ public class ItemGradeDisassembleDialog : DialogComponent
 		}
 		else
 		{
-			m_titleLabel.text = text + " " + UIStringDatas.GetStringData(UIStringDatas.StringData.ItemDisassembleAll);
+			m_titleLabel.text = tabName + " " + UIStringDatas.GetStringData(UIStringDatas.StringData.ItemDisassembleAll);
 			m_infoLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.GradeItemAllDisassembleNotice);
 			m_confirmLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.Disassemble);
 		}
@@ -121,22 +121,22 @@ public class ItemGradeDisassembleDialog : DialogComponent
 		// Walks from the end down to 0; the first pass adds int.MaxValue as a no-limit entry, then
 		// only levels up to the player's highest are added. For levels {10,20,30} and highest 20,
 		// the list is MaxValue, 20, 10.
-		for (int num = itemRequireLevels.Length; num > -1; num--)
+		for (int levelIndex = itemRequireLevels.Length; levelIndex > -1; levelIndex--)
 		{
-			if (itemRequireLevels.Length == num)
+			if (itemRequireLevels.Length == levelIndex)
 			{
 				hasItemsRequireLabels.Add(int.MaxValue);
 			}
-			else if (m_highestRequireLevel >= itemRequireLevels[num])
+			else if (m_highestRequireLevel >= itemRequireLevels[levelIndex])
 			{
-				hasItemsRequireLabels.Add(itemRequireLevels[num]);
+				hasItemsRequireLabels.Add(itemRequireLevels[levelIndex]);
 			}
 		}
-		string[] list = UIDefines.ItemLevelGradeToStringArray(hasItemsRequireLabels.ToArray());
+		string[] levelLabels = UIDefines.ItemLevelGradeToStringArray(hasItemsRequireLabels.ToArray());
 		// The handler is added on every call, so a second SetData would run LevelLimitChanges
 		// twice per change.
 		m_dropDownMenu.OnDropDownChange += LevelLimitChanges;
-		m_dropDownMenu.SetData(list, false);
+		m_dropDownMenu.SetData(levelLabels, false);
 		SetResultRenerer();
 		int value = LocalFormulaTable.Get(LocalFormulaDataTitle.PetMaxGrade).Value;
 		// Turns on the first three grades; for pets only grades below the pet max grade minus one.
@@ -167,20 +167,20 @@ public class ItemGradeDisassembleDialog : DialogComponent
 		{
 			return;
 		}
-		int num = disassembleResultStackItemInfos.Length;
-		StackItemTableID invalid = StackItemTableID.Invalid;
-		invalid.m_value = 5141200;
-		StackItemTableID invalid2 = StackItemTableID.Invalid;
-		invalid2.m_value = 8300103;
-		StackItemInfo info = StackItemTable.GetInfo(invalid);
+		int resultCount = disassembleResultStackItemInfos.Length;
+		StackItemTableID substituteID = StackItemTableID.Invalid;
+		substituteID.m_value = 5141200;
+		StackItemTableID substitutedResultID = StackItemTableID.Invalid;
+		substitutedResultID.m_value = 8300103;
+		StackItemInfo info = StackItemTable.GetInfo(substituteID);
 		for (int i = 0; i < m_resultInfos.Length; i++)
 		{
-			if (i < num)
+			if (i < resultCount)
 			{
 				m_resultInfos[i].SlotObject.SetActive(true);
 				// One result ID is shown with the data of a different stack item; both IDs are
 				// fixed here.
-				if (disassembleResultStackItemInfos[i].ID.RawValue != invalid2.m_value)
+				if (disassembleResultStackItemInfos[i].ID.RawValue != substitutedResultID.m_value)
 				{
 					m_resultInfos[i].Icon.SetTextureName(disassembleResultStackItemInfos[i].IconID);
 					m_resultInfos[i].Name.text = string.Format("[ccb99d]{0}[-]", disassembleResultStackItemInfos[i].Name);
@@ -223,17 +223,17 @@ public class ItemGradeDisassembleDialog : DialogComponent
 		for (int i = 0; i < m_toggleLabels.Length; i++)
 		{
 			// Toggle i maps to grade i + 1; the seventh toggle maps to grade 10 instead.
-			ItemID[] array = FillterDissassamblePossibleItem(Engine.Instance.InventoryManager.InventoryManagerGradeFillter((GradeType)(i + 1), m_itemTab, false, m_highestRequireLevel));
+			ItemID[] gradeItems = FillterDissassamblePossibleItem(Engine.Instance.InventoryManager.InventoryManagerGradeFillter((GradeType)(i + 1), m_itemTab, false, m_highestRequireLevel));
 			if (i == 6)
 			{
-				array = FillterDissassamblePossibleItem(Engine.Instance.InventoryManager.InventoryManagerGradeFillter((GradeType)(i + 4), m_itemTab, false, m_highestRequireLevel));
+				gradeItems = FillterDissassamblePossibleItem(Engine.Instance.InventoryManager.InventoryManagerGradeFillter((GradeType)(i + 4), m_itemTab, false, m_highestRequireLevel));
 			}
-			m_toggleLabels[i].text = array.Length + UIStringDatas.GetStringData(UIStringDatas.StringData.Count);
-			bool flag = array.Length > 0;
+			m_toggleLabels[i].text = gradeItems.Length + UIStringDatas.GetStringData(UIStringDatas.StringData.Count);
+			bool hasItems = gradeItems.Length > 0;
 			m_gradeTitleLabels[i].text = m_itemTitleLabels[i];
-			m_toggleDisableSprites[i].alpha = ((!flag) ? 0.589f : 0f);
-			m_gradeButtons[i].gameObject.GetComponent<UIButton>().isEnabled = flag;
-			if (m_gradeButtons[i].value && !flag)
+			m_toggleDisableSprites[i].alpha = ((!hasItems) ? 0.589f : 0f);
+			m_gradeButtons[i].gameObject.GetComponent<UIButton>().isEnabled = hasItems;
+			if (m_gradeButtons[i].value && !hasItems)
 			{
 				m_gradeButtons[i].value = false;
 			}
@@ -252,25 +252,25 @@ public class ItemGradeDisassembleDialog : DialogComponent
 	private ItemID[] FillterDissassamblePossibleItem(ItemID[] items)
 	{
 		InventoryManager inventoryManager = Engine.Instance.InventoryManager;
-		List<ItemID> list = new List<ItemID>();
+		List<ItemID> possibleItems = new List<ItemID>();
 		for (int i = 0; i < items.Length; i++)
 		{
 			InventoryItem bagItem = inventoryManager.GetBagItem(items[i]);
 			if (bagItem != null && bagItem.Info.DisassembleID != -1 && m_highestRequireLevel > bagItem.Info.RequireLv && bagItem.Info.LimitID == -1)
 			{
-				list.Add(items[i]);
+				possibleItems.Add(items[i]);
 			}
 		}
-		return list.ToArray();
+		return possibleItems.ToArray();
 	}
 
 	public void OnToggleClick()
 	{
-		List<ItemID> list = new List<ItemID>();
+		List<ItemID> selectedItems = new List<ItemID>();
 		InventoryManager inventoryManager = Engine.Instance.InventoryManager;
 		// Totals for at most four material kinds; a longer result row or more than four slots
 		// would go past this array.
-		int[] array = new int[4];
+		int[] materialTotals = new int[4];
 		for (int i = 0; i < m_gradeButtons.Length; i++)
 		{
 			// Toggle i reads the (i + 1)th GradeType value, and toggle 6 uses GradeType.X; this
@@ -283,34 +283,34 @@ public class ItemGradeDisassembleDialog : DialogComponent
 			if (m_gradeButtons[i].value)
 			{
 				ItemID[] collection = Engine.Instance.InventoryManager.InventoryManagerGradeFillter(gradeType, m_itemTab, true, m_highestRequireLevel);
-				list.AddRange(collection);
-				GradeType gradeType2 = (GradeType)LocalFormulaTable.Get(LocalFormulaDataTitle.PetMaxGrade).Value;
+				selectedItems.AddRange(collection);
+				GradeType petMaxGrade = (GradeType)LocalFormulaTable.Get(LocalFormulaDataTitle.PetMaxGrade).Value;
 				// The max grade pet notice is shown only while the stored record says it has not
 				// been shown yet.
-				if (m_itemTab.Category == 16 && gradeType2 == gradeType && LocalDataContainer.PetMaxGradeItemSellRecoardState == HasSellRecoard.No)
+				if (m_itemTab.Category == 16 && petMaxGrade == gradeType && LocalDataContainer.PetMaxGradeItemSellRecoardState == HasSellRecoard.No)
 				{
 					CheckMaxPetGradeItemSell();
 				}
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < selectedItems.Count; j++)
 		{
-			InventoryItem bagItem = inventoryManager.GetBagItem(list[j]);
+			InventoryItem bagItem = inventoryManager.GetBagItem(selectedItems[j]);
 			DisassembleKey key = new DisassembleKey(bagItem.Info.DisassembleID, new ItemLevel((sbyte)bagItem.Level));
 			DisassembleResultInfo[] resultInfos = DisassembleTable.GetResultInfos(key);
 			for (int k = 0; k < resultInfos.Length; k++)
 			{
 				if (resultInfos[k].TableID != -1)
 				{
-					array[k] += resultInfos[k].Count;
+					materialTotals[k] += resultInfos[k].Count;
 				}
 			}
 		}
 		for (int l = 0; l < m_resultInfos.Length; l++)
 		{
-			m_resultInfos[l].DisableSprite.alpha = ((array[l] > 0) ? 0f : 0.62f);
+			m_resultInfos[l].DisableSprite.alpha = ((materialTotals[l] > 0) ? 0f : 0.62f);
 			// "##,###" keeps thousands separators, e.g. 1500 shows as "x1,500".
-			m_resultInfos[l].Count.text = ((array[l] > 0) ? ("[FDA127]x" + array[l].ToString("##,###")) : "[545454]x0");
+			m_resultInfos[l].Count.text = ((materialTotals[l] > 0) ? ("[FDA127]x" + materialTotals[l].ToString("##,###")) : "[545454]x0");
 		}
 	}
 
@@ -350,23 +350,23 @@ public class ItemGradeDisassembleDialog : DialogComponent
 			uIContainer.CreateNotice(false, UIStringDatas.GetStringData(UIStringDatas.StringData.NotHaveThisConditionItem), null, string.Empty, NoticeWindow.CloseType.Timer, 1.5f);
 			return;
 		}
-		string arg = string.Empty;
-		string arg2 = string.Empty;
-		string text = string.Empty;
+		string title = string.Empty;
+		string message = string.Empty;
+		string confirmButtonText = string.Empty;
 		if (m_itemTab.Category == 16)
 		{
-			arg = UIStringDatas.GetStringData(UIStringDatas.StringData.PetConversionBtn);
-			text = UIStringDatas.GetStringData(UIStringDatas.StringData.ConversionBtn);
-			arg2 = UIStringDatas.GetStringData(UIStringDatas.StringData.PetConversionNotice, m_deleteItemList.Count);
+			title = UIStringDatas.GetStringData(UIStringDatas.StringData.PetConversionBtn);
+			confirmButtonText = UIStringDatas.GetStringData(UIStringDatas.StringData.ConversionBtn);
+			message = UIStringDatas.GetStringData(UIStringDatas.StringData.PetConversionNotice, m_deleteItemList.Count);
 		}
 		else
 		{
-			arg = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemDisassemble);
-			text = UIStringDatas.GetStringData(UIStringDatas.StringData.Disassemble);
-			arg2 = UIStringDatas.GetStringData(UIStringDatas.StringData.Total) + " [FF0000]" + m_deleteItemList.Count + "[-]" + UIStringDatas.GetStringData(UIStringDatas.StringData.CountItemDisassemble);
+			title = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemDisassemble);
+			confirmButtonText = UIStringDatas.GetStringData(UIStringDatas.StringData.Disassemble);
+			message = UIStringDatas.GetStringData(UIStringDatas.StringData.Total) + " [FF0000]" + m_deleteItemList.Count + "[-]" + UIStringDatas.GetStringData(UIStringDatas.StringData.CountItemDisassemble);
 		}
 		// The request is sent only when the player confirms the notice dialog.
-		uIContainer.CreateNoticeDialog(0, arg, text, arg2, SendSellItemIDs);
+		uIContainer.CreateNoticeDialog(0, title, confirmButtonText, message, SendSellItemIDs);
 	}
 
 	private void CheckImortalGradeItemSellHistory()
