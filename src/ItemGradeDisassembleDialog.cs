@@ -96,14 +96,14 @@ public class ItemGradeDisassembleDialog : DialogComponent
 		string tabName = UIDefines.TabNameToString(type);
 		m_dropDownMenuDisableSprite.gameObject.SetActive(false);
 		// Category 4 locks the level drop-down and hides the notice label.
-		if (type.Category == 4)
+		if (type.Category == (int)ItemCategory.Accessory)
 		{
 			m_itemDisassembelNoticeLabel.gameObject.SetActive(false);
 			m_dropDownMenu.gameObject.GetComponent<UIButton>().isEnabled = false;
 			m_dropDownMenuDisableSprite.gameObject.SetActive(true);
 		}
 		// Category 16 is shown as pet conversion rather than breakdown.
-		if (type.Category == 16)
+		if (type.Category == (int)ItemCategory.Pet)
 		{
 			m_titleLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.ChooseConversionLabel);
 			m_infoLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.PetCoversionGuide1);
@@ -203,7 +203,7 @@ public class ItemGradeDisassembleDialog : DialogComponent
 			}
 		}
 		// Category 4 always hides the fourth slot, whatever the result table says.
-		if (m_itemTab.Category == 4)
+		if (m_itemTab.Category == (int)ItemCategory.Accessory)
 		{
 			m_resultInfos[3].SlotObject.SetActive(false);
 		}
@@ -287,7 +287,7 @@ public class ItemGradeDisassembleDialog : DialogComponent
 				GradeType petMaxGrade = (GradeType)LocalFormulaTable.Get(LocalFormulaDataTitle.PetMaxGrade).Value;
 				// The max grade pet notice is shown only while the stored record says it has not
 				// been shown yet.
-				if (m_itemTab.Category == 16 && petMaxGrade == gradeType && LocalDataContainer.PetMaxGradeItemSellRecoardState == HasSellRecoard.No)
+				if (m_itemTab.Category == (int)ItemCategory.Pet && petMaxGrade == gradeType && LocalDataContainer.PetMaxGradeItemSellRecoardState == HasSellRecoard.No)
 				{
 					CheckMaxPetGradeItemSell();
 				}
@@ -353,7 +353,7 @@ public class ItemGradeDisassembleDialog : DialogComponent
 		string title = string.Empty;
 		string message = string.Empty;
 		string confirmButtonText = string.Empty;
-		if (m_itemTab.Category == 16)
+		if (m_itemTab.Category == (int)ItemCategory.Pet)
 		{
 			title = UIStringDatas.GetStringData(UIStringDatas.StringData.PetConversionBtn);
 			confirmButtonText = UIStringDatas.GetStringData(UIStringDatas.StringData.ConversionBtn);
