@@ -40,8 +40,8 @@ public class CommunityMenuDialog : ModalComponent
 		m_classID = creatureInfo.ClassID;
 		for (int i = 0; i < arguments.Length; i++)
 		{
-			int num = -64 * i;
-			Vector3 localPosition = new Vector3(0f, num);
+			int rowY = -64 * i;
+			Vector3 localPosition = new Vector3(0f, rowY);
 			CommunityButtonRenderer communityButtonRenderer = UnityEngine.Object.Instantiate(m_menuButtonRenderer);
 			communityButtonRenderer.name = "CommunityMenuButtonRenderer" + i.ToString("000");
 			communityButtonRenderer.transform.parent = m_rendererContainer.transform;
@@ -116,37 +116,37 @@ public class CommunityMenuDialog : ModalComponent
 	/// </summary>
 	private void Reposition(int xPosition, int yPosition)
 	{
-		Vector3 zero = Vector3.zero;
+		Vector3 menuPosition = Vector3.zero;
 		Vector3 screenToUIPosition = Engine.Instance.GetScreenToUIPosition(xPosition, yPosition);
 		Debug.Log(screenToUIPosition + "," + xPosition + "," + yPosition);
-		float num = Engine.Instance.UIRoot.GetComponent<UIRoot>().manualWidth;
-		float num2 = Engine.Instance.UIRoot.GetComponent<UIRoot>().activeHeight;
-		num *= 0.5f;
-		num2 *= 0.5f;
-		float num3 = (float)m_halfRenderersWidth * 2.5f;
-		float num4 = (float)(m_halfRenderersHeight + 64) + 32f;
-		if (screenToUIPosition.x + num3 > num)
+		float halfWidth = Engine.Instance.UIRoot.GetComponent<UIRoot>().manualWidth;
+		float halfHeight = Engine.Instance.UIRoot.GetComponent<UIRoot>().activeHeight;
+		halfWidth *= 0.5f;
+		halfHeight *= 0.5f;
+		float listWidth = (float)m_halfRenderersWidth * 2.5f;
+		float listHeight = (float)(m_halfRenderersHeight + 64) + 32f;
+		if (screenToUIPosition.x + listWidth > halfWidth)
 		{
-			zero.x = screenToUIPosition.x - (float)m_halfRenderersWidth * 1.5f;
+			menuPosition.x = screenToUIPosition.x - (float)m_halfRenderersWidth * 1.5f;
 		}
 		else
 		{
-			zero.x = screenToUIPosition.x + (float)m_halfRenderersWidth * 2f;
+			menuPosition.x = screenToUIPosition.x + (float)m_halfRenderersWidth * 2f;
 		}
-		if (screenToUIPosition.y - num4 < 0f - num2)
+		if (screenToUIPosition.y - listHeight < 0f - halfHeight)
 		{
-			zero.y = screenToUIPosition.y + (float)m_halfRenderersHeight * 1.5f;
+			menuPosition.y = screenToUIPosition.y + (float)m_halfRenderersHeight * 1.5f;
 		}
 		else
 		{
-			zero.y = screenToUIPosition.y + 32f;
+			menuPosition.y = screenToUIPosition.y + 32f;
 		}
-		float num5 = num2 - 47f;
-		if (zero.y > num5)
+		float topLimit = halfHeight - 47f;
+		if (menuPosition.y > topLimit)
 		{
-			zero.y = num5;
+			menuPosition.y = topLimit;
 		}
-		m_rendererContainer.transform.localPosition = zero;
+		m_rendererContainer.transform.localPosition = menuPosition;
 	}
 
 	/// <summary>
