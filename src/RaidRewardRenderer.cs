@@ -64,23 +64,23 @@ public class RaidRewardRenderer : MonoBehaviour
 		{
 			// Negative damage percents are shown as 0, but in elite raids the contribution
 			// replaces this value unclamped.
-			int num = (rewardInfo.DamagePercent > 0) ? rewardInfo.DamagePercent : 0;
+			int joinPercent = (rewardInfo.DamagePercent > 0) ? rewardInfo.DamagePercent : 0;
 			if (Engine.Instance.CombatType == CombatType.EliteRaid)
 			{
-				num = nContribution;
+				joinPercent = nContribution;
 			}
-			m_joinLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.RaidResultJoinPercentS, num);
+			m_joinLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.RaidResultJoinPercentS, joinPercent);
 		}
 		else
 		{
 			// Participants without a reward use the F string variant; the value is clamped to at
 			// least 0.
-			int num2 = (Engine.Instance.CombatType == CombatType.EliteRaid) ? nContribution : rewardInfo.DamagePercent;
-			if (num2 < 0)
+			int joinPercent = (Engine.Instance.CombatType == CombatType.EliteRaid) ? nContribution : rewardInfo.DamagePercent;
+			if (joinPercent < 0)
 			{
-				num2 = 0;
+				joinPercent = 0;
 			}
-			m_joinLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.RaidResultJoinPercentF, num2);
+			m_joinLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.RaidResultJoinPercentF, joinPercent);
 		}
 		if (m_noRewardItem.activeSelf)
 		{
