@@ -123,16 +123,15 @@ public class RaidRewardRenderer : MonoBehaviour
 	/// </summary>
 	private string ClassIdToIconURL(int classId)
 	{
-		int num = classId;
-		if (num == 0)
+		if (classId == 0)
 		{
 			return "Warrior_small";
 		}
-		if (num == 1)
+		if (classId == 1)
 		{
 			return "Mage_small";
 		}
-		if (num == 2)
+		if (classId == 2)
 		{
 			return "SwordMaster_small";
 		}
