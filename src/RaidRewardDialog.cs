@@ -58,7 +58,7 @@ public class RaidRewardDialog : DialogComponent
 		{
 			// A participant counts as rewarded only when their gacha result has a type other than
 			// None; only those indices get a loot animation.
-			bool flag = infos[i].GachaResult.GachaType != GachaType.None;
+			bool hasReward = infos[i].GachaResult.GachaType != GachaType.None;
 			RaidRewardRenderer raidRewardRenderer = UnityEngine.Object.Instantiate(m_RendererPrefab);
 			raidRewardRenderer.transform.parent = base.transform;
 			raidRewardRenderer.transform.localScale = Vector3.one;
@@ -70,8 +70,8 @@ public class RaidRewardDialog : DialogComponent
 			{
 				nContribution = ContributionList[i];
 			}
-			raidRewardRenderer.SetData(flag, infos[i], nContribution, i);
-			if (flag)
+			raidRewardRenderer.SetData(hasReward, infos[i], nContribution, i);
+			if (hasReward)
 			{
 				m_playLists.Add(i);
 			}
