@@ -140,15 +140,15 @@ public class MailBoxDialog : DialogComponent
     {
         var tabValues = (MailBoxCategory[])Enum.GetValues(typeof(MailBoxCategory));
 
-        int num = 0;
+        int firstTabWithMail = 0;
         for (int i = tabContainer.tabbuttons.Count - 1; i >= 0; --i)
         {
             int mailTypeCount = Assets.Script.Engine.Engine.Instance.MailBoxManager.GetMailTypeCount(tabValues[i]);
             if (mailTypeCount > 0)
-                num = i;
+                firstTabWithMail = i;
         }
 
-        tabContainer.selectedTabbuttonIndex = num;
+        tabContainer.selectedTabbuttonIndex = firstTabWithMail;
     }
 
     /// <summary>
