@@ -231,11 +231,11 @@ public class GuildMissionDialog : DialogComponent
         return numberOfReturn;
     }
 
-    public MissionTimeLimitType IntToMissionEnum(int num)
+    public MissionTimeLimitType IntToMissionEnum(int tabIndex)
     {
         // Inverse of MissionEnumToInt: 0→4, 2→6; any index above 2 falls back to tab 0.
-        num = num <= 2?num:0;
-        int result = 4 + num;
+        tabIndex = tabIndex <= 2?tabIndex:0;
+        int result = 4 + tabIndex;
         return (MissionTimeLimitType)result;
     }
 
@@ -267,8 +267,8 @@ public class GuildMissionDialog : DialogComponent
     public void OnGuildMissionRnederer(GameObject go, int wrapIndex, int realIndex, object data)
     {
         MissionListRenderer guildMissionRnederer = go.GetComponent<MissionListRenderer>();
-        MissionTimeLimitInfo data1 = (MissionTimeLimitInfo)data;
-        guildMissionRnederer.setData(data1, OnRendererReciveEvent, OnToolTipCreater);
+        MissionTimeLimitInfo missionInfo = (MissionTimeLimitInfo)data;
+        guildMissionRnederer.setData(missionInfo, OnRendererReciveEvent, OnToolTipCreater);
     }
 
     public void OnRendererReciveEvent(int index)
