@@ -227,16 +227,14 @@ public class GuildMissionDialog : DialogComponent
     {
         // Guild mission types start at enum value 4, so GuildDiary(4)→0 and GuildWeekly(6)→2;
         // values below 4 map to 0.
-        int numberOfReturn = (int)useType >= 4 ? ((int)useType - 4) : 0;
-        return numberOfReturn;
+        return (int)useType >= 4 ? ((int)useType - 4) : 0;
     }
 
     public MissionTimeLimitType IntToMissionEnum(int tabIndex)
     {
         // Inverse of MissionEnumToInt: 0→4, 2→6; any index above 2 falls back to tab 0.
         tabIndex = tabIndex <= 2?tabIndex:0;
-        int result = 4 + tabIndex;
-        return (MissionTimeLimitType)result;
+        return (MissionTimeLimitType)(4 + tabIndex);
     }
 
     public void OnTabSelected(int i)
