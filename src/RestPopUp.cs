@@ -114,12 +114,11 @@ public class RestPopUp : DialogComponent
 			if (!m_isMaxLevel)
 			{
 				int num = SumReceiveExp();
-				int num2 = num;
 				m_updateExp = num;
 				// Shows the rest experience as a share of the exp needed for the next level, e.g.
 				// 500 of 2000 gives " (25.00 %)".
 				string restExpPercent = string.Format(" ({0})", ((float)num / (float)stat.NextLevelExp.RawValue).ToString("P"));
-				m_receiveExpValueLabel.text = "XP " + num2 + restExpPercent;
+				m_receiveExpValueLabel.text = "XP " + num + restExpPercent;
 				string stringData = UIStringDatas.GetStringData(UIStringDatas.StringData.RestPopUpExpExtraValue);
 				// The preview multipliers 2 and 4 match EXTEND_MULTI_GOLD and EXTEND_MULTI_GEM.
 				m_receiveExpGoldInfoLabel.text = string.Format(stringData, num * 2, 2);
