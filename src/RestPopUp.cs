@@ -113,16 +113,16 @@ public class RestPopUp : DialogComponent
 			m_maxLevelNoticeLabel.gameObject.SetActive(m_isMaxLevel);
 			if (!m_isMaxLevel)
 			{
-				int num = SumReceiveExp();
-				m_updateExp = num;
+				int restExp = SumReceiveExp();
+				m_updateExp = restExp;
 				// Shows the rest experience as a share of the exp needed for the next level, e.g.
 				// 500 of 2000 gives " (25.00 %)".
-				string restExpPercent = string.Format(" ({0})", ((float)num / (float)stat.NextLevelExp.RawValue).ToString("P"));
-				m_receiveExpValueLabel.text = "XP " + num + restExpPercent;
+				string restExpPercent = string.Format(" ({0})", ((float)restExp / (float)stat.NextLevelExp.RawValue).ToString("P"));
+				m_receiveExpValueLabel.text = "XP " + restExp + restExpPercent;
 				string stringData = UIStringDatas.GetStringData(UIStringDatas.StringData.RestPopUpExpExtraValue);
 				// The preview multipliers 2 and 4 match EXTEND_MULTI_GOLD and EXTEND_MULTI_GEM.
-				m_receiveExpGoldInfoLabel.text = string.Format(stringData, num * 2, 2);
-				m_receiveExpGemInfoValueLabel.text = string.Format(stringData, num * 4, 4);
+				m_receiveExpGoldInfoLabel.text = string.Format(stringData, restExp * 2, 2);
+				m_receiveExpGemInfoValueLabel.text = string.Format(stringData, restExp * 4, 4);
 			}
 			else
 			{
@@ -138,12 +138,12 @@ public class RestPopUp : DialogComponent
 	{
 		// Below max level a claim needs at least 60 seconds of rest; at max level the rest time
 		// must be full.
-		bool flag = m_isMaxLevel ? Engine.Instance.RestManager.RestTimeFull : (m_restTime >= 60);
-		m_normalRecieve.isEnabled = flag;
+		bool canReceive = m_isMaxLevel ? Engine.Instance.RestManager.RestTimeFull : (m_restTime >= 60);
+		m_normalRecieve.isEnabled = canReceive;
 		if (!m_isMaxLevel)
 		{
-			m_goldRecieve.isEnabled = flag;
-			m_gemRecieve.isEnabled = flag;
+			m_goldRecieve.isEnabled = canReceive;
+			m_gemRecieve.isEnabled = canReceive;
 		}
 	}
 
