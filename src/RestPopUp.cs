@@ -120,9 +120,8 @@ public class RestPopUp : DialogComponent
 				string restExpPercent = string.Format(" ({0})", ((float)restExp / (float)stat.NextLevelExp.RawValue).ToString("P"));
 				m_receiveExpValueLabel.text = "XP " + restExp + restExpPercent;
 				string stringData = UIStringDatas.GetStringData(UIStringDatas.StringData.RestPopUpExpExtraValue);
-				// The preview multipliers 2 and 4 match EXTEND_MULTI_GOLD and EXTEND_MULTI_GEM.
-				m_receiveExpGoldInfoLabel.text = string.Format(stringData, restExp * 2, 2);
-				m_receiveExpGemInfoValueLabel.text = string.Format(stringData, restExp * 4, 4);
+				m_receiveExpGoldInfoLabel.text = string.Format(stringData, restExp * EXTEND_MULTI_GOLD, EXTEND_MULTI_GOLD);
+				m_receiveExpGemInfoValueLabel.text = string.Format(stringData, restExp * EXTEND_MULTI_GEM, EXTEND_MULTI_GEM);
 			}
 			else
 			{
@@ -138,7 +137,7 @@ public class RestPopUp : DialogComponent
 	{
 		// Below max level a claim needs at least 60 seconds of rest; at max level the rest time
 		// must be full.
-		bool canReceive = m_isMaxLevel ? Engine.Instance.RestManager.RestTimeFull : (m_restTime >= 60);
+		bool canReceive = m_isMaxLevel ? Engine.Instance.RestManager.RestTimeFull : (m_restTime >= m_restRewardPossibleTime);
 		m_normalRecieve.isEnabled = canReceive;
 		if (!m_isMaxLevel)
 		{
