@@ -1008,8 +1008,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			// for slot 0, index 1 for slots 1 and 2).
 			if (_slectItem == null)
 			{
-				StackInventoryItem stackInventoryItem2 = GetOwnedMaterials()[0];
-				_slectItem = stackInventoryItem2;
+				_slectItem = GetOwnedMaterials()[0];
 			}
 			if (stackInventoryItem.Info.ID != _slectItem.Info.ID)
 			{
@@ -1029,8 +1028,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			}
 			if (_slectItem == null)
 			{
-				StackInventoryItem stackInventoryItem4 = GetOwnedMaterials()[1];
-				_slectItem = stackInventoryItem4;
+				_slectItem = GetOwnedMaterials()[1];
 			}
 			if (stackInventoryItem3.Info.ID != _slectItem.Info.ID)
 			{
@@ -1050,8 +1048,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			}
 			if (_slectItem == null)
 			{
-				StackInventoryItem stackInventoryItem6 = GetOwnedMaterials()[1];
-				_slectItem = stackInventoryItem6;
+				_slectItem = GetOwnedMaterials()[1];
 			}
 			if (stackInventoryItem5.Info.ID != _slectItem.Info.ID)
 			{
@@ -1314,38 +1311,31 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		int needMaterialCount3 = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone2);
 		if (staticLastInsertedStoneIsBlessStone == StackItemType.LevelupStone && needMaterialCount <= ownedMaterialTotalCount)
 		{
-			StackInventoryItem item = _workingMaterials[0];
-			AddWorkingMaterial(StackItemType.LevelupStone, item);
+			AddWorkingMaterial(StackItemType.LevelupStone, _workingMaterials[0]);
 		}
 		else if (staticLastInsertedStoneIsBlessStone == StackItemType.BlessLevelupStone && needMaterialCount2 <= ownedMaterialTotalCount2)
 		{
-			StackInventoryItem item2 = _workingMaterials[0];
-			AddWorkingMaterial(StackItemType.BlessLevelupStone, item2);
+			AddWorkingMaterial(StackItemType.BlessLevelupStone, _workingMaterials[0]);
 		}
 		else if (staticLastInsertedStoneIsBlessStone == StackItemType.BlessLevelupStone2 && needMaterialCount3 <= ownedMaterialTotalCount3)
 		{
-			StackInventoryItem item3 = _workingMaterials[0];
-			AddWorkingMaterial(StackItemType.BlessLevelupStone2, item3);
+			AddWorkingMaterial(StackItemType.BlessLevelupStone2, _workingMaterials[0]);
 		}
 		else if (needMaterialCount <= ownedMaterialTotalCount)
 		{
-			StackInventoryItem item4 = _workingMaterials[0];
-			AddWorkingMaterial(StackItemType.LevelupStone, item4);
+			AddWorkingMaterial(StackItemType.LevelupStone, _workingMaterials[0]);
 		}
 		else if (needMaterialCount2 <= ownedMaterialTotalCount2)
 		{
-			StackInventoryItem item5 = _workingMaterials[0];
-			AddWorkingMaterial(StackItemType.BlessLevelupStone, item5);
+			AddWorkingMaterial(StackItemType.BlessLevelupStone, _workingMaterials[0]);
 		}
 		else if (needMaterialCount3 <= ownedMaterialTotalCount3)
 		{
-			StackInventoryItem item6 = _workingMaterials[0];
-			AddWorkingMaterial(StackItemType.BlessLevelupStone2, item6);
+			AddWorkingMaterial(StackItemType.BlessLevelupStone2, _workingMaterials[0]);
 		}
 		if (isTryToInsertPreventStone)
 		{
-			StackInventoryItem item7 = _workingMaterials[2];
-			AddAutotWorkingMaterial(StackItemType.PreventStone, item7);
+			AddAutotWorkingMaterial(StackItemType.PreventStone, _workingMaterials[2]);
 		}
 		StackItemType stackItemType;
 		int num;
@@ -1390,8 +1380,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		}
 		if (stackInventoryItem.Count >= num)
 		{
-			StackInventoryItem item8 = _workingMaterials[1];
-			AddWorkingMaterial(stackItemType, item8);
+			AddWorkingMaterial(stackItemType, _workingMaterials[1]);
 		}
 	}
 
