@@ -1177,17 +1177,17 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 
 	public void OnButtonClick(GameObject target)
 	{
-		if (((Component)closeButton).gameObject == target)
+		if (closeButton.gameObject == target)
 		{
 			fadeOutEffect(0f);
 		}
-		else if (((Component)optionMaterialContainer.button).gameObject == target)
+		else if (optionMaterialContainer.button.gameObject == target)
 		{
 			RemoveWorkingMaterial(_workingMaterials[2].Info.StackItemType, _workingMaterials[2]);
 			InvalidateTargetItem();
 			InvalidateOwnedMaterialList();
 		}
-		else if (((Component)autoInsertMaterialsToggle.button).gameObject == target)
+		else if (autoInsertMaterialsToggle.button.gameObject == target)
 		{
 			staticAutoInsertMaterialsToggleValue = autoInsertMaterialsToggle.toggle.value;
 			if (staticAutoInsertMaterialsToggleValue)
@@ -1197,18 +1197,18 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 				InvalidateOwnedMaterialList();
 			}
 		}
-		else if (((Component)levelupButton).gameObject == target)
+		else if (levelupButton.gameObject == target)
 		{
 			TryToLevelup();
 			// The screen block is lifted right away; the confirmation dialog and the request run
 			// after this returns.
 			Engine.Instance.UIContainer.BlockScreen(false);
 		}
-		else if (((Component)buyMaterialButton).gameObject == target)
+		else if (buyMaterialButton.gameObject == target)
 		{
 			CreateShopMiniDialog();
 		}
-		else if (((Component)m_questionButton).gameObject == target)
+		else if (m_questionButton.gameObject == target)
 		{
 			Engine.Instance.UIContainer.CreateHelpDialog(HelpType.Help_Equip, SubHelpType.Help_Equip_2, null);
 		}
@@ -1226,15 +1226,15 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		StackInventoryItem ownedMaterial = GetOwnedMaterial(StackItemType.LevelupStone);
 		StackInventoryItem ownedMaterial2 = GetOwnedMaterial(StackItemType.BlessLevelupStone);
 		StackInventoryItem ownedMaterial3 = GetOwnedMaterial(StackItemType.BlessLevelupStone2);
-		if ((int)ownedMaterial.Count >= itemLevelInfo.NeedMaterial1Count)
+		if (ownedMaterial.Count >= itemLevelInfo.NeedMaterial1Count)
 		{
 			flag = false;
 		}
-		else if ((int)ownedMaterial2.Count >= itemLevelInfo.NeedMaterial1Count)
+		else if (ownedMaterial2.Count >= itemLevelInfo.NeedMaterial1Count)
 		{
 			flag = false;
 		}
-		else if ((int)ownedMaterial3.Count >= itemLevelInfo.NeedMaterial1Count)
+		else if (ownedMaterial3.Count >= itemLevelInfo.NeedMaterial1Count)
 		{
 			flag = false;
 		}
