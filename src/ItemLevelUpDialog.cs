@@ -183,7 +183,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 	/// </summary>
 	private List<StackInventoryItem> MakeZeroCountMaterials(StackItemType[] filterTypes, InventoryItem targetItem)
 	{
-		List<StackInventoryItem> list = new List<StackInventoryItem>();
+		List<StackInventoryItem> materials = new List<StackInventoryItem>();
 		for (int i = 0; i < filterTypes.Length; i++)
 		{
 			if (targetItem == null)
@@ -223,29 +223,29 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			}
 			else
 			{
-				list.Add(new StackInventoryItem(stackItemInfo.ID, 0, 0));
+				materials.Add(new StackInventoryItem(stackItemInfo.ID, 0, 0));
 			}
 		}
-		List<StackInventoryItem> list2 = new List<StackInventoryItem>();
-		for (int j = 0; j < list.Count; j++)
+		List<StackInventoryItem> limitMaterials = new List<StackInventoryItem>();
+		for (int j = 0; j < materials.Count; j++)
 		{
 			StackInventoryItem limitStackInventoryItem;
-			if (list[j].Info.StackItemType == StackItemType.KingdomMaterial || list[j].Info.StackItemType == StackItemType.SpecialStone)
+			if (materials[j].Info.StackItemType == StackItemType.KingdomMaterial || materials[j].Info.StackItemType == StackItemType.SpecialStone)
 			{
-				limitStackInventoryItem = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(list[j].Info.StackItemType, list[j].Info.Grade);
+				limitStackInventoryItem = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(materials[j].Info.StackItemType, materials[j].Info.Grade);
 			}
 			else
 			{
-				limitStackInventoryItem = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(list[j].Info.StackItemType);
+				limitStackInventoryItem = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(materials[j].Info.StackItemType);
 			}
 			if (limitStackInventoryItem == null)
 			{
-				Debug.LogWarning("Unknown StackItemType: " + list[j].Info.ID.RawValue);
+				Debug.LogWarning("Unknown StackItemType: " + materials[j].Info.ID.RawValue);
 				continue;
 			}
 			// The need is taken from the _targetItem field, not the targetItem parameter, so
 			// _targetItem must be set before this runs.
-			int needMaterialCount = GetNeedMaterialCount(_targetItem, list[j].Info.StackItemType);
+			int needMaterialCount = GetNeedMaterialCount(_targetItem, materials[j].Info.StackItemType);
 			// A limited stack is left out when it has expired (RemainSec at or below 0) or holds
 			// fewer than the needed count.
 			if (limitStackInventoryItem.RemainSec <= 0f || limitStackInventoryItem.Count <= 0 || limitStackInventoryItem.Count < needMaterialCount)
@@ -254,21 +254,21 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			}
 			else
 			{
-				list2.Add(new StackInventoryItem(limitStackInventoryItem.StackItemTableID, 0, 0));
+				limitMaterials.Add(new StackInventoryItem(limitStackInventoryItem.StackItemTableID, 0, 0));
 			}
 		}
-		for (int k = 0; k < list2.Count; k++)
+		for (int k = 0; k < limitMaterials.Count; k++)
 		{
-			if (list2[k] == null)
+			if (limitMaterials[k] == null)
 			{
-				Debug.LogWarning("Unknown StackItemType: " + list[k].Info.StackItemType);
+				Debug.LogWarning("Unknown StackItemType: " + materials[k].Info.StackItemType);
 			}
 			else
 			{
-				list.Add(list2[k]);
+				materials.Add(limitMaterials[k]);
 			}
 		}
-		return list;
+		return materials;
 	}
 
 	/// <summary>
@@ -278,11 +278,11 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 	/// </summary>
 	private int GetNeedMaterialCount(InventoryItem item, StackItemType materialType)
 	{
-		bool flag = item.Info.Category == ItemCategory.Costume;
+		bool isCostume = item.Info.Category == ItemCategory.Costume;
 		switch (materialType)
 		{
 		case StackItemType.LevelupStone:
-			if (flag)
+			if (isCostume)
 			{
 				CostumeLevelInfo costumeLevelInfo = CostumeLevelTable.Get(item.Level);
 				return costumeLevelInfo.NeedMaterial1Count;
@@ -381,11 +381,11 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			baAfterLabels[1].text = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogBAafter1, Mathf.Clamp((int)(_targetItem.Level + 1), 0, ItemMaxLevelHelper.MaxItemLevel).ToString());
 			baAfterLabels[2].text = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogBAafter2, Util.GetCurrencyFormat(_targetItem.NextLevelValue, false));
 		}
-		float num = 0f;
+		float successRate = 0f;
 		ItemLevelInfo itemLevelInfo = ItemLevelTable.GetItemLevelInfo(_targetItem.GetLevelKey());
 		CostumeLevelInfo costumeLevelInfo = CostumeLevelTable.Get(_targetItem.Level);
-		StackItemTableID iD = StackItemTable.GetStackItemInfo(StackItemType.BlessLevelupStone).ID;
-		StackItemTableID iD2 = StackItemTable.GetStackItemInfo(StackItemType.BlessLevelupStone2).ID;
+		StackItemTableID blessStoneID = StackItemTable.GetStackItemInfo(StackItemType.BlessLevelupStone).ID;
+		StackItemTableID blessStone2ID = StackItemTable.GetStackItemInfo(StackItemType.BlessLevelupStone2).ID;
 		// Only one base chance applies, in this order: second bless stone, first bless stone,
 		// transcendence or philosopher stone, plain rate. Table rates are in hundredths of a
 		// percent; a rate of 4500 shows as 45.00%.
@@ -395,16 +395,16 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				if (_targetItem.Info.Type == ItemType.Weapon)
 				{
-					num += (float)itemLevelInfo.W_BlessSuccessRate2 * 0.01f;
+					successRate += (float)itemLevelInfo.W_BlessSuccessRate2 * 0.01f;
 				}
 				else
 				{
-					num += (float)itemLevelInfo.BlessSuccessRate2 * 0.01f;
+					successRate += (float)itemLevelInfo.BlessSuccessRate2 * 0.01f;
 				}
 			}
 			else
 			{
-				num += (float)costumeLevelInfo.BlessSuccessRate2 * 0.01f;
+				successRate += (float)costumeLevelInfo.BlessSuccessRate2 * 0.01f;
 			}
 		}
 		else if (GetWorkingMaterial(StackItemType.BlessLevelupStone) != null || GetLimitWorkingMaterial(StackItemType.BlessLevelupStone) != null)
@@ -413,46 +413,46 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				if (_targetItem.Info.Type == ItemType.Weapon)
 				{
-					num += (float)itemLevelInfo.W_BlessSuccessRate * 0.01f;
+					successRate += (float)itemLevelInfo.W_BlessSuccessRate * 0.01f;
 				}
 				else
 				{
-					num += (float)itemLevelInfo.BlessSuccessRate * 0.01f;
+					successRate += (float)itemLevelInfo.BlessSuccessRate * 0.01f;
 				}
 			}
 			else
 			{
-				num += (float)costumeLevelInfo.BlessSuccessRate * 0.01f;
+				successRate += (float)costumeLevelInfo.BlessSuccessRate * 0.01f;
 			}
 		}
 		else if (workingMaterial != null || GetWorkingMaterial(StackItemType.PhilosopherStone) != null || GetLimitWorkingMaterial(StackItemType.PhilosopherStone) != null)
 		{
 			// Transcendence and philosopher stones show a flat 100%.
-			num = 100f;
+			successRate = 100f;
 		}
 		else if (_targetItem.Info.NativeCategory != ItemCategory.Costume)
 		{
 			if (_targetItem.Info.Type == ItemType.Weapon)
 			{
-				num += (float)itemLevelInfo.W_SuccessRate * 0.01f;
+				successRate += (float)itemLevelInfo.W_SuccessRate * 0.01f;
 			}
 			else
 			{
-				num += (float)itemLevelInfo.SuccessRate * 0.01f;
+				successRate += (float)itemLevelInfo.SuccessRate * 0.01f;
 			}
 		}
 		else
 		{
-			num += (float)costumeLevelInfo.SuccessRate * 0.01f;
+			successRate += (float)costumeLevelInfo.SuccessRate * 0.01f;
 		}
 		// AddLevelupRate, the bonus accumulated over attempts, uses the same hundredths scale and
 		// is shown apart from the chance.
-		float num2 = (float)_targetItem.AddLevelupRate * 0.01f;
+		float bonusRate = (float)_targetItem.AddLevelupRate * 0.01f;
 		levelupFailTitleLabel.text = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogLevelupBonusTitle);
-		levelupFailValueLabel.text = num2.ToString("0.00") + "%";
+		levelupFailValueLabel.text = bonusRate.ToString("0.00") + "%";
 		LevelupColors colors;
-		GetPercentColors(num, out colors);
-		levelupChanceValueLabel.text = num.ToString("0.00") + "%";
+		GetPercentColors(successRate, out colors);
+		levelupChanceValueLabel.text = successRate.ToString("0.00") + "%";
 		levelupChanceValueLabel.gradientTop = colors.valueTop;
 		levelupChanceValueLabel.gradientBottom = colors.valueBottom;
 		levelupChanceTitleLabel.color = colors.title;
@@ -495,8 +495,8 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		// has set it.
 		if (stackInventoryItem.Count == 0)
 		{
-			int num = 0;
-			levelupChanceValueLabel.text = num.ToString("0.00") + UIStringDatas.GetStringData(UIStringDatas.StringData.PercentText);
+			int emptySlotRate = 0;
+			levelupChanceValueLabel.text = emptySlotRate.ToString("0.00") + UIStringDatas.GetStringData(UIStringDatas.StringData.PercentText);
 		}
 		itemLevelupMaterialRenderer = _workingMaterialRenderers[1];
 		stackInventoryItem = _workingMaterials[1];
@@ -531,12 +531,12 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		_workingMaterialRenderers[2].SetButtonEnabled(false);
 		stackInventoryItem = _workingMaterials[2];
 		int firstLevelDownRate = ItemLevelTable.GetFirstLevelDownRate(_targetItem.Info.RegionID);
-		string text = string.Empty;
+		string levelConditionText = string.Empty;
 		if ((int)_targetItem.Level < firstLevelDownRate)
 		{
-			text = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogOptionMaterialConditionFormat, firstLevelDownRate);
+			levelConditionText = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogOptionMaterialConditionFormat, firstLevelDownRate);
 		}
-		optionMaterialContainer.SetText(0, text);
+		optionMaterialContainer.SetText(0, levelConditionText);
 		optionMaterialContainer.SetText(1, "x" + Util.GetCurrencyFormat(stackInventoryItem.Count, false));
 		if (optionMaterialContainer.textureLoader.assetName != stackInventoryItem.Info.IconID)
 		{
@@ -560,73 +560,73 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			// renderers from a longer earlier list (before a level drop rebuilt it) are hidden below.
 			if (_ownedMaterialRenderers.Count <= i)
 			{
-				ItemLevelupMaterialRenderer component = NGUITools.AddChild(materialListView.gameObject, materialRendererPrefab.gameObject).GetComponent<ItemLevelupMaterialRenderer>();
+				ItemLevelupMaterialRenderer newRenderer = NGUITools.AddChild(materialListView.gameObject, materialRendererPrefab.gameObject).GetComponent<ItemLevelupMaterialRenderer>();
 				int identifier = 500006;
-				component.name = "ItemLevelupMaterialRenderer" + i.ToString("0#");
+				newRenderer.name = "ItemLevelupMaterialRenderer" + i.ToString("0#");
 				// Only the first owned renderer gets the fixed identifier.
 				if (i == 0)
 				{
 					Debug.Log("Identifier Number Fix.");
-					component.gameObject.GetComponent<UIButtonIdentifier>().SetIdentifier(identifier);
+					newRenderer.gameObject.GetComponent<UIButtonIdentifier>().SetIdentifier(identifier);
 				}
-				component.transform.localScale = materialRendererScale;
-				component.OnClickDelegate = OnClickOwnedMaterial;
-				_ownedMaterialRenderers.Add(component);
+				newRenderer.transform.localScale = materialRendererScale;
+				newRenderer.OnClickDelegate = OnClickOwnedMaterial;
+				_ownedMaterialRenderers.Add(newRenderer);
 			}
 			ItemLevelupMaterialRenderer itemLevelupMaterialRenderer = _ownedMaterialRenderers[i];
-			StackInventoryItem stackInventoryItem = ownedMaterials[i];
+			StackInventoryItem ownedMaterial = ownedMaterials[i];
 			itemLevelupMaterialRenderer.gameObject.SetActive(true);
-			itemLevelupMaterialRenderer.SetData(stackInventoryItem, i);
-			StackInventoryItem stackInventoryItem2;
-			if (stackInventoryItem.Info.LimitID == -1)
+			itemLevelupMaterialRenderer.SetData(ownedMaterial, i);
+			StackInventoryItem workingMaterial;
+			if (ownedMaterial.Info.LimitID == -1)
 			{
-				stackInventoryItem2 = GetWorkingMaterial(stackInventoryItem.Info.StackItemType);
+				workingMaterial = GetWorkingMaterial(ownedMaterial.Info.StackItemType);
 			}
 			else
 			{
-				stackInventoryItem2 = GetLimitWorkingMaterial(stackInventoryItem.Info.StackItemType);
+				workingMaterial = GetLimitWorkingMaterial(ownedMaterial.Info.StackItemType);
 			}
-			int num = ((stackInventoryItem2 != null) ? stackInventoryItem2.Count : 0);
-			int num2 = num + stackInventoryItem.Count;
-			int needMaterialCount = GetNeedMaterialCount(_targetItem, stackInventoryItem.Info.StackItemType);
-			int num3 = 0;
-			if (stackInventoryItem.Info.StackItemType == StackItemType.SpecialStone)
+			int workingCount = ((workingMaterial != null) ? workingMaterial.Count : 0);
+			int totalCount = workingCount + ownedMaterial.Count;
+			int needMaterialCount = GetNeedMaterialCount(_targetItem, ownedMaterial.Info.StackItemType);
+			int unlockLevel = 0;
+			if (ownedMaterial.Info.StackItemType == StackItemType.SpecialStone)
 			{
-				num3 = ItemLevelTable.GetFirstNeedMaterial2Count(_targetItem.Info.RegionID);
+				unlockLevel = ItemLevelTable.GetFirstNeedMaterial2Count(_targetItem.Info.RegionID);
 			}
-			else if (stackInventoryItem.Info.StackItemType == StackItemType.PreventStone)
+			else if (ownedMaterial.Info.StackItemType == StackItemType.PreventStone)
 			{
-				num3 = ItemLevelTable.GetFirstLevelDownRate(_targetItem.Info.RegionID);
+				unlockLevel = ItemLevelTable.GetFirstLevelDownRate(_targetItem.Info.RegionID);
 			}
 			// Overlay priority: level lock first, then a shortfall count, then "on the bench",
 			// then the grade lock for transcendence stones, then none. Shortfall example: 1 on
 			// bench plus 2 owned against 5 needed shows 2 more.
-			if ((int)_targetItem.Level < num3)
+			if ((int)_targetItem.Level < unlockLevel)
 			{
-				string overlayString = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogOptionMaterialConditionFormat, num3.ToString());
+				string overlayString = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogOptionMaterialConditionFormat, unlockLevel.ToString());
 				itemLevelupMaterialRenderer.SetOveray(LevelupRendererOverlayType.Lock, overlayString);
 				itemLevelupMaterialRenderer.SetBottomLabel(string.Empty);
 			}
-			else if (num2 < needMaterialCount)
+			else if (totalCount < needMaterialCount)
 			{
-				int num4 = needMaterialCount - num2;
-				string overlayString = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogMaterialsNeedCountFormat, num4.ToString());
+				int shortfall = needMaterialCount - totalCount;
+				string overlayString = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogMaterialsNeedCountFormat, shortfall.ToString());
 				itemLevelupMaterialRenderer.SetOveray(LevelupRendererOverlayType.NeedMore, overlayString);
-				itemLevelupMaterialRenderer.SetBottomLabel("x" + stackInventoryItem.Count);
+				itemLevelupMaterialRenderer.SetBottomLabel("x" + ownedMaterial.Count);
 			}
-			else if (0 < num)
+			else if (0 < workingCount)
 			{
-				itemLevelupMaterialRenderer.SetOveray((0 < num) ? LevelupRendererOverlayType.Select : LevelupRendererOverlayType.None, string.Empty);
-				itemLevelupMaterialRenderer.SetBottomLabel("x" + stackInventoryItem.Count);
+				itemLevelupMaterialRenderer.SetOveray((0 < workingCount) ? LevelupRendererOverlayType.Select : LevelupRendererOverlayType.None, string.Empty);
+				itemLevelupMaterialRenderer.SetBottomLabel("x" + ownedMaterial.Count);
 			}
-			else if (stackInventoryItem.Info.StackItemType == StackItemType.TranscendenceStone && (int)itemInfo.Grade <= 5)
+			else if (ownedMaterial.Info.StackItemType == StackItemType.TranscendenceStone && (int)itemInfo.Grade <= 5)
 			{
 				itemLevelupMaterialRenderer.SetOveray(LevelupRendererOverlayType.Lock, UIStringDatas.GetStringData(UIStringDatas.StringData.TreanscendenceStoneUseGrade));
 			}
 			else
 			{
 				itemLevelupMaterialRenderer.SetOveray(LevelupRendererOverlayType.None, string.Empty);
-				itemLevelupMaterialRenderer.SetBottomLabel("x" + stackInventoryItem.Count);
+				itemLevelupMaterialRenderer.SetBottomLabel("x" + ownedMaterial.Count);
 			}
 		}
 		for (int i = ownedMaterials.Count; i < _ownedMaterialRenderers.Count; i++)
@@ -675,41 +675,41 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		}
 		for (int i = 0; i < _ownedMaterials.Count; i++)
 		{
-			StackInventoryItem stackInventoryItem;
+			StackInventoryItem inventoryMaterial;
 			if (_ownedMaterials[i].Info.StackItemType == StackItemType.KingdomMaterial || _ownedMaterials[i].Info.StackItemType == StackItemType.SpecialStone)
 			{
 				if (_ownedMaterials[i].Info.LimitID == -1)
 				{
-					stackInventoryItem = Engine.Instance.InventoryManager.GetStackInventoryItem(_ownedMaterials[i].Info.StackItemType, _ownedMaterials[i].Info.Grade);
+					inventoryMaterial = Engine.Instance.InventoryManager.GetStackInventoryItem(_ownedMaterials[i].Info.StackItemType, _ownedMaterials[i].Info.Grade);
 				}
 				else
 				{
-					stackInventoryItem = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(_ownedMaterials[i].Info.StackItemType, _ownedMaterials[i].Info.Grade);
+					inventoryMaterial = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(_ownedMaterials[i].Info.StackItemType, _ownedMaterials[i].Info.Grade);
 				}
 			}
 			else if (_ownedMaterials[i].Info.LimitID == -1)
 			{
-				stackInventoryItem = Engine.Instance.InventoryManager.GetStackInventoryItem(_ownedMaterials[i].Info.StackItemType);
+				inventoryMaterial = Engine.Instance.InventoryManager.GetStackInventoryItem(_ownedMaterials[i].Info.StackItemType);
 			}
 			else
 			{
-				stackInventoryItem = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(_ownedMaterials[i].Info.StackItemType);
+				inventoryMaterial = Engine.Instance.InventoryManager.GetLimitStackInventoryItem(_ownedMaterials[i].Info.StackItemType);
 			}
-			StackInventoryItem stackInventoryItem2;
+			StackInventoryItem workingMaterial;
 			if (_ownedMaterials[i].Info.LimitID == -1)
 			{
-				stackInventoryItem2 = GetWorkingMaterial(_ownedMaterials[i].Info.StackItemType);
+				workingMaterial = GetWorkingMaterial(_ownedMaterials[i].Info.StackItemType);
 			}
 			else
 			{
-				stackInventoryItem2 = GetLimitWorkingMaterial(_ownedMaterials[i].Info.StackItemType);
+				workingMaterial = GetLimitWorkingMaterial(_ownedMaterials[i].Info.StackItemType);
 			}
-			int num = ((stackInventoryItem2 != null) ? stackInventoryItem2.Count : 0);
-			if (stackInventoryItem != null && _ownedMaterials[i].Count + num != stackInventoryItem.Count)
+			int workingCount = ((workingMaterial != null) ? workingMaterial.Count : 0);
+			if (inventoryMaterial != null && _ownedMaterials[i].Count + workingCount != inventoryMaterial.Count)
 			{
-				_ownedMaterials[i].Count = stackInventoryItem.Count - num;
+				_ownedMaterials[i].Count = inventoryMaterial.Count - workingCount;
 			}
-			if (stackInventoryItem == null)
+			if (inventoryMaterial == null)
 			{
 				_ownedMaterials[i].Count = 0;
 			}
@@ -782,28 +782,28 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 	/// </summary>
 	private void OnClickOwnedMaterial(int i)
 	{
-		StackInventoryItem stackInventoryItem = GetOwnedMaterials()[i];
-		_slectItem = stackInventoryItem;
-		if (CheckTranscendenceStone(stackInventoryItem.Info))
+		StackInventoryItem ownedMaterial = GetOwnedMaterials()[i];
+		_slectItem = ownedMaterial;
+		if (CheckTranscendenceStone(ownedMaterial.Info))
 		{
 			return;
 		}
-		StackInventoryItem stackInventoryItem2;
-		if (stackInventoryItem.Info.LimitID == -1)
+		StackInventoryItem workingMaterial;
+		if (ownedMaterial.Info.LimitID == -1)
 		{
-			stackInventoryItem2 = GetWorkingMaterial(stackInventoryItem.Info.StackItemType);
+			workingMaterial = GetWorkingMaterial(ownedMaterial.Info.StackItemType);
 		}
 		else
 		{
-			stackInventoryItem2 = GetLimitWorkingMaterial(stackInventoryItem.Info.StackItemType);
+			workingMaterial = GetLimitWorkingMaterial(ownedMaterial.Info.StackItemType);
 		}
-		if (stackInventoryItem2 != null && stackInventoryItem2.Count > 0)
+		if (workingMaterial != null && workingMaterial.Count > 0)
 		{
-			RemoveWorkingMaterial(stackInventoryItem2.Info.StackItemType, stackInventoryItem2);
+			RemoveWorkingMaterial(workingMaterial.Info.StackItemType, workingMaterial);
 		}
 		else
 		{
-			AddWorkingMaterial(stackInventoryItem.Info.StackItemType);
+			AddWorkingMaterial(ownedMaterial.Info.StackItemType);
 		}
 		InvalidateTargetItem();
 	}
@@ -834,78 +834,78 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		{
 			return;
 		}
-		StackInventoryItem stackInventoryItem = GetOwnedMaterial(itemType);
-		StackInventoryItem stackInventoryItem2 = GetWorkingMaterial(itemType);
+		StackInventoryItem ownedMaterial = GetOwnedMaterial(itemType);
+		StackInventoryItem workingMaterial = GetWorkingMaterial(itemType);
 		// When the last tapped material is a limited-time stack (LimitID not -1), the limited
 		// owned and working entries are used instead of the permanent ones.
 		if (_slectItem != null && _slectItem.Info.LimitID != -1)
 		{
-			stackInventoryItem = GetLimitOwnedMaterial(itemType);
-			stackInventoryItem2 = GetLimitWorkingMaterial(itemType);
+			ownedMaterial = GetLimitOwnedMaterial(itemType);
+			workingMaterial = GetLimitWorkingMaterial(itemType);
 		}
 		// An explicit item only decides which owned stack feeds the slot, permanent or limited;
 		// the working entry chosen above is still replaced below.
 		if (item != null)
 		{
-			stackInventoryItem = ((item.Info.LimitID == -1) ? GetOwnedMaterial(itemType) : GetLimitOwnedMaterial(itemType));
+			ownedMaterial = ((item.Info.LimitID == -1) ? GetOwnedMaterial(itemType) : GetLimitOwnedMaterial(itemType));
 		}
 		if (itemType == StackItemType.LevelupStone || itemType == StackItemType.BlessLevelupStone || itemType == StackItemType.BlessLevelupStone2 || itemType == StackItemType.TranscendenceStone || itemType == StackItemType.PhilosopherStone)
 		{
 			// The three stone-like types all share slot 0, so placing one first returns whatever
 			// slot 0 held to the owned count before replacing it.
-			StackInventoryItem stackInventoryItem3 = _workingMaterials[0];
-			if (stackInventoryItem3 != null)
+			StackInventoryItem slotMaterial = _workingMaterials[0];
+			if (slotMaterial != null)
 			{
-				StackInventoryItem stackInventoryItem4 = GetOwnedMaterial(stackInventoryItem3.Info.StackItemType);
-				if (stackInventoryItem3.Info.LimitID != -1)
+				StackInventoryItem slotOwnedMaterial = GetOwnedMaterial(slotMaterial.Info.StackItemType);
+				if (slotMaterial.Info.LimitID != -1)
 				{
-					stackInventoryItem4 = GetLimitOwnedMaterial(stackInventoryItem3.Info.StackItemType);
+					slotOwnedMaterial = GetLimitOwnedMaterial(slotMaterial.Info.StackItemType);
 				}
-				SetOwnedMaterialCount(stackInventoryItem3.StackItemTableID, stackInventoryItem4.Count + stackInventoryItem3.Count);
+				SetOwnedMaterialCount(slotMaterial.StackItemTableID, slotOwnedMaterial.Count + slotMaterial.Count);
 			}
 			// A fresh zero-count entry replaces the slot, so the clamp below sets its count from
 			// scratch rather than adding to it.
-			stackInventoryItem2 = new StackInventoryItem(stackInventoryItem.Info.ID, 0, 0);
-			_workingMaterials[0] = stackInventoryItem2;
+			workingMaterial = new StackInventoryItem(ownedMaterial.Info.ID, 0, 0);
+			_workingMaterials[0] = workingMaterial;
 			// Remembered statically across dialogs so the next auto-insert and ReadyForLevelup
 			// prefer the same stone kind.
-			staticLastInsertedStoneIsBlessStone = stackInventoryItem.Info.StackItemType;
+			staticLastInsertedStoneIsBlessStone = ownedMaterial.Info.StackItemType;
 		}
 		if (itemType == StackItemType.SpecialStone)
 		{
-			StackInventoryItem stackInventoryItem5 = _workingMaterials[1];
-			if (stackInventoryItem5 != null)
+			StackInventoryItem slotMaterial = _workingMaterials[1];
+			if (slotMaterial != null)
 			{
-				StackInventoryItem stackInventoryItem6 = GetOwnedMaterial(stackInventoryItem5.Info.StackItemType);
-				if (stackInventoryItem5.Info.LimitID != -1)
+				StackInventoryItem slotOwnedMaterial = GetOwnedMaterial(slotMaterial.Info.StackItemType);
+				if (slotMaterial.Info.LimitID != -1)
 				{
-					stackInventoryItem6 = GetLimitOwnedMaterial(stackInventoryItem5.Info.StackItemType);
+					slotOwnedMaterial = GetLimitOwnedMaterial(slotMaterial.Info.StackItemType);
 				}
-				SetOwnedMaterialCount(stackInventoryItem5.StackItemTableID, stackInventoryItem6.Count + stackInventoryItem5.Count);
+				SetOwnedMaterialCount(slotMaterial.StackItemTableID, slotOwnedMaterial.Count + slotMaterial.Count);
 			}
-			stackInventoryItem2 = new StackInventoryItem(stackInventoryItem.Info.ID, 0, 0);
-			_workingMaterials[1] = stackInventoryItem2;
+			workingMaterial = new StackInventoryItem(ownedMaterial.Info.ID, 0, 0);
+			_workingMaterials[1] = workingMaterial;
 		}
 		if (itemType == StackItemType.PreventStone)
 		{
-			StackInventoryItem stackInventoryItem7 = _workingMaterials[2];
-			if (stackInventoryItem7 != null)
+			StackInventoryItem slotMaterial = _workingMaterials[2];
+			if (slotMaterial != null)
 			{
-				StackInventoryItem stackInventoryItem8 = GetOwnedMaterial(stackInventoryItem7.Info.StackItemType);
-				if (stackInventoryItem7.Info.LimitID != -1)
+				StackInventoryItem slotOwnedMaterial = GetOwnedMaterial(slotMaterial.Info.StackItemType);
+				if (slotMaterial.Info.LimitID != -1)
 				{
-					stackInventoryItem8 = GetLimitOwnedMaterial(stackInventoryItem7.Info.StackItemType);
+					slotOwnedMaterial = GetLimitOwnedMaterial(slotMaterial.Info.StackItemType);
 				}
-				SetOwnedMaterialCount(stackInventoryItem7.StackItemTableID, stackInventoryItem8.Count + stackInventoryItem7.Count);
+				SetOwnedMaterialCount(slotMaterial.StackItemTableID, slotOwnedMaterial.Count + slotMaterial.Count);
 			}
-			stackInventoryItem2 = new StackInventoryItem(stackInventoryItem.Info.ID, 0, 0);
-			_workingMaterials[2] = stackInventoryItem2;
+			workingMaterial = new StackInventoryItem(ownedMaterial.Info.ID, 0, 0);
+			_workingMaterials[2] = workingMaterial;
 		}
 		// The slot takes at most the required count: owning 7 with 5 needed puts 5 on the bench.
-		stackInventoryItem2.Count = Mathf.Clamp(stackInventoryItem.Count, 0, GetNeedMaterialCount(_targetItem, itemType));
+		workingMaterial.Count = Mathf.Clamp(ownedMaterial.Count, 0, GetNeedMaterialCount(_targetItem, itemType));
 		// The owned count is lowered by exactly one, whatever number was placed in the slot above,
 		// and is refreshed again from the inventory by GetOwnedMaterials.
-		SetOwnedMaterialCount(stackInventoryItem.Info.ID, stackInventoryItem.Count - 1);
+		SetOwnedMaterialCount(ownedMaterial.Info.ID, ownedMaterial.Count - 1);
 		InvalidateOwnedMaterialList();
 	}
 
@@ -917,13 +917,13 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		}
 		// Auto insert tries the limited-time stack first and falls back to the permanent stack
 		// only when no limited stack is owned and the limited slot is short of the needed count.
-		StackInventoryItem stackInventoryItem = GetLimitOwnedMaterial(itemType);
-		StackInventoryItem stackInventoryItem2 = GetLimitWorkingMaterial(itemType);
+		StackInventoryItem ownedMaterial = GetLimitOwnedMaterial(itemType);
+		StackInventoryItem workingMaterial = GetLimitWorkingMaterial(itemType);
 		int needMaterialCount = GetNeedMaterialCount(_targetItem, itemType);
-		if (stackInventoryItem == null && (stackInventoryItem2 == null || stackInventoryItem2.Count < needMaterialCount))
+		if (ownedMaterial == null && (workingMaterial == null || workingMaterial.Count < needMaterialCount))
 		{
-			stackInventoryItem = GetOwnedMaterial(itemType);
-			stackInventoryItem2 = GetWorkingMaterial(itemType);
+			ownedMaterial = GetOwnedMaterial(itemType);
+			workingMaterial = GetWorkingMaterial(itemType);
 			// The add check runs only on the permanent-stack fallback; a limited stack is placed
 			// without it.
 			if (!CheckCanAddMaterial(itemType))
@@ -933,54 +933,54 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		}
 		if (itemType == StackItemType.LevelupStone || itemType == StackItemType.BlessLevelupStone || itemType == StackItemType.BlessLevelupStone2 || itemType == StackItemType.TranscendenceStone || itemType == StackItemType.PhilosopherStone)
 		{
-			StackInventoryItem stackInventoryItem3 = _workingMaterials[0];
-			if (stackInventoryItem3 != null)
+			StackInventoryItem slotMaterial = _workingMaterials[0];
+			if (slotMaterial != null)
 			{
 				// The material being displaced is looked up as limited first, then permanent,
 				// mirroring the choice of source above.
-				StackInventoryItem stackInventoryItem4 = GetLimitOwnedMaterial(stackInventoryItem3.Info.StackItemType);
-				if (stackInventoryItem4 == null)
+				StackInventoryItem slotOwnedMaterial = GetLimitOwnedMaterial(slotMaterial.Info.StackItemType);
+				if (slotOwnedMaterial == null)
 				{
-					stackInventoryItem4 = GetOwnedMaterial(stackInventoryItem3.Info.StackItemType);
+					slotOwnedMaterial = GetOwnedMaterial(slotMaterial.Info.StackItemType);
 				}
-				SetOwnedMaterialCount(stackInventoryItem3.StackItemTableID, stackInventoryItem4.Count + stackInventoryItem3.Count);
+				SetOwnedMaterialCount(slotMaterial.StackItemTableID, slotOwnedMaterial.Count + slotMaterial.Count);
 			}
-			stackInventoryItem2 = new StackInventoryItem(stackInventoryItem.Info.ID, 0, 0);
-			_workingMaterials[0] = stackInventoryItem2;
-			staticLastInsertedStoneIsBlessStone = stackInventoryItem.Info.StackItemType;
+			workingMaterial = new StackInventoryItem(ownedMaterial.Info.ID, 0, 0);
+			_workingMaterials[0] = workingMaterial;
+			staticLastInsertedStoneIsBlessStone = ownedMaterial.Info.StackItemType;
 		}
 		if (itemType == StackItemType.SpecialStone)
 		{
-			StackInventoryItem stackInventoryItem5 = _workingMaterials[1];
-			if (stackInventoryItem5 != null)
+			StackInventoryItem slotMaterial = _workingMaterials[1];
+			if (slotMaterial != null)
 			{
-				StackInventoryItem stackInventoryItem6 = GetLimitOwnedMaterial(stackInventoryItem5.Info.StackItemType);
-				if (stackInventoryItem6 == null)
+				StackInventoryItem slotOwnedMaterial = GetLimitOwnedMaterial(slotMaterial.Info.StackItemType);
+				if (slotOwnedMaterial == null)
 				{
-					stackInventoryItem6 = GetOwnedMaterial(stackInventoryItem5.Info.StackItemType);
+					slotOwnedMaterial = GetOwnedMaterial(slotMaterial.Info.StackItemType);
 				}
-				SetOwnedMaterialCount(stackInventoryItem5.StackItemTableID, stackInventoryItem6.Count + stackInventoryItem5.Count);
+				SetOwnedMaterialCount(slotMaterial.StackItemTableID, slotOwnedMaterial.Count + slotMaterial.Count);
 			}
-			stackInventoryItem2 = new StackInventoryItem(stackInventoryItem.Info.ID, 0, 0);
-			_workingMaterials[1] = stackInventoryItem2;
+			workingMaterial = new StackInventoryItem(ownedMaterial.Info.ID, 0, 0);
+			_workingMaterials[1] = workingMaterial;
 		}
 		if (itemType == StackItemType.PreventStone)
 		{
-			StackInventoryItem stackInventoryItem7 = _workingMaterials[2];
-			if (stackInventoryItem7 != null)
+			StackInventoryItem slotMaterial = _workingMaterials[2];
+			if (slotMaterial != null)
 			{
-				StackInventoryItem stackInventoryItem8 = GetLimitOwnedMaterial(stackInventoryItem7.Info.StackItemType);
-				if (stackInventoryItem8 == null)
+				StackInventoryItem slotOwnedMaterial = GetLimitOwnedMaterial(slotMaterial.Info.StackItemType);
+				if (slotOwnedMaterial == null)
 				{
-					stackInventoryItem8 = GetOwnedMaterial(stackInventoryItem7.Info.StackItemType);
+					slotOwnedMaterial = GetOwnedMaterial(slotMaterial.Info.StackItemType);
 				}
-				SetOwnedMaterialCount(stackInventoryItem7.StackItemTableID, stackInventoryItem8.Count + stackInventoryItem7.Count);
+				SetOwnedMaterialCount(slotMaterial.StackItemTableID, slotOwnedMaterial.Count + slotMaterial.Count);
 			}
-			stackInventoryItem2 = new StackInventoryItem(stackInventoryItem.Info.ID, 0, 0);
-			_workingMaterials[2] = stackInventoryItem2;
+			workingMaterial = new StackInventoryItem(ownedMaterial.Info.ID, 0, 0);
+			_workingMaterials[2] = workingMaterial;
 		}
-		stackInventoryItem2.Count = Mathf.Clamp(stackInventoryItem.Count, 0, GetNeedMaterialCount(_targetItem, itemType));
-		SetOwnedMaterialCount(stackInventoryItem.Info.ID, stackInventoryItem.Count - 1);
+		workingMaterial.Count = Mathf.Clamp(ownedMaterial.Count, 0, GetNeedMaterialCount(_targetItem, itemType));
+		SetOwnedMaterialCount(ownedMaterial.Info.ID, ownedMaterial.Count - 1);
 		InvalidateOwnedMaterialList();
 	}
 
@@ -995,12 +995,12 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		int needMaterialCount = GetNeedMaterialCount(_targetItem, itemType);
 		if (ownedMaterial.Info.StackItemType == StackItemType.LevelupStone || ownedMaterial.Info.StackItemType == StackItemType.BlessLevelupStone || ownedMaterial.Info.StackItemType == StackItemType.BlessLevelupStone2 || ownedMaterial.Info.StackItemType == StackItemType.TranscendenceStone || ownedMaterial.Info.StackItemType == StackItemType.PhilosopherStone)
 		{
-			StackInventoryItem stackInventoryItem = _workingMaterials[0];
-			if (stackInventoryItem.Count < needMaterialCount)
+			StackInventoryItem slotMaterial = _workingMaterials[0];
+			if (slotMaterial.Count < needMaterialCount)
 			{
 				return true;
 			}
-			if (ownedMaterial.Info.StackItemType != stackInventoryItem.Info.StackItemType)
+			if (ownedMaterial.Info.StackItemType != slotMaterial.Info.StackItemType)
 			{
 				return true;
 			}
@@ -1010,19 +1010,19 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				_slectItem = GetOwnedMaterials()[0];
 			}
-			if (stackInventoryItem.Info.ID != _slectItem.Info.ID)
+			if (slotMaterial.Info.ID != _slectItem.Info.ID)
 			{
 				return true;
 			}
 		}
 		else if (ownedMaterial.Info.StackItemType == StackItemType.SpecialStone)
 		{
-			StackInventoryItem stackInventoryItem3 = _workingMaterials[1];
-			if (stackInventoryItem3.Count < needMaterialCount)
+			StackInventoryItem slotMaterial = _workingMaterials[1];
+			if (slotMaterial.Count < needMaterialCount)
 			{
 				return true;
 			}
-			if (ownedMaterial.Info.StackItemType != stackInventoryItem3.Info.StackItemType)
+			if (ownedMaterial.Info.StackItemType != slotMaterial.Info.StackItemType)
 			{
 				return true;
 			}
@@ -1030,19 +1030,19 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				_slectItem = GetOwnedMaterials()[1];
 			}
-			if (stackInventoryItem3.Info.ID != _slectItem.Info.ID)
+			if (slotMaterial.Info.ID != _slectItem.Info.ID)
 			{
 				return true;
 			}
 		}
 		else if (ownedMaterial.Info.StackItemType == StackItemType.PreventStone)
 		{
-			StackInventoryItem stackInventoryItem5 = _workingMaterials[2];
-			if (stackInventoryItem5.Count < needMaterialCount)
+			StackInventoryItem slotMaterial = _workingMaterials[2];
+			if (slotMaterial.Count < needMaterialCount)
 			{
 				return true;
 			}
-			if (ownedMaterial.Info.StackItemType != stackInventoryItem5.Info.StackItemType)
+			if (ownedMaterial.Info.StackItemType != slotMaterial.Info.StackItemType)
 			{
 				return true;
 			}
@@ -1050,7 +1050,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				_slectItem = GetOwnedMaterials()[1];
 			}
-			if (stackInventoryItem5.Info.ID != _slectItem.Info.ID)
+			if (slotMaterial.Info.ID != _slectItem.Info.ID)
 			{
 				return true;
 			}
@@ -1081,22 +1081,22 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		{
 			return;
 		}
-		StackInventoryItem stackInventoryItem;
-		StackInventoryItem stackInventoryItem2;
+		StackInventoryItem ownedMaterial;
+		StackInventoryItem workingMaterial;
 		if (item.Info.LimitID != -1)
 		{
-			stackInventoryItem = GetLimitOwnedMaterial(item.Info.StackItemType);
-			stackInventoryItem2 = GetLimitWorkingMaterial(item.Info.StackItemType);
+			ownedMaterial = GetLimitOwnedMaterial(item.Info.StackItemType);
+			workingMaterial = GetLimitWorkingMaterial(item.Info.StackItemType);
 		}
 		else
 		{
-			stackInventoryItem = GetOwnedMaterial(item.Info.StackItemType);
-			stackInventoryItem2 = GetWorkingMaterial(item.Info.StackItemType);
+			ownedMaterial = GetOwnedMaterial(item.Info.StackItemType);
+			workingMaterial = GetWorkingMaterial(item.Info.StackItemType);
 		}
 		// Every unit on the bench goes back to the owned count, and the slot keeps its material
 		// entry at zero so the renderers still have data.
-		SetOwnedMaterialCount(stackInventoryItem.Info.ID, stackInventoryItem.Count + stackInventoryItem2.Count);
-		stackInventoryItem2.Count = 0;
+		SetOwnedMaterialCount(ownedMaterial.Info.ID, ownedMaterial.Count + workingMaterial.Count);
+		workingMaterial.Count = 0;
 		InvalidateOwnedMaterialList();
 	}
 
@@ -1111,43 +1111,43 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		{
 			return false;
 		}
-		StackInventoryItem stackInventoryItem = _workingMaterials[0];
-		if (stackInventoryItem.Info.StackItemType == StackItemType.LevelupStone)
+		StackInventoryItem slotMaterial = _workingMaterials[0];
+		if (slotMaterial.Info.StackItemType == StackItemType.LevelupStone)
 		{
 			int needMaterialCount = GetNeedMaterialCount(_targetItem, StackItemType.LevelupStone);
-			if (stackInventoryItem.Count < needMaterialCount)
+			if (slotMaterial.Count < needMaterialCount)
 			{
 				return false;
 			}
 		}
-		else if (stackInventoryItem.Info.StackItemType == StackItemType.BlessLevelupStone)
+		else if (slotMaterial.Info.StackItemType == StackItemType.BlessLevelupStone)
 		{
-			int needMaterialCount2 = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone);
-			if (stackInventoryItem.Count < needMaterialCount2)
+			int needMaterialCount = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone);
+			if (slotMaterial.Count < needMaterialCount)
 			{
 				return false;
 			}
 		}
-		else if (stackInventoryItem.Info.StackItemType == StackItemType.BlessLevelupStone2)
+		else if (slotMaterial.Info.StackItemType == StackItemType.BlessLevelupStone2)
 		{
-			int needMaterialCount3 = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone2);
-			if (stackInventoryItem.Count < needMaterialCount3)
+			int needMaterialCount = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone2);
+			if (slotMaterial.Count < needMaterialCount)
 			{
 				return false;
 			}
 		}
-		else if (stackInventoryItem.Info.StackItemType == StackItemType.PhilosopherStone)
+		else if (slotMaterial.Info.StackItemType == StackItemType.PhilosopherStone)
 		{
-			if (stackInventoryItem.Count < 1)
+			if (slotMaterial.Count < 1)
 			{
 				return false;
 			}
 		}
-		else if (stackInventoryItem.Info.StackItemType == StackItemType.TranscendenceStone && stackInventoryItem.Count < 1)
+		else if (slotMaterial.Info.StackItemType == StackItemType.TranscendenceStone && slotMaterial.Count < 1)
 		{
 			return false;
 		}
-		stackInventoryItem = _workingMaterials[1];
+		slotMaterial = _workingMaterials[1];
 		if (m_isCostume)
 		{
 			CostumeLevelInfo costumeLevelInfo = CostumeLevelTable.Get(_targetItem.Level);
@@ -1155,7 +1155,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				return false;
 			}
-			if (0 < costumeLevelInfo.NeedMaterial2Count && stackInventoryItem.Count < costumeLevelInfo.NeedMaterial2Count)
+			if (0 < costumeLevelInfo.NeedMaterial2Count && slotMaterial.Count < costumeLevelInfo.NeedMaterial2Count)
 			{
 				return false;
 			}
@@ -1167,7 +1167,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				return false;
 			}
-			if (0 < itemLevelInfo.NeedMaterial2Count && stackInventoryItem.Count < itemLevelInfo.NeedMaterial2Count)
+			if (0 < itemLevelInfo.NeedMaterial2Count && slotMaterial.Count < itemLevelInfo.NeedMaterial2Count)
 			{
 				return false;
 			}
@@ -1220,38 +1220,38 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 	/// </summary>
 	private void CreateShopMiniDialog()
 	{
-		string text = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogBuyMaterial);
-		bool flag = true;
+		string shopMessage = UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogBuyMaterial);
+		bool lacksStone = true;
 		ItemLevelInfo itemLevelInfo = ItemLevelTable.GetItemLevelInfo(_targetItem.GetLevelKey());
-		StackInventoryItem ownedMaterial = GetOwnedMaterial(StackItemType.LevelupStone);
-		StackInventoryItem ownedMaterial2 = GetOwnedMaterial(StackItemType.BlessLevelupStone);
-		StackInventoryItem ownedMaterial3 = GetOwnedMaterial(StackItemType.BlessLevelupStone2);
-		if (ownedMaterial.Count >= itemLevelInfo.NeedMaterial1Count)
+		StackInventoryItem levelupStone = GetOwnedMaterial(StackItemType.LevelupStone);
+		StackInventoryItem blessStone = GetOwnedMaterial(StackItemType.BlessLevelupStone);
+		StackInventoryItem blessStone2 = GetOwnedMaterial(StackItemType.BlessLevelupStone2);
+		if (levelupStone.Count >= itemLevelInfo.NeedMaterial1Count)
 		{
-			flag = false;
+			lacksStone = false;
 		}
-		else if (ownedMaterial2.Count >= itemLevelInfo.NeedMaterial1Count)
+		else if (blessStone.Count >= itemLevelInfo.NeedMaterial1Count)
 		{
-			flag = false;
+			lacksStone = false;
 		}
-		else if (ownedMaterial3.Count >= itemLevelInfo.NeedMaterial1Count)
+		else if (blessStone2.Count >= itemLevelInfo.NeedMaterial1Count)
 		{
-			flag = false;
+			lacksStone = false;
 		}
-		if (flag)
+		if (lacksStone)
 		{
-			foreach (StackInventoryItem ownedMaterial4 in _ownedMaterials)
+			foreach (StackInventoryItem material in _ownedMaterials)
 			{
-				if (ownedMaterial4.Info.StackItemType == StackItemType.LevelupStone)
+				if (material.Info.StackItemType == StackItemType.LevelupStone)
 				{
-					int needMaterialCount = GetNeedMaterialCount(_targetItem, ownedMaterial4.Info.StackItemType);
-					int num = needMaterialCount - ownedMaterial4.Count;
-					text = ownedMaterial4.Info.Name + " " + UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogMaterialsNeedCountFormat, num.ToString());
+					int needMaterialCount = GetNeedMaterialCount(_targetItem, material.Info.StackItemType);
+					int shortfall = needMaterialCount - material.Count;
+					shopMessage = material.Info.Name + " " + UIStringDatas.GetStringData(UIStringDatas.StringData.ItemLevelupDialogMaterialsNeedCountFormat, shortfall.ToString());
 					break;
 				}
 			}
 		}
-		Engine.Instance.UIContainer.CreateShopMiniDialog(LinkShopInfo.ShopLinkType.ItemLevel, text, RefreshAllData);
+		Engine.Instance.UIContainer.CreateShopMiniDialog(LinkShopInfo.ShopLinkType.ItemLevel, shopMessage, RefreshAllData);
 	}
 
 	private void RefreshAllData()
@@ -1303,33 +1303,33 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 		{
 			return;
 		}
-		int ownedMaterialTotalCount = GetOwnedMaterialTotalCount(StackItemType.LevelupStone);
-		int needMaterialCount = GetNeedMaterialCount(_targetItem, StackItemType.LevelupStone);
-		int ownedMaterialTotalCount2 = GetOwnedMaterialTotalCount(StackItemType.BlessLevelupStone);
-		int needMaterialCount2 = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone);
-		int ownedMaterialTotalCount3 = GetOwnedMaterialTotalCount(StackItemType.BlessLevelupStone2);
-		int needMaterialCount3 = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone2);
-		if (staticLastInsertedStoneIsBlessStone == StackItemType.LevelupStone && needMaterialCount <= ownedMaterialTotalCount)
+		int ownedStoneCount = GetOwnedMaterialTotalCount(StackItemType.LevelupStone);
+		int needStoneCount = GetNeedMaterialCount(_targetItem, StackItemType.LevelupStone);
+		int ownedBlessStoneCount = GetOwnedMaterialTotalCount(StackItemType.BlessLevelupStone);
+		int needBlessStoneCount = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone);
+		int ownedBlessStone2Count = GetOwnedMaterialTotalCount(StackItemType.BlessLevelupStone2);
+		int needBlessStone2Count = GetNeedMaterialCount(_targetItem, StackItemType.BlessLevelupStone2);
+		if (staticLastInsertedStoneIsBlessStone == StackItemType.LevelupStone && needStoneCount <= ownedStoneCount)
 		{
 			AddWorkingMaterial(StackItemType.LevelupStone, _workingMaterials[0]);
 		}
-		else if (staticLastInsertedStoneIsBlessStone == StackItemType.BlessLevelupStone && needMaterialCount2 <= ownedMaterialTotalCount2)
+		else if (staticLastInsertedStoneIsBlessStone == StackItemType.BlessLevelupStone && needBlessStoneCount <= ownedBlessStoneCount)
 		{
 			AddWorkingMaterial(StackItemType.BlessLevelupStone, _workingMaterials[0]);
 		}
-		else if (staticLastInsertedStoneIsBlessStone == StackItemType.BlessLevelupStone2 && needMaterialCount3 <= ownedMaterialTotalCount3)
+		else if (staticLastInsertedStoneIsBlessStone == StackItemType.BlessLevelupStone2 && needBlessStone2Count <= ownedBlessStone2Count)
 		{
 			AddWorkingMaterial(StackItemType.BlessLevelupStone2, _workingMaterials[0]);
 		}
-		else if (needMaterialCount <= ownedMaterialTotalCount)
+		else if (needStoneCount <= ownedStoneCount)
 		{
 			AddWorkingMaterial(StackItemType.LevelupStone, _workingMaterials[0]);
 		}
-		else if (needMaterialCount2 <= ownedMaterialTotalCount2)
+		else if (needBlessStoneCount <= ownedBlessStoneCount)
 		{
 			AddWorkingMaterial(StackItemType.BlessLevelupStone, _workingMaterials[0]);
 		}
-		else if (needMaterialCount3 <= ownedMaterialTotalCount3)
+		else if (needBlessStone2Count <= ownedBlessStone2Count)
 		{
 			AddWorkingMaterial(StackItemType.BlessLevelupStone2, _workingMaterials[0]);
 		}
@@ -1338,7 +1338,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			AddAutotWorkingMaterial(StackItemType.PreventStone, _workingMaterials[2]);
 		}
 		StackItemType stackItemType;
-		int num;
+		int needMaterial2Count;
 		if (m_isCostume)
 		{
 			CostumeLevelInfo costumeLevelInfo = CostumeLevelTable.Get(_targetItem.Level);
@@ -1352,7 +1352,7 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 				return;
 			}
 			stackItemType = stackItemInfo.StackItemType;
-			num = costumeLevelInfo.NeedMaterial2Count;
+			needMaterial2Count = costumeLevelInfo.NeedMaterial2Count;
 		}
 		else
 		{
@@ -1361,24 +1361,24 @@ public class ItemLevelUpDialog : DialogComponent, ForgeLinker
 			{
 				return;
 			}
-			StackItemInfo stackItemInfo2 = StackItemTable.GetItemTypeAndGradeInfo(itemLevelInfo.NeedM2_Type, itemLevelInfo.NeedM2_Type_Grade);
-			if (stackItemInfo2 == null)
+			StackItemInfo stackItemInfo = StackItemTable.GetItemTypeAndGradeInfo(itemLevelInfo.NeedM2_Type, itemLevelInfo.NeedM2_Type_Grade);
+			if (stackItemInfo == null)
 			{
 				return;
 			}
-			stackItemType = stackItemInfo2.StackItemType;
-			num = itemLevelInfo.NeedMaterial2Count;
+			stackItemType = stackItemInfo.StackItemType;
+			needMaterial2Count = itemLevelInfo.NeedMaterial2Count;
 		}
-		StackInventoryItem stackInventoryItem = GetLimitOwnedMaterial(stackItemType);
-		if (stackInventoryItem == null)
+		StackInventoryItem secondMaterial = GetLimitOwnedMaterial(stackItemType);
+		if (secondMaterial == null)
 		{
-			stackInventoryItem = GetOwnedMaterial(stackItemType);
+			secondMaterial = GetOwnedMaterial(stackItemType);
 		}
-		if (stackInventoryItem == null)
+		if (secondMaterial == null)
 		{
 			return;
 		}
-		if (stackInventoryItem.Count >= num)
+		if (secondMaterial.Count >= needMaterial2Count)
 		{
 			AddWorkingMaterial(stackItemType, _workingMaterials[1]);
 		}
