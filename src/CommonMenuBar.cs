@@ -235,33 +235,33 @@ public class CommonMenuBar : MonoBehaviour
 	/// </summary>
 	private void CreateCommonMenuButtons()
 	{
-		List<CommonMenuBarRendererDatas> list = new List<CommonMenuBarRendererDatas>();
+		List<CommonMenuBarRendererDatas> menuButtonDatas = new List<CommonMenuBarRendererDatas>();
 		// The last argument is passed through to the renderer data. Its meaning is not shown here.
-		list.Add(new CommonMenuBarRendererDatas("FriendIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.Friend), OnCreateFriendListDialog != null, 100005));
-		list.Add(new CommonMenuBarRendererDatas("SkillIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.Skill), true, 100026));
-		list.Add(new CommonMenuBarRendererDatas("MissionIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.Mission), true, 100028));
-		list.Add(new CommonMenuBarRendererDatas("itemicon", UIStringDatas.GetStringData(UIStringDatas.StringData.BuildUpItem), true, 100030));
-		list.Add(new CommonMenuBarRendererDatas("BookIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.AtlasBtnLabel), OnCreateTimeLimitDialog != null, 6666666));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("FriendIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.Friend), OnCreateFriendListDialog != null, 100005));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("SkillIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.Skill), true, 100026));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("MissionIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.Mission), true, 100028));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("itemicon", UIStringDatas.GetStringData(UIStringDatas.StringData.BuildUpItem), true, 100030));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("BookIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.AtlasBtnLabel), OnCreateTimeLimitDialog != null, 6666666));
 		if (OnCampFireEnterDelegate != null)
 		{
-			list.Add(new CommonMenuBarRendererDatas("town_camp", UIStringDatas.GetStringData(UIStringDatas.StringData.Camp), OnCampFireEnterDelegate != null, 100009));
+			menuButtonDatas.Add(new CommonMenuBarRendererDatas("town_camp", UIStringDatas.GetStringData(UIStringDatas.StringData.Camp), OnCampFireEnterDelegate != null, 100009));
 		}
 		else
 		{
-			list.Add(new CommonMenuBarRendererDatas("VillageIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.TownBtnLabel), OnTownEnterDelegate != null, 100009));
+			menuButtonDatas.Add(new CommonMenuBarRendererDatas("VillageIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.TownBtnLabel), OnTownEnterDelegate != null, 100009));
 		}
-		list.Add(new CommonMenuBarRendererDatas("RangkingIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.RankingTitle), true, 6666666));
-		list.Add(new CommonMenuBarRendererDatas("kingdomicon", UIStringDatas.GetStringData(UIStringDatas.StringData.Kingdom), true, 100033));
-		list.Add(new CommonMenuBarRendererDatas("CampBtn01", UIStringDatas.GetStringData(UIStringDatas.StringData.Storage), true, 100029));
-		commonButtonGridItems = new VillageMenuRenderer[list.Count];
-		for (int i = 0; i < list.Count; i++)
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("RangkingIcon", UIStringDatas.GetStringData(UIStringDatas.StringData.RankingTitle), true, 6666666));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("kingdomicon", UIStringDatas.GetStringData(UIStringDatas.StringData.Kingdom), true, 100033));
+		menuButtonDatas.Add(new CommonMenuBarRendererDatas("CampBtn01", UIStringDatas.GetStringData(UIStringDatas.StringData.Storage), true, 100029));
+		commonButtonGridItems = new VillageMenuRenderer[menuButtonDatas.Count];
+		for (int i = 0; i < menuButtonDatas.Count; i++)
 		{
 			VillageMenuRenderer villageMenuRenderer = UnityEngine.Object.Instantiate(commonButtonGridItemPrefab);
 			villageMenuRenderer.transform.parent = commonButtonsGrid.transform;
 			villageMenuRenderer.transform.localScale = Vector3.one;
 			villageMenuRenderer.transform.name = "menuRenderer" + i;
 			commonButtonGridItems[i] = villageMenuRenderer.GetComponent<VillageMenuRenderer>();
-			villageMenuRenderer.SetData(i, list[i], OnClickCommonMenuButton);
+			villageMenuRenderer.SetData(i, menuButtonDatas[i], OnClickCommonMenuButton);
 			// On the iOS review server only slot 4 is grayed. Otherwise slot 9 is grayed when the
 			// auction formula value is 0, which applies only when ten buttons exist.
 			if (Engine.ServerType == LoginConfirmPacket.ServerTypeEnum.IosReview)
@@ -405,18 +405,18 @@ public class CommonMenuBar : MonoBehaviour
 	private void ClickGoogleGameCenter()
 	{
 		PlatformID[] loginedAccount = Engine.LoginedAccount;
-		bool flag = false;
-		bool flag2 = false;
+		bool isLinked = false;
+		bool isLoggedIn = false;
 		PlatformID platformID = ((Application.platform != RuntimePlatform.IPhonePlayer) ? PlatformID.GOOGLE : PlatformID.GAMECENTER_IOS);
-		flag2 = SocialPlatform.Instance.IsLoggedIn(platformID);
+		isLoggedIn = SocialPlatform.Instance.IsLoggedIn(platformID);
 		for (int i = 0; i < loginedAccount.Length; i++)
 		{
 			if (loginedAccount[i] == platformID)
 			{
-				flag = true;
+				isLinked = true;
 			}
 		}
-		if (flag && flag2)
+		if (isLinked && isLoggedIn)
 		{
 			if (platformID == PlatformID.GOOGLE)
 			{
@@ -427,7 +427,7 @@ public class CommonMenuBar : MonoBehaviour
 				GoogleMenuButtonContainer.SetActive(!GoogleMenuButtonContainer.activeSelf);
 			}
 		}
-		else if (flag2)
+		else if (isLoggedIn)
 		{
 			StartCoroutine(AddLoginAccountRequest(platformID));
 		}
@@ -529,32 +529,32 @@ public class CommonMenuBar : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
-		bool flag2 = false;
+		bool showBadge = false;
+		bool hasNew = false;
 		// The friend list is read only after confirming the request list has been loaded.
 		if (Engine.Instance.FriendsManager.HasSameTypeList(FriendListType.RequestFriendList))
 		{
-			flag2 = Engine.Instance.FriendsManager.GetList(FriendListType.RequestFriendList).Length > 0;
+			hasNew = Engine.Instance.FriendsManager.GetList(FriendListType.RequestFriendList).Length > 0;
 		}
-		flag = flag || flag2;
-		commonButtonGridItems[0].DisplayNewIcon(flag2);
+		showBadge = showBadge || hasNew;
+		commonButtonGridItems[0].DisplayNewIcon(hasNew);
 		commonButtonGridItems[1].DisplayCountIcon(1);
-		flag2 = MissionTable.IsNormalMissionTimeLimitClearInfos();
-		flag = flag || flag2;
-		commonButtonGridItems[2].DisplayNewIcon(flag2);
-		flag2 = false;
+		hasNew = MissionTable.IsNormalMissionTimeLimitClearInfos();
+		showBadge = showBadge || hasNew;
+		commonButtonGridItems[2].DisplayNewIcon(hasNew);
+		hasNew = false;
 		int[] clearCountForTab = MissionTable.GetClearCountForTab(MissionType.MISSION_TYPE_DIARY);
 		for (int i = 0; i < clearCountForTab.Length; i++)
 		{
 			if (clearCountForTab[i] > 0)
 			{
-				flag2 = true;
+				hasNew = true;
 				break;
 			}
 		}
-		flag = flag || flag2;
-		commonButtonGridItems[7].DisplayNewIcon(flag2);
-		slideGripToggleBadge.SetActive(flag);
+		showBadge = showBadge || hasNew;
+		commonButtonGridItems[7].DisplayNewIcon(hasNew);
+		slideGripToggleBadge.SetActive(showBadge);
 	}
 
 	private void LinkCafeDialog()
