@@ -168,10 +168,9 @@ public class CommonMenuBar : MonoBehaviour
 			{
 				OnSliderEvent();
 			}
-			UITweener[] array = slideTweens;
-			foreach (UITweener uITweener in array)
+			foreach (UITweener tween in slideTweens)
 			{
-				uITweener.PlayForward();
+				tween.PlayForward();
 			}
 			RequestMissionUpdateAndInvalidateCommonMenuButtons();
 			GuildManager guildManager = Engine.Instance.GuildManager;
@@ -184,10 +183,9 @@ public class CommonMenuBar : MonoBehaviour
 		}
 		else
 		{
-			UITweener[] array = slideTweens;
-			foreach (UITweener uITweener2 in array)
+			foreach (UITweener tween in slideTweens)
 			{
-				uITweener2.PlayReverse();
+				tween.PlayReverse();
 			}
 			GoogleMenuButtonContainer.SetActive(false);
 		}
