@@ -189,7 +189,7 @@ public class CommonMenuBar : MonoBehaviour
 			}
 			GoogleMenuButtonContainer.SetActive(false);
 		}
-		if ((bool)ModalOfHudScene)
+		if (ModalOfHudScene)
 		{
 			ModalOfHudScene.SetActive(isSlideIn);
 		}
@@ -269,7 +269,7 @@ public class CommonMenuBar : MonoBehaviour
 					villageMenuRenderer.IconGrayScale(true);
 				}
 			}
-			else if (i == 9 && LocalFormulaTable.Get(LocalFormulaDataTitle.CommonMenuAuctionEnable).Value == 0 && (bool)villageMenuRenderer)
+			else if (i == 9 && LocalFormulaTable.Get(LocalFormulaDataTitle.CommonMenuAuctionEnable).Value == 0 && villageMenuRenderer)
 			{
 				villageMenuRenderer.IconGrayScale(true);
 			}
