@@ -382,19 +382,19 @@ public class StorageDialog : DialogComponent
 		{
 			return false;
 		}
-		int num = 0;
-		int num2 = 0;
+		int bagItemCount = 0;
+		int bagCapacity = 0;
 		if (inventoryItem.Info.Type == ItemType.Pet)
 		{
-			num = Engine.Instance.InventoryManager.PetItemCountInBag;
-			num2 = Engine.Instance.InventoryManager.TotalPetInventoryCount;
+			bagItemCount = Engine.Instance.InventoryManager.PetItemCountInBag;
+			bagCapacity = Engine.Instance.InventoryManager.TotalPetInventoryCount;
 		}
 		else
 		{
-			num = Engine.Instance.InventoryManager.ItemCountInBag;
-			num2 = Engine.Instance.InventoryManager.TotalInventoryCount;
+			bagItemCount = Engine.Instance.InventoryManager.ItemCountInBag;
+			bagCapacity = Engine.Instance.InventoryManager.TotalInventoryCount;
 		}
-		if (num < num2)
+		if (bagItemCount < bagCapacity)
 		{
 			return true;
 		}
@@ -412,19 +412,19 @@ public class StorageDialog : DialogComponent
 		{
 			return false;
 		}
-		int num = 0;
-		int num2 = 0;
+		int storedItemCount = 0;
+		int storageCapacity = 0;
 		if (bagItem.Info.Type == ItemType.Pet)
 		{
-			num = Engine.Instance.StorageManager.GetTotalPetCount;
-			num2 = FormulaTable.Get(FormulaDataTitle.Default_Pet_Inventory_Count).Value;
+			storedItemCount = Engine.Instance.StorageManager.GetTotalPetCount;
+			storageCapacity = FormulaTable.Get(FormulaDataTitle.Default_Pet_Inventory_Count).Value;
 		}
 		else
 		{
-			num = Engine.Instance.StorageManager.GetTotalCount;
-			num2 = FormulaTable.Get(FormulaDataTitle.Default_Inventory_Count).Value;
+			storedItemCount = Engine.Instance.StorageManager.GetTotalCount;
+			storageCapacity = FormulaTable.Get(FormulaDataTitle.Default_Inventory_Count).Value;
 		}
-		if (num < num2)
+		if (storedItemCount < storageCapacity)
 		{
 			return true;
 		}
@@ -453,8 +453,8 @@ public class StorageDialog : DialogComponent
 		{
 		case 0:
 		{
-			List<InventoryItem> filteredEquipItems3 = GetFilteredEquipItems(0);
-			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems3), isInventoryLockPosition);
+			List<InventoryItem> filteredEquipItems = GetFilteredEquipItems(0);
+			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems), isInventoryLockPosition);
 			break;
 		}
 		case 1:
@@ -465,8 +465,8 @@ public class StorageDialog : DialogComponent
 		}
 		case 2:
 		{
-			List<InventoryItem> filteredEquipItems2 = GetFilteredEquipItems(2);
-			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems2), isInventoryLockPosition);
+			List<InventoryItem> filteredEquipItems = GetFilteredEquipItems(2);
+			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems), isInventoryLockPosition);
 			break;
 		}
 		case 3:
@@ -477,14 +477,14 @@ public class StorageDialog : DialogComponent
 		}
 		case 4:
 		{
-			List<InventoryItem> filteredEquipItems4 = GetFilteredEquipItems(3);
-			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems4), isInventoryLockPosition);
+			List<InventoryItem> filteredEquipItems = GetFilteredEquipItems(3);
+			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems), isInventoryLockPosition);
 			break;
 		}
 		default:
 		{
-			List<InventoryItem> filteredEquipItems5 = GetFilteredEquipItems(4);
-			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems5), isInventoryLockPosition);
+			List<InventoryItem> filteredEquipItems = GetFilteredEquipItems(4);
+			m_inventoryScrollView.setInventoryData(FillteredEquipItem(filteredEquipItems), isInventoryLockPosition);
 			break;
 		}
 		}
@@ -552,20 +552,20 @@ public class StorageDialog : DialogComponent
 		{
 		case 0:
 		{
-			List<InventoryItem> inventoryItem3 = m_storageManager.GetInventoryItem(ItemCategory.WeaponGear);
-			m_storageScrollView.setInventoryData(StorageFillteredType(inventoryItem3), isStorageLockPosition);
+			List<InventoryItem> storageItems = m_storageManager.GetInventoryItem(ItemCategory.WeaponGear);
+			m_storageScrollView.setInventoryData(StorageFillteredType(storageItems), isStorageLockPosition);
 			break;
 		}
 		case 1:
 		{
-			List<InventoryItem> inventoryItem2 = m_storageManager.GetInventoryItem(ItemCategory.DefenceGear);
-			m_storageScrollView.setInventoryData(StorageFillteredType(inventoryItem2), isStorageLockPosition);
+			List<InventoryItem> storageItems = m_storageManager.GetInventoryItem(ItemCategory.DefenceGear);
+			m_storageScrollView.setInventoryData(StorageFillteredType(storageItems), isStorageLockPosition);
 			break;
 		}
 		case 2:
 		{
-			List<InventoryItem> inventoryItem4 = m_storageManager.GetInventoryItem(ItemCategory.Accessory);
-			m_storageScrollView.setInventoryData(StorageFillteredType(inventoryItem4), isStorageLockPosition);
+			List<InventoryItem> storageItems = m_storageManager.GetInventoryItem(ItemCategory.Accessory);
+			m_storageScrollView.setInventoryData(StorageFillteredType(storageItems), isStorageLockPosition);
 			break;
 		}
 		case 3:
@@ -576,14 +576,14 @@ public class StorageDialog : DialogComponent
 		}
 		case 4:
 		{
-			List<InventoryItem> inventoryItem = m_storageManager.GetInventoryItem(ItemCategory.Costume);
-			m_storageScrollView.setInventoryData(StorageFillteredType(inventoryItem), isStorageLockPosition);
+			List<InventoryItem> storageItems = m_storageManager.GetInventoryItem(ItemCategory.Costume);
+			m_storageScrollView.setInventoryData(StorageFillteredType(storageItems), isStorageLockPosition);
 			break;
 		}
 		case 5:
 		{
-			List<InventoryItem> inventoryItem5 = m_storageManager.GetInventoryItem(ItemCategory.Pet);
-			m_storageScrollView.setInventoryData(StorageFillteredType(inventoryItem5), isStorageLockPosition);
+			List<InventoryItem> storageItems = m_storageManager.GetInventoryItem(ItemCategory.Pet);
+			m_storageScrollView.setInventoryData(StorageFillteredType(storageItems), isStorageLockPosition);
 			break;
 		}
 		}
@@ -614,10 +614,10 @@ public class StorageDialog : DialogComponent
 			// The toggle is set by hand because calling the click handler directly does not change
 			// the NGUI toggle state.
 			inventoryMainTabButtonClick(m_mainSortButtons[m_storageTabIndex].gameObject);
-			UIToggle component = m_mainSortButtons[m_storageTabIndex].GetComponent<UIToggle>();
-			if (component != null)
+			UIToggle bagTabToggle = m_mainSortButtons[m_storageTabIndex].GetComponent<UIToggle>();
+			if (bagTabToggle != null)
 			{
-				component.value = true;
+				bagTabToggle.value = true;
 			}
 			m_isLockPositionStorage = true;
 			return;
@@ -628,10 +628,10 @@ public class StorageDialog : DialogComponent
 		m_isLockPositionBag = true;
 		RefreshBagUI();
 		StorageTabButtonClick(m_storageSortButtons[m_mainTabIndex].gameObject);
-		UIToggle component2 = m_storageSortButtons[m_mainTabIndex].GetComponent<UIToggle>();
-		if (component2 != null)
+		UIToggle storageTabToggle = m_storageSortButtons[m_mainTabIndex].GetComponent<UIToggle>();
+		if (storageTabToggle != null)
 		{
-			component2.value = true;
+			storageTabToggle.value = true;
 		}
 	}
 
@@ -644,20 +644,20 @@ public class StorageDialog : DialogComponent
 			// list itself refreshes later, through the dirty flag.
 			m_isLockPositionStorage = true;
 			inventoryMainTabButtonClick(m_mainSortButtons[m_storageTabIndex].gameObject);
-			UIToggle component = m_mainSortButtons[m_storageTabIndex].GetComponent<UIToggle>();
-			if (component != null)
+			UIToggle bagTabToggle = m_mainSortButtons[m_storageTabIndex].GetComponent<UIToggle>();
+			if (bagTabToggle != null)
 			{
-				component.value = true;
+				bagTabToggle.value = true;
 			}
 			return;
 		}
 		m_isLockPositionBag = true;
 		RefreshBagUI();
 		StorageTabButtonClick(m_storageSortButtons[m_mainTabIndex].gameObject);
-		UIToggle component2 = m_storageSortButtons[m_mainTabIndex].GetComponent<UIToggle>();
-		if (component2 != null)
+		UIToggle storageTabToggle = m_storageSortButtons[m_mainTabIndex].GetComponent<UIToggle>();
+		if (storageTabToggle != null)
 		{
-			component2.value = true;
+			storageTabToggle.value = true;
 		}
 	}
 
