@@ -104,53 +104,53 @@ public static class UIUnitConverter
 	public static string SecondsToTime(int sec)
 	{
 		// Minutes are not wrapped into hours, so 3725 seconds prints as 62:05.
-		int num = sec / 60;
-		int num2 = sec % 60;
-		string text = ((num >= 10) ? num.ToString() : ("0" + num));
-		string text2 = ((num2 >= 10) ? num2.ToString() : ("0" + num2));
-		return text + ":" + text2;
+		int minutes = sec / 60;
+		int seconds = sec % 60;
+		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
+		string secondText = ((seconds >= 10) ? seconds.ToString() : ("0" + seconds));
+		return minuteText + ":" + secondText;
 	}
 
 	public static string SecondsToTimeIncludeHour(int sec)
 	{
 		// Days are dropped by the modulo, so 90061 seconds (1 day 1 h 1 m 1 s) prints as 01:01:01.
 		// The hour field appears only when it is above zero, so 61 seconds prints as 01:01.
-		int num = sec % 86400 / 3600;
-		int num2 = sec % 86400 % 3600 / 60;
-		int num3 = sec % 60;
-		string text = ((num >= 10) ? num.ToString() : ("0" + num));
-		string text2 = ((num2 >= 10) ? num2.ToString() : ("0" + num2));
-		string text3 = ((num3 >= 10) ? num3.ToString() : ("0" + num3));
-		string text4 = string.Empty;
-		if (num > 0)
+		int hours = sec % 86400 / 3600;
+		int minutes = sec % 86400 % 3600 / 60;
+		int seconds = sec % 60;
+		string hourText = ((hours >= 10) ? hours.ToString() : ("0" + hours));
+		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
+		string secondText = ((seconds >= 10) ? seconds.ToString() : ("0" + seconds));
+		string timeText = string.Empty;
+		if (hours > 0)
 		{
-			text4 = text4 + text + ":";
+			timeText = timeText + hourText + ":";
 		}
-		text4 = text4 + text2 + ":";
-		return text4 + text3;
+		timeText = timeText + minuteText + ":";
+		return timeText + secondText;
 	}
 
 	public static string SecondsToHourAndMinuts(int sec)
 	{
 		// Days are dropped by the modulo, so 90060 seconds prints as 01:01.
-		int num = sec % 86400 / 3600;
-		int num2 = sec % 86400 % 3600 / 60;
-		string text = ((num >= 10) ? num.ToString() : ("0" + num));
-		string text2 = ((num2 >= 10) ? num2.ToString() : ("0" + num2));
-		return text + ":" + text2;
+		int hours = sec % 86400 / 3600;
+		int minutes = sec % 86400 % 3600 / 60;
+		string hourText = ((hours >= 10) ? hours.ToString() : ("0" + hours));
+		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
+		return hourText + ":" + minuteText;
 	}
 
 	public static string ConvertMilliseconds(int millisec)
 	{
 		// The millisecond part is appended without padding, so 61005 ms prints as 01:01.5, not
 		// 01:01.005.
-		int num = millisec / 1000;
-		int num2 = millisec % 1000;
-		int num3 = num / 60;
-		int num4 = num % 60;
-		string text = ((num3 >= 10) ? num3.ToString() : ("0" + num3));
-		string text2 = ((num4 >= 10) ? num4.ToString() : ("0" + num4));
-		return text + ":" + text2 + "." + num2;
+		int totalSeconds = millisec / 1000;
+		int milliseconds = millisec % 1000;
+		int minutes = totalSeconds / 60;
+		int seconds = totalSeconds % 60;
+		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
+		string secondText = ((seconds >= 10) ? seconds.ToString() : ("0" + seconds));
+		return minuteText + ":" + secondText + "." + milliseconds;
 	}
 
 	public static string PriceConverter(PurchaseType type, int cost)
@@ -168,80 +168,80 @@ public static class UIUnitConverter
 
 	public static string SecondToDays(int sec, bool returnBigData = false)
 	{
-		int num = sec / 86400;
-		int num2 = sec % 86400 / 3600;
-		int num3 = sec % 86400 % 3600 / 60;
-		string text = string.Empty;
+		int days = sec / 86400;
+		int hours = sec % 86400 / 3600;
+		int minutes = sec % 86400 % 3600 / 60;
+		string timeText = string.Empty;
 		// With returnBigData set, only the largest non-zero unit is returned: 90061 seconds gives
 		// the day text alone, without hours or minutes.
-		if (num != 0)
+		if (days != 0)
 		{
-			text = text + num + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetDayMode1) + " ";
+			timeText = timeText + days + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetDayMode1) + " ";
 			if (returnBigData)
 			{
-				return text;
+				return timeText;
 			}
 		}
-		if (num2 != 0)
+		if (hours != 0)
 		{
-			text = text + ((num2 >= 10) ? num2.ToString() : ("0" + num2)) + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetHourMode1) + " ";
+			timeText = timeText + ((hours >= 10) ? hours.ToString() : ("0" + hours)) + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetHourMode1) + " ";
 			if (returnBigData)
 			{
-				return text;
+				return timeText;
 			}
 		}
-		if (num3 != 0)
+		if (minutes != 0)
 		{
 			// The division above truncates toward zero, so a negative sec gives a negative minute
 			// count; that is shown as 01 instead of a negative number.
-			int num4 = ((num3 < 0) ? 1 : num3);
-			text = text + ((num4 >= 10) ? num4.ToString() : ("0" + num4)) + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetMinMode1);
+			int shownMinutes = ((minutes < 0) ? 1 : minutes);
+			timeText = timeText + ((shownMinutes >= 10) ? shownMinutes.ToString() : ("0" + shownMinutes)) + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetMinMode1);
 		}
-		return text;
+		return timeText;
 	}
 
 	public static string TimeToKorLanguage(int sec, bool returnBigData = false)
 	{
 		// Days are dropped here too; the day part of sec never reaches the text.
-		int num = sec % 86400 / 3600;
-		int num2 = sec % 86400 % 3600 / 60;
-		int num3 = sec % 86400 % 3600 % 60;
-		bool flag = false;
-		string text = string.Empty;
-		if (num > 0)
+		int hours = sec % 86400 / 3600;
+		int minutes = sec % 86400 % 3600 / 60;
+		int seconds = sec % 86400 % 3600 % 60;
+		bool hasLargerUnit = false;
+		string timeText = string.Empty;
+		if (hours > 0)
 		{
-			flag = true;
-			text = text + num + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetHourMode1);
+			hasLargerUnit = true;
+			timeText = timeText + hours + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetHourMode1);
 			// With returnBigData, the hour text stands alone only when the minutes are zero;
 			// otherwise the minutes are added and the text is returned there.
-			if (returnBigData && num2 == 0)
+			if (returnBigData && minutes == 0)
 			{
-				return text;
+				return timeText;
 			}
 		}
 		// Once a larger unit has been written, every smaller unit is written too, even at zero, so
 		// 3600 seconds gives the hour, 00 minutes and 00 seconds.
-		if (flag || num2 > 0)
+		if (hasLargerUnit || minutes > 0)
 		{
-			flag = true;
-			text = text + num2.ToString("d2") + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetMinMode1);
+			hasLargerUnit = true;
+			timeText = timeText + minutes.ToString("d2") + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetMinMode1);
 			if (returnBigData)
 			{
-				return text;
+				return timeText;
 			}
 		}
-		if (flag || num3 > 0)
+		if (hasLargerUnit || seconds > 0)
 		{
-			flag = true;
-			text = text + num3.ToString("d2") + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetSecMode1);
+			hasLargerUnit = true;
+			timeText = timeText + seconds.ToString("d2") + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetSecMode1);
 		}
 		// Zero or negative input produces no unit above, so a zero seconds text is written; with a
 		// negative sec this is added after whatever text is already there.
 		if (sec <= 0)
 		{
-			text = text + "00" + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetSecMode1);
+			timeText = timeText + "00" + UIStringDatas.GetStringData(UIStringDatas.StringData.TimeSetSecMode1);
 		}
-		return text;
+		return timeText;
 	}
 
 	public static string SecondToDateConverter(int sec)
@@ -566,8 +566,8 @@ public static class UIUnitConverter
 			// The icon depends on the current player level, which chooses the package id through
 			// GetCurrentPackageItemID. That looked-up package is not null-checked.
 			int tableID = levelPackageItemInfo.GetCurrentPackageItemID(Engine.Instance.PlayerInfo.Level.RawValue);
-			PackageItemInfo packageItemInfo2 = PackageItemTable.Get(tableID);
-			return packageItemInfo2.IconURL;
+			PackageItemInfo currentPackageItemInfo = PackageItemTable.Get(tableID);
+			return currentPackageItemInfo.IconURL;
 		}
 		case ProductType.AccessoriesSelect:
 			return "shop_accessory_select_ss";
@@ -790,15 +790,15 @@ public static class UIUnitConverter
 
 	public static string GetMapCategoryName(int index, WorldMapDisplayType type)
 	{
-		int num = 3001;
-		int num2 = 1;
+		int firstNormalCategory = 3001;
+		int firstMapLevel = 1;
 		// An index below 3001 resets the shared selector state to the first normal map category at
 		// level 1, as a side effect that persists after this call.
-		if (index < num)
+		if (index < firstNormalCategory)
 		{
 			WorldMapCategorySelector.NowShowType.MapDisplayType = WorldMapDisplayType.NormalStage1;
-			WorldMapCategorySelector.NowShowType.MapInfoKey.Category = num;
-			WorldMapCategorySelector.NowShowType.MapInfoKey.MapLevel = num2;
+			WorldMapCategorySelector.NowShowType.MapInfoKey.Category = firstNormalCategory;
+			WorldMapCategorySelector.NowShowType.MapInfoKey.MapLevel = firstMapLevel;
 			index = WorldMapCategorySelector.NowShowType.MapInfoKey.Category;
 		}
 		int mapLevel = WorldMapCategorySelector.NowShowType.MapInfoKey.MapLevel;
@@ -815,8 +815,8 @@ public static class UIUnitConverter
 			return NameTable.Get(mapTitleArray[index - WorldMapCategorySelector.NowShowType.StartIndex[mapLevel]]);
 		}
 		WorldMapCategorySelector.WorldMapData mapDisplayData = WorldMapCategorySelector.GetMapDisplayData(index);
-		int[] mapTitleArray2 = Engine.Instance.DataManager.WorldmapDatas.GetMapTitleArray(WorldMapDisplayType.NormalStage1);
-		return NameTable.Get(mapTitleArray2[index - mapDisplayData.StartIndex[mapLevel]]);
+		int[] normalStageTitles = Engine.Instance.DataManager.WorldmapDatas.GetMapTitleArray(WorldMapDisplayType.NormalStage1);
+		return NameTable.Get(normalStageTitles[index - mapDisplayData.StartIndex[mapLevel]]);
 	}
 
 	public static string GetMapCategorySimpleName(MapInfoKey index, WorldMapDisplayType type)
@@ -831,8 +831,8 @@ public static class UIUnitConverter
 			int[] mapTitleArray = Engine.Instance.DataManager.WorldmapDatas.GetMapTitleArray(WorldMapDisplayType.NormalStage2);
 			return NameTable.GetNickName(mapTitleArray[index.Category - WorldMapCategorySelector.NowShowType.StartIndex[index.MapLevel]]);
 		}
-		int[] mapTitleArray2 = Engine.Instance.DataManager.WorldmapDatas.GetMapTitleArray(WorldMapDisplayType.NormalStage1);
-		return NameTable.GetNickName(mapTitleArray2[index.Category - WorldMapCategorySelector.NowShowType.StartIndex[index.MapLevel]]);
+		int[] normalStageTitles = Engine.Instance.DataManager.WorldmapDatas.GetMapTitleArray(WorldMapDisplayType.NormalStage1);
+		return NameTable.GetNickName(normalStageTitles[index.Category - WorldMapCategorySelector.NowShowType.StartIndex[index.MapLevel]]);
 	}
 
 	public static string MailTypeToString(MailType type, int value)
@@ -966,13 +966,13 @@ public static class UIUnitConverter
 
 	public static List<CharacterData> RankerInfoToCharacterData(RankerInfo[] data)
 	{
-		List<CharacterData> list = new List<CharacterData>();
+		List<CharacterData> characterDatas = new List<CharacterData>();
 		for (int i = 0; i < data.Length; i++)
 		{
 			CharacterData characterData = ChangeCharacterData(data[i]);
-			list.Add(characterData);
+			characterDatas.Add(characterData);
 		}
-		return list;
+		return characterDatas;
 	}
 
 	public static CharacterData ChangeCharacterData(RankerInfo data)
@@ -1041,15 +1041,15 @@ public static class UIUnitConverter
 		{
 			return new GachaResult[0];
 		}
-		GachaResult[] array = new GachaResult[value.Length];
+		GachaResult[] gachaResults = new GachaResult[value.Length];
 		for (int i = 0; i < value.Length; i++)
 		{
 			GachaResult gachaResult = new GachaResult();
 			gachaResult.GachaType = GachaType.Item;
 			gachaResult.Value = value[i].RawValue;
-			array[i] = gachaResult;
+			gachaResults[i] = gachaResult;
 		}
-		return array;
+		return gachaResults;
 	}
 
 	public static GachaResult[] StackItemTableIDToGachaTypeInfo(ServerLibrary.Packets.StackInventoryItem[] value)
@@ -1058,16 +1058,16 @@ public static class UIUnitConverter
 		{
 			return new GachaResult[0];
 		}
-		GachaResult[] array = new GachaResult[value.Length];
+		GachaResult[] gachaResults = new GachaResult[value.Length];
 		for (int i = 0; i < value.Length; i++)
 		{
 			GachaResult gachaResult = new GachaResult();
 			gachaResult.GachaType = GachaType.Stack_Item;
 			gachaResult.StackCount = value[i].Count;
 			gachaResult.Value = value[i].StackItemTableID.RawValue;
-			array[i] = gachaResult;
+			gachaResults[i] = gachaResult;
 		}
-		return array;
+		return gachaResults;
 	}
 
 	public static bool IsPossiblePurchase(PurchaseType type, int needCount)
@@ -1320,12 +1320,12 @@ public static class UIUnitConverter
 		Color result = default(Color);
 		// The band is 5 percent above standard: with standard 100, a value over 105 takes the
 		// first colour, 100 to 105 the second, and below 100 the third.
-		float num = (float)standard * 1.05f;
-		if ((float)value > num)
+		float upperBound = (float)standard * 1.05f;
+		if ((float)value > upperBound)
 		{
 			return result = NGUIMath.HexToColor(1739399423u);
 		}
-		if ((float)standard <= (float)value && (float)value <= num)
+		if ((float)standard <= (float)value && (float)value <= upperBound)
 		{
 			return result = NGUIMath.HexToColor(4288680703u);
 		}
