@@ -784,8 +784,7 @@ public static class UIUnitConverter
 		{
 			return data;
 		}
-		string text = data.Substring(0, length - 1) + "...";
-		return text;
+		return data.Substring(0, length - 1) + "...";
 	}
 
 	public static string GetMapCategoryName(int index, WorldMapDisplayType type)
@@ -1001,8 +1000,7 @@ public static class UIUnitConverter
 				type = true;
 			}
 		}
-		CharacterData result = new CharacterData(data.UserID, imageCharacter, data.ClassID, data.Ranking, (int)data.InfinityTowerLevel, data.StageCount, data.Level, data.CreatureName, data.RankScore.ToString(), ConvertMilliseconds(data.PlayTime), data.Ranking, data.RankScore, type);
-		return result;
+		return new CharacterData(data.UserID, imageCharacter, data.ClassID, data.Ranking, (int)data.InfinityTowerLevel, data.StageCount, data.Level, data.CreatureName, data.RankScore.ToString(), ConvertMilliseconds(data.PlayTime), data.Ranking, data.RankScore, type);
 	}
 
 	public static CharacterData ChangeCharacterData(FriendInfo data)
@@ -1031,8 +1029,7 @@ public static class UIUnitConverter
 				type = true;
 			}
 		}
-		CharacterData result = new CharacterData(data.UserID, imageCharacter, data.ClassID, 0, 0, 0, data.Level, data.CreatureName, "-", "-", 0, 0L, type);
-		return result;
+		return new CharacterData(data.UserID, imageCharacter, data.ClassID, 0, 0, 0, data.Level, data.CreatureName, "-", "-", 0, 0L, type);
 	}
 
 	public static GachaResult[] ItemTableIDToGachaTypeInfo(ItemTableID[] value)
@@ -1335,8 +1332,7 @@ public static class UIUnitConverter
 	public static string ColorToHex(Color32 color)
 	{
 		// Alpha is dropped, so the text is always six hex digits.
-		string result = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-		return result;
+		return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 
 	/// <summary>
