@@ -104,8 +104,8 @@ public static class UIUnitConverter
 	public static string SecondsToTime(int sec)
 	{
 		// Minutes are not wrapped into hours, so 3725 seconds prints as 62:05.
-		int minutes = sec / 60;
-		int seconds = sec % 60;
+		int minutes = sec / GlobalDefine.TIME_SECONDS_MINUTE;
+		int seconds = sec % GlobalDefine.TIME_SECONDS_MINUTE;
 		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
 		string secondText = ((seconds >= 10) ? seconds.ToString() : ("0" + seconds));
 		return minuteText + ":" + secondText;
@@ -116,8 +116,8 @@ public static class UIUnitConverter
 		// Days are dropped by the modulo, so 90061 seconds (1 day 1 h 1 m 1 s) prints as 01:01:01.
 		// The hour field appears only when it is above zero, so 61 seconds prints as 01:01.
 		int hours = sec % 86400 / 3600;
-		int minutes = sec % 86400 % 3600 / 60;
-		int seconds = sec % 60;
+		int minutes = sec % 86400 % 3600 / GlobalDefine.TIME_SECONDS_MINUTE;
+		int seconds = sec % GlobalDefine.TIME_SECONDS_MINUTE;
 		string hourText = ((hours >= 10) ? hours.ToString() : ("0" + hours));
 		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
 		string secondText = ((seconds >= 10) ? seconds.ToString() : ("0" + seconds));
@@ -134,7 +134,7 @@ public static class UIUnitConverter
 	{
 		// Days are dropped by the modulo, so 90060 seconds prints as 01:01.
 		int hours = sec % 86400 / 3600;
-		int minutes = sec % 86400 % 3600 / 60;
+		int minutes = sec % 86400 % 3600 / GlobalDefine.TIME_SECONDS_MINUTE;
 		string hourText = ((hours >= 10) ? hours.ToString() : ("0" + hours));
 		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
 		return hourText + ":" + minuteText;
@@ -146,8 +146,8 @@ public static class UIUnitConverter
 		// 01:01.005.
 		int totalSeconds = millisec / 1000;
 		int milliseconds = millisec % 1000;
-		int minutes = totalSeconds / 60;
-		int seconds = totalSeconds % 60;
+		int minutes = totalSeconds / GlobalDefine.TIME_SECONDS_MINUTE;
+		int seconds = totalSeconds % GlobalDefine.TIME_SECONDS_MINUTE;
 		string minuteText = ((minutes >= 10) ? minutes.ToString() : ("0" + minutes));
 		string secondText = ((seconds >= 10) ? seconds.ToString() : ("0" + seconds));
 		return minuteText + ":" + secondText + "." + milliseconds;
@@ -170,7 +170,7 @@ public static class UIUnitConverter
 	{
 		int days = sec / 86400;
 		int hours = sec % 86400 / 3600;
-		int minutes = sec % 86400 % 3600 / 60;
+		int minutes = sec % 86400 % 3600 / GlobalDefine.TIME_SECONDS_MINUTE;
 		string timeText = string.Empty;
 		// With returnBigData set, only the largest non-zero unit is returned: 90061 seconds gives
 		// the day text alone, without hours or minutes.
@@ -204,8 +204,8 @@ public static class UIUnitConverter
 	{
 		// Days are dropped here too; the day part of sec never reaches the text.
 		int hours = sec % 86400 / 3600;
-		int minutes = sec % 86400 % 3600 / 60;
-		int seconds = sec % 86400 % 3600 % 60;
+		int minutes = sec % 86400 % 3600 / GlobalDefine.TIME_SECONDS_MINUTE;
+		int seconds = sec % 86400 % 3600 % GlobalDefine.TIME_SECONDS_MINUTE;
 		bool hasLargerUnit = false;
 		string timeText = string.Empty;
 		if (hours > 0)
