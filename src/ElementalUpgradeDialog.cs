@@ -542,8 +542,8 @@ public class ElementalUpgradeDialog : DialogComponent
 				// Stacks returned by the server but not held locally are skipped.
 				for (int j = 0; j < packet.StackInventoryItems.Length; j++)
 				{
-					StackInventoryItem stackInventoryItem = Engine.Instance.InventoryManager.GetStackInventoryItem(packet.StackInventoryItems[j].StackItemTableID);
-					if (stackInventoryItem != null)
+					StackInventoryItem ownedStack = Engine.Instance.InventoryManager.GetStackInventoryItem(packet.StackInventoryItems[j].StackItemTableID);
+					if (ownedStack != null)
 					{
 						Engine.Instance.InventoryManager.RefreshStackItem(packet.StackInventoryItems[j].StackItemTableID, packet.StackInventoryItems[j].Count, packet.StackInventoryItems[j].RemainSec, false);
 					}
@@ -806,27 +806,27 @@ public class ElementalUpgradeDialog : DialogComponent
 
 	private void OnMaterialCountBySlider(StackInventoryItem ownedMaterial, int changedMaterialCount)
 	{
-		StackInventoryItem stackInventoryItem = null;
+		StackInventoryItem queuedMaterial = null;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			if (this.m_workingMaterials[i].StackItemTableID == ownedMaterial.StackItemTableID)
 			{
-				stackInventoryItem = this.m_workingMaterials[i];
+				queuedMaterial = this.m_workingMaterials[i];
 				break;
 			}
 		}
-		if (stackInventoryItem == null || stackInventoryItem.Count < changedMaterialCount)
+		if (queuedMaterial == null || queuedMaterial.Count < changedMaterialCount)
 		{
 			// The slider reports an absolute count. It is turned into a difference from the queued
 			// count, or into the full count when the material is not queued yet.
-			int deltaCount = (stackInventoryItem == null) ? changedMaterialCount : (changedMaterialCount - stackInventoryItem.Count);
+			int deltaCount = (queuedMaterial == null) ? changedMaterialCount : (changedMaterialCount - queuedMaterial.Count);
 			this.AddToWorkingMaterail(ownedMaterial.StackItemTableID, deltaCount, ownedMaterial.Count);
 		}
 		else
 		{
-			if (stackInventoryItem.Count > changedMaterialCount)
+			if (queuedMaterial.Count > changedMaterialCount)
 			{
-				this.RemoveToWorkingMaterail(ownedMaterial, stackInventoryItem.Count - changedMaterialCount);
+				this.RemoveToWorkingMaterail(ownedMaterial, queuedMaterial.Count - changedMaterialCount);
 			}
 		}
 	}
@@ -834,23 +834,23 @@ public class ElementalUpgradeDialog : DialogComponent
 	private void AddToWorkingMaterail(StackItemTableID materialId, int deltaCount, int maxCount)
 	{
 		AudioController.Play("UI_Effect_charge_count");
-		StackInventoryItem stackInventoryItem = null;
+		StackInventoryItem queuedMaterial = null;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			if (this.m_workingMaterials[i].StackItemTableID == materialId)
 			{
-				stackInventoryItem = this.m_workingMaterials[i];
+				queuedMaterial = this.m_workingMaterials[i];
 				break;
 			}
 		}
-		if (stackInventoryItem == null)
+		if (queuedMaterial == null)
 		{
-			stackInventoryItem = new StackInventoryItem(materialId, 0, 0);
-			this.m_workingMaterials.Add(stackInventoryItem);
+			queuedMaterial = new StackInventoryItem(materialId, 0, 0);
+			this.m_workingMaterials.Add(queuedMaterial);
 		}
 		// A material's queued count stays within 0 and the owned amount. Entries that fall to 0
 		// remain in the list and add nothing to cost or exp.
-		stackInventoryItem.Count = Mathf.Clamp(stackInventoryItem.Count + deltaCount, 0, maxCount);
+		queuedMaterial.Count = Mathf.Clamp(queuedMaterial.Count + deltaCount, 0, maxCount);
 		this.CostMaterial();
 		this.ExpMaterial();
 		this.SetUpgradeButton();
@@ -863,16 +863,16 @@ public class ElementalUpgradeDialog : DialogComponent
 	private void RemoveToWorkingMaterail(StackInventoryItem ownedMaterial, int deltaCount)
 	{
 		AudioController.Play("UI_Effect_charge_count");
-		StackInventoryItem stackInventoryItem = null;
+		StackInventoryItem queuedMaterial = null;
 		for (int i = 0; i < this.m_workingMaterials.Count; i++)
 		{
 			if (this.m_workingMaterials[i].StackItemTableID == ownedMaterial.StackItemTableID)
 			{
-				stackInventoryItem = this.m_workingMaterials[i];
+				queuedMaterial = this.m_workingMaterials[i];
 				break;
 			}
 		}
-		stackInventoryItem.Count = Mathf.Clamp(stackInventoryItem.Count - deltaCount, 0, ownedMaterial.Count);
+		queuedMaterial.Count = Mathf.Clamp(queuedMaterial.Count - deltaCount, 0, ownedMaterial.Count);
 		this.CostMaterial();
 		this.ExpMaterial();
 		this.SetUpgradeButton();
