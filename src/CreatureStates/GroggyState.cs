@@ -155,7 +155,7 @@ namespace CreatureStates
                 // killer.
                 if (m_groggyType == GroggyType.GroggyRidable)
                 {
-                    m_creature.Die(DefeatType.None, (CreatureScript)null, true, true, true);
+                    m_creature.Die(DefeatType.None, null, true, true, true);
                 }
             }
 

@@ -176,22 +176,22 @@ namespace Assets.Script
             {
                 case 1:
                     {
-                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint0).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint0).Value;
                     }
                     break;
                 case 2:
                     {
-                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint1).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint1).Value;
                     }
                     break;
                 case 3:
                     {
-                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint2).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint2).Value;
                     }
                     break;
                 case 4:
                     {
-                        Engine.Engine.Instance.CombatRecorder.HonorPoint += (int)LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint3).Value;
+                        Engine.Engine.Instance.CombatRecorder.HonorPoint += LocalFormulaTable.Get(LocalFormulaDataTitle.InfinityTowerRewardHonorPoint3).Value;
                     }
                     break;
             }

@@ -164,7 +164,7 @@ namespace Assets.Script
                 return;
 
             FinishState();
-            Engine.Engine.Instance.Network.Send(new PvpLeagueBattleTimeoutPacket((int)Engine.Engine.Instance.Player.Hp.RawValue, (int)m_enemy.Hp.RawValue), true);
+            Engine.Engine.Instance.Network.Send(new PvpLeagueBattleTimeoutPacket(Engine.Engine.Instance.Player.Hp.RawValue, m_enemy.Hp.RawValue), true);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Assets.Script
                 {
                     Engine.Engine.Instance.RestManager.RestTime = packet.RestSeconds;
                     RankingLeagueInfo league = Engine.Engine.Instance.ChallengeModeDataManager.AsyncPVPLeagueInfo ?? new RankingLeagueInfo();
-                    ShowResult(isWin, new RankingBattleResult { Ranking = league.Ranking, CurrentLeagueClass = league.LeagueClass, Successive_win = league.SuccessiveWin, RankScore = league.RankScore, HonorPoint = (int)Engine.Engine.Instance.InventoryManager.CurrentHonor });
+                    ShowResult(isWin, new RankingBattleResult { Ranking = league.Ranking, CurrentLeagueClass = league.LeagueClass, Successive_win = league.SuccessiveWin, RankScore = league.RankScore, HonorPoint = Engine.Engine.Instance.InventoryManager.CurrentHonor });
                 }, true, OnBattleEndFail));
             }
         }

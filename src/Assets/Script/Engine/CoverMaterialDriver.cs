@@ -52,7 +52,7 @@ namespace Assets.Script.Engine
 
             public void Destroy()
             {
-                if (m_rawHandle == (Handle)null)
+                if (m_rawHandle == null)
                 {
                     return;
                 }
@@ -63,7 +63,7 @@ namespace Assets.Script.Engine
             }
 
             public void SetAlpha(float alpha, bool cutOff)
-            {      if (m_rawHandle == (Handle)null)
+            {      if (m_rawHandle == null)
                 {
                     return;
                 }

@@ -789,7 +789,7 @@ namespace Assets.Script.Engine
 				return;
 			}
 
-			CreatureScript targetScript = target as CreatureScript;
+			CreatureScript targetScript = target;
 			if( targetScript == null || targetScript.CreatureType != CreatureType.Player )
 			{
 				return;
@@ -895,7 +895,7 @@ namespace Assets.Script.Engine
 
 		private void ProcessTargetDamaged( CreatureScript target )
 		{
-			CreatureScript targetCreature = target as CreatureScript;
+			CreatureScript targetCreature = target;
 
 			bool dead;
 			int targetDamaged = targetCreature.OnDamaged( Attacker, m_offence, m_totalDamageAdjustPercent + AccumulatePowerValue, m_attackPriority,
