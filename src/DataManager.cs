@@ -396,7 +396,7 @@ public class DataManager : MonoBehaviour
         // Only the upper bound is checked, so classId must be non-negative. A missing array or an
         // index past its end means no item rather than an error.
         if (teamCostumeItems.Length <= classId) return null;
-        int itemId = teamCostumeItems[(int)classId];
+        int itemId = teamCostumeItems[classId];
 
         // An ID of zero or below marks a class with no team item. Level is always 0 for these
         // items.
@@ -408,7 +408,7 @@ public class DataManager : MonoBehaviour
     {
         if (m_teamWeaponItems == null) return null;
         if (m_teamWeaponItems.Length <= classId) return null;
-        int itemId = m_teamWeaponItems[(int)classId];
+        int itemId = m_teamWeaponItems[classId];
 
         if (itemId <= 0) return null;
         return new Assets.Script.DummyItem { ItemTableID = itemId, Level = 0 };
@@ -418,7 +418,7 @@ public class DataManager : MonoBehaviour
     {
         if (m_teamCostumeItems == null) return null;
         if (m_teamCostumeItems.Length <= classId) return null;
-        int itemId = m_teamCostumeItems[(int)classId];
+        int itemId = m_teamCostumeItems[classId];
 
         if (itemId <= 0) return null;
         return new Assets.Script.DummyItem { ItemTableID = itemId, Level = 0 };

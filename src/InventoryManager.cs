@@ -1724,7 +1724,7 @@ public class InventoryManager
  
             {
                 rewardGacha.GachaType = GachaType.Stack_Item;
-                rewardGacha.Value = (int)stackInvenItem.StackItemTableID.RawValue;
+                rewardGacha.Value = stackInvenItem.StackItemTableID.RawValue;
                 rewardGacha.StackCount = stackInvenItem.Count;
             }
 

@@ -133,7 +133,7 @@ public class LoadingTipTable
         m_loadingTipStrIndex.Clear();
         // A class id of -1 means there is no player class. In that case only tips with Min_Level 0
         // are kept, and no level check is made.
-        if ((int)Engine.Instance.PCClassID == -1)
+        if (Engine.Instance.PCClassID == -1)
         {
             foreach (KeyValuePair<int, LoadingTipWordInfo> pair in m_elements)
             {
@@ -168,7 +168,7 @@ public class LoadingTipTable
     public static void SetImages()
     {
         m_images.Clear();
-        if ((int)Engine.Instance.PCClassID == -1)
+        if (Engine.Instance.PCClassID == -1)
         {
             foreach (KeyValuePair<int, LoadingTipImageInfo> pair in m_imageElements)
             {
