@@ -75,10 +75,10 @@ public class GachaComponent : MonoBehaviour {
 
 		// This color is overwritten at once by the name color below, so only m_nameColorList
 		// decides the final tint.
-		m_gradeLabel.color = m_colorList[(int)UIDefines.SystemGradeToInt(value)];
+		m_gradeLabel.color = m_colorList[UIDefines.SystemGradeToInt(value)];
 
 		if (m_gradeLabel != null) {
-			m_gradeLabel.color = m_nameColorList[(int)UIDefines.SystemGradeToInt(value)];
+			m_gradeLabel.color = m_nameColorList[UIDefines.SystemGradeToInt(value)];
 		}
 		m_backGroundSprite.spriteName = UIDefines.SlotBGSlotImageSelect(value, ItemCategory.Equip);
 		m_highGradeSprite.spriteName = UIDefines.SlotHighGradeBGSelect(value);

@@ -190,7 +190,7 @@ public class HeroPVPDialog : DialogComponent
     {
         for (int i = 0; i < m_rendererList.Count; i++)
         {
-            CharacterRankingRenderer renderer = (CharacterRankingRenderer)m_rendererList[i];
+            CharacterRankingRenderer renderer = m_rendererList[i];
             renderer.Dispose();
         }
         m_rendererList.Clear();

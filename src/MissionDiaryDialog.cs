@@ -299,7 +299,7 @@ public class MissionDiaryDialog : DialogComponent
     {
         for (var i = 0; i < m_questRendererArray.Count; i++)
         {
-            var missionListRenderer = m_questRendererArray[i] as MissionListRenderer;
+            var missionListRenderer = m_questRendererArray[i];
             missionListRenderer.Dispose();
         }
         m_questRendererArray.Clear();
@@ -333,7 +333,7 @@ public class MissionDiaryDialog : DialogComponent
     {
         for (var i = 0; i < m_designationRendererArray.Count; i++)
         {
-            var titleRenderer = m_designationRendererArray[i] as TitleRenderer;
+            var titleRenderer = m_designationRendererArray[i];
             titleRenderer.RepositionTitles();
         }
     }

@@ -59,13 +59,13 @@ public class MissionListRenderer : MonoBehaviour
         this.m_progressBar.value = (float)nowCount / (float)repeatCount;
 
         // The second reward slot is only shown when there is royal rank experience to award.
-        bool showRewardContainer2 = !((int)rewardRoyalRankExp == 0);
+        bool showRewardContainer2 = !(rewardRoyalRankExp == 0);
         m_rewardItemContainer2.SetActive(showRewardContainer2);
         if (showRewardContainer2)
         {
             m_rewardItemContainer2.transform.FindChild("IconImage").GetComponent<UITextureLoaderFromAssetBundle>().SetTextureName("AchievementIcon");
         }
-        this.m_rewardRoyalRankExpLabel.text = ((int)rewardRoyalRankExp).ToString("##,###");
+        this.m_rewardRoyalRankExpLabel.text = rewardRoyalRankExp.ToString("##,###");
     }
 
     private void SetGuildDisplayDatas(int id, string mainIcon, RewardType rewardType, string missionName, string missionDesc, string conditionType, string condition, int nowCount, int repeatCount, int rewardValue, int questState, int rewardRoyalRankExp = 0)

@@ -57,11 +57,11 @@ public class RewardRenderer : MonoBehaviour {
 		// Both color tables are indexed by SystemGradeToInt, so each needs an entry for every
 		// grade. The number label's color is set again from m_nameColorList below, and that value
 		// is the one that stays.
-		m_numberLabel.color = m_colorList[(int)UIDefines.SystemGradeToInt(value)];
-		m_itemGradeLabel.color = m_colorList[(int)UIDefines.SystemGradeToInt(value)];
+		m_numberLabel.color = m_colorList[UIDefines.SystemGradeToInt(value)];
+		m_itemGradeLabel.color = m_colorList[UIDefines.SystemGradeToInt(value)];
 
 		if (m_numberLabel != null) {
-			m_numberLabel.color = m_nameColorList[(int)UIDefines.SystemGradeToInt(value)];
+			m_numberLabel.color = m_nameColorList[UIDefines.SystemGradeToInt(value)];
 		}
 
 		BackGroundImage.spriteName = UIDefines.SlotBGSlotImageSelect(value, ItemCategory.Equip);
