@@ -643,7 +643,7 @@ public class AsyncPVPDialog : DialogComponent
                 }
             }
 
-            CharacterData charInfo = new CharacterData(data.UserID, classname, data.ClassID, (int)data.Ranking, 0, data.Level, data.CreatureName, data.RankScore.ToString(), string.Empty, data.LeagueClass, data.Ranking, data.RankScore, isFriend);
+            CharacterData charInfo = new CharacterData(data.UserID, classname, data.ClassID, data.Ranking, 0, data.Level, data.CreatureName, data.RankScore.ToString(), string.Empty, data.LeagueClass, data.Ranking, data.RankScore, isFriend);
 
             charInfos.Add(charInfo);
         }

@@ -258,7 +258,7 @@ public class ChatDialog : DialogComponent
 			return;
 		}
 
-		ChatAction actionEngine = Engine.Instance.ContentsLogicManager.Get<ChatAction>() as ChatAction;
+		ChatAction actionEngine = Engine.Instance.ContentsLogicManager.Get<ChatAction>();
 		actionEngine.OnWhisperSend(targetName, chat);
 		// Leaves the target name and a space in the field so the next line goes to the same
 		// player.
@@ -267,7 +267,7 @@ public class ChatDialog : DialogComponent
 
 	private void OnSubmitNormal(string chat)
 	{
-		ChatAction actionEngine = Engine.Instance.ContentsLogicManager.Get<ChatAction>() as ChatAction;
+		ChatAction actionEngine = Engine.Instance.ContentsLogicManager.Get<ChatAction>();
 		// Checks run in this order with bit tests, so a type that combines flags is sent on the
 		// first match only. Both calls are made for every type: one submits to the shared log, the
 		// other sends on the channel-specific path.
@@ -813,7 +813,7 @@ public class ChatDialog : DialogComponent
 			// nothing.
 			if(parsedString.Length >= 2 && long.TryParse(parsedString[0], out userId) && int.TryParse(parsedString[1], out classId))
 			{
-				ChatAction chatAction = Engine.Instance.ContentsLogicManager.Get<ChatAction>() as ChatAction;
+				ChatAction chatAction = Engine.Instance.ContentsLogicManager.Get<ChatAction>();
 				chatAction.CreateCommunityMenuByUserId(new ServerLibrary.Packets.UserID(userId), new ServerLibrary.Packets.ClassID(classId));
 			}
 			break;

@@ -27,7 +27,7 @@ public class EventPopUp : DialogComponent
 		// with a 500 view gives 220.
 		int uiheight = UIHeight - viewHeight;
 		Debug.Log("height : " + uiheight);
-		m_webViewClickArea.height = (int)uiheight;
+		m_webViewClickArea.height = uiheight;
 
 		if(webViewClick == null)
 		{

@@ -100,7 +100,7 @@ public class ExplorationMiniMapDialog : AbstractMapDialog {
         explandButtonSprite.spriteName = isOn ? "minimap_plus" : "minimap_minus";
 
         float scaleValue = isOn ? m_mapMaxScaleValue : m_mapDefaultScaleValue;
-        texture.transform.localScale = new Vector3(scaleValue, scaleValue, (float)m_mapDefaultScaleValue);
+        texture.transform.localScale = new Vector3(scaleValue, scaleValue, m_mapDefaultScaleValue);
         // The zoomed-out map gets 50 extra on the event view radius.
         SetMapRateValues(isOn ? 50 : 0);
         // Rates and scroll position depend on scale, so they are recomputed before the view is
@@ -114,7 +114,7 @@ public class ExplorationMiniMapDialog : AbstractMapDialog {
         if(panel == null)
             return;
 
-        panel.alpha = val ? (float)m_mapDefaultScaleValue : 0.005f;
+        panel.alpha = val ? m_mapDefaultScaleValue : 0.005f;
     }
 
     protected override void UpdatePlayerMarkImpl(NetID netID, bool isMySelf, float rateX, float rateY, float rotationY, bool needHelp) {
@@ -150,7 +150,7 @@ public class ExplorationMiniMapDialog : AbstractMapDialog {
     }
 
     protected override void SetMarkLocalScale(ExplorationMark markInstance) {
-        markInstance.transform.localScale = new Vector3(m_mapMaxScaleValue, m_mapMaxScaleValue, (float)m_mapDefaultScaleValue);
+        markInstance.transform.localScale = new Vector3(m_mapMaxScaleValue, m_mapMaxScaleValue, m_mapDefaultScaleValue);
     }
 
     protected override void SetUISpriteDepth(ExplorationMark markInstance, int addtionalDepth) {

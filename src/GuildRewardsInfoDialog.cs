@@ -139,12 +139,12 @@ public class GuildRewardsInfoDialog : DialogComponent
 			break;
 		case GuildAttendRewardType.PackageItem:
 
-			str = UIUnitConverter.ProductTypeToString(ProductType.PackageItem, (int)value).Name;				
+			str = UIUnitConverter.ProductTypeToString(ProductType.PackageItem, value).Name;				
 			// Only package items with an empty RewardGrade take the grade/name/count/level display
 			// string. Graded ones keep the plain name, and the grade goes to its own label.
-			if(UIUnitConverter.ProductTypeToString(ProductType.PackageItem, (int)value).RewardGrade == string.Empty) 
+			if(UIUnitConverter.ProductTypeToString(ProductType.PackageItem, value).RewardGrade == string.Empty) 
 			{
-				UIUnitConverter.PackageItemDisplayData DisplayData = UIUnitConverter.ProductTypeToString(ProductType.PackageItem, (int)value);
+				UIUnitConverter.PackageItemDisplayData DisplayData = UIUnitConverter.ProductTypeToString(ProductType.PackageItem, value);
 				str = DisplayData.MakeString(UIUnitConverter.PackageItemNameDiplayType.GradeNameCountLevel);
 			}	
 			break;
@@ -163,9 +163,9 @@ public class GuildRewardsInfoDialog : DialogComponent
 		switch(type)
 		{
 		case GuildAttendRewardType.PackageItem:
-			if(UIUnitConverter.ProductTypeToString(ProductType.PackageItem, (int)value).RewardGrade != string.Empty) 
+			if(UIUnitConverter.ProductTypeToString(ProductType.PackageItem, value).RewardGrade != string.Empty) 
 			{
-				grade = UIUnitConverter.ProductTypeToString(ProductType.PackageItem, (int)value).RewardGrade;
+				grade = UIUnitConverter.ProductTypeToString(ProductType.PackageItem, value).RewardGrade;
 			}	
 			break;			
 		}

@@ -561,7 +561,7 @@ public class GuildWarFareApplyDialog : DialogComponent
     {
         if (m_showShopDialog != null)
         {
-            m_showShopDialog((int)index);
+            m_showShopDialog(index);
         }
     }
     #endregion

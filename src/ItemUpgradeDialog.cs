@@ -691,7 +691,7 @@ public class ItemUpgradeDialog : MaterialScrollView, ForgeLinker
                 uiContainer.CreateItemExpUpDialog(m_selectedItem, confirmPacket.ItemExp, OnUpgradeDelegate);
                 // Set after the exp dialog is created, so the dialog is handed the item still
                 // holding its old exp.
-                m_selectedItem.Exp = (int)confirmPacket.ItemExp.RawValue;
+                m_selectedItem.Exp = confirmPacket.ItemExp.RawValue;
             }
             else
             {

@@ -193,7 +193,7 @@ public struct StageBlessSelectButton {
 		case PurchaseType.HonorPoint:
 			if (honor >= info.element.Price) {
 				if (info.toggle.value)
-					honor -= (int)info.element.Price;
+					honor -= info.element.Price;
 				return true;
 			}
 			break;

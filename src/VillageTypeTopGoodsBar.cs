@@ -52,7 +52,7 @@ public class VillageTypeTopGoodsBar : TopGoodsBar
     void Start()
     {
         SetCharacterInfo();
-        SetCharacterIcon((int)Engine.Instance.Player.ClassID);
+        SetCharacterIcon(Engine.Instance.Player.ClassID);
 
 		// In the guild hall, SetData has already placed the buff row at a fixed spot, so only the
 		// village lines it up after the name label.
