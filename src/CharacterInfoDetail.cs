@@ -145,10 +145,10 @@ public class CharacterInfoDetail : MonoBehaviour
         // Subtracting 10000 leaves only the bonus above the base multiplier, so a PercentRaw of
         // 11250 is passed on as 1250. The three lines must stay in the same order as the rows of
         // m_offenceData set in Awake.
-        m_offenceValue.text = ValueBlock.ToFloatString(stat.TotalOffence.PercentRaw - (long)10000) + "%\n" +
+        m_offenceValue.text = ValueBlock.ToFloatString(stat.TotalOffence.PercentRaw - 10000) + "%\n" +
                                                                   stat.IncOffenceToBossPercent.FloatString() + "%\n" +
                                                                   stat.IncOffenceToRaidPercent.FloatString() + "%";
-        m_defenceValue.text = ValueBlock.ToFloatString(stat.TotalDefence.PercentRaw - (long)10000) + "%\n" +
+        m_defenceValue.text = ValueBlock.ToFloatString(stat.TotalDefence.PercentRaw - 10000) + "%\n" +
                                                                   stat.IncDefenceToBossPercent.FloatString() + "%\n" +
                                                                   stat.IncDefenceToRaidPercent.FloatString() + "%";
 
@@ -171,15 +171,15 @@ public class CharacterInfoDetail : MonoBehaviour
         // The HP regeneration and HP-on-hit rows have no "%" suffix, unlike the other rows,
         // because they are shown as flat amounts.
         m_defenceValue2.text = stat.DecDamagePercent.FloatString() + "%\n" +
-                                                                   ValueBlock.ToFloatString(stat.TotalMaxHp.PercentRaw - (long)10000) + "%\n" +
+                                                                   ValueBlock.ToFloatString(stat.TotalMaxHp.PercentRaw - 10000) + "%\n" +
                                                                    stat.IncHpPerSec.FloatString() + "\n" +
                                                                    stat.IncHpPerHit.FloatString() ;
-        m_offenceValue3.text = ValueBlock.ToFloatString(stat.AttackSpeed.PercentRaw - (long)10000) + "%\n" +
+        m_offenceValue3.text = ValueBlock.ToFloatString(stat.AttackSpeed.PercentRaw - 10000) + "%\n" +
                                                                     stat.CriticalHitPercent.FloatString() + "%\n" +
                                                                     stat.IncCriticalDamagePercent.FloatString() + "%\n" +
-                                                                    ValueBlock.ToFloatString(stat.IncHitRatePercent.Raw + (long)10000) + "%\n" +
+                                                                    ValueBlock.ToFloatString(stat.IncHitRatePercent.Raw + 10000) + "%\n" +
                                                                     ValueBlock.ToFloatString(stat.LimitedAttackStabilityPercent) + "%";
-        m_defenceValue3.text = ValueBlock.ToFloatString(stat.MoveSpeed.PercentRaw - (long)10000) + "%\n" +
+        m_defenceValue3.text = ValueBlock.ToFloatString(stat.MoveSpeed.PercentRaw - 10000) + "%\n" +
                                                                     stat.CriticalResistPercent.FloatString() + "%\n" +
                                                                     stat.DecCriticalDamagePercent.FloatString() + "%\n" +
                                                                     stat.AvoidPercent.FloatString() + "%";

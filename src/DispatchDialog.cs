@@ -889,7 +889,7 @@ public class DispatchDialog : DialogComponent
                 {
                     if (time < Util.GetGameTimeSince())
                     {
-                        m_timeLabel.text = UIUnitConverter.TimeToKorLanguage((int)0);
+                        m_timeLabel.text = UIUnitConverter.TimeToKorLanguage(0);
                         UIReflash(true);
                     }
                 }

@@ -53,7 +53,7 @@ public class KingdomStoneCreatePopupDialog : DialogComponent
 			
 			// A null click action is passed, so these slots show the offered items without
 			// reacting to taps.
-			temp.SetData(items[i] ,(System.Action<InventoryItem>)null);
+			temp.SetData(items[i] ,null);
 		}
 	}
 

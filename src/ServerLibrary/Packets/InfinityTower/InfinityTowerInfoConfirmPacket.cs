@@ -30,7 +30,7 @@ namespace ServerLibrary.Packets.InfinityTower
 
         public int MessageIndex
         {
-            get { return (int)-1; }
+            get { return -1; }
         }
 
     }
