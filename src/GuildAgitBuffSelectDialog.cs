@@ -139,8 +139,8 @@ public class GuildAgitBuffSelectDialog : DialogComponent
                 m_isBuffState = true;
                 m_BuffType = ISBUFFSTATE.BUFF_CHANGE;
 
-                OptionValue optionValue = new OptionValue((OptionType)options2.m_timeOptionInfo.OptionType, options2.m_timeOptionInfo.OptionValue);
-                m_prevDesc = BuffInfoString((OptionType)options2.m_timeOptionInfo.OptionType, optionValue.GetDesc(), optionValue.GetValue(true));
+                OptionValue optionValue = new OptionValue(options2.m_timeOptionInfo.OptionType, options2.m_timeOptionInfo.OptionValue);
+                m_prevDesc = BuffInfoString(options2.m_timeOptionInfo.OptionType, optionValue.GetDesc(), optionValue.GetValue(true));
                 // The remaining time is copied once here. EndTimer then counts this copy down and
                 // does not read the manager again.
                 m_remainTime = options2.RemainSec;
@@ -158,7 +158,7 @@ public class GuildAgitBuffSelectDialog : DialogComponent
 
                 // The offered item would give the same option type as the running buff, so the
                 // change is blocked.
-                if ((OptionType)options2.m_timeOptionInfo.OptionType == OptionTable.GetInfo(tableInfo.ID).OptionValue(0).Type)
+                if (options2.m_timeOptionInfo.OptionType == OptionTable.GetInfo(tableInfo.ID).OptionValue(0).Type)
                 {
                     m_isBuffState = false;
                     m_BuffType = ISBUFFSTATE.BUFF_IMPOSSBLE;

@@ -336,7 +336,7 @@ public class GuildMainDialog : DialogComponent
 
         UICallBack tmpiCallBack = Engine.Instance.GuildManager.m_uiCallBack.Dequeue();
 
-        switch ((UIBundleType)tmpiCallBack.m_type)
+        switch (tmpiCallBack.m_type)
         {
             case UIBundleType.GuildInfoDialog:
                 OpenGuildInfoDialog();

@@ -70,7 +70,7 @@ public class HelpMenuRenderer : MonoBehaviour
         else
         {
             // Sub buttons take their label from the pair of main topic and sub-topic.
-            m_titleLabel.text = QuestionTable.GetSubTabNameString(helpType, (SubHelpType)subHelpType);
+            m_titleLabel.text = QuestionTable.GetSubTabNameString(helpType, subHelpType);
         }
     }
 
