@@ -245,8 +245,8 @@ public class GuildWarFareDialog : DialogComponent
 			// the guild version only to members.
 			TopGoodsBarType type = (TopGoodsBarType)((Engine.Instance.GuildManager.myGuildInfo.GuildID != ServerLibrary.Packets.GuildID.Invalid) ? 1 : 0);
 			m_topGoodsBar = UnityEngine.Object.Instantiate(m_topGoodsBarPrefab) as TopGoodsBar;
-			((Component)m_topGoodsBar).transform.parent = base.transform;
-			((Component)m_topGoodsBar).transform.localScale = Vector3.one;
+			m_topGoodsBar.transform.parent = base.transform;
+			m_topGoodsBar.transform.localScale = Vector3.one;
 			m_topGoodsBar.SetData(UIStringDatas.GetStringData(UIStringDatas.StringData.GuildDialogTitle, new object[0]), new Action(OnExitButtonClick), new Action<int>(OnGoShop), null, type);
 		}
 	}
@@ -433,11 +433,11 @@ public class GuildWarFareDialog : DialogComponent
 		int count = m_applicationInfos.Length;
 		if (count > 0)
 		{
-			((Component)m_noListLabel).gameObject.SetActive(false);
+			m_noListLabel.gameObject.SetActive(false);
 		}
 		else
 		{
-			((Component)m_noListLabel).gameObject.SetActive(true);
+			m_noListLabel.gameObject.SetActive(true);
 		}
 		for (int i = 0; i < m_applicationInfos.Length; i++)
 		{
@@ -464,7 +464,7 @@ public class GuildWarFareDialog : DialogComponent
 			for (int i = 0; i < m_warfareSkillInfos.Count; i++)
 			{
 				GuildWarFareSkillInfo guildWarFareSkillInfo = GuildWarFareSkillTable.Get(m_warfareSkillInfos[i].WarfareSkillType);
-				((Component)m_warFareSkillToggle[i]).GetComponent<WarfareSkillToggle>().SetData(m_warfareSkillInfos[i].WarfareSkillType, m_warfareSkillInfos[i].Level, guildWarFareSkillInfo.m_iconURL);
+				m_warFareSkillToggle[i].GetComponent<WarfareSkillToggle>().SetData(m_warfareSkillInfos[i].WarfareSkillType, m_warfareSkillInfos[i].Level, guildWarFareSkillInfo.m_iconURL);
 			}
 		}
 	}
@@ -486,18 +486,18 @@ public class GuildWarFareDialog : DialogComponent
 			if (m_warfareProcessType == ServerLibrary.Packets.Guild.ProcessType.ENTER_IMPOSSIBLE)
 			{
 				showConfirm = false;
-				((Component)m_disableTimeTitleLabel).gameObject.SetActive(false);
-				((Component)m_disableTimeLabel).gameObject.SetActive(false);
-				((Component)m_disableButton).transform.localPosition = ((Component)m_confirmButton).transform.localPosition;
+				m_disableTimeTitleLabel.gameObject.SetActive(false);
+				m_disableTimeLabel.gameObject.SetActive(false);
+				m_disableButton.transform.localPosition = m_confirmButton.transform.localPosition;
 			}
 			else if (m_warfareProcessType == ServerLibrary.Packets.Guild.ProcessType.ENTER_POSSIBLE)
 			{
 				if (m_requireLevel > Engine.Instance.PlayerInfo.Level.RawValue)
 				{
 					showConfirm = false;
-					((Component)m_disableTimeTitleLabel).gameObject.SetActive(false);
-					((Component)m_disableTimeLabel).gameObject.SetActive(false);
-					((Component)m_disableButton).transform.localPosition = ((Component)m_confirmButton).transform.localPosition;
+					m_disableTimeTitleLabel.gameObject.SetActive(false);
+					m_disableTimeLabel.gameObject.SetActive(false);
+					m_disableButton.transform.localPosition = m_confirmButton.transform.localPosition;
 				}
 				else
 				{
@@ -531,14 +531,14 @@ public class GuildWarFareDialog : DialogComponent
 			showConfirm = true;
 		}
 		m_confirmTicketLabel.text = "x" + m_confirmTicketCount;
-		((Component)m_confirmButton).gameObject.SetActive(showConfirm);
-		((Component)m_disableButton).gameObject.SetActive(!showConfirm);
+		m_confirmButton.gameObject.SetActive(showConfirm);
+		m_disableButton.gameObject.SetActive(!showConfirm);
 	}
 
 	private void SetWeeklyRewardButton()
 	{
-		((Component)m_weeklyRewardViewButton).gameObject.SetActive(!m_isWeekReward);
-		((Component)m_weeklyRewardReceiveButton).gameObject.SetActive(m_isWeekReward);
+		m_weeklyRewardViewButton.gameObject.SetActive(!m_isWeekReward);
+		m_weeklyRewardReceiveButton.gameObject.SetActive(m_isWeekReward);
 	}
 
 	private void SetConfirmButtonTimeCheck()
@@ -722,15 +722,15 @@ public class GuildWarFareDialog : DialogComponent
 
 	public void OnButtonClick(GameObject target)
 	{
-		if ((UnityEngine.Object)target == ((Component)m_confirmButton).gameObject)
+		if (target == m_confirmButton.gameObject)
 		{
 			OnConfirmButton();
 		}
-		else if ((UnityEngine.Object)target == ((Component)m_disableButton).gameObject)
+		else if (target == m_disableButton.gameObject)
 		{
 			OnDisableButton();
 		}
-		else if ((UnityEngine.Object)target == ((Component)m_warFareSkillViewButton).gameObject)
+		else if (target == m_warFareSkillViewButton.gameObject)
 		{
 			GuildMainDialog.UICallBack callBack;
 			callBack = new GuildMainDialog.UICallBack();
@@ -750,11 +750,11 @@ public class GuildWarFareDialog : DialogComponent
 
 	public void OnWeeklyRewardButtonClick(GameObject target)
 	{
-		if ((UnityEngine.Object)target == ((Component)m_weeklyRewardViewButton).gameObject)
+		if (target == m_weeklyRewardViewButton.gameObject)
 		{
 			OnWeeklyRewardView();
 		}
-		else if ((UnityEngine.Object)target == ((Component)m_weeklyRewardReceiveButton).gameObject)
+		else if (target == m_weeklyRewardReceiveButton.gameObject)
 		{
 			OnWeeklyReward();
 		}
@@ -762,7 +762,7 @@ public class GuildWarFareDialog : DialogComponent
 
 	public void OnHelpButtonClick(GameObject target)
 	{
-		if ((UnityEngine.Object)target == ((Component)m_helpButton).gameObject)
+		if (target == m_helpButton.gameObject)
 		{
 			Engine.Instance.UIContainer.CreateHelpDialog(HelpType.Help_GuildWarFare, SubHelpType.Help_GuildWarFare_1, null, true);
 		}

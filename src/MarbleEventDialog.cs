@@ -290,7 +290,7 @@ public class MarbleEventDialog : DialogComponent
     {
         for(int i = 0; i < m_rewardContentsEx.renderers.Count; ++i)
         {
-            var renderer = ((Component)m_rewardContentsEx.renderers[i]).GetComponent<MarbleFinishRewardRenderer>();
+            var renderer = m_rewardContentsEx.renderers[i].GetComponent<MarbleFinishRewardRenderer>();
             var rewardData = m_finishRewardDatas[renderer.Index];
 
             if (Engine.Instance.MarbleEventManager.RewardCount > renderer.Index)
