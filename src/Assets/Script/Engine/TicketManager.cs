@@ -333,7 +333,7 @@ namespace Assets.Script.Engine
                 if (this.Info.TicketCount >= typeMaxCount)
                     return;
                 this.m_remainSec -= deltaTime;
-                if ((double)this.m_remainSec > 0.0)
+                if (this.m_remainSec > 0.0)
                     return;
                 ++this.Info.TicketCount;
                 this.m_remainSec = (float)TicketManager.TicketTypeIssueSec(this.Info.TicketType);
@@ -383,7 +383,7 @@ namespace Assets.Script.Engine
                 if (this.m_info.TicketCount >= userTicketTypeMaxCount)
                     return;
                 this.m_remainSec -= deltaTime;
-                if ((double)this.m_remainSec > 0.0)
+                if (this.m_remainSec > 0.0)
                     return;
                 ++this.m_info.TicketCount;
                 this.m_remainSec = (float)TicketManager.UserTicketTypeIssueSec(this.m_info.UserTicketType);
