@@ -780,7 +780,7 @@ public class MakingLegendItemDialog : MonoBehaviour
 
 	private void CreateRewardItemDialog()
 	{  
-		Engine.Instance.UIContainer.CreateItemBuyResultDialog(_tmpInventoryItem, UIDefines.ItemRecieveType.Making, null, -1, (PurchaseType)8, -1, 0);
+		Engine.Instance.UIContainer.CreateItemBuyResultDialog(_tmpInventoryItem, UIDefines.ItemRecieveType.Making, null, -1, PurchaseType.None, -1, 0);
 		_tmpInventoryItem = null;
 	}
 

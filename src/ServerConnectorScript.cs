@@ -248,7 +248,7 @@ public class ServerConnectorScript : MonoBehaviour
 
         LoginRequestPacket sendPacket = new LoginRequestPacket(Engine.Instance.UserName,
                 IsGuestMode ? LocalDataContainer.GuestLoginTokenValue : Engine.AccessToken,
-                new AccountInfo(GetPlatformID(), (AccountType)3, InviteType.JoinNormal, UIStringDatas.GetStringData(UIStringDatas.StringData.InviteUserNone), 
+                new AccountInfo(GetPlatformID(), AccountType.User_Normal, InviteType.JoinNormal, UIStringDatas.GetStringData(UIStringDatas.StringData.InviteUserNone), 
                     (AlarmInfo)Options.SmsAlarm, (AlarmInfo)Options.PushAlarm, osID, 
                     Engine.PushToken, Assets.Script.Service.DeviceInfos.GetPhoneNumber(), osID, marketID, CountryID.Kor, LanguageID.Kor, 
                     SystemInfo.deviceModel, SystemInfo.operatingSystem, 
