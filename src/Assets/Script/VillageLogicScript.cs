@@ -99,13 +99,13 @@ namespace Assets.Script
                }
                else
                {
-                    GameObject obj2 = GameObject.FindGameObjectWithTag("Respawn");
-                    // The angle doubles as the facing: with num = 90 and num2 = 4, the player
+                    GameObject respawn = GameObject.FindGameObjectWithTag("Respawn");
+                    // The angle doubles as the facing: with angle = 90 and distance = 4, the player
                     // stands 4 units out along the 90 degree direction and is turned to 90.
-                    float num = UnityEngine.Random.Range(0f, 360f);
-                    float num2 = UnityEngine.Random.Range(3.5f, 5.5f);
-                    position = obj2.transform.position + CommonMath.RotateToVec3(num) * num2;
-                    rotationY = num;
+                    float angle = UnityEngine.Random.Range(0f, 360f);
+                    float distance = UnityEngine.Random.Range(3.5f, 5.5f);
+                    position = respawn.transform.position + CommonMath.RotateToVec3(angle) * distance;
+                    rotationY = angle;
                }
                // The backup or the random ring point may not be walkable, so it is snapped to a
                // walkable spot before it becomes the base camp position.
@@ -164,10 +164,10 @@ namespace Assets.Script
                // reset on confirm and when the dialog is disposed.
                if (!this.m_campFireDialog)
                {
-                    string num;
-                    num = UIStringDatas.GetStringData(UIStringDatas.StringData.MoveCampFire, new object[0]);
+                    string message;
+                    message = UIStringDatas.GetStringData(UIStringDatas.StringData.MoveCampFire, new object[0]);
                     this.m_campFireDialog = true;
-                    NormalDialog dialog = Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.CampFire, new object[0]), UIStringDatas.GetStringData(UIStringDatas.StringData.Move, new object[0]), num, new Action(this.LoadCampFireScene), null, 0);
+                    NormalDialog dialog = Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(0, UIStringDatas.GetStringData(UIStringDatas.StringData.CampFire, new object[0]), UIStringDatas.GetStringData(UIStringDatas.StringData.Move, new object[0]), message, new Action(this.LoadCampFireScene), null, 0);
                     dialog.OnDispose += new Action(this.CancelCampFireScene);
                }
           }
@@ -280,25 +280,25 @@ namespace Assets.Script
                     Collider clickTouchCollider = Assets.Script.Engine.Engine.Instance.ColliderPicker.GetClickTouchCollider(new string[] { "Creature" });
                     if (clickTouchCollider != null)
                     {
-                         CreatureScript component = clickTouchCollider.gameObject.GetComponent<CreatureScript>();
+                         CreatureScript creature = clickTouchCollider.gameObject.GetComponent<CreatureScript>();
                          Vector3 screenPos = Assets.Script.Engine.Engine.Instance.ColliderPicker.GetScreenPos();
-                         // component is used without a null check, so anything with the "Creature"
+                         // creature is used without a null check, so anything with the "Creature"
                          // tag must carry a CreatureScript.
-                         if (component.IsMySelf)
+                         if (creature.IsMySelf)
                          {
                               base.m_attachComponent.CreateEmotionDialog((int)screenPos.x, (int)screenPos.y);
                          }
                          else
                          {
-                              if (component.CreatureType == CreatureType.Creature)
+                              if (creature.CreatureType == CreatureType.Creature)
                               {
                                    ContextMenuAction action = Assets.Script.Engine.Engine.Instance.ContentsLogicManager.Get<ContextMenuAction>();
-                                   action.OpenCommunityMenu(component.ExtractInfo(), component.UserID, screenPos, false);
+                                   action.OpenCommunityMenu(creature.ExtractInfo(), creature.UserID, screenPos, false);
                               }
-                              if ((component.CreatureType == CreatureType.VillageNPC) && !Assets.Script.Engine.Engine.Instance.TutorialGuideManager.CanPlayNext(TutorialGuideInfo.GuideForType.Village))
+                              if ((creature.CreatureType == CreatureType.VillageNPC) && !Assets.Script.Engine.Engine.Instance.TutorialGuideManager.CanPlayNext(TutorialGuideInfo.GuideForType.Village))
                               {
-                                   HalidomScript script2 = clickTouchCollider.gameObject.GetComponent<HalidomScript>();
-                                   if (script2 != null)
+                                   HalidomScript halidom = clickTouchCollider.gameObject.GetComponent<HalidomScript>();
+                                   if (halidom != null)
                                    {
                                         this.CheckHalidomState();
                                    }
@@ -330,17 +330,17 @@ namespace Assets.Script
                          // the table's first option value.
                          if ((hallOfFameTimeOption.m_timeOptionInfo.OptionType == info.OptionValue1.Type) && (hallOfFameTimeOption.m_timeOptionInfo.OptionValue == info.OptionValue1.IntValue))
                          {
-                              int num;
-                              int num2;
-                              int num3;
-                              hallOfFameTimeOption.GetRemainTime(out num, out num2, out num3);
+                              int remainHour;
+                              int remainMin;
+                              int remainSec;
+                              hallOfFameTimeOption.GetRemainTime(out remainHour, out remainMin, out remainSec);
                               // Only the second out value from GetRemainTime goes to the notice.
-                              Assets.Script.Engine.Engine.Instance.UIContainer.CreateBlessNoticeDialog(num2);
+                              Assets.Script.Engine.Engine.Instance.UIContainer.CreateBlessNoticeDialog(remainMin);
                          }
                          else
                          {
-                              TimeOptionIconTable.Value value2 = TimeOptionIconTable.Get(hallOfFameTimeOption.m_timeOptionInfo.OptionType, hallOfFameTimeOption.m_timeOptionInfo.TimeOptionStamp, hallOfFameTimeOption.m_timeOptionInfo.OptionValue);
-                              Assets.Script.Engine.Engine.Instance.UIContainer.CreateBlessChangeDialog(value2.CardIconURL, value2.Desc, new Action(this.RequestHallOfFameTouchHalidom));
+                              TimeOptionIconTable.Value iconValue = TimeOptionIconTable.Get(hallOfFameTimeOption.m_timeOptionInfo.OptionType, hallOfFameTimeOption.m_timeOptionInfo.TimeOptionStamp, hallOfFameTimeOption.m_timeOptionInfo.OptionValue);
+                              Assets.Script.Engine.Engine.Instance.UIContainer.CreateBlessChangeDialog(iconValue.CardIconURL, iconValue.Desc, new Action(this.RequestHallOfFameTouchHalidom));
                          }
                     }
                     else
@@ -387,12 +387,12 @@ namespace Assets.Script
 
           private E_COMMUNITYMENU[] CommunityMenuSetting(CreatureScript target)
           {
-               int rawValue = Assets.Script.Engine.Engine.Instance.PlayerInfo.Level.RawValue;
-               int num2 = target.Stat.Level.RawValue;
-               int num3 = FormulaTable.Get(FormulaDataTitle.Duel_Possible_Level).Value;
+               int playerLevel = Assets.Script.Engine.Engine.Instance.PlayerInfo.Level.RawValue;
+               int targetLevel = target.Stat.Level.RawValue;
+               int duelPossibleLevel = FormulaTable.Get(FormulaDataTitle.Duel_Possible_Level).Value;
                // The duel entry needs both players at or above the Duel_Possible_Level formula
                // value.
-               bool flag = (rawValue >= num3) && (num2 >= num3);
+               bool canDuel = (playerLevel >= duelPossibleLevel) && (targetLevel >= duelPossibleLevel);
                List<E_COMMUNITYMENU> list = new List<E_COMMUNITYMENU>();
                list.Add(E_COMMUNITYMENU.ShowInformation);
                list.Add(E_COMMUNITYMENU.VisitCampFire);
@@ -412,7 +412,7 @@ namespace Assets.Script
                     list.Add(E_COMMUNITYMENU.WaitAnswerFriend);
                }
                list.Add(E_COMMUNITYMENU.SendWhisper);
-               if (flag)
+               if (canDuel)
                {
                     list.Add(E_COMMUNITYMENU.FriendlyMatch);
                }
@@ -421,14 +421,14 @@ namespace Assets.Script
 
           private int CommunityMenuBlocks(CreatureScript target)
           {
-               int num = 0;
+               int blockMask = 0;
                FriendListType type;
                if (Assets.Script.Engine.Engine.Instance.FriendsManager.FindListType(target.UserID, out type) && (type == FriendListType.InvitedFriendList))
                {
                     // Sets bits 4 and 8 of the block mask for players already invited.
-                    num |= 12;
+                    blockMask |= (int)E_COMMUNITYMENU.BlockFriend;
                }
-               return num;
+               return blockMask;
           }
 
           private void JoinMultiBattle(NetID netId)
