@@ -219,13 +219,13 @@ public class GuildMapDialog : DialogComponent
 				this.m_guildLayerButtonBackground[4].SetTextureName("guildmap_btn1");
 				this.m_guildLayerButtonBackground[5].SetTextureName("guildmap_btn6");
 				this.m_guildLayerButtonBackground[6].SetTextureName("guildmap_btn0");
-				int num = 7;
+				int buttonCount = 7;
 				// These are the unscaled button widths. SetLayerButton writes width = original ×
 				// scale, so it must read from this cache. Reading the live width would compound
 				// the scale each time it runs, so this capture has to happen before
 				// SetTextureSize.
-				this.m_originLayerButtonSize = new int[num];
-				for (int i = 0; i < num; i++)
+				this.m_originLayerButtonSize = new int[buttonCount];
+				for (int i = 0; i < buttonCount; i++)
 				{
 						this.m_originLayerButtonSize[i] = this.m_guildLayerButtonBackground[i].GetComponent<UITexture>().width;
 				}
@@ -252,15 +252,15 @@ public class GuildMapDialog : DialogComponent
 				// The info badge shows when there is at least one pending guild application.
 				bool active = Engine.Instance.GuildManager.myGuildAcceptInfos.Count > 0;
 				this.m_guildInfoNewBadge.gameObject.SetActive(active);
-				bool active2 = Engine.Instance.GuildManager.IsGuildMissionClear();
+				bool missionBadgeActive = Engine.Instance.GuildManager.IsGuildMissionClear();
 				GuildFormulaTable.GuildFormulaInfo guildFormulaInfo = GuildFormulaTable.GetGuildFormulaInfo(GuildFormulaName.UseGuildMissionWeeklyTab);
 				// A formula value of 0 turns off the weekly mission tab, so the badge uses the
 				// non-weekly clear check instead.
 				if (guildFormulaInfo.Value == 0L)
 				{
-						active2 = Engine.Instance.GuildManager.IsGuildMissionClearNotWeekly();
+						missionBadgeActive = Engine.Instance.GuildManager.IsGuildMissionClearNotWeekly();
 				}
-				this.m_guildMissionNewBadge.gameObject.SetActive(active2);
+				this.m_guildMissionNewBadge.gameObject.SetActive(missionBadgeActive);
 		}
 
 		private void RefreshGuildMapDialog()
@@ -269,9 +269,9 @@ public class GuildMapDialog : DialogComponent
 
 		private void SetTextureSize()
 		{
-				int num = 0;
+				int layerIndex = 0;
 				int width = 0;
-				float num2 = 0f;
+				float diffScale = 0f;
 				// The layer widening is derived from the reduction factor and clamped to 0.1..0.5.
 				// The default 1.3 gives 0.3, which overrides the field's initial value.
 				this.m_parallaxScale = this.m_parallaxReductionFactor - 1f;
@@ -283,10 +283,10 @@ public class GuildMapDialog : DialogComponent
 						// it has more width to cover as it scrolls. With m_parallaxScale 0.3:
 						// layer 0 is 2048 + 774 × 1 × 0.3 = 2280 (scale 1.113), and layer 3 is
 						// 2048 + 774 × 4 × 0.3 = 2976 (scale 1.453).
-						width = (int)(2048f + 774f * (float)(num + 1) * this.m_parallaxScale);
-						num2 = (float)width / 2048f;
-						this.SetLayer(num, width, num2);
-						num++;
+						width = (int)(2048f + 774f * (float)(layerIndex + 1) * this.m_parallaxScale);
+						diffScale = (float)width / 2048f;
+						this.SetLayer(layerIndex, width, diffScale);
+						layerIndex++;
 				}
 				if (this.m_showWindowFlag != null)
 				{
@@ -331,13 +331,13 @@ public class GuildMapDialog : DialogComponent
 
 		private void SetGuildTextureLoader(UITextureLoaderFromAssetBundle[] textureLoader, int layerIndex, int layerSize)
 		{
-				int num = 0;
+				int offsetX = 0;
 				this.m_textureBackgroundSize[layerIndex].width = layerSize;
 				if (layerIndex == 3)
 				{
 						textureLoader[0].gameObject.GetComponent<UITexture>().MakePixelPerfect();
 						textureLoader[1].gameObject.GetComponent<UITexture>().MakePixelPerfect();
-						num = (int)((float)this.m_textureBackgroundSize[layerIndex].width * 0.5f - (float)textureLoader[0].gameObject.GetComponent<UITexture>().width * 0.5f);
+						offsetX = (int)((float)this.m_textureBackgroundSize[layerIndex].width * 0.5f - (float)textureLoader[0].gameObject.GetComponent<UITexture>().width * 0.5f);
 				}
 				else
 				{
@@ -346,10 +346,10 @@ public class GuildMapDialog : DialogComponent
 						// at −570 and +570.
 						textureLoader[0].gameObject.GetComponent<UITexture>().width = (int)((float)layerSize * 0.5f);
 						textureLoader[1].gameObject.GetComponent<UITexture>().width = (int)((float)layerSize * 0.5f);
-						num = (int)((float)textureLoader[0].gameObject.GetComponent<UITexture>().width * 0.5f);
+						offsetX = (int)((float)textureLoader[0].gameObject.GetComponent<UITexture>().width * 0.5f);
 				}
-				textureLoader[0].transform.localPosition = new Vector3((float)(-(float)num), textureLoader[0].transform.localPosition.y, textureLoader[0].transform.localPosition.z);
-				textureLoader[1].transform.localPosition = new Vector3((float)num, textureLoader[1].transform.localPosition.y, textureLoader[1].transform.localPosition.z);
+				textureLoader[0].transform.localPosition = new Vector3(-(float)offsetX, textureLoader[0].transform.localPosition.y, textureLoader[0].transform.localPosition.z);
+				textureLoader[1].transform.localPosition = new Vector3((float)offsetX, textureLoader[1].transform.localPosition.y, textureLoader[1].transform.localPosition.z);
 		}
 
 		private void SetGridPivot()
@@ -482,8 +482,8 @@ public class GuildMapDialog : DialogComponent
 						// The multiplier grows by m_parallaxScale per background, so later entries
 						// move further for the same drag. With 0.3 and 1.3 the factors are 1.3,
 						// 1.6, 1.9 and 2.2 for backgrounds 0 to 3.
-						float num = (float)i * this.m_parallaxScale + this.m_parallaxReductionFactor;
-						float x = standardPos.x * num;
+						float parallaxFactor = (float)i * this.m_parallaxScale + this.m_parallaxReductionFactor;
+						float x = standardPos.x * parallaxFactor;
 						UnityEngine.Vector3 position = new UnityEngine.Vector3(x, this.m_background[i].position.y, this.m_background[i].position.z);
 						this.m_background[i].position = position;
 				}
@@ -628,36 +628,36 @@ public class GuildMapDialog : DialogComponent
 
 		private GuildFlagScirpt CreateShowWindowFlag(GuildFlagDialog.GuildFlagInformation info, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, bool isMyself)
 		{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_flagPrefab, position, rotation);
-				GuildFlagScirpt component = gameObject.GetComponent<GuildFlagScirpt>();
-				component.OnUpdateChange = (Action)Delegate.Combine(component.OnUpdateChange, new Action(this.OnFlagMaterialCallback));
-				component.SetFlagKey(info.m_ID[0]);
-				component.SetFlagMainMarkKey(info.m_ID[1]);
-				component.SetFlagSubMarkKey(info.m_ID[2]);
-				component.SetFlagBaseColor(info.m_color[0]);
-				component.SetFlagLineColor(info.m_color[1]);
-				component.SetFlagMainMarkColor(info.m_color[2]);
-				component.SetFlagSubMarkColor(info.m_color[3]);
-				return component;
+				GameObject flagObject = (GameObject)UnityEngine.Object.Instantiate(this.m_flagPrefab, position, rotation);
+				GuildFlagScirpt flag = flagObject.GetComponent<GuildFlagScirpt>();
+				flag.OnUpdateChange = (Action)Delegate.Combine(flag.OnUpdateChange, new Action(this.OnFlagMaterialCallback));
+				flag.SetFlagKey(info.m_ID[0]);
+				flag.SetFlagMainMarkKey(info.m_ID[1]);
+				flag.SetFlagSubMarkKey(info.m_ID[2]);
+				flag.SetFlagBaseColor(info.m_color[0]);
+				flag.SetFlagLineColor(info.m_color[1]);
+				flag.SetFlagMainMarkColor(info.m_color[2]);
+				flag.SetFlagSubMarkColor(info.m_color[3]);
+				return flag;
 		}
 
 		public void OnFlagMaterialCallback()
 		{
 				GuildFlagInfo guildFlagInfo = GuildFlagTable.GetGuildFlagInfo(this.targetGuildInfo.GuildEmblem.BaseIndex);
-				string[] array = guildFlagInfo.StaffFileName.Split(new char[]
+				string[] nameParts = guildFlagInfo.StaffFileName.Split(new char[]
 				{
 						'.'
 				});
 				string name = string.Empty;
-				if (array.Length > 1)
+				if (nameParts.Length > 1)
 				{
 						// Unity names instantiated copies "<name>(Clone)". The particle child is
 						// therefore found by the staff file's name without its extension. This is
 						// only attempted when the name has a dot.
-						name = array[0] + "(Clone)";
-						UIParticleSystem component = this.m_showWindowFlag.gameObject.transform.FindChild(name).GetComponent<UIParticleSystem>();
-						component.width = 2;
-						component.height = 2;
+						name = nameParts[0] + "(Clone)";
+						UIParticleSystem particle = this.m_showWindowFlag.gameObject.transform.FindChild(name).GetComponent<UIParticleSystem>();
+						particle.width = 2;
+						particle.height = 2;
 				}
 				// The flag is positioned once per created flag. InitGuildFlagObject resets this
 				// when it creates a new one, because the callback can fire repeatedly.
