@@ -232,10 +232,10 @@ public class GuildInfoAdminDialog : MonoBehaviour
 				GuildMemberInfo member;
 				if (TryFindMember(userId, out member))
 				{
-					string @string = UIStringDatas.GetString(UIStringDatas.StringData.GuildDialogTitle);
-					string string2 = UIStringDatas.GetString(UIStringDatas.StringData.Confirm);
-					string string3 = UIStringDatas.GetString(UIStringDatas.StringData.GuildAskChangeMemberPositionAlert, member.UserName, member.GuildMemberGrade.GetString(), GuildMemberGrade.Master.GetString(), GuildMemberGrade.Member.GetString());
-					Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(0, @string, string2, string3, delegate
+					string title = UIStringDatas.GetString(UIStringDatas.StringData.GuildDialogTitle);
+					string confirmButton = UIStringDatas.GetString(UIStringDatas.StringData.Confirm);
+					string message = UIStringDatas.GetString(UIStringDatas.StringData.GuildAskChangeMemberPositionAlert, member.UserName, member.GuildMemberGrade.GetString(), GuildMemberGrade.Master.GetString(), GuildMemberGrade.Member.GetString());
+					Assets.Script.Engine.Engine.Instance.UIContainer.CreateDialog(0, title, confirmButton, message, delegate
 					{
 						Assets.Script.Engine.Engine.Instance.GuildManager.SendGuildLeaderChangeRequestPacket(userId, OnChangeMemberPositionToMaster);
 					});
@@ -338,12 +338,12 @@ public class GuildInfoAdminDialog : MonoBehaviour
 		}
 		else
 		{
-			List<GuildAcceptInfo> list2 = new List<GuildAcceptInfo>(Assets.Script.Engine.Engine.Instance.GuildManager.myGuildAcceptInfos);
-			list2.Sort((GuildAcceptInfo a, GuildAcceptInfo b) => (int)(b.ConnectTime - a.ConnectTime) * (m_SortOrders[0] ? 1 : (-1)));
+			List<GuildAcceptInfo> acceptInfos = new List<GuildAcceptInfo>(Assets.Script.Engine.Engine.Instance.GuildManager.myGuildAcceptInfos);
+			acceptInfos.Sort((GuildAcceptInfo a, GuildAcceptInfo b) => (int)(b.ConnectTime - a.ConnectTime) * (m_SortOrders[0] ? 1 : (-1)));
 			// The request list always resets its scroll position, even when the caller asked to
 			// lock it.
-			m_MemberList.SetDatas(list2, false);
-			m_NoRequestLabel.gameObject.SetActive(list2.Count == 0);
+			m_MemberList.SetDatas(acceptInfos, false);
+			m_NoRequestLabel.gameObject.SetActive(acceptInfos.Count == 0);
 		}
 	}
 
