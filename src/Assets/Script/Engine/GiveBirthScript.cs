@@ -30,10 +30,10 @@ namespace Assets.Script.Engine
 				{
 					// Warms the pool: rents one copy off at x = 10000 with navigation off and
 					// returns it at once, so the first real spawn reuses it.
-					GameObject gameObject = GameObjectPool.Instantiate(giveBirthInfo.m_child, new Vector3(10000f, 0f, 0f), Quaternion.identity, true);
-					CreatureScript component = gameObject.GetComponent<CreatureScript>();
-					component.SetEnableNavMeshAgent(false);
-					GameObjectPool.Destroy(gameObject, true, true);
+					GameObject childObject = GameObjectPool.Instantiate(giveBirthInfo.m_child, new Vector3(10000f, 0f, 0f), Quaternion.identity, true);
+					CreatureScript child = childObject.GetComponent<CreatureScript>();
+					child.SetEnableNavMeshAgent(false);
+					GameObjectPool.Destroy(childObject, true, true);
 				}
 			}
 		}
@@ -77,14 +77,14 @@ namespace Assets.Script.Engine
 			{
 				return;
 			}
-			foreach (int num in indices)
+			foreach (int index in indices)
 			{
-				if (!this.CheckIndex(num, false))
+				if (!this.CheckIndex(index, false))
 				{
 					continue;
 				}
-				GiveBirthInfo giveBirthInfo = this.GetInfos(false)[num];
-				base.StartCoroutine(this.GiveBirth(num, false, giveBirthInfo.m_delay, overrideLocation, overridePos, overrideRot, incOffenceManPercent, incDefenceManPercent, incMaxHpManPercent, incAttackSpeedManPercent));
+				GiveBirthInfo giveBirthInfo = this.GetInfos(false)[index];
+				base.StartCoroutine(this.GiveBirth(index, false, giveBirthInfo.m_delay, overrideLocation, overridePos, overrideRot, incOffenceManPercent, incDefenceManPercent, incMaxHpManPercent, incAttackSpeedManPercent));
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace Assets.Script.Engine
 			{
 				return true;
 			}
-			List<CreatureScript> list = new List<CreatureScript>();
+			List<CreatureScript> aliveChildren = new List<CreatureScript>();
 			foreach (CreatureScript creatureScript in this.m_children)
 			{
 				if (Util.IsNull(creatureScript))
@@ -110,11 +110,11 @@ namespace Assets.Script.Engine
 					{
 						continue;
 					}
-					list.Add(creatureScript);
+					aliveChildren.Add(creatureScript);
 				}
 			}
 			this.m_children.Clear();
-			this.m_children = list;
+			this.m_children = aliveChildren;
 			return this.m_children.Count < this.m_maxConcurrentCount;
 		}
 
@@ -172,73 +172,73 @@ namespace Assets.Script.Engine
 				return null;
 			}
 			GiveBirthInfo giveBirthInfo = this.GetInfos(isSupportSkill)[index];
-			Vector3 vector;
-			Quaternion quaternion;
+			Vector3 spawnPosition;
+			Quaternion spawnRotation;
 			if (overrideLocation)
 			{
-				vector = overridePos;
-				quaternion = overrideRot;
+				spawnPosition = overridePos;
+				spawnRotation = overrideRot;
 			}
 			else
 			{
-				vector = this.m_creature.Position;
-				quaternion = this.m_creature.transform.rotation;
+				spawnPosition = this.m_creature.Position;
+				spawnRotation = this.m_creature.transform.rotation;
 				// Falls back to the parent's own position when the bone is missing.
 				if (!string.IsNullOrEmpty(giveBirthInfo.m_boneLocation))
 				{
 					Transform bone = this.m_creature.GetBone(giveBirthInfo.m_boneLocation);
 					if (bone != null)
 					{
-						vector = bone.position;
-						quaternion = bone.rotation;
+						spawnPosition = bone.position;
+						spawnRotation = bone.rotation;
 					}
 				}
 			}
-			GameObject gameObject;
+			GameObject childObject;
 			if (giveBirthInfo.m_usePooling)
 			{
-				gameObject = GameObjectPool.Instantiate(giveBirthInfo.m_child, vector, quaternion, true);
+				childObject = GameObjectPool.Instantiate(giveBirthInfo.m_child, spawnPosition, spawnRotation, true);
 			}
 			else
 			{
-				gameObject = (GameObject)UnityEngine.Object.Instantiate(giveBirthInfo.m_child, vector, quaternion);
+				childObject = (GameObject)UnityEngine.Object.Instantiate(giveBirthInfo.m_child, spawnPosition, spawnRotation);
 			}
 			// The child prefab is expected to carry a CreatureScript; a pooled rent can still
 			// return null if the prefab is missing.
-			CreatureScript component = gameObject.GetComponent<CreatureScript>();
-			component.SetEnableNavMeshAgent(true);
-			if (component.m_isSpawnClimbing)
+			CreatureScript child = childObject.GetComponent<CreatureScript>();
+			child.SetEnableNavMeshAgent(true);
+			if (child.m_isSpawnClimbing)
 			{
-				Util.PresetBeforeClimbingSpawn(component);
+				Util.PresetBeforeClimbingSpawn(child);
 			}
 			// Level and elemental type come from the parent; Exp and skill lists start empty.
-			CreatureInfo info = new CreatureInfo(component.CreatureType, string.Empty, component.Name, component.ClassID, netID, component.Stat.m_maxHp, this.m_creature.Stat.Level, Exp.Zero, null, new SkillGrownID[0], new TimeOptionInfo[0], this.m_creature.ElementalType, new ElementalInfo[0]);
+			CreatureInfo info = new CreatureInfo(child.CreatureType, string.Empty, child.Name, child.ClassID, netID, child.Stat.m_maxHp, this.m_creature.Stat.Level, Exp.Zero, null, new SkillGrownID[0], new TimeOptionInfo[0], this.m_creature.ElementalType, new ElementalInfo[0]);
 			if (giveBirthInfo.m_usePooling)
 			{
 				// Called only for pooled children, which may carry state from an earlier use.
-				component.Validate(10000, true);
+				child.Validate(10000, true);
 			}
-			component.InitCreature(info, this.m_creature.IsUnderMyControl || Engine.Instance.HasToSync == SyncTo.VillageServer, false, this.m_creature.IsMyTeam, netID != NetID.Invalid, CreatureShaderUtil.LightQuality.OnePixelLight, false, false, true, this.m_creature.NetID.RawValue, null, true, giveBirthInfo.m_killChildrenOption, false);
+			child.InitCreature(info, this.m_creature.IsUnderMyControl || Engine.Instance.HasToSync == SyncTo.VillageServer, false, this.m_creature.IsMyTeam, netID != NetID.Invalid, CreatureShaderUtil.LightQuality.OnePixelLight, false, false, true, this.m_creature.NetID.RawValue, null, true, giveBirthInfo.m_killChildrenOption, false);
 			// Only game-server sync sends the packet, after InitCreature and before AI starts.
 			if (Engine.Instance.HasToSync == SyncTo.GameServer)
 			{
 				this.m_creature.SendPacket(new GiveBirthPacket(this.m_creature.NetID, netID, index));
 			}
-			component.InitAI();
+			child.InitAI();
 			if (!giveBirthInfo.m_doNotSpawn)
 			{
 				// The slot offset is rotated into this object's space before being added to the
 				// spawn point.
-				component.Spawn(base.transform.localToWorldMatrix.MultiplyVector(giveBirthInfo.m_locationOffset) + vector, this.m_creature.RotationY + giveBirthInfo.m_rotationDelta, component.DealsWhenSpawn, null, false, false);
+				child.Spawn(base.transform.localToWorldMatrix.MultiplyVector(giveBirthInfo.m_locationOffset) + spawnPosition, this.m_creature.RotationY + giveBirthInfo.m_rotationDelta, child.DealsWhenSpawn, null, false, false);
 			}
 			// The child inherits the parent's ignore list so they do not hit each other.
-			component.HitIgnoreTargets.Clear();
-			component.HitIgnoreTargets.AddRange(this.m_creature.HitIgnoreTargets);
+			child.HitIgnoreTargets.Clear();
+			child.HitIgnoreTargets.AddRange(this.m_creature.HitIgnoreTargets);
 			if (this.m_children != null)
 			{
-				this.m_children.Add(component);
+				this.m_children.Add(child);
 			}
-			return component;
+			return child;
 		}
 
 		private bool CheckIndex(int index, bool isSupportSkill)
