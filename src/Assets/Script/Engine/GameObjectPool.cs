@@ -54,9 +54,9 @@ namespace Assets.Script.Engine
 				}
 				for (int i = 0; i < cachingCount; i++)
 				{
-					GameObject gameObject = this.CreateInstance(rentalStatusTable);
-					this.m_unused.Enqueue(gameObject);
-					GameObjectPool.SamePrefabPool.InstanceActivate(gameObject, false);
+					GameObject instance = this.CreateInstance(rentalStatusTable);
+					this.m_unused.Enqueue(instance);
+					GameObjectPool.SamePrefabPool.InstanceActivate(instance, false);
 					// Checked after creating, so the cap is reached exactly: with 9 made, the 10th
 					// is made and then the loop stops.
 					if (this.MaxInstanceCountOver(isImportant))
@@ -73,12 +73,12 @@ namespace Assets.Script.Engine
 
 			private GameObject CreateInstance(Dictionary<int, GameObjectPool.RentalStatus> rentalStatusTable)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_prefab);
+				GameObject instance = (GameObject)UnityEngine.Object.Instantiate(this.m_prefab);
 				// Appends the running count to the clone name, e.g. the fourth copy ends in "3".
-				gameObject.name += this.m_instantiateCount;
-				rentalStatusTable.Add(gameObject.GetInstanceID(), new RentalStatus(this, gameObject));
+				instance.name += this.m_instantiateCount;
+				rentalStatusTable.Add(instance.GetInstanceID(), new RentalStatus(this, instance));
 				this.m_instantiateCount++;
-				return gameObject;
+				return instance;
 			}
 
 			public GameObject Rent(Dictionary<int, GameObjectPool.RentalStatus> rentalStatusTable, bool isImportant)
@@ -93,15 +93,15 @@ namespace Assets.Script.Engine
 					}
 					this.CreateUnuseInstances(rentalStatusTable, 1, isImportant);
 				}
-				GameObject gameObject = this.m_unused.Dequeue();
+				GameObject instance = this.m_unused.Dequeue();
 				// A queued instance that Unity destroyed elsewhere still dequeues as null here.
-				if (gameObject == null)
+				if (instance == null)
 				{
 					throw new Exception(string.Format("[prefab:{0} id:{1} instance is null. may be it's destroyed", this.m_prefab.name, this.m_prefab.GetInstanceID()));
 				}
-				GameObjectPool.SamePrefabPool.InstanceActivate(gameObject, true);
-				rentalStatusTable[gameObject.GetInstanceID()].Current = GameObjectPool.RentalStatus.Flag.Rented;
-				return gameObject;
+				GameObjectPool.SamePrefabPool.InstanceActivate(instance, true);
+				rentalStatusTable[instance.GetInstanceID()].Current = GameObjectPool.RentalStatus.Flag.Rented;
+				return instance;
 			}
 
 			/// <summary>
@@ -122,14 +122,14 @@ namespace Assets.Script.Engine
 			/// </summary>
 			public void Destroy()
 			{
-				foreach (GameObject gameObject in this.m_unused)
+				foreach (GameObject instance in this.m_unused)
 				{
-					if (gameObject == null)
+					if (instance == null)
 					{
 					}
 					else
 					{
-						UnityEngine.Object.Destroy(gameObject);
+						UnityEngine.Object.Destroy(instance);
 					}
 				}
 				this.m_unused.Clear();
@@ -338,13 +338,13 @@ namespace Assets.Script.Engine
 			}
 			else
 			{
-				GameObject gameObject = GameObjectPool.Pool.Rent(prefab, isImportant);
-				if (gameObject != null)
+				GameObject instance = GameObjectPool.Pool.Rent(prefab, isImportant);
+				if (instance != null)
 				{
-					gameObject.transform.position = pos;
-					gameObject.transform.rotation = rot;
+					instance.transform.position = pos;
+					instance.transform.rotation = rot;
 				}
-				result = gameObject;
+				result = instance;
 			}
 			return result;
 		}
@@ -402,19 +402,19 @@ namespace Assets.Script.Engine
 				samePrefabPool = new GameObjectPool.SamePrefabPool(this.m_rentalStatusTable, prefab, 1);
 				this.m_prefabPools.Add(instanceID, samePrefabPool);
 			}
-			GameObject gameObject = samePrefabPool.Rent(this.m_rentalStatusTable, isImportant);
-			if (gameObject != null)
+			GameObject instance = samePrefabPool.Rent(this.m_rentalStatusTable, isImportant);
+			if (instance != null)
 			{
 				// Reactivates children that a HideScript turned off while the instance was last
 				// used.
-				GameObjectPool.RestoreHide(gameObject);
+				GameObjectPool.RestoreHide(instance);
 				// Copies the prefab's transform; the public Instantiate then overwrites position
 				// and rotation when given.
-				gameObject.transform.position = prefab.transform.position;
-				gameObject.transform.rotation = prefab.transform.rotation;
-				gameObject.transform.localScale = prefab.transform.localScale;
+				instance.transform.position = prefab.transform.position;
+				instance.transform.rotation = prefab.transform.rotation;
+				instance.transform.localScale = prefab.transform.localScale;
 			}
-			return gameObject;
+			return instance;
 		}
 
 		private static void RestoreHide(GameObject instance)
