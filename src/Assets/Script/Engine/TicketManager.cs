@@ -281,8 +281,7 @@ namespace Assets.Script.Engine
 
         public bool UseTicket(TicketType ticketType)
         {
-            int num = (int)ticketType;
-            return this.m_tickets[num].UseTicket();
+            return this.m_tickets[(int)ticketType].UseTicket();
         }
 
         public int GetUserTicketRemainSec(UserTicketType userticketType)
@@ -299,8 +298,7 @@ namespace Assets.Script.Engine
 
         public bool UseUserTicket(UserTicketType userticketType)
         {
-            int num = (int)userticketType;
-            return this.m_userTickets[num].UseTicket();
+            return this.m_userTickets[(int)userticketType].UseTicket();
         }
 
         private class Ticket
