@@ -205,7 +205,7 @@ namespace Assets.Script.Engine.Deals
                 {
                     case BeamMezeType.Groggy:
                         {
-                            bool flag;
+                            bool isCritical;
                             target.OnDamaged(m_script.Attacker,
                                                 1,
                                                 100f,
@@ -216,12 +216,12 @@ namespace Assets.Script.Engine.Deals
                                                 false,
                                                 false,
                                                 false,
-                                                out flag);
+                                                out isCritical);
                         }
                         break;
                     case BeamMezeType.GroggyDown:
                         {
-                            bool flag;
+                            bool isCritical;
                             target.OnDamaged(m_script.Attacker,
                                                 1,
                                                 100f,
@@ -232,7 +232,7 @@ namespace Assets.Script.Engine.Deals
                                                 false,
                                                 false,
                                                 false,
-                                                out flag);
+                                                out isCritical);
                         }
                         break;
                     case BeamMezeType.Stun:
