@@ -133,11 +133,11 @@ public class DefeatCreaturesEventReceiver : AbstractTriggerEventReceiver
 		}
 		else
 		{
-			CreatureScript[] array = this.m_checkList.m_creatures;
-			for (int j = 0; j < array.Length; j++)
+			CreatureScript[] creatures = this.m_checkList.m_creatures;
+			for (int j = 0; j < creatures.Length; j++)
 			{
-				CreatureScript target2 = array[j];
-				this.DefeatOne(target2, attacker);
+				CreatureScript target = creatures[j];
+				this.DefeatOne(target, attacker);
 			}
 		}
 	}
@@ -176,8 +176,8 @@ public class DefeatCreaturesEventReceiver : AbstractTriggerEventReceiver
 			int totalMaxHp = target.Stat.TotalMaxHp.Int;
 			// Damage is m_damageHpPerTT taken as a share of total max HP through ManPercentValue,
 			// so it scales with each target's HP.
-			int num = CommonMath.ManPercentValue(totalMaxHp, this.m_damageHpPerTT);
-			target.OnDamaged(num, AttackTable.AttackPriority.Rare, this.m_defeatType, this.m_groggyType, attacker, this.m_killRecording);
+			int damage = CommonMath.ManPercentValue(totalMaxHp, this.m_damageHpPerTT);
+			target.OnDamaged(damage, AttackTable.AttackPriority.Rare, this.m_defeatType, this.m_groggyType, attacker, this.m_killRecording);
 		}
 		// With no attacker, either player-attacker is off or the target was the player. The target
 		// then turns to face the player if m_lookAtPlayer is set.
