@@ -43,8 +43,7 @@ public class EventReceiveCounter : AbstractTriggerEventReceiver, IEventReceiverC
 		bool[] invocked = this.m_invocked;
 		for (int i = 0; i < invocked.Length; i++)
 		{
-			bool flag = invocked[i];
-			if (!flag)
+			if (!invocked[i])
 			{
 				return;
 			}
