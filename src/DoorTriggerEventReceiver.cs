@@ -116,8 +116,8 @@ public class DoorTriggerEventReceiver : AbstractTriggerEventReceiver
 			}
 			if (this.m_openEffectPrefab != null)
 			{
-				GameObject go = GameObjectPool.Instantiate(this.m_openEffectPrefab, true);
-				TransformLinker.LinkToParent(go, base.gameObject);
+				GameObject openEffect = GameObjectPool.Instantiate(this.m_openEffectPrefab, true);
+				TransformLinker.LinkToParent(openEffect, base.gameObject);
 			}
 			break;
 		case 1:
@@ -128,8 +128,8 @@ public class DoorTriggerEventReceiver : AbstractTriggerEventReceiver
 			}
 			if (this.m_closeEffectPrefab != null)
 			{
-				GameObject go2 = GameObjectPool.Instantiate(this.m_closeEffectPrefab, true);
-				TransformLinker.LinkToParent(go2, base.gameObject);
+				GameObject closeEffect = GameObjectPool.Instantiate(this.m_closeEffectPrefab, true);
+				TransformLinker.LinkToParent(closeEffect, base.gameObject);
 			}
 			// Obstacles come back as soon as closing starts, unlike opening, which waits for the
 			// animation to end.

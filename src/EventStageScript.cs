@@ -186,7 +186,7 @@ public class EventStageScript : AbstractTriggerEventReceiver, IEventReceiverCont
 		{
 			return;
 		}
-		bool flag = true;
+		bool allDead = true;
 		// Destroyed creatures and non-monster types are skipped. A stage with no monsters counts
 		// as all dead on the first Update.
 		foreach (CreatureScript creatureScript in this.m_creatures)
@@ -197,14 +197,14 @@ public class EventStageScript : AbstractTriggerEventReceiver, IEventReceiverCont
 				{
 					if (!creatureScript.IsDead)
 					{
-						flag = false;
+						allDead = false;
 						break;
 					}
 				}
 			}
 		}
 		// Once true, this latches, and the sockets fire only once for the component's life.
-		this.m_allMonsterDead = flag;
+		this.m_allMonsterDead = allDead;
 		if (this.m_allMonsterDead)
 		{
 			this.WhenAllMonsterDead();

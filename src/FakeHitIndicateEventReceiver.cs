@@ -62,8 +62,8 @@ public class FakeHitIndicateEventReceiver : AbstractTriggerEventReceiver
 	private float GetNextPeriod()
 	{
 		// The int Range excludes the top value, so +1 lets the period reach m_maxPeriod.
-		float num = (float)UnityEngine.Random.Range(0, this.m_periodRandomCount + 1);
-		return this.m_minPeriod + num * this.m_periodSlice;
+		float sliceCount = (float)UnityEngine.Random.Range(0, this.m_periodRandomCount + 1);
+		return this.m_minPeriod + sliceCount * this.m_periodSlice;
 	}
 
 	public override void TriggerActivate(CreatureScript activator, GameObject trigger, int eventIndex)
