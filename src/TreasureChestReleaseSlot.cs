@@ -300,10 +300,10 @@ public class TreasureChestReleaseSlot : MonoBehaviour
         if (TreasureBox_OpenCostTable.GetOpenCostInfo(m_slotIdx + 1).Box_Open_Level >
             FormulaTable.Get(FormulaDataTitle.Max_Class_Level).Value)
         {
-            int num = (TreasureBox_OpenCostTable.GetOpenCostInfo(m_slotIdx + 1).Box_Open_Level -
+            int guardianClass = (TreasureBox_OpenCostTable.GetOpenCostInfo(m_slotIdx + 1).Box_Open_Level -
                 FormulaTable.Get(FormulaDataTitle.Max_Class_Level).Value);
 
-            limitLevel = UIStringDatas.GetStringData(UIStringDatas.StringData.GurdianClass) + " " + num;
+            limitLevel = UIStringDatas.GetStringData(UIStringDatas.StringData.GurdianClass) + " " + guardianClass;
         }
         else
         {
