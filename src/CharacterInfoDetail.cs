@@ -266,15 +266,15 @@ public class CharacterInfoDetail : MonoBehaviour
                     m_kingdomstoneSubData.text += "\n";
                     m_kingdomstoneValue.text += "\n";
                 }
-                KingdomStoneTableInfo info2 = KingdomStoneTable.GetInfo(info.KingdomStoneID);
-                m_kingdomstoneData.text += info2.Name;
+                KingdomStoneTableInfo stoneInfo = KingdomStoneTable.GetInfo(info.KingdomStoneID);
+                m_kingdomstoneData.text += stoneInfo.Name;
 
                 // The option shown depends on the stone's current level. GetDesc and GetValue are
                 // called with the same arguments so the description and value columns match.
-                OptionTableInfo info3 = OptionTable.GetInfo(info2.GetOption(info.Level));
+                OptionTableInfo optionInfo = OptionTable.GetInfo(stoneInfo.GetOption(info.Level));
 
-                m_kingdomstoneSubData.text += info3.GetDesc(1, false);
-                m_kingdomstoneValue.text += info3.GetValue(1, false);
+                m_kingdomstoneSubData.text += optionInfo.GetDesc(1, false);
+                m_kingdomstoneValue.text += optionInfo.GetValue(1, false);
                 kingdomstoneCount++;
             }
         }

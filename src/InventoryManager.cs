@@ -2501,17 +2501,17 @@ public class InventoryManager
                     List<StackInventoryItem> modifytackpacket = new List<StackInventoryItem>();
                     for (int i = 0; i < ack.TotalStackItems.Length; i++)
                     {
-                        StackInventoryItem packet2 = ack.TotalStackItems[i];
+                        StackInventoryItem totalStackItem = ack.TotalStackItems[i];
                         StackInventoryItem item = Engine.Instance.InventoryManager.GetStackInventoryItem(ack.TotalStackItems[i].StackItemTableID);
                         // Reward per stack = new server total - old client count. Example: holding
                         // 5, reply 12, reward 7. It must be computed before RefreshStackItem
                         // overwrites the count.
                         int count = (item == null) ? ack.TotalStackItems[i].Count : ack.TotalStackItems[i].Count - item.Count;
-                        StackInventoryItem tempStackItem = new StackInventoryItem(packet2.StackItemTableID, count, packet2.RemainSec);
+                        StackInventoryItem tempStackItem = new StackInventoryItem(totalStackItem.StackItemTableID, count, totalStackItem.RemainSec);
 
                         modifytackpacket.Add(tempStackItem);
                         m_disassembleStackItem.Enqueue(tempStackItem);
-                        RefreshStackItem(packet2.StackItemTableID, packet2.Count, packet2.RemainSec);
+                        RefreshStackItem(totalStackItem.StackItemTableID, totalStackItem.Count, totalStackItem.RemainSec);
                     }
                     modifytackpacket.Sort((left, right) =>
                     {

@@ -699,9 +699,9 @@ public class PetInventoryDialog : DialogComponent
 
         // Expansion is offered only while the number of expansions used is below the table
         // maximum. The label shows pets in the bag against total capacity, for example "12/30".
-        int maxCount2 = FormulaTable.Get(FormulaDataTitle.Max_Pet_Inventory_Expansion_Count).Value;
+        int maxExpansionCount = FormulaTable.Get(FormulaDataTitle.Max_Pet_Inventory_Expansion_Count).Value;
         int extCount = Assets.Script.Engine.Engine.Instance.InventoryManager.PetExtentionCount;
-        m_expendInventoryButton.isEnabled = extCount < maxCount2;
+        m_expendInventoryButton.isEnabled = extCount < maxExpansionCount;
     }
 
     private void UpdateInventory()

@@ -366,10 +366,10 @@ namespace Assets.Script
 			Engine.Engine.Instance.PlayResultCameraAnimation(brt, CameraAnimationCasting.MyselfAndBoss, enableResultCameraLight, resultCameraLightIntensity, applyCameraLightToBg);
 
 			AttachComponent attachComponent = Engine.Engine.Instance.UIRoot.GetComponentInChildren<AttachComponent>();
-			string format = UIStringDatas.GetStringData(UIStringDatas.StringData.CountNumberText);
-			string format2 = UIStringDatas.GetStringData(UIStringDatas.StringData.CountMonsterText);
+			string deadCountFormat = UIStringDatas.GetStringData(UIStringDatas.StringData.CountNumberText);
+			string monsterCountFormat = UIStringDatas.GetStringData(UIStringDatas.StringData.CountMonsterText);
 
-            m_resultDialog = attachComponent.CreateResultDialog(_s, mapClearLevel, spentTime, Engine.Engine.Instance.CombatRecorder.BattleResult.PlayerDeadCount.ToString(format), Engine.Engine.Instance.CombatRecorder.CatchMonsterCount.ToString(format2), _rewardExp, _rewardGold, _revivalEnabled, onRevival, onExit, rewardItemGachaInfo.ToArray(), gachaDatas, isShowNewStageNotice);
+            m_resultDialog = attachComponent.CreateResultDialog(_s, mapClearLevel, spentTime, Engine.Engine.Instance.CombatRecorder.BattleResult.PlayerDeadCount.ToString(deadCountFormat), Engine.Engine.Instance.CombatRecorder.CatchMonsterCount.ToString(monsterCountFormat), _rewardExp, _rewardGold, _revivalEnabled, onRevival, onExit, rewardItemGachaInfo.ToArray(), gachaDatas, isShowNewStageNotice);
             IsResult = true;
 
 			if (Engine.Engine.Instance.CombatType == CombatType.Normal && Engine.Engine.Instance.AutoGameMode == AutoGameMode.RepeatCurrentLevel) {
