@@ -62,12 +62,11 @@ public class EventStageScript : AbstractTriggerEventReceiver, IEventReceiverCont
 
 	private void InitCreatures()
 	{
-		CreatureScript[] componentsInChildren = base.gameObject.GetComponentsInChildren<CreatureScript>();
-		this.m_creatures = new List<CreatureScript>(componentsInChildren.Length);
-		CreatureScript[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		CreatureScript[] creatures = base.gameObject.GetComponentsInChildren<CreatureScript>();
+		this.m_creatures = new List<CreatureScript>(creatures.Length);
+		for (int i = 0; i < creatures.Length; i++)
 		{
-			CreatureScript c = array[i];
+			CreatureScript c = creatures[i];
 			this.InitCreature(c);
 		}
 	}
