@@ -45,8 +45,8 @@ public class KillCreatureEventReceiver : AbstractTriggerEventReceiver
 					}
 				};
 
-				GameObject gameObject = new GameObject("killCreature_activator"); 
-                DelayedTargetActivator delayedTargetActivator = gameObject.AddComponent<DelayedTargetActivator>();
+				GameObject activatorObject = new GameObject("killCreature_activator"); 
+                DelayedTargetActivator delayedTargetActivator = activatorObject.AddComponent<DelayedTargetActivator>();
 				delayedTargetActivator.Play(e.m_delay, e.m_target, action);
 			}
 		}

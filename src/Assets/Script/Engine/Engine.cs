@@ -3224,16 +3224,16 @@ public class Engine : IEngine
 				info.EquipItems = equipItems;
 
 			var prefab = Instance.DataManager.GetCreaturePrefab(info.ClassID);
-			GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
-			obj.transform.parent = parent;
-			obj.transform.localPosition = position;
-			obj.transform.localRotation = rotation;
-			obj.transform.localScale = scale;
+			GameObject creatureObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			creatureObject.transform.parent = parent;
+			creatureObject.transform.localPosition = position;
+			creatureObject.transform.localRotation = rotation;
+			creatureObject.transform.localScale = scale;
 			
-			var navAgent = obj.GetComponent<NavMeshAgent>();
+			var navAgent = creatureObject.GetComponent<NavMeshAgent>();
 			navAgent.enabled = false;
 			
-			var creatureScript = obj.GetComponent<CreatureScript>();
+			var creatureScript = creatureObject.GetComponent<CreatureScript>();
 			creatureScript.GrabWeapon(false);
 			creatureScript.HasHpBar = false;
 			creatureScript.HasNameMark = false;
