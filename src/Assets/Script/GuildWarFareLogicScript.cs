@@ -559,7 +559,7 @@ namespace Assets.Script
                 return;
             }
 
-            var creatureLevel = (Level)Level.Invalid;
+            var creatureLevel = Level.Invalid;
 
             {
                 var mapInfo = MapTable.Get(Engine.Engine.Instance.MapID);

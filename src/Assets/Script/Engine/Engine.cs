@@ -1424,7 +1424,7 @@ public class Engine : IEngine
 			{
 				PlayerOldFinalDefenceValue = Player.Stat.FinalDefenceValue;
 				PlayerOldFinalOffenceValue = Player.Stat.FinalOffenceValue;
-				PlayerOldTotalMaxHpValue = (int)Player.Stat.TotalMaxHp.Int;
+				PlayerOldTotalMaxHpValue = Player.Stat.TotalMaxHp.Int;
 			}
 
 			StaticMonoBehaviour.Instance.StartCoroutine(LoadLevelCoroutine(mapInfo.SceneName, mapInfo.SceneVariation, mapInfo.AddSceneName, true, mapInfo.CombatType, true, opponentID, roomID, hasToNotify, ticketType, serverConnection));
