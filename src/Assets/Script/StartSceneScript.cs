@@ -326,8 +326,7 @@ namespace Assets.Script
             {
                 get
                 {
-                    Notice.Info notice = this.m_eventList.List[this.m_eventIndex];
-                    return notice;
+                    return this.m_eventList.List[this.m_eventIndex];
                 }
             }
 
@@ -465,8 +464,7 @@ namespace Assets.Script
             {
                 get
                 {
-                    Notice.Info notice = this.m_noticeList.List[this.m_noticeIndex];
-                    return notice;
+                    return this.m_noticeList.List[this.m_noticeIndex];
                 }
             }
 
