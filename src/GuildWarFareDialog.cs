@@ -416,8 +416,8 @@ public class GuildWarFareDialog : DialogComponent
 	private void SetWarFareTicketInfo()
 	{
 		int userTicketCount = Engine.Instance.TicketManager.GetUserTicketCount(ServerLibrary.Packets.UserTicketType.GUILD_WARFARE);
-		int value = FormulaTable.Get(FormulaDataTitle.Max_Guild_Warfare_Ticket_Count).Value;
-		m_topGoodsBar.ShowDailyMissionCount(userTicketCount, value, false);
+		int maxTicketCount = FormulaTable.Get(FormulaDataTitle.Max_Guild_Warfare_Ticket_Count).Value;
+		m_topGoodsBar.ShowDailyMissionCount(userTicketCount, maxTicketCount, false);
 	}
 
 	private void SetGuildRanking()
@@ -675,9 +675,9 @@ public class GuildWarFareDialog : DialogComponent
 
 	public void OnGuildWarFareRankingRenderer(GameObject go, int wrapIndex, int realIndex, object data)
 	{
-		GuildWarfareRankingRenderer component = go.GetComponent<GuildWarfareRankingRenderer>();
+		GuildWarfareRankingRenderer rankingRenderer = go.GetComponent<GuildWarfareRankingRenderer>();
 		ServerLibrary.Packets.Guild.WarFareApplicationGuildInfo guildInfo = (ServerLibrary.Packets.Guild.WarFareApplicationGuildInfo)data;
-		component.SetData(guildInfo, OnShowGuild);
+		rankingRenderer.SetData(guildInfo, OnShowGuild);
 	}
 
 	public void OnToggleClick(GameObject target)
@@ -689,8 +689,8 @@ public class GuildWarFareDialog : DialogComponent
 			// the list.
 			if (m_selectSkillIndex.Count >= 3)
 			{
-				UIToggle component = target.GetComponent<UIToggle>();
-				component.value = !component.value;
+				UIToggle toggle = target.GetComponent<UIToggle>();
+				toggle.value = !toggle.value;
 				m_warFareSkillNoticeLabel.text = UIStringDatas.GetString(UIStringDatas.StringData.GuildWarFareSkillGuide, new object[0]);
 			}
 			else
