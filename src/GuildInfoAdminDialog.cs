@@ -176,35 +176,35 @@ public class GuildInfoAdminDialog : MonoBehaviour
 
 	private void OnInitializeMemberItemRenderer(GameObject go, int wrapIndex, int realIndex, object data)
 	{
-		GuildMemberItemRenderer component = go.GetComponent<GuildMemberItemRenderer>();
+		GuildMemberItemRenderer memberRenderer = go.GetComponent<GuildMemberItemRenderer>();
 		GuildMemberInfo myMemberinfo;
 		Assets.Script.Engine.Engine.Instance.GuildManager.FindMyGuildMemberInfo(out myMemberinfo);
 		if (data is GuildMemberInfo)
 		{
 			GuildMemberInfo guildMemberInfo = (GuildMemberInfo)data;
-			component.SetData(guildMemberInfo);
-			component.ClickCamp = OnClickCamp;
-			component.ClickChangeGrade = OnClickChangeMemberPosition;
-			component.ClickKick = OnClickKick;
+			memberRenderer.SetData(guildMemberInfo);
+			memberRenderer.ClickCamp = OnClickCamp;
+			memberRenderer.ClickChangeGrade = OnClickChangeMemberPosition;
+			memberRenderer.ClickKick = OnClickKick;
 			bool isMyself = guildMemberInfo.UserID == myMemberinfo.UserID;
 			// Compares raw grade values. Rank and kick are offered only for members whose grade
 			// value is greater than the caller's own.
 			bool isHigherGrade = guildMemberInfo.GuildMemberGrade > myMemberinfo.GuildMemberGrade;
 			// button0 opens the member's camp and is disabled only for the caller's own row.
-			component.button0.button.isEnabled = !isMyself;
-			component.button1.button.isEnabled = !isMyself && isHigherGrade && m_Privilege.ChangeGrade;
-			component.button2.button.isEnabled = !isMyself && isHigherGrade && m_Privilege.ForceLeave;
+			memberRenderer.button0.button.isEnabled = !isMyself;
+			memberRenderer.button1.button.isEnabled = !isMyself && isHigherGrade && m_Privilege.ChangeGrade;
+			memberRenderer.button2.button.isEnabled = !isMyself && isHigherGrade && m_Privilege.ForceLeave;
 		}
 		else if (data is GuildAcceptInfo)
 		{
-			component.SetData((GuildAcceptInfo)data);
-			component.ClickCamp = OnClickCamp;
-			component.ClickJoiningAccept = OnClickJoiningAccept;
-			component.ClickJoiningReject = OnClickJoiningReject;
+			memberRenderer.SetData((GuildAcceptInfo)data);
+			memberRenderer.ClickCamp = OnClickCamp;
+			memberRenderer.ClickJoiningAccept = OnClickJoiningAccept;
+			memberRenderer.ClickJoiningReject = OnClickJoiningReject;
 			// On request rows, button1 accepts and button2 rejects. Each is gated by its own
 			// privilege.
-			component.button1.button.isEnabled = m_Privilege.AcceptRequest;
-			component.button2.button.isEnabled = m_Privilege.AcceptCancel;
+			memberRenderer.button1.button.isEnabled = m_Privilege.AcceptRequest;
+			memberRenderer.button2.button.isEnabled = m_Privilege.AcceptCancel;
 		}
 	}
 
@@ -557,10 +557,10 @@ public class GuildInfoAdminDialog : MonoBehaviour
 
 	public void OnToggleSelected(GameObject target)
 	{
-		UIToggle component = target.GetComponent<UIToggle>();
+		UIToggle toggle = target.GetComponent<UIToggle>();
 		// Toggles report both select and deselect, so only the toggle becoming active is handled.
 		// No request is sent when the chosen mode already matches.
-		if ((bool)component && component.value)
+		if ((bool)toggle && toggle.value)
 		{
 			if (target == m_JoiningMethodToggles[0].gameObject)
 			{
