@@ -180,11 +180,11 @@ namespace Assets.Script.Engine
 				this.Pool = pool;
 				this.m_instance = instance;
 				this.Current = GameObjectPool.RentalStatus.Flag.Returned;
-				AbstractEffectLinkScript[] componentsInChildren = instance.GetComponentsInChildren<AbstractEffectLinkScript>();
+				AbstractEffectLinkScript[] linkScripts = instance.GetComponentsInChildren<AbstractEffectLinkScript>();
 				// Null marks "no link scripts" so Unlink can skip the loop.
-				if (componentsInChildren != null && componentsInChildren.Length > 0)
+				if (linkScripts != null && linkScripts.Length > 0)
 				{
-					this.m_linkScripts = componentsInChildren;
+					this.m_linkScripts = linkScripts;
 				}
 				else
 				{
@@ -419,10 +419,10 @@ namespace Assets.Script.Engine
 
 		private static void RestoreHide(GameObject instance)
 		{
-			HideScript[] componentsInChildren = instance.GetComponentsInChildren<HideScript>(true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			HideScript[] hideScripts = instance.GetComponentsInChildren<HideScript>(true);
+			for (int i = 0; i < hideScripts.Length; i++)
 			{
-				componentsInChildren[i].gameObject.SetActive(true);
+				hideScripts[i].gameObject.SetActive(true);
 			}
 		}
 
