@@ -292,7 +292,7 @@ public class ItemProducedTable
                 
                 // Ultimate
                 if (LocalFormulaTable.Get(LocalFormulaDataTitle.UIControl_Production_UltimateTab).Value == 0 &&
-                    (int)m_elements[i].ItemProducedType == 0)
+                    m_elements[i].ItemProducedType == ProducedType.Legend_Equip)
                 {
                     continue;
                 }

@@ -86,7 +86,7 @@ public class LeagueRewardInfoDialog : DialogComponent
             if (i < infoList.Count)
             {
                 // Formula 0 rewards are given by absolute rank, others by percentile.
-                if ((int)infoList.ElementAt(i).Reward_Formula == 0)
+                if (infoList.ElementAt(i).Reward_Formula == RewardDescTable.RewardFormulaType.Ranking)
                 {
                     list[i].GetComponent<RewardDescRenderer>().SetData(infoList.ElementAt(i), rankChk, ranking, OnMyRank);
                 }

@@ -2438,7 +2438,7 @@ public class VillageHUDScene : HUDScene
         {
             // A GuardianMissionType of 0 marks the main chain; sub missions in state 1 or 2 are
             // only counted for the sub-count label.
-            if ( (int)info_list[i].GuardianMissionType == 0 && info_list[i].QuestState == 3)
+            if ( info_list[i].GuardianMissionType == GuardianMission_Type.Main && info_list[i].QuestState == 3)
             {
                 temp_list.Add(info_list[i]);                
             }
@@ -2473,7 +2473,7 @@ public class VillageHUDScene : HUDScene
             {
                 for (int i = 0; i < info_list.Count; i++)
                 {
-                    if ((int)info_list[i].GuardianMissionType == 0)
+                    if (info_list[i].GuardianMissionType == GuardianMission_Type.Main)
                     {
                         if (temp_list[temp_list.Count - 1].Next_ID == info_list[i].ID)
                         {

@@ -525,7 +525,7 @@ namespace Assets.Script
             // saved before that update is used.
             Exp expUp = m_multibattleCoopEndPacket.Exp - Engine.Engine.Instance.PlayerOldExp;
             scene.SetData(brt == BattleResultType.Win,
-                (int)brt == 0? UIStringDatas.GetStringData(UIStringDatas.StringData.ResultWin) : UIStringDatas.GetStringData(UIStringDatas.StringData.ResultLose),
+                brt == BattleResultType.Win? UIStringDatas.GetStringData(UIStringDatas.StringData.ResultWin) : UIStringDatas.GetStringData(UIStringDatas.StringData.ResultLose),
                 returnStage,
                 m_multibattleCoopEndPacket.Level,
                 expUp,
