@@ -229,11 +229,11 @@ namespace Assets.Script
                     return;
                }
                // The same failure text is passed for all three failure cases of the request.
-               string stringData = UIStringDatas.GetStringData(UIStringDatas.StringData.Failed, new object[0]);
+               string failedText = UIStringDatas.GetStringData(UIStringDatas.StringData.Failed, new object[0]);
                UserCreatureInfoRequestPacket packet = new UserCreatureInfoRequestPacket(uid) {
                     ClassID = cid
                };
-               PacketBoomerangForGameServer<UserCreatureInfoRequestPacket, UserCreatureInfoConfirmPacket> boomerang = new PacketBoomerangForGameServer<UserCreatureInfoRequestPacket, UserCreatureInfoConfirmPacket>(packet, stringData, stringData, stringData);
+               PacketBoomerangForGameServer<UserCreatureInfoRequestPacket, UserCreatureInfoConfirmPacket> boomerang = new PacketBoomerangForGameServer<UserCreatureInfoRequestPacket, UserCreatureInfoConfirmPacket>(packet, failedText, failedText, failedText);
                base.StartCoroutine(boomerang.Go(this, new Action<UserCreatureInfoConfirmPacket>(this.OnUserCreatureInfoForCommunityMenu), true, null, false));
           }
 
@@ -433,20 +433,20 @@ namespace Assets.Script
 
           private void JoinMultiBattle(NetID netId)
           {
-               CreatureScript targetByNetId = Assets.Script.Engine.Engine.Instance.CreatureRepository.Get(netId);
+               CreatureScript target = Assets.Script.Engine.Engine.Instance.CreatureRepository.Get(netId);
                // Only joins when the target exists and has both a valid match map and a room ID
                // other than -1.
-               if (!(targetByNetId == null))
+               if (!(target == null))
                {
-                    if (targetByNetId.MatchMapID == MapID.Invalid)
+                    if (target.MatchMapID == MapID.Invalid)
                     {
                          return;
                     }
-                    if (targetByNetId.MatchRoomID == -1)
+                    if (target.MatchRoomID == -1)
                     {
                          return;
                     }
-                    Assets.Script.Engine.Engine.Instance.LoadCombatLevel(targetByNetId.MatchMapID, UserID.Invalid, targetByNetId.MatchRoomID, false, CombatTicketType.None, true);
+                    Assets.Script.Engine.Engine.Instance.LoadCombatLevel(target.MatchMapID, UserID.Invalid, target.MatchRoomID, false, CombatTicketType.None, true);
                }
           }
 
