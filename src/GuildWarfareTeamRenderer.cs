@@ -100,13 +100,13 @@ public class GuildWarfareTeamRenderer : GuildBattleTeamRenderer
             if( left.KillCount > right.KillCount )
                 return -1;
 
-            int value = left.TankCount + left.RelicCount;
-            int value2 = right.TankCount + right.RelicCount;
+            int leftTankRelicCount = left.TankCount + left.RelicCount;
+            int rightTankRelicCount = right.TankCount + right.RelicCount;
 
-            if( value < value2 )
+            if( leftTankRelicCount < rightTankRelicCount )
                 return 1;
 
-            if( value > value2 )
+            if( leftTankRelicCount > rightTankRelicCount )
                 return -1;
     
             return 0;
