@@ -193,7 +193,7 @@ public struct StageBlessSelectButton {
 		case PurchaseType.HonorPoint:
 			if (honor >= info.element.Price) {
 				if (info.toggle.value)
-					honor -= info.element.Price;
+					honor -= (int)info.element.Price;
 				return true;
 			}
 			break;
