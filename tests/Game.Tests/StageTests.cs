@@ -219,6 +219,27 @@ public class StageTests : IDisposable
 	}
 
 	/// <summary>
+	/// With a second self-owned creature in the fight (the player's stuntman, as a stage trigger makes it), a kill's
+	/// exp still reaches the player once: 20 a monster on the client before BattleEnd.
+	/// </summary>
+	[Fact]
+	public void AKillsExpReachesThePlayerOnceBesideItsStuntman()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
+			StartTests.RunUntil(() => Commands.Tap("autoCombatButtonToggle"), "the stage");
+			Assets.Script.Engine.Engine.CreateStuntmanCreature(engine.PlayerInfo, engine.Player.Position, UnityEngine.Quaternion.identity, true);
+			for (int frame = 0; engine.CombatRecorder.CatchMonsterCount == 0; frame++)
+			{
+				Assert.True(frame < 1800, "a kill within 60 s");
+				UnityEngine.Host.RunFrames(1);
+			}
+			Assert.Equal(20 * engine.CombatRecorder.CatchMonsterCount, engine.MainPlayer.Stat.Exp.RawValue);
+		}, "S01_Stage");
+	}
+
+	/// <summary>
 	/// A stage's clock counts its time in a secure value left at its default (CombatTimer's elapsed ticks): its first count
 	/// is no memory hack, and no abuse alarm goes to the server.
 	/// </summary>

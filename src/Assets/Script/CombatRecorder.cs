@@ -355,9 +355,9 @@ namespace Assets.Script
                 if (creature == null) { continue; }
                 if (creature.IsMySelf == false) { continue; }
 
-                // Experience goes to the main player once for each self-owned entry in
-                // TargetArray, but the effect only plays for active ones.
-                bool isLevelUp = Engine.Engine.Instance.MainPlayer.Stat.IncreaseExpOnlyClient(exp);
+                // Each self-owned entry in TargetArray gains the experience on its own stat, but
+                // the effect only plays for active ones.
+                bool isLevelUp = creature.Stat.IncreaseExpOnlyClient(exp);
                 if (isLevelUp && creature.Activate)
                 {
                     Util.CreateLevelUpEffect(creature.Stat.Level.RawValue);
