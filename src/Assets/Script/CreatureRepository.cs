@@ -103,8 +103,8 @@ namespace Assets.Script
 		}
 
 		/// <summary>
-		/// Unlike ClearButMe, this leaves AliveMonsterCount, the cached array, the spawn reserve
-		/// and the client infos unchanged.
+		/// Unlike ClearButMe, this leaves AliveMonsterCount, the spawn reserve and the client infos
+		/// unchanged.
 		/// </summary>
 		public void ClearAllPlayersButMe( )
 		{
@@ -121,6 +121,8 @@ namespace Assets.Script
 				else if ( false == Util.IsNull( item ) )
 					item.DestroyNow( true );
 			}
+
+			ClearCreatureArray( );
 		}
 
 		public void ClearButMe( )
