@@ -116,6 +116,8 @@ namespace Assets.Script.Engine
             effectAttachInfo.OtherTransform = owner.Transform;
 
             effectAttachInfo.Important = true;
+
+            target.AttachEffect(effectAttachInfo);
         }
 
         private void OnDestroy()
