@@ -76,11 +76,10 @@ public class MultipleCRMState : InnerState
 
                             ShowMultipleCRM();
                         };
+                    return;
                 }
 
-                // If the dialog could not be created, the method returns without OnComplete, and
-                // the state stays active.
-                return;
+                // If the dialog could not be created, the loop goes on to the next id.
             }
         }
 
