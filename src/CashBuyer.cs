@@ -419,20 +419,20 @@ public class CashBuyer : MonoBehaviour
         Assets.Script.Engine.Engine.Instance.UIContainer.ShowLoadingWaitingDialogForPurchaseIAP(false);
         var callback = new Action(() =>
         {
-            // When no retry is left, the product is unlocked so a later response can send it
-            // again.
+            // The failed end packet is no longer in flight, so the product is unlocked before a
+            // retry sends it again; when no retry is left, a later response can send it.
+            ProcessingState state;
+            if (processingStates.TryGetValue(productId, out state) == true)
+            {
+                state.IsProcessing = false;
+            }
+
             if (retryer == null || (retryer != null && !retryer.Try()))
             {
                 processing = false;
                 if (!processingPendingPurchase)
                 {
                     Assets.Script.Engine.Engine.Instance.UIContainer.ShowLoadingWaitingDialogForRecoverIAP(false);                      
-                }
-                
-                ProcessingState state;
-                if (processingStates.TryGetValue(productId, out state) == true)
-                {
-                    state.IsProcessing = false;
                 }
             }
         });
