@@ -400,5 +400,6 @@ public class BootingSceneUI : MonoBehaviour
         // Centers the pop-up on this object. The dialogs created above are not repositioned this
         // way.
         m_eventPopUp.transform.localPosition = Vector3.zero;
+        m_eventPopUp.SetData(webViewEvent, 96, closeButtonEvent);
     }
 }

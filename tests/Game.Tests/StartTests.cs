@@ -183,4 +183,25 @@ public class StartTests
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+
+	/// <summary>
+	/// The booting screen's event pop-up tells its caller when the web view is tapped and when it closes.
+	/// </summary>
+	[Fact]
+	public void TheBootingEventPopUpCallsItsCallerBackOnTheWebViewAndOnClose()
+	{
+		ToTheCamp((errors, log) =>
+		{
+			UnityEngine.Host.RunFrames(1);
+			int webViews = 0;
+			bool? closed = null;
+			UnityEngine.Object.FindObjectOfType<BootingSceneUI>().CreateEventPopUp(() => webViews++, dontShow => closed = dontShow);
+			Assert.True(Commands.Tap("m_webViewButton"));
+			Assert.True(Commands.Tap("m_closeButton"));
+			// It fades out, then reports the toggle (off).
+			UnityEngine.Host.RunFrames(30);
+			Assert.Equal(1, webViews);
+			Assert.False(closed);
+		}, "SceneBooting");
+	}
 }
