@@ -285,12 +285,13 @@ public class GuildWarFareDialog : DialogComponent
 			fadeOutEffect(0f);
 			return;
 		}
+		// The territory's applicants are stored whichever guild the reply is for.
+		m_applicationInfos = received.ApplicationInfos;
 		// The guild record, ticket count and player cap are stored only when the reply is for the
 		// player's own guild; the screen is still opened either way, with whatever was stored
 		// before.
 		if (Engine.Instance.GuildManager.myGuildInfo.GuildID == received.GuildInfo.GuildID)
 		{
-			m_applicationInfos = received.ApplicationInfos;
 			m_warfareProcessType = received.WarfareProcessType;
 			m_isWeekReward = received.IsWeekReward;
 			Engine.Instance.GuildManager.SetGuildWarfareRankingInfo(received.GuildInfo);
