@@ -498,7 +498,7 @@ public partial class AttachComponent : MonoBehaviour
 	/// </summary>
 	/// <param name="id">보급품의 아이템 ID</param>
 	/// <param name="onConfirm">변경 확인 클릭시 이벤트 전달</param>
-	public void CreateNameChangeDialog(int id, Action<long> onConfirm)
+	public void CreateNameChangeDialog(long id, Action<long> onConfirm)
 	{
 		// One name change dialog at a time. The handler is attached only when the dialog is first
 		// built.
@@ -524,7 +524,7 @@ public partial class AttachComponent : MonoBehaviour
 	/// </summary>
 	/// <param name="mailNo">우편번호</param>
 	/// <param name="onConfirm">확인 버튼 클릭시 이벤트로 itemID 전달</param>
-	public void CreateJewarlySelectDialog(int mailNo, Action<long> onConfirm, int id)
+	public void CreateJewarlySelectDialog(long mailNo, Action<long> onConfirm, int id)
 	{
 		// One ring select dialog at a time. mailNo, id and onConfirm from later calls are ignored
 		// while it is alive.
@@ -564,7 +564,7 @@ public partial class AttachComponent : MonoBehaviour
 	/// <param name="itemGrade">장비 등급</param>
 	/// <param name="mailNo">우편번호</param>
 	/// <param name="onConfirm">확인 버튼 클릭시 이벤트로 itemID 전달</param>
-	public void CreateItemSelectDialog(int mailNo, int itemType, GradeType itemGrade, Action<long> onConfirm)
+	public void CreateItemSelectDialog(long mailNo, int itemType, GradeType itemGrade, Action<long> onConfirm)
 	{
 		// This shares m_itemSelectDialog with the rune picker, so while either one is open, both
 		// methods do nothing.
@@ -585,7 +585,7 @@ public partial class AttachComponent : MonoBehaviour
 	/// <param name="selectedRunID">선택 할 runID</param>
 	/// <param name="mailNo">우편번호</param>
 	/// <param name="onConfirm">확인 버튼 클릭시 이벤트로 itemID 전달</param>
-	public void CreateRuneSelectDialog(int selectedRunID, int mailNo, Action<long> onConfirm)
+	public void CreateRuneSelectDialog(int selectedRunID, long mailNo, Action<long> onConfirm)
 	{
 		// This shares the field with CreateItemSelectDialog. An open item picker blocks this call
 		// too.

@@ -30,7 +30,7 @@ public class ItemSelectDialog : DialogComponent
     private List<ItemInfo>             items;
     private List<StackItemInfo>        stackItemList;
     private string                     selectItemText;
-    private int                        m_mailNo;
+    private long                       m_mailNo;
     private SelectType                 m_currentType;
 
     enum SelectType
@@ -49,7 +49,7 @@ public class ItemSelectDialog : DialogComponent
         m_ComfirmButton.isEnabled  = false;
     }
 
-    public void SetData(int selectedRunID, int MailNo, Action<long> onConfirm)
+    public void SetData(int selectedRunID, long MailNo, Action<long> onConfirm)
     {
         SelectedRuneInfo info = SelectedRuneTable.Get(selectedRunID);
         if (info == null)
@@ -86,7 +86,7 @@ public class ItemSelectDialog : DialogComponent
         m_currentType     = SelectType.Rune; 
     }
 
-    public void SetData(int itemType, GradeType itemGrade, int MailNo, Action<long> onConfirm)
+    public void SetData(int itemType, GradeType itemGrade, long MailNo, Action<long> onConfirm)
     {
         var selectTypeMessage = string.Empty;
         var itemTableType = ItemType.None;

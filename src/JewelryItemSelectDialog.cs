@@ -14,7 +14,7 @@ public class JewelryItemSelectDialog : DialogComponent
 	public Action<Int64> OnComfirm;
 	public UIGrid m_UiGrid;
 	public JewelryItemSelectRenderer[] m_ItemSelectRenderers;
-	public int m_mailNo;
+	public long m_mailNo;
 	public UISprite m_Background;
 	public int m_BackgroundDefaultSize = 180;
 	public int m_BackgrounGapSize = 200;
@@ -28,7 +28,7 @@ public class JewelryItemSelectDialog : DialogComponent
 	/// Negative ids are ignored, leaving the dialog unfilled; the table lookup below is assumed to
 	/// return a row for any id of zero or more.
 	/// </summary>
-	public void OnSetData(int mailNo, int id)
+	public void OnSetData(long mailNo, int id)
 	{
 		if (id < 0)
 			return;

@@ -404,14 +404,13 @@ public class MailBoxDialog : DialogComponent
 
     private void OnCreateRuneSelectDialog(int mailTypeValue)
     {
-        // Mail numbers are longs but are narrowed to int for these selection dialogs, whose
-        // callback is RemoveRenderer.
-        Engine.Instance.UIContainer.CreateRuneSelectDialog(mailTypeValue, (int)m_receiveMailBoxIndex, RemoveRenderer);
+        // The selection dialog's callback is RemoveRenderer.
+        Engine.Instance.UIContainer.CreateRuneSelectDialog(mailTypeValue, m_receiveMailBoxIndex, RemoveRenderer);
     }
 
     private void onNickNameChange()
     {
-        Engine.Instance.UIContainer.CreateNameChangeDialog((int)m_receiveMailBoxIndex, RemoveRenderer);
+        Engine.Instance.UIContainer.CreateNameChangeDialog(m_receiveMailBoxIndex, RemoveRenderer);
         isNotStackItem = true;
     }
 
@@ -428,7 +427,7 @@ public class MailBoxDialog : DialogComponent
         // the full jewelry picker, for more than one, and a single-grade item picker.
         if(AccessoriesSelectTable.GetCheckAccessoriesList().Count > 1)
         {
-            Engine.Instance.UIContainer.CreateJewarlySelectDialog((int)m_receiveMailBoxIndex, RemoveRenderer, mailId);
+            Engine.Instance.UIContainer.CreateJewarlySelectDialog(m_receiveMailBoxIndex, RemoveRenderer, mailId);
         }
         else
         {
@@ -445,7 +444,7 @@ public class MailBoxDialog : DialogComponent
             AccessoriesSelectInfo asInfo = AccessoriesSelectTable.Get(mailId);
             if(asInfo != null)
             {
-                Engine.Instance.UIContainer.CreateItemSelectDialog((int)m_receiveMailBoxIndex, selectIndex, asInfo.Grade, RemoveRenderer);
+                Engine.Instance.UIContainer.CreateItemSelectDialog(m_receiveMailBoxIndex, selectIndex, asInfo.Grade, RemoveRenderer);
             }
         }
         isNotStackItem = true;

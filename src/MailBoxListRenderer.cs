@@ -21,8 +21,7 @@ public class MailBoxListRenderer : MonoBehaviour {
     public UILabel m_rewardTypeInfo;
 
     /// <summary>
-    /// Assigned from a cast of MailNO to int in setData, so mail numbers beyond the int range wrap
-    /// before reaching mailNo or the callback.
+    /// The MailNO given to setData, reported by mailNo and handed to the callback.
     /// </summary>
     private long m_rendererIndex;
     private int m_stackITemID;
@@ -106,7 +105,7 @@ public class MailBoxListRenderer : MonoBehaviour {
         }
         m_iconSprite.gameObject.SetActive(!isItemTexture);
         m_iconTexture.gameObject.SetActive(isItemTexture);
-        this.m_rendererIndex = (int)data.MailNO;
+        this.m_rendererIndex = data.MailNO;
         m_rewardTypeInfo.text = isItem == true 
             ? GetPackageItemInfo(data.MailType, packageItemID, data.StackCount) : UIUnitConverter.MailTypeToString(data.MailType, data.MailTypeValue);
         var mailTitle = GetMailTitle(data);

@@ -39,7 +39,7 @@ public class NameChangeDialog : DialogComponent
     private CreateCharacterDialog m_createCharacter;
 
     // 이름아이템의 ID -- 우편에서 가져온
-    private int m_stackItemID;
+    private long m_stackItemID;
 
     // 현재 선택된 항목의 인덱스
     private int m_seletItem;
@@ -65,7 +65,7 @@ public class NameChangeDialog : DialogComponent
     /// 캐릭터 닉네임 변경 다이얼로그 로딩
     /// </summary>
     /// <param name="id">캐릭터 닉네임 변경 아이템 ID</param>
-    public void SetData(int id)
+    public void SetData(long id)
     {
         // Kept as the mail number of the rename item; SendCharacterData sends it as MailNO so the
         // server knows which mail item to consume.

@@ -72,6 +72,21 @@ public class MailBoxManagerTests
 	}
 
 	[Fact]
+	public void AMailRowHandsItsWholeMailNumberToTheReceiveCallback()
+	{
+		Engine.Instance = new Engine(null);
+		GrowthTests.LoadTable("UiStringTable", UIStringTable.Load);
+		MailBoxListRenderer row = (MailBoxListRenderer)UnityEngine.Host.AddFilled(new UnityEngine.GameObject(), typeof(MailBoxListRenderer));
+		long claimed = 0;
+		row.setData(Mail(5000000000L, MailType.Gold, PeriodType.Permanent, 0), (mailNo, type, value) => claimed = mailNo);
+
+		row.OnButtonClick();
+
+		Assert.Equal(5000000000L, claimed);
+		UIStringTable.Clear();
+	}
+
+	[Fact]
 	public void NewMailIsSortedIntoTabsAndAReceiveConfirmTakesTheMailOut()
 	{
 		MailBoxManager mailBox = new MailBoxManager();
