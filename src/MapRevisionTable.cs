@@ -65,16 +65,13 @@ public class MapRevisionTable
         m_offenceHandle.Add(id, player.Stat.TotalOffence.AddIntPercent(attackOffset));
         m_defenceHandle.Add(id, player.Stat.TotalDefence.AddIntPercent(defendOffset));
 
-        // When the adjusted defence is over the cap, the percent handle is dropped, all defence
-        // modifiers are cleared, and base defence is set to the cap.
+        // When the adjusted defence is over the cap, the percent handle is swapped for an overlap
+        // that holds the total at the cap; a later Adjust disposes it, so base defence and the
+        // other modifiers come back.
         if (player.Stat.TotalDefence.Int > defendMax)
         {
-            // The handle is removed from the map so a later Adjust does not dispose it a second
-            // time.
             m_defenceHandle[id].Dispose();
-            m_defenceHandle.Remove(id);
-            player.Stat.TotalDefence.Clear();
-            player.Stat.m_defence = defendMax;
+            m_defenceHandle[id] = player.Stat.TotalDefence.StackIntOverlap(defendMax);
         }
 
         // ReSharper disable once InconsistentNaming

@@ -283,4 +283,25 @@ public class StageTests : IDisposable
 		Assert.True(end.IsSuccess && end.IsStageCleared);
 		Assert.Equal(TutorialGuideTable.TutorialStageCleared, Request<SelectCreatureConfirmPacket>(m_game, new SelectCreatureRequestPacket(new ClassID(1))).TutorialSequence);
 	}
+
+	/// <summary>
+	/// A spawn group's revision that caps the defence holds it at the cap only until the next group's
+	/// revision: base defence and its other modifiers (an option's +20) come back then.
+	/// </summary>
+	[Fact]
+	public void ADefenceCappedByOneSpawnGroupsRevisionComesBackAtTheNext()
+	{
+		string table = "Map_Seq,RecommendLevel,Recommend_Attack,Recommend_Defence,Level_Attack,Level_Defence,Min_Revision,Min_Revision2,Revision_Attack,Revision_Defence,Revision_Type,Limit_Defence\n"
+			+ "7,1,0,0,0,0,0,0,0,0,All,50\n7,1,0,0,0,0,0,0,0,0,All,500\n";
+		MapRevisionTable revision = new MapRevisionTable(new UnityEngine.TextAsset(table), 7);
+		CreatureScript player = (CreatureScript)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CreatureScript));
+		CreatureStat stat = new CreatureStat { m_defence = 100 };
+		typeof(CreatureScript).GetField("m_stat", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(player, stat);
+		stat.TotalDefence.AddIntAppend(20);
+
+		revision.Adjust(player, 0);
+		Assert.Equal(50, stat.FinalDefenceValue);
+		revision.Adjust(player, 1);
+		Assert.Equal(120, stat.FinalDefenceValue);
+	}
 }
