@@ -1,6 +1,8 @@
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Assets.Script.Engine;
+using Assets.Script.Engine.Deals;
+using UnityEngine;
 using Xunit;
 using Priority = AttackTable.AttackPriority;
 
@@ -76,5 +78,58 @@ public class BattleTests
 		Assert.True(Held(BuffRenewType.Half, 3).CanRenewal(ref level));
 		Assert.Equal(1, level);
 		Assert.False(Held(BuffRenewType.Half, 1).CanRenewal(ref level));
+	}
+
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	// An attacker (its object left inactive, so none of its start runs) whose stats give the bonus deal radius.
+	static CreatureScript AttackerWithBonusRadius(float bonus)
+	{
+		GameObject attackerObject = new GameObject("attacker");
+		attackerObject.SetActive(false);
+		CreatureScript attacker = attackerObject.AddComponent<CreatureScript>();
+		CreatureStat stat = (CreatureStat)RuntimeHelpers.GetUninitializedObject(typeof(CreatureStat));
+		ValueBlock radius = ValueBlock.Create(ValueBlock.StackedOrder.Maximum, ValueBlock.StackedOrder.Last);
+		radius.AddFloatAppend(bonus);
+		SetField(stat, "m_additionalDealRadius", radius);
+		SetField(attacker, "m_stat", stat);
+		return attacker;
+	}
+
+	[Fact]
+	public void EverySphereOfADamageZoneTakesTheAttackersBonusRadiusOnce()
+	{
+		Assets.Script.Common.IEngine engine = Engine.Instance;
+		Engine.Instance = new Engine(null);
+		GameObject zone = new GameObject("zone");
+		CreatureScript attacker = AttackerWithBonusRadius(0.5f);
+		try
+		{
+			zone.SetActive(false);
+			SphereCollider authored = zone.AddComponent<SphereCollider>();
+			authored.radius = 2f;
+			DealDefineScript script = zone.AddComponent<DealDefineScript>();
+			typeof(DealDefineScript).GetProperty("Attacker").SetValue(script, attacker);
+
+			// Three spheres, one a fixed step, each lasting the zone's 10 s.
+			DamageZoneDeal deal = new DamageZoneDeal(script, null, 10f, 1f, 3, 0f, Vector3.zero);
+			for (int i = 0; i < 3; i++)
+				deal.FixedUpdate();
+			SphereCollider[] spheres = zone.GetComponents<SphereCollider>();
+			Assert.Equal(new[] { 2.5f, 2.5f, 2.5f }, new[] { spheres[1].radius, spheres[2].radius, spheres[3].radius });
+
+			// Its end gives the pooled object back its authored sphere.
+			deal.OnDestroy();
+			Assert.Equal(2f, authored.radius);
+		}
+		finally
+		{
+			Object.DestroyImmediate(zone);
+			Object.DestroyImmediate(attacker.gameObject);
+			Engine.Instance = engine;
+		}
 	}
 }

@@ -53,6 +53,8 @@ namespace Assets.Script.Engine.Deals
             // The authored sphere only supplies the radius and height for spawned spheres and
             // never hits.
             m_sphere.enabled = false;
+            // The bonus goes on the authored sphere once, so every spawned sphere copies it.
+            ModifyDealSize();
             // Sized to the total count, since m_colliderCount is later counted down to track how
             // many spheres remain to spawn.
             m_colliders = new ColliderInfo[colliderCount];
@@ -122,7 +124,7 @@ namespace Assets.Script.Engine.Deals
         {
             var sphere = m_script.gameObject.AddComponent<SphereCollider>();
             sphere.isTrigger = true;
-            // Copies the authored radius before ModifyDealSize adds the bonus.
+            // Copies the authored radius with the bonus ModifyDealSize added.
             sphere.radius = m_sphere.radius;
             // 폭팔 컬라이더 생성 위치
             var localPosition = m_script.transform.InverseTransformPoint(m_script.Attacker.Position) + m_offset;
@@ -130,9 +132,6 @@ namespace Assets.Script.Engine.Deals
             // the template.
             localPosition.y = m_sphere.center.y;
             sphere.center = localPosition;
-            // Adds the bonus to the first SphereCollider that GetComponent finds, which may not be
-            // the sphere just made.
-            ModifyDealSize();
 
             // 폭풍 이팩트
             IEffectHandle effectHandle = CreateEffect(sphere.transform.localToWorldMatrix.MultiplyPoint(localPosition),
