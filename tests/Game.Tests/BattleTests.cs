@@ -2,6 +2,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Assets.Script.Engine;
 using Assets.Script.Engine.Deals;
+using Assets.Script.Engine.Option;
 using UnityEngine;
 using Xunit;
 using Priority = AttackTable.AttackPriority;
@@ -131,5 +132,29 @@ public class BattleTests
 			Object.DestroyImmediate(attacker.gameObject);
 			Engine.Instance = engine;
 		}
+	}
+
+	[Fact]
+	public void AnOptionTakenOffWhileItsMasksAreOnHasThemResetAtTheirEnd()
+	{
+		GameObject creatureObject = new GameObject("creature");
+		creatureObject.SetActive(false);
+		CreatureScript creature = creatureObject.AddComponent<CreatureScript>();
+		MaskCondition hitMasks = new MaskCondition();
+		SetField(creature, "m_hitMaskCondition", hitMasks);
+		SetField(creature, "m_dealMaskCondition", new MaskCondition());
+		OptionGroupInstance group = new OptionGroupInstance(creature);
+		OptionTableInfo info = new OptionTableInfo(new OptionTableID(OptionTableID.OptionCat.Item, 1), new OptionValue[0],
+			Assets.Script.Engine.Effect.EffectTableID.Invalid, null, new[] { new AttackTable.Mask(3, 2) }, new AttackTable.Mask[0],
+			OptionGroup.None, GradeType.None, OptionTableInfo.ApplyAllGame, null);
+		IOptionHandle option = group.Add(info, false);
+
+		group.StartHitAndDealMasks();
+		Assert.Equal(2, hitMasks.GetLevel(3));
+		// The item goes off while its masks are on; their end still puts them back.
+		option.Dispose();
+		group.EndHitAndDealMasks();
+		Assert.Equal(0, hitMasks.GetLevel(3));
+		Object.DestroyImmediate(creatureObject);
 	}
 }

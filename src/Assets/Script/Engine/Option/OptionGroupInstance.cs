@@ -92,12 +92,11 @@ namespace Assets.Script.Engine.Option
 		}
 
 		/// <summary>
-		/// Rebuilds first so the masks reset here match the current option set.
+		/// Resets the masks as the last start applied them, also those of an option removed since,
+		/// and only then rebuilds for the current option set.
 		/// </summary>
 		public void EndHitAndDealMasks()
 		{
-			RefreshHitAndDealMasks();
-			
 			for( int i = 0; i < m_maxLevelHitMasks.Length; ++i )
 			{
 				AttackTable.Mask mask = m_maxLevelHitMasks[i];
@@ -109,6 +108,8 @@ namespace Assets.Script.Engine.Option
 				AttackTable.Mask mask = m_maxLevelDealMasks[i];
 				m_creature.DealMaskCondition.ResetLevel(mask.Index);
 			}
+
+			RefreshHitAndDealMasks();
 		}
 
 		private void RefreshHitAndDealMasks()
