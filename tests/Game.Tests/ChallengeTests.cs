@@ -203,6 +203,45 @@ public class ChallengeTests : IDisposable
 		StackInventoryItem potions = Array.Find(Request<SelectCreatureConfirmPacket>(new SelectCreatureRequestPacket(new ClassID(1))).StackInventoryItems, s => s.StackItemTableID == new StackItemTableID(30001));
 		Assert.Equal(10 + 2, potions.Count);
 	}
+
+	/// <summary>
+	/// A zone's warning switched on with the own player inside plays the zone's warning track, and switched off gives
+	/// the scene's music back.
+	/// </summary>
+	[Fact]
+	public void AnExplorationZonesWarningPlaysItsWarningTrackForTheOwnPlayerInside()
+	{
+		IEngine engine = Assets.Script.Engine.Engine.Instance;
+		Assets.Script.Engine.Engine.Instance = new Assets.Script.Engine.Engine(null);
+		UnityEngine.GameObject audio = new UnityEngine.GameObject("audio");
+		UnityEngine.GameObject playerObject = new UnityEngine.GameObject("player");
+		UnityEngine.GameObject zoneObject = new UnityEngine.GameObject("zone");
+		try
+		{
+			audio.AddComponent<AudioController>();
+			playerObject.SetActive(false);
+			Assets.Script.Engine.CreatureScript player = playerObject.AddComponent<Assets.Script.Engine.CreatureScript>();
+			player.m_netID = 7;
+			Assets.Script.Engine.Engine.Instance.Player = player;
+			Assets.Script.Logic.Exploration.ExplorationRespawnManagerScript zone = zoneObject.AddComponent<Assets.Script.Logic.Exploration.ExplorationRespawnManagerScript>();
+			zone.m_audioID = "ZoneWarning";
+			// No fade, so a track stopped is gone at once.
+			zone.m_audioFadeTime = 0f;
+			zone.OnActivateRespawn(player);
+
+			zone.SetWarningState(true);
+			Assert.True(AudioController.IsPlaying("ZoneWarning"));
+			zone.SetWarningState(false);
+			Assert.False(AudioController.IsPlaying("ZoneWarning"));
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(zoneObject);
+			UnityEngine.Object.DestroyImmediate(playerObject);
+			UnityEngine.Object.DestroyImmediate(audio);
+			Assets.Script.Engine.Engine.Instance = engine;
+		}
+	}
 	/// <summary>
 	/// As the user taps it: stage 1-1 cleared (the abyss's PreviousMap), then the challenge menu's abyss, its lowest map
 	/// started alone from the waiting room; its three waves' monsters fought (they strike the core too), the host's

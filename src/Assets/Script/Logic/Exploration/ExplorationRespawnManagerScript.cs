@@ -706,7 +706,7 @@ namespace Assets.Script.Logic.Exploration
         public void SetWarningState(bool warningState)
         {
             // Music switches only when the state changes and only for the own player inside the
-            // zone. Entering warning plays the background track, and leaving it plays the warning
+            // zone. Entering warning plays the warning track, and leaving it plays the background
             // track.
             if (warningState != this.WarningState)
             {
@@ -714,11 +714,11 @@ namespace Assets.Script.Logic.Exploration
                 {
                     if (warningState)
                     {
-                        m_audio.PlayBGM();
+                        m_audio.PlayWarning();
                     }
                     else
                     {
-                        m_audio.PlayWarning();
+                        m_audio.PlayBGM();
                     }
                 }
             }
