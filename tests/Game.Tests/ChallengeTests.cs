@@ -279,6 +279,61 @@ public class ChallengeTests : IDisposable
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+	// Stage 1-1 cleared from the camp (the modes' PreviousMap), back in the camp with the HUD's buttons on.
+	static void ClearStageOneOne()
+	{
+		StageTests.Start("Stage 1-1");
+		Assert.True(Commands.Tap("autoCombatButtonToggle"));
+		StageTests.Fight(() => Commands.Look().Contains("ResultRewardGold 60"), "the stage's result");
+		UnityEngine.Host.RunFrames(150);
+		Assert.True(Commands.Tap("m_closeButton")); // the level-up notice
+		UnityEngine.Host.RunFrames(30);
+		Assert.True(Commands.Tap("m_exitButton"));
+		StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
+		StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event missions");
+		Commands.Run("move 100 0 0.5");
+		StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons after a move");
+	}
+
+	// The challenge menu's day dungeon started; returns its battle logic once the stage has loaded.
+	static Assets.Script.WeekdayDungeonLogicScript StartDayDungeon()
+	{
+		foreach (string button in new[] { "m_challengeModeButton", "m_challengeModeRenderers3", "rendererButton", "startButton" })
+		{
+			StartTests.RunUntil(() => Commands.Tap(button), button);
+			UnityEngine.Host.RunFrames(30);
+		}
+		StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<Assets.Script.WeekdayDungeonLogicScript>() != null, "the day dungeon");
+		return UnityEngine.Object.FindObjectOfType<Assets.Script.WeekdayDungeonLogicScript>();
+	}
+
+	/// <summary>
+	/// As the user taps it, on a day dungeon whose scene drops gold: its timer (cut to 2 s) ends it and the result shows its play time.
+	/// </summary>
+	[Fact]
+	public void ADayDungeonThatDropsGoldShowsItsResult()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			ClearStageOneOne();
+			var dungeon = StartDayDungeon();
+			dungeon.m_isGoldDrop = true;
+			// Its combat timer counts the wall clock: given 2 s, frames run at the host's 30 a second until they are over.
+			dungeon.GetComponent<Assets.Script.CombatTimer>().m_gameTime = 2f;
+			Func<bool> ended = () => { lock (log) return log.Contains("[game] WeekdayDungeonEndRequest -> WeekdayDungeonEndConfirm"); };
+			for (int frame = 0; !ended(); frame++)
+			{
+				Assert.True(frame < 900, "the day dungeon's end within 30 s; the screen shows:\n" + Commands.Look());
+				UnityEngine.Host.Step(1f / 30f);
+				System.Threading.Thread.Sleep(33);
+			}
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_buttons1>"), "the result");
+			// Its play time, the timer's 2 s (or a few more on a slow machine).
+			Assert.Contains("PlayTime" + Environment.NewLine + "00:0", Commands.Look());
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 	// .NET reads SSL_CERT_FILE from the process's own (native) environment when it builds its first certificate chain.
 	[System.Runtime.InteropServices.DllImport("libc")]
 	static extern int setenv(string name, string value, int overwrite);

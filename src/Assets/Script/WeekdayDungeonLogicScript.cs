@@ -249,11 +249,9 @@ namespace Assets.Script {
             // SECTION : 평일 던전이라면, 재화 필드를 보여주지 않기로 했다.
             int gold = 0;
 
-            // Scene data is set only when gold drop is off, and gold is always shown as 0.
-            if (m_isGoldDrop == false) 
-                scene.SetData(result == BattleResultType.Win, playTime, gold, gachaResults);
+            // Scene data is set whether gold drop is on or off, and gold is always shown as 0.
+            scene.SetData(result == BattleResultType.Win, playTime, gold, gachaResults);
 
-            // The exit handler is attached even when SetData was skipped.
             scene.OnExit += OnExit;
             #endregion
         }
