@@ -104,7 +104,9 @@ public class BattleTests
 	public void EverySphereOfADamageZoneTakesTheAttackersBonusRadiusOnce()
 	{
 		Assets.Script.Common.IEngine engine = Engine.Instance;
-		Engine.Instance = new Engine(null);
+		// An engine made without its constructor: the deal reads only its frame times, and a constructed one would
+		// subscribe its managers to the packets the later tests' engine receives.
+		Engine.Instance = (Engine)RuntimeHelpers.GetUninitializedObject(typeof(Engine));
 		GameObject zone = new GameObject("zone");
 		CreatureScript attacker = AttackerWithBonusRadius(0.5f);
 		try
