@@ -252,17 +252,7 @@ public class ChallengeTests : IDisposable
 	{
 		StartTests.ToTheCamp((errors, log) =>
 		{
-			StageTests.Start("Stage 1-1");
-			Assert.True(Commands.Tap("autoCombatButtonToggle"));
-			StageTests.Fight(() => Commands.Look().Contains("ResultRewardGold 60"), "the stage's result");
-			UnityEngine.Host.RunFrames(150);
-			Assert.True(Commands.Tap("m_closeButton")); // the level-up notice
-			UnityEngine.Host.RunFrames(30);
-			Assert.True(Commands.Tap("m_exitButton"));
-			StartTests.RunUntil(() => Commands.Look().Contains("<m_attendButton>"), "the camp");
-			StartTests.RunUntil(() => Commands.Tap("m_exitButton"), "the event missions");
-			Commands.Run("move 100 0 0.5");
-			StartTests.RunUntil(() => Assets.Script.Engine.Engine.Instance.UIContainer.HudScene.IsPossibleButtonEvent, "the HUD's buttons after a move");
+			ClearStageOneOne();
 			foreach (string button in new[] { "m_challengeModeButton", "m_challengeModeRenderers0", "m_joinButton", "startButton", "_startButton" })
 			{
 				StartTests.RunUntil(() => Commands.Tap(button), button);

@@ -230,11 +230,7 @@ public class StageTests : IDisposable
 			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
 			StartTests.RunUntil(() => Commands.Tap("autoCombatButtonToggle"), "the stage");
 			Assets.Script.Engine.Engine.CreateStuntmanCreature(engine.PlayerInfo, engine.Player.Position, UnityEngine.Quaternion.identity, true);
-			for (int frame = 0; engine.CombatRecorder.CatchMonsterCount == 0; frame++)
-			{
-				Assert.True(frame < 1800, "a kill within 60 s");
-				UnityEngine.Host.RunFrames(1);
-			}
+			Fight(() => engine.CombatRecorder.CatchMonsterCount > 0, "a kill");
 			Assert.Equal(20 * engine.CombatRecorder.CatchMonsterCount, engine.MainPlayer.Stat.Exp.RawValue);
 		}, "S01_Stage");
 	}
