@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Script.Common;
 
-using Assets.Script.Common;
-
 public class UpdateGuideDialog : DialogComponent
 {
     #region Editor
