@@ -300,4 +300,43 @@ public class StageTests : IDisposable
 		revision.Adjust(player, 1);
 		Assert.Equal(120, stat.FinalDefenceValue);
 	}
+
+	/// <summary>
+	/// Of a monster group's two actions, each waiting on its own skill of the player, the skill of the first runs the
+	/// first alone (its socket closes it); the second waits for its own skill.
+	/// </summary>
+	[Fact]
+	public void AGroupActionRunsOnlyWhenItsOwnConditionIsMet()
+	{
+		Assets.Script.Common.IEngine engine = Assets.Script.Engine.Engine.Instance;
+		// An action's socket reads only the engine's player.
+		Assets.Script.Engine.Engine.Instance = (Assets.Script.Engine.Engine)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Assets.Script.Engine.Engine));
+		UnityEngine.GameObject groupObject = new UnityEngine.GameObject("group");
+		try
+		{
+			groupObject.SetActive(false);
+			Assets.Script.GroupActionScript group = groupObject.AddComponent<Assets.Script.GroupActionScript>();
+			group.m_groupActions = new Assets.Script.GroupAction[2];
+			for (int i = 0; i < 2; i++)
+			{
+				group.m_groupActions[i] = new Assets.Script.GroupAction
+				{
+					m_condition = new Assets.Script.GroupActionCondition { m_conditionType = Assets.Script.ConditionType.PlayerSkill, m_playerSkill = i + 1 },
+					m_groupEvents = new Assets.Script.GroupEvent[0],
+					m_socketEvents = new[] { new EventReceiveSocket(new NetID(0)) },
+				};
+			}
+
+			group.OnUseSkillPlayer(1);
+			Assert.True(group.m_groupActions[0].Disabled);
+			Assert.False(group.m_groupActions[1].Disabled);
+			group.OnUseSkillPlayer(2);
+			Assert.True(group.m_groupActions[1].Disabled);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(groupObject);
+			Assets.Script.Engine.Engine.Instance = engine;
+		}
+	}
 }

@@ -86,7 +86,7 @@ namespace Assets.Script
                     // itself is consumed, so the same action cannot wait again at full length.
                     if (groupAction.m_condition.m_animationDelay <= 0)
                     {
-                        TryAct();
+                        TryAct(groupAction);
                         groupAction.IsAnimConditionSatisfied = false;
                     }
                 }
@@ -97,7 +97,7 @@ namespace Assets.Script
                     if (groupAction.m_condition.m_monster.HpRate <= groupAction.m_condition.m_hpRate && !groupAction.m_condition.HpRateCheck)
                     {
                         groupAction.m_condition.HpRateCheck = true;
-                        TryAct();
+                        TryAct(groupAction);
                     }
                 }
                 if (groupAction.m_condition.m_conditionType == ConditionType.Delay)
@@ -107,7 +107,7 @@ namespace Assets.Script
                     if (groupAction.m_condition.m_delay <= m_elapsedTime && !groupAction.m_condition.DelayCheck)
                     {
                         groupAction.m_condition.DelayCheck = true;
-                        TryAct();
+                        TryAct(groupAction);
                     }
                 }
 
@@ -436,7 +436,7 @@ namespace Assets.Script
                 if (groupAction.SkillCount >= groupAction.m_condition.m_skillCount)
                 {
                     groupAction.IsSkillConditionSatisfied = true;
-                    TryAct();
+                    TryAct(groupAction);
                 }
 
             }
@@ -468,7 +468,7 @@ namespace Assets.Script
                 if (groupAction.m_condition.m_hitCount < 0)
                 {
                     groupAction.IsDamagedConditionSatisfied = true;
-                    TryAct();
+                    TryAct(groupAction);
                 }
 
             }
@@ -476,7 +476,6 @@ namespace Assets.Script
 
         public void OnDie(ServerLibrary.Packets.NetID netID)
         {
-            bool act = false;
             foreach (GroupAction groupAction in m_groupActions)
             {
                 if (groupAction.m_condition.m_conditionType != ConditionType.Dead && 
@@ -495,7 +494,7 @@ namespace Assets.Script
                 }
 
                 // Dead fires once every watched monster has died. Later actions still record this
-                // death; the actions act once for it, below.
+                // death.
                 if (groupAction.m_monsterDictionary.All(x => x.Value))
                 {
                     if (groupAction.m_condition.m_conditionType != ConditionType.Dead)
@@ -503,7 +502,7 @@ namespace Assets.Script
                         continue;
                     }
 
-                    act = true;
+                    TryAct(groupAction);
                     continue;
                 }
 
@@ -516,16 +515,9 @@ namespace Assets.Script
                         continue;
                     }
 
-                    act = true;
+                    TryAct(groupAction);
                     continue;
                 }
-            }
-
-            // TryAct runs every enabled action, so one death runs them once however many
-            // conditions it meets.
-            if (act)
-            {
-                TryAct();
             }
         }
 
@@ -544,7 +536,7 @@ namespace Assets.Script
                 if (groupAction.m_condition.m_playerSkill == skillIndex)
                 {
                     groupAction.IsPlayerSkillConditionSatisfied = true;
-                    TryAct();
+                    TryAct(groupAction);
                 }
             }
         }
@@ -573,7 +565,7 @@ namespace Assets.Script
                 if (groupAction.m_monsterDictionary.All(x => x.Value))
                 {
                     groupAction.IsSpawnConditionSatisfied = true;
-                    TryAct();
+                    TryAct(groupAction);
                 }
             }
         }
@@ -595,7 +587,7 @@ namespace Assets.Script
                     continue;
                 }
 
-                TryAct();
+                TryAct(groupAction);
             }
         }
 
@@ -618,25 +610,21 @@ namespace Assets.Script
                 }
 
                 groupAction.IsTriggerConditionSatisfied = true;
-                TryAct();
+                TryAct(groupAction);
             }
         }
 
         /// <summary>
-        /// Any satisfied condition runs every enabled action, not only the one whose condition was
-        /// met. Each action's own condition only decides when this is called.
+        /// Runs the action whose condition was met, unless it is disabled.
         /// </summary>
-        private void TryAct()
+        private void TryAct(GroupAction groupAction)
         {
-            foreach (GroupAction groupAction in m_groupActions)
+            if (groupAction.Disabled)
             {
-                if (groupAction.Disabled)
-                {
-                    continue;
-                }
-
-                Act(groupAction);
+                return;
             }
+
+            Act(groupAction);
         }
 
         private void Act(GroupAction groupAction)
