@@ -116,9 +116,16 @@ public class ImageCutSceneEventReceiver : AbstractTriggerEventReceiver, IEventRe
 
 	private void Break()
 	{
-		// Break does not leave the Play state or release the halt handles, so destroy time or a
-		// stop event still has to end the cutscene.
+		// Break does not release the halt handles, so destroy time or a stop event still has to end
+		// the cutscene. A break while loading drops the load and goes on in Play as broken there, its
+		// destroy time counted from the break.
 		DestoryInstanceAndSkip();
+		if (m_state == State.RequestLoad)
+		{
+			m_state = State.Play;
+			m_elapsedTime = 0f;
+			m_breakTimeFired = true;
+		}
 
 		for (int i = 0; i < m_breakSockets.Length; ++i)
 		{

@@ -251,6 +251,31 @@ public class StageTests : IDisposable
 		});
 	}
 
+	/// <summary>
+	/// A stage's image cutscene broken while its asset still loads lets the player go again at its destroy time, as one
+	/// broken while it plays does.
+	/// </summary>
+	[Fact]
+	public void AnImageCutsceneBrokenWhileLoadingEndsAtItsDestroyTime()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			StartTests.RunUntil(() => Commands.Look().Contains("<normalAttackCombatButton>"), "the stage");
+			Assets.Script.Engine.Engine engine = (Assets.Script.Engine.Engine)Assets.Script.Engine.Engine.Instance;
+			Assert.False(engine.UserControlHalt.Halt);
+			ImageCutSceneEventReceiver cutscene = new UnityEngine.GameObject("cutscene").AddComponent<ImageCutSceneEventReceiver>();
+			cutscene.m_asset = "Assets/UI/CutScene.prefab|ui/cutscene.ab";
+			cutscene.m_destroyTime = 1f;
+			cutscene.TriggerActivate(null, null, 0); // play
+			cutscene.TriggerActivate(null, null, 2); // break, before a frame has loaded it
+			Assert.True(engine.UserControlHalt.Halt);
+			UnityEngine.Host.RunFrames(45);
+			Assert.False(engine.UserControlHalt.Halt);
+			Assert.False(engine.BattleHalt.Halt);
+			UnityEngine.Object.DestroyImmediate(cutscene.gameObject);
+		}, "S01_Stage");
+	}
+
 	// A fight's end within a minute of the game's clock.
 	internal static void Fight(Func<bool> done, string what)
 	{
