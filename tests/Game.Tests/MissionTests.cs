@@ -91,6 +91,23 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void TheExplorationQuickInfoIsTheFinalStepRowOfTheMapAsked()
+	{
+		MissionTable.LoadExploration(new MemoryStream(Encoding.UTF8.GetBytes(
+			"ID,MapID,S_Level,Sub_Type,Category_Type,Mission_Name,Mission_Desc,Condition_Type,Condition,Repeat_Count,Reward_Type_0,Reward_0,IconURL\n" +
+			"21,1000060,1,Weekly_Sun,Final_Step,First map,d,t,c,1,Gold,100,a\n" +
+			"22,1000061,1,Weekly_Sun,Final_Step,Second map,d,t,c,1,Gold,100,a\n")));
+		try
+		{
+			Assert.Equal(22, MissionTable.GetMissionExplorationQuickInfo(new MapID(1000061)).ID);
+		}
+		finally
+		{
+			MissionTable.Clear();
+		}
+	}
+
+	[Fact]
 	public void EveryRowOfTheDiaryTableIsKeptAlsoTheGroupZeroRowsAtItsEnd()
 	{
 		MissionTable.LoadDiary(new MemoryStream(Encoding.UTF8.GetBytes(

@@ -1247,12 +1247,11 @@ namespace ServerLibrary.Packets
 		}
 
 		/// <summary>
-		/// The map ID argument is not used in the filter. Across all maps, the first Final_Step row
-		/// with a sub-type other than NONE or Explore_Weekly is returned.
+		/// Returns the map's first Final_Step row with a sub-type other than NONE or Explore_Weekly.
 		/// </summary>
 		public static MissionExplorationInfo GetMissionExplorationQuickInfo(MapID id)
 		{
-			return m_explorationInfos.Find(x => x.ExplorationCategoryType == Exploration_CategoryType.Final_Step && x.ExplorationSubType != Exploration_SubType.NONE && x.ExplorationSubType != Exploration_SubType.Explore_Weekly);
+			return m_explorationInfos.Find(x => x.MapID == id.RawValue && x.ExplorationCategoryType == Exploration_CategoryType.Final_Step && x.ExplorationSubType != Exploration_SubType.NONE && x.ExplorationSubType != Exploration_SubType.Explore_Weekly);
 		}
 
 		/// <summary>
