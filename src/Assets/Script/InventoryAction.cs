@@ -558,7 +558,7 @@ namespace Assets.Script
         /// <summary>
         /// Takes the lock and stores the socket index before asking the player to confirm the cost.
         /// The request is sent only from the dialog's confirm callback, which reads both fields
-        /// back.
+        /// back; cancelling the dialog releases the lock.
         /// </summary>
         void OnUnInstallSocket(byte value, ItemID item)
         {
@@ -596,7 +596,8 @@ namespace Assets.Script
                 UIStringDatas.GetStringData(UIStringDatas.StringData.SocketItemRemoveCostGold),
                 Util.GetCurrencyFormat(removeCost),
                 PurchaseType.BySystem,
-                SendUninstallSocketPacket);
+                SendUninstallSocketPacket,
+                UnlockInventory);
         }
 
         /// <summary>
