@@ -1683,8 +1683,9 @@ public class InventoryManager
 
     /// <summary>
     /// Locks the item so that ReqUninstallSocket can read its ID from m_lockedItemID. The lock is
-    /// cleared only in that request's callback, so cancelling the dialog leaves the inventory
-    /// locked. The cost is the sum of RemoveGold for the chosen socket indexes, adjusted by event.
+    /// cleared in that request's callback, or when the dialog is cancelled or the gold is short
+    /// and no request is sent. The cost is the sum of RemoveGold for the chosen socket indexes,
+    /// adjusted by event.
     /// </summary>
     public void UnInstallSocket( byte[] values, ItemID item )
     {
@@ -1702,10 +1703,11 @@ public class InventoryManager
             if (needCost > Engine.Instance.InventoryManager.CurrentGold.RawValue)
             {
                 Engine.Instance.UIContainer.CreateNotEnoughGoodsDialog(0, PurchaseType.Gold, needCost, null, null);
+                UnlockInventory();
                 return;
             }
             ReqUninstallSocket(needCost,values);
-        });
+        }, UnlockInventory);
     }
 
     #endregion Method::Socket

@@ -262,6 +262,39 @@ public class ItemCampTests
 		});
 	}
 	/// <summary>
+	/// The rune's removal cancelled at its cost leaves the bag free: the weapon is worn after it (ItemEquip).
+	/// </summary>
+	[Fact]
+	public void ARuneRemovalCancelledAtItsCostLeavesTheWeaponFreeToWear()
+	{
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			StackItemTableID rune = new StackItemTableID(31001);
+			Assert.True(Commands.Tap("m_button@BuildUpItem"));
+			StartTests.RunUntil(() => Commands.Tap("Renderer1"), "the rune's recipe");
+			Assert.True(Commands.Tap("m_makingButton"));
+			StartTests.RunUntil(() => Engine.Instance.InventoryManager.GetStackInventoryItem(rune) != null, "the rune");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => Commands.Tap("m_inventoryButton"), "the HUD");
+			StartTests.RunUntil(() => Commands.Look().Contains("<item0> +1 StarterWeapon"), "the bag");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_runeEquipButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Tap("MaterialItemRenderer000"), "the rune dialog");
+			StartTests.RunUntil(() => Commands.Tap("m_uiButton"), "the free socket");
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the install notice");
+			StartTests.RunUntil(() => Engine.Instance.InventoryManager.GetStackInventoryItem(rune) == null, "the rune in the socket");
+			Assert.True(Commands.Tap("m_removeButtons0"));
+			StartTests.RunUntil(() => Commands.Tap("CancelButton"), "the removal's cost");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemSocketDialog>() == null, "the rune dialog closed");
+			Assert.True(Commands.Tap("m_exitButton"));
+			StartTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<ItemInformationDialog>() == null, "the information closed");
+			Assert.True(Commands.Tap("item0"));
+			StartTests.RunUntil(() => Commands.Tap("m_equipButton"), "the weapon's information");
+			StartTests.RunUntil(() => Commands.Look().Contains("EquipmetSlotA"), "the weapon worn");
+		});
+	}
+	/// <summary>
 	/// The weapon's upgrade (its information's upgrade button): off without materials; two crafted upgrade materials
 	/// (50 exp each, StackItemTable) fill the D grade's 100 and it becomes its Upgrade_ItemID item for their gold (ItemUpgrade).
 	/// </summary>
