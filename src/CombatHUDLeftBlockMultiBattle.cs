@@ -125,8 +125,8 @@ public class CombatHUDLeftBlockMultiBattle : CombatHUDLeftBlockBase
 
   public string GetCreatureName(NetID id)
   {
-    // The indexer throws for an unknown id, so both lookups need a registered id.
-    if (m_creaturesInfo[id] != null)
+    // An id never registered gets the fallback text, as GetCreatureInfo gives it null.
+    if (m_creaturesInfo.ContainsKey(id) && m_creaturesInfo[id] != null)
     {
       return m_creaturesInfo[id].CreatureName;
     }
@@ -138,7 +138,7 @@ public class CombatHUDLeftBlockMultiBattle : CombatHUDLeftBlockBase
 
   public CreatureInfo GetCreatureInfo(NetID id)
   {
-    if (m_creaturesInfo[id] != null)
+    if (m_creaturesInfo.ContainsKey(id) && m_creaturesInfo[id] != null)
     {
       return m_creaturesInfo[id];
     }

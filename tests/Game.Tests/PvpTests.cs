@@ -88,6 +88,18 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void TheFreeForAllHudGivesAMemberItNeverHeardOfItsFallbackName()
+	{
+		UnityEngine.GameObject hud = new UnityEngine.GameObject("hud");
+		hud.SetActive(false);
+		CombatHUDLeftBlockMultiBattle block = hud.AddComponent<CombatHUDLeftBlockMultiBattle>();
+		// A score or buff notice may name a member before (or without) its join reaching the HUD.
+		Assert.Equal("fail", block.GetCreatureName(new NetID(7)));
+		Assert.Null(block.GetCreatureInfo(new NetID(7)));
+		UnityEngine.Object.DestroyImmediate(hud);
+	}
+
+	[Fact]
 	public void AFreeForAllsResultRanksTheMostKillsFirst()
 	{
 		using (StandInSession session = new StandInSession())
