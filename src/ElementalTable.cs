@@ -82,15 +82,15 @@ public class ElementalTable
             switch (elementalInfo.ElementalType)
             {
                 case ElementalType.FireElemental:
-                    creatureScript.FireElementalValue = CalculateSocketValue(creatureInfo, elementalInfo.ElementalLevelInfos);
+                    creatureScript.FireElementalValue = CalculateSocketValue(creatureInfo, elementalInfo.ElementalType, elementalInfo.ElementalLevelInfos);
                     break;
 
                 case ElementalType.WaterElemental:
-                    creatureScript.WaterElementalValue = CalculateSocketValue(creatureInfo, elementalInfo.ElementalLevelInfos);
+                    creatureScript.WaterElementalValue = CalculateSocketValue(creatureInfo, elementalInfo.ElementalType, elementalInfo.ElementalLevelInfos);
                     break;
 
                 case ElementalType.WoodElemental:
-                    creatureScript.WoodElementalValue = CalculateSocketValue(creatureInfo, elementalInfo.ElementalLevelInfos);
+                    creatureScript.WoodElementalValue = CalculateSocketValue(creatureInfo, elementalInfo.ElementalType, elementalInfo.ElementalLevelInfos);
                     break;
             }
         }
@@ -102,10 +102,10 @@ public class ElementalTable
     /// Sums the Outer value of each socket level plus one Inner value at the lowest level. For
     /// levels 3, 5, 4 the result is Outer(3) + Outer(5) + Outer(4) + Inner(3).
     /// </summary>
-    static int CalculateSocketValue(CreatureInfo creatureInfo, ElementalLevelInfo[] elementalLevelInfos)
+    static int CalculateSocketValue(CreatureInfo creatureInfo, ElementalType elementalType, ElementalLevelInfo[] elementalLevelInfos)
     {
-        // Lookups use the creature's own ElementalType, not the type of the elemental entry being
-        // summed.
+        // Lookups use the type of the elemental entry being summed; a creature with no element
+        // chosen has no elemental value.
         if (creatureInfo.ElementalType == ElementalType.None)
             return 0;
 
@@ -116,7 +116,7 @@ public class ElementalTable
         {
             // Every level used needs both an Outer and an Inner row for that type, because the
             // result of Get is dereferenced.
-            ElementalTableInfo elementalTableInfo = Get(creatureInfo.ElementalType, ElementalSocketType.Outer,
+            ElementalTableInfo elementalTableInfo = Get(elementalType, ElementalSocketType.Outer,
                 elementalLevelInfo.Level);
 
             elementalValue += elementalTableInfo.ElementalValue;
@@ -125,7 +125,7 @@ public class ElementalTable
                 minLevel = elementalLevelInfo.Level;
         }
 
-        ElementalTableInfo tableInfo = Get(creatureInfo.ElementalType, ElementalSocketType.Inner, minLevel);
+        ElementalTableInfo tableInfo = Get(elementalType, ElementalSocketType.Inner, minLevel);
         elementalValue += tableInfo.ElementalValue;
 
         return elementalValue;

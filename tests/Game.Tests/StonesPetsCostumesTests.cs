@@ -90,6 +90,43 @@ public class StonesPetsCostumesTests
 	}
 
 	/// <summary>
+	/// The player's elemental values (ElementalTable.CalculateElementalValue, as the character info
+	/// shows them): with fire chosen, a raised water socket counts water's rows, not fire's.
+	/// </summary>
+	[Fact]
+	public void EachElementsSocketsCountThatElementsRows()
+	{
+		List<ElementalTableInfo> rows = (List<ElementalTableInfo>)typeof(ElementalTable).GetField("m_elements", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		List<ElementalTableInfo> loaded = new List<ElementalTableInfo>(rows);
+		UnityEngine.GameObject creatureObject = new UnityEngine.GameObject("creature");
+		try
+		{
+			ElementalTable.Clear();
+			ElementalTable.Load(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(
+				"ElementalType,SocketType,Level,NeedExp,Elemental_Value,Name,Desc,IconURL\n" +
+				"FireElemental,Outer,1,200,10,F,F,F\nFireElemental,Inner,1,200,1,F,F,F\n" +
+				"WaterElemental,Outer,1,200,30,W,W,W\nWaterElemental,Inner,1,200,3,W,W,W\n")));
+			creatureObject.SetActive(false);
+			CreatureScript creature = creatureObject.AddComponent<CreatureScript>();
+			typeof(CreatureScript).GetField("m_stat", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(creature, new CreatureStat());
+			ElementalLevelInfo[] raised = { new ElementalLevelInfo { Level = 1 } };
+			CreatureInfo info = new CreatureInfo { ElementalType = ElementalType.FireElemental, ElementalInfos = new[] {
+				new ElementalInfo { ElementalType = ElementalType.FireElemental, ElementalLevelInfos = raised },
+				new ElementalInfo { ElementalType = ElementalType.WaterElemental, ElementalLevelInfos = raised } } };
+
+			ElementalTable.CalculateElementalValue(info, creature);
+			Assert.Equal(11, creature.FireElementalValue);
+			Assert.Equal(33, creature.WaterElementalValue);
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(creatureObject);
+			ElementalTable.Clear();
+			rows.AddRange(loaded);
+		}
+	}
+
+	/// <summary>
 	/// PetEvolveDialog's request (InventoryManager.ReqPetEvolve): two puppies (as crafted) at their
 	/// grade's full exp, fed by their level-up, become a hound; below it they are refused.
 	/// </summary>
