@@ -258,9 +258,8 @@ public class SkillDialog : DialogComponent {
 
     public override void DisposeDialog()
     {
-        // Condition is skill-tree mode with pending mastery edits, the reverse of fadeOutEffect,
-        // which checks edits only in mastery mode.
-        if (IsSkillTreeMode && m_SkillMasteryView.HasChange())
+        // As in fadeOutEffect, pending mastery edits are confirmed first only in mastery mode.
+        if (!IsSkillTreeMode && m_SkillMasteryView.HasChange())
         {
             ExitMasteryDialog(m_selectedTabIndex, OnOutSkillDialog);
         }

@@ -439,4 +439,42 @@ public class GrowthTests : IDisposable
 				Assert.True(errors.Count == 0, string.Join("\n", errors));
 		});
 	}
+
+	/// <summary>
+	/// The back key on the skill dialog in mastery mode, with a mastery picked and not learned, asks MasteryDecisionCheck
+	/// first, as its exit button does, and the dialog stays until it is answered.
+	/// </summary>
+	[Fact]
+	public void TheBackKeyOnAMasteryPickedAndNotLearnedAsksBeforeTheSkillDialogCloses()
+	{
+		// The start's table set loads them itself.
+		SkillGrownTable.Clear();
+		SkillGrownLockTable.Clear();
+		StartTests.ToTheCamp((errors, log) =>
+		{
+			Assert.True(Commands.Tap("m_button@Skill"));
+			// The dialog opens on the tab it showed last; Strike is on the first, the first made.
+			StartTests.RunUntil(() => UICamera.Tap(UnityEngine.Host.AllObjects().Find(go => go.name == "tabbuttonPrefab(Clone)" && go.GetComponentInParent<SkillDialog>() != null)), "the skill dialog");
+			Assert.True(Commands.Tap("m_buySPButton"));
+			StartTests.RunUntil(() => Commands.Tap("countPlusButton"), "the SP purchase");
+			Assert.True(Commands.Tap("confirmButton"));
+			StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the purchase's notice");
+			for (int rank = 1; rank <= 2; ++rank)
+			{
+				StartTests.RunUntil(() => Commands.Tap("SkillRenderer0000"), "Strike");
+				Assert.True(Commands.Tap("m_accquireButton"));
+				StartTests.RunUntil(() => Commands.Tap("ConfirmButton"), "the learn notice");
+				StartTests.RunUntil(() => Commands.Look().Contains("<SkillRenderer0000> " + rank + " / 2"), "the rank learned");
+			}
+
+			Assert.True(Commands.Tap("m_masteryModeButton"));
+			StartTests.RunUntil(() => Commands.Look().Contains("<m_SkillMasteryEffects0> Sharp Edge"), "tab 1's mastery choices");
+			Assert.True(Commands.Tap("m_SkillMasteryEffects0"));
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			StartTests.RunUntil(() => Commands.Look().Contains("MasteryDecisionCheck"), "the notice of the mastery not learned");
+			Assert.Contains("<m_learnMasteryButton>", Commands.Look());
+			lock (errors)
+				Assert.True(errors.Count == 0, string.Join("\n", errors));
+		});
+	}
 }
