@@ -66,8 +66,8 @@ public class MailBoxListRenderer : MonoBehaviour {
     /// </summary>
     public void setData(MailBoxInfo data, Action<long, MailType, int> receiveAction)
     {
-        // Only these types treat MailTypeValue as a table ID; ItemPackage is absent, so its icon
-        // and info lookups receive 0.
+        // Only these types treat MailTypeValue as a table ID; ItemPackage is Normal's value, so its
+        // icon and info lookups receive its package ID.
         bool isItem = data.MailType == MailType.Normal || data.MailType == MailType.Level_ItemPackage
             || data.MailType == MailType.StackItem || data.MailType == MailType.NickNameChange
             || data.MailType == MailType.JewerlySelection || data.MailType == MailType.SelectedItem
